@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// デバッグ円描画コントローラ
+/// </summary>
+public class aeDebugDrawCircleController
+{
+}

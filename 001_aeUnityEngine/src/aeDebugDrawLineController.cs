@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// デバッグライン描画コントローラ
+/// </summary>
+public class aeDebugDrawLineController
+{
+}

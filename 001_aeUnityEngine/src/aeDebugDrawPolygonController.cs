@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// デバッグポリゴン描画コントローラ
+/// </summary>
+public class aeDebugDrawPolygonController
+{
+}

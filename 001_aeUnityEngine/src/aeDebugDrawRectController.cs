@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// デバッグ矩形描画コントローラ
+/// </summary>
+public class aeDebugDrawRectController
+{
+}

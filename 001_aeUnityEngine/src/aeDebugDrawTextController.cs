@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// デバッグテキスト描画コントローラ
+/// </summary>
+public class aeDebugDrawTextController : aeGUIDebugBase
+{
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class AppMenuGashaTabGroup : AppModuleTabGroup
+{	
+	public AppMenuGashaTabGroup()
+	{
+	}
+		
+	public void InitializeButtonEventGroup()
+	{
+		// Registers every tab under the gasha group so one callback handles all tabs; the tab's
+		// array index becomes its button id.
+		AppButtonEventManager.Instance().CreateGroup(AppButtonEventManager.TYPE.MENU_GASHA, TabButtonEvent, null, 0.6f);
+		for(int i=0; i<this.TAB_GROUP.Length; ++i){
+			AppButtonEventManager.Instance().RegistButton(AppButtonEventManager.TYPE.MENU_GASHA, i, this.TAB_GROUP[i].gameObject);
+		}
+	} // InitializeButtonEventGroup()
+
+	public void DeleteButtonEventGroup()
+	{
+		// Drops the whole group, so tab registrations must be redone through
+		// InitializeButtonEventGroup before tabs respond again.
+		AppButtonEventManager.Instance().DeleteGroup(AppButtonEventManager.TYPE.MENU_GASHA);
+	} // DeleteButtonEventGroup()	
+
+	public override void Initialize(stSettingInfo info)
+	{
+		base.Initialize(info);
+	} // Initialize()
+} // AppMenuGashaTabGroup

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// タブ
+/// </summary>
+public class AppModuleTab : aeMonoBehaviourBase
+{
+}
