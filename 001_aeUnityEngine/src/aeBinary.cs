@@ -35,7 +35,7 @@ public class aeBinary
         }
         return  result;
     }
-    public static byte[] GetEncodeData( int data, int lenght, bool is_little_endian )
+    public static byte[] GetEncodeData( int data, int lenght, bool is_little_endian = true )
     {
         if( is_little_endian )
         {
@@ -78,7 +78,7 @@ public class aeBinary
         return  result;
     }
 
-    public static int GetDecodeDataToInt( byte[] data, int offset, int lenght, bool is_little_endian )
+    public static int GetDecodeDataToInt( byte[] data, int offset, int lenght, bool is_little_endian = true )
     {
         if( is_little_endian )
         {

@@ -399,13 +399,23 @@ public class aeSpeedRate
 		Enemy,		// player以外
 		AutoMode,	// オートモード
 		Anything,
+		// ゲーム側の速度種別
+		APP, BATTLE, BATTLE_SYSTEM, BATTLE_SYSTEM_VIRTUAL_2, Demo, DownLate, EFFECT, Fix, GAME, GAME_20,
+		GAME_MARKER, HpReduceLarge, Ingame, LOCAL_PLAYER, NORMAL, NonEffectSystem, ProcessResult,
+		PvpSlow, Result, SUPER, System, UI, UI_PRIOR, WAVE_DEMO, eGameSpeed,
 		Max,
 	}
 
 	/// <summary>
 	/// One rate per eType before Max; passing Max as an index throws.
 	/// </summary>
-	static float[] m_rates = new float[] {1.0f, 1.0f, 1.0f, 1.0f};
+	static float[] m_rates = NewRates();
+	static float[] NewRates()
+	{
+		float[] rates = new float[(int)eType.Max];
+		for (int i=0; i<rates.Length; ++i) rates[i] = 1.0f;
+		return rates;
+	}
 
 	static public float GetDeltaTime(eType type, bool correction)
 	{

@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// ゲームオブジェクトを操作するクラス
 /// </summary>
-public class aeGameObject
+public static class aeGameObject
 {
     // 基本タグ名
     private const string DEFAULT_TAG_NAME = "aeGameObject";
@@ -349,7 +349,7 @@ public class aeGameObject
     /// </summary>
     /// <returns>The all child objects.</returns>
     /// <param name="obj">Object.</param>
-    public static List<GameObject> GetAllChildObjects(GameObject obj)
+    public static List<GameObject> GetAllChildObjects(this GameObject obj)
     {
         List<GameObject> objects = new List<GameObject>();
 
@@ -784,7 +784,7 @@ public class aeGameObject
     /// </summary>
     /// <param name="parent_object">Parent object.</param>
     /// <param name="child_object">Child object.</param>
-    public static void AddChild(GameObject parent_object, GameObject child_object)
+    public static void AddChild(this GameObject parent_object, GameObject child_object)
     {
         if (child_object == null || parent_object == null)
         { 
@@ -879,7 +879,7 @@ public class aeGameObject
         return GetLocalPosition(GetObject(object_name));
     }
 
-    public static Vector3 GetLocalPosition(GameObject obj)
+    public static Vector3 GetLocalPosition(this GameObject obj)
     {
         if (obj.transform == null)
         {
@@ -909,7 +909,7 @@ public class aeGameObject
         SetLocalPosition(GetObject(object_name), position);
     }
 
-    public static void SetLocalPosition(GameObject obj, Vector3 position)
+    public static void SetLocalPosition(this GameObject obj, Vector3 position)
     {
         if (obj.transform != null)
         {
@@ -1168,7 +1168,7 @@ public class aeGameObject
         return GetLocalScale(GetObject(object_name));
     }
 
-    public static Vector3 GetLocalScale(GameObject obj)
+    public static Vector3 GetLocalScale(this GameObject obj)
     {
         if (obj.transform == null)
         {
@@ -1195,7 +1195,7 @@ public class aeGameObject
         SetLocalScale(GetObject(object_name), scale);
     }
 
-    public static void SetLocalScale(GameObject obj, Vector3 scale)
+    public static void SetLocalScale(this GameObject obj, Vector3 scale)
     {
         if (obj.transform != null)
         {
@@ -1249,7 +1249,7 @@ public class aeGameObject
         return IsActive(GetObject(object_name));
     }
 
-    public static bool IsActive(GameObject obj)
+    public static bool IsActive(this GameObject obj)
     {
         if (obj == null)
         {

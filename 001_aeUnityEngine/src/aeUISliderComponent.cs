@@ -171,11 +171,11 @@ public class aeUISliderComponent : UISlider, aeUIComponent
     {
         if (pause)
         {
-            this.m_flag.On(eFlag.Pause);
+            this.m_flag.On((int)eFlag.Pause);
         }
         else
         {
-            this.m_flag.Off(eFlag.Pause);
+            this.m_flag.Off((int)eFlag.Pause);
         }
     }
 }

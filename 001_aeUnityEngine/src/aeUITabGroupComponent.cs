@@ -325,11 +325,11 @@ public class aeUITabGroupComponent : aeMonoBehaviourBase, aeUIComponent
         if (pause)
         {
             // Uses eTabStatus.Pause as the flag key, not a separate enum.
-            this.m_flag.On(eTabStatus.Pause);
+            this.m_flag.On((int)eTabStatus.Pause);
         }
         else
         {
-            this.m_flag.Off(eTabStatus.Pause);
+            this.m_flag.Off((int)eTabStatus.Pause);
         }
     }
 }

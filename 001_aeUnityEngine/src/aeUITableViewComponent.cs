@@ -140,7 +140,7 @@ public class aeUITableViewComponent : aeUIScrollViewComponent
 
             // Clip centre in the panel parent's space: panel position plus clip offset plus the
             // base clip centre.
-            Vector3 tmp = ((Component)panel).gameObject.transform.localPosition + panel.clipOffset;
+            Vector3 tmp = ((Component)panel).gameObject.transform.localPosition + (Vector3)panel.clipOffset;
             tmp.x += panel.baseClipRegion.x;
             tmp.y += panel.baseClipRegion.y;
 
@@ -1613,7 +1613,7 @@ public class aeUITableViewComponent : aeUIScrollViewComponent
     private int GetNearCenterObjectIndex(ref Vector3 out_near_size)
     {  // 親からの計算
         Transform parentTransform = panel.cachedTransform.parent;
-        Vector3 center = ((Component)panel).gameObject.transform.localPosition + panel.clipOffset;
+        Vector3 center = ((Component)panel).gameObject.transform.localPosition + (Vector3)panel.clipOffset;
         Vector3 overSize = new Vector3(float.MaxValue, float.MaxValue, 0);
         int index = -1;
         for (int i = 0; i < m_table_view_data.Length; ++i)

@@ -308,7 +308,7 @@ public class AppAbilityUserData : AppUserDataBase
 		AppAddnumeffMasterData add_num_eff_master = GetAddnumeffMasterData();
 		if(add_num_eff_master == null){
 			// マスタにデータが存在しない！
-			Debug.LogError("Data invalid !! addnumeff_master_id = " + m_skill_user.GetSkillInfo().GetAddnumeffId());
+			Debug.LogError("Data invalid !! addnumeff_master_id = " + m_skill_user.GetAddnumeffId());
 			return false;
 		}
 

@@ -6,7 +6,6 @@ using System.Diagnostics;
 using UnityEngine;
 
 using SmartBeat;
-using com.bc;
 using aeJson;
 using aeUnityEngine;
 
@@ -375,13 +374,13 @@ public class AppApplicationManager : aeApplicationManager, AppPurchaseOpenCallba
 		if (sleep == false) {
 			// スリープ無効.
 			m_sleep_limit_time = 0.0f;
-			if (aeScreen.GetSleepTimeout() != SleepTimeout.NEVER_SLEEP) {
-				aeScreen.SetSleepTimeout(SleepTimeout.NEVER_SLEEP);
+			if (aeScreen.GetSleepTimeout() != SleepTimeout.NeverSleep) {
+				aeScreen.SetSleepTimeout(SleepTimeout.NeverSleep);
 			}
 		}
 		else {
 			// 元に戻す.
-			if (aeScreen.GetSleepTimeout() != SleepTimeout.SYSTEM_SETTING) {
+			if (aeScreen.GetSleepTimeout() != SleepTimeout.SystemSetting) {
 				// 5秒間はそのままスリープしない.
 				m_sleep_limit_time = 5.0f;
 			}
@@ -400,7 +399,7 @@ public class AppApplicationManager : aeApplicationManager, AppPurchaseOpenCallba
 		m_sleep_limit_time -= aeTime.GetDeltaTime();
 		// The system sleep setting is applied once, on the frame the countdown crosses zero.
 		if (m_sleep_limit_time <= 0.0f) {
-			aeScreen.SetSleepTimeout(SleepTimeout.SYSTEM_SETTING);
+			aeScreen.SetSleepTimeout(SleepTimeout.SystemSetting);
 		}
 	}
 
@@ -1374,4 +1373,54 @@ public class AppApplicationManager : aeApplicationManager, AppPurchaseOpenCallba
 	private static bool m_is_initial_db = false;
 
 	#endregion # その他
+
+	#region ユーザデータ同期 (AppUserDataRequest / AppUserDiffDataRequest)
+
+	/// <summary> プレイヤー情報のローカルDBテーブル名 </summary>
+	public const string APP_USER_DATA_TABLENAME_USER = AppRequestUserTables.s_user_param;
+	/// <summary> プレイヤーステータス情報のローカルDBテーブル名(プレイヤー情報と同じレコードに持つ) </summary>
+	public const string APP_USER_DATA_TABLENAME_STATUS = AppRequestUserTables.s_user_param;
+	/// <summary> キャラクター所持情報のローカルDBテーブル名 </summary>
+	public const string APP_USER_DATA_TABLENAME_UNIT = AppRequestUserTables.s_user_unit;
+	/// <summary> アビリティ所持情報のローカルDBテーブル名 </summary>
+	public const string APP_USER_DATA_TABLENAME_ABILITY = AppRequestUserTables.s_user_ability;
+
+	/// <summary>
+	/// ユーザデータ同期後のリソースマネージャー: アセットバンドル管理(AppAssetBundleManager)を用意する.
+	/// </summary>
+	public class ResManager {
+		/// <summary> アセットバンドル管理を作る(初回のみ). </summary>
+		public void Init() {
+			AppAssetBundleManager.GetInstance();
+		}
+		/// <summary> 初期化中か. Init は同期で済むので常に false. </summary>
+		public bool IsInitializing() {
+			return false;
+		}
+	}
+
+	private static ResManager m_res_manager = new ResManager();
+
+	/// <summary>
+	/// リソースマネージャー.
+	/// </summary>
+	public static ResManager GetResManager() {
+		return m_res_manager;
+	}
+
+	/// <summary>
+	/// インスタンスデータ(プレイヤーデータ・ユニット・アビリティ等)にマスターデータを反映する.
+	/// </summary>
+	public static void InitInstanceData() {
+		AppRequestUserTables.ReflectFromMasterDataAfterUnserializeUserData();
+	}
+
+	/// <summary>
+	/// インスタンスデータの初期化中か. InitInstanceData は同期で済むので常に false.
+	/// </summary>
+	public static bool IsInitializingInstanceData() {
+		return false;
+	}
+
+	#endregion
 }

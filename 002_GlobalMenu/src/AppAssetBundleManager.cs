@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using aeExtension;
 using UnityEngine;
 using aeUnityEngine;
-using aeFramework;
 using aeHash;
 
 public class AppAssetBundleManager : aeAssetBundleManager
@@ -372,7 +370,7 @@ public class AppAssetBundleManager : aeAssetBundleManager
 
 		AppApplicationManager.SetSleepSetting(false);
 
-		if (m_flag.Check((int)eFlag.StartShowIndicator))
+		if (m_flag.Check((int)eFlag.DownloadRequest))
 		{
 			// The indicator is shown immediately only when the base flag asks for it at start;
 			// otherwise Execution shows it after SHOW_INDICATOR_WINDOW seconds.

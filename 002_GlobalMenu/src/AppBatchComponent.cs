@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using Galvitia;
-using Miscs;
 
 public class AppBatchComponent : aeMonoBehaviourBase
 {
@@ -24,7 +22,7 @@ public class AppBatchComponent : aeMonoBehaviourBase
 	}
 
 	public static AppBatchComponent Create( GameObject parent_obj ) {
-		GameObject res = aeResource.Load<GameObject>( (uint)aeResource.eMapType.M_MENU, "Prefabs/Menu/Common/Batch", true );
+		GameObject res = aeResource.Load<GameObject>( (int)aeResource.eTag.None, "Prefabs/Menu/Common/Batch", true );
 		aeGameObject.AddChild(parent_obj, res);
 		aeGameObject.SetLocalScale(res, Vector3.one);
 		// The count is set to 0 here, which hides the badge for a new one but does nothing if

@@ -34,12 +34,12 @@ public class AppBattleBGAnimationComponent : aeMonoBehaviourBase
 	void Awake( )
 	{
 		AppAnimatorComponent anim_com = base.GetComponent<AppAnimatorComponent>();
-		anim_com.SetData();
+		anim_com.SetData(null);
 
 		if( m_animator == null )
 		{
 			m_animator = base.GetComponent<aeAnimationEngine.ae2DAnimatorComponent>();
-			m_animator.SetSpeedType( aeSpeedRate.eType.Battle );
+			m_animator.SetSpeedType( aeSpeedRate.eType.BATTLE );
 		}
 		m_buf_animator_name = string.Empty;
 

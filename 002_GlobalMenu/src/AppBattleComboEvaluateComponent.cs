@@ -55,7 +55,7 @@ public class AppBattleComboEvaluateComponent : aeMonoBehaviourBase {
 			for(int i = 0; i < COMBO_MARK.Length; i++) {
 				m_animation[i] = new aeAnimationEngine.ae2DAnimationSystem();
 				m_animation[i].Prepare(COMBO_MARK[i].gameObject);				
-				var animation_list = aeResource.Load<aeAnimationEngine.ae2DAnimationListScriptable>(aeResourceType.ANIMATION_LIST, "AnimList/Battle/UI/ComboEvaluateList");
+				var animation_list = aeResource.Load<aeAnimationEngine.ae2DAnimationListScriptable>((int)aeResource.eTag.None, "AnimList/Battle/UI/ComboEvaluateList");
 				m_animation[i].SetAnimationList(animation_list);
 				m_animation[i].SetSpeedType(aeSpeedRate.eType.BATTLE_SYSTEM_VIRTUAL_2);
 			}

@@ -6035,10 +6035,10 @@ public class AppBattleData : aeBase
             int remain = GetWaveFeverRemainInGame(GetWaveIndex());
 
             // Tension is stored as a rate and scaled by the max tension. A remaining count of 0 or
-            // less resumes in Fever.
+            // less resumes from the tension; more resumes in fever mode.
             AppBattleObject.GetUnitController().GetMainUnit().ResumeTension(
                 AppBattleObject.GetMaxTension() * GetWaveTensionInGame(GetWaveIndex()),
-                (remain <= 0) ? AppBattleUnitCondition.eCondition.Fever : AppBattleUnitCondition.eCondition.FeverRemain,
+                (remain <= 0) ? AppBattleUnitCondition.eCondition.FeverReady : AppBattleUnitCondition.eCondition.FeverMode,
                 AppBattleUnitCondition.eCondition.Normal,
                 remain
                 );
@@ -6094,7 +6094,7 @@ public class AppBattleData : aeBase
                 // The enemy tension is stored raw, not as a rate, unlike the player tension above.
                 AppBattleObject.GetEnemyUnitController().GetMainUnit().ResumeTension(
                     (float)(double)json["et"],
-                    (remain <= 0) ? AppBattleUnitCondition.eCondition.Fever : AppBattleUnitCondition.eCondition.FeverRemain,
+                    (remain <= 0) ? AppBattleUnitCondition.eCondition.FeverReady : AppBattleUnitCondition.eCondition.FeverMode,
                     AppBattleUnitCondition.eCondition.Normal,
                     remain
                     );
@@ -6307,5 +6307,18 @@ public class AppBattleData : aeBase
         AppBattleObject.GetUnitController().SetUnitActive(false);
         AppBattleObject.GetRackPhraseController().CreateSerifData();
         AppBattleObject.GetRackPhraseControllerForEnemy().CreateSerifData();
+    }
+
+    // 背景アニメの進行情報（背景アニメ制御が読み書きする）
+    private static AppBattleBGAnimationCtrlComponent.stInfo m_bg_animation_info;
+
+    public static AppBattleBGAnimationCtrlComponent.stInfo GetBGAnimationInfo()
+    {
+        return m_bg_animation_info;
+    }
+
+    public static void SetBGAnimationInfo(AppBattleBGAnimationCtrlComponent.stInfo info)
+    {
+        m_bg_animation_info = info;
     }
 }

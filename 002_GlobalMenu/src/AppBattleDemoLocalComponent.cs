@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using aeNGUI;
-using aeExtension;
 using aeUnityEngine;
 using aeAnimationEngine;
 using aeInput;

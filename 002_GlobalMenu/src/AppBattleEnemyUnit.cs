@@ -4,8 +4,8 @@ public class AppBattleEnemyUnit : AppBattleUnit
 {
 	public AppBattleEnemyUnit()
 	{
-		// Enemy units are always built with the small HP display.
-		m_flag.On(FLAG.IS_SMALL_HP);
+		// Enemy units are always flagged as enemy.
+		m_flag.On((int)eFlag.EnemyUnit);
     }
 
 	override public void Dispose()
@@ -23,7 +23,7 @@ public class AppBattleEnemyUnit : AppBattleUnit
 		m_controller = controller;
 		InitializeFromUserData(user_data);
         m_condition.SetDisableFeverMode(true);
-		SetState(STATE.EVENT_BATTLE_START_WAIT);
+		SetState(0);
 	}
 
     override public UIAtlas GetAtlas()
@@ -63,7 +63,7 @@ public class AppBattleEnemyUnit : AppBattleUnit
                     if (m_atlas != null)
                     {
                         LoadCompleted();
-                        SetState(STATE.EVENT_BATTLE_START_WAIT);
+                        SetState(0);
                     }
                 }
                 break;

@@ -435,7 +435,7 @@ public class AppBattleExaminerReactionComponent : aeMonoBehaviourBase
 		CALCULATE_START_ENEMY.atlas = AppBattleObject.GetEnemyUnitController().GetMainUnit().GetAtlas();
 		CALCULATE_START_ENEMY.spriteName = AppModuleUnitHelper.GetDetailSpriteName(enemy_master);
 		// The first score display shows the examiner bonus, not the player's base score.
-		m_player_score.SetScore(m_examiner_bonus);
+		m_player_score.SetVal(m_examiner_bonus);
 		int enemy_bonus = AppBattleData.GetWaveEnemyExaminerBonusInGame(wave_index);
 		AppModuleSpriteHelper.SetDigitsSpriteName(enemy_bonus, CALCULATE_START_SCORE_ENEMY.GetGaugeObjects(), "uco_spl", false, false, null, null, true, false, null);
 
@@ -455,7 +455,7 @@ public class AppBattleExaminerReactionComponent : aeMonoBehaviourBase
 		}
 		// The log shows the same five-part total that was passed to the examiner bonus
 		// calculation.
-		m_log_player_score.SetScore(score + lv_bonus + fav_bonus + attr_bonus + skill_bonus);
+		m_log_player_score.SetVal(score + lv_bonus + fav_bonus + attr_bonus + skill_bonus);
 		LOG_ENEMY.atlas = AppBattleObject.GetEnemyUnitController().GetMainUnit().GetAtlas();
 		LOG_ENEMY.spriteName = AppModuleUnitHelper.GetCutInSpriteName(enemy_master);
 		AppModuleSpriteHelper.SetDigitsSpriteName(AppBattleData.GetWaveEnemyScoreInGame(wave_index), LOG_SCORE_ENEMY.GetGaugeObjects(), "uco_spl", false, false, null, null, true, false, null);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using data_table;
 using aeNGUI;
 using aeAnimationEngine;
 using aeUnityEngine;
@@ -45,7 +44,7 @@ public class AppBattleFeverGaugeComponent : AppBattleGaugeComponent
 	void Update()
 	{
 		if( m_limit_time > 0.0f ){
-			m_timer+=aeSpeedRate.GetDeltaTime( aeSpeedRate.eType.Battle );
+			m_timer+=aeSpeedRate.GetDeltaTime( aeSpeedRate.eType.BATTLE );
 			float rate = m_timer / m_limit_time;
 			// Clamping to 1 lands the fill exactly on the target, and a negative limit time stops
 			// further updates.

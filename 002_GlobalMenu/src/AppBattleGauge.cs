@@ -107,7 +107,7 @@ public class AppBattleGauge : aeObjectTask
             return;
         }
 
-        m_timer += aeSpeedRate.GetDeltaTime( aeSpeedRate.eType.Normal );
+        m_timer += aeSpeedRate.GetDeltaTime( aeSpeedRate.eType.NORMAL );
 
         // Each frame lerps from the sprite's current fill, not from a fixed start. The movement is
         // therefore front-loaded and lands on the target when m_timer reaches m_time_max. For

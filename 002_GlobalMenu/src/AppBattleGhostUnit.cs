@@ -4,9 +4,9 @@ public class AppBattleGhostUnit : AppBattleEnemyUnit
 {
 	public AppBattleGhostUnit()
 	{
-        m_flag.On(FLAG.IS_SMALL_HP);
+        m_flag.On((int)eFlag.EnemyUnit);
         // Ghosts keep the enemy flags and also carry the ghost flag.
-        m_flag.On(FLAG.IS_GHOST);
+        m_flag.On((int)eFlag.GhostUnit);
     }
 
 	override public void Dispose()
@@ -23,7 +23,7 @@ public class AppBattleGhostUnit : AppBattleEnemyUnit
 	{
 		InitializeFromUserData(user_data);
 		m_controller = controller;
-		SetState(STATE.EVENT_BATTLE_START_WAIT);
+		SetState(0);
 	}
 
 	override public UIAtlas GetAtlas()
@@ -51,6 +51,6 @@ public class AppBattleGhostUnit : AppBattleEnemyUnit
         // null atlas.
         m_atlas = aeGameObject.GetComponent<UIAtlas>(main);
         LoadCompleted();
-        SetState(STATE.EVENT_BATTLE_START_WAIT);
+        SetState(0);
     }
 }

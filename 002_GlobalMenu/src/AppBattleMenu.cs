@@ -471,15 +471,15 @@ public class AppBattleMenu : aeObjectTaskExtend
 	{
 		switch( msg )
 		{
-		case eStateMsg.PAUSE_ENTER:											// ポーズ開始.
+		case eStateMsg.Initialize:											// ポーズ開始.
 			aeGameObject.SetActive( AppBattleObject.GetMenuComponent().GetListObject(), true );
 			AppButtonEventManager.Instance().SetEnableGroup( 7, true );
 			break;
 
-		case eStateMsg.PAUSE_EXECUTION:										// ポーズ中.
+		case eStateMsg.Execution:										// ポーズ中.
 			break;
 
-		case eStateMsg.PAUSE_QUIT:											// ポーズ終了.
+		case eStateMsg.Terminate:											// ポーズ終了.
 			AppButtonEventManager.Instance().SetEnableGroup( 7, false );
 			break;
 		}
@@ -494,18 +494,18 @@ public class AppBattleMenu : aeObjectTaskExtend
 		switch( msg )
 		{
 		// ポーズ開始.
-		case eStateMsg.PAUSE_ENTER:
+		case eStateMsg.Initialize:
 			aeGameObject.SetActive( AppBattleObject.GetMenuComponent().GetSettingObject(), true );
 			aeGameObject.SetActive( AppBattleObject.GetMenuComponent().GetListObject(), false );
 			AppButtonEventManager.Instance().SetEnableGroup( 8, true );
 			break;
 
 		// ポーズ中.
-		case eStateMsg.PAUSE_EXECUTION:
+		case eStateMsg.Execution:
 			break;
 
 		// ポーズ終了.
-		case eStateMsg.PAUSE_QUIT:
+		case eStateMsg.Terminate:
 			aeGameObject.SetActive( AppBattleObject.GetMenuComponent().GetSettingObject(), false );
 			AppButtonEventManager.Instance().SetEnableGroup( 8, false );
 			break;
@@ -520,7 +520,7 @@ public class AppBattleMenu : aeObjectTaskExtend
 	{
 		switch( msg )
 		{
-		case eStateMsg.PAUSE_EXECUTION:			// ポーズ中.
+		case eStateMsg.Execution:			// ポーズ中.
 			{
 				// Step 0 only advances, so the popup opens on the next frame; step 1 shows it once
 				// and then leaves m_rno0 at 2.
@@ -557,9 +557,9 @@ public class AppBattleMenu : aeObjectTaskExtend
 			}
 			break;
 
-		case eStateMsg.PAUSE_ENTER:				// ポーズ開始.
+		case eStateMsg.Initialize:				// ポーズ開始.
 			break;
-		case eStateMsg.PAUSE_QUIT:				// ポーズ終了.
+		case eStateMsg.Terminate:				// ポーズ終了.
 			break;
 		};
 	}
@@ -572,7 +572,7 @@ public class AppBattleMenu : aeObjectTaskExtend
 	{
 		switch( msg )
 		{
-		case eStateMsg.PAUSE_EXECUTION:			// ポーズ中.
+		case eStateMsg.Execution:			// ポーズ中.
 			// Step 2 waits until RewardOK moves m_rno0 to 3, which returns to the list.
 			switch( m_rno0 )
 			{
@@ -598,9 +598,9 @@ public class AppBattleMenu : aeObjectTaskExtend
 			}
 			break;
 
-		case eStateMsg.PAUSE_ENTER:				// ポーズ開始.
+		case eStateMsg.Initialize:				// ポーズ開始.
 			break;
-		case eStateMsg.PAUSE_QUIT:				// ポーズ終了.	
+		case eStateMsg.Terminate:				// ポーズ終了.	
 			break;
 		};
 	}

@@ -70,7 +70,7 @@ public class AppBattleMenuListComponent : aeMonoBehaviourBase
 			{
 				// A disabled button gets the disable colour; an enabled one goes back to the
 				// normal mode.
-				style.SetButtonModeColor( !bEnable ? AppButtonStyleComponent.eButtonMode.DISABLE : AppButtonStyleComponent.eButtonMode.NONE );
+				style.SetButtonModeColor( !bEnable ? AppButtonStyleComponent.eButtonMode.Negative : AppButtonStyleComponent.eButtonMode.Normal );
 			}
 		}
 	}

@@ -877,7 +877,7 @@ public class AppBattleObject : aeBase
 			m_player_score = new AppBattleScore();
 			// Requires the in-game component; the score counter takes its digit objects, timing,
 			// comma use and sprite from the scene's score component.
-			m_player_score.Create( m_in_game_com.GetPlayerScoreComponent().GetGaugeObjects(), m_in_game_com.GetPlayerScoreComponent().GetPlayTime(), m_in_game_com.GetPlayerScoreComponent().IsComma(), m_in_game_com.GetPlayerScoreComponent().GetSpriteName(), aeSpeedRate.eType.Battle ) ;
+			m_player_score.Create( m_in_game_com.GetPlayerScoreComponent().GetGaugeObjects(), m_in_game_com.GetPlayerScoreComponent().GetPlayTime(), m_in_game_com.GetPlayerScoreComponent().IsComma(), m_in_game_com.GetPlayerScoreComponent().GetSpriteName(), aeSpeedRate.eType.BATTLE ) ;
 		}
 	}
 	public static GameObject[] GetPlayerScoreObjects()
@@ -955,7 +955,7 @@ public class AppBattleObject : aeBase
 	{
 		// Calls before the in-game component is set are ignored.
 		if( null != m_in_game_com ) {
-			m_in_game_com.GetPlayerTensionGaugeComponent().SetCondition( condition );
+			m_in_game_com.GetPlayerTensionGaugeComponent().SetCondition( condition, null );
 		}
 	}
 	public static void ChangeTensionGaugeCondition( bool bEnemy, AppBattleUnitCondition.eCondition condition, AppBattleUnitCondition.eConditionChange change, string resourceId )
@@ -1000,7 +1000,7 @@ public class AppBattleObject : aeBase
 	{
 		if( null == m_good_chain ) {
 			m_good_chain = new AppBattleChain();
-			m_good_chain.Create( m_in_game_com.GetGoodChainComponent().GetGaugeObjects(), m_in_game_com.GetGoodChainComponent().GetPlayTime(), m_in_game_com.GetGoodChainComponent().IsComma(), m_in_game_com.GetGoodChainComponent().GetSpriteName(), aeSpeedRate.eType.Battle ) ;
+			m_good_chain.Create( m_in_game_com.GetGoodChainComponent().GetGaugeObjects(), m_in_game_com.GetGoodChainComponent().GetPlayTime(), m_in_game_com.GetGoodChainComponent().IsComma(), m_in_game_com.GetGoodChainComponent().GetSpriteName(), aeSpeedRate.eType.BATTLE ) ;
 		}
 	}
 	public static AppBattleChain GetGoodChain()
@@ -1018,7 +1018,7 @@ public class AppBattleObject : aeBase
 	{
 		if( null == m_excellent_chain ) {
 			m_excellent_chain = new AppBattleExcellentChain();
-			m_excellent_chain.Create( m_in_game_com.GetExcellentChainComponent().GetGaugeObjects(), m_in_game_com.GetExcellentChainComponent().GetPlayTime(), m_in_game_com.GetExcellentChainComponent().IsComma(), m_in_game_com.GetExcellentChainComponent().GetSpriteName(), aeSpeedRate.eType.Battle ) ;
+			m_excellent_chain.Create( m_in_game_com.GetExcellentChainComponent().GetGaugeObjects(), m_in_game_com.GetExcellentChainComponent().GetPlayTime(), m_in_game_com.GetExcellentChainComponent().IsComma(), m_in_game_com.GetExcellentChainComponent().GetSpriteName(), aeSpeedRate.eType.BATTLE ) ;
 		}
 	}
 	public static AppBattleExcellentChain GetExcellentChain()
@@ -1042,7 +1042,7 @@ public class AppBattleObject : aeBase
 	{
 		if( null == m_enemy_score ) {
 			m_enemy_score = new AppBattleScore();
-			m_enemy_score.Create( m_in_game_com.GetEnemyScoreComponent().GetGaugeObjects(), m_in_game_com.GetEnemyScoreComponent().GetPlayTime(), m_in_game_com.GetEnemyScoreComponent().IsComma(), m_in_game_com.GetEnemyScoreComponent().GetSpriteName(), aeSpeedRate.eType.Battle ) ;
+			m_enemy_score.Create( m_in_game_com.GetEnemyScoreComponent().GetGaugeObjects(), m_in_game_com.GetEnemyScoreComponent().GetPlayTime(), m_in_game_com.GetEnemyScoreComponent().IsComma(), m_in_game_com.GetEnemyScoreComponent().GetSpriteName(), aeSpeedRate.eType.BATTLE ) ;
 		}
 	}
 	public static GameObject GetEnemyScoreObject()
@@ -1072,7 +1072,7 @@ public class AppBattleObject : aeBase
 	public static void CreateSerifComponent()
 	{
 		if( null == m_serif_component ) {
-			GameObject serif_load = aeResource.Load<GameObject>( aeResource.eArrangement.Card, "Prefabs/Battle/CharacterSerif", true ) ;
+			GameObject serif_load = aeResource.Load<GameObject>( "Prefabs/Battle/CharacterSerif", true ) ;
 			if( serif_load != null ) {
 				// The serif prefab is parented to the rack object, so CreateRackObject must run
 				// first; if the load fails the component stays null and a later call retries.
@@ -1670,7 +1670,7 @@ public class AppBattleObject : aeBase
 		bool bPause = false ;
 		// Only the menu pause level counts; other pause values reported by the task manager leave
 		// animations running.
-		if( aeObjectTaskManager.GetInstance().GetPause() == aeObjectTaskManager.UPDATE_MENU ) {
+		if( aeObjectTaskManager.GetInstance().GetPause() == (int)AppBattleScene.eTaskPause.Menu ) {
 			// menu pause.
 			bPause = true ;
 		}
@@ -1783,7 +1783,7 @@ public class AppBattleObject : aeBase
 	}
 
 	// チュートリアル演出画像.
-	public static AppModuleTutorialAtlasLocation.Data[] GetTutorialImageDataArray( int location, int info_no )
+	public static AppModuleTutorialAtlasLocation.Data[] GetTutorialImageDataArray( int location, int info_no = 0 )
 	{
 		AppModuleTutorialAtlasLocation.Data[]	data = null ;
 		if( null != m_tutorial_data ) {

@@ -332,8 +332,8 @@ public class AppBattleRackGuide : aeObjectTaskExtend
 	{
 		switch(msg)
 		{
-		case eStateMsg.Init:	break;
-		case eStateMsg.Idle:	break;
+		case eStateMsg.Initialize:	break;
+		case eStateMsg.Execution:	break;
 		}
 	}
 	/**
@@ -343,9 +343,9 @@ public class AppBattleRackGuide : aeObjectTaskExtend
 	{
 		switch(msg)
 		{
-		case eStateMsg.Init:
+		case eStateMsg.Initialize:
 			break;
-		case eStateMsg.Idle:
+		case eStateMsg.Execution:
 			// With no animation assigned this moves to Idling on the first Idle message.
 			if( m_animation == null || m_animation.IsPlayEnd() == true)
 			{
@@ -361,9 +361,9 @@ public class AppBattleRackGuide : aeObjectTaskExtend
 	{
 		switch(msg)
 		{
-		case eStateMsg.Init:
+		case eStateMsg.Initialize:
 			break;
-		case eStateMsg.Idle:
+		case eStateMsg.Execution:
 			// Waits for m_rno1 to be 0; only ParamInitialize resets it here, and nothing shown
 			// changes it.
 			if( m_rno1 == 0)
@@ -383,9 +383,9 @@ public class AppBattleRackGuide : aeObjectTaskExtend
 	{
 		switch(msg)
 		{
-		case eStateMsg.Init:
+		case eStateMsg.Initialize:
 			break;
-		case eStateMsg.Idle:
+		case eStateMsg.Execution:
 			if( m_animation == null || m_animation.IsPlayEnd() == true)
 			{
 				SetState( (int)eState.Idling);

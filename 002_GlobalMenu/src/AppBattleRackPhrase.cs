@@ -518,8 +518,8 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
   {
     switch (msg)
     {
-      case aeObjectTaskExtend.eStateMsg.eStateMsg_Enter:
-      case aeObjectTaskExtend.eStateMsg.eStateMsg_Condition:
+      case aeObjectTaskExtend.eStateMsg.Initialize:
+      case aeObjectTaskExtend.eStateMsg.PreExecution:
         break;
     }
   }
@@ -778,7 +778,7 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
   {
     if (!this.IsSetup() || this.IsComplete())
       return;
-    float deltaTime = aeSpeedRate.GetDeltaTime(aeSpeedRate.eType.Battle);
+    float deltaTime = aeSpeedRate.GetDeltaTime(aeSpeedRate.eType.BATTLE);
     this.m_play_timer += deltaTime;
     // Walks backwards so RemoveAt does not skip the next entry.
     for (int index1 = this.m_play_point_list.Count - 1; index1 >= 0; --index1)

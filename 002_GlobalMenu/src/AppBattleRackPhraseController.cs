@@ -261,7 +261,7 @@ public class AppBattleRackPhraseController : aeObjectTaskExtend
             m_input_timing_effect = new AppBattleInputTimingEffectComponent[INPUT_TIMING_EFFECT_NUM];
             for (int i = 0; i < m_input_timing_effect.Length; i++)
             {
-                GameObject obj = aeGameObject.Copy((GameObject)AppBattleObject.GetBattleResource().GetResource<GameObject>("Prefabs/Battle/EffectAnim"));
+                GameObject obj = aeGameObject.Copy<GameObject>((GameObject)AppBattleObject.GetBattleResource().GetResource<GameObject>("Prefabs/Battle/EffectAnim"));
                 aeGameObject.AddChild(AppBattleObject.GetRackObject(), obj);
                 aeGameObject.SetLocalScale(obj, Vector3.one);
                 m_input_timing_effect[i] = aeGameObject.GetComponent<AppBattleInputTimingEffectComponent>(obj);
@@ -387,7 +387,7 @@ public class AppBattleRackPhraseController : aeObjectTaskExtend
 
     private AppBattleInputResultComponent CreateTouchJudgementComponent()
     {
-        GameObject obj = aeGameObject.Copy(AppBattleObject.GetBattleResource().GetResource<GameObject>("Prefabs/Battle/Input/InputResult"));
+        GameObject obj = aeGameObject.Copy<GameObject>(AppBattleObject.GetBattleResource().GetResource<GameObject>("Prefabs/Battle/Input/InputResult"));
         AppBattleInputResultComponent comp = aeGameObject.GetComponent<AppBattleInputResultComponent>(obj);
         comp.Setup();
         return comp;
@@ -395,7 +395,7 @@ public class AppBattleRackPhraseController : aeObjectTaskExtend
 
     private AppBattleLongTapComponent CreateLongTapComponent()
     {
-        GameObject obj = aeGameObject.Copy(AppBattleObject.GetBattleResource().GetResource<GameObject>("Prefabs/Battle/Input/LongTap"));
+        GameObject obj = aeGameObject.Copy<GameObject>(AppBattleObject.GetBattleResource().GetResource<GameObject>("Prefabs/Battle/Input/LongTap"));
         AppBattleLongTapComponent comp = aeGameObject.GetComponent<AppBattleLongTapComponent>(obj);
         comp.Setup();
         return comp;
@@ -1331,7 +1331,7 @@ public class AppBattleRackPhraseController : aeObjectTaskExtend
             {
                 // Fades at 1/0.3 per second, so a full opacity of 1 reaches 0 after about 0.3 s of
                 // game time, for example about 18 frames at 60 fps.
-                opacity -= (1f / FEVER_FADE_TIME) * aeSpeedRate.GetDeltaTime(aeSpeedRate.eType.Game);
+                opacity -= (1f / FEVER_FADE_TIME) * aeSpeedRate.GetDeltaTime(aeSpeedRate.eType.GAME);
                 AppBattleObject.GetPanelSSComponent().SetOpacityFevering(opacity);
             }
         }
@@ -1353,7 +1353,7 @@ public class AppBattleRackPhraseController : aeObjectTaskExtend
     {
         switch (msg)
         {
-            case eStateMsg.eStateMsg_StartState:
+            case eStateMsg.Initialize:
                 {
                     if (m_state == eState.Wait)
                     {
@@ -1362,7 +1362,7 @@ public class AppBattleRackPhraseController : aeObjectTaskExtend
                 }
                 break;
 
-            case eStateMsg.eStateMsg_Execution:
+            case eStateMsg.Execution:
                 break;
         }
     }
@@ -2446,9 +2446,9 @@ public class AppBattleRackPhraseController : aeObjectTaskExtend
         m_continuity_success_count = 0;
         m_continuity_miss_count++;
 
-        // A missed marker with no input is judged Miss and a wrong input Bad, and each is counted
+        // A missed marker with no input is judged Miss and a wrong input None, and each is counted
         // separately.
-        AppBattleRule.InputResult result = (bNoInput) ? AppBattleRule.InputResult.Miss : AppBattleRule.InputResult.Bad;
+        AppBattleRule.InputResult result = (bNoInput) ? AppBattleRule.InputResult.Miss : AppBattleRule.InputResult.None;
         if (bNoInput == false)
         {
             m_input_miss_count++;

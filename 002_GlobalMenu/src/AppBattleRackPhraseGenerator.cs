@@ -122,7 +122,7 @@ public class AppBattleRackPhraseGenerator : aeBase
 			return m_cache[index];
 		}
 
-		AppBattlePhraseWaveMasterData data = AppBattleData.GetPhraseMasterData(int.Parse( index ));
+		AppPhraseDataMasterData data = AppBattleData.GetPhraseMasterData(int.Parse( index ));
 		// The stored data is Base64 text holding a packed binary stream. Generator reads it
 		// strictly in order, so every field width below must match the writer exactly.
 		stPhraseWorkData[] result = Generator( System.Convert.FromBase64String( data.GetData() ) );

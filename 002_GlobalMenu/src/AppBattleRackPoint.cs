@@ -1159,10 +1159,10 @@ public class AppBattleRackPoint : aeObjectTaskExtend
 	protected virtual void StateWait(eStateMsg msg)
 	{
 		switch (msg) {
-			case eStateMsg.State_Init:
+			case eStateMsg.Initialize:
 				break;
 				
-			case eStateMsg.State_Execution:
+			case eStateMsg.Execution:
 				break;
 		}
 	}
@@ -1640,7 +1640,7 @@ public class AppBattleRackPoint : aeObjectTaskExtend
 	protected virtual void StatePlay(eStateMsg msg)
 	{
 		switch(msg) {
-		case eStateMsg.State_Init:
+		case eStateMsg.Initialize:
 			m_rno1 = 0;
 			m_fro1 = 0.0f;
 			m_input_ofs = 0;
@@ -1648,7 +1648,7 @@ public class AppBattleRackPoint : aeObjectTaskExtend
 			SetDefaultColor();
 			break;
 			
-		case eStateMsg.State_Execution:
+		case eStateMsg.Execution:
 			if (IsHalt()) { break; }
 			
 			switch(m_rno1) {
@@ -1747,14 +1747,14 @@ public class AppBattleRackPoint : aeObjectTaskExtend
 	protected virtual void StatePlayComplete(eStateMsg msg)
 	{
 		switch (msg) {
-			case eStateMsg.State_Init:
+			case eStateMsg.Initialize:
 				{
 					m_flag.Off((int)eFlag.InputTiming);
 					SetHide();
 				}
 				break;
 				
-			case eStateMsg.State_Execution:
+			case eStateMsg.Execution:
 				{
 				}
 				break;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using aeFramework;
 using aeAnimationEngine;
 
 /// <summary>
@@ -93,7 +92,7 @@ public class AppBattleResultItemOpenComponent : aeMonoBehaviourBase
 		if( m_gimmick == null )
 		{
 			m_gimmick = aeGameObject.GetComponent<AppModuleGimmickNewItemComponent>(aeResource.Load<GameObject>(
-				aeResource.eCategory.Battle,"Prefabs/UI/NewItemGet", true)
+				"Prefabs/UI/NewItemGet", true)
 			);
 			// Puts the effect on the in-game UI panel so it draws through the 2D camera.
 			long id = aeLayerManager.Regist("__aeUIRoot","__aeCamera2D",AppBattleObject.INGAME_PANEL_NAME);

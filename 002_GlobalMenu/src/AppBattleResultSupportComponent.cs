@@ -1,6 +1,4 @@
 using UnityEngine;
-using aeFramework;
-using AppDefine;
 
 /// <summary>
 /// バトルサポート結果（サポート申請のみ）のコンポーネント
@@ -117,7 +115,7 @@ public class AppBattleResultSupportComponent : aeMonoBehaviourBase
 			AppButtonStyleComponent btn_style = aeGameObject.GetComponent<AppButtonStyleComponent>(NO_BUTTONS);
 			if (btn_style != null) {
 				btn_style.SetLabelText(0, AppLocalize.GetInstance().GetMsg(2602));  // OK
-				btn_style.SetButtonMode(AppButtonStyleComponent.eButtonMode.Positive);
+				btn_style.SetButtonMode(AppButtonStyleComponent.eButtonMode.Positive, false);
 			}
 		}
 		else if (is_full_unit == true) {
@@ -126,7 +124,7 @@ public class AppBattleResultSupportComponent : aeMonoBehaviourBase
 			AppButtonStyleComponent btn_style = aeGameObject.GetComponent<AppButtonStyleComponent>(NO_BUTTONS);
 			if (btn_style != null) {
 				btn_style.SetLabelText(0, AppLocalize.GetInstance().GetMsg(2602));  // OK
-				btn_style.SetButtonMode(AppButtonStyleComponent.eButtonMode.Positive);
+				btn_style.SetButtonMode(AppButtonStyleComponent.eButtonMode.Positive, false);
 			}
 		}
 		else if (is_full_request == true) {
@@ -135,7 +133,7 @@ public class AppBattleResultSupportComponent : aeMonoBehaviourBase
 			AppButtonStyleComponent btn_style = aeGameObject.GetComponent<AppButtonStyleComponent>(NO_BUTTONS);
 			if (btn_style != null) {
 				btn_style.SetLabelText(0, AppLocalize.GetInstance().GetMsg(2602));  // OK
-				btn_style.SetButtonMode(AppButtonStyleComponent.eButtonMode.Positive);
+				btn_style.SetButtonMode(AppButtonStyleComponent.eButtonMode.Positive, false);
 			}
 		}
 

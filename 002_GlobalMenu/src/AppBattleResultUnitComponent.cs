@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using aeFramework;
 using aeAnimationEngine;
 
 /// <summary>
@@ -266,7 +265,7 @@ public class AppBattleResultUnitComponent : aeMonoBehaviourBase
 	{
 		if( obj == null ) return;
 		aeGameObject.SetActive(obj,false);
-		aeGameObjectCache.Regist(aeGameObjectCache.eCacheType.BattleResultUnit,CACHE_NAME_LV_UP,obj);
+		aeGameObjectCache.Regist((int)aeGameObjectCache.eTag.UIAnimation,CACHE_NAME_LV_UP,obj);
 	}
 	
 	/// <summary>

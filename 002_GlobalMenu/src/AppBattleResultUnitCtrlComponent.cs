@@ -1,5 +1,4 @@
 using UnityEngine;
-using aeFramework;
 
 /// <summary>
 /// 各ユニットの詳細のコントローラー.

@@ -392,7 +392,7 @@ public class AppBattleResultUserCtrlComponent : aeMonoBehaviourBase
 				
 				for(int i=0;i<m_item_object.Length;++i)
 				{
-					if(table.ITEM_RECT_TYPE==aeUITableViewComponent.eItemRectType.GACHA)
+					if(table.ITEM_RECT_TYPE==aeUITableViewComponent.eItemRectType.AppointSize)
 					{
 						GameObject [] child = aeGameObject.GetChildObejcts(m_item_object[i]);
 						foreach(GameObject obj in child)

@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using aeJson;
 using aeLocalDb;
+using Mono.Data.Sqlite;
 
 //----------------------------------------------------------------------------
 /**

@@ -433,7 +433,7 @@ public class AppBattleSSViewComponent : aeMonoBehaviourBase {
 			return;
 		}
 
-		m_controllers[ ( int )eController.Parent1 ].Create( ( int )eKey.ReadyGo, aeGameObject.Copy( AppBattleObject.GetBattleResource().GetResource<GameObject>( READY_GO_PATH ) ), m_parent_objs[ ( int )eObject.Parent1 ] );
+		m_controllers[ ( int )eController.Parent1 ].Create( ( int )eKey.ReadyGo, aeGameObject.Copy<GameObject>( AppBattleObject.GetBattleResource().GetResource<GameObject>( READY_GO_PATH ) ), m_parent_objs[ ( int )eObject.Parent1 ] );
 	}
 
 	// PlayReadyGo
@@ -473,9 +473,9 @@ public class AppBattleSSViewComponent : aeMonoBehaviourBase {
 			return;
 		}
 
-		m_controllers[ ( int )eController.Parent5 ].Create( ( int )eKey.ExaminerAppear1, aeGameObject.Copy( AppBattleObject.GetBattleResource().GetResource<GameObject>( EXAMINER_APPEAR_PATH_1 ) ), m_parent_objs[ ( int )eObject.Parent5 ] );
-		m_controllers[ ( int )eController.Parent6 ].Create( ( int )eKey.ExaminerAppear2, aeGameObject.Copy( AppBattleObject.GetBattleResource().GetResource<GameObject>( EXAMINER_APPEAR_PATH_2 ) ), m_parent_objs[ ( int )eObject.Parent6 ] );
-		m_controllers[ ( int )eController.Parent7 ].Create( ( int )eKey.ExaminerAppear3, aeGameObject.Copy( AppBattleObject.GetBattleResource().GetResource<GameObject>( EXAMINER_APPEAR_PATH_3 ) ), m_parent_objs[ ( int )eObject.Parent7 ] );
+		m_controllers[ ( int )eController.Parent5 ].Create( ( int )eKey.ExaminerAppear1, aeGameObject.Copy<GameObject>( AppBattleObject.GetBattleResource().GetResource<GameObject>( EXAMINER_APPEAR_PATH_1 ) ), m_parent_objs[ ( int )eObject.Parent5 ] );
+		m_controllers[ ( int )eController.Parent6 ].Create( ( int )eKey.ExaminerAppear2, aeGameObject.Copy<GameObject>( AppBattleObject.GetBattleResource().GetResource<GameObject>( EXAMINER_APPEAR_PATH_2 ) ), m_parent_objs[ ( int )eObject.Parent6 ] );
+		m_controllers[ ( int )eController.Parent7 ].Create( ( int )eKey.ExaminerAppear3, aeGameObject.Copy<GameObject>( AppBattleObject.GetBattleResource().GetResource<GameObject>( EXAMINER_APPEAR_PATH_3 ) ), m_parent_objs[ ( int )eObject.Parent7 ] );
 	}
 
 	// PlayExaminerAppear
@@ -592,10 +592,10 @@ public class AppBattleSSViewComponent : aeMonoBehaviourBase {
 		// The four theme parts each take their own layer, Parent1 to Parent4. VS uses the same
 		// layers, so the two cannot be shown at the same time without replacing each other's
 		// parts.
-		m_controllers[ ( int )eController.Parent1 ].Create( ( int )eKey.CookThemeView1, aeGameObject.Copy( AppBattleObject.GetBattleResource().GetResource<GameObject>( COOKTHEME_VIEW_PATH_1 ) ), m_parent_objs[ ( int )eObject.Parent1 ] );
-		m_controllers[ ( int )eController.Parent2 ].Create( ( int )eKey.CookThemeView2, aeGameObject.Copy( AppBattleObject.GetBattleResource().GetResource<GameObject>( COOKTHEME_VIEW_PATH_2 ) ), m_parent_objs[ ( int )eObject.Parent2 ] );
-		m_controllers[ ( int )eController.Parent3 ].Create( ( int )eKey.CookThemeView3, aeGameObject.Copy( AppBattleObject.GetBattleResource().GetResource<GameObject>( COOKTHEME_VIEW_PATH_3 ) ), m_parent_objs[ ( int )eObject.Parent3 ] );
-		m_controllers[ ( int )eController.Parent4 ].Create( ( int )eKey.CookThemeView4, aeGameObject.Copy( AppBattleObject.GetBattleResource().GetResource<GameObject>( COOKTHEME_VIEW_PATH_4 ) ), m_parent_objs[ ( int )eObject.Parent4 ] );
+		m_controllers[ ( int )eController.Parent1 ].Create( ( int )eKey.CookThemeView1, aeGameObject.Copy<GameObject>( AppBattleObject.GetBattleResource().GetResource<GameObject>( COOKTHEME_VIEW_PATH_1 ) ), m_parent_objs[ ( int )eObject.Parent1 ] );
+		m_controllers[ ( int )eController.Parent2 ].Create( ( int )eKey.CookThemeView2, aeGameObject.Copy<GameObject>( AppBattleObject.GetBattleResource().GetResource<GameObject>( COOKTHEME_VIEW_PATH_2 ) ), m_parent_objs[ ( int )eObject.Parent2 ] );
+		m_controllers[ ( int )eController.Parent3 ].Create( ( int )eKey.CookThemeView3, aeGameObject.Copy<GameObject>( AppBattleObject.GetBattleResource().GetResource<GameObject>( COOKTHEME_VIEW_PATH_3 ) ), m_parent_objs[ ( int )eObject.Parent3 ] );
+		m_controllers[ ( int )eController.Parent4 ].Create( ( int )eKey.CookThemeView4, aeGameObject.Copy<GameObject>( AppBattleObject.GetBattleResource().GetResource<GameObject>( COOKTHEME_VIEW_PATH_4 ) ), m_parent_objs[ ( int )eObject.Parent4 ] );
 	}
 
 	// PlayCookThemeView
@@ -710,7 +710,7 @@ public class AppBattleSSViewComponent : aeMonoBehaviourBase {
 			return;
 		}
 
-		m_controllers[ ( int )eController.Parent5 ].Create( ( int )eKey.EnemyAppear, aeGameObject.Copy( AppBattleObject.GetBattleResource().GetResource<GameObject>( ENEMY_APPEAR_PATH ) ), m_parent_objs[ ( int )eObject.Parent5 ] );
+		m_controllers[ ( int )eController.Parent5 ].Create( ( int )eKey.EnemyAppear, aeGameObject.Copy<GameObject>( AppBattleObject.GetBattleResource().GetResource<GameObject>( ENEMY_APPEAR_PATH ) ), m_parent_objs[ ( int )eObject.Parent5 ] );
 	}
 	
 	// PlayEnemyAppear
@@ -770,10 +770,10 @@ public class AppBattleSSViewComponent : aeMonoBehaviourBase {
 			return;
 		}
 		
-		m_controllers[ ( int )eController.Parent1 ].Create( ( int )eKey.VS1, aeGameObject.Copy( AppBattleObject.GetBattleResource().GetResource<GameObject>( VS_PATH_1 ) ), m_parent_objs[ ( int )eObject.Parent1 ] );
-		m_controllers[ ( int )eController.Parent2 ].Create( ( int )eKey.VS2, aeGameObject.Copy( AppBattleObject.GetBattleResource().GetResource<GameObject>( VS_PATH_2 ) ), m_parent_objs[ ( int )eObject.Parent2 ] );
-		m_controllers[ ( int )eController.Parent3 ].Create( ( int )eKey.VS3, aeGameObject.Copy( AppBattleObject.GetBattleResource().GetResource<GameObject>( VS_PATH_3 ) ), m_parent_objs[ ( int )eObject.Parent3 ] );
-		m_controllers[ ( int )eController.Parent4 ].Create( ( int )eKey.VS4, aeGameObject.Copy( AppBattleObject.GetBattleResource().GetResource<GameObject>( VS_PATH_4 ) ), m_parent_objs[ ( int )eObject.Parent4 ] );
+		m_controllers[ ( int )eController.Parent1 ].Create( ( int )eKey.VS1, aeGameObject.Copy<GameObject>( AppBattleObject.GetBattleResource().GetResource<GameObject>( VS_PATH_1 ) ), m_parent_objs[ ( int )eObject.Parent1 ] );
+		m_controllers[ ( int )eController.Parent2 ].Create( ( int )eKey.VS2, aeGameObject.Copy<GameObject>( AppBattleObject.GetBattleResource().GetResource<GameObject>( VS_PATH_2 ) ), m_parent_objs[ ( int )eObject.Parent2 ] );
+		m_controllers[ ( int )eController.Parent3 ].Create( ( int )eKey.VS3, aeGameObject.Copy<GameObject>( AppBattleObject.GetBattleResource().GetResource<GameObject>( VS_PATH_3 ) ), m_parent_objs[ ( int )eObject.Parent3 ] );
+		m_controllers[ ( int )eController.Parent4 ].Create( ( int )eKey.VS4, aeGameObject.Copy<GameObject>( AppBattleObject.GetBattleResource().GetResource<GameObject>( VS_PATH_4 ) ), m_parent_objs[ ( int )eObject.Parent4 ] );
 	}
 
 	// PlayVs
@@ -815,19 +815,19 @@ public class AppBattleSSViewComponent : aeMonoBehaviourBase {
 				// Player slots are mapped from formation position to unit number. Front goes to
 				// PL1, Center to PL2 and Back to PL3, and the same mapping is used for the name
 				// plates and the win/lose art.
-				int ai_no = AppModuleUnitHelper.StrategyAI2No( AppModuleUnitHelper.eStrategyAI.Front );
+				int ai_no = 0;
 				sprite.atlas		= AppBattleObject.GetUnitController().GetUnit( ai_no ).GetAtlas();
 				sprite.sprite_name	= AppModuleUnitHelper.GetDetailSpriteName( AppBattleObject.GetUnitController().GetUnit( ai_no ).GetUnitUserData().GetMasterData() );
 				} break;
 			case ( int )eVSSprite3.PL2:
 			{
-				int ai_no = AppModuleUnitHelper.StrategyAI2No( AppModuleUnitHelper.eStrategyAI.Center );
+				int ai_no = 1;
 				sprite.atlas		= AppBattleObject.GetUnitController().GetUnit( ai_no ).GetAtlas();
 				sprite.sprite_name	= AppModuleUnitHelper.GetDetailSpriteName( AppBattleObject.GetUnitController().GetUnit( ai_no ).GetUnitUserData().GetMasterData() );
 				} break;
 			case ( int )eVSSprite3.PL3:
 			{
-				int ai_no = AppModuleUnitHelper.StrategyAI2No( AppModuleUnitHelper.eStrategyAI.Back );
+				int ai_no = 2;
 				sprite.atlas		= AppBattleObject.GetUnitController().GetUnit( ai_no ).GetAtlas();
 				sprite.sprite_name	= AppModuleUnitHelper.GetDetailSpriteName( AppBattleObject.GetUnitController().GetUnit( ai_no ).GetUnitUserData().GetMasterData() );
 				} break;
@@ -848,19 +848,19 @@ public class AppBattleSSViewComponent : aeMonoBehaviourBase {
 				break;
 			case ( int )eVSSprite4.PLName1:
 			{
-				int ai_no = AppModuleUnitHelper.StrategyAI2No( AppModuleUnitHelper.eStrategyAI.Front );
+				int ai_no = 0;
 				sprite.atlas		= AppBattleObject.GetUnitController().GetUnit( ai_no ).GetAtlas();
 				sprite.sprite_name	= AppModuleUnitHelper.GetNamePlateSpriteName( AppBattleObject.GetUnitController().GetUnit( ai_no ).GetUnitUserData().GetMasterData() );
 				} break;
 			case ( int )eVSSprite4.PLName2:
 			{
-				int ai_no = AppModuleUnitHelper.StrategyAI2No( AppModuleUnitHelper.eStrategyAI.Center );
+				int ai_no = 1;
 				sprite.atlas		= AppBattleObject.GetUnitController().GetUnit( ai_no ).GetAtlas();
 				sprite.sprite_name	= AppModuleUnitHelper.GetNamePlateSpriteName( AppBattleObject.GetUnitController().GetUnit( ai_no ).GetUnitUserData().GetMasterData() );
 				} break;
 			case ( int )eVSSprite4.PLName3:
 			{
-				int ai_no = AppModuleUnitHelper.StrategyAI2No( AppModuleUnitHelper.eStrategyAI.Back );
+				int ai_no = 2;
 				sprite.atlas		= AppBattleObject.GetUnitController().GetUnit( ai_no ).GetAtlas();
 				sprite.sprite_name	= AppModuleUnitHelper.GetNamePlateSpriteName( AppBattleObject.GetUnitController().GetUnit( ai_no ).GetUnitUserData().GetMasterData() );
 				} break;
@@ -919,7 +919,7 @@ public class AppBattleSSViewComponent : aeMonoBehaviourBase {
 			return;
 		}
 
-		m_controllers[ ( int )eController.Parent1 ].Create( ( int )eKey.MatchUp, aeGameObject.Copy( AppBattleObject.GetBattleResource().GetResource<GameObject>( MATCHUP_PATH ) ), m_parent_objs[ ( int )eObject.Parent1 ] );
+		m_controllers[ ( int )eController.Parent1 ].Create( ( int )eKey.MatchUp, aeGameObject.Copy<GameObject>( AppBattleObject.GetBattleResource().GetResource<GameObject>( MATCHUP_PATH ) ), m_parent_objs[ ( int )eObject.Parent1 ] );
 	}
 
 	// PlayMatchUp
@@ -957,7 +957,7 @@ public class AppBattleSSViewComponent : aeMonoBehaviourBase {
 		// building a second instance.
 		if( m_controllers[ ( int )eController.Parent1 ].IsExist( ( int )eKey.Process ) == false )
 		{
-			m_controllers[ ( int )eController.Parent1 ].Create( ( int )eKey.Process, aeGameObject.Copy( AppBattleObject.GetBattleResource().GetResource<GameObject>( PROCESS_START_PATH ) ), m_parent_objs[ ( int )eObject.Parent1 ] );
+			m_controllers[ ( int )eController.Parent1 ].Create( ( int )eKey.Process, aeGameObject.Copy<GameObject>( AppBattleObject.GetBattleResource().GetResource<GameObject>( PROCESS_START_PATH ) ), m_parent_objs[ ( int )eObject.Parent1 ] );
 		}
 	}
 
@@ -1008,17 +1008,17 @@ public class AppBattleSSViewComponent : aeMonoBehaviourBase {
 		// instances.
 		if( m_controllers[ ( int )eController.Parent1 ].IsExist( ( int )eKey.PEMatchUp1 ) == false )
 		{
-			m_controllers[ ( int )eController.Parent1 ].Create( ( int )eKey.PEMatchUp1, aeGameObject.Copy( AppBattleObject.GetBattleResource().GetResource<GameObject>( PE_MATCHUP_PATH_1 ) ), m_parent_objs[ ( int )eObject.Parent1 ] );
+			m_controllers[ ( int )eController.Parent1 ].Create( ( int )eKey.PEMatchUp1, aeGameObject.Copy<GameObject>( AppBattleObject.GetBattleResource().GetResource<GameObject>( PE_MATCHUP_PATH_1 ) ), m_parent_objs[ ( int )eObject.Parent1 ] );
 		}
 
 		if( m_controllers[ ( int )eController.Parent2 ].IsExist( ( int )eKey.PEMatchUp2 ) == false )
 		{
-			m_controllers[ ( int )eController.Parent2 ].Create( ( int )eKey.PEMatchUp2, aeGameObject.Copy( AppBattleObject.GetBattleResource().GetResource<GameObject>( PE_MATCHUP_PATH_2 ) ), m_parent_objs[ ( int )eObject.Parent2 ] );
+			m_controllers[ ( int )eController.Parent2 ].Create( ( int )eKey.PEMatchUp2, aeGameObject.Copy<GameObject>( AppBattleObject.GetBattleResource().GetResource<GameObject>( PE_MATCHUP_PATH_2 ) ), m_parent_objs[ ( int )eObject.Parent2 ] );
 		}
 
 		if( m_controllers[ ( int )eController.Parent3 ].IsExist( ( int )eKey.PEMatchUp3 ) == false )
 		{
-			m_controllers[ ( int )eController.Parent3 ].Create( ( int )eKey.PEMatchUp3, aeGameObject.Copy( AppBattleObject.GetBattleResource().GetResource<GameObject>( PE_MATCHUP_PATH_3 ) ), m_parent_objs[ ( int )eObject.Parent3 ] );
+			m_controllers[ ( int )eController.Parent3 ].Create( ( int )eKey.PEMatchUp3, aeGameObject.Copy<GameObject>( AppBattleObject.GetBattleResource().GetResource<GameObject>( PE_MATCHUP_PATH_3 ) ), m_parent_objs[ ( int )eObject.Parent3 ] );
 		}
 	}
 	
@@ -1153,12 +1153,12 @@ public class AppBattleSSViewComponent : aeMonoBehaviourBase {
 		// none exists.
 		if( m_controllers[ ( int )eController.Parent1 ].IsExist( ( int )eKey.Skill1 ) == false )
 		{
-			m_controllers[ ( int )eController.Parent1 ].Create( ( int )eKey.Skill1, aeGameObject.Copy( AppBattleObject.GetBattleResource().GetResource<GameObject>( SKILL_PATH_1 ) ), m_parent_objs[ ( int )eObject.Parent1 ] );
+			m_controllers[ ( int )eController.Parent1 ].Create( ( int )eKey.Skill1, aeGameObject.Copy<GameObject>( AppBattleObject.GetBattleResource().GetResource<GameObject>( SKILL_PATH_1 ) ), m_parent_objs[ ( int )eObject.Parent1 ] );
 		}
 
 		if( m_controllers[ ( int )eController.Parent2 ].IsExist( ( int )eKey.Skill2 ) == false )
 		{
-			m_controllers[ ( int )eController.Parent2 ].Create( ( int )eKey.Skill2, aeGameObject.Copy( AppBattleObject.GetBattleResource().GetResource<GameObject>( SKILL_PATH_2 ) ), m_parent_objs[ ( int )eObject.Parent2 ] );
+			m_controllers[ ( int )eController.Parent2 ].Create( ( int )eKey.Skill2, aeGameObject.Copy<GameObject>( AppBattleObject.GetBattleResource().GetResource<GameObject>( SKILL_PATH_2 ) ), m_parent_objs[ ( int )eObject.Parent2 ] );
 		}
 	}
 	
@@ -1651,21 +1651,21 @@ public class AppBattleSSViewComponent : aeMonoBehaviourBase {
 			{
 			case ( int )eWinLoseSprite1.PLUnit1:
 				{
-					int ai_no = AppModuleUnitHelper.StrategyAI2No( AppModuleUnitHelper.eStrategyAI.Front );
+					int ai_no = 0;
 					sprite.atlas = AppBattleObject.GetUnitController().GetUnit( ai_no ).GetAtlas();
 					sprite.sprite_name = AppModuleUnitHelper.GetDetailSpriteName( AppBattleObject.GetUnitController().GetUnit( ai_no ).GetUnitUserData().GetMasterData() );
 				}
 				break;
 			case ( int )eWinLoseSprite1.PLUnit2:
 				{
-					int ai_no = AppModuleUnitHelper.StrategyAI2No( AppModuleUnitHelper.eStrategyAI.Center );
+					int ai_no = 1;
 					sprite.atlas = AppBattleObject.GetUnitController().GetUnit( ai_no ).GetAtlas();
 					sprite.sprite_name = AppModuleUnitHelper.GetDetailSpriteName( AppBattleObject.GetUnitController().GetUnit( ai_no ).GetUnitUserData().GetMasterData() );
 				}
 				break;
 			case ( int )eWinLoseSprite1.PLUnit3:
 				{
-					int ai_no = AppModuleUnitHelper.StrategyAI2No( AppModuleUnitHelper.eStrategyAI.Back );
+					int ai_no = 2;
 					sprite.atlas = AppBattleObject.GetUnitController().GetUnit( ai_no ).GetAtlas();
 					sprite.sprite_name = AppModuleUnitHelper.GetDetailSpriteName( AppBattleObject.GetUnitController().GetUnit( ai_no ).GetUnitUserData().GetMasterData() );
 				}
@@ -1758,7 +1758,7 @@ public class AppBattleSSViewComponent : aeMonoBehaviourBase {
 
 		// Fever effects are parented to the battle background panel rather than to SSRoot, which
 		// puts them in that panel's layer.
-		m_controllers[ ( int )eController.Fever ].Create( ( int )eKey.Fever, aeGameObject.Copy( AppBattleObject.GetBattleResource().GetResource<GameObject>( FEVER_PATH ) ), AppBattleObject.GetBgPanelObject() );
+		m_controllers[ ( int )eController.Fever ].Create( ( int )eKey.Fever, aeGameObject.Copy<GameObject>( AppBattleObject.GetBattleResource().GetResource<GameObject>( FEVER_PATH ) ), AppBattleObject.GetBgPanelObject() );
 	}
 
 	// PlayFever
@@ -1809,7 +1809,7 @@ public class AppBattleSSViewComponent : aeMonoBehaviourBase {
 			return;
 		}
 		
-		m_controllers[ ( int )eController.Fever ].Create( ( int )eKey.Fevering, aeGameObject.Copy( AppBattleObject.GetBattleResource().GetResource<GameObject>( FEVERING_PATH ) ), AppBattleObject.GetBgPanelObject() );
+		m_controllers[ ( int )eController.Fever ].Create( ( int )eKey.Fevering, aeGameObject.Copy<GameObject>( AppBattleObject.GetBattleResource().GetResource<GameObject>( FEVERING_PATH ) ), AppBattleObject.GetBgPanelObject() );
 	}
 
 	// PlayFevering
@@ -1898,12 +1898,12 @@ public class AppBattleSSViewComponent : aeMonoBehaviourBase {
 		// controllers under its own keys.
 		if( m_controllers[ ( int )eController.PieceDrop1 ].IsExist( ( int )eKey.PieceDrop1 ) == false )
 		{
-			m_controllers[ ( int )eController.PieceDrop1 ].Create( ( int )eKey.PieceDrop1, aeGameObject.Copy( AppBattleObject.GetBattleResource().GetResource<GameObject>( PIECE_DROP_PATH_1 ) ), m_parent_objs[ ( int )eObject.PieceDrop1 ] );
+			m_controllers[ ( int )eController.PieceDrop1 ].Create( ( int )eKey.PieceDrop1, aeGameObject.Copy<GameObject>( AppBattleObject.GetBattleResource().GetResource<GameObject>( PIECE_DROP_PATH_1 ) ), m_parent_objs[ ( int )eObject.PieceDrop1 ] );
 
 		}
 		if( m_controllers[ ( int )eController.PieceDrop2 ].IsExist( ( int )eKey.PieceDrop2 ) == false )
 		{
-			m_controllers[ ( int )eController.PieceDrop2 ].Create( ( int )eKey.PieceDrop2, aeGameObject.Copy( AppBattleObject.GetBattleResource().GetResource<GameObject>( PIECE_DROP_PATH_2 ) ), m_parent_objs[ ( int )eObject.PieceDrop2 ] );
+			m_controllers[ ( int )eController.PieceDrop2 ].Create( ( int )eKey.PieceDrop2, aeGameObject.Copy<GameObject>( AppBattleObject.GetBattleResource().GetResource<GameObject>( PIECE_DROP_PATH_2 ) ), m_parent_objs[ ( int )eObject.PieceDrop2 ] );
 		}
 	}
 
@@ -1999,12 +1999,12 @@ public class AppBattleSSViewComponent : aeMonoBehaviourBase {
 
 		if( m_controllers[ ( int )eController.PieceDrop1 ].IsExist( ( int )eKey.PieceDropPre1 ) == false )
 		{
-			m_controllers[ ( int )eController.PieceDrop1 ].Create( ( int )eKey.PieceDropPre1, aeGameObject.Copy( AppBattleObject.GetBattleResource().GetResource<GameObject>( PIECE_DROP_PRE_PATH_1 ) ), m_parent_objs[ ( int )eObject.PieceDrop1 ] );
+			m_controllers[ ( int )eController.PieceDrop1 ].Create( ( int )eKey.PieceDropPre1, aeGameObject.Copy<GameObject>( AppBattleObject.GetBattleResource().GetResource<GameObject>( PIECE_DROP_PRE_PATH_1 ) ), m_parent_objs[ ( int )eObject.PieceDrop1 ] );
 
 		}
 		if( m_controllers[ ( int )eController.PieceDrop2 ].IsExist( ( int )eKey.PieceDropPre2 ) == false )
 		{
-			m_controllers[ ( int )eController.PieceDrop2 ].Create( ( int )eKey.PieceDropPre2, aeGameObject.Copy( AppBattleObject.GetBattleResource().GetResource<GameObject>( PIECE_DROP_PRE_PATH_2 ) ), m_parent_objs[ ( int )eObject.PieceDrop2 ] );
+			m_controllers[ ( int )eController.PieceDrop2 ].Create( ( int )eKey.PieceDropPre2, aeGameObject.Copy<GameObject>( AppBattleObject.GetBattleResource().GetResource<GameObject>( PIECE_DROP_PRE_PATH_2 ) ), m_parent_objs[ ( int )eObject.PieceDrop2 ] );
 		}
 	}
 

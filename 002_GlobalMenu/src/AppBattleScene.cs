@@ -76,7 +76,7 @@ public class AppBattleScene : aeSceneBase
 		// The finalize sections run one last step and then change scene every frame. After that,
 		// the scene manager's transition takes over from this switch.
 		switch( m_section.GetCurrentSectionIndex() ) {
-			case ( int )AppBattleSection.eSection.End:
+			case ( int )AppBattleSectionController.eSection.Exit:
 				m_section.Execution();
 
 				// イベント終了判定.
@@ -85,13 +85,13 @@ public class AppBattleScene : aeSceneBase
 					aeSceneManager.GetInstance().ChangeScene( AppApplicationManager.eRoom.Menu.ToString(), false );
 				}
 				break;
-			case ( int )AppBattleSection.eSection.FinalizeOfRoyale:
+			case ( int )AppBattleSectionController.eSection.ExitError:
 				m_section.Execution();
 
 				// キャーションに戻る.
 				aeSceneManager.GetInstance().ChangeScene( AppApplicationManager.eRoom.Caution.ToString(), false );
 				break;
-			case ( int )AppBattleSection.eSection.FinalizeOfMaintenance:
+			case ( int )AppBattleSectionController.eSection.ExitMaintenance:
 				m_section.Execution();
 
 				// メンテに戻る.
@@ -99,7 +99,7 @@ public class AppBattleScene : aeSceneBase
 				break;
 			// The disk-full request is queued before the final step and the scene change, so the
 			// menu scene can read it when it starts.
-			case ( int )AppBattleSection.eSection.FinalizeOfDiskFull:
+			case ( int )AppBattleSectionController.eSection.ExitDiskFull:
 				// 初期化設定.
 				AppMenuScene.sSettingInfo info = new AppMenuScene.sSettingInfo();
 				info.connectorType = AppMenuScene.eConnectorType.DiskFull;
@@ -176,11 +176,11 @@ public class AppBattleScene : aeSceneBase
 		// ignore pause and back key.
 		if( m_section != null ) {
 			switch( m_section.GetCurrentSectionIndex() ) {
-				case ( int )AppBattleSection.eSection.Battle:
-				case ( int )AppBattleSection.eSection.Event:
-				case ( int )AppBattleSection.eSection.Tutorial:
-				case ( int )AppBattleSection.eSection.JumpBattle:
-				case ( int )AppBattleSection.eSection.JumpEvent:
+				case ( int )AppBattleSectionController.eSection.VS:
+				case ( int )AppBattleSectionController.eSection.ProcessStart:
+				case ( int )AppBattleSectionController.eSection.Skill:
+				case ( int )AppBattleSectionController.eSection.OperationStart:
+				case ( int )AppBattleSectionController.eSection.Operation:
 
 					// 一時停止中はメニュー操作無効.
 					switch( aeObjectTaskManager.GetInstance().GetPause() ) {

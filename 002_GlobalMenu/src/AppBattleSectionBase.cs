@@ -36,7 +36,7 @@ public class AppBattleSectionBase : aeSectionBase {
 		
 		// The pause is set before the section change, so the task manager is already paused when
 		// the skip request section starts.
-		RequestChangeSection( AppBattleSectionController.eSection.RequestSkipBattle );
+		RequestChangeSection( (int)AppBattleSectionController.eSection.RequestSkipBattle );
 	}
 	
 	/**
@@ -52,7 +52,7 @@ public class AppBattleSectionBase : aeSectionBase {
 		{
 		}
 		
-		RequestChangeSection( AppBattleSectionController.eSection.WaveResult );
+		RequestChangeSection( (int)AppBattleSectionController.eSection.WaveResult );
 	}
 	
 	/**
@@ -85,7 +85,7 @@ public class AppBattleSectionBase : aeSectionBase {
 		{
 			if( AppBattleObject.GetMenuController().IsRetire() == true )
 			{
-				RequestChangeSection( AppBattleSectionController.eSection.Retire );
+				RequestChangeSection( (int)AppBattleSectionController.eSection.Retire );
 				AppBattleObject.SetMenuButtonBoxColliderEnable( false );
 				ret = true;
 			}

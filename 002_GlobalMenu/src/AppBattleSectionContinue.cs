@@ -4,7 +4,6 @@
  */
 
 using UnityEngine;
-using gu3;
 using GlobalMenu;
 
 /**
@@ -148,12 +147,12 @@ public class AppBattleSectionContinue : AppBattleSectionBase {
 				aeGameObject.SetActive(AppBattleObject.GetPlayerTensionObject(),false);
 			}
 			AppBattleData.CreateResumeData( AppBattleResumeDataContainer.eResumeLocation.Continue );
-			RequestChangeSection( AppBattleSectionController.eSection.VS );
+			RequestChangeSection( (int)AppBattleSectionController.eSection.VS );
 			break;
 		case 8:
 			break;
 		case 10:
-			RequestChangeSection( AppBattleSectionController.eSection.Retire );
+			RequestChangeSection( (int)AppBattleSectionController.eSection.Retire );
 			break;
 		}
 	}
@@ -321,7 +320,7 @@ public class AppBattleSectionContinue : AppBattleSectionBase {
 			if( errcode == aeHttpResult.eCode.N0001.ToString() )
 			{
 				// メンテナンスに行く
-				RequestChangeSection( AppBattleSectionController.eSection.ExitMaintenance );
+				RequestChangeSection( (int)AppBattleSectionController.eSection.ExitMaintenance );
 			}
 			else if( errcode == aeHttpResult.eCode.E1210.ToString() )
 			{
@@ -331,7 +330,7 @@ public class AppBattleSectionContinue : AppBattleSectionBase {
 			else if( errcode == aeHttpResult.eCode.INNER_RES_REGIST_DATA_FAILED.ToString() )
 			{
 				// ディスク容量不足
-				RequestChangeSection( AppBattleSectionController.eSection.ExitDiskFull );
+				RequestChangeSection( (int)AppBattleSectionController.eSection.ExitDiskFull );
 			}
 			else if( errcode == aeHttpResult.eCode.INNER_RES_TO_TITLE.ToString() )
 			{
@@ -362,7 +361,7 @@ public class AppBattleSectionContinue : AppBattleSectionBase {
 	
 	private void UnkownError()
 	{
-		RequestChangeSection( AppBattleSectionController.eSection.ExitError );
+		RequestChangeSection( (int)AppBattleSectionController.eSection.ExitError );
 	}
 	
 	/**
@@ -480,7 +479,7 @@ public class AppBattleSectionContinue : AppBattleSectionBase {
         AppBattleObject.GetBattleScene().RegistBackKeyCallback();
 
 		AppGlobalMenu.Instance().Hide();
-		RequestChangeSection( AppBattleSectionController.eSection.ExitMaintenance );
+		RequestChangeSection( (int)AppBattleSectionController.eSection.ExitMaintenance );
 	}
 	/**
 	 *	ディスクフルで呼び出されるコールバック
@@ -499,6 +498,6 @@ public class AppBattleSectionContinue : AppBattleSectionBase {
         AppBattleObject.GetBattleScene().RegistBackKeyCallback();
 
 		AppGlobalMenu.Instance().Hide();
-		RequestChangeSection( AppBattleSectionController.eSection.ExitDiskFull );
+		RequestChangeSection( (int)AppBattleSectionController.eSection.ExitDiskFull );
 	}
 }

@@ -171,7 +171,7 @@ public class AppBattleSectionController : aeSectionController {
 		
 		// 入力登録
 		// Update中のチェック処理の阻害を防ぐためにフレームドリブンから登録
-		m_input = new AppInput( (int)AppDefine.ePOINTER_MAX, AppSystem.eDRIVEN_ORDER.FRAME );
+		m_input = new AppInput( 200 );
 		// m_input is static and is also handed out through GetAppInput. Each gesture is forwarded
 		// to whichever section is current when the event fires.
 		m_input.OnTouchStart = this.OnTouchStart;

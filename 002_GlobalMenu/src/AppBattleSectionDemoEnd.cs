@@ -4,7 +4,6 @@
 */
 
 using UnityEngine;
-using gu3;
 
 using GlobalMenu;
 
@@ -72,7 +71,7 @@ public class AppBattleSectionDemoEnd : AppBattleSectionBase {
 				// Resume data is saved at the Result location before the section change. The demo
 				// component is released after the change request.
 				AppBattleData.CreateResumeData( AppBattleResumeDataContainer.eResumeLocation.Result );
-				RequestChangeSection( AppBattleSectionController.eSection.Result );
+				RequestChangeSection( (int)AppBattleSectionController.eSection.Result );
 				
 	            AppBattleObject.ReleaseEndDemoComponent();
 			}

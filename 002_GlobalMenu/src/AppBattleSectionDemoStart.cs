@@ -4,7 +4,6 @@
 */
 
 using UnityEngine;
-using gu3;
 using GlobalMenu;
 
 /**
@@ -64,7 +63,7 @@ public class AppBattleSectionDemoStart : AppBattleSectionBase {
 		if( AppBattleObject.GetStartDemoComponent().IsPlayEnd() == true )
 		{
             AppBattleObject.ReleaseStartDemoComponent();
-			RequestChangeSection( AppBattleSectionController.eSection.Theme );
+			RequestChangeSection( (int)AppBattleSectionController.eSection.Theme );
 		}
 	}
 }

@@ -52,21 +52,21 @@ public class AppBattleSectionExit : AppBattleSectionBase {
 			// progress as rno1 and rno2.
 			sceneInfo.rno1 = 4;
 			
-			AppRequestInfo.Instance().Add(REQUEST_NAME , "AppMenuScene" , (int)AppMenuScene.eReturnRequestID.BACK_PREV_SCENCE ,sceneInfo );
+			AppRequestInfo.Instance().Add(REQUEST_NAME , "AppMenuScene" , 0 ,sceneInfo );
 		}
 		else
 		{
 			// 戻る前のシーンデータ作成
 			AppMenuScene.sSettingInfo sceneInfo = new AppMenuScene.sSettingInfo();
 			
-			// A tutorial battle returns through the prologue connector; any other battle returns
-			// through the local one.
-			sceneInfo.connectorType = ( AppBattleData.IsTutorial() == true ) ? AppMenuScene.eConnectorType.Prologue : AppMenuScene.eConnectorType.Local;
+			// A tutorial battle returns through the end-tutorial connector; any other battle returns
+			// through the quest-restore one.
+			sceneInfo.connectorType = ( AppBattleData.IsTutorial() == true ) ? AppMenuScene.eConnectorType.EndTutorial : AppMenuScene.eConnectorType.QuestRestore;
 			
 			sceneInfo.rno1 = AppBattleData.GetQuestMasterData().GetId();
 			sceneInfo.rno2 = AppBattleData.GetQuestProgress();
 			
-			AppRequestInfo.Instance().Add(REQUEST_NAME , "AppMenuScene" , (int)AppMenuScene.eReturnRequestID.BACK_PREV_SCENCE ,sceneInfo );
+			AppRequestInfo.Instance().Add(REQUEST_NAME , "AppMenuScene" , 0 ,sceneInfo );
 		}
 		
 		// 共通ロードバックアップ削除

@@ -48,6 +48,6 @@ public class AppBattleSectionGameOver : AppBattleSectionBase {
 		base.Execution();
 		
 		// Game over moves straight to Exit on the first Execution.
-		RequestChangeSection( AppBattleSectionController.eSection.Exit );
+		RequestChangeSection( (int)AppBattleSectionController.eSection.Exit );
 	}
 }

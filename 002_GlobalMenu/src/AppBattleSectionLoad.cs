@@ -203,7 +203,7 @@ public class AppBattleSectionLoad : AppBattleSectionBase
 				// Load unit_N_master (for unit_graphic)
 				AppUnitMasterData unit_master = AppBattleData.GetUnitMasterData(unit.GetUnitID());
 				// Load unit_N_wavemsg_N_master
-				AppUnitWavemsgMasterData unit_wave_master = AppBattleData.GetUnitWavemsgMasterData(unit.GetUnitID());
+				AppWavemsgMasterData unit_wave_master = AppBattleData.GetUnitWavemsgMasterData(unit.GetUnitID());
 
 				// Yields only once the budget is used up, so a small roster loads in one frame
 				// while a large one is spread over several. The clock is reset after each yield so
@@ -253,7 +253,7 @@ public class AppBattleSectionLoad : AppBattleSectionBase
 				// Load unit_N_master (for unit_graphic)
 				AppUnitMasterData unit_master = AppBattleData.GetUnitMasterData(unit.GetUnitID());
 				// Load unit_N_wavemsg_N_master
-				AppUnitWavemsgMasterData unit_wave_master = AppBattleData.GetUnitWavemsgMasterData(unit.GetUnitID());
+				AppWavemsgMasterData unit_wave_master = AppBattleData.GetUnitWavemsgMasterData(unit.GetUnitID());
 
 				if(aeUnityEngine.aeTime.GetRealtimeSinceStartup() - time > limit_time){
 					yield return 0;

@@ -334,7 +334,7 @@ public class AppBattleSectionOperation : AppBattleSectionBase
 						}
 						else
 						{
-							m_exit_timer -= aeSpeedRate.GetDeltaTime(aeSpeedRate.eType.Battle);
+							m_exit_timer -= aeSpeedRate.GetDeltaTime(aeSpeedRate.eType.BATTLE);
 						}
 					}
 					else
@@ -346,7 +346,7 @@ public class AppBattleSectionOperation : AppBattleSectionBase
 					// IsTutorial here always returns false, so the periodic save always runs.
 					if (!IsTutorial())
 					{
-						m_suspend_timer += aeSpeedRate.GetDeltaTime(aeSpeedRate.eType.Battle);
+						m_suspend_timer += aeSpeedRate.GetDeltaTime(aeSpeedRate.eType.BATTLE);
 						if (m_suspend_timer > CREATE_SUSPEND_PERIOD)
 						{
 							AppBattleData.RegistPhraseData();
@@ -360,7 +360,7 @@ public class AppBattleSectionOperation : AppBattleSectionBase
 			// more seconds.
 			case 1:
 				bool isPlayEnd = !AppBattleObject.GetCFComponent() || AppBattleObject.GetCFComponent().IsPlayEnd();
-				m_exit_timer -= aeSpeedRate.GetDeltaTime(aeSpeedRate.eType.Battle);
+				m_exit_timer -= aeSpeedRate.GetDeltaTime(aeSpeedRate.eType.BATTLE);
 
 				if (!isPlayEnd)
 				{
@@ -405,11 +405,11 @@ public class AppBattleSectionOperation : AppBattleSectionBase
 							// opened during results.
 							aeGameObject.SetActive(AppBattleObject.GetMenuButtonObject(), false);
 							AppBattleObject.SetMenuButtonBoxColliderEnable(false);
-							RequestChangeSection((int)AppBattleSection.eList.LastProcessEnd);
+							RequestChangeSection((int)AppBattleSectionController.eSection.WaveResult);
 						}
 						else
 						{
-							RequestChangeSection((int)AppBattleSection.eList.ProcessEnd);
+							RequestChangeSection((int)AppBattleSectionController.eSection.ProcessEnd);
 						}
 					}
 				}

@@ -102,7 +102,7 @@ public class AppBattleSectionOperationStart : AppBattleSectionBase
 				// 再生待ち
 				break;
 			case 3:
-				RequestChangeSection((int)AppBattleSection.eList.Operation);
+				RequestChangeSection((int)AppBattleSectionController.eSection.Operation);
 				break;
 			default:
 				break;

@@ -3,7 +3,6 @@
 //--------------------------------------------------------------------------------
 using UnityEngine;
 
-using stModel = AppBattleHeadUpController.stModel;
 
 //--------------------------------------------------------------------------------
 //	クラス
@@ -82,24 +81,24 @@ public class AppBattleSectionProcessEnd : AppBattleSectionBase
 					{
                         if (!AppBattleData.IsPVP())
                         {
-                            RequestChangeSection((int)AppBattleSection.eList.ResultLose);
+                            RequestChangeSection((int)AppBattleSectionController.eSection.Continue);
                         }
                         else
                         {
-                            RequestChangeSection((int)AppBattleSection.eList.ResultLosePVP);
+                            RequestChangeSection((int)AppBattleSectionController.eSection.RequestResult);
                         }
                     }
 					else if (AppBattleData.IsLastWaveIndex())
                     {
                         if (!AppBattleData.IsPVP())
                         {
-                            RequestChangeSection((int)AppBattleSection.eList.ResultWin);
+                            RequestChangeSection((int)AppBattleSectionController.eSection.RequestResult);
                         }
                         else
                         {
                             // The PVP branch also goes to ResultWin; there is no separate PVP win
                             // section here.
-                            RequestChangeSection((int)AppBattleSection.eList.ResultWin);
+                            RequestChangeSection((int)AppBattleSectionController.eSection.RequestResult);
                         }
 					}
 					else
@@ -109,7 +108,7 @@ public class AppBattleSectionProcessEnd : AppBattleSectionBase
 						AppBattleData.NextWaveIndex();	//	波の開始
 						AppBattleObject.GetEnemyUnitController().SetMainUnit(AppBattleData.GetWaveIndex());
 
-						RequestChangeSection((int)AppBattleSection.eList.WaveStart);
+						RequestChangeSection((int)AppBattleSectionController.eSection.Theme);
 					}
 				}
 				else
@@ -143,9 +142,9 @@ public class AppBattleSectionProcessEnd : AppBattleSectionBase
 
 						AppBattleUnitCondition.eCondition condition = feverRemainCount <= 0 ? AppBattleUnitCondition.eCondition.Confidence : AppBattleUnitCondition.eCondition.FeverMode;
 						AppBattleObject.GetUnitController().GetMainUnit().ResumeTension(tension, condition, AppBattleUnitCondition.eCondition.Normal, feverRemainCount);
-						AppBattleObject.GetPlayerTensionGaugeController().SetFillAmount(AppBattleObject.GetUnitController().GetMainUnit().GetTensionRate(), 1.0f, false, false);
+						AppBattleObject.GetPlayerTensionGaugeController().SetFillAmount(AppBattleObject.GetUnitController().GetMainUnit().GetTensionRate(), 1, false, false);
 					}
-					RequestChangeSection((int)AppBattleSection.eList.Retry);
+					RequestChangeSection((int)AppBattleSectionController.eSection.ProcessStart);
 				}
 				break;
 			case eState.PrePlay:

@@ -2,7 +2,6 @@
 //	インクルード
 //--------------------------------------------------------------------------------
 using UnityEngine;
-using stModel = AppBattleHeadUpController.stModel;
 
 //--------------------------------------------------------------------------------
 //	クラス
@@ -195,7 +194,7 @@ public class AppBattleSectionProcessStart : AppBattleSectionBase
 					{
 						AppBattleObject.GetPanelSSComponent().SetActiveProcessStart(false);
 					}
-					RequestChangeSection((int)AppBattleSection.eList.ProcessBegin);
+					RequestChangeSection((int)AppBattleSectionController.eSection.Skill);
 				}
 				break;
 		}

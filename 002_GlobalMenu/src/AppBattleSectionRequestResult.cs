@@ -104,7 +104,7 @@ public class AppBattleSectionRequestResult : AppBattleSectionBase
 		// 引数の設定
 		AppPvpSaveBattleResultRequest.Argument request_arg = request.GetArgument();
 
-		String opponents_userid = AppBattleData.GetOpponentsUserId();
+		long opponents_userid = AppBattleData.GetOpponentsUserId();
 		request_arg.SetOpponentUserId( opponents_userid );
 		request_arg.SetExcellentRate( rate_excellent );
 		request_arg.SetGoodRate( rate_good );
@@ -266,7 +266,7 @@ public class AppBattleSectionRequestResult : AppBattleSectionBase
 			else if( errCode == aeHttpResult.eCode.INNER_RES_REGIST_DATA_FAILED.ToString())
 			{
 				// This code moves to the UnitUserData section instead of showing a message.
-				RequestChangeSection((int)AppBattleSectionController.eSection.UnitUserData);
+				RequestChangeSection((int)AppBattleSectionController.eSection.ExitDiskFull);
 			}
 			else if( errCode == aeHttpResult.eCode.INNER_RES_TO_TITLE.ToString())
 			{
@@ -903,7 +903,7 @@ public class AppBattleSectionRequestResult : AppBattleSectionBase
 			}
 			else if( errCode == aeHttpResult.eCode.INNER_RES_REGIST_DATA_FAILED.ToString())
 			{
-				RequestChangeSection((int)AppBattleSectionController.eSection.UnitUserData);
+				RequestChangeSection((int)AppBattleSectionController.eSection.ExitDiskFull);
 			}
 			else if( errCode == aeHttpResult.eCode.INNER_RES_TO_TITLE.ToString())
 			{
@@ -951,7 +951,7 @@ public class AppBattleSectionRequestResult : AppBattleSectionBase
 	//エラー時の遷移
 	private void UnkownError()
 	{
-		RequestChangeSection((int)AppBattleSectionController.eSection.ReturnTitle);
+		RequestChangeSection((int)AppBattleSectionController.eSection.ExitError);
 	}
 
     //ピースデータを削除

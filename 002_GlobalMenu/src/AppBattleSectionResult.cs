@@ -13,8 +13,8 @@ public class AppBattleSectionResult : AppBattleSectionBase
 		base.InitializeExecution();
 		AppBattleObject.GetPanelSSComponent().SetFadeActive(false);
 		string str = aeSoundFileName.eList.BGMBtlResult.ToString();
-		aeSound bgm = aeSoundManager.GetBGM();
-		aeSoundData soundData = AppBattleResource.GetSoundData(str);
+		aeSound.aeSoundGroupBGM bgm = aeSoundManager.GetBGM();
+		aeSound.aeSoundData soundData = AppBattleResource.GetSoundData(str);
 		// The 0.1f is the transition argument of ChangePlay, the same value every section here
 		// passes when swapping the background music.
 		bgm.ChangePlay(soundData, 0.1f);

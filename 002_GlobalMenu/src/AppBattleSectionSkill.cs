@@ -43,15 +43,15 @@ public class AppBattleSectionSkill : AppBattleSectionBase
 		this.m_bTutorialPassed = false;
 		aeSoundFileName.eList bgmFromCondition = AppBattleSectionOperation.GetBgmFromCondition();
 		string str = bgmFromCondition.ToString();
-		aeSound bgm = aeSoundManager.GetBGM();
-		aeSoundData soundData = AppBattleObject.GetSoundData(str);
+		aeSound.aeSoundGroupBGM bgm = aeSoundManager.GetBGM();
+		aeSound.aeSoundData soundData = AppBattleObject.GetSoundData(str);
 		bgm.ChangePlay(soundData, 0.1f);
 		this.m_bgm = bgmFromCondition;
 		AppBattleObject.GetEnemyUnitComponent().SetActiveUnit(true);
 		AppBattleObject.SetUnitFrameActive(true);
 		string cutInPanelName = AppBattleObject.CUTIN_PANEL_NAME;
 		// The cut-in panel is registered and shown on entry, then turned off again at step 1280.
-		int num = aeLayerManager.Regist("__aeUIRoot", "__aeCamera2D", cutInPanelName);
+		long num = aeLayerManager.Regist("__aeUIRoot", "__aeCamera2D", cutInPanelName);
 		aeLayerManager.SetPanelActiveFlag(num, true);
 	}
 
@@ -286,8 +286,8 @@ public class AppBattleSectionSkill : AppBattleSectionBase
 				if (bgmFromCondition != this.m_bgm)
 				{
 					string str = bgmFromCondition.ToString();
-					aeSound bgm = aeSoundManager.GetBGM();
-					aeSoundData soundData = AppBattleObject.GetSoundData(str);
+					aeSound.aeSoundGroupBGM bgm = aeSoundManager.GetBGM();
+					aeSound.aeSoundData soundData = AppBattleObject.GetSoundData(str);
 					bgm.ChangePlay(soundData, 0.1f);
 					this.m_bgm = bgmFromCondition;
 				}
@@ -341,7 +341,7 @@ public class AppBattleSectionSkill : AppBattleSectionBase
 				// restarting the same track.
 				AppRequestInfo.Instance().Add(str1, str2, mBgm, oName);
 				this.RequestChangeSection(6);
-				int num2 = aeLayerManager.Regist("__aeUIRoot", "__aeCamera2D", AppBattleObject.CUTIN_PANEL_NAME);
+				long num2 = aeLayerManager.Regist("__aeUIRoot", "__aeCamera2D", AppBattleObject.CUTIN_PANEL_NAME);
 				aeLayerManager.SetPanelActiveFlag(num2, false);
 				break;
 			}

@@ -18,8 +18,8 @@ public class AppBattleSectionTheme : AppBattleSectionBase
 	{
 		base.InitializeExecution();
 		string str = aeSoundFileName.eList.BGMThemeShow.ToString();
-		aeSound bgm = aeSoundManager.GetBGM();
-		aeSoundData soundData = AppBattleResource.GetSoundData(str);
+		aeSound.aeSoundGroupBGM bgm = aeSoundManager.GetBGM();
+		aeSound.aeSoundData soundData = AppBattleResource.GetSoundData(str);
 		bgm.ChangePlay(soundData, 0.1f);
 		this.m_state = AppBattleSectionTheme.eState.CreateExamierAppear;
 	}

@@ -361,7 +361,7 @@ public class AppBattleSectionUnitSelect : AppBattleSectionBase
 		// Runs one frame after selection, or after the wave-0 post-selection tutorial ends.
 		case eState.UnitSelectComplete:
 			AppBattleObject.GetThemeComponent().SetExaminerInOperation();	//審査ブース＞オペレーション
-			base.RequestChangeSection(AppBattleSectionBase.StateType.AppBattleSectionRackPhraseInit);
+			base.RequestChangeSection((int)AppBattleSectionController.eSection.ProcessStart);
 			break;
 
 		case eState.UnitSelectTutorial:

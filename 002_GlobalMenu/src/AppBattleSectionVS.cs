@@ -21,7 +21,7 @@ public class AppBattleSectionVS : AppBattleSectionBase
         // 敵画面移動の座標を作成
         AppBattleData.CreateEnemyInputPoints();
 
-        aeSoundManager.GetBGM().ChangePlay(AppBattleResource.GetSoundData(aeSoundFileName.eList.BGMThemeShow.ToString()));
+        aeSoundManager.GetBGM().ChangePlay(AppBattleResource.GetSoundData(aeSoundFileName.eList.BGMThemeShow.ToString()), 0.1f);
 
         // The entrance is played unless a pending request below moves the start to the VS effect.
         m_state = eState.CreateEnemyAppear;
@@ -152,12 +152,12 @@ public class AppBattleSectionVS : AppBattleSectionBase
                 {
                     // The VS BGM still starts when no panel exists, so the music matches the path
                     // with effects.
-                    aeSoundManager.GetBGM().ChangePlay(aeSoundFileName.eList.BGMVsStart);
+                    aeSoundManager.GetBGM().ChangePlay(aeSoundFileName.eList.BGMVsStart, 0.1f);
                     VsEnd();
                 }
                 break;
             case eState.SetVS:
-                aeSoundManager.GetBGM().ChangePlay(aeSoundFileName.eList.BGMVsStart);
+                aeSoundManager.GetBGM().ChangePlay(aeSoundFileName.eList.BGMVsStart, 0.1f);
                 if (AppBattleObject.GetPanelSSComponent() != null)
                 {
                     AppBattleObject.GetPanelSSComponent().PlayVs(VsEnd);

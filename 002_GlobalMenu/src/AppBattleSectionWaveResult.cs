@@ -22,7 +22,7 @@ public class AppBattleSectionWaveResult : AppBattleSectionBase
         {
             m_state = eState.CreateDishFinish;
 
-            aeSoundManager.GetBGM().ChangePlay(AppBattleResource.GetSoundData(aeSoundFileName.eList.BGMVsEnd.ToString()));
+            aeSoundManager.GetBGM().ChangePlay(AppBattleResource.GetSoundData(aeSoundFileName.eList.BGMVsEnd.ToString()), 0.1f);
             AppBattleObject.GetUnitController().OnBeginWaveResult();
             AppBattleObject.GetEnemyUnitController().OnBeginWaveResult();
 
@@ -164,7 +164,7 @@ public class AppBattleSectionWaveResult : AppBattleSectionBase
         {
             // Plays the resting Win or Standing pose, not the In variant, because this is also
             // reached by skipping past the intro.
-            AppBattleObject.GetPanelSSComponent().PlayWinLose(AppBattleObject.GetWaveResultComponent().IsWin() ? AppBattleSSViewComponent.eWinLoseType.Win : AppBattleSSViewComponent.eWinLoseType.Standing);
+            AppBattleObject.GetPanelSSComponent().PlayWinLose(AppBattleObject.GetWaveResultComponent().IsWin() ? AppBattleSSViewComponent.eWinLoseType.WinIdling : AppBattleSSViewComponent.eWinLoseType.LoseIdling);
         }
 
         aeGameObject.SetActive(AppBattleObject.GetWaveResultComponent().GetGameObject(), true);
@@ -353,7 +353,7 @@ public class AppBattleSectionWaveResult : AppBattleSectionBase
             case eState.PlayWinLose:
                 if (AppBattleObject.GetPanelSSComponent() != null)
                 {
-                    AppBattleObject.GetPanelSSComponent().PlayWinLose(AppBattleObject.GetWaveResultComponent().IsWin() ? AppBattleSSViewComponent.eWinLoseType.WinIn : AppBattleSSViewComponent.eWinLoseType.StandingIn, WinLoseInPlayEnd);
+                    AppBattleObject.GetPanelSSComponent().PlayWinLose(AppBattleObject.GetWaveResultComponent().IsWin() ? AppBattleSSViewComponent.eWinLoseType.WinIn : AppBattleSSViewComponent.eWinLoseType.LoseIn, WinLoseInPlayEnd);
                     AppBattleObject.GetPanelSSComponent().ReleaseExaminerJudge();
                 }
                 m_state = eState.PlayingWinLose;
@@ -406,7 +406,7 @@ public class AppBattleSectionWaveResult : AppBattleSectionBase
             case eState.WaveResultOutPlay:
                 if (AppBattleObject.GetPanelSSComponent() != null)
                 {
-                    AppBattleObject.GetPanelSSComponent().PlayWinLose(AppBattleObject.GetWaveResultComponent().IsWin() ? AppBattleSSViewComponent.eWinLoseType.WinOut : AppBattleSSViewComponent.eWinLoseType.StandingOut, WinLoseOutPlayEnd);
+                    AppBattleObject.GetPanelSSComponent().PlayWinLose(AppBattleObject.GetWaveResultComponent().IsWin() ? AppBattleSSViewComponent.eWinLoseType.WinOut : AppBattleSSViewComponent.eWinLoseType.LoseOut, WinLoseOutPlayEnd);
                     m_state = eState.WaveResultOutWait;
                 }
                 else

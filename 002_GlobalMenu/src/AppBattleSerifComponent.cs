@@ -1,7 +1,4 @@
 using UnityEngine;
-using AppModule;
-using AppAudio;
-using AppCommon;
 
 /// <summary>
 /// かけ声系UIクラス

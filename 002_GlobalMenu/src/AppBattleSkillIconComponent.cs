@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using AppModule;
 
 public class AppBattleSkillIconComponent : aeMonoBehaviourBase
 {
@@ -88,7 +87,7 @@ public class AppBattleSkillIconComponent : aeMonoBehaviourBase
 			switch( m_rno )
 			{
 				case 0+16:
-					m_calc_spring.Reset( 0.13f, 0.35f, aeSpeedRate.eType.Battle );
+					m_calc_spring.Reset( 0.13f, 0.35f, aeSpeedRate.eType.BATTLE );
 					m_rno = (0+16+1);
 					break;
 				case 1+16:

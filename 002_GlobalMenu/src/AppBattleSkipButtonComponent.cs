@@ -1,5 +1,4 @@
 using UnityEngine;
-using AppModule;
 
 public class AppBattleSkipButtonComponent : aeMonoBehaviourBase
 {
@@ -59,7 +58,7 @@ public class AppBattleSkipButtonComponent : aeMonoBehaviourBase
 
         if (this.SKIP_BUTTON != null)
         {
-            ret = this.aeGameObject.GetComponent<AppButtonStyleComponent>(this.SKIP_BUTTON).GetSprite(AppButtonStyle.SpriteType.DEFAULT_SPRITE);
+            ret = aeGameObject.GetComponent<AppButtonStyleComponent>(this.SKIP_BUTTON).GetSprite(0);
         }
 
         return ret;

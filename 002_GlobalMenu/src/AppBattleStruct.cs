@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using aeClasses;
 
 // クエストドロップ用
 public struct stQuestDropItem

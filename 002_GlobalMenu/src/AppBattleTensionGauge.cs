@@ -99,7 +99,7 @@ public class AppBattleTensionGauge : AppBattleGauge
         if ( m_effect != null )
         {
             m_eff_animator = aeGameObject.GetComponent<ae2DAnimatorComponent>( m_effect );
-            m_eff_animator.SetSpeedType( aeSpeedRate.eType.Normal );
+            m_eff_animator.SetSpeedType( aeSpeedRate.eType.NORMAL );
             //有効化
             m_effect.SetActive( true );
             m_effect_transform = m_effect.transform;
@@ -325,7 +325,7 @@ public class AppBattleTensionGauge : AppBattleGauge
         {
             if ( m_timer >= 0.0f )
             {
-                m_timer += aeSpeedRate.GetDeltaTime( aeSpeedRate.eType.Normal );
+                m_timer += aeSpeedRate.GetDeltaTime( aeSpeedRate.eType.NORMAL );
 
                 float rate = m_timer / m_time_max;
 
@@ -350,7 +350,7 @@ public class AppBattleTensionGauge : AppBattleGauge
             //ゲージ演出の演算
             if ( m_sub_timer >= 0.0f )
             {
-                m_sub_timer += aeSpeedRate.GetDeltaTime( aeSpeedRate.eType.Normal );
+                m_sub_timer += aeSpeedRate.GetDeltaTime( aeSpeedRate.eType.NORMAL );
 
                 float rate = m_sub_timer / m_time_max;
 

@@ -1,10 +1,7 @@
 using UnityEngine;
-using aeApp;
 using aeNGUI;
 using aeAnimationEngine;
 using aeUnityEngine;
-using mainPlayer;
-using data_table;
 
 
 /// <summary>
@@ -53,7 +50,7 @@ public class AppBattleTensionGaugeComponent : AppBattleGaugeComponent {
 			// Assumes CONDITION carries an ae2DAnimationComponent; the SetSpeedType call throws if
 			// it is absent.
 			m_animation = aeGameObject.GetComponent<ae2DAnimationComponent>( CONDITION.gameObject );
-			m_animation.SetSpeedType( aeSpeedRate.eType.Battle );
+			m_animation.SetSpeedType( aeSpeedRate.eType.BATTLE );
 			// Saved so each mood animation restarts from the same place even if the last one moved
 			// the sprite.
 			m_condition_default_pos = CONDITION.GetTransform().localPosition;

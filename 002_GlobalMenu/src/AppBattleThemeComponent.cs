@@ -1,5 +1,4 @@
 using UnityEngine;
-using AppModule;
 
 public class AppBattleThemeComponent : aeMonoBehaviourBase
 {
@@ -49,7 +48,7 @@ public class AppBattleThemeComponent : aeMonoBehaviourBase
         if (EXAMINER != null) {
             // Requires AppBattleObject.GetExaminer() to be available when EXAMINER is assigned.
             EXAMINER.atlas = AppBattleObject.GetExaminer().GetCurrentAtlas();
-            EXAMINER.spriteName = AppModuleExaminerHelper.GetCutInSpriteName(AppCommon.AppBattleData.GetExaminerMasterDataOfCurrentWave());
+            EXAMINER.spriteName = AppModuleExaminerHelper.GetCutInSpriteName(AppBattleData.GetExaminerMasterDataOfCurrentWave());
             EXAMINER.width = 320;
             EXAMINER.height = 230;
         }

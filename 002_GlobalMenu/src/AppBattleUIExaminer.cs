@@ -163,7 +163,7 @@ public class AppBattleUIExaminer : aeObjectTaskExtend
         default:
             //特に処理はない
             break;
-        case eStateMsg.Setup:
+        case eStateMsg.Initialize:
             // With no theme component the icon keeps its current visibility and position.
             if ( m_theme_component != null )
             {
@@ -187,14 +187,14 @@ public class AppBattleUIExaminer : aeObjectTaskExtend
     {
         switch( msg )
         {
-        case eStateMsg.Setup:
+        case eStateMsg.Initialize:
             if ( m_theme_component != null )
             {
                 m_theme_component.SetActiveExaminerIcon( true );
             }
 
             // The slide-in takes 0.3 s at Normal speed.
-            m_inter_sin.Reset( 0.3f, aeSpeedRate.eType.Normal );
+            m_inter_sin.Reset( 0.3f, aeSpeedRate.eType.NORMAL );
             break;
         case eStateMsg.Execution:
             m_inter_sin.Execution();
@@ -229,10 +229,10 @@ public class AppBattleUIExaminer : aeObjectTaskExtend
     {
         switch( msg )
         {
-        case eStateMsg.Setup:
+        case eStateMsg.Initialize:
             // The sine interpolator is reused here only as a 0.4 s idle timer. Its rate is not
             // read.
-            m_inter_sin.Reset( DISAPPEAR_WAIT, aeSpeedRate.eType.Normal );
+            m_inter_sin.Reset( DISAPPEAR_WAIT, aeSpeedRate.eType.NORMAL );
             break;
         case eStateMsg.Execution:
             m_inter_sin.Execution();
@@ -261,7 +261,7 @@ public class AppBattleUIExaminer : aeObjectTaskExtend
     {
         switch( msg )
         {
-        case eStateMsg.Setup:
+        case eStateMsg.Initialize:
             // An empty request plays nothing, and the next Execution returns to Wait.
             if ( ( m_serif_component != null ) && ( !string.IsNullOrEmpty( m_req_serif ) ) )
             {
@@ -301,8 +301,8 @@ public class AppBattleUIExaminer : aeObjectTaskExtend
     {
         switch( msg )
         {
-        case eStateMsg.Setup:
-            m_inter_sin.Reset( 0.3f, aeSpeedRate.eType.Normal );
+        case eStateMsg.Initialize:
+            m_inter_sin.Reset( 0.3f, aeSpeedRate.eType.NORMAL );
             break;
         case eStateMsg.Execution:
             m_inter_sin.Execution();

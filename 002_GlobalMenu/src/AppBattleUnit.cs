@@ -1504,7 +1504,7 @@ public class AppBattleUnit : AppBattleUnitBase
         for (int i = 0; i < fav_cat_type_list.Count; i++) {
             // ID and type lists are read at the same index, so they must be the same length. With
             // types [Food, Dishgenre], IDs [10, 3] and a dish of genre 5, the result is [3, 5].
-            if ((int)AppDataConst.eFavCategoryType.Dishgenre == fav_cat_type_list[i]
+            if ((int)AppDataConst.eFavCatType.FavDishgenre == fav_cat_type_list[i]
             && dish_genre_list.Contains(fav_cat_list[i]) == false) {
                 dish_genre_list.Add(fav_cat_list[i]);
             }
@@ -1634,7 +1634,7 @@ public class AppBattleUnit : AppBattleUnitBase
 		for( i=0; i<type_list.Count; i++ ){
 			// Only the theme's food entries are kept here. The main unit's dish ingredients are
 			// then added without duplicates.
-			if( (int)AppDataConst.eFavCategoryType.Food == type_list[i]
+			if( (int)AppDataConst.eFavCatType.FavFood == type_list[i]
 			 && food_list.Contains( list[i] ) == false ) {
 				food_list.Add( list[ i ] );
             }
@@ -1708,7 +1708,7 @@ public class AppBattleUnit : AppBattleUnitBase
         //期待値側の情報はフードだけ取得しておく.
         int i;
         for (i = 0; i < type_list.Count; i++) {
-            if ((int)AppDataConst.eFavCategoryType.Food == type_list[i]
+            if ((int)AppDataConst.eFavCatType.FavFood == type_list[i]
             && food_list.Contains(list[i]) == false) {
                 food_list.Add(list[i]);
             }
@@ -1961,7 +1961,7 @@ public class AppBattleUnit : AppBattleUnitBase
 	{
         if (m_condition != null && behavior != null) {
             //自分自身に作用するのか相手に作用するのか(フィーバー発動スキルを＋のスキル数のにカウントするためと、-のスキル数を相手にカウントするため.)
-            AppBattleUnitCondition.eCondition check = behavior.IsAffectTargetOwn() ? AppBattleUnitCondition.eCondition.Start_Own : AppBattleUnitCondition.eCondition.Start_Target;
+            AppBattleUnitCondition.eCondition check = behavior.IsAffectTargetOwn() ? AppBattleUnitCondition.eCondition.SpecialConditionUp : AppBattleUnitCondition.eCondition.SpecialConditionDown;
 			m_condition.SetSpecialCondition( behavior, check );
 		}
 	}

@@ -115,17 +115,17 @@ public class AppBattleUnitComponent : aeMonoBehaviourBase
 	}
 	public void PlayTensionEffectLow()
 	{
-		this.m_animator.RePlay("TensionEffectLow", false, null);
+		this.m_animator.RePlay("TensionEffectLow", false);
 		this.m_next_animation = AppBattleUnitComponent.eAnimationID.TensionEffectIdling;
 	}
 	public void PlayTensionEffectNormal()
 	{
-		this.m_animator.RePlay("TensionEffectNormal", false, null);
+		this.m_animator.RePlay("TensionEffectNormal", false);
 		this.m_next_animation = AppBattleUnitComponent.eAnimationID.TensionEffectIdling;
 	}
 	public void PlayTensionEffectHigh()
 	{
-		this.m_animator.RePlay("TensionEffectHigh", false, null);
+		this.m_animator.RePlay("TensionEffectHigh", false);
 		this.m_next_animation = AppBattleUnitComponent.eAnimationID.TensionEffectIdling;
 	}
 	/// <summary>
@@ -134,22 +134,22 @@ public class AppBattleUnitComponent : aeMonoBehaviourBase
 	/// </summary>
 	public void PlayTensionEffectFever()
 	{
-		this.m_animator.RePlay("TensionEffectFever", false, null);
+		this.m_animator.RePlay("TensionEffectFever", false);
 		this.m_next_animation = AppBattleUnitComponent.eAnimationID.TensionEffectFeverIdling;
 	}
 	public void PlayTensionEffectFeverReady()
 	{
-		this.m_animator.RePlay("TensionEffectFeverOff", false, null);
+		this.m_animator.RePlay("TensionEffectFeverOff", false);
 		this.m_next_animation = AppBattleUnitComponent.eAnimationID.TensionEffectIdling;
 	}
 	public void PlayTensionEffectSpecialConditionUp()
 	{
-		this.m_animator.RePlay("TensionEffectSCHigh", false, null);
+		this.m_animator.RePlay("TensionEffectSCHigh", false);
 		this.m_next_animation = AppBattleUnitComponent.eAnimationID.TensionEffectIdling;
 	}
 	public void PlayTensionEffectSpecialConditionDown()
 	{
-		this.m_animator.RePlay("TensionEffectSCLow", false, null);
+		this.m_animator.RePlay("TensionEffectSCLow", false);
 		this.m_next_animation = AppBattleUnitComponent.eAnimationID.TensionEffectIdling;
 	}
 	public void ReqPauseAnimator(bool bPause)
@@ -189,7 +189,7 @@ public class AppBattleUnitComponent : aeMonoBehaviourBase
 			string animation = this.GetAnimation(this.m_next_animation);
 			if (!string.IsNullOrEmpty(animation))
 			{
-				this.m_animator.RePlay(animation, false, null);
+				this.m_animator.RePlay(animation, false);
 			}
 			this.m_next_animation = AppBattleUnitComponent.eAnimationID.None;
 		}

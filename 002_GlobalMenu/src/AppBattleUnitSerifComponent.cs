@@ -1,5 +1,4 @@
 using UnityEngine;
-using AppModule;
 
 /// <summary>
 /// One speech balloon: after a short random wait it grows in vertically, holds, shrinks out and
@@ -34,7 +33,7 @@ public class AppBattleUnitSerifComponent : aeMonoBehaviourBase
         this.m_inter_sin = new AppModuleValueInterSin();
 
         this.HideAllBalloon();
-        this.aeGameObject.SetActive(this.TEXT.gameObject, false);
+        aeGameObject.SetActive(this.TEXT.gameObject, false);
         this.m_animator = null;
     }
 
@@ -133,7 +132,7 @@ public class AppBattleUnitSerifComponent : aeMonoBehaviourBase
     /// </summary>
     void HideAllBalloon()
     {
-        this.aeGameObject.SetActive(this.BALLOON_NORMAL.gameObject, false);
+        aeGameObject.SetActive(this.BALLOON_NORMAL.gameObject, false);
     }
 
     /// <summary>
@@ -154,9 +153,9 @@ public class AppBattleUnitSerifComponent : aeMonoBehaviourBase
         // calling.
         if (this.m_current_balloon != null) {
             this.TEXT.text = text;
-            if (!this.aeGameObject.IsActive(this.m_current_balloon.gameObject)) {
-                this.aeGameObject.SetActive(this.m_current_balloon.gameObject, true);
-                this.aeGameObject.SetActive(this.TEXT.gameObject, true);
+            if (!aeGameObject.IsActive(this.m_current_balloon.gameObject)) {
+                aeGameObject.SetActive(this.m_current_balloon.gameObject, true);
+                aeGameObject.SetActive(this.TEXT.gameObject, true);
             }
         }
     }
@@ -170,9 +169,9 @@ public class AppBattleUnitSerifComponent : aeMonoBehaviourBase
         if (!this.IsActive()) {
             return;
         }
-        if (this.m_current_balloon != null && this.aeGameObject.IsActive(this.m_current_balloon.gameObject)) {
-            this.aeGameObject.SetActive(this.m_current_balloon.gameObject, false);
-            this.aeGameObject.SetActive(this.TEXT.gameObject, false);
+        if (this.m_current_balloon != null && aeGameObject.IsActive(this.m_current_balloon.gameObject)) {
+            aeGameObject.SetActive(this.m_current_balloon.gameObject, false);
+            aeGameObject.SetActive(this.TEXT.gameObject, false);
         }
         this.m_current_balloon = null;
         this.SetActive(false);

@@ -1,6 +1,4 @@
 using UnityEngine;
-using AppCommon;
-using AppModule;
 
 /// <summary>
 /// Drives a unit's skill cut-in: an In stage with the main skills and the first support pair,
@@ -28,9 +26,9 @@ public class AppBattleUnitSkillAnimation : aeBase {
 
     private AppBattleUnit m_owner;
     
-    private aeList<AppCommon.AppSkillBehaviorBase>  m_main_skills;
+    private aeList<AppSkillBehaviorBase>  m_main_skills;
 
-    private aeList<AppCommon.AppSkillBehaviorBase>  m_support_skills;
+    private aeList<AppSkillBehaviorBase>  m_support_skills;
 
     private eState                                  m_state;
     
@@ -103,7 +101,7 @@ public class AppBattleUnitSkillAnimation : aeBase {
     /// Returns the pair at m_step and then advances m_step, so after this call m_step points past
     /// the pair just returned.
     /// </summary>
-    private aeList<AppCommon.AppSkillBehaviorBase> TryNextSupportSkill()
+    private aeList<AppSkillBehaviorBase> TryNextSupportSkill()
     {
         var skills = GetSupportSkill();
 
@@ -112,7 +110,7 @@ public class AppBattleUnitSkillAnimation : aeBase {
         return  skills;
     }
 
-    private aeList<AppCommon.AppSkillBehaviorBase>  GetSupportSkill()
+    private aeList<AppSkillBehaviorBase>  GetSupportSkill()
     {
         var ret = new aeList<AppSkillBehaviorBase>(32);
         
@@ -133,7 +131,7 @@ public class AppBattleUnitSkillAnimation : aeBase {
     /// starts at m_step minus the pair size, not at idx, so it needs m_step to be at least that
     /// size.
     /// </summary>
-    private aeList<AppCommon.AppSkillBehaviorBase>  GetBeforetSupportSkill()
+    private aeList<AppSkillBehaviorBase>  GetBeforetSupportSkill()
     {
         var ret = new aeList<AppSkillBehaviorBase>(32);
         var idx = m_step - MAX_SIMULTANEOUSLY_INVOKE_COUNT;

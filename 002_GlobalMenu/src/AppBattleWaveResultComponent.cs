@@ -190,10 +190,10 @@ public class AppBattleWaveResultComponent : aeMonoBehaviourBaseExtend
 		this.RESULT_ANIMATOR.Sampling(0.0f);
 
 		// スコアの画像セット.
-		AppModuleSpriteHelper.SetDigitsSpriteName(AppBattleData.GetWaveScoreInGame(AppBattleData.GetWaveIndex(), true), this.PLAYER_SCORE.GetGaugeObjects(), this.PLAYER_SCORE.GetSpriteName());
+		AppModuleSpriteHelper.SetDigitsSpriteName(AppBattleData.GetWaveScoreInGame(AppBattleData.GetWaveIndex(), true), this.PLAYER_SCORE.GetGaugeObjects(), this.PLAYER_SCORE.GetSpriteName(), false);
 		// The player's score is read with an extra true argument, while the enemy score is read
 		// for the same wave index without it.
-		AppModuleSpriteHelper.SetDigitsSpriteName(AppBattleData.GetWaveEnemyScoreInGame(AppBattleData.GetWaveIndex()), this.ENEMY_SCORE.GetGaugeObjects(), this.ENEMY_SCORE.GetSpriteName());
+		AppModuleSpriteHelper.SetDigitsSpriteName(AppBattleData.GetWaveEnemyScoreInGame(AppBattleData.GetWaveIndex()), this.ENEMY_SCORE.GetGaugeObjects(), this.ENEMY_SCORE.GetSpriteName(), false);
 
 		// ユニットの数分回す.
 		for (int i = 0; i < this.SCORE_TYPE.Length; i++)

@@ -490,8 +490,8 @@ public class AppButtonEventManager {
 				if (info.eventInfo.IsClick()) {
 					m_click_info.isClick = true;
 					m_click_info.clickType = info.eventInfo.GetNowClickType();
-					// WAIT_CLICK以外だった場合はNOW_CLICK
-					if(m_click_info.clickType != AppButtonEvent.eClickType.WAIT_CLICK){
+					// Anim(アニメーション終了待ち)以外だった場合はNOW_CLICK
+					if(m_click_info.clickType != AppButtonEvent.eClickType.Anim){
 						m_status = eStatus.NowClick;
 					}
 					m_click_info.type = type;

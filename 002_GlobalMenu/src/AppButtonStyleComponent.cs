@@ -238,7 +238,7 @@ public class AppButtonStyleComponent : aeMonoBehaviourBase
 	/// <summary>
 	/// カラーのみ設定する.
 	/// </summary>
-	public virtual bool SetButtonModeColor(eButtonMode mode, bool isAlpha)
+	public virtual bool SetButtonModeColor(eButtonMode mode, bool isAlpha = false)
 	{
 		// Unlike SetButtonMode, this keeps the sprite names and tints sprites and labels instead.
 		if (!SetSpriteColor(mode, isAlpha)){
@@ -255,7 +255,7 @@ public class AppButtonStyleComponent : aeMonoBehaviourBase
 	/// <summary>
 	/// カラーとテキストのみ設定する.
 	/// </summary>
-	public virtual bool SetButtonModeColorAndText(eButtonMode mode, string text, int index, bool isAlpha)
+	public virtual bool SetButtonModeColorAndText(eButtonMode mode, string text, int index = 0, bool isAlpha = false)
 	{
 		if (!SetSpriteColor(mode, isAlpha)){
 			return false;
@@ -435,7 +435,7 @@ public class AppButtonStyleComponent : aeMonoBehaviourBase
 	/// <summary>
 	/// スプライトボタンモード＆ラベルテキストを設定する.
 	/// </summary>
-	public virtual bool SetSpriteButtonModeAndText(eButtonMode mode, string text, int index)
+	public virtual bool SetSpriteButtonModeAndText(eButtonMode mode, string text, int index = 0)
 	{
 		if (!m_isInitialized){
 			Initialize();

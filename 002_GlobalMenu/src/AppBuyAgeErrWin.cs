@@ -182,7 +182,7 @@ public class AppBuyAgeErrWin : aeMonoBehaviourBaseExtend
         AppRequestInfo.Instance().Add(
              REQUEST_NAME,
              AppBuyMostMenu.REQUEST_NAME,
-             (int)AppBuyMostMenu.eStatusID.OK,
+             (int)AppBuyMostMenu.eRequestID.StayMode,
              true);
         //待機状態にもどす
         SetRno((int)eStatusID.Hide);

@@ -184,7 +184,7 @@ public class AppBuyAgeMinorWin : aeMonoBehaviourBaseExtend
             AppRequestInfo.Instance().Add(
                 REQUEST_NAME,
                 AppBuyMostMenu.REQUEST_NAME,
-                (int)AppBuyMostMenu.eStatusID.End,
+                (int)AppBuyMostMenu.eRequestID.StartBuy,
                 null);
             //停止状態にもどす
             SetRno((int)eStatusID.Hide);
@@ -203,7 +203,7 @@ public class AppBuyAgeMinorWin : aeMonoBehaviourBaseExtend
             AppRequestInfo.Instance().Add(
                 REQUEST_NAME,
                 AppBuyMostMenu.REQUEST_NAME,
-                (int)AppBuyMostMenu.eStatusID.TermsUseWin,
+                (int)AppBuyMostMenu.eRequestID.ShowTermsUseWin,
                 null);
 
             // This state tells Show, on return from the terms window, that the back key is still
@@ -225,7 +225,7 @@ public class AppBuyAgeMinorWin : aeMonoBehaviourBaseExtend
         AppRequestInfo.Instance().Add(
              REQUEST_NAME,
              AppBuyMostMenu.REQUEST_NAME,
-             (int)AppBuyMostMenu.eStatusID.EndBackMenu,
+             (int)AppBuyMostMenu.eRequestID.CancelAgeMinorWin,
              null);
         //停止状態にもどす
         SetRno((int)eStatusID.Hide);

@@ -295,7 +295,7 @@ public class AppBuyBusinessFlow : BehaviourAppBase
             {//未成年.
                 // Minors get the age window with their birth date; buying waits for the menu to
                 // answer.
-                AppRequestInfo.Instance().Add(REQUEST_NAME, "AppBuyMostMenu", (int)AppBuyMostMenu.eRequestID.BuyAgeWinOpen, age);
+                AppRequestInfo.Instance().Add(REQUEST_NAME, "AppBuyMostMenu", (int)AppBuyMostMenu.eRequestID.ShowAgeMinorWin, age);
             }
             else
             {
@@ -306,7 +306,7 @@ public class AppBuyBusinessFlow : BehaviourAppBase
         else
         {
             //生年月日未登録.
-            AppRequestInfo.Instance().Add(REQUEST_NAME, "AppBuyMostMenu", (int)AppBuyMostMenu.eRequestID.SexNext, true);
+            AppRequestInfo.Instance().Add(REQUEST_NAME, "AppBuyMostMenu", (int)AppBuyMostMenu.eRequestID.ShowAgeCheckWin, true);
         }
     }
 
@@ -318,7 +318,7 @@ public class AppBuyBusinessFlow : BehaviourAppBase
 
         if (AppLocalDataContainer.GetInstance().IsRegistBarthDay() == false)
         {
-            AppRequestInfo.Instance().Add(REQUEST_NAME, "AppBuyMostMenu", (int)AppBuyMostMenu.eRequestID.SexNext, true);
+            AppRequestInfo.Instance().Add(REQUEST_NAME, "AppBuyMostMenu", (int)AppBuyMostMenu.eRequestID.ShowAgeCheckWin, true);
         }
         else
         {
@@ -381,7 +381,7 @@ public class AppBuyBusinessFlow : BehaviourAppBase
         {
             AppMessageBox.ShowOK(
                 string.Empty,
-                AppLocalize.GetInstance().GetMsg(AppLocalize.eMsg.WarningText),
+                AppLocalize.GetInstance().GetMsg((int)eLocalizeID.ID_BUY_CANCEL_WARNING),
                 new AppMessageBox.stButton(OnEndBuyCancelWin),
                 new AppMessageBox.stBoxState("ScaleStart", true)
             );
@@ -390,7 +390,7 @@ public class AppBuyBusinessFlow : BehaviourAppBase
         {
             AppMessageBox.ShowOK(
                 string.Empty,
-                AppLocalize.GetInstance().GetMsg(AppLocalize.eMsg.WarningText),
+                AppLocalize.GetInstance().GetMsg((int)eLocalizeID.ID_BUY_CANCEL_WARNING),
                 new AppMessageBox.stButton(OnEndBuyCancelWinEndShop),
                 new AppMessageBox.stBoxState("ScaleStart", true)
             );

@@ -4,9 +4,7 @@
 /*                     インクルード
 -------------------------------------------------------------------------- */
 using System.Collections.Generic;
-using BundleAccessor;
 using GlobalMenu;
-using AndroidBackKey;
 
 /* ------------------------------------------------------------ */
 /* @brief　アプリゲーム - メニューシーン - AppBuyMenu

@@ -152,7 +152,7 @@ public class AppBuyMostMenu : aeMonoBehaviourBaseExtend
 			m_shopTransBuyWinObj	= null;
 		}
 		
-		AppButtonEventManager.Instance().DeleteGroup( (int)AppButtonDefine.eGroupPri.BuyMost );
+		AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.BuyMenuMost );
     }
 
 	void Start () {
@@ -224,8 +224,8 @@ public class AppBuyMostMenu : aeMonoBehaviourBaseExtend
 		m_cam.transform.localPosition	= m_settingInfo.camPos;
 		
 		// アクションボタンのグループ作成
-		if( AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppButtonDefine.eGroupPri.BuyMost ) == false ){
-			AppButtonEventManager.Instance().CreateGroup( (int)AppButtonDefine.eGroupPri.BuyMost, OnSelectButton, null, 0.6f );
+		if( AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppBtnEventGpPri.ePri.BuyMenuMost ) == false ){
+			AppButtonEventManager.Instance().CreateGroup( (int)AppBtnEventGpPri.ePri.BuyMenuMost, OnSelectButton, null, 0.6f );
 		}
 		
 		SetRno( (int)eStatusID.Stay );
@@ -257,7 +257,7 @@ public class AppBuyMostMenu : aeMonoBehaviourBaseExtend
 			AppBuyAgeCheckWin.sSettingInfo setInfo	= new AppBuyAgeCheckWin.sSettingInfo();
 			// The button IDs passed to each window must match the eButtonID values that the
 			// windows report back through OnSelectButton.
-			setInfo.btnGpPri		= (int)AppButtonDefine.eGroupPri.BuyMost;
+			setInfo.btnGpPri		= (int)AppBtnEventGpPri.ePri.BuyMenuMost;
 			setInfo.termsBtnPri		= (int)eButtonID.AgeTerms;
 			setInfo.nextBtnPri		= (int)eButtonID.AgeNext;
 			setInfo.returnBtnPri	= (int)eButtonID.AgeReturn;
@@ -285,7 +285,7 @@ public class AppBuyMostMenu : aeMonoBehaviourBaseExtend
 	
 	void CancelAgeCheckWin(){
 		// Only acts while the age check window is the active state, so a late or repeated cancel
-		// does not send a second Stay request to the purchase flow.
+		// does not send a second AgeCheckCancel request to the purchase flow.
 		if( m_rno0 != (int)eStatusID.ActiveAgeCheckWin ){
 			return;
 		}
@@ -295,7 +295,7 @@ public class AppBuyMostMenu : aeMonoBehaviourBaseExtend
 		GlobalMenu.AppGlobalMenu.Instance().ShowBackButton();
 		
 		// 自身からキャンセルリクエスト
-		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppBuyBusinessFlow", (int)AppBuyBusinessFlow.eRequestID.Stay );
+		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppBuyBusinessFlow", (int)AppBuyBusinessFlow.eRequestID.AgeCheckCancel );
 		
 		SetRno( (int)eStatusID.Stay );
 	}
@@ -319,7 +319,7 @@ public class AppBuyMostMenu : aeMonoBehaviourBaseExtend
 			}
 			
 			AppTermsUseWin.sSettingInfo setInfo	= new AppTermsUseWin.sSettingInfo();
-			setInfo.btnGpPri	= (int)AppButtonDefine.eGroupPri.BuyMost;
+			setInfo.btnGpPri	= (int)AppBtnEventGpPri.ePri.BuyMenuMost;
 			setInfo.closeBtnPri	= (int)eButtonID.TermsClose;
 			if( m_termsUseWinCom.Initialize( setInfo ) == false ){
 				throw new System.ApplicationException();
@@ -355,7 +355,7 @@ public class AppBuyMostMenu : aeMonoBehaviourBaseExtend
 			}
 			
 			AppBuyAgeErrWin.sSettingInfo setInfo	= new AppBuyAgeErrWin.sSettingInfo();
-			setInfo.btnGpPri		= (int)AppButtonDefine.eGroupPri.BuyMost;
+			setInfo.btnGpPri		= (int)AppBtnEventGpPri.ePri.BuyMenuMost;
 			setInfo.closeBtnPri		= (int)eButtonID.AgeErrClose;
 			if( m_ageErrWinCom.Initialize( setInfo ) == false ){
 				throw new System.ApplicationException();
@@ -384,7 +384,7 @@ public class AppBuyMostMenu : aeMonoBehaviourBaseExtend
 			}
 			
 			AppBuyAgeConfirmWin.sSettingInfo setInfo	= new AppBuyAgeConfirmWin.sSettingInfo();
-			setInfo.btnGpPri	= (int)AppButtonDefine.eGroupPri.BuyMost;
+			setInfo.btnGpPri	= (int)AppBtnEventGpPri.ePri.BuyMenuMost;
 			setInfo.yesBtnPri	= (int)eButtonID.AgeConfirmYes;
 			setInfo.noBtnPri	= (int)eButtonID.AgeConfirmNo;
 			setInfo.ageInfo.Set( ageInfo );
@@ -422,7 +422,7 @@ public class AppBuyMostMenu : aeMonoBehaviourBaseExtend
 			
 			AppBuyAgeMinorWin.sSettingInfo setInfo	= new AppBuyAgeMinorWin.sSettingInfo();
 			setInfo.ageInfo.Set( ageInfo );
-			setInfo.btnGpPri	= (int)AppButtonDefine.eGroupPri.BuyMost;
+			setInfo.btnGpPri	= (int)AppBtnEventGpPri.ePri.BuyMenuMost;
 			setInfo.yesBtnPri	= (int)eButtonID.AgeMinorYes;
 			setInfo.noBtnPri	= (int)eButtonID.AgeMinorNo;
 			setInfo.termsUsePri	= (int)eButtonID.AgeMinorTermsUse;
@@ -484,13 +484,13 @@ public class AppBuyMostMenu : aeMonoBehaviourBaseExtend
 	}
 
 	/// <summary>
-	/// Shows the back button again and reports AgeCheckEnd. The status is left unchanged here; the
+	/// Shows the back button again and reports OnEndAgeCheckWin. The status is left unchanged here; the
 	/// flow's next request sets it.
 	/// </summary>
 	void OnEndAgeCheckWin(){
 		GlobalMenu.AppGlobalMenu.Instance().ShowBackButton();
 					
-		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppBuyBusinessFlow", (int)AppBuyBusinessFlow.eRequestID.AgeCheckEnd );
+		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppBuyBusinessFlow", (int)AppBuyBusinessFlow.eRequestID.OnEndAgeCheckWin );
 	}
 	
 	// ショップへ戻る
@@ -504,7 +504,7 @@ public class AppBuyMostMenu : aeMonoBehaviourBaseExtend
 	void RequestStartBuy(){
 		m_rootPanel.SetActive( false );
 		
-		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppBuyBusinessFlow", (int)AppBuyBusinessFlow.eRequestID.RealBuySetting );
+		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppBuyBusinessFlow", (int)AppBuyBusinessFlow.eRequestID.StartBuy );
 		
 		SetRno( (int)eStatusID.Stay );
 	}
@@ -512,7 +512,7 @@ public class AppBuyMostMenu : aeMonoBehaviourBaseExtend
 	// 規定外警告ウインドウをキャンセル
 	void CancelAgeMinorWin(){
 		// Same guard as the age check cancel: only the open minor warning window can be cancelled,
-		// so AgeMinorCancel is sent at most once per showing.
+		// so BuyCancel is sent at most once per showing.
 		if( m_rno0 != (int)eStatusID.ActiveAgeMinorWin ){
 			return;
 		}
@@ -520,7 +520,7 @@ public class AppBuyMostMenu : aeMonoBehaviourBaseExtend
 		m_rootPanel.SetActive( false );
 				
 		// Unlike the other requests sent to the flow, this one passes an extra true argument.
-		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppBuyBusinessFlow", (int)AppBuyBusinessFlow.eRequestID.AgeMinorCancel, true );
+		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppBuyBusinessFlow", (int)AppBuyBusinessFlow.eRequestID.BuyCancel, true );
 		
 		SetRno( (int)eStatusID.Stay );
 	}

@@ -158,6 +158,7 @@ public class AppCacheClear
             local_db_manager.Vaccum();
             AppApplicationManager.CreateMinimumMasterData();
         }
+        callback.CacheClearDone();
         yield break;
     }
 

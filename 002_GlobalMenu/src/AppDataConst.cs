@@ -575,6 +575,14 @@ public class AppDataConst : aeBase
 		Campaign = 1,
 		Event = 2
 	}
+	/// <summary>
+	/// ナビメッセージの対象(wavemsg / wavespecmsg の msg_target).
+	/// </summary>
+	public enum eNaviMsgTarget
+	{
+		Unit = 1,
+		Servant = 2
+	}
 	public enum eMoveId
 	{
 		None = 0,

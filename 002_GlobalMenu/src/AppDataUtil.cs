@@ -3,7 +3,6 @@ using System.Text;
 using System.Collections;
 using System.Collections.Generic;
 
-using aeFrameWork;
 using aeJson;
 using aeLocalDb;
 using aeCryptography;
@@ -1150,14 +1149,14 @@ public class AppDataUtil : aeBase
 		// By default, only enabled shop rows whose start–end window contains the current server
 		// time are returned.
 		if(ignore_enable_check == false) {
-			ConcatAnd(select_query, "enable_flg=" + (int)AppDataConst.eShopEnableFlg.Enable);
+			ConcatAnd(select_query, "enable_flg=" + (int)AppDataConst.eEnableFlg.Enable);
 			// 指定値の間の時間であること
 			ConcatAnd(select_query, "start_date<=':valid_date'");
 			ConcatAnd(select_query, "end_date>=':valid_date'");
 			query_params[":valid_date"] = str_time;
 		}
 		// デバイス情報（iOS/Common）
-		ConcatAnd(select_query, "(device_type="+(int)AppDataConst.eDeviceIdKind.iOS+" OR device_type="+(int)AppDataConst.eDeviceIdKind.Common+")");
+		ConcatAnd(select_query, "(device_type="+(int)AppDataConst.eDeviceType.IOS+" OR device_type="+(int)AppDataConst.eDeviceType.All+")");
 		
 		DataTable dt = local_db_manager.Select(null, "shop", select_query.ToString(), null, query_params);
 		
@@ -1888,7 +1887,7 @@ public class AppDataUtil : aeBase
 			query_params[":cur_datetime"] = cur_datetime;
 		}
 		// デバイス情報（iOS/Common）
-		ConcatAnd(select_query, "(device_type="+(int)AppDataConst.eDeviceIdKind.iOS+" OR device_type="+(int)AppDataConst.eDeviceIdKind.Common+")");
+		ConcatAnd(select_query, "(device_type="+(int)AppDataConst.eDeviceType.IOS+" OR device_type="+(int)AppDataConst.eDeviceType.All+")");
 
 		string order_query = "order by publish_date desc";
 
@@ -1955,7 +1954,7 @@ public class AppDataUtil : aeBase
 			query_params[":msg_id"] = msg_id;
 		}
 		// デバイス情報（iOS/Common）
-		ConcatAnd(select_query, "(device_type="+(int)AppDataConst.eDeviceIdKind.iOS+" OR device_type="+(int)AppDataConst.eDeviceIdKind.Common+")");
+		ConcatAnd(select_query, "(device_type="+(int)AppDataConst.eDeviceType.IOS+" OR device_type="+(int)AppDataConst.eDeviceType.All+")");
 
 		string order_query = "order by publish_date desc";
 
@@ -2720,7 +2719,7 @@ public class AppDataUtil : aeBase
 		// Draws a value in the range from 0 to total_weight. Each row then owns the half-open
 		// slice from its running start to its running end. With weights 3, 5 and 2 (total 10), a
 		// draw of 0–2 picks row 1, 3–7 picks row 2, and 8–9 picks row 3.
-		long random_weight = random.Next(0, (uint)total_weight);
+		long random_weight = (long)random.Next(0, (uint)total_weight);
 		// The running sum restarts here, so the second pass walks the same cumulative bounds that
 		// the first pass added up.
 		total_weight = 0;
@@ -3311,7 +3310,7 @@ public class AppDataUtil : aeBase
 			query_params[":policy_id"] = policy_id;
 		}
 		// デバイス情報（iOS/Common）
-		ConcatAnd(select_query, "(device_type="+(int)AppDataConst.eDeviceIdKind.iOS+" OR device_type="+(int)AppDataConst.eDeviceIdKind.Common+")");
+		ConcatAnd(select_query, "(device_type="+(int)AppDataConst.eDeviceType.IOS+" OR device_type="+(int)AppDataConst.eDeviceType.All+")");
 		if(cur_datetime != null) {
 			// 指定値を超えておらず
 			ConcatAnd(select_query, "publish_date<=':cur_datetime'");
@@ -3379,7 +3378,7 @@ public class AppDataUtil : aeBase
 			query_params[":banner_id"] = banner_id;
 		}
 		// デバイス情報（iOS/Common）
-		ConcatAnd(select_query, "(device_type="+(int)AppDataConst.eDeviceIdKind.iOS+" OR device_type="+(int)AppDataConst.eDeviceIdKind.Common+")");
+		ConcatAnd(select_query, "(device_type="+(int)AppDataConst.eDeviceType.IOS+" OR device_type="+(int)AppDataConst.eDeviceType.All+")");
 		if(banner_view_type != -1) {
 			ConcatAnd(select_query, "banner_view_type=:banner_view_type");
 			query_params[":banner_view_type"] = banner_view_type;
@@ -3451,7 +3450,7 @@ public class AppDataUtil : aeBase
 			query_params[":tips_id"] = tips_id;
 		}
 		// デバイス情報（iOS/Common）
-		ConcatAnd(select_query, "(device_type="+(int)AppDataConst.eDeviceIdKind.iOS+" OR device_type="+(int)AppDataConst.eDeviceIdKind.Common+")");
+		ConcatAnd(select_query, "(device_type="+(int)AppDataConst.eDeviceType.IOS+" OR device_type="+(int)AppDataConst.eDeviceType.All+")");
 		
 		DataTable dt = local_db_manager.Select(null, "tips", select_query.ToString(), null, query_params);
 		
@@ -4840,7 +4839,7 @@ public class AppDataUtil : aeBase
 	{
 		int result_sum = 0;
 		// The loop is inclusive of add_num and starts at 0, but index 0 always yields 0. With
-		// add_num 2, a 1, b 1, c 0 the sum is 0+1+2 = 3.
+		// add_num 3, a 2, b 0.5, c 0.1 the sum is 0+0+2+4 = 6.
 		for(int i = 0; i <= add_num; i++) {
 			result_sum += CalculateAddNumEffectOne(i, coef_a, coef_b, coef_c);
 		}
@@ -4857,8 +4856,9 @@ public class AppDataUtil : aeBase
 		// negative inputs.
 		if(add_num > 0) {
 			// Computes floor(add_num^coef_a * coef_b + coef_c), with the power written as
-			// e^(ln(add_num)*coef_a). With add_num 4, a 0.5, b 10, c 1 this is floor(2*10+1) = 21.
-			// The result is cast to int, so the fractional part is dropped by Floor first.
+			// e^(ln(add_num)*coef_a). With add_num 3, a 2, b 0.5, c 0.1 this is floor(9*0.5+0.1) = 4.
+			// The power is not exact: e^(ln(4)*0.5) is just under 2, so add_num 4, a 0.5, b 10, c 1
+			// gives 20, not 21. The result is cast to int, so the fractional part is dropped by Floor first.
 			result_one = System.Math.Floor(System.Math.Pow(System.Math.E, System.Math.Log(add_num)*coef_a)*coef_b+coef_c);
 		}
 		return (int)result_one;

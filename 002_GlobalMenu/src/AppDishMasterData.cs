@@ -75,7 +75,7 @@ public class AppDishMasterData : aeBase, AppIMasterData {
 		m_sort_name				= string.Empty;
 		m_description			= string.Empty;
 		m_dlr_idstr				= string.Empty;
-		AppDataUtil.SafeDeepClearData<int>(m_food_ids);	// NULLなら作る、データがあればクリアする
+		AppDataUtil.SafeDeepClearData(m_food_ids);	// データがあればクリアする
 		m_cutlery_type			= 0;
 
 		//	キャッシュデータのクリア

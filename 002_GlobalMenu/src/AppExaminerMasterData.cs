@@ -76,7 +76,7 @@ public class AppExaminerMasterData : aeBase, AppIMasterData {
 		m_gen_person_type		= 0;
 		m_perfect_effect_flg	= 0;
 		m_appeal_msg			= string.Empty;
-		AppDataUtil.SafeDeepClearData<string>(m_voices);
+		AppDataUtil.SafeDeepClearData(m_voices);
 		m_pvp_target_flg		= 0;
 
 		//	キャッシュデータのクリア

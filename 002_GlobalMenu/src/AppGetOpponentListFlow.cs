@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Master;
 /// <summary>
 /// 対戦相手一覧　リクエスト処理フロー
 /// </summary>

@@ -31,7 +31,7 @@ public class AppGlobalMenuGashaBatchComponent : aeMonoBehaviourBase
         }
 
         // ガチャ生成検索
-        const uint gacha_id = 104;
+        const int gacha_id = 104;
         AppGashaMasterData gacha = AppDataUtil.QueryGashaMasterData(gacha_id);
         
         //保有数

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using aeHt;
 using aeJson;
-using aeDebug;
 using aeFile;
 
 public class AppHttpRequestMultipleBase : AppHttpRequestBase, AppHttpResponseBase {

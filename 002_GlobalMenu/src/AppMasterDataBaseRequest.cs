@@ -1,8 +1,9 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using aeFramework;
 using aeJson;
+using aeLocalDb;
 
 public partial class AppMasterDataBaseRequest : AppHttpRequestBase {
 	/// <summary>
@@ -140,6 +141,138 @@ public partial class AppMasterDataBaseRequest : AppHttpRequestBase {
 		// change.
 		m_coroutine = aeCoroutine.Execution(InnerSyncMasterData(m_tmp_response_object));
 		aeGameObject.DontDeleteOnLoad(m_coroutine.GetGameObject());
+	}
+
+	/// <summary>
+	/// マスターデータ同期処理(ローカルDBへの書き込み)
+	/// 全置き換えモードでは最初のブロックでテーブルを作り直し、以降のブロックは追加する.
+	/// 部分差分モードでは削除範囲のレコードを消し、受け取ったレコードを置き換える.
+	/// 最後のブロックを書き込んだテーブルは、master_update_date の更新日時を記録する.
+	/// </summary>
+	private IEnumerator InnerSyncMasterData(System.Object data)
+	{
+		string error_if_occurred = null;
+		if (aeHttpResult.eCode.S0000.ToString().Equals(m_error) && data != null)
+		{
+			aeJsonData response_data = (aeJsonData)data;
+			aeJsonData result = response_data["result"];
+
+			//	サーバーのテーブル更新日時
+			Dictionary<string, string> update_date_dict = new Dictionary<string, string>();
+			if (response_data.IsExistProperty("master_update_date"))
+			{
+				aeJsonData master_update_date = response_data["master_update_date"];
+				for (int i = 0; i < AppDataUtil.GetSafeCount(master_update_date); i++)
+				{
+					string date_table_name = AppDataUtil.GetStringValue(master_update_date[i], "table_name", AppDataConst.eMustExists.False);
+					update_date_dict[date_table_name] = AppDataUtil.GetStringValue(master_update_date[i], "last_update_date", AppDataConst.eMustExists.False);
+				}
+			}
+
+			//	残りのレコードがある(分割の途中)か
+			bool last_block = true;
+			if (result.IsExistProperty("total_count") && result.IsExistProperty("return_total_count"))
+			{
+				last_block = AppDataUtil.GetIntValue(result, "return_total_count", AppDataConst.eMustExists.False) >= AppDataUtil.GetIntValue(result, "total_count", AppDataConst.eMustExists.False);
+			}
+
+			bool is_done_basic_tutorial = AppModuleTutorialHelper.BasicTutorialIsDone();
+			aeLocalDbManager local_db_manager = aeLocalDbManager.GetInstance();
+			foreach (Dictionary<string, string> table_info in m_table_list)
+			{
+				string table_name = table_info["table_name"];
+				if (!result.IsExistProperty(table_name))
+				{
+					continue;
+				}
+				string client_table_name = GetClientTableName(table_name);
+				aeJsonData table_records = result[table_name];
+
+				yield return null;
+
+				bool sync_result;
+				if (m_all_replace_mode)
+				{
+					if (IsFirstDataBlock(table_name))
+					{
+						sync_result = ImportJsonDataUtil(client_table_name, table_records);
+					}
+					else
+					{
+						sync_result = InsertJsonDataUtil(client_table_name, table_records);
+					}
+				}
+				else
+				{
+					//	削除範囲のレコードを消す(終わりの無い範囲は最後のブロックでのみ消す)
+					if (m_delrange_list != null)
+					{
+						foreach (stIntRange int_range in m_delrange_list)
+						{
+							if (int_range.start_num == int.MinValue || (int_range.end_num == int.MinValue && !last_block))
+							{
+								continue;
+							}
+							Dictionary<string, object> range_params = new Dictionary<string, object>();
+							range_params[":start_num"] = int_range.start_num;
+							string sql = "DELETE FROM " + client_table_name + " WHERE id>=:start_num";
+							if (int_range.end_num != int.MinValue)
+							{
+								sql += " AND id<=:end_num";
+								range_params[":end_num"] = int_range.end_num;
+							}
+							try
+							{
+								local_db_manager.BeginTransaction();
+								local_db_manager.Execute(sql, client_table_name, range_params, true);
+							}
+							finally
+							{
+								local_db_manager.EndTransaction();
+							}
+						}
+					}
+					//	受け取ったレコードを置き換える
+					DeleteJsonDataUtil(client_table_name, table_records);
+					sync_result = InsertJsonDataUtil(client_table_name, table_records);
+				}
+
+				if (!sync_result)
+				{
+					error_if_occurred = aeHttpResult.eCode.INNER_RES_REGIST_DATA_FAILED.ToString();
+					continue;
+				}
+
+				//	更新日時を記録
+				if (last_block && update_date_dict.ContainsKey(table_name))
+				{
+					if (!is_done_basic_tutorial)
+					{
+						AppNetDataContainer.GetInstance().SetTableDate1(client_table_name, update_date_dict[table_name]);
+					}
+					else
+					{
+						AppNetDataContainer.GetInstance().SetTableDate2(client_table_name, update_date_dict[table_name]);
+					}
+				}
+			}
+			AppNetDataContainer.GetInstance().SaveDbNetData();
+		}
+
+		if (m_direct_processing)
+		{
+			base.DoneHandle(data);
+		}
+		else
+		{
+			AppHttpSequencer.GetInstance().TaskDoneMasterDataRequest(error_if_occurred);
+		}
+
+		if (m_coroutine != null)
+		{
+			aeGameObject.Delete(m_coroutine.GetGameObject());
+			m_coroutine = null;
+		}
 	}
 
 	private static bool IsiPhone4()

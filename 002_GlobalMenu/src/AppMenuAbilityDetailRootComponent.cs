@@ -280,7 +280,7 @@ public class AppMenuAbilityDetailRootComponent : AppMonoBehaviourBaseMenuBaseExt
         }
         if (m_pictureObj == null)
         {
-			m_pictureObj = aeResource.Load<GameObject>(aeResource.ePrifabID.MenuCommon, "Prefabs/Menu/Common/CardPanelAb", true);
+			m_pictureObj = aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/Common/CardPanelAb", true);
 
 			if (m_pictureObj == null) {
                 return false;
@@ -650,7 +650,7 @@ public class AppMenuAbilityDetailRootComponent : AppMonoBehaviourBaseMenuBaseExt
 
         // On failure the error is logged and the screen stays at rno 4 and hidden. The front
         // filter has already been removed.
-        if (state != aeAssetBundleManager.eDownLoadState.End)
+        if (state != aeAssetBundleManager.eDownLoadState.Success)
         {
             aeDebug.Log(error);
             return;

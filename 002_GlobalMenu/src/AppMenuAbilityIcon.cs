@@ -317,7 +317,7 @@ public class AppMenuAbilityIcon : aeMonoBehaviourBaseExtend
 							// than the last path segment, avoiding a reload each time.
 							if( abilityComp.atlas == null || abilityComp.atlas.name.Equals( spliteBuf[spliteBuf.Length - 1] ) == false )
 							{
-								abilityComp.atlas = aeResource.Load<UIAtlas>( (int)AppResourceDefine.eType.FromBundle , "NGUI/UI/CharacterDetail/ComAbility" );
+								abilityComp.atlas = aeResource.Load<UIAtlas>( (int)aeResource.eTag.UIAtlas , "NGUI/UI/CharacterDetail/ComAbility" );
 							}
 							
 							abilityComp.spriteName = "uic_avic_empty";
@@ -326,7 +326,7 @@ public class AppMenuAbilityIcon : aeMonoBehaviourBaseExtend
 							spliteBuf = "NGUI/UI/CharacterDetail/ComAbility".Split( split , System.StringSplitOptions.None );
 							if( abilityComp.atlas == null || abilityComp.atlas.name.Equals( spliteBuf[spliteBuf.Length - 1] ) == false )
 							{
-								abilityComp.atlas = aeResource.Load<UIAtlas>( (int)AppResourceDefine.eType.FromBundle , "NGUI/UI/CharacterDetail/ComAbility" );
+								abilityComp.atlas = aeResource.Load<UIAtlas>( (int)aeResource.eTag.UIAtlas , "NGUI/UI/CharacterDetail/ComAbility" );
 							}
 							
 							switch( m_settingInfo.limitNum )
@@ -350,7 +350,7 @@ public class AppMenuAbilityIcon : aeMonoBehaviourBaseExtend
 					case eType.deckEdit:
 						if( m_settingInfo.isLock == false )
 						{
-							abilityComp.atlas = aeResource.Load<UIAtlas>( (int)AppResourceDefine.eType.FromBundle , "NGUI/UI/CharacterDetail/ComAbility" );
+							abilityComp.atlas = aeResource.Load<UIAtlas>( (int)aeResource.eTag.UIAtlas , "NGUI/UI/CharacterDetail/ComAbility" );
 							abilityComp.spriteName = "uic_avic_empty";
 							abilityComp.width  = 136;
 							abilityComp.height = 136;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using mbg;
 using GlobalMenu;
 /// <summary>
 ///  アビリティ一覧.

@@ -443,17 +443,17 @@ public class AppMenuAbilityListDetailRootComponet : AppMonoBehaviourBaseMenuExte
 	{
 		// The button group is created only once. Later calls just register buttons into the
 		// existing group.
-		if(AppButtonEventManager.Instance().IsRegistGroupPri((int)AppDefine.eGroupPri.PopUp0) == false)
+		if(AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.AbilityListDetail) == false)
 		{
-			AppButtonEventManager.Instance().CreateGroup((int)AppDefine.eGroupPri.PopUp0, 
+			AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.AbilityListDetail, 
 				OnSelectButton, OnLongPressButton, 0.6f);
 		}
 		if(SORT_BTN_OBJ != null)
 		{
-			AppButtonEventManager.Instance().RegistButton((int)AppDefine.eGroupPri.PopUp0, (int)eButtonID.SortBtn, SORT_BTN_OBJ.gameObject);
+			AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.AbilityListDetail, (int)eButtonID.SortBtn, SORT_BTN_OBJ.gameObject);
 		}
-		AppButtonEventManager.Instance().RegistButton((int)AppDefine.eGroupPri.PopUp0, (int)eButtonID.Recent, RECENT_BUTTON);
-		AppButtonEventManager.Instance().RegistButton((int)AppDefine.eGroupPri.PopUp0, (int)eButtonID.Latest, LATEST_BUTTON);
+		AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.AbilityListDetail, (int)eButtonID.Recent, RECENT_BUTTON);
+		AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.AbilityListDetail, (int)eButtonID.Latest, LATEST_BUTTON);
 	}
 	
 	/*
@@ -501,12 +501,12 @@ public class AppMenuAbilityListDetailRootComponet : AppMonoBehaviourBaseMenuExte
 		RECENT_BUTTON.SetActive(enables);
 		if (enables)
 		{
-			AppModuleSpriteHelper.SetActiveButtonStyle(RECENT_BUTTON);
+			AppModuleSpriteHelper.SetActiveButtonStyle(RECENT_BUTTON, true);
 		}
 		LATEST_BUTTON.SetActive(enableu);
 		if (enableu)
 		{
-			AppModuleSpriteHelper.SetActiveButtonStyle(LATEST_BUTTON);
+			AppModuleSpriteHelper.SetActiveButtonStyle(LATEST_BUTTON, true);
 		}
 		// Pages are shown one-based, for example page index 0 of max 2 reads as 1, then message
 		// 213, then 3.
@@ -531,7 +531,7 @@ public class AppMenuAbilityListDetailRootComponet : AppMonoBehaviourBaseMenuExte
 			if(m_ability_list_obj == null)
 			{
 				m_ability_list_obj = aeResource.Load<GameObject>(
-					aeResource.eLabel.Scene,
+					(int)aeResource.eTag.None,
 					"Prefabs/Menu/AbilityList/AbilityListRoot", 
 					true);
 				if(m_ability_list_obj == null)
@@ -546,7 +546,7 @@ public class AppMenuAbilityListDetailRootComponet : AppMonoBehaviourBaseMenuExte
 				setting_info.cam					= m_setting_info.cam;
 				setting_info.parent					= MENU_LIST_OBJ;
 				setting_info.panelDepth				= 1;
-				setting_info.btnGpPrio				= (int)AppDefine.eGroupPri.PopUp0;
+				setting_info.btnGpPrio				= (int)AppBtnEventGpPri.ePri.AbilityListDetail;
 				setting_info.btnPrio				= 1;
 				setting_info.standbyPrg				= OnStandbyMenu;
 				setting_info.initializedPtg			= OnInitializedMenu;
@@ -595,7 +595,7 @@ public class AppMenuAbilityListDetailRootComponet : AppMonoBehaviourBaseMenuExte
 			}
 		
 			AppWindowAbilityListSell.sSettingInfo	setting_info = new AppWindowAbilityListSell.sSettingInfo();
-			setting_info.gpPri				= (int)AppDefine.eGroupPri.PopUp2;
+			setting_info.gpPri				= (int)AppBtnEventGpPri.ePri.AbilitySell;
 	        setting_info.standbyPrg			= OnStandbyMenu;
 	        setting_info.initializedPrg		= OnInitializedMenu;
 	        setting_info.backEndPrg			= OnSelBackMenu;
@@ -1129,7 +1129,7 @@ public class AppMenuAbilityListDetailRootComponet : AppMonoBehaviourBaseMenuExte
 		if(abilityIcon == null)
 		{
 			GameObject	itemObj	= aeResource.Load<GameObject>(
-				aeResource.eLabel.System,
+				(int)aeResource.eTag.None,
 				"Prefabs/Menu/AbilityList/MsgBoxAbilityListItem", 
 				true);
 			if(itemObj == null)

@@ -1,5 +1,4 @@
 using UnityEngine;
-using mbg;
 
 /// <summary>
 /// アビリティ一覧テーブルビューインターフェース.
@@ -68,7 +67,7 @@ public class AppMenuAbilityListInterface : aeTableViewDataInterface
 	public int GetTableItemCacheType( int index, aeUITableViewComponent table_view )
 	{
 		// Every row uses the same load level, whatever the index.
-		return (int)aeResource.HEAVINESS_LV.LOW_WITH60;
+		return (int)aeGameObjectCache.eTag.Max;
 	}
 
 	/// <summary>
@@ -96,7 +95,7 @@ public class AppMenuAbilityListInterface : aeTableViewDataInterface
 		}
 
 		// プレハブの取得.
-		GameObject obj = aeResource.Load<GameObject>( (int)aeResource.MATERIAL_PRIORITY.MENU_PREFAB, PREFAB_PATH );
+		GameObject obj = aeResource.Load<GameObject>( (int)aeResource.eTag.None, PREFAB_PATH );
 		if( obj == null )
 		{
 			return null;
@@ -211,7 +210,7 @@ public class AppMenuAbilityListInterface : aeTableViewDataInterface
 		if( m_panel_size == Vector2.zero )
 		{
 			// プレハブの取得.
-			var last_buttonObject = aeResource.Load<GameObject>( (int)aeResource.MATERIAL_PRIORITY.MENU_PREFAB, PREFAB_PATH );
+			var last_buttonObject = aeResource.Load<GameObject>( (int)aeResource.eTag.None, PREFAB_PATH );
 			if( last_buttonObject == null )
 			{
 				return false;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using mbg;
 ///
 /// アビリティ一覧アイテム.
 ///

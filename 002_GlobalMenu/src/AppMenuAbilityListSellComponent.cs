@@ -525,7 +525,7 @@ public class AppMenuAbilityListSellComponent : AppMonoBehaviourBaseMenuExtend
 	{
 		// テーブルビューの初期化
 		if( m_table_view_com != null ){
-			m_table_view_com.Reset();
+			m_table_view_com.Reset(true);
 		}
 
 		return true;
@@ -628,7 +628,7 @@ public class AppMenuAbilityListSellComponent : AppMonoBehaviourBaseMenuExtend
 	void OnIconLoadEnd< T >( T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error )
 	{
 		// Nothing is subtracted from the counter on this path.
-		if( state != aeAssetBundleManager.eDownLoadState.Normal ){
+		if( state != aeAssetBundleManager.eDownLoadState.Success ){
 			aeDebug.Log( error );
 			return;
 		}

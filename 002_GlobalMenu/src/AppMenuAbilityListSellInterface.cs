@@ -52,7 +52,7 @@ public class AppMenuAbilityListSellInterface : aeTableViewDataInterface
      */
 	public int GetTableItemCacheType( int index,aeUITableViewComponent table_view )
 	{
-		return (int)UITableViewComponent.CACHE_TYPE.ITEM_INIDIVIDUAL;
+		return (int)aeGameObjectCache.eTag.Max;
 	}
 	
 	/**
@@ -77,7 +77,7 @@ public class AppMenuAbilityListSellInterface : aeTableViewDataInterface
 			return null;
 		}
 
-		UnityEngine.GameObject obj = aeResource.Load<UnityEngine.GameObject>( aeResource.eKind.PREFAB,PREFAB_PATH, true );
+		UnityEngine.GameObject obj = aeResource.Load<UnityEngine.GameObject>( (int)aeResource.eTag.None,PREFAB_PATH, true );
 		if(obj==null){ return null; }
 		
 		// A cell that fails to initialise is destroyed here so no half-built prefab reaches the
@@ -186,7 +186,7 @@ public class AppMenuAbilityListSellInterface : aeTableViewDataInterface
 		// The panel size is measured only once; Reset zeroes it so the next Initialize measures it
 		// again.
 		if(this.m_panel_size==UnityEngine.Vector2.zero) {
-			UnityEngine.GameObject obj=aeResource.Load<UnityEngine.GameObject>( aeResource.eKind.PREFAB,PREFAB_PATH, true );
+			UnityEngine.GameObject obj=aeResource.Load<UnityEngine.GameObject>( (int)aeResource.eTag.None,PREFAB_PATH, true );
 			if(obj==null){ return false; }
 			AppMenuAbilityIcon abilityIcon=obj.GetComponent<AppMenuAbilityIcon>();
 			if( abilityIcon == null ) { return false; }

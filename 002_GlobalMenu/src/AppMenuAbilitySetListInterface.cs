@@ -73,7 +73,7 @@ public class AppMenuAbilitySetListInterface : aeTableViewDataInterface
 
         // A fresh prefab instance is loaded for each new item; if init fails it is destroyed so no
         // half-set item is left.
-        GameObject obj = aeResource.Load<GameObject>(aeResource.eBundleType.UI, PREFAB_PATH, true);
+        GameObject obj = aeResource.Load<GameObject>((int)aeResource.eTag.None, PREFAB_PATH, true);
 
 		if (obj == null) { return null; }
 
@@ -243,7 +243,7 @@ public class AppMenuAbilitySetListInterface : aeTableViewDataInterface
         // measured size until Reset.
         if (m_panelSize == Vector2.zero)
         {
-            GameObject obj = aeResource.Load<GameObject>(aeResource.eBundleType.UI, PREFAB_PATH, true);
+            GameObject obj = aeResource.Load<GameObject>((int)aeResource.eTag.None, PREFAB_PATH, true);
             if (obj == null) { return false; }
             AppMenuAbilityIcon tmpNameIcon = obj.GetComponent<AppMenuAbilityIcon>();
             if (tmpNameIcon == null) { return false; }

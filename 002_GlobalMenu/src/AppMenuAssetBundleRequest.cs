@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using Galvitia;
 
 /// <summary>
 /// Per-name groups of download requests; each group has a counter in AppCounterReport of the same
@@ -848,7 +847,7 @@ public class AppMenuAssetBundleRequest : BehaviourAppBase
 	{
 		// Only completed loads are handled; for any other state the entry is left in place and the
 		// counter is not decreased.
-		if ( state != aeAssetBundleManager.eDownLoadState.Complete ) {
+		if ( state != aeAssetBundleManager.eDownLoadState.Success ) {
 			return;
 		}
 		sReqHandleInfo	info = GetReqHandleInfo( handle );

@@ -190,7 +190,7 @@ public class AppMenuBackProgress
 		stProgInfo info = new stProgInfo();
 		// Connector and room ID 2 are used here as the home fallback.
 		info.connector = new aeRoomConnector(
-			aeRoomManager.eConnectorType.Normal,
+			aeRoomManager.eConnectorType.ChangeRoom,
 			default( aeRoomManager.eForceLevel ),
 			2,
 			2 );

@@ -173,7 +173,7 @@ public class AppMenuBannerItemComponent : aeMonoBehaviourBaseExtend
 			case 0:	
 			{
 				//ガシャページへ
-				GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( (int)GlobalMenu.AppGlobalMenu.AppRoomId.Activity_Gasya_Top );
+				GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_GASHA );
 			}
 			break;
 
@@ -184,8 +184,8 @@ public class AppMenuBannerItemComponent : aeMonoBehaviourBaseExtend
 				questRequestInfo.rno1 = 2;
 				// The quest room reads this request under REQUEST_NAME to pick its tab, so the
 				// request must be added before ChangeRoom.
-				AppRequestInfo.Instance().Add( REQUEST_NAME , "AppRoomQuest" , (int)AppRequestInfo.eKind.Room , questRequestInfo );
-				GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( (int)GlobalMenu.AppGlobalMenu.AppRoomId.QuestTop );
+				AppRequestInfo.Instance().Add( REQUEST_NAME , "AppRoomQuest" , (int)AppRoomQuest.eRequestID.InitQuestType , questRequestInfo );
+				GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_QUEST );
 			}
 			break;
 			
@@ -194,8 +194,8 @@ public class AppMenuBannerItemComponent : aeMonoBehaviourBaseExtend
 				//クエストページへ
 				AppRoomQuest.stQuestInfo	questRequestInfo = new AppRoomQuest.stQuestInfo();
 				questRequestInfo.rno1 = 1;
-				AppRequestInfo.Instance().Add( REQUEST_NAME , "AppRoomQuest" , (int)AppRequestInfo.eKind.Room , questRequestInfo );
-				GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( (int)GlobalMenu.AppGlobalMenu.AppRoomId.QuestTop );
+				AppRequestInfo.Instance().Add( REQUEST_NAME , "AppRoomQuest" , (int)AppRoomQuest.eRequestID.InitQuestType , questRequestInfo );
+				GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_QUEST );
 			}
 			break;
 			
@@ -204,15 +204,15 @@ public class AppMenuBannerItemComponent : aeMonoBehaviourBaseExtend
 				//冒険メニューへ
 				AppRoomQuest.stQuestInfo	questRequestInfo = new AppRoomQuest.stQuestInfo();
 				questRequestInfo.rno1 = 3;
-				AppRequestInfo.Instance().Add( REQUEST_NAME , "AppRoomQuest" , (int)AppRequestInfo.eKind.Room , questRequestInfo );
-				GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( (int)GlobalMenu.AppGlobalMenu.AppRoomId.QuestTop );
+				AppRequestInfo.Instance().Add( REQUEST_NAME , "AppRoomQuest" , (int)AppRoomQuest.eRequestID.InitQuestType , questRequestInfo );
+				GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_QUEST );
 			}
 			break;
 			
 			case 4:
 			{
 				//ショップページへ
-				GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( (int)GlobalMenu.AppGlobalMenu.AppRoomId.Shop );
+				GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_SHOP );
 			}
 			break;
 		}

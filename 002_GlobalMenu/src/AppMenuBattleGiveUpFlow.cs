@@ -26,8 +26,8 @@ public class AppMenuBattleGiveUpFlow : AppMenuReqHttpSeqFlowBase
 					long	userQuestId,
             long userBattleMngId,
 					AppHttpSequencer.eSequenceType	type,
-					OnSelectEnd						onSucc,
-					OnSelectEnd						onErr,
+					AppMonoBehaviourBaseMenuBaseExtend.OnSelectEnd						onSucc,
+					AppMonoBehaviourBaseMenuBaseExtend.OnSelectEnd						onErr,
 					bool							forceTrans)
 	{
 		//------------------------------------------------

@@ -254,13 +254,13 @@ public class AppMenuCardPanel : aeMonoBehaviourBaseExtend
 		switch(m_cardType)
 		{
 		case eCardType.Unit:
-			aeSprite.atlas = aeResource.Load<UIAtlas>(aeResource.eFlag.ATLAS,"NGUI/UI/CardFrame/CardFremeCharacter");
+			aeSprite.atlas = aeResource.Load<UIAtlas>((int)aeResource.eTag.UIAtlas,"NGUI/UI/CardFrame/CardFremeCharacter");
 			aeSprite.spriteName = AppModuleUnitHelper.GetFrameSpriteName(m_settingInfo.unitData.GetMasterData());
 			aeSpriteEdge.spriteName = AppModuleUnitHelper.GetFrontFrameSpriteName(m_settingInfo.unitData.GetMasterData());
 			m_frameEdgeObj.SetActive(true);
 			break;
 		case eCardType.Ability:
-			aeSprite.atlas = aeResource.Load<UIAtlas>(aeResource.eFlag.ATLAS,"NGUI/UI/CardFrame/CardFremeAbility");
+			aeSprite.atlas = aeResource.Load<UIAtlas>((int)aeResource.eTag.UIAtlas,"NGUI/UI/CardFrame/CardFremeAbility");
 			aeSprite.spriteName = AppModuleAbilityHelper.GetFrameSpriteName(m_settingInfo.abilityData.GetMasterData());
 			aeSpriteEdge.spriteName = AppModuleAbilityHelper.GetFrontFrameSpriteName(m_settingInfo.abilityData.GetMasterData());
 			m_frameEdgeObj.SetActive(true);
@@ -387,11 +387,11 @@ public class AppMenuCardPanel : aeMonoBehaviourBaseExtend
 		case eCardType.Unit:
 			// Unit rarity sprites come from a separate atlas, while ability rarity shares the
 			// frame atlas.
-			aeSprite.atlas = aeResource.Load<UIAtlas>(aeResource.eFlag.ATLAS,"NGUI/UI/CardFrame/CardFremeCharacter2");
+			aeSprite.atlas = aeResource.Load<UIAtlas>((int)aeResource.eTag.UIAtlas,"NGUI/UI/CardFrame/CardFremeCharacter2");
 			aeSprite.spriteName = AppModuleUnitHelper.GetRaritySpriteName(m_settingInfo.unitData.GetMasterData());
 			break;
 		case eCardType.Ability:
-			aeSprite.atlas = aeResource.Load<UIAtlas>(aeResource.eFlag.ATLAS,"NGUI/UI/CardFrame/CardFremeAbility");
+			aeSprite.atlas = aeResource.Load<UIAtlas>((int)aeResource.eTag.UIAtlas,"NGUI/UI/CardFrame/CardFremeAbility");
 			aeSprite.spriteName = AppModuleAbilityHelper.GetRaritySpriteName(m_settingInfo.abilityData.GetMasterData());
 			break;
 			

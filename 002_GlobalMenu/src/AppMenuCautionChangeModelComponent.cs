@@ -238,6 +238,6 @@ public class AppMenuCautionChangeModelComponent : AppMonoBehaviourBaseMenuBaseEx
 
 		// 通信中フィルター
 		GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Normal);
-		aeRoomManager.GetInstance().ChangeRoom(aeRoomManager.eRoomID.TITLE);
+		aeRoomManager.GetInstance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_TITLE);
 	}
 }

@@ -237,7 +237,7 @@ public class AppMenuChangePlayerNameComponent : AppMonoBehaviourBaseMenuBaseExte
     /// <returns>void</returns>
     public void InitializeButtonEvent()
     {
-        eAppButtonGroupType groupType = eAppButtonGroupType.Etc_ChangePlayerName;
+        int groupType = (int)AppBtnEventGpPri.ePri.EtcPlayerName;
 
         if( AppButtonEventManager.Instance().IsRegistGroupPri(groupType) )
         {
@@ -264,7 +264,7 @@ public class AppMenuChangePlayerNameComponent : AppMonoBehaviourBaseMenuBaseExte
     /// <returns>void</returns>
     public void DeleteButtonEvent()
     {
-        AppButtonEventManager.Instance().DeleteGroup(eAppButtonGroupType.Etc_ChangePlayerName);
+        AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.EtcPlayerName);
     }
 
     /// <summary>
@@ -411,7 +411,7 @@ public class AppMenuChangePlayerNameComponent : AppMonoBehaviourBaseMenuBaseExte
 
         // INNER_RES_TO_TITLE goes straight to the title with no popup.
         if ( info.httpInfo.httpSeq.GetErrCode() == aeHttpResult.eCode.INNER_RES_TO_TITLE.ToString() ) {
-            aeRoomManager.GetInstance().ChangeRoom( aeRoomManager.eRoomObjectKind.TItle );
+            aeRoomManager.GetInstance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_TITLE );
         } else {
             // エラーポップアップ を表示.
             this.CommonErrorPopUp( info );
@@ -447,7 +447,7 @@ public class AppMenuChangePlayerNameComponent : AppMonoBehaviourBaseMenuBaseExte
         GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Normal);
     
         // エラーならタイトルへ戻る.
-        aeRoomManager.GetInstance().ChangeRoom(aeRoomManager.eRoomObjectKind.TItle);
+        aeRoomManager.GetInstance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_TITLE);
     }
 
     #endregion

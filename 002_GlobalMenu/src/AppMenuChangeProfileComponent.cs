@@ -97,7 +97,7 @@ public class AppMenuChangeProfileComponent : AppMonoBehaviourBaseMenuBaseExtend
     {
         // Shares its group type with AppMenuChangeProfileRootComponent, so the two replace each
         // other's registrations.
-        eAppButtonGroupType groupType = eAppButtonGroupType.Etc_ChangeProfileRoot;
+        int groupType = (int)AppBtnEventGpPri.ePri.EtcProfile;
 
         // A group already registered is deleted and made again, so a second call cannot leave it
         // registered twice.
@@ -129,7 +129,7 @@ public class AppMenuChangeProfileComponent : AppMonoBehaviourBaseMenuBaseExtend
     /// <returns>void</returns>
     public void DeleteButtonEvent()
     {
-        AppButtonEventManager.Instance().DeleteGroup(eAppButtonGroupType.Etc_ChangeProfileRoot);
+        AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.EtcProfile);
     }
 
     /// <summary>

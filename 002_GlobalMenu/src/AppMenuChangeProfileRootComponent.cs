@@ -65,7 +65,7 @@ public class AppMenuChangeProfileRootComponent : AppMonoBehaviourBaseMenuBaseExt
     {
         // The group is not created here; registering relies on the Etc_ChangeProfileRoot group
         // being made elsewhere first.
-        eAppButtonGroupType groupType = eAppButtonGroupType.Etc_ChangeProfileRoot;
+        int groupType = (int)AppBtnEventGpPri.ePri.EtcProfile;
 
         //ボタン登録.
         if( this.PLAYER_NAME_BTN_OBJ != null ){

@@ -239,14 +239,14 @@ public class AppMenuChangeRankNameComponent : AppMonoBehaviourBaseMenuBaseExtend
 
             // Where to go next depends on which room hosts this screen; the menu room hands
             // control to the delegate set through OnEvent.
-            if (aeRoomManager.GetInstance().IsActiveRoom((int)aeRoomManager.Room.GameMenu))
+            if (aeRoomManager.GetInstance().IsActiveRoom(AppRoomManager.ROOM_ID_ETC_MENU))
             {
                 // プロフィールメニューへ戻る
                 AppMenuEtcComponent.stMenuInfo etc_menu_info = new AppMenuEtcComponent.stMenuInfo();
                 etc_menu_info.menuID = AppMenuEtcComponent.eMenuID.Profile;
-                AppRequestInfo.Instance().Add(REQUEST_NAME, AppMenuEtcComponent.REQUEST_NAME, (int)AppMenuEtcComponent.eRequestID.ReqChange, etc_menu_info);
+                AppRequestInfo.Instance().Add(REQUEST_NAME, AppMenuEtcComponent.REQUEST_NAME, (int)AppMenuEtcComponent.eRequestID.ChangeMenu, etc_menu_info);
             }
-            else if (aeRoomManager.GetInstance().IsActiveRoom((int)aeRoomManager.Room.Menu))
+            else if (aeRoomManager.GetInstance().IsActiveRoom(AppRoomManager.ROOM_ID_FRIEND_MENU))
             {
                 if (m_on_sel_back != null)
                 {
@@ -302,7 +302,7 @@ public class AppMenuChangeRankNameComponent : AppMonoBehaviourBaseMenuBaseExtend
         // popup first.
         if (info.httpInfo.httpSeq.GetErrCode() == aeHttpResult.eCode.INNER_RES_TO_TITLE.ToString())
         {
-            aeRoomManager.GetInstance().ChangeRoom((int)aeRoomManager.Room.Title);
+            aeRoomManager.GetInstance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_TITLE);
         }
         else
         {
@@ -330,7 +330,7 @@ public class AppMenuChangeRankNameComponent : AppMonoBehaviourBaseMenuBaseExtend
     {
         // Clears the Normal filter flag before leaving for the title screen.
         GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Normal);
-        aeRoomManager.GetInstance().ChangeRoom((int)aeRoomManager.Room.Title);
+        aeRoomManager.GetInstance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_TITLE);
     }
 
 

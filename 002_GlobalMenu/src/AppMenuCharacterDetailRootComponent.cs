@@ -315,7 +315,7 @@ public class AppMenuCharacterDetailRootComponent : AppMonoBehaviourBaseMenuBaseE
 		data.abilityList		= m_unitInfo.abilityList;
 		data.unitInfo			= m_unitInfo.unitInfo;
 
-		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuCharacterDetailComponent", (int)AppMenuCharacterDetailComponent.eRequestID.Revers, data);
+		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuCharacterDetailComponent", (int)AppMenuCharacterDetailComponent.eRequestID.UpdateUnitInfo, data);
 	}
 
 	/// <summary>
@@ -373,7 +373,7 @@ public class AppMenuCharacterDetailRootComponent : AppMonoBehaviourBaseMenuBaseE
 		if (m_pictureObj == null)
 		{
 			// Parented to the picture panel at zero offset and unit scale so it fills that panel.
-			m_pictureObj			= (GameObject)aeResource.Load<GameObject>((int)aeResource.eROMGroup.Assets, "Prefabs/Menu/Common/CardPanel", true);
+			m_pictureObj			= (GameObject)aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/Common/CardPanel", true);
 
 			if (m_pictureObj == null)				return false;
 
@@ -606,29 +606,29 @@ public class AppMenuCharacterDetailRootComponent : AppMonoBehaviourBaseMenuBaseE
 
 	void InitButtonEvent()
 	{
-		if(AppButtonEventManager.Instance().IsRegistGroupPri((int)AppMenuButtonEventDefine.eGroupID.UnitDetail) == false)
+		if(AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.CharacterDetail) == false)
 		{
-            AppButtonEventManager.Instance().CreateGroup((int)AppMenuButtonEventDefine.eGroupID.UnitDetail, OnSelectButton, null, 0.6f);
+            AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.CharacterDetail, OnSelectButton, null, 0.6f);
 		}
 
 		if(m_unitPictureBtn != null)
-			AppButtonEventManager.Instance().RegistButton((int)AppMenuButtonEventDefine.eGroupID.UnitDetail,
+			AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.CharacterDetail,
 					(int)eButtonID.UnitPictureBtn, m_unitPictureBtn.gameObject);
 
 		if(m_screenTouchBtnObj != null)
-			AppButtonEventManager.Instance().RegistButton((int)AppMenuButtonEventDefine.eGroupID.UnitDetail,
+			AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.CharacterDetail,
 					(int)eButtonID.ScreenTouchBtn, m_screenTouchBtnObj);
 
 		if(m_favoriteBtn != null)
-			AppButtonEventManager.Instance().RegistButton((int)AppMenuButtonEventDefine.eGroupID.UnitDetail,
+			AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.CharacterDetail,
 					(int)eButtonID.FavoriteBtn, m_favoriteBtn.gameObject);
 
 		if(m_profileBtn != null)
-			AppButtonEventManager.Instance().RegistButton((int)AppMenuButtonEventDefine.eGroupID.UnitDetail,
+			AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.CharacterDetail,
 					(int)eButtonID.ProfileBtn, m_profileBtn.gameObject);
 
 		if (VOICE_BUTTON != null)
-			AppButtonEventManager.Instance().RegistButton((int)AppMenuButtonEventDefine.eGroupID.UnitDetail,
+			AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.CharacterDetail,
 					(int)eButtonID.VoiceBtn, VOICE_BUTTON);
 	}
 
@@ -726,7 +726,7 @@ public class AppMenuCharacterDetailRootComponent : AppMonoBehaviourBaseMenuBaseE
 		info.raritySize				= new Vector2(300.0f, 300.0f);
 		info.parameterType			= AppMenuCardPanel.eParameterType.Detail;
 		info.isBtnEvent				= true;
-		info.btnGpPri				= (int)AppMenuButtonEventDefine.eGroupID.UnitDetail;
+		info.btnGpPri				= (int)AppBtnEventGpPri.ePri.CharacterDetail;
 		// Taps on the card panel are reported to OnSelectButton in the UnitDetail group under the
 		// UnitPicture ID.
 		info.btnPri					= (int)eButtonID.UnitPicture;
@@ -1002,7 +1002,7 @@ public class AppMenuCharacterDetailRootComponent : AppMonoBehaviourBaseMenuBaseE
 	}
 
 	/// <summary>
-	/// Back from the main view closes the screen and hands control to AfterMenu; back from the full
+	/// Back from the main view closes the screen and hands control to BackMenu; back from the full
 	/// picture only returns to the main view.
 	/// </summary>
 	void ReqBackMenu()
@@ -1023,7 +1023,7 @@ public class AppMenuCharacterDetailRootComponent : AppMonoBehaviourBaseMenuBaseE
             AppBGComponent.SetInActiveBg(m_beforeBgId, null);
             AppBGComponent.ChangeActiveBg();
 
-			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuCharacterDetailComponent", (int)AppMenuCharacterDetailComponent.eRequestID.AfterMenu, null);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuCharacterDetailComponent", (int)AppMenuCharacterDetailComponent.eRequestID.BackMenu, null);
 			break;
 		case eStatusID.ActionUnitPicture:
 			ChangeUnitPictureMode(false);
@@ -1153,7 +1153,7 @@ public class AppMenuCharacterDetailRootComponent : AppMonoBehaviourBaseMenuBaseE
 			GlobalMenu.AppGlobalMenu.Instance().HideBackButton();
 
 			SetRno((int)eStatusID.ActionAbilitySet);
-			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuCharacterDetailComponent", (int)AppMenuCharacterDetailComponent.eRequestID.RevAbilitySet, null);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuCharacterDetailComponent", (int)AppMenuCharacterDetailComponent.eRequestID.TransAbilitySet, null);
 		}
 	}
 
@@ -1184,7 +1184,7 @@ public class AppMenuCharacterDetailRootComponent : AppMonoBehaviourBaseMenuBaseE
 		if(m_mode != AppMenuCharacterDetailComponent.eMode.Normal)
 			data.inVisibleFavorite	= true;
 
-		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuCharacterDetailComponent", (int)AppMenuCharacterDetailComponent.eRequestID.ReqAbilityDetail, data);
+		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuCharacterDetailComponent", (int)AppMenuCharacterDetailComponent.eRequestID.TransAbilityDetail, data);
 
 		GlobalMenu.AppGlobalMenu.Instance().HideAllNotSubjectBackBtn();
 

@@ -320,7 +320,7 @@ public class AppMenuCharacterDetailTabAbiComponent : AppMonoBehaviourBaseMenuBas
 			{
 				// New icons are loaded only when the list is shorter than the number of slots, so
 				// icons are reused on a second Initialize.
-				m_abilityIconList.Add ( aeResource.Load<GameObject>( aeResource.eCategory.MENU, "Prefabs/Menu/CharacterDetail/AbilityIcon" ) );
+				m_abilityIconList.Add ( aeResource.Load<GameObject>( (int)aeResource.eTag.None, "Prefabs/Menu/CharacterDetail/AbilityIcon" ) );
 			}
 
 			if( m_abilityIconList[i_logicCount] == null )

@@ -84,12 +84,12 @@ public class AppMenuCharacterDetailTabSkillComponent : AppMonoBehaviourBaseMenuB
 		{
 			m_skillListInterface = new AppMenuCharacterDetailSkillListInterface();
 		}
-		List<AppMenuCharacterDetailSkillListInterface.sSkillInfo> list = new List<AppMenuCharacterDetailSkillListInterface.sSkillInfo>();
-		AppMenuCharacterDetailSkillListInterface.sSkillInfo sSkillInfo = default(AppMenuCharacterDetailSkillListInterface.sSkillInfo);
+		List<AppMenuCharacterDetailSkillPanelComponent.sSettingInfo> list = new List<AppMenuCharacterDetailSkillPanelComponent.sSettingInfo>();
+		AppMenuCharacterDetailSkillPanelComponent.sSettingInfo sSkillInfo = default(AppMenuCharacterDetailSkillPanelComponent.sSettingInfo);
 		if (m_settingInfo.mainSkillData != null)
 		{
 			sSkillInfo.type = AppMenuCharacterDetailSkillPanelComponent.eSkillType.Main;
-			sSkillInfo.skillUserData = m_settingInfo.mainSkillData;
+			sSkillInfo.data = m_settingInfo.mainSkillData;
 			list.Add(sSkillInfo);
 		}
 		// supportSkillData must be non-null even when empty; a null list throws here. The main
@@ -98,7 +98,7 @@ public class AppMenuCharacterDetailTabSkillComponent : AppMonoBehaviourBaseMenuB
 		for (int i = 0; i < m_settingInfo.supportSkillData.Count; i++)
 		{
 			sSkillInfo.type = AppMenuCharacterDetailSkillPanelComponent.eSkillType.Support;
-			sSkillInfo.skillUserData = m_settingInfo.supportSkillData[i];
+			sSkillInfo.data = m_settingInfo.supportSkillData[i];
 			list.Add(sSkillInfo);
 		}
 		// With no skills at all the table view is never initialized, yet Initialize still reports
@@ -109,7 +109,7 @@ public class AppMenuCharacterDetailTabSkillComponent : AppMonoBehaviourBaseMenuB
 		}
 		AppUIHelper.InitReuseTableViewParam(m_listCom);
 		AppMenuCharacterDetailSkillListInterface.sSettingInfo info = default(AppMenuCharacterDetailSkillListInterface.sSettingInfo);
-		info.skillList = list.ToArray();
+		info.skillPanelList = list.ToArray();
 		info.iconPath = "Prefabs/Menu/CharacterDetail/SkillDetailPanel";
 		m_skillListInterface.Initialize(info);
 		aeUITableViewComponent.stSetting setting = default(aeUITableViewComponent.stSetting);

@@ -1,6 +1,5 @@
 using GlobalMenu;
 using UnityEngine;
-using UnityEngine.Rendering;
 using System;
 
 public class AppMenuCharacterListDetailComponent : AppMonoBehaviourBaseMenuExtend
@@ -140,7 +139,7 @@ public class AppMenuCharacterListDetailComponent : AppMonoBehaviourBaseMenuExten
 
 		// Drain every request queued for this component in one frame. A request can queue more
 		// requests for other receivers without blocking this loop.
-		while(AppRequestInfo.Instance().Get(REQUEST_NAME, out requestInfo))
+		while(AppRequestInfo.Instance().Get(REQUEST_NAME, ref requestInfo))
 		{
 			eRequestID reqId = (eRequestID)requestInfo.detail.req_id;
 			switch(reqId)
@@ -429,7 +428,7 @@ public class AppMenuCharacterListDetailComponent : AppMonoBehaviourBaseMenuExten
 		}
 		AppRequestInfo.Instance().Add(
 			REQUEST_NAME, AppMenuCharacterDetailComponent.REQUEST_NAME, 
-			(int)AppMenuCharacterDetailComponent.eRequestID.Standby, 
+			(int)AppMenuCharacterDetailComponent.eRequestID.Initialize, 
 			detailInfo
 		);
 		
@@ -461,7 +460,7 @@ public class AppMenuCharacterListDetailComponent : AppMonoBehaviourBaseMenuExten
 		}
 		AppRequestInfo.Instance().Add(
 			REQUEST_NAME, AppMenuAbilitySet.AppMenuAbilitySetStepComponent.REQUEST_NAME, 
-			(int)AppMenuAbilitySet.AppMenuAbilitySetStepComponent.eRequestID.Standby, 
+			(int)AppMenuAbilitySet.AppMenuAbilitySetStepComponent.eRequestID.Initialize, 
 			settingInfo
 		);
 
@@ -477,7 +476,7 @@ public class AppMenuCharacterListDetailComponent : AppMonoBehaviourBaseMenuExten
 	 */
 	private void DeleteButtonEventGroup()
 	{
-		AppButtonEventManager.Instance().DeleteGroup((int)AppButtonEventManager.eGroupID.Global);
+		AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.CharacterListDetail);
 	}
 
 	//============================================================================================================================

@@ -60,7 +60,7 @@ public class AppMenuCharacterListInterface : aeTableViewDataInterface
 			return	null;
 		}
 		
-		GameObject	obj = aeResource.Load<GameObject>( aeResourceCategoryType.PREFAB, PREFAB_PATH, true );
+		GameObject	obj = aeResource.Load<GameObject>( (int)aeResource.eTag.None, PREFAB_PATH, true );
 		if( obj == null )
 		{
 			return	null;
@@ -107,7 +107,7 @@ public class AppMenuCharacterListInterface : aeTableViewDataInterface
 	
 	public int GetTableItemCacheType( int index, aeUITableViewComponent table_view )
 	{
-		return	(int)aeUITableViewDefine.eUITTableViewCacheType.PRELOAD;
+		return	(int)aeGameObjectCache.eTag.Max;
 	}
 	
 	public string GetTableItemCacheName( int index, aeUITableViewComponent table_view )
@@ -180,7 +180,7 @@ public class AppMenuCharacterListInterface : aeTableViewDataInterface
 		// アイコン1つあたりのサイズが取得できていない
 		if( m_panelSize == Vector2.zero )
 		{
-			GameObject	obj = aeResource.Load<GameObject>( aeResourceCategoryType.PREFAB, PREFAB_PATH, true );
+			GameObject	obj = aeResource.Load<GameObject>( (int)aeResource.eTag.None, PREFAB_PATH, true );
 			if( obj == null )
 			{
 				return	false;

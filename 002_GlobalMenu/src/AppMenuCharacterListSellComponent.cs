@@ -181,7 +181,7 @@ public class AppMenuCharacterListSellComponent : AppMonoBehaviourBaseMenuExtend
 		}
 		if (m_tableViewCom != null)
 		{
-			m_tableViewCom.Reset();
+			m_tableViewCom.Reset(true);
 			m_tableViewCom = null;
 		}
 		if (AppCounterReport.Instance().IsExistGroup("AppMenuCharacterListSellComponent"))
@@ -265,7 +265,7 @@ public class AppMenuCharacterListSellComponent : AppMonoBehaviourBaseMenuExtend
 				m_settingInfo.backEndPrg = callback.onSelBackEnd;
 				m_settingInfo.endPrg = callback.onSelEnd;
 			}
-			m_tableViewCom.Reset();
+			m_tableViewCom.Reset(true);
 			m_interface.Reset();
 			// Stops any running spring scroll and resets the clip offset and position, so a
 			// rebuilt list starts at the top.

@@ -135,9 +135,9 @@ public class AppMenuCharacterListSellInterface : aeTableViewDataInterface
 		AppMenuUnitFaceIcon.sSettingInfo info = default(AppMenuUnitFaceIcon.sSettingInfo);
 		info.unitInfo = m_settingInfo.unitList[index].unitInfo;
 		info.iconObj = (m_settingInfo.unitList[index].assetInfo.data as GameObject);
-		// Characters that belong to a team are drawn with the Wite_65 filter and locked. Favourite
-		// characters are locked but keep the normal filter.
-		info.filterType = ((!flag) ? AppMenuUnitFaceIcon.eFilterType.Normal : AppMenuUnitFaceIcon.eFilterType.Wite_65);
+		// Characters that belong to a team get the UseDeck filter and are locked. Favourite
+		// characters are locked but keep the Lock filter.
+		info.filterType = (int)((!flag) ? AppMenuUnitFaceIcon.eFilterType.Lock : AppMenuUnitFaceIcon.eFilterType.UseDeck);
 		info.isLock = (isLock || flag);
 		component.InitItem(info);
 		// Selection markers are updated only after this tutorial has ended. Before that, a reused

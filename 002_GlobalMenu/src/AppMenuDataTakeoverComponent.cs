@@ -134,7 +134,7 @@ public class AppMenuDataTakeoverComponent : AppMonoBehaviourBaseMenuBaseExtend
         }
 
         // 1 is eStatus.Stay, the state that accepts the send button.
-        base.SetRno(1u, 0u, 0u);
+        base.SetRno(1, 0, 0);
 
         m_user_id = string.Empty;
         m_password = string.Empty;
@@ -279,7 +279,7 @@ public class AppMenuDataTakeoverComponent : AppMonoBehaviourBaseMenuBaseExtend
     /// </summary>
     private void FuncOK_CompleteDataSend()
     {
-        base.SetRno(1U, 0U, 0U);
+        base.SetRno(1, 0, 0);
 
         if (m_settingInfo.onHttpComp == null)
         {
@@ -306,7 +306,7 @@ public class AppMenuDataTakeoverComponent : AppMonoBehaviourBaseMenuBaseExtend
         AppGlobalMenu.Instance().ShowFrontFilter(eFilterType.Alpha, eFrontFilterFlgID.Http, null);
 
         // 2 is eStatus.WaitPassCheck.
-        base.SetRno(2U, 0U, 0U);
+        base.SetRno(2, 0, 0);
      
         // The credentials are stored so Com033 can send the same values after the confirmation
         // popups.
@@ -325,7 +325,7 @@ public class AppMenuDataTakeoverComponent : AppMonoBehaviourBaseMenuBaseExtend
     private void RequestCom033()
     {
         // 4 is eStatus.WaitDataTakeover.
-        base.SetRno(4U, 0U, 0U);
+        base.SetRno(4, 0, 0);
 
         // ② 移行リクエスト
         AppTransitUserRequest request = new AppTransitUserRequest();
@@ -342,7 +342,7 @@ public class AppMenuDataTakeoverComponent : AppMonoBehaviourBaseMenuBaseExtend
     {
         if (AppMenuReqHttpSequencer.Instance().IsError(m_Com032_handle) == true)
         {
-            base.SetRno((int)eStatus.Error, 0u, 0u);
+            base.SetRno((int)eStatus.Error, 0, 0);
             AppMenuReqHttpSequencer.sReqInfo httpInfo = new AppMenuReqHttpSequencer.sReqInfo();
             // The Error state set above is replaced by Stay in the error handler, once a sequence
             // is present.
@@ -400,7 +400,7 @@ public class AppMenuDataTakeoverComponent : AppMonoBehaviourBaseMenuBaseExtend
     {
         if (AppMenuReqHttpSequencer.Instance().IsError(m_Com033_handle) == true)
         {
-            base.SetRno((int)eStatus.Error, 0u, 0u);
+            base.SetRno((int)eStatus.Error, 0, 0);
             AppMenuReqHttpSequencer.sReqInfo httpInfo = new AppMenuReqHttpSequencer.sReqInfo();
             AppMenuReqHttpSequencer.Instance().GetRequestInfo(m_Com033_handle, out httpInfo);
 
@@ -423,7 +423,7 @@ public class AppMenuDataTakeoverComponent : AppMonoBehaviourBaseMenuBaseExtend
         // With no sequence the state stays at Error, so the send button is ignored from then on.
         if(reqInfo.httpInfo.httpSeq == null){ return; } 
 
-        base.SetRno((int)eStatus.Stay, 0u, 0u);
+        base.SetRno((int)eStatus.Stay, 0, 0);
 
         // Error codes are compared as strings against the enum names.
         if (reqInfo.httpInfo.httpSeq.GetErrCode().Equals(aeHttpResult.eCode.INNER_RES_TO_TITLE.ToString()) == true)
@@ -467,7 +467,7 @@ public class AppMenuDataTakeoverComponent : AppMonoBehaviourBaseMenuBaseExtend
     private void OpenRequestErrorWndCom033(AppMenuReqHttpSequencer.sReqInfo reqInfo)
     {
         // Unlike the Com032 handler, httpSeq is not checked for null here.
-        base.SetRno((int)eStatus.Stay, 0u, 0u);
+        base.SetRno((int)eStatus.Stay, 0, 0);
 
         if (reqInfo.httpInfo.httpSeq.GetErrCode().Equals(aeHttpResult.eCode.INNER_RES_TO_TITLE.ToString()) == true)
         {

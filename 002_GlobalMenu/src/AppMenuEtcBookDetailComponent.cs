@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameGlobalConstant;
 
 /// ====================================================================================================
 public class AppMenuEtcBookItem : aeBase
@@ -241,13 +240,13 @@ public class AppMenuEtcBookDetailComponent : AppMonoBehaviourBaseMenuExtend
     {
         // The close button joins the SYSTEM_MODAL group, created here only if absent;
         // DeleteButtonEventGroup drops the whole group, including entries of other users.
-        if (AppButtonEventManager.Instance().IsRegistGroupPri((int)AppButtonEvent.PRIORITY.SYSTEM_MODAL) == false)
+        if (AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.EtcBookDetail) == false)
         {
-            AppButtonEventManager.Instance().CreateGroup((int)AppButtonEvent.PRIORITY.SYSTEM_MODAL, new AppButtonEvent.OnSelect(this.OnSelectButton), null, 0.6f);
+            AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.EtcBookDetail, new AppButtonEvent.OnSelect(this.OnSelectButton), null, 0.6f);
         }
         if (this.BTN_CLOSE != null)
         {
-            AppButtonEventManager.Instance().RegistButton((int)AppButtonEvent.PRIORITY.SYSTEM_MODAL, (int)eButtonID.BtnClose, this.BTN_CLOSE);
+            AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.EtcBookDetail, (int)eButtonID.BtnClose, this.BTN_CLOSE);
         }
     }
 
@@ -256,7 +255,7 @@ public class AppMenuEtcBookDetailComponent : AppMonoBehaviourBaseMenuExtend
     /// </summary>
     private void DeleteButtonEventGroup()
     {
-        AppButtonEventManager.Instance().DeleteGroup((int)AppButtonEvent.PRIORITY.SYSTEM_MODAL);
+        AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.EtcBookDetail);
     }
 
     /// <summary> 初期化終了 </summary>

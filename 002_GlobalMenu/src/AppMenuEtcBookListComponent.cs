@@ -265,7 +265,7 @@ public class AppMenuEtcBookListComponent : AppMonoBehaviourBaseMenuExtend
 		// Atlas loading and table setup run only when the list changed; otherwise the existing
 		// table view is kept and only the sort menu is rebuilt.
 		if (this.InitializeList()) {
-			this.LIST.Reset();
+			this.LIST.Reset(true);
 			// When any cooked dish needs an atlas, the table view and sort menu are built later in
 			// OnRequestEnd, behind a front filter that blocks input meanwhile.
 			if (this.RequestAtlas()) {
@@ -520,7 +520,7 @@ public class AppMenuEtcBookListComponent : AppMonoBehaviourBaseMenuExtend
 		} else {
 			AppMenuEtcBookDetailComponent.stSettingInfo stInfo = new AppMenuEtcBookDetailComponent.stSettingInfo();
 			stInfo.item = obj.GetComponent<AppMenuEtcBookListItemComponent>().GetData();
-			aeSoundManager.GetSE().Play(stInfo.item.cooked ? aeSoundFileName.eList.SE00_065 : aeSoundFileName.eList.SE00_036);
+			aeSoundManager.GetSE().Play(stInfo.item.cooked ? aeSoundFileName.eList.SeOk : aeSoundFileName.eList.SeCancel);
 
 			// Uncooked dishes only play a sound and do not open the detail.
 			if (stInfo.item.cooked) {

@@ -221,7 +221,7 @@ public partial class AppMenuEtcListComponent : AppMonoBehaviourBaseMenuBaseExten
 	{
 		// Any state other than DONE returns without hiding the tutorial filter, so the filter
 		// stays shown.
-		if (state != aeAssetBundleManager.eDownLoadState.DONE)
+		if (state != aeAssetBundleManager.eDownLoadState.Success)
 		{
 			return;
 		}

@@ -273,23 +273,23 @@ public class AppMenuFriendApproveMenuComponent : AppMonoBehaviourBaseMenuExtend 
   private bool InitButtonEvent()
   {
     // Any earlier group is dropped first so repeated InitFirst calls never stack handlers.
-    if ( true == AppButtonEventManager.Instance().IsRegistGroupPri(AppButtonEvent.eGroupPri.FriendApproveMenu))
+    if ( true == AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.FriendApprove))
     {
-      AppButtonEventManager.Instance().DeleteGroup( AppButtonEvent.eGroupPri.FriendApproveMenu );
+      AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.FriendApprove );
     }
     // A press held for 0.6 seconds goes to OnLongPressButton rather than OnSelectButton.
-    AppButtonEventManager.Instance().CreateGroup( AppButtonEvent.eGroupPri.FriendApproveMenu , OnSelectButton , OnLongPressButton , 0.6f );
+    AppButtonEventManager.Instance().CreateGroup( (int)AppBtnEventGpPri.ePri.FriendApprove , OnSelectButton , OnLongPressButton , 0.6f );
 
-    AppButtonEventManager.Instance().RegistButton( AppButtonEvent.eGroupPri.FriendApproveMenu , (int)eButtonID.UpdateBtn , this.UPDATE_BTN_OBJ );
+    AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.FriendApprove , (int)eButtonID.UpdateBtn , this.UPDATE_BTN_OBJ );
 
     return true;
   }
 
   private void DeleteButtonEvent()
   {
-    if ( true == AppButtonEventManager.Instance().IsRegistGroupPri(AppButtonEvent.eGroupPri.FriendApproveMenu))
+    if ( true == AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.FriendApprove))
     {
-      AppButtonEventManager.Instance().DeleteGroup( AppButtonEvent.eGroupPri.FriendApproveMenu );
+      AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.FriendApprove );
     }
   }
 
@@ -342,7 +342,7 @@ public class AppMenuFriendApproveMenuComponent : AppMonoBehaviourBaseMenuExtend 
     info.iconPath                   = "Prefabs/Menu/FriendMenu/FriendListItem";
     info.itemType                   = AppMenuFriendListItem.eType.FriendList;
     info.unitList                   = this.m_friend_list;
-    info.btnGpPri                   = (int)AppButtonEvent.eGroupPri.FriendApproveMenu;
+    info.btnGpPri                   = (int)AppBtnEventGpPri.ePri.FriendApprove;
     info.btnPri                     = (int)eButtonID.TableItem;
     this.FRIEND_LIST_COM.Initialize(info);
 
@@ -377,7 +377,7 @@ public class AppMenuFriendApproveMenuComponent : AppMonoBehaviourBaseMenuExtend 
     // destroyed just below.
     if (icon == null)
     {
-      icon = aeResource.Load<GameObject>(aeResource.eResourceID.MenuPrefab, "Prefabs/Menu/FriendMenu/FriendListIcon");
+      icon = aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/FriendMenu/FriendListIcon");
       if (null == icon)
       {
         return null;
@@ -457,7 +457,7 @@ public class AppMenuFriendApproveMenuComponent : AppMonoBehaviourBaseMenuExtend 
 
     AppMenuFriendPopupComponent.sSettingInfo info = new AppMenuFriendPopupComponent.sSettingInfo();
     info.type               = AppMenuFriendPopupComponent.eTypeID.FriendApprove;
-    info.gpPri              = (int)AppButtonEvent.eGroupPri.FriendApproveMenu;
+    info.gpPri              = (int)AppBtnEventGpPri.ePri.FriendApprove;
     info.btnPri             = (int)eButtonID.PopupBtn;
     info.userData           = infoArray[0];
     info.unitData           = leader;

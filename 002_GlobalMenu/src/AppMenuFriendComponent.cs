@@ -656,7 +656,7 @@ public class AppMenuFriendComponent : AppMonoBehaviourBaseMenuExtend
 		// ChangeMenu selects which list it shows, and the step is set to 3 or 4 to match.
 		if(FRIEND_LIST_BTN_OBJ.Equals(button)){
 			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuFriendListComponent", 
-											(int)AppMenuFriendListComponent.eRequestID.ChangeMenu, AppMenuFriendListComponent.eListType.Friend);
+											(int)AppMenuFriendListComponent.eRequestID.Initialize, AppMenuFriendListComponent.eListType.Friend);
 		
 			m_friend_list_com.SetActive(true);
 			FRIEND_MENU_OBJ.SetActive(false);
@@ -665,7 +665,7 @@ public class AppMenuFriendComponent : AppMonoBehaviourBaseMenuExtend
 		}
 		else if(FRIEND_REQUEST_BTN_OBJ.Equals(button)){
 			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuFriendListComponent", 
-											(int)AppMenuFriendListComponent.eRequestID.ChangeMenu, AppMenuFriendListComponent.eListType.FriendApplied);
+											(int)AppMenuFriendListComponent.eRequestID.Initialize, AppMenuFriendListComponent.eListType.FriendApplied);
 		
 			m_friend_list_com.SetActive(true);
 			FRIEND_MENU_OBJ.SetActive(false);

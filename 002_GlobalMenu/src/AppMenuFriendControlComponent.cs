@@ -230,7 +230,7 @@ public class AppMenuFriendControlComponent : AppMonoBehaviourBaseMenuExtend
 		GlobalMenu.AppGlobalMenu.ReleaseBackButtonEvent(OnSelBackButton);
 
 		// リクエストの破棄.
-		AppRequestInfo.Instance().Delete(REQUEST_NAME, GetRootObject());
+		AppRequestInfo.Instance().Delete(REQUEST_NAME, GetRootObject(), false);
 
 		// 各種設定.
 		m_isInitialized = false;
@@ -562,7 +562,7 @@ public class AppMenuFriendControlComponent : AppMonoBehaviourBaseMenuExtend
 		AppMenuTabComponent.sSettingInfo info = new AppMenuTabComponent.sSettingInfo();
 
 		// タブのプライオリティ.
-		info.tabGpPri = (int)AppButtonEventManager.eBtnGroupPriority.Menu_Friend;
+		info.tabGpPri = (int)AppBtnEventGpPri.ePri.FriendMenu;
 		info.tabBtnPriTop = 0;
 
 		// The array length is eTabID.TabMax (3), and each slot is addressed by its eTabID, so tab
@@ -606,10 +606,10 @@ public class AppMenuFriendControlComponent : AppMonoBehaviourBaseMenuExtend
 	void DeleteButtonEvent()
 	{
 		// ボタン管理クラスが存在している.
-		if(AppButtonEventManager.Instance().IsRegistGroupPri((int)AppButtonEventManager.eBtnGroupPriority.Menu_Friend))
+		if(AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.FriendMenu))
 		{
 			// 削除を行う.
-			AppButtonEventManager.Instance().DeleteGroup((int)AppButtonEventManager.eBtnGroupPriority.Menu_Friend);
+			AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.FriendMenu);
 		}
 	}
 

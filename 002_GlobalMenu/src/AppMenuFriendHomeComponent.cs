@@ -81,8 +81,8 @@ public class AppMenuFriendHomeComponent : AppMonoBehaviourBaseMenuExtend
 	{
 		DeleteButtonEvent();
 
-		AppRequestInfo.Instance().Delete( REQUEST_NAME, GetRootObject() );
-		InitializeFlagGenerate( false );
+		AppRequestInfo.Instance().Delete( REQUEST_NAME, GetRootObject(), false );
+		m_isInitialized = false;
 
 		SetRno( 0 );
 		SetMenuStatusID( eMenuStatusID.Invalid );
@@ -107,7 +107,7 @@ public class AppMenuFriendHomeComponent : AppMonoBehaviourBaseMenuExtend
 	/// </summary>
 	public override void InitFirst( object data=null )
 	{
-		if( IsInitializeFlag() )
+		if( IsInitialized() )
 		{
 			return;
 		}

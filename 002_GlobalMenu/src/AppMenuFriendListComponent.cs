@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using Network;
 using System.Linq;
 
 /// <summary>
@@ -40,6 +39,16 @@ public class AppMenuFriendListComponent : AppMonoBehaviourBaseMenuExtend {
 		EndMenu,		/// 終了.
 		Reset,
 	}
+
+	/// SetRno に渡すステップ番号 (eStatusID の値).
+	private const int STEP1_STANDBY					= (int)eStatusID.Standby;
+	private const int STEP2_ACTION					= (int)eStatusID.Action;
+	private const int STEP3_FRIEND_DETAIL			= (int)eStatusID.FriendDetail;
+	private const int STEP4_FRIEND_APP_DETAIL		= (int)eStatusID.FriendAppliedDetail;
+	private const int STEP6_SHOW_FRIEND_DENY_CONFIRM	= (int)eStatusID.FriendDenyConfirm;
+	private const int STEP7_FRIEND_RELEASED			= (int)eStatusID.FriendReleased;
+	private const int STEP8_FRIEND_APPLIED			= (int)eStatusID.FriendApplied;
+	private const int STEP9_WAIT_REQUEST			= (int)eStatusID.WaitRequest;
 
 	/// リクエストID.
 	public enum eRequestID {
@@ -956,7 +965,7 @@ public class AppMenuFriendListComponent : AppMonoBehaviourBaseMenuExtend {
 		// An existing icon is reused and only reinitialised; a new one is loaded from the prefab
 		// only when none is passed in.
 		if( icon == null ) {
-			icon = aeResource.Load<GameObject>( (int)aeResource.eTag.MENU, "Prefabs/Menu/Friend/FriendListIcon", true );
+			icon = aeResource.Load<GameObject>( (int)aeResource.eTag.None, "Prefabs/Menu/Friend/FriendListIcon", true );
 			if( icon == null ) {
 				return null;
 			}
@@ -1204,14 +1213,14 @@ public class AppMenuFriendListComponent : AppMonoBehaviourBaseMenuExtend {
 			info.unit.playerData = AppApplicationManager.GetFriendAPIResultUserDataInstance()[0];
 			info.unit.unitData = info.unit.playerData.GetCurDeck().GetSetUnitList()[0].GetRefUnit();
 			if( m_list_type == eListType.Friend ) {
-				info.detailMode = AppMenuFriendComponent.eDetailMode.FRIEND_LIST;
+				info.detailMode = AppMenuFriendComponent.eDetailMode.FriendList;
 			} else {
-				info.detailMode = AppMenuFriendComponent.eDetailMode.FRIEND_APPLIED;
+				info.detailMode = AppMenuFriendComponent.eDetailMode.FriendRequest;
 			}
 			AppRequestInfo.Instance().Add( 
 				REQUEST_NAME,
 				"AppMenuFriendComponent",
-				(int)AppMenuFriendComponent.eRequestID.TransDetail,
+				(int)AppMenuFriendComponent.eRequestID.TransCharacterDetail,
 				info
 			);
 			// Leaves the list in Standby while the detail screen owned by AppMenuFriendComponent

@@ -69,7 +69,7 @@ public class AppMenuFriendListInterface : aeTableViewDataInterface
 
 		// Each call loads a fresh item instance from the icon path; when InitItem rejects it, it
 		// is destroyed rather than handed to the table.
-		GameObject item = aeResource.Load<GameObject>((int)AppDefine.eLOAD_RESOURCE.COMMON, m_settingInfo.iconPath);
+		GameObject item = aeResource.Load<GameObject>((int)aeResource.eTag.None, m_settingInfo.iconPath);
 		if(item == null)
 			return null;
 
@@ -125,7 +125,7 @@ public class AppMenuFriendListInterface : aeTableViewDataInterface
 	{
 		// Rows are cached by LRU under one shared name, so a row object may come back holding an
 		// earlier index's button events and face icon.
-		return (int)aeUITableViewCacheObject.eCacheType.LRU;
+		return (int)aeGameObjectCache.eTag.Max;
 	}
 
 	/*! 
@@ -158,9 +158,9 @@ public class AppMenuFriendListInterface : aeTableViewDataInterface
 		if(itemObj == null)
 			return;
 
-		// Button events are registered per index in InitItem, so they must be removed with the
-		// same priorities and index when the row leaves the screen.
-		itemObj.DeleteButtonEvent( m_settingInfo.btnGpPri, m_settingInfo.btnPri, index );
+		// Button events registered in InitItem are removed by their objects, with the same group
+		// priority, when the row leaves the screen.
+		itemObj.DeleteButtonEvent( m_settingInfo.btnGpPri, m_settingInfo.btnPri );
 	}	
 	#endregion
 
@@ -196,8 +196,7 @@ public class AppMenuFriendListInterface : aeTableViewDataInterface
 
 		itemObj.InitItem( info );
 
-		// Registration uses the row index, which must match the index passed later to
-		// DeleteButtonEvent.
+		// Registration uses the row index to number the buttons.
 		itemObj.RegistButtonEvent( m_settingInfo.btnGpPri, m_settingInfo.btnPri, index );
 
 		return true;
@@ -222,7 +221,7 @@ public class AppMenuFriendListInterface : aeTableViewDataInterface
 		//リストアイテムのサイズ算出
 		if(m_panelSize == Vector2.zero)
 		{
-			GameObject obj = aeResource.Load<GameObject>((int)AppDefine.eLOAD_RESOURCE.COMMON, m_settingInfo.iconPath);
+			GameObject obj = aeResource.Load<GameObject>((int)aeResource.eTag.None, m_settingInfo.iconPath);
 			if(obj == null)
 				return false;
 

@@ -217,7 +217,7 @@ public class AppMenuFriendListRootComponent : AppMonoBehaviourBaseMenuExtend
 		}
 		if( m_tableViewCom != null )
 		{
-			m_tableViewCom.Reset();
+			m_tableViewCom.Reset(true);
 			m_tableViewCom = null;
 		}
 		
@@ -500,7 +500,7 @@ public class AppMenuFriendListRootComponent : AppMonoBehaviourBaseMenuExtend
 	{
 		// A failed load returns before Sub, so the counter never reaches zero and OnEndAssets is
 		// not called.
-		if(state != aeAssetBundleManager.eDownLoadState.LOAD_FINISHED)
+		if(state != aeAssetBundleManager.eDownLoadState.Success)
 		{
 			aeDebug.Log( error );
 			return;

@@ -115,7 +115,7 @@ public class AppMenuFriendListViewComponent : AppMonoBehaviourBaseMenuBaseExtend
 	{
 		if ( TABLE_VIEW_COM == null ) return;
 
-		TABLE_VIEW_COM.Reset();
+		TABLE_VIEW_COM.Reset(true);
 
 		if ( TABLE_VIEW_COM.verticalScrollBar != null )
 		{

@@ -72,7 +72,7 @@ public class AppMenuFriendListViewInterface : aeTableViewDataInterface
 			return null;
 		}
 		// アイテムを作成
-		GameObject item_obj = aeResource.Load<GameObject>(aeResource.eGroupID.Prefab, m_setting_info.iconPath, true);
+		GameObject item_obj = aeResource.Load<GameObject>((int)aeResource.eTag.None, m_setting_info.iconPath, true);
 		if(item_obj == null)
 		{
 			return null;
@@ -119,7 +119,7 @@ public class AppMenuFriendListViewInterface : aeTableViewDataInterface
 	{
 		// Cached items are reused through InitTableItemCacheObject, which reruns InitItem with the
 		// new index.
-		return (int)aeUITableViewComponent.eCacheType.NextItemCache;
+		return (int)aeGameObjectCache.eTag.Max;
 	}
 	/// <summary>
 	/// テーブルのキャッシュ名を取得
@@ -192,7 +192,7 @@ public class AppMenuFriendListViewInterface : aeTableViewDataInterface
 		// icon path changes.
 		if(m_panel_size == Vector2.zero)
 		{	// アイテムサイズ
-			GameObject item_obj = aeResource.Load<GameObject>(aeResource.eGroupID.Prefab, m_setting_info.iconPath, true);
+			GameObject item_obj = aeResource.Load<GameObject>((int)aeResource.eTag.None, m_setting_info.iconPath, true);
 			if(item_obj == null)
 			{
 				return false;

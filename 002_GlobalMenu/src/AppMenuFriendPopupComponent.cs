@@ -176,7 +176,7 @@ public class AppMenuFriendPopupComponent : AppMonoBehaviourBaseMenuBaseExtend
 		}
 
 		gameObject.SetActive( false );
-		InitializeFlagGenerate();
+		m_isInitialized = true;
 
 		SetRno( 0 );
 
@@ -256,7 +256,7 @@ public class AppMenuFriendPopupComponent : AppMonoBehaviourBaseMenuBaseExtend
 	{
 		// Skipped until Initialize has succeeded, so hiding an uninitialised popup does not touch
 		// the button manager.
-		if( IsInitializeFlag() != true )
+		if( IsInitialized() != true )
 		{
 			return;
 		}
@@ -290,7 +290,7 @@ public class AppMenuFriendPopupComponent : AppMonoBehaviourBaseMenuBaseExtend
 		// setting.
 		if( m_face_icon_obj == null )
 		{
-			m_face_icon_obj = aeResource.Load<GameObject>( aeFileList.ePack.Install , "Prefabs/Menu/Common/CharacterListItem" );
+			m_face_icon_obj = aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/Common/CharacterListItem" );
 			if( m_face_icon_obj == null )
 			{
 				return false;

@@ -264,7 +264,7 @@ public class AppMenuFriendSearchComponent : AppMonoBehaviourBaseMenuExtend
 		AppRequestInfo.Instance().Add(
 			REQUEST_NAME,
 			"AppMenuFriendSearchPanelComponent",
-			(int)AppMonoBehaviourBaseMenuExtend.eRequestID.Initialize,
+			(int)AppMenuFriendSearchPanelComponent.eRequestID.Initialize,
 			info );
 
 		SetRno( (int)eStatusID.SearchPanel );
@@ -298,7 +298,7 @@ public class AppMenuFriendSearchComponent : AppMonoBehaviourBaseMenuExtend
 		AppRequestInfo.Instance().Add(
 			REQUEST_NAME,
 			"AppMenuFriendSearchResultPanelComponent",
-			(int)AppMonoBehaviourBaseMenuExtend.eRequestID.Initialize,
+			(int)AppMenuFriendSearchResultPanelComponent.eRequestID.Initialize,
 			info );
 
 		SetRno( (int)eStatusID.SearchResult );

@@ -131,11 +131,11 @@ public class AppMenuFriendSearchMenuResultPanelComponent : AppMonoBehaviourBaseM
 	//=========================================================================
 	public override void InitFirst( object data = null )
     {
-        AppDebug.Log( "友達検索メニューの初期化: 開始.\n" );
+        aeDebug.Log( "友達検索メニューの初期化: 開始.\n" );
         // With null data nothing is stored, the state is unchanged and no standby callback fires.
         if( data == null )
         {
-            AppDebug.LogError( "初期化の情報がありません.\n" );
+            aeDebug.Error( "初期化の情報がありません.\n" );
             return;
         }
 
@@ -145,7 +145,7 @@ public class AppMenuFriendSearchMenuResultPanelComponent : AppMonoBehaviourBaseM
         // Required because the Yes button of the approve dialog calls through this API.
         if( m_setting_info.friendHttpApi == null )
         {
-            AppDebug.LogError( "フレンド承認API管理クラスがnullです.\n" );
+            aeDebug.Error( "フレンド承認API管理クラスがnullです.\n" );
             return;
         }
 
@@ -164,7 +164,7 @@ public class AppMenuFriendSearchMenuResultPanelComponent : AppMonoBehaviourBaseM
             m_setting_info.callback.onStandby( this );
         }
 
-        AppDebug.Log( "友達検索メニューの初期化: 完了.\n" );
+        aeDebug.Log( "友達検索メニューの初期化: 完了.\n" );
     }
 
 	//=========================================================================
@@ -174,11 +174,11 @@ public class AppMenuFriendSearchMenuResultPanelComponent : AppMonoBehaviourBaseM
 	//=========================================================================
 	public override void Initialize( object data = null, AppMonoBehaviourBaseMenuBaseExtend.cCallbackInfo callback = null )
     {
-        AppDebug.Log( "友達検索の初期化: 開始.\n" );
+        aeDebug.Log( "友達検索の初期化: 開始.\n" );
 
         if( data == null )
         {
-            AppDebug.LogError( "初期化情報がありません.\n" );
+            aeDebug.Error( "初期化情報がありません.\n" );
             return;
         }
 
@@ -208,7 +208,7 @@ public class AppMenuFriendSearchMenuResultPanelComponent : AppMonoBehaviourBaseM
 		// アイコン読み込み.
 		if( RequestIconAssets() == false ) { return; }
 
-        AppDebug.Log( "友達検索の初期化: 完了.\n" );
+        aeDebug.Log( "友達検索の初期化: 完了.\n" );
     }
     
 	//=========================================================================
@@ -254,7 +254,7 @@ public class AppMenuFriendSearchMenuResultPanelComponent : AppMonoBehaviourBaseM
 		if(m_panel_obj == null)
 		{
 			// プレハブからオブジェクト生成.
-			m_panel_obj = aeResource.Load<GameObject>( aeResource.eCategory.Prefabs, "Prefabs/Menu/FriendMenu/FriendListItem" );
+			m_panel_obj = aeResource.Load<GameObject>( (int)aeResource.eTag.None, "Prefabs/Menu/FriendMenu/FriendListItem" );
 			if( m_panel_obj != null )
 			{
 				// ペアレントを設定.
@@ -285,9 +285,9 @@ public class AppMenuFriendSearchMenuResultPanelComponent : AppMonoBehaviourBaseM
 
 				// Register only once. Re-initializing the same panel would otherwise register
 				// again at priority 0.
-				if( !AppButtonEventManager.Instance().IsRegistButtonPriority( (int)AppButtonEvent.eGroup.GroupFriendApproveSelect, 0 ) )
+				if( !AppButtonEventManager.Instance().IsRegistButtonPriority( (int)AppBtnEventGpPri.ePri.FriendSearchResult, 0 ) )
 				{
-					m_panel_com.RegistButtonEvent( (int)AppButtonEvent.eGroup.GroupFriendApproveSelect, 0, 0 );
+					m_panel_com.RegistButtonEvent( (int)AppBtnEventGpPri.ePri.FriendSearchResult, 0, 0 );
 				}
 
 				// 操作待ちへ.
@@ -300,7 +300,7 @@ public class AppMenuFriendSearchMenuResultPanelComponent : AppMonoBehaviourBaseM
         // UI生成失敗.
 		if( m_panel_com != null )
         {
-			m_panel_com.DeleteButtonEvent( (int)AppButtonEvent.eGroup.GroupFriendApproveSelect, 0 );
+			m_panel_com.DeleteButtonEvent( (int)AppBtnEventGpPri.ePri.FriendSearchResult, 0 );
             m_panel_com = null;
         }
 
@@ -341,7 +341,7 @@ public class AppMenuFriendSearchMenuResultPanelComponent : AppMonoBehaviourBaseM
 	bool InitButtonEvent()
 	{
 		/* 各ボタンイベント群の生成 */
-        const int CALC_BUTTON_GROUP_ID = (int)AppButtonEvent.eGroup.GroupFriendApproveSelect;
+        const int CALC_BUTTON_GROUP_ID = (int)AppBtnEventGpPri.ePri.FriendSearchResult;
 
 		// 生成済みであれば一度削除.
 		if( AppButtonEventManager.Instance().IsRegistGroupPri( CALC_BUTTON_GROUP_ID ) == true )
@@ -362,7 +362,7 @@ public class AppMenuFriendSearchMenuResultPanelComponent : AppMonoBehaviourBaseM
 	//=========================================================================
 	void DeleteButtonEvent()
 	{
-        const int CALC_BUTTON_GROUP_ID = (int)AppButtonEvent.eGroup.GroupFriendApproveSelect;
+        const int CALC_BUTTON_GROUP_ID = (int)AppBtnEventGpPri.ePri.FriendSearchResult;
 
 		if( AppButtonEventManager.Instance().IsRegistGroupPri( CALC_BUTTON_GROUP_ID ) == true )
 		{
@@ -419,7 +419,7 @@ public class AppMenuFriendSearchMenuResultPanelComponent : AppMonoBehaviourBaseM
 	//=========================================================================
 	public void RequestPublishFriendFormRequest(long userId)
 	{
-		AppDebug.Log("友達検索リクエスト.\n" );
+		aeDebug.Log("友達検索リクエスト.\n" );
         m_setting_info.friendHttpApi.PublishFriendFormReqFlow().Request(
             userId,
             OnReqPublishFriendFormReqSuccess,
@@ -544,8 +544,8 @@ public class AppMenuFriendSearchMenuResultPanelComponent : AppMonoBehaviourBaseM
          
         // コールバック呼び出し.
         AppRequestInfoFactory.stRequestDetail detail = new AppRequestInfoFactory.stRequestDetail();
-        // The event ID comes from the list view's enum, because the receiver is that view.
-        detail.req_id = (int)AppMenuFriendListViewComponent.eEventID.TransCharacterDetail;
+        // The event ID comes from the search menu's enum, because the receiver is that menu.
+        detail.req_id = (int)AppMenuFriendSearchMenuComponent.eEventID.TransCharacterDetail;
         detail.data = m_user_info.unitInfo;
         if( AppUIHelper.IsActiveDelegate( m_setting_info.callback.onEvent ) == true )
         {
@@ -595,7 +595,7 @@ public class AppMenuFriendSearchMenuResultPanelComponent : AppMonoBehaviourBaseM
 	//! アイコンダウンロードloadコールバック関数.
 	void OnIconLoadEnd(GameObject data, long handle,aeAssetBundleManager.eDownLoadState state, string error="" )
 	{
-		if(state != aeAssetBundleManager.eDownLoadState.Successful){ return; }
+		if(state != aeAssetBundleManager.eDownLoadState.Success){ return; }
 		// Ignore downloads belonging to other handles so only this user's icon is kept.
 		if (m_user_info.assetInfo.handle!=handle) {return;}
 		m_user_info.assetInfo.data = data;

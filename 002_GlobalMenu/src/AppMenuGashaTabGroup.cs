@@ -10,9 +10,9 @@ public class AppMenuGashaTabGroup : AppModuleTabGroup
 	{
 		// Registers every tab under the gasha group so one callback handles all tabs; the tab's
 		// array index becomes its button id.
-		AppButtonEventManager.Instance().CreateGroup(AppButtonEventManager.TYPE.MENU_GASHA, TabButtonEvent, null, 0.6f);
+		AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.GashaTab, TabButtonEvent, null, 0.6f);
 		for(int i=0; i<this.TAB_GROUP.Length; ++i){
-			AppButtonEventManager.Instance().RegistButton(AppButtonEventManager.TYPE.MENU_GASHA, i, this.TAB_GROUP[i].gameObject);
+			AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.GashaTab, i, this.TAB_GROUP[i].gameObject);
 		}
 	} // InitializeButtonEventGroup()
 
@@ -20,7 +20,7 @@ public class AppMenuGashaTabGroup : AppModuleTabGroup
 	{
 		// Drops the whole group, so tab registrations must be redone through
 		// InitializeButtonEventGroup before tabs respond again.
-		AppButtonEventManager.Instance().DeleteGroup(AppButtonEventManager.TYPE.MENU_GASHA);
+		AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.GashaTab);
 	} // DeleteButtonEventGroup()	
 
 	public override void Initialize(stSettingInfo info)

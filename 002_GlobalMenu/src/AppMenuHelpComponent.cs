@@ -250,7 +250,7 @@ public class AppMenuHelpComponent : AppMonoBehaviourBaseMenuBaseExtend
 		AppMonoBehaviourBaseMenuBaseExtend monoBehaviour;
 		Vector3 pos, scale;
 
-		prefab = aeResource.Load<GameObject>( aeResourceTypes.Prefab, path );
+		prefab = aeResource.Load<GameObject>((int)aeResource.eTag.None, path );
 		monoBehaviour = aeGameObject.GetComponent<AppMonoBehaviourBaseMenuBaseExtend>(prefab);
 		// Position and scale are read before AddChild and put back after, so reparenting under the
 		// panel keeps the prefab's layout.

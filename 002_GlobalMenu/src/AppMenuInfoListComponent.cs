@@ -1,5 +1,4 @@
 using UnityEngine;
-using aeObjectCache;
 
 /// <summary>
 /// List row that shows one news item's title; the row keeps the data so a tap handler can read it

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using aeObjectCache;
 
 public class AppMenuInfoListInterface : aeBase, aeTableViewDataInterface
 {
@@ -25,7 +24,7 @@ public class AppMenuInfoListInterface : aeBase, aeTableViewDataInterface
 	/// </summary>
 	public GameObject	GetTableItemObject(int index, aeUITableViewComponent table_view)
 	{
-		GameObject	object_obj = aeResource.Load<GameObject>(aeResource.PrefabGroup.MenuCommon, "Prefabs/Menu/Message/List/InfoList", true);
+		GameObject	object_obj = aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/Message/List/InfoList", true);
 
 		if (object_obj == null) return null; 
 

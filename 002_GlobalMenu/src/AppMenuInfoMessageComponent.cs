@@ -1,5 +1,4 @@
 using UnityEngine;
-using aeObjectCache;
 
 /// <summary>
 /// List row for one gift message; shows the attached reward's icon and amount, the title, and the

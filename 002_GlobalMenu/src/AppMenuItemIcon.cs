@@ -1,5 +1,3 @@
-using aeGameFramework;
-using GlobalDefine;
 using UnityEngine;
 
 /// <summary>

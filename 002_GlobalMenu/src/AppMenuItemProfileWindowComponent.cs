@@ -180,7 +180,7 @@ public class AppMenuItemProfileWindowComponent : aeMonoBehaviourBase
 	{
 		if (!(ITEM_ICON == null))
 		{
-			ITEM_ICON.atlas = aeResource.Load<UIAtlas>(Category.UI_ATLAS, AppModuleItemHelper.GetAtlasName(item.GetMasterData()));
+			ITEM_ICON.atlas = aeResource.Load<UIAtlas>((int)aeResource.eTag.UIAtlas, AppModuleItemHelper.GetAtlasName(item.GetMasterData()));
 			ITEM_ICON.spriteName = AppModuleItemHelper.GetSpriteName(item.GetMasterData());
 		}
 	}

@@ -384,7 +384,7 @@ public class AppMenuMessageComponent : AppMonoBehaviourBaseMenuExtend {
             LIST.TutorialEnd();
             GlobalMenu.AppGlobalMenu.Instance().SetMainBtnFilterAll(false);		//Chain button Filter invalidate.
             // MyPageへ強制移行.
-            GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( (int)GlobalMenu.AppGlobalMenu.eRoomID.RoomMypage );
+            GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_MY_PAGE );
         }
     }
 

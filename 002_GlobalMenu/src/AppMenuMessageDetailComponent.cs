@@ -523,7 +523,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 			this.ITEM.atlas	= this.m_setting_info.message_data.atlas;
 
 			int kind	= (int)this.m_setting_info.message_data.message.GetAttachItemKind();
-			if( kind == AppDefine.ITEM_KIND_RISTARTE_CHIP )
+			if( kind == (int)AppDataConst.eItemKind.Diamond )
 			{
 				this.ITEM_NAME.text = string.Format
 				(
@@ -534,7 +534,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 
 				this.ITEM.spriteName	= "Dummy_dish";
 			}
-			else if( kind == AppDefine.ITEM_KIND_GALLETTE_COIN )
+			else if( kind == (int)AppDataConst.eItemKind.Gold )
 			{
 				this.ITEM_NAME.text = string.Format
 				(
@@ -545,7 +545,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 
 				this.ITEM.spriteName	= "Dummy_coin";
 			}
-			else if( kind == AppDefine.ITEM_KIND_MAX_EXP )
+			else if( kind == (int)AppDataConst.eItemKind.PoolExp )
 			{
 				this.ITEM_NAME.text = string.Format
 				(
@@ -556,7 +556,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 
 				this.ITEM.spriteName	= "Dummy_Exp";
 			}
-			else if( kind == AppDefine.ITEM_KIND_FRIEND_POINT )
+			else if( kind == (int)AppDataConst.eItemKind.FriendPoint )
 			{
 				this.ITEM_NAME.text = string.Format
 				(
@@ -567,7 +567,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 
 				this.ITEM.spriteName	= "Dummy_FP";
 			}
-			else if( kind == AppDefine.ITEM_KIND_UNIT )
+			else if( kind == (int)AppDataConst.eItemKind.Unit )
 			{
 				AppUnitMasterData m_data	= AppDataUtil.QueryUnitMasterData( ( int )this.m_setting_info.message_data.message.GetAttachItemId() );
 				
@@ -578,7 +578,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 
 				AppDataUtil.DisposeData( m_data );
 			}
-			else if( kind == AppDefine.ITEM_KIND_ABILITY )
+			else if( kind == (int)AppDataConst.eItemKind.Ability )
 			{
 				AppAbilityMasterData a_data	= AppDataUtil.QueryAbilityMasterData( (int)this.m_setting_info.message_data.message.GetAttachItemId() );
 				
@@ -589,7 +589,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 				
 				AppDataUtil.DisposeData( a_data );
 			}
-			else if( kind == AppDefine.ITEM_KIND_ITEM )
+			else if( kind == (int)AppDataConst.eItemKind.CapItem )
 			{
 				AppItemMasterData i_data	= AppDataUtil.QueryItemMasterData( ( int )this.m_setting_info.message_data.message.GetAttachItemId() );
 				
@@ -600,7 +600,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 				
 				AppDataUtil.DisposeData( i_data );
 			}
-			else if( kind == AppDefine.ITEM_KIND_PIECE )
+			else if( kind == (int)AppDataConst.eItemKind.Piece )
 			{
 				AppPieceMasterData p_data	= AppDataUtil.QueryPieceMasterData( (int)this.m_setting_info.message_data.message.GetAttachItemId() );
 				
@@ -610,7 +610,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 				this.ITEM.spriteName	= AppModulePieceHelper.GetSpriteName( p_data );
 				AppDataUtil.DisposeData( p_data );
 			}
-			else if( kind == AppDefine.ITEM_KIND_RANK_NAME )
+			else if( kind == (int)AppDataConst.eItemKind.Rankname )
 			{
 				AppRanknameMasterData r_data	= AppDataUtil.QueryRanknameMasterData( ( int )this.m_setting_info.message_data.message.GetAttachItemId() );
 
@@ -804,7 +804,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 				this.m_before_user_data[0]	= new stBeforeUserData();
 
 				//	ユニット.
-				if( this.m_setting_info.message_data.message.GetAttachItemKind() == AppDefine.ITEM_KIND_UNIT )
+				if( this.m_setting_info.message_data.message.GetAttachItemKind() == (int)AppDataConst.eItemKind.Unit )
 				{
 					// With auto-sell, the claim is sent only if the player answers Yes; No reloads
 					// the list without claiming.
@@ -853,7 +853,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 					}
 				}
 				//	アビリティ.
-				else if( this.m_setting_info.message_data.message.GetAttachItemKind() == AppDefine.ITEM_KIND_ABILITY )
+				else if( this.m_setting_info.message_data.message.GetAttachItemKind() == (int)AppDataConst.eItemKind.Ability )
 				{
 					if( state == AppModuleItemHelper.eAutoSellState.OK )
 					{
@@ -891,7 +891,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 					}
 				}
 				//	ピース.
-				else if( this.m_setting_info.message_data.message.GetAttachItemKind() == AppDefine.ITEM_KIND_PIECE )
+				else if( this.m_setting_info.message_data.message.GetAttachItemKind() == (int)AppDataConst.eItemKind.Piece )
 				{
 					AppPieceMasterData p_data	= AppDataUtil.QueryPieceMasterData( ( int )this.m_setting_info.message_data.message.GetAttachItemId() );
 					// A non-null list marks this slot as waiting in OnAtlasLoadEnd.
@@ -996,7 +996,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 				if( this.m_setting_info.lump_message_data[i].message.GetIsRead() == 0 )
 				{
 					// ユニット.
-					if( this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == AppDefine.ITEM_KIND_UNIT )
+					if( this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == (int)AppDataConst.eItemKind.Unit )
 					{
 						count++;
 						this.m_before_user_data[i]		= new stBeforeUserData();
@@ -1015,7 +1015,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 																);
 					}
 					//	アビリティ.
-					else if( this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == AppDefine.ITEM_KIND_ABILITY )
+					else if( this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == (int)AppDataConst.eItemKind.Ability )
 					{
 						count++;
 
@@ -1033,7 +1033,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 																);
 					}
 					//	ピース.
-					else if( this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == AppDefine.ITEM_KIND_PIECE )
+					else if( this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == (int)AppDataConst.eItemKind.Piece )
 					{
 						count++;
 
@@ -1224,24 +1224,24 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 	 */
 	private void ErrorGetItem( AppModuleItemHelper.eAutoSellState state )
 	{
-		if( this.m_setting_info.message_data.message.GetAttachItemKind() == AppDefine.ITEM_KIND_RISTARTE_CHIP )
+		if( this.m_setting_info.message_data.message.GetAttachItemKind() == (int)AppDataConst.eItemKind.Diamond )
 		{
 			AppMessageBox.ShowDiamondOver();
 		}
-		else if( this.m_setting_info.message_data.message.GetAttachItemKind() == AppDefine.ITEM_KIND_GALLETTE_COIN )
+		else if( this.m_setting_info.message_data.message.GetAttachItemKind() == (int)AppDataConst.eItemKind.Gold )
 		{
 			AppMessageBox.ShowGoldOver( new AppMessageBox.stButton( null, AppMessageBox.stButton.eType.Close ) );
 		}
-		else if( this.m_setting_info.message_data.message.GetAttachItemKind() == AppDefine.ITEM_KIND_MAX_EXP )
+		else if( this.m_setting_info.message_data.message.GetAttachItemKind() == (int)AppDataConst.eItemKind.PoolExp )
 		{
 			AppMessageBox.ShowExpOver( new AppMessageBox.stButton( null ) );
 		}
-		else if( this.m_setting_info.message_data.message.GetAttachItemKind() == AppDefine.ITEM_KIND_FRIEND_POINT )
+		else if( this.m_setting_info.message_data.message.GetAttachItemKind() == (int)AppDataConst.eItemKind.FriendPoint )
 		{
 			AppMessageBox.ShowFriendPointOver( new AppMessageBox.stButton( null ) );
 		}
-		else if( ( this.m_setting_info.message_data.message.GetAttachItemKind() == AppDefine.ITEM_KIND_UNIT ) ||
-				( this.m_setting_info.message_data.message.GetAttachItemKind() == AppDefine.ITEM_KIND_ABILITY ) )
+		else if( ( this.m_setting_info.message_data.message.GetAttachItemKind() == (int)AppDataConst.eItemKind.Unit ) ||
+				( this.m_setting_info.message_data.message.GetAttachItemKind() == (int)AppDataConst.eItemKind.Ability ) )
 		{
 			//	自動売却チェック.
 			if( state == AppModuleItemHelper.eAutoSellState.GoldOver )
@@ -1253,7 +1253,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 				AppMessageBox.ShowExpOver( new AppMessageBox.stButton( null ) );
 			}
 		}
-		else if( this.m_setting_info.message_data.message.GetAttachItemKind() == AppDefine.ITEM_KIND_PIECE )
+		else if( this.m_setting_info.message_data.message.GetAttachItemKind() == (int)AppDataConst.eItemKind.Piece )
 		{
 			//	保有限界.
 			AppMessageBox.ShowOK
@@ -1264,7 +1264,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 				new AppMessageBox.stBoxState( "ScaleStart", true )
 			);
 		}
-		else if( this.m_setting_info.message_data.message.GetAttachItemKind() == AppDefine.ITEM_KIND_ITEM )
+		else if( this.m_setting_info.message_data.message.GetAttachItemKind() == (int)AppDataConst.eItemKind.CapItem )
 		{
 			//	保有限界.
 			AppMessageBox.ShowOK
@@ -1285,65 +1285,65 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 		string text	= string.Empty;
 		if( item != null )
 		{
-			if( item.ContainsKey( (int)AppDefine.ITEM_KIND_RISTARTE_CHIP ) == true )
+			if( item.ContainsKey( (int)AppDataConst.eItemKind.Diamond ) == true )
 			{
 				text	+= string.Format
 						(
 							AppLocalize.GetInstance().GetMsg(943),
-							int.Parse( item[(int)AppDefine.ITEM_KIND_RISTARTE_CHIP] )
+							int.Parse( item[(int)AppDataConst.eItemKind.Diamond] )
 						);
 				text	+= "\n";
 			}
-			if( item.ContainsKey( (int)AppDefine.ITEM_KIND_ITEM ) == true )
+			if( item.ContainsKey( (int)AppDataConst.eItemKind.CapItem ) == true )
 			{
-				text	+= item[(int)AppDefine.ITEM_KIND_ITEM];
+				text	+= item[(int)AppDataConst.eItemKind.CapItem];
 				text	+= "\n";
 			}
-			if( item.ContainsKey( (int)AppDefine.ITEM_KIND_FRIEND_POINT ) == true )
+			if( item.ContainsKey( (int)AppDataConst.eItemKind.FriendPoint ) == true )
 			{
 				text	+= string.Format
 						(
 							AppLocalize.GetInstance().GetMsg(946),
-							int.Parse( item[(int)AppDefine.ITEM_KIND_FRIEND_POINT] )
+							int.Parse( item[(int)AppDataConst.eItemKind.FriendPoint] )
 						);
 				text	+= "\n";
 			}
-			if( item.ContainsKey( (int)AppDefine.ITEM_KIND_MAX_EXP ) == true )
+			if( item.ContainsKey( (int)AppDataConst.eItemKind.PoolExp ) == true )
 			{
 				text	+= string.Format
 						(
 							AppLocalize.GetInstance().GetMsg(945),
-							int.Parse( item[(int)AppDefine.ITEM_KIND_MAX_EXP] )
+							int.Parse( item[(int)AppDataConst.eItemKind.PoolExp] )
 						);
 				text	+= "\n";
 			}
-			if( item.ContainsKey( (int)AppDefine.ITEM_KIND_GALLETTE_COIN ) == true )
+			if( item.ContainsKey( (int)AppDataConst.eItemKind.Gold ) == true )
 			{
 				text	+= string.Format
 						(
 							AppLocalize.GetInstance().GetMsg(944),
-							int.Parse( item[(int)AppDefine.ITEM_KIND_GALLETTE_COIN] )
+							int.Parse( item[(int)AppDataConst.eItemKind.Gold] )
 						);
 				text	+= "\n";
 			}
-			if( item.ContainsKey( (int)AppDefine.ITEM_KIND_UNIT ) == true )
+			if( item.ContainsKey( (int)AppDataConst.eItemKind.Unit ) == true )
 			{
-				text	+= item[(int)AppDefine.ITEM_KIND_UNIT];
+				text	+= item[(int)AppDataConst.eItemKind.Unit];
 				text	+= "\n";
 			}
-			if( item.ContainsKey( (int)AppDefine.ITEM_KIND_ABILITY ) == true )
+			if( item.ContainsKey( (int)AppDataConst.eItemKind.Ability ) == true )
 			{
-				text	+= item[(int)AppDefine.ITEM_KIND_ABILITY];
+				text	+= item[(int)AppDataConst.eItemKind.Ability];
 				text	+= "\n";
 			}
-			if( item.ContainsKey( (int)AppDefine.ITEM_KIND_PIECE ) == true )
+			if( item.ContainsKey( (int)AppDataConst.eItemKind.Piece ) == true )
 			{
-				text	+= item[(int)AppDefine.ITEM_KIND_PIECE];
+				text	+= item[(int)AppDataConst.eItemKind.Piece];
 				text	+= "\n";
 			}
-			if( item.ContainsKey( (int)AppDefine.ITEM_KIND_RANK_NAME ) == true )
+			if( item.ContainsKey( (int)AppDataConst.eItemKind.Rankname ) == true )
 			{
-				text	+= item[(int)AppDefine.ITEM_KIND_RANK_NAME];
+				text	+= item[(int)AppDataConst.eItemKind.Rankname];
 				text	+= "\n";
 			}
 		}
@@ -1606,7 +1606,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 			else
 			{
 				//	表示.
-				if( this.m_setting_info.message_data.message.GetAttachItemKind() == AppDefine.ITEM_KIND_RISTARTE_CHIP )
+				if( this.m_setting_info.message_data.message.GetAttachItemKind() == (int)AppDataConst.eItemKind.Diamond )
 				{
 					AppMessageBox.ShowShort
 					(
@@ -1621,7 +1621,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						false
 					);
 				}
-				else if( this.m_setting_info.message_data.message.GetAttachItemKind() == AppDefine.ITEM_KIND_GALLETTE_COIN )
+				else if( this.m_setting_info.message_data.message.GetAttachItemKind() == (int)AppDataConst.eItemKind.Gold )
 				{
 					AppMessageBox.ShowShort
 					(
@@ -1636,7 +1636,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						false
 					);
 				}
-				else if( this.m_setting_info.message_data.message.GetAttachItemKind() == AppDefine.ITEM_KIND_MAX_EXP )
+				else if( this.m_setting_info.message_data.message.GetAttachItemKind() == (int)AppDataConst.eItemKind.PoolExp )
 				{
 					AppMessageBox.ShowShort
 					(
@@ -1651,7 +1651,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						false
 					);
 				}
-				else if( this.m_setting_info.message_data.message.GetAttachItemKind() == AppDefine.ITEM_KIND_FRIEND_POINT )
+				else if( this.m_setting_info.message_data.message.GetAttachItemKind() == (int)AppDataConst.eItemKind.FriendPoint )
 				{
 					AppMessageBox.ShowShort
 					(
@@ -1667,7 +1667,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 					);
 				}
 				//	ユニット.
-				else if( this.m_setting_info.message_data.message.GetAttachItemKind() == AppDefine.ITEM_KIND_UNIT )
+				else if( this.m_setting_info.message_data.message.GetAttachItemKind() == (int)AppDataConst.eItemKind.Unit )
 				{
 					// The auto-sell case was confirmed before the request, so only a sold notice
 					// is shown, with no animation.
@@ -1739,7 +1739,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 					}
 				}
 				//	アビリティ.
-				else if( this.m_setting_info.message_data.message.GetAttachItemKind() == AppDefine.ITEM_KIND_ABILITY )
+				else if( this.m_setting_info.message_data.message.GetAttachItemKind() == (int)AppDataConst.eItemKind.Ability )
 				{
 					if( this.m_before_user_data[0].is_auto_sell == true )
 					{
@@ -1800,7 +1800,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 					}
 				}
 				//	称号.
-				else if( this.m_setting_info.message_data.message.GetAttachItemKind() == AppDefine.ITEM_KIND_RANK_NAME )
+				else if( this.m_setting_info.message_data.message.GetAttachItemKind() == (int)AppDataConst.eItemKind.Rankname )
 				{
 					AppRanknameMasterData data	= AppDataUtil.QueryRanknameMasterData( ( int )this.m_setting_info.message_data.message.GetAttachItemId() );
 					AppMessageBox.ShowShort
@@ -1819,7 +1819,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 					AppDataUtil.DisposeData( data );
 				}
 				//	アイテム.
-				else if( this.m_setting_info.message_data.message.GetAttachItemKind() == AppDefine.ITEM_KIND_ITEM )
+				else if( this.m_setting_info.message_data.message.GetAttachItemKind() == (int)AppDataConst.eItemKind.CapItem )
 				{
 					AppItemMasterData i_data	= AppDataUtil.QueryItemMasterData( ( int )this.m_setting_info.message_data.message.GetAttachItemId() );
 					AppMessageBox.ShowShort
@@ -1839,7 +1839,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 					AppDataUtil.DisposeData( i_data );
 				}
 				//	ピース.
-				else if( this.m_setting_info.message_data.message.GetAttachItemKind() == AppDefine.ITEM_KIND_PIECE )
+				else if( this.m_setting_info.message_data.message.GetAttachItemKind() == (int)AppDataConst.eItemKind.Piece )
 				{
 					//	ピースゲット演出.
 					AppModuleGimmickPieceComponent.stGimmickInfo info	= new AppModuleGimmickPieceComponent.stGimmickInfo();
@@ -1948,10 +1948,10 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						}
 					}
 
-					if( this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == AppDefine.ITEM_KIND_GALLETTE_COIN ||
-						this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == AppDefine.ITEM_KIND_FRIEND_POINT ||
-						this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == AppDefine.ITEM_KIND_MAX_EXP ||
-						this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == AppDefine.ITEM_KIND_RISTARTE_CHIP ||
+					if( this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == (int)AppDataConst.eItemKind.Gold ||
+						this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == (int)AppDataConst.eItemKind.FriendPoint ||
+						this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == (int)AppDataConst.eItemKind.PoolExp ||
+						this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == (int)AppDataConst.eItemKind.Diamond ||
 						this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == 6 )
 					{
 						//既存データがあるか.
@@ -1971,14 +1971,14 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 					}
 					// Named kinds below add one formatted line per message, joined by newlines,
 					// instead of a total.
-					if( this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == AppDefine.ITEM_KIND_ITEM )
+					if( this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == (int)AppDataConst.eItemKind.CapItem )
 					{
 						//既存データがあるか.
-						if( item.ContainsKey( (int)AppDefine.ITEM_KIND_ITEM ) == true )
+						if( item.ContainsKey( (int)AppDataConst.eItemKind.CapItem ) == true )
 						{
 							AppItemMasterData idata	= AppDataUtil.QueryItemMasterData( ( int )this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
 
-							item[(int)AppDefine.ITEM_KIND_ITEM]	= item[(int)AppDefine.ITEM_KIND_ITEM] + "\n" +
+							item[(int)AppDataConst.eItemKind.CapItem]	= item[(int)AppDataConst.eItemKind.CapItem] + "\n" +
 							string.Format
 							(
 								AppLocalize.GetInstance().GetMsg( 959 ),
@@ -1992,7 +1992,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						{
 							AppItemMasterData idata	= AppDataUtil.QueryItemMasterData( ( int )this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
 
-							item[(int)AppDefine.ITEM_KIND_ITEM]	= string.Format
+							item[(int)AppDataConst.eItemKind.CapItem]	= string.Format
 							(
 								AppLocalize.GetInstance().GetMsg( 959 ),
 								idata.GetName(),
@@ -2002,14 +2002,14 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 							AppDataUtil.DisposeData( idata );
 						}
 					}
-					else if( this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == AppDefine.ITEM_KIND_RANK_NAME )
+					else if( this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == (int)AppDataConst.eItemKind.Rankname )
 					{
 						//既存データがあるか.
-						if( item.ContainsKey( (int)AppDefine.ITEM_KIND_RANK_NAME ) == true )
+						if( item.ContainsKey( (int)AppDataConst.eItemKind.Rankname ) == true )
 						{
 							AppRanknameMasterData idata	= AppDataUtil.QueryRanknameMasterData( ( int )this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
 
-							item[(int)AppDefine.ITEM_KIND_RANK_NAME]	= item[(int)AppDefine.ITEM_KIND_RANK_NAME] + "\n" +
+							item[(int)AppDataConst.eItemKind.Rankname]	= item[(int)AppDataConst.eItemKind.Rankname] + "\n" +
 							string.Format
 							(
 								AppLocalize.GetInstance().GetMsg( 957 ),
@@ -2022,7 +2022,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						{
 							AppRanknameMasterData idata	= AppDataUtil.QueryRanknameMasterData( ( int )this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
 
-							item[(int)AppDefine.ITEM_KIND_RANK_NAME]	= string.Format
+							item[(int)AppDataConst.eItemKind.Rankname]	= string.Format
 							(
 								AppLocalize.GetInstance().GetMsg( 957 ),
 								idata.GetName()
@@ -2031,14 +2031,14 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 							AppDataUtil.DisposeData( idata );
 						}
 					}
-					else if( this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == AppDefine.ITEM_KIND_UNIT )
+					else if( this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == (int)AppDataConst.eItemKind.Unit )
 					{
 						//既存データがあるか.
-						if( item.ContainsKey( (int)AppDefine.ITEM_KIND_UNIT ) == true )
+						if( item.ContainsKey( (int)AppDataConst.eItemKind.Unit ) == true )
 						{
 							AppUnitMasterData idata	= AppDataUtil.QueryUnitMasterData( ( int )this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
 
-							item[(int)AppDefine.ITEM_KIND_UNIT]	= item[(int)AppDefine.ITEM_KIND_UNIT] + "\n" +
+							item[(int)AppDataConst.eItemKind.Unit]	= item[(int)AppDataConst.eItemKind.Unit] + "\n" +
 							string.Format
 							(
 								AppLocalize.GetInstance().GetMsg( 960 ),
@@ -2052,7 +2052,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						{
 							AppUnitMasterData idata	= AppDataUtil.QueryUnitMasterData( ( int )this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
 
-							item[(int)AppDefine.ITEM_KIND_UNIT]	= string.Format
+							item[(int)AppDataConst.eItemKind.Unit]	= string.Format
 							(
 								AppLocalize.GetInstance().GetMsg( 960 ),
 								idata.GetName(),
@@ -2068,14 +2068,14 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						info.item_type	= (int)this.m_setting_info.lump_message_data[i].message.GetAttachItemKind();
 						auto_list.Add( info );
 					}
-					else if( this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == AppDefine.ITEM_KIND_ABILITY )
+					else if( this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == (int)AppDataConst.eItemKind.Ability )
 					{
 						//既存データがあるか.
-						if( item.ContainsKey( (int)AppDefine.ITEM_KIND_ABILITY ) == true )
+						if( item.ContainsKey( (int)AppDataConst.eItemKind.Ability ) == true )
 						{
 							AppAbilityMasterData idata	= AppDataUtil.QueryAbilityMasterData( ( int )this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
 
-							item[(int)AppDefine.ITEM_KIND_ABILITY]	= item[(int)AppDefine.ITEM_KIND_ABILITY] + "\n" +
+							item[(int)AppDataConst.eItemKind.Ability]	= item[(int)AppDataConst.eItemKind.Ability] + "\n" +
 							string.Format
 							(
 								AppLocalize.GetInstance().GetMsg( 960 ),
@@ -2089,7 +2089,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						{
 							AppAbilityMasterData idata	= AppDataUtil.QueryAbilityMasterData( ( int )this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
 
-							item[(int)AppDefine.ITEM_KIND_ABILITY]	= string.Format
+							item[(int)AppDataConst.eItemKind.Ability]	= string.Format
 							(
 								AppLocalize.GetInstance().GetMsg( 960 ),
 								idata.GetName(),
@@ -2105,14 +2105,14 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						info.item_type	= (int)this.m_setting_info.lump_message_data[i].message.GetAttachItemKind();
 						auto_list.Add( info );
 					}
-					else if( this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == AppDefine.ITEM_KIND_PIECE )
+					else if( this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == (int)AppDataConst.eItemKind.Piece )
 					{
 						//既存データがあるか.
-						if( item.ContainsKey( (int)AppDefine.ITEM_KIND_PIECE ) == true )
+						if( item.ContainsKey( (int)AppDataConst.eItemKind.Piece ) == true )
 						{
 							AppPieceMasterData idata	= AppDataUtil.QueryPieceMasterData( ( int )this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
 
-							item[(int)AppDefine.ITEM_KIND_PIECE]	= item[(int)AppDefine.ITEM_KIND_PIECE] + "\n" +
+							item[(int)AppDataConst.eItemKind.Piece]	= item[(int)AppDataConst.eItemKind.Piece] + "\n" +
 							string.Format
 							(
 								AppLocalize.GetInstance().GetMsg( 961 ),
@@ -2126,7 +2126,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						{
 							AppPieceMasterData idata	= AppDataUtil.QueryPieceMasterData( ( int )this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
 
-							item[(int)AppDefine.ITEM_KIND_PIECE]	= string.Format
+							item[(int)AppDataConst.eItemKind.Piece]	= string.Format
 							(
 								AppLocalize.GetInstance().GetMsg( 961 ),
 								idata.GetName(),

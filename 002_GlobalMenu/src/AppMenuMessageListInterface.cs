@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using aeObjectCache;
 
 /// <summary>
 /// Table data source for the gift message list; it does not dispose its items, unlike the news
@@ -31,7 +30,7 @@ public class AppMenuMessageListInterface : aeBase, aeTableViewDataInterface
 	/// </summary>
 	public GameObject	GetTableItemObject(int index, aeUITableViewComponent table_view)
 	{
-		GameObject	object_obj = aeResource.Load<GameObject>(aeResource.PrefabGroup.MenuCommon, "Prefabs/Menu/Message/List/MessageList", true);
+		GameObject	object_obj = aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/Message/List/MessageList", true);
 
 		if (object_obj == null) return null; 
 
@@ -103,7 +102,7 @@ public class AppMenuMessageListInterface : aeBase, aeTableViewDataInterface
 
 	private GameObject	CreateItem()
 	{
-		return aeResource.Load<GameObject>(aeResource.PrefabGroup.MenuCommon, "Prefabs/Menu/Message/List/MessageList", true);
+		return aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/Message/List/MessageList", true);
 	}
 
 	/// <summary>

@@ -360,7 +360,7 @@ public class AppMenuModuleShop : AppMonoBehaviourBaseMenuExtend
 		// fails.
 		if (!m_isInitialized && m_buyMenuRootObj != null && m_menuStatusInfo.buyMenuInfo.menuObj == null)
 		{
-			m_menuStatusInfo.buyMenuInfo.menuObj = aeResource.Load<GameObject>(ResourceCategory.PREFAB, "Prefabs/Menu/Shop/BuyMenuRoot", true);
+			m_menuStatusInfo.buyMenuInfo.menuObj = aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/Shop/BuyMenuRoot", true);
 			m_menuStatusInfo.buyMenuInfo.com = m_menuStatusInfo.buyMenuInfo.menuObj.GetComponent<AppBuyMenu>();
 			if (m_menuStatusInfo.buyMenuInfo.com != null)
 			{

@@ -85,9 +85,9 @@ public class AppMenuModuleShopBase : AppMonoBehaviourBaseMenuExtend
 	private void UpdateAction()
 	{
 		// 毎フレームのUIの表示を更新.
-		UpdateListPanel(AppShopBaseItem.ITEM_TYPE_ACTION_RECOVERY);
+		UpdateListPanel(AppShopBaseItem.TYPE_ACTION_RECOVERY);
 		// Each call refreshes at most one row, the first list item whose type matches.
-		UpdateListPanel(AppShopBaseItem.ITEM_TYPE_SPIRIT_RECOVERY);
+		UpdateListPanel(AppShopBaseItem.TYPE_SPIRIT_RECOVERY);
 	}
 
 	/**
@@ -109,8 +109,8 @@ public class AppMenuModuleShopBase : AppMonoBehaviourBaseMenuExtend
 
 		// Both button groups are deleted here, and InitButtonEvent recreates them only if they are
 		// not already registered.
-		AppButtonEventManager.Instance().DeleteGroup((int)AppButtonEvent.GROUP_ID.SHOP_MENU_NORMAL);
-		AppButtonEventManager.Instance().DeleteGroup((int)AppButtonEvent.GROUP_ID.SHOP_WIN_MOST);
+		AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.ShopBase);
+		AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.ShopBaseMost);
 
 		m_rootPanelObj.SetActive(false);
 
@@ -252,23 +252,23 @@ public class AppMenuModuleShopBase : AppMonoBehaviourBaseMenuExtend
 	 */
 	private void InitButtonEvent()
 	{
-		if(!AppButtonEventManager.Instance().IsRegistGroupPri((int)AppButtonEvent.GROUP_ID.SHOP_MENU_NORMAL)) {
+		if(!AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.ShopBase)) {
 			AppButtonEventManager.Instance().CreateGroup(
-				(int)AppButtonEvent.GROUP_ID.SHOP_MENU_NORMAL,
+				(int)AppBtnEventGpPri.ePri.ShopBase,
 				OnSelectButton);
 		}
 
-		if(!AppButtonEventManager.Instance().IsRegistGroupPri((int)AppButtonEvent.GROUP_ID.SHOP_WIN_MOST))	
+		if(!AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.ShopBaseMost))	
 		{
 			AppButtonEventManager.Instance().CreateGroup(
-				(int)AppButtonEvent.GROUP_ID.SHOP_WIN_MOST,
+				(int)AppBtnEventGpPri.ePri.ShopBaseMost,
 				OnSelectMostButton);
 		}
 
 		// 事業ボタンイベント.
 		if(m_businessBtnObj != null) {
 			AppButtonEventManager.Instance().RegistButton(
-				(int)AppButtonEvent.GROUP_ID.SHOP_MENU_NORMAL,
+				(int)AppBtnEventGpPri.ePri.ShopBase,
 				(int)eButtonID.Business,
 				m_businessBtnObj);
 		}
@@ -277,7 +277,7 @@ public class AppMenuModuleShopBase : AppMonoBehaviourBaseMenuExtend
 		if (m_businessWinCloseBtnObj != null)
 		{
 			AppButtonEventManager.Instance().RegistButton(
-				(int)AppButtonEvent.GROUP_ID.SHOP_WIN_MOST,
+				(int)AppBtnEventGpPri.ePri.ShopBaseMost,
 				(int)eButtonID.BusinessWinClose,
 				m_businessWinCloseBtnObj);
 		}
@@ -316,17 +316,17 @@ public class AppMenuModuleShopBase : AppMonoBehaviourBaseMenuExtend
 		{
 			setting.list = new int[3]
             {
-				AppShopBaseItem.ITEM_TYPE_TRANS_SHOP,
-                AppShopBaseItem.ITEM_TYPE_ACTION_RECOVERY,
-				AppShopBaseItem.ITEM_TYPE_SPIRIT_RECOVERY
+				AppShopBaseItem.TYPE_BUSINESS,
+                AppShopBaseItem.TYPE_ACTION_RECOVERY,
+				AppShopBaseItem.TYPE_SPIRIT_RECOVERY
 			};
 		}
 		else
 		{
 			setting.list = new int[2]
             {
-                AppShopBaseItem.ITEM_TYPE_TRANS_SHOP,
-                AppShopBaseItem.ITEM_TYPE_ACTION_RECOVERY
+                AppShopBaseItem.TYPE_BUSINESS,
+                AppShopBaseItem.TYPE_ACTION_RECOVERY
             };
         }
 
@@ -552,14 +552,14 @@ public class AppMenuModuleShopBase : AppMonoBehaviourBaseMenuExtend
 					// The normal group is turned off so that only the close button, in
 					// SHOP_WIN_MOST, answers while the window is open.
 					AppButtonEventManager.Instance().SetEnableGroup(
-						(int)AppButtonEvent.GROUP_ID.SHOP_MENU_NORMAL, false);
+						(int)AppBtnEventGpPri.ePri.ShopBase, false);
 					GlobalMenu.AppGlobalMenu.Instance().HideBackButton();
 					m_businessWinObj.SetActive(true);
 					// バックキー処理.
 					AppApplicationManager.RegistBackKeyCallbackButton(
 						AppBackKey.eProcessPriId.Menu,
 						false,
-                        (int)AppButtonEvent.GROUP_ID.SHOP_WIN_MOST,
+                        (int)AppBtnEventGpPri.ePri.ShopBaseMost,
 						m_businessWinCloseBtnObj);
 					UIScrollView scrView = m_businessWinTextScrObj.GetComponent<UIScrollView>();
 					scrView.ResetPosition();
@@ -573,13 +573,13 @@ public class AppMenuModuleShopBase : AppMonoBehaviourBaseMenuExtend
 				AppShopBaseItem item = button.GetComponent<AppShopBaseItem>();
 				if(item != null) {
 					switch(item.GetItemType()) {
-					case AppShopBaseItem.ITEM_TYPE_TRANS_SHOP:		// ダイヤ購入.
+					case AppShopBaseItem.TYPE_BUSINESS:		// ダイヤ購入.
 						RequestTransShopBuy();
 						break;
-					case AppShopBaseItem.ITEM_TYPE_ACTION_RECOVERY:	// アクション加算.
+					case AppShopBaseItem.TYPE_ACTION_RECOVERY:	// アクション加算.
 						CheckActionRecoveryBuy();
 						break;
-					case AppShopBaseItem.ITEM_TYPE_SPIRIT_RECOVERY:	// スピリット加算.
+					case AppShopBaseItem.TYPE_SPIRIT_RECOVERY:	// スピリット加算.
 					    CheckSpiritRecoverBuy();
 						break;
 					default:
@@ -625,7 +625,7 @@ public class AppMenuModuleShopBase : AppMonoBehaviourBaseMenuExtend
 					// バックキー解除.
 					AppApplicationManager.ReleaseBackKeyCallback(AppBackKey.eProcessPriId.Menu);
 					AppButtonEventManager.Instance().SetEnableGroup(
-						(int)AppButtonEvent.GROUP_ID.SHOP_MENU_NORMAL, true);
+						(int)AppBtnEventGpPri.ePri.ShopBase, true);
 					GlobalMenu.AppGlobalMenu.Instance().ShowBackButton(); 
 					SetRno((int)eStatus.Action, 0, 0);
 				}
@@ -889,7 +889,7 @@ public class AppMenuModuleShopBase : AppMonoBehaviourBaseMenuExtend
 	private void OnActionRecoveryCompVirtualMoney()
 	{
 		// 表示更新.
-		UpdateListPanel(AppShopBaseItem.ITEM_TYPE_ACTION_RECOVERY);
+		UpdateListPanel(AppShopBaseItem.TYPE_ACTION_RECOVERY);
 		
 		// ステータス更新.
 		SetRno((int)eStatus.Action, 0, 0);
@@ -901,7 +901,7 @@ public class AppMenuModuleShopBase : AppMonoBehaviourBaseMenuExtend
 	private void OnSpiritRecoverCompVirtualMoney()
 	{
 		// 表示更新.
-		UpdateListPanel(AppShopBaseItem.ITEM_TYPE_SPIRIT_RECOVERY);
+		UpdateListPanel(AppShopBaseItem.TYPE_SPIRIT_RECOVERY);
 		
 		// ステータス更新.
 		SetRno((int)eStatus.Action, 0, 0);

@@ -776,7 +776,7 @@ public class AppMenuMyPageBannerComponent : aeMonoBehaviourBaseExtend
     {
         // A failed load returns without calling Sub, so the counter for this group stays above
         // zero and OnEndAssetsLoad is not reached through this path.
-        if (state != aeAssetBundleManager.eDownLoadState.LOAD_FINISHED)
+        if (state != aeAssetBundleManager.eDownLoadState.Success)
         {
             //正しく取れなかったらダメー.
             aeDebug.Log(error);
@@ -878,7 +878,7 @@ public class AppMenuMyPageBannerComponent : aeMonoBehaviourBaseExtend
 
 
         //プレハブ取得.
-        GameObject obj = aeResource.Load<GameObject>(aeResourceConstant.eType.PREFAB, "Prefabs/Menu/MyPageMenu/MyPageBannerItem", true);
+        GameObject obj = aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/MyPageMenu/MyPageBannerItem", true);
         if (obj == null)
         {
             return null;

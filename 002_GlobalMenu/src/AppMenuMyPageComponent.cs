@@ -1,5 +1,4 @@
 using UnityEngine;
-using aeObjectCache;
 using GlobalMenu;
 
 /// <summary>
@@ -392,7 +391,7 @@ public class AppMenuMyPageComponent : AppMonoBehaviourBaseMenuExtend
 	{
 		// Pushes a back step so returning from deck edit comes back here.
 		AppMenuBackProgress.Instance().Push(null);
-		aeRoomManager.GetInstance().ChangeRoom(aeRoomManager.ROOM_ID.ROOM_DECK_EDIT);
+		aeRoomManager.GetInstance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_DECK_EDIT);
 	}
 
 	private void RequestTransTitle()
@@ -409,7 +408,7 @@ public class AppMenuMyPageComponent : AppMonoBehaviourBaseMenuExtend
 	private void RequestTransMessage()
 	{
 		AppGlobalMenu.Instance().SetMainBtnFilterAll(false);
-		GlobalMenu.AppGlobalMenu.Instance().ChangeRoom(aeRoomManager.ROOM_ID.ROOM_PRESENT);
+		GlobalMenu.AppGlobalMenu.Instance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_MESSAGE);
 	}
 
 	/// <summary>

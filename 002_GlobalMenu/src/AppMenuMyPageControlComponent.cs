@@ -146,7 +146,7 @@ public class AppMenuMyPageControlComponent : AppMonoBehaviourBaseMenuExtend
         // State is cleared before the children are released, so callbacks arriving during release
         // fall into the default cases and do nothing.
         m_isInitialized = false;
-        SetRno(eStatusID.Invalid);
+        SetRno((int)eStatusID.Invalid);
         SetMenuStatusID(eMenuStatusID.Invalid);
         //部品開放
         if(HOME_COM != null)
@@ -238,7 +238,7 @@ public class AppMenuMyPageControlComponent : AppMonoBehaviourBaseMenuExtend
         m_is_first_init = 0;
         // WaitStandby must be set before the child menus start, because they may report standby
         // during their own InitFirst.
-        SetRno(eStatusID.WaitStandby);
+        SetRno((int)eStatusID.WaitStandby);
 
         InitFirstBackKey();
 
@@ -341,7 +341,7 @@ public class AppMenuMyPageControlComponent : AppMonoBehaviourBaseMenuExtend
             }
             // WaitInitialized is set before the home menu starts, so its onInitialized call is
             // accepted even if it fires at once.
-            SetRno(eStatusID.WaitInitialized);
+            SetRno((int)eStatusID.WaitInitialized);
 
             // ローディングは最初に
             GlobalMenu.AppGlobalMenu.Instance().ShowLoading(GlobalMenu.eFilterType.Alpha, AppGlobalMenuLoadingComponent.eAnimID.Loading);
@@ -399,7 +399,7 @@ public class AppMenuMyPageControlComponent : AppMonoBehaviourBaseMenuExtend
     void DeleteButtonEventGroup()
     {
         // Only the home group is removed; the deck member group is cleaned up by its own Release.
-        AppButtonEventManager.Instance().DeleteGroup((int)AppMenuMyPageHomeComponent.eGroupID.Home);                            //ホーム
+        AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.MyPage);                            //ホーム
     }
 
     //--------------------------------------------------------
@@ -435,7 +435,7 @@ public class AppMenuMyPageControlComponent : AppMonoBehaviourBaseMenuExtend
     {
         // The state changes first, so the detail menu's back callback is matched against
         // ActionCharDetail.
-        SetRno(eStatusID.ActionCharDetail);
+        SetRno((int)eStatusID.ActionCharDetail);
 
         // 詳細情報変更
         AppStateInfo.stUnitInfo unit_info = new AppStateInfo.stUnitInfo();
@@ -450,7 +450,7 @@ public class AppMenuMyPageControlComponent : AppMonoBehaviourBaseMenuExtend
         // The detail root is shown before the TransSet request, so the detail menu is visible when
         // it handles the request.
         m_character_detail_menu_com.GetRootObject().SetActive(true);
-        AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuCharacterDetailComponent", (int)AppMenuCharacterDetailComponent.eRequestID.TransSet, info);
+        AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuCharacterDetailComponent", (int)AppMenuCharacterDetailComponent.eRequestID.Initialize, info);
 
         // カメラを無効
         CAMERA.enabled = false;
@@ -520,7 +520,7 @@ public class AppMenuMyPageControlComponent : AppMonoBehaviourBaseMenuExtend
             return;
         }
 
-        SetRno(eStatusID.Standby);
+        SetRno((int)eStatusID.Standby);
 
         //呼び出し先に教える
         if(m_setting_info.callback.onStandby != null) {
@@ -611,7 +611,7 @@ public class AppMenuMyPageControlComponent : AppMonoBehaviourBaseMenuExtend
             var id = (eStatusID)m_rno0;
             switch(id) {
             case eStatusID.WaitInitialized:
-                SetRno(eStatusID.ActionHome);
+                SetRno((int)eStatusID.ActionHome);
 
                 if(m_setting_info.callback.onInitialized != null) {
                     m_setting_info.callback.onInitialized(this);
@@ -638,12 +638,12 @@ public class AppMenuMyPageControlComponent : AppMonoBehaviourBaseMenuExtend
                 // is ignored.
                 if(m_character_detail_menu_com.Equals(obj)) {
                     //キャラクター詳細から戻ってきた場合、再度ホームを作り直しを依頼する
-                    var request_id = (int)AppMenuMyPageHomeComponent.eRequestID.Initialize;
+                    var request_id = (int)AppMenuMyPageHomeComponent.eRequestID.ReversCharacterDetail;
                     // The home rebuild is queued rather than called, so it runs on the home
                     // component's own request pass.
                     AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageHomeComponent", request_id, null);
 
-                    SetRno(eStatusID.ActionHome);
+                    SetRno((int)eStatusID.ActionHome);
                     // カメラを有効
                     CAMERA.enabled = true;
                     // 各ルートをON

@@ -118,7 +118,7 @@ public class AppMenuMyPageDeckMemberComponent : AppMonoBehaviourBaseMenuBaseExte
                 UNIT_PANEL[i].Release();
             }
         }
-        AppButtonEventManager.Instance().DeleteGroup((int)eGroupID.DeckMemberButton);
+        AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.MyPageDeck);
     }
 
     void Start()
@@ -144,11 +144,11 @@ public class AppMenuMyPageDeckMemberComponent : AppMonoBehaviourBaseMenuBaseExte
 
             // Any existing group is deleted first so the new tap handlers replace the old ones
             // instead of failing to register.
-            if(AppButtonEventManager.Instance().IsRegistGroupPri((int)eGroupID.DeckMemberButton)) {
-                AppButtonEventManager.Instance().DeleteGroup((int)eGroupID.DeckMemberButton);
+            if(AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.MyPageDeck)) {
+                AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.MyPageDeck);
             }
             // A press held for 0.6 seconds counts as a long press.
-            AppButtonEventManager.Instance().CreateGroup((int)eGroupID.DeckMemberButton, OnSelButton, OnLongPressButton, 0.6f);
+            AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.MyPageDeck, OnSelButton, OnLongPressButton, 0.6f);
 
             m_sel_unit_index = 0;
 
@@ -159,7 +159,7 @@ public class AppMenuMyPageDeckMemberComponent : AppMonoBehaviourBaseMenuBaseExte
             // The root is hidden until OnShow, so panels whose assets are not yet loaded are never
             // seen.
             ROOT_PANEL.SetActive(false);
-            SetRno(eStatusID.Initialized);
+            SetRno((int)eStatusID.Initialized);
 
             return true;
         }
@@ -210,7 +210,7 @@ public class AppMenuMyPageDeckMemberComponent : AppMonoBehaviourBaseMenuBaseExte
                 break;
 
             AppMenuMyPageDeckUnitPanelComponent.sSettingInfo info = new AppMenuMyPageDeckUnitPanelComponent.sSettingInfo();
-            info.gpPri = (int)eGroupID.DeckMemberButton;
+            info.gpPri = (int)AppBtnEventGpPri.ePri.MyPageDeck;
             info.btnPri = (int)eButtonID.Unit1 + index;
             info.unitInfo.Set(m_unit_list[index].unitDispInfo);
             info.isLeader = m_unit_list[index].isLeader;
@@ -229,7 +229,7 @@ public class AppMenuMyPageDeckMemberComponent : AppMonoBehaviourBaseMenuBaseExte
     {
         // Taps are blocked, since OnSelButton only reacts in Action, until OnShow sets Action
         // again.
-        SetRno(eStatusID.WaitAssetsLoad);
+        SetRno((int)eStatusID.WaitAssetsLoad);
 
         // デッキ情報の取得
         if(!InitDeckInfo())
@@ -366,7 +366,7 @@ public class AppMenuMyPageDeckMemberComponent : AppMonoBehaviourBaseMenuBaseExte
     {
         base.OnShow();
         ROOT_PANEL.SetActive(true);
-        SetRno(eStatusID.Action);
+        SetRno((int)eStatusID.Action);
     }
 
     //--------------------------------------------------------
@@ -385,7 +385,7 @@ public class AppMenuMyPageDeckMemberComponent : AppMonoBehaviourBaseMenuBaseExte
         switch( ( eEventID)detail.req_id ) {
         case eEventID.EndPopup:
             if(rno == (int)eStatusID.ActionPopup) {
-                SetRno(eStatusID.Action);
+                SetRno((int)eStatusID.Action);
             }
             break;
         }
@@ -439,7 +439,7 @@ public class AppMenuMyPageDeckMemberComponent : AppMonoBehaviourBaseMenuBaseExte
                     m_setting_info.callback.onEvent(detail);
                     // This loop has no break after a match, so later panels are still checked; the
                     // state change blocks further taps until EndPopup.
-                    SetRno(eStatusID.ActionPopup);
+                    SetRno((int)eStatusID.ActionPopup);
                 }
             }
         }
@@ -504,7 +504,7 @@ public class AppMenuMyPageDeckMemberComponent : AppMonoBehaviourBaseMenuBaseExte
         do {
             // Failed loads are skipped, so the slot's data stays unset and its panel is built
             // without an atlas.
-            if(state != aeAssetBundleManager.eDownLoadState.COMPLETE) {
+            if(state != aeAssetBundleManager.eDownLoadState.Success) {
                 break;
             }
 

@@ -131,7 +131,7 @@ public class AppMenuMyPageDeckMenuComponent : aeMonoBehaviourBaseExtend
 			AppCounterReport.Instance().DeleteGroup( REQUEST_NAME );
 		}
 
-		AppButtonEventManager.Instance().DeleteGroup( (int)AppButtonEvent.eGroupID.MyPage_Main_Deck );
+		AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.MyPageDeck );
 	}
 
 	private void Start()
@@ -179,13 +179,13 @@ public class AppMenuMyPageDeckMenuComponent : aeMonoBehaviourBaseExtend
 
 		// Any existing group is dropped first so repeated Initialize calls re-register the
 		// handlers instead of stacking them.
-		if (AppButtonEventManager.Instance().IsRegistGroupPri((int)AppButtonEvent.eGroupID.MyPage_Main_Deck))
+		if (AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.MyPageDeck))
 		{
-			AppButtonEventManager.Instance().DeleteGroup((int)AppButtonEvent.eGroupID.MyPage_Main_Deck);
+			AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.MyPageDeck);
 		}
 
 		AppButtonEventManager.Instance().CreateGroup(
-			(int)AppButtonEvent.eGroupID.MyPage_Main_Deck,
+			(int)AppBtnEventGpPri.ePri.MyPageDeck,
 			OnSelButton,
 			OnLongPressButton,
 			0.6f);
@@ -294,7 +294,7 @@ public class AppMenuMyPageDeckMenuComponent : aeMonoBehaviourBaseExtend
 		// with the current list.
 		if(m_deckAnimObj == null)
 		{
-			m_deckAnimObj = aeResource.Load<GameObject>( aeResource.eResourceType.ResourceMenu, "Prefabs/Menu/MyPage/MyPage" );
+			m_deckAnimObj = aeResource.Load<GameObject>( (int)aeResource.eTag.None, "Prefabs/Menu/MyPage/MyPage" );
 			if(m_deckAnimObj == null) return false;
 			m_deckAnimCom = m_deckAnimObj.GetComponent<AppMenuMyPageDeckAnimComponent>();
 			if(m_deckAnimCom == null) return false;
@@ -317,7 +317,7 @@ public class AppMenuMyPageDeckMenuComponent : aeMonoBehaviourBaseExtend
 		{
 			if(m_unitObjList[ii] == null) continue;
 			AppButtonEventManager.Instance().RegistButton(
-						(int)AppButtonEvent.eGroupID.MyPage_Main_Deck,
+						(int)AppBtnEventGpPri.ePri.MyPageDeck,
 						(int)eButtonID.Unit1+ii, m_unitObjList[ii]);
 		}
 

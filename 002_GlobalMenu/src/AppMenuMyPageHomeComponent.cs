@@ -304,7 +304,7 @@ public class AppMenuMyPageHomeComponent : AppMonoBehaviourBaseMenuExtend
 
 		// Buttons are added in eMenuID order, so the last list entry is always the one just added;
 		// unlisted IDs are skipped.
-		for (int i = 0; i < (int)AppMenuMyPageSubMenuItemComponent.eMenuID.MaxType; i++)
+		for (int i = 0; i < (int)AppMenuMyPageSubMenuItemComponent.eMenuID.MaxID; i++)
 		{
 			switch ((AppMenuMyPageSubMenuItemComponent.eMenuID)i)
 			{
@@ -979,7 +979,7 @@ public class AppMenuMyPageHomeComponent : AppMonoBehaviourBaseMenuExtend
 		OnTransCharDetail(unit_info.unitDispInfo.unitInfo.unitData);
 
 		AppRequestInfoFactory.stRequestDetail	data = default(AppRequestInfoFactory.stRequestDetail);
-		data.req_id		= (int)AppMenuMyPageDeckMemberComponent.eEventID.PopUpClose;
+		data.req_id		= (int)AppMenuMyPageDeckMemberComponent.eEventID.EndPopup;
 		DECK_MENU.OnEvent(data);
 	}
 
@@ -997,7 +997,7 @@ public class AppMenuMyPageHomeComponent : AppMonoBehaviourBaseMenuExtend
 		if (DECK_MENU == null) { return; }
 
 		AppRequestInfoFactory.stRequestDetail	data = default(AppRequestInfoFactory.stRequestDetail);
-		data.req_id		= (int)AppMenuMyPageDeckMemberComponent.eEventID.PopUpClose;
+		data.req_id		= (int)AppMenuMyPageDeckMemberComponent.eEventID.EndPopup;
 		DECK_MENU.OnEvent(data);
 
 		SetRno((int)eStatusID.Action, 0, 0);
@@ -1025,11 +1025,11 @@ public class AppMenuMyPageHomeComponent : AppMonoBehaviourBaseMenuExtend
 		{
 		case	AppMenuReqHttpSeqFlowBase.eErrTypeID.ChangeTitleRoom :
 			{
-				AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageControlComponent", (int)AppMenuMyPageControlComponent.eRequestID.ReversTitleWin, null);
+				AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageControlComponent", (int)AppMenuMyPageControlComponent.eRequestID.TransTitle, null);
 			} break;
 		default :
 			{
-				AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageControlComponent", (int)AppMenuMyPageControlComponent.eRequestID.ReversTitleWin, null);
+				AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageControlComponent", (int)AppMenuMyPageControlComponent.eRequestID.TransTitle, null);
 			} break;
  		}
 	}
@@ -1199,9 +1199,9 @@ public class AppMenuMyPageHomeComponent : AppMonoBehaviourBaseMenuExtend
 				{
 					GlobalMenu.AppGlobalMenu.Instance().SetMainBtnFilterAll(false);
 					AppRoomQuest.stQuestInfo questInfo = default(AppRoomQuest.stQuestInfo);
-					questInfo.rno1 = (int) AppRoomQuest.eReqNo1.STORY;
+					questInfo.rno1 = (int) AppMenuQuestComponent.eQuestType.Story;
 					AppRequestInfo.Instance().Add(REQUEST_NAME, "AppRoomQuest",
-						(int)AppRoomQuest.eReqNo0.INITIALIZE, questInfo);
+						(int)AppRoomQuest.eRequestID.InitQuestType, questInfo);
 					GlobalMenu.AppGlobalMenu.Instance().ChangeRoom(4);
 				}
 				break;
@@ -1210,9 +1210,9 @@ public class AppMenuMyPageHomeComponent : AppMonoBehaviourBaseMenuExtend
 				{
 					GlobalMenu.AppGlobalMenu.Instance().SetMainBtnFilterAll(false);
 					AppRoomQuest.stQuestInfo questInfo = default(AppRoomQuest.stQuestInfo);
-					questInfo.rno1 = (int) AppRoomQuest.eReqNo1.EVENT;
+					questInfo.rno1 = (int) AppMenuQuestComponent.eQuestType.Event;
 					AppRequestInfo.Instance().Add(REQUEST_NAME, "AppRoomQuest",
-						(int)AppRoomQuest.eReqNo0.INITIALIZE, questInfo);
+						(int)AppRoomQuest.eRequestID.InitQuestType, questInfo);
 					GlobalMenu.AppGlobalMenu.Instance().ChangeRoom(4);
 				}
 				break;
@@ -1221,9 +1221,9 @@ public class AppMenuMyPageHomeComponent : AppMonoBehaviourBaseMenuExtend
 				{
 					GlobalMenu.AppGlobalMenu.Instance().SetMainBtnFilterAll(false);
 					AppRoomQuest.stQuestInfo questInfo = default(AppRoomQuest.stQuestInfo);
-					questInfo.rno1 = (int) AppRoomQuest.eReqNo1.SPECIAL;
+					questInfo.rno1 = (int) AppMenuQuestComponent.eQuestType.Special;
 					AppRequestInfo.Instance().Add(REQUEST_NAME, "AppRoomQuest",
-						(int)AppRoomQuest.eReqNo0.INITIALIZE, questInfo);
+						(int)AppRoomQuest.eRequestID.InitQuestType, questInfo);
 					GlobalMenu.AppGlobalMenu.Instance().ChangeRoom(4);
 				}
 				break;
@@ -1321,7 +1321,7 @@ public class AppMenuMyPageHomeComponent : AppMonoBehaviourBaseMenuExtend
 				}
 			}
 
-			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageControlComponent", (int)AppMenuMyPageControlComponent.eRequestID.MyPageCheckAction, null);
+			CheckMyPageAction_AfterDemoCheck();
 		}
 		else
 		{
@@ -1337,7 +1337,7 @@ public class AppMenuMyPageHomeComponent : AppMonoBehaviourBaseMenuExtend
 		// Invalid so a second press cannot queue another title return.
 		if (m_rno0 != (int)eStatusID.Action) { return; }
 
-		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageControlComponent", (int)AppMenuMyPageControlComponent.eRequestID.ReversTitleWin, null);
+		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageControlComponent", (int)AppMenuMyPageControlComponent.eRequestID.TransTitle, null);
 		AppApplicationManager.ReleaseBackKeyCallback(AppBackKey.eProcessPriId.Menu);
 		SetRno((int)eStatusID.Invalid, 0, 0);
 	}
@@ -1366,11 +1366,11 @@ public class AppMenuMyPageHomeComponent : AppMonoBehaviourBaseMenuExtend
 		{
 			case	AppMenuReqHttpSeqFlowBase.eErrTypeID.ChangeTitleRoom :
 				{
-					AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageControlComponent", (int)AppMenuMyPageControlComponent.eRequestID.ReversTitleWin, null);
+					AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageControlComponent", (int)AppMenuMyPageControlComponent.eRequestID.TransTitle, null);
 				} break;
 			default :
 				{
-					AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageControlComponent", (int)AppMenuMyPageControlComponent.eRequestID.ReversTitleWin, null);
+					AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageControlComponent", (int)AppMenuMyPageControlComponent.eRequestID.TransTitle, null);
 				} break;
 		}
 	}
@@ -1463,7 +1463,7 @@ public class AppMenuMyPageHomeComponent : AppMonoBehaviourBaseMenuExtend
 		else if (IsNewArticle() != false)
 		{
 			GlobalMenu.AppGlobalMenu.Instance().HideLoading();
-			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageControlComponent", (int)AppMenuMyPageControlComponent.eRequestID.MyPageCheckAction, null);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageControlComponent", (int)AppMenuMyPageControlComponent.eRequestID.TransMessage, null);
 		}
 		else
 		{

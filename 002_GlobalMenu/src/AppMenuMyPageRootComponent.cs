@@ -793,7 +793,7 @@ ERROR_END:;
 		// 認証エラー { error:{ "code":"inner_res_to_title" } }
 		if(  data.httpInfo.httpSeq.GetErrCode() == aeHttpResult.eCode.INNER_RES_TO_TITLE.ToString() )
 		{
-			aeRoomManager.GetInstance().ChangeRoom(AppGameCoreMenuState.MENU_ROOM_ID.MAIN_MENU);
+			aeRoomManager.GetInstance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_MY_PAGE);
 			return true;
 		}
 		return false;
@@ -812,7 +812,7 @@ ERROR_END:;
 	void CommonErrorPopUpSelOK()
 	{
 		GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Normal);
-		aeRoomManager.GetInstance().ChangeRoom(AppGameCoreMenuState.MENU_ROOM_ID.MAIN_MENU);
+		aeRoomManager.GetInstance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_MY_PAGE);
 	}
 
 	//デッキ編集からリターンで通知受け取る.
@@ -1479,33 +1479,33 @@ ERROR_END:;
 				case AppDataConst.eMoveId.QuestStory:
 				GlobalMenu.AppGlobalMenu.Instance().SetMainBtnFilterAll( false );
 				AppRoomQuest.stQuestInfo info = new AppRoomQuest.stQuestInfo();
-				info.rno1 = (int)AppRoomQuest.eRNO1.OnPhaseSegue;
-				AppRequestInfo.Instance().Add(REQUEST_NAME, "AppRoomQuest",  (int)AppRoomQuest.eReqType.PhaseSegue, info );
-				GlobalMenu.AppGlobalMenu.Instance().ChangeRoom(AppGameCoreMenuState.MENU_ROOM_ID.MENU_QUEST);
+				info.rno1 = (int)AppMenuQuestComponent.eQuestType.Story;
+				AppRequestInfo.Instance().Add(REQUEST_NAME, "AppRoomQuest",  (int)AppRoomQuest.eRequestID.InitQuestType, info );
+				GlobalMenu.AppGlobalMenu.Instance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_QUEST);
 				break;
 
 				// event.
 				case AppDataConst.eMoveId.QuestEvent:
 				GlobalMenu.AppGlobalMenu.Instance().SetMainBtnFilterAll( false );
 				AppRoomQuest.stQuestInfo info_event = new AppRoomQuest.stQuestInfo();
-				info_event.rno1 = (int)AppRoomQuest.eRNO1.OnPhaseSegue;
-				AppRequestInfo.Instance().Add(REQUEST_NAME, "AppRoomQuest",  (int)AppRoomQuest.eReqType.PhaseSegue, info_event );
-				GlobalMenu.AppGlobalMenu.Instance().ChangeRoom(AppGameCoreMenuState.MENU_ROOM_ID.MENU_QUEST);
+				info_event.rno1 = (int)AppMenuQuestComponent.eQuestType.Event;
+				AppRequestInfo.Instance().Add(REQUEST_NAME, "AppRoomQuest",  (int)AppRoomQuest.eRequestID.InitQuestType, info_event );
+				GlobalMenu.AppGlobalMenu.Instance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_QUEST);
 				break;
 
 				// Special.
 				case AppDataConst.eMoveId.QuestSpecial:
 				GlobalMenu.AppGlobalMenu.Instance().SetMainBtnFilterAll( false );
 				AppRoomQuest.stQuestInfo info_special = new AppRoomQuest.stQuestInfo();
-				info_special.rno1 = (int)AppRoomQuest.eRNO1.OnPhaseSegue;
-				AppRequestInfo.Instance().Add(REQUEST_NAME, "AppRoomQuest",  (int)AppRoomQuest.eReqType.PhaseSegue, info_special );
-				GlobalMenu.AppGlobalMenu.Instance().ChangeRoom(AppGameCoreMenuState.MENU_ROOM_ID.MENU_QUEST);
+				info_special.rno1 = (int)AppMenuQuestComponent.eQuestType.Special;
+				AppRequestInfo.Instance().Add(REQUEST_NAME, "AppRoomQuest",  (int)AppRoomQuest.eRequestID.InitQuestType, info_special );
+				GlobalMenu.AppGlobalMenu.Instance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_QUEST);
 				break;
 
 				// ガチャ.
 				case AppDataConst.eMoveId.Gasha:
 				GlobalMenu.AppGlobalMenu.Instance().SetMainBtnFilterAll( false );
-				GlobalMenu.AppGlobalMenu.Instance().ChangeRoom(AppGameCoreMenuState.MENU_ROOM_ID.MENU_GASHA);
+				GlobalMenu.AppGlobalMenu.Instance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_GASHA);
 				break;
 
 				// PVP
@@ -1516,7 +1516,7 @@ ERROR_END:;
 					if( AppApplicationManager.GetServiceAvailable().IsPvpEnable() || AppApplicationManager.GetServiceAvailable().IsPvpPieceEnable() )
 					{
 						GlobalMenu.AppGlobalMenu.Instance().SetMainBtnFilterAll( false );
-						GlobalMenu.AppGlobalMenu.Instance().ChangeRoom(AppGameCoreMenuState.MENU_ROOM_ID.MENU_PVP);
+						GlobalMenu.AppGlobalMenu.Instance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_PVP_HOME);
 					}
 					else
 					{
@@ -1565,7 +1565,7 @@ ERROR_END:;
 				// Until the quest tutorial step is done, the player is sent straight to quests and
 				// no event demos or news check run.
 				GlobalMenu.AppGlobalMenu.Instance().SetMainBtnFilterAll( false );
-				GlobalMenu.AppGlobalMenu.Instance().ChangeRoom(AppGameCoreMenuState.MENU_ROOM_ID.MENU_QUEST);
+				GlobalMenu.AppGlobalMenu.Instance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_QUEST);
 				return ;
 			}
 
@@ -1712,7 +1712,7 @@ ERROR_END:;
 			if( AppModuleTutorialHelper.IsEnd("tutorial.ftt.quest") == false )
 			{
 				GlobalMenu.AppGlobalMenu.Instance().SetMainBtnFilterAll( false );
-				GlobalMenu.AppGlobalMenu.Instance().ChangeRoom(AppGameCoreMenuState.MENU_ROOM_ID.MENU_QUEST);
+				GlobalMenu.AppGlobalMenu.Instance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_QUEST);
 				return ;
 			}
 

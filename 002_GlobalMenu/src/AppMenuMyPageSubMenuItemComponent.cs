@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using App.Request;
 using GlobalMenu;
 
 /// <summary>
@@ -458,14 +457,14 @@ public class AppMenuMyPageSubMenuItemComponent : aeMonoBehaviourBaseExtend
 		switch (m_settingInfo.id)
 		{
 			case eMenuID.Message:
-				AppGlobalMenu.Instance().ChangeRoom(AppMenuRoomIndex.eID.MyPage_Message);
+				AppGlobalMenu.Instance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_MESSAGE);
 				break;
 
 			case eMenuID.Friend:
 				// 新IGチュートリアル終了か
 				if (AppModuleTutorialHelper.IsEnd_Tutorial("tutorial.renewal_st.afterIg") == true)
 				{
-					AppGlobalMenu.Instance().ChangeRoom(AppMenuRoomIndex.eID.MyPage_Friend);
+					AppGlobalMenu.Instance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_FRIEND_MENU);
 				}
 				break;
 
@@ -509,7 +508,7 @@ public class AppMenuMyPageSubMenuItemComponent : aeMonoBehaviourBaseExtend
 	{
 
 		// ダウンロード完了
-		if (state != aeAssetBundleManager.eDownLoadState.eDL_DONE)
+		if (state != aeAssetBundleManager.eDownLoadState.Success)
 		{
 			return;
 		}

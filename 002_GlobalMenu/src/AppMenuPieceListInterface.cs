@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using AppDefine;
 
 /// <summary>
 /// 武器一覧データ管理.

@@ -328,21 +328,21 @@ public class AppMenuPieceRootComponent : AppMonoBehaviourBaseMenuExtend
 	{
 		// Each group is created only if absent, so calling InitFirst again does not register
 		// duplicate handlers. DeleteButtonEvent removes them all together.
-		if (AppButtonEventManager.Instance().IsRegistGroupPri((int)AppButtonEventManager.eGroupPri.AppMenuPieceRootComponent_Clickable) == false) {
-			AppButtonEventManager.Instance().CreateGroup((int)AppButtonEventManager.eGroupPri.AppMenuPieceRootComponent_Clickable, new AppButtonEvent.OnSelect(OnSelectButton));
+		if (AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.PieceMenu) == false) {
+			AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.PieceMenu, new AppButtonEvent.OnSelect(OnSelectButton));
 			if (SORT_BTN != null)
 			{
-				AppButtonEventManager.Instance().RegistButton((int)AppButtonEventManager.eGroupPri.AppMenuPieceRootComponent_Clickable, (int)eButtonType.SortBtn, SORT_BTN.gameObject);
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.PieceMenu, (int)eButtonType.SortBtn, SORT_BTN.gameObject);
 			}
 		}
 
-		if (AppButtonEventManager.Instance().IsRegistGroupPri((int)AppButtonEventManager.eGroupPri.AppMenuPieceStoryComponent_Clickable) == false) {
+		if (AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.PieceMenuStory) == false) {
 			// Story and event items share one long-press handler but have separate tap handlers.
-			AppButtonEventManager.Instance().CreateGroup((int)AppButtonEventManager.eGroupPri.AppMenuPieceStoryComponent_Clickable, new AppButtonEvent.OnSelect(OnSelectStoryButton), new AppButtonEvent.OnLongPress(OnLongPressButton));
+			AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.PieceMenuStory, new AppButtonEvent.OnSelect(OnSelectStoryButton), new AppButtonEvent.OnLongPress(OnLongPressButton));
 		}
 
-		if (AppButtonEventManager.Instance().IsRegistGroupPri((int)AppButtonEventManager.eGroupPri.AppMenuPieceEventComponent_Clickable) == false) {
-			AppButtonEventManager.Instance().CreateGroup((int)AppButtonEventManager.eGroupPri.AppMenuPieceEventComponent_Clickable, new AppButtonEvent.OnSelect(OnSelectEventButton), new AppButtonEvent.OnLongPress(OnLongPressButton));
+		if (AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.PieceMenuEvent) == false) {
+			AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.PieceMenuEvent, new AppButtonEvent.OnSelect(OnSelectEventButton), new AppButtonEvent.OnLongPress(OnLongPressButton));
 		}
 		
 		// TABのボタン設定
@@ -352,9 +352,9 @@ public class AppMenuPieceRootComponent : AppMonoBehaviourBaseMenuExtend
 	private void DeleteButtonEvent()
 	{
 		// リストのボタンを削除
-		AppButtonEventManager.Instance().DeleteGroup((int)AppButtonEventManager.eGroupPri.AppMenuPieceRootComponent_Clickable);
-		AppButtonEventManager.Instance().DeleteGroup((int)AppButtonEventManager.eGroupPri.AppMenuPieceStoryComponent_Clickable);
-		AppButtonEventManager.Instance().DeleteGroup((int)AppButtonEventManager.eGroupPri.AppMenuPieceEventComponent_Clickable);
+		AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.PieceMenu);
+		AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.PieceMenuStory);
+		AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.PieceMenuEvent);
 
 		// TAB解放
 		TAB_OBJ.DeleteButtonEventGroup();
@@ -379,7 +379,7 @@ public class AppMenuPieceRootComponent : AppMonoBehaviourBaseMenuExtend
 		m_story_list_obj.SetActive(true);
 		AppMenuPieceListComponent.sSettingInfo setting_info = new AppMenuPieceListComponent.sSettingInfo();
 
-		setting_info.btnGpPrio = (int)AppButtonEventManager.eGroupPri.AppMenuPieceStoryComponent_Clickable;
+		setting_info.btnGpPrio = (int)AppBtnEventGpPri.ePri.PieceMenuStory;
 		setting_info.btnPrio = 0;
 		// Both lists report standby and initialization through the same callbacks. The callbacks
 		// tell them apart by comparing the sender with m_story_list_com and m_event_list_com.
@@ -408,7 +408,7 @@ public class AppMenuPieceRootComponent : AppMonoBehaviourBaseMenuExtend
 		m_event_list_obj.SetActive(true);
 		AppMenuPieceListComponent.sSettingInfo setting_info = new AppMenuPieceListComponent.sSettingInfo();
 
-		setting_info.btnGpPrio = (int)AppButtonEventManager.eGroupPri.AppMenuPieceEventComponent_Clickable;
+		setting_info.btnGpPrio = (int)AppBtnEventGpPri.ePri.PieceMenuEvent;
 		setting_info.btnPrio = 0;
 		setting_info.standbyPrg = OnStandbyMenu;
 		setting_info.initializedPtg = OnInitializedMenu;
@@ -499,11 +499,11 @@ public class AppMenuPieceRootComponent : AppMonoBehaviourBaseMenuExtend
 			switch (data.GetMasterData().GetPieceType())
 			{
 				//イベントピース
-				case (int)PieceTable.TYPE.EVENT:
+				case (int)AppDataConst.ePieceType.Event:
 					storyList.Add(data);
 					break;
 				//ストーリーピース
-				case (int)PieceTable.TYPE.STORY:
+				case (int)AppDataConst.ePieceType.Story:
 					eventList.Add(data);
 					break;
 			}
@@ -862,7 +862,7 @@ public class AppMenuPieceRootComponent : AppMonoBehaviourBaseMenuExtend
 		if (m_piece_window_obj == null)
 		{
 			// Loaded on the first tap and then reused for later taps.
-			m_piece_window_obj		= aeResource.Load<GameObject>(aeResource.CATEGORY.PREFABS, "Prefabs/Menu/Piece/PieceDetailWindow", true);
+			m_piece_window_obj		= aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/Piece/PieceDetailWindow", true);
 			if (m_piece_window_obj == null)
 			{
 				return;
@@ -1020,7 +1020,7 @@ public class AppMenuPieceRootComponent : AppMonoBehaviourBaseMenuExtend
 		//認証トークンエラー
 		if (data.httpInfo.httpSeq.GetErrCode() == aeHttpResult.eCode.INNER_RES_TO_TITLE.ToString())
 		{
-			aeRoomManager.GetInstance().ChangeRoom((int)aeRoom.eName.GameTitle);
+			aeRoomManager.GetInstance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_TRANS_CAUTION);
 			return true;
 		}
 
@@ -1046,7 +1046,7 @@ public class AppMenuPieceRootComponent : AppMonoBehaviourBaseMenuExtend
 	private void CommonErrorPopUpSelOK()
 	{
 		GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Http);
-		aeRoomManager.GetInstance().ChangeRoom((int)aeRoom.eName.GameTitle);
+		aeRoomManager.GetInstance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_TRANS_CAUTION);
 	}
 
 	private void NormalProcessing()

@@ -9,13 +9,13 @@ public class AppMenuPieceTabGroup : AppModuleTabGroup
 	public void InitializeButtonEventGroup()
 	{
 		//イベントグループを追加
-		AppButtonEventManager.Instance().CreateGroup((int)AppButtonEventManager.eGroupPri.AppMenuPieceTabGroup_Clickable, new AppButtonEvent.OnSelect(TabButtonEvent));
+		AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.PieceMenuTab, new AppButtonEvent.OnSelect(TabButtonEvent));
 
 		//ボタンをイベントグループに登録
 		for (int i = 0; i < TAB_GROUP.Length; i++)
 		{
 			// The button index equals the tab index, so tab i is registered as button i.
-			AppButtonEventManager.Instance().RegistButton((int)AppButtonEventManager.eGroupPri.AppMenuPieceTabGroup_Clickable, i, TAB_GROUP[i].gameObject);
+			AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.PieceMenuTab, i, TAB_GROUP[i].gameObject);
 		}
 	}
 
@@ -25,7 +25,7 @@ public class AppMenuPieceTabGroup : AppModuleTabGroup
 	public void DeleteButtonEventGroup()
 	{
 		//イベントグループを削除
-		AppButtonEventManager.Instance().DeleteGroup((int)AppButtonEventManager.eGroupPri.AppMenuPieceTabGroup_Clickable);
+		AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.PieceMenuTab);
 	}
 
 	/// <summary>

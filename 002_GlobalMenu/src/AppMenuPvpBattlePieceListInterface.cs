@@ -20,7 +20,7 @@ public class AppMenuPvpBattlePieceListInterface : aeTableViewDataInterface
     public GameObject GetTableItemObject(int index, aeUITableViewComponent table_view)
     {
         // プレハブ読み込み.
-        GameObject prefab = aeResource.Load<GameObject>(aeResource.eFolder.Prefab, m_settingInfo.panelPath, true);
+        GameObject prefab = aeResource.Load<GameObject>((int)aeResource.eTag.None, m_settingInfo.panelPath, true);
         if(prefab == null)
         {
             return null;
@@ -76,7 +76,7 @@ public class AppMenuPvpBattlePieceListInterface : aeTableViewDataInterface
     public int GetTableItemCacheType(int index, aeUITableViewComponent table_view)
     {
         // アイテム数分キャッシュを生成.
-        return (int)aeUITableViewComponent.eSetCacheType.Index;
+        return (int)aeGameObjectCache.eTag.Max;
     }
     public string GetTableItemCacheName(int index, aeUITableViewComponent table_view)
     {
@@ -157,7 +157,7 @@ public class AppMenuPvpBattlePieceListInterface : aeTableViewDataInterface
         if (m_panelSize == Vector2.zero)
         {
             // プレハブ読み込み.
-            GameObject prefab = aeResource.Load<GameObject>(aeResource.eFolder.Prefab, m_settingInfo.panelPath, true);
+            GameObject prefab = aeResource.Load<GameObject>((int)aeResource.eTag.None, m_settingInfo.panelPath, true);
             if (prefab == null)
             {
                 return false;

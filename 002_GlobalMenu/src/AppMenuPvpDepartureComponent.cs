@@ -259,38 +259,38 @@ public class AppMenuPvpDepartureComponent : AppMonoBehaviourBaseMenuExtend
 	{
 		// An existing group with the same priority is deleted first so that creating it again does
 		// not fail or leave stale handlers.
-		if( AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppButtonEvent.ePriority.PvpDeckView) == true ){
-			AppButtonEventManager.Instance().DeleteGroup( (int)AppButtonEvent.ePriority.PvpDeckView);
+		if( AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppBtnEventGpPri.ePri.PvpDeparture) == true ){
+			AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.PvpDeparture);
 		}
-		AppButtonEventManager.Instance().CreateGroup( (int)AppButtonEvent.ePriority.PvpDeckView,
+		AppButtonEventManager.Instance().CreateGroup( (int)AppBtnEventGpPri.ePri.PvpDeparture,
 												OnSelButtonEvent,
 												null	);
 		
-		if( AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppButtonEvent.ePriority.DeckList) == true ){
-			AppButtonEventManager.Instance().DeleteGroup( (int)AppButtonEvent.ePriority.DeckList);
+		if( AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppBtnEventGpPri.ePri.PvpCharacterList) == true ){
+			AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.PvpCharacterList);
 		}
-		AppButtonEventManager.Instance().CreateGroup( (int)AppButtonEvent.ePriority.DeckList,
+		AppButtonEventManager.Instance().CreateGroup( (int)AppBtnEventGpPri.ePri.PvpCharacterList,
 												OnSelButtonEventDeck,
 												OnSelLongButtonEventDeck	);
 
 		if( m_battleBtnObj != null ){
-			AppButtonEventManager.Instance().RegistButton( (int)AppButtonEvent.ePriority.PvpDeckView,
+			AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.PvpDeparture,
 															(int)eButtonID.Battle,
 															m_battleBtnObj	);
 		}
 		if( m_dispTypeBtnObj != null ){
-			AppButtonEventManager.Instance().RegistButton( (int)AppButtonEvent.ePriority.PvpDeckView,
+			AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.PvpDeparture,
 															(int)eButtonID.DispTypeChange,
 															m_dispTypeBtnObj	);
 		}
 	}
 	void DeleteButtonEvent()
 	{
-		if( AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppButtonEvent.ePriority.PvpDeckView) == true ){
-			AppButtonEventManager.Instance().DeleteGroup( (int)AppButtonEvent.ePriority.PvpDeckView);
+		if( AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppBtnEventGpPri.ePri.PvpDeparture) == true ){
+			AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.PvpDeparture);
 		}
-		if( AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppButtonEvent.ePriority.DeckList) == true ){
-			AppButtonEventManager.Instance().DeleteGroup( (int)AppButtonEvent.ePriority.DeckList);
+		if( AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppBtnEventGpPri.ePri.PvpCharacterList) == true ){
+			AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.PvpCharacterList);
 		}
 	}
 
@@ -373,7 +373,7 @@ public class AppMenuPvpDepartureComponent : AppMonoBehaviourBaseMenuExtend
 
 		// Cycles through the view types and wraps to 0 at Max; with two types, Status goes to
 		// MainSkill and MainSkill goes back to Status.
-		if( (++type) >= (int)AppMenuDeckViewComponent.ePanelViewType.Max){
+		if( (++type) >= (int)AppMenuDeckViewComponent.ePanelViewType.MaxType){
 			type = 0;
 		}
 
@@ -496,7 +496,7 @@ public class AppMenuPvpDepartureComponent : AppMonoBehaviourBaseMenuExtend
 			m_deckViewCom.SetActiveFlick( false );
 			
 			SetRno(4,0,0);
-			AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppRequestInfoFactory.eRequest.SceneMove, null);
+			AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eRequestID.TransBattle, null);
 
 		}else if( m_dispTypeBtnObj.Equals( button ) == true ){
 			ChangeViewType();
@@ -519,7 +519,7 @@ public class AppMenuPvpDepartureComponent : AppMonoBehaviourBaseMenuExtend
 		setting_info.unitDetailInfo.abilityList	= AppApplicationManager.GetUserDataInstance().GetIndepAbilityList();
 		setting_info.mode			= AppMenuCharacterDetailComponent.eMode.OtherMenu;
 
-		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppRequestInfoFactory.eRequest.CharaDetail, setting_info);
+		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eRequestID.TransCharacterDetailMenu, setting_info);
 		Hide();
 		
 		// Marks TransCharDetail so that a later Revers event restores the menu through

@@ -59,7 +59,7 @@ public class AppMenuPvpEnemyListInterface : aeBase, aeTableViewDataInterface
 			return null;
 		}
 
-		GameObject obj = aeResource.Load<GameObject>( aeResource.eCategoryID.Prefab, m_settingInfo.panelPath );
+		GameObject obj = aeResource.Load<GameObject>( (int)aeResource.eTag.None, m_settingInfo.panelPath );
 		if( obj == null ){
 			return null;
 		}
@@ -98,7 +98,7 @@ public class AppMenuPvpEnemyListInterface : aeBase, aeTableViewDataInterface
 	// アイテムキャッシュタイプを返す
 	public int GetTableItemCacheType(int index, aeUITableViewComponent table_view)
 	{
-		return (int)aeUITableViewComponent.eCacheObjType.UniqName;
+		return (int)aeGameObjectCache.eTag.Max;
 	}
 	public string GetTableItemCacheName(int index, aeUITableViewComponent table_view)
 	{
@@ -156,7 +156,7 @@ public class AppMenuPvpEnemyListInterface : aeBase, aeTableViewDataInterface
 		// The panel size is measured once from the prefab and reused for every row, because all
 		// rows report the same size.
 		if( m_panelSize == Vector2.zero ){
-			GameObject panel_obj = aeResource.Load<GameObject>( aeResource.eCategoryID.Prefab, "Prefabs/Menu/PvpEnemySel/Enemy" );
+			GameObject panel_obj = aeResource.Load<GameObject>( (int)aeResource.eTag.None, "Prefabs/Menu/PvpEnemySel/Enemy" );
 			if( panel_obj == null ){
 				return false;
 			}

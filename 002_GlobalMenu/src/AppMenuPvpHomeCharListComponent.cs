@@ -328,7 +328,7 @@ public class AppMenuPvpHomeCharListComponent : AppMonoBehaviourBaseMenuExtend
 		// later restores this panel.
 		AppRequestInfo.Instance().Add( REQUEST_NAME,
 									  "AppMenuPvpHomeComponent",
-									  (int)AppMenuPvpHomeComponent.eRequestID.SelectCharDetailDisp,
+									  (int)AppMenuPvpHomeComponent.eRequestID.TransCharacterDetailMenu,
 									  detailInfo );
 									  
 		SetRno( (int)eStatus.TransCharDetail, 0, 0 );

@@ -873,8 +873,8 @@ ErrorEnd:
 
 		// Read and cleared in one step so a pending piece list update is applied on exactly one
 		// transition.
-		info.isPieceListUpdate	= m_eventFlag.Check( (uint)eMenuEventFlagID.PieceListUpdate );
-		m_eventFlag.Off( (uint)eMenuEventFlagID.PieceListUpdate );
+		info.isPieceListUpdate	= m_eventFlag.Check( (int)eMenuEventFlagID.PieceListUpdate );
+		m_eventFlag.Off( (int)eMenuEventFlagID.PieceListUpdate );
 
 		SetActiveNowMenuParent( false );
 
@@ -1035,7 +1035,7 @@ ErrorEnd:
 		m_departureMenuCom.OnEvent( AppMenuPvpDepartureComponent.eEventCallbackID.Hide );
 		m_pieceListMenuCom.OnEvent( AppMenuPvpPieceSelComponent.eEventCallbackID.ReleaseList );
 		m_enemySelMenuCom.OnEvent( AppMenuPvpEnemySelComponent.eEventCallbackID.ReleaseList );
-		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuPvpHomeRootComponent", (int)AppMenuPvpHomeRootComponent.eRequestID.Update, null );
+		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuPvpHomeRootComponent", (int)AppMenuPvpHomeRootComponent.eRequestID.ReversMenu, null );
 		ReversStackProgress( eMenuID.RootMenu );
 
 		SetRno((int)eStatus.ActionRoot);
@@ -1492,13 +1492,13 @@ ErrorEnd:
 		case	eStatus.ActionRanking:
 			// ルートメニュー更新(ランキングはホームに戻れば必ず ルートメニュー)
 			m_rankingMenuParentObj.SetActive( false );
-			AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuPvpHomeRootComponent", (int)AppMenuPvpHomeRootComponent.eRequestID.Update, null );
+			AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuPvpHomeRootComponent", (int)AppMenuPvpHomeRootComponent.eRequestID.ReversMenu, null );
 			SetRno((int)eStatus.ActionRoot);
 			break;
 		case	eStatus.ActionPieceList:
 			// ルートメニュー更新(ピースリストも必ず ルートメニュー)
 			SetActiveNowMenuParent( false );
-			AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuPvpHomeRootComponent", (int)AppMenuPvpHomeRootComponent.eRequestID.Update, null );
+			AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuPvpHomeRootComponent", (int)AppMenuPvpHomeRootComponent.eRequestID.ReversMenu, null );
 
 			SetRno((int)eStatus.ActionRoot);
 			break;
@@ -1507,15 +1507,15 @@ ErrorEnd:
 			SetActiveNowMenuParent( false );
 			switch( m_modeInfo.id ) {
 			case	eModeID.RankingBtl:
-				AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuPvpHomeRootComponent", (int)AppMenuPvpHomeRootComponent.eRequestID.Update, null );
+				AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuPvpHomeRootComponent", (int)AppMenuPvpHomeRootComponent.eRequestID.ReversMenu, null );
 				SetRno((int)eStatus.ActionRoot);
 				break;
 			case	eModeID.PieceBtl:
-				AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuPvePieceSelComponent", (int)AppMenuPvpPieceSelComponent.eRequestID.Update, null );
+				AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuPvePieceSelComponent", (int)AppMenuPvpPieceSelComponent.eRequestID.ReversBattlePieceSelMenu, null );
 				SetRno((int)eStatus.ActionPieceList);
 				break;
 			case	eModeID.FreeBtl:
-				AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuPvpHomeRootComponent", (int)AppMenuPvpHomeRootComponent.eRequestID.Update, null );
+				AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuPvpHomeRootComponent", (int)AppMenuPvpHomeRootComponent.eRequestID.ReversMenu, null );
 				SetRno((int)eStatus.ActionRoot);
 				break;
 			}
@@ -1526,15 +1526,15 @@ ErrorEnd:
 			SetActiveNowMenuParent( false );
 			switch( m_modeInfo.id ) {
 			case	eModeID.RankingBtl:
-				AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuPvpEnemySelComponent", (int)AppMenuPvpEnemySelComponent.eRequestID.Update, null );
+				AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuPvpEnemySelComponent", (int)AppMenuPvpEnemySelComponent.eRequestID.ReversMenu, null );
 				SetRno((int)eStatus.ActionEnemySel);
 				break;
 			case	eModeID.PieceBtl:
-				AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuPvpEnemySelComponent", (int)AppMenuPvpEnemySelComponent.eRequestID.Update, null );
+				AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuPvpEnemySelComponent", (int)AppMenuPvpEnemySelComponent.eRequestID.ReversMenu, null );
 				SetRno((int)eStatus.ActionEnemySel);
 				break;
 			case	eModeID.FreeBtl:
-				AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuPvpEnemySelComponent", (int)AppMenuPvpEnemySelComponent.eRequestID.Update, null );
+				AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuPvpEnemySelComponent", (int)AppMenuPvpEnemySelComponent.eRequestID.ReversMenu, null );
 				SetRno((int)eStatus.ActionEnemySel);
 				break;
 			}
@@ -1599,7 +1599,7 @@ ErrorEnd:
 		case	eMenuEventID.ReqPieceListUpdate:
 			// The flag is only recorded here and consumed by the next piece list transition, so
 			// several requests before that collapse into one update.
-			m_eventFlag.Set( (uint)eMenuEventFlagID.PieceListUpdate );
+			m_eventFlag.Set( (int)eMenuEventFlagID.PieceListUpdate, true );
 			break;
 		}
 	}

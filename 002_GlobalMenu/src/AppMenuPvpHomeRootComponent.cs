@@ -1,9 +1,7 @@
 using UnityEngine;
 using System;
 using aeUnityEngine;
-using Message;
 using GlobalMenu;
-using SERVER_CONFIG;
 
 public class AppMenuPvpHomeRootComponent : AppMonoBehaviourBaseMenuExtend {
 	public const string REQUEST_NAME = "AppMenuPvpHomeRootComponent";
@@ -235,7 +233,7 @@ public class AppMenuPvpHomeRootComponent : AppMonoBehaviourBaseMenuExtend {
 		AppMenuRobbedPieceListComponent.sSettingInfo setInfo = new AppMenuRobbedPieceListComponent.sSettingInfo();
 		// The list uses its own button group so its buttons stay apart from this menu's
 		// MENU_PVP_ROOT group.
-		setInfo.btnGpPri = (int)AppButtonEventManager.eBTN_GROUP_ID.MENU_PVP_ROOT_ROBBED_LIST;
+		setInfo.btnGpPri = (int)AppBtnEventGpPri.ePri.PvpHomeRobbedPieceList;
 		setInfo.callback = new cCallbackInfo();
 		setInfo.callback.onStandby = new OnStandby(this.OnStandbyMenu);
 		setInfo.callback.onInitialized = new OnInitialized(this.OnInitializedMenu);
@@ -288,7 +286,7 @@ public class AppMenuPvpHomeRootComponent : AppMonoBehaviourBaseMenuExtend {
 		if (IsFreeBattleVisible() || IsPieceBattleVisible()) {
 			SetRno(4);
 		} else {
-			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eMenuID.NoService);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eRequestID.TransNoService);
 			SetRno(12);
 		}
 		
@@ -404,7 +402,7 @@ public class AppMenuPvpHomeRootComponent : AppMonoBehaviourBaseMenuExtend {
 	
 	// ボタンイベントの初期化
 	private void InitializeButtonEvent() {
-		AppButtonEventManager.eBTN_GROUP_ID btn_gp_pri = AppButtonEventManager.eBTN_GROUP_ID.MENU_PVP_ROOT;
+		AppBtnEventGpPri.ePri btn_gp_pri = AppBtnEventGpPri.ePri.PvpHome;
 
 		// Removes any group left from a previous run so buttons are not registered twice.
 		if (AppButtonEventManager.Instance().IsRegistGroupPri((int)btn_gp_pri)) {
@@ -437,7 +435,7 @@ public class AppMenuPvpHomeRootComponent : AppMonoBehaviourBaseMenuExtend {
 	
 	// ボタンイベントの破棄
 	private void DeleteButtonEvent() {
-		AppButtonEventManager.eBTN_GROUP_ID btn_gp_pri = AppButtonEventManager.eBTN_GROUP_ID.MENU_PVP_ROOT;
+		AppBtnEventGpPri.ePri btn_gp_pri = AppBtnEventGpPri.ePri.PvpHome;
 		
 		//Delete
 		if (AppButtonEventManager.Instance().IsRegistGroupPri((int)btn_gp_pri)) {
@@ -567,7 +565,7 @@ public class AppMenuPvpHomeRootComponent : AppMonoBehaviourBaseMenuExtend {
 		if (IsFreeBattleVisible() || IsPieceBattleVisible()) {
 			SetRno(4);
 		} else {
-			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eMenuID.NoService);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eRequestID.TransNoService);
 			SetRno(12);
 		}
 	}
@@ -601,7 +599,7 @@ public class AppMenuPvpHomeRootComponent : AppMonoBehaviourBaseMenuExtend {
 				if (IsFreeBattleVisible() || IsPieceBattleVisible()) {
 					SetRno(4);
 				} else {
-					AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eMenuID.NoService);
+					AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eRequestID.TransNoService);
 					SetRno(12);
 				}
 
@@ -698,7 +696,7 @@ public class AppMenuPvpHomeRootComponent : AppMonoBehaviourBaseMenuExtend {
 	private void OnErrorMenu(object obj = null) {
 		// A failure in the list menu sends the parent back to its battle menu.
 		if (m_robbedPieceListCom.Equals(obj)) {
-			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eMenuID.Battle);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eRequestID.TransErrReset);
 		}
 	}
 
@@ -712,14 +710,14 @@ public class AppMenuPvpHomeRootComponent : AppMonoBehaviourBaseMenuExtend {
 			
 			SetRno(6);
 
-			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eMenuID.Ranking, mode_id);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eRequestID.TransModeRootMenu, mode_id);
 			m_menuPanelObj.SetActive(false);
 		} else if (m_rankingBtlBtnObj.Equals(button)) {		// ランキング戦ボタンイベント
 			mode_id = AppMenuPvpHomeComponent.eModeID.RankingBtl;
 			
 			SetRno(7);
 
-			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eMenuID.Ranking, mode_id);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eRequestID.TransModeRootMenu, mode_id);
 			m_menuPanelObj.SetActive(false);
 
 		} else if (m_pieceBtlBtnObj.Equals(button)) {		// ゲージ戦ボタンイベント
@@ -727,14 +725,14 @@ public class AppMenuPvpHomeRootComponent : AppMonoBehaviourBaseMenuExtend {
 
 			SetRno(8);
 
-			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eMenuID.Ranking, mode_id);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eRequestID.TransModeRootMenu, mode_id);
 			m_menuPanelObj.SetActive(false);
 		} else if (m_freeBtlBtnObj.Equals(button) || m_freeBtlOnlyBtnObj.Equals(button)) {		// フリー戦ボタンイベント
 			mode_id = AppMenuPvpHomeComponent.eModeID.FreeBtl;
 			
 			SetRno(9);
 
-			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eMenuID.Ranking, mode_id);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eRequestID.TransModeRootMenu, mode_id);
 			m_menuPanelObj.SetActive(false);
 
 		} else if (m_bonusListBtnObj.Equals(button)) {		// ボーナスリストボタンイベント
@@ -812,7 +810,7 @@ public class AppMenuPvpHomeRootComponent : AppMonoBehaviourBaseMenuExtend {
 						abi_detail.abilityInfo = m_robbedPieceListCom.GetSelAbilityInfo();
 						abi_detail.inVisibleFavorite = true;
 
-						AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eMenuID.AbilityDetail, abi_detail);
+						AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eRequestID.TransAbilityDetailMenu, abi_detail);
 						
 						SetRno(11);
 
@@ -867,7 +865,7 @@ public class AppMenuPvpHomeRootComponent : AppMonoBehaviourBaseMenuExtend {
 
 		// On a failed fetch the parent returns to its battle menu and this menu resets to Invalid,
 		// so InitFirst can run again.
-		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eMenuID.Battle);
+		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eRequestID.TransErrReset);
 		
 		SetRno(0);
 		SetMenuStatusID(eMenuStatusID.Invalid);

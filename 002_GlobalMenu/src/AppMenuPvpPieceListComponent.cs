@@ -714,7 +714,7 @@ public class AppMenuPvpPieceListComponent : AppMonoBehaviourBaseMenuExtend
 		Hide();
 
 		// リクエスト追加.
-		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvePieceSelComponent", (int)AppMenuPvpBattlePieceSelComponent.eRequestID.Init, param);
+		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvePieceSelComponent", (int)AppMenuPvpPieceSelComponent.eRequestID.TransBattlePieceSelMenu, param);
 
 		return	true;
 	}
@@ -758,7 +758,7 @@ public class AppMenuPvpPieceListComponent : AppMonoBehaviourBaseMenuExtend
 		// 召喚石詳細へ遷移リクエスト.
 		SetRno((int)eStatus.TransAbilityDetail);
 
-		AppRequestInfo.Instance().Add(REQUEST_NAME, AppMenuPvpHomeComponent.REQUEST_NAME, (int)AppMenuPvpHomeComponent.eRequestID.Start_AbilityDetail, detailInfo);
+		AppRequestInfo.Instance().Add(REQUEST_NAME, AppMenuPvpHomeComponent.REQUEST_NAME, (int)AppMenuPvpHomeComponent.eRequestID.TransAbilityDetailMenu, detailInfo);
 
 		return true;
 	}
@@ -1021,7 +1021,7 @@ public class AppMenuPvpPieceListComponent : AppMonoBehaviourBaseMenuExtend
 		}
 
 		// ホームに遷移.
-		AppRequestInfo.Instance().Add(REQUEST_NAME, AppMenuPvpHomeComponent.REQUEST_NAME, (int)AppMenuPvpHomeComponent.eRequestID.Start_PvpHome);
+		AppRequestInfo.Instance().Add(REQUEST_NAME, AppMenuPvpHomeComponent.REQUEST_NAME, (int)AppMenuPvpHomeComponent.eRequestID.TransErrReset);
 
 		// 状態を変更.
 		SetRno((int)eStatus.Invalid);

@@ -199,7 +199,7 @@ public class AppMenuPvpPieceSelComponent : AppMonoBehaviourBaseMenuExtend
 	{
 		AppRequestInfoFactory.stRequestInfo	l_reqInfo = new AppRequestInfoFactory.stRequestInfo();
 		// Drains every pending request addressed to REQUEST_NAME in one frame, in queue order.
-		while( AppRequestInfo.Instance().Get( REQUEST_NAME , out l_reqInfo ) == true )
+		while( AppRequestInfo.Instance().Get( REQUEST_NAME , ref l_reqInfo ) == true )
 		{
 			switch( (eRequestID)l_reqInfo.detail.req_id )
 			{
@@ -387,7 +387,7 @@ public class AppMenuPvpPieceSelComponent : AppMonoBehaviourBaseMenuExtend
 
 		// Hands control back to the home component through the request queue and does not call it
 		// directly.
-		AppRequestInfo.Instance().Add( REQUEST_NAME , "AppMenuPvpHomeComponent" , (int)AppMenuPvpHomeComponent.eRequestID.TransEnemySel , null );
+		AppRequestInfo.Instance().Add( REQUEST_NAME , "AppMenuPvpHomeComponent" , (int)AppMenuPvpHomeComponent.eRequestID.TransEnemySelMenu , null );
 	}
 
 	/// <summary>
@@ -398,9 +398,8 @@ public class AppMenuPvpPieceSelComponent : AppMonoBehaviourBaseMenuExtend
 		// リクエスト番号設定.
 		SetRno( (int)eStatus.ActionBattlePieceSel );
 
-		// Asks the battle piece menu to remove itself, and goes back to its action state until
-		// that is done.
-		AppRequestInfo.Instance().Add( REQUEST_NAME , "AppMenuPvpBattlePieceSelComponent" , (int)AppMenuPvpBattlePieceSelComponent.eRequestID.Delete , null );
+		// Asks the battle piece menu to show itself again, and goes back to its action state.
+		AppRequestInfo.Instance().Add( REQUEST_NAME , "AppMenuPvpBattlePieceSelComponent" , (int)AppMenuPvpBattlePieceSelComponent.eRequestID.ReversMenu , null );
 	}
 // ------------------------------------------
 	/// <summary>
@@ -571,7 +570,7 @@ public class AppMenuPvpPieceSelComponent : AppMonoBehaviourBaseMenuExtend
 			case eStatus.ActionBattlePieceSel:	// 要求.
 				// Going back from the battle piece menu only returns to the piece list and does
 				// not end this menu.
-				AppRequestInfo.Instance().Add( REQUEST_NAME , "AppMenuPvpPieceListComponent" , (int)AppMenuPvpPieceListComponent.eRequestID.Delete , null );
+				AppRequestInfo.Instance().Add( REQUEST_NAME , "AppMenuPvpPieceListComponent" , (int)AppMenuPvpPieceListComponent.eRequestID.ReversMenu , null );
 				SetRno( (int)eStatus.ActionPieceList );
 				break;
 		}

@@ -143,7 +143,7 @@ public class AppMenuPvpRankingComponent : AppMonoBehaviourBaseMenuExtend
 	{
 		AppRequestInfoFactory.stRequestInfo	l_reqInfo = new AppRequestInfoFactory.stRequestInfo();
 		// Drains and discards the requests queued under REQUEST_NAME, so they do not pile up.
-		while( AppRequestInfo.Instance().Get( REQUEST_NAME , out l_reqInfo ) == true )
+		while( AppRequestInfo.Instance().Get( REQUEST_NAME , ref l_reqInfo ) == true )
 		{
 		}
 	}
@@ -227,15 +227,15 @@ public class AppMenuPvpRankingComponent : AppMonoBehaviourBaseMenuExtend
 	private void	InitButtonEvent()
 	{
 		// ボタンイベント削除.
-		if( AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppButtonEventManager.eGroupPriority.MENU_P_SELECT )  == true )
+		if( AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppBtnEventGpPri.ePri.PvpRanking )  == true )
 		{
 			// The group is removed first so that a repeat call does not register MENU_P_SELECT
 			// twice.
-			AppButtonEventManager.Instance().DeleteGroup( (int)AppButtonEventManager.eGroupPriority.MENU_P_SELECT );
+			AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.PvpRanking );
 		}
 		// グループ作成.
 		AppButtonEventManager.Instance().CreateGroup(
-				(int)AppButtonEventManager.eGroupPriority.MENU_P_SELECT,
+				(int)AppBtnEventGpPri.ePri.PvpRanking,
 				OnSelButton,
 				null,
 				0.6f );
@@ -250,9 +250,9 @@ public class AppMenuPvpRankingComponent : AppMonoBehaviourBaseMenuExtend
 	private void	DeleteButtonEvent()
 	{
 		// ボタンイベント削除.
-		if( AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppButtonEventManager.eGroupPriority.MENU_P_SELECT )  == true )
+		if( AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppBtnEventGpPri.ePri.PvpRanking )  == true )
 		{
-			AppButtonEventManager.Instance().DeleteGroup( (int)AppButtonEventManager.eGroupPriority.MENU_P_SELECT );
+			AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.PvpRanking );
 		}
 
 		if( m_tabCom != null )

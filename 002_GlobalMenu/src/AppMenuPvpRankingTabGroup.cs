@@ -33,16 +33,16 @@ public class AppMenuPvpRankingTabGroup : AppModuleTabGroup
 	public void InitializeButtonEvent()
 	{
 		// ボタンイベント削除.
-		if( AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppButtonEventManager.eGroupPriority.MENU_P_SELECT_SUB )  == true )
+		if( AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppBtnEventGpPri.ePri.PvpRankingTab )  == true )
 		{
 			// The old group is deleted before a new one is created, so that repeated
 			// initialization leaves one group.
-			AppButtonEventManager.Instance().DeleteGroup( (int)AppButtonEventManager.eGroupPriority.MENU_P_SELECT_SUB );
+			AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.PvpRankingTab );
 		}
 
 		// グループ作成.
 		AppButtonEventManager.Instance().CreateGroup(
-				(int)AppButtonEventManager.eGroupPriority.MENU_P_SELECT_SUB,
+				(int)AppBtnEventGpPri.ePri.PvpRankingTab,
 				TabButtonEvent,
 				null,
 				0.6f );
@@ -51,7 +51,7 @@ public class AppMenuPvpRankingTabGroup : AppModuleTabGroup
 		for( int i = 0 ; i < TAB_GROUP.Length ; i++ )
 		{
 			AppButtonEventManager.Instance().RegistButton(
-					(int)AppButtonEventManager.eGroupPriority.MENU_P_SELECT_SUB,
+					(int)AppBtnEventGpPri.ePri.PvpRankingTab,
 					i,
 					TAB_GROUP[i].gameObject );
 		}
@@ -63,11 +63,11 @@ public class AppMenuPvpRankingTabGroup : AppModuleTabGroup
 	public	void	DeleteButtonEvent()
 	{
 		// ボタンイベント削除.
-		if( AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppButtonEventManager.eGroupPriority.MENU_P_SELECT_SUB )  == true )
+		if( AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppBtnEventGpPri.ePri.PvpRankingTab )  == true )
 		{
 			// This only removes the sub group; the main MENU_P_SELECT group belongs to the ranking
 			// component.
-			AppButtonEventManager.Instance().DeleteGroup( (int)AppButtonEventManager.eGroupPriority.MENU_P_SELECT_SUB );
+			AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.PvpRankingTab );
 		}
 	}
 

@@ -25,8 +25,8 @@ public class AppMenuPvpRetireFlow : AppMenuReqHttpSeqFlowBase
 	public bool Request(
 					long	opponentsUserId,
 					AppHttpSequencer.eSequenceType	type,
-					OnSelectEnd						onSucc,
-					OnSelectEnd						onErr,
+					AppMonoBehaviourBaseMenuBaseExtend.OnSelectEnd						onSucc,
+					AppMonoBehaviourBaseMenuBaseExtend.OnSelectEnd						onErr,
 					bool							forceTrans)
 	{
 		//------------------------------------------------

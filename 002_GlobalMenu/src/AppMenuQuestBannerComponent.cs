@@ -62,7 +62,7 @@ public class AppMenuQuestBannerComponent : aeMonoBehaviourBaseExtend
 
 	public void Release()
 	{
-		AppButtonEventManager.Instance().DeleteGroup((int)eGroupID.Banner);
+		AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.QuestBanner);
 		if( null != m_flickMove )
 		{
 			m_flickMove.Release();
@@ -130,14 +130,14 @@ public class AppMenuQuestBannerComponent : aeMonoBehaviourBaseExtend
 	{
 		// 既にグループが解放されずに残っている場合は強制破棄して生成
 		// もしイベントが残っていると制御が正常に動かなくなる
-		if ( AppButtonEventManager.Instance().IsRegistGroupPri((int)eGroupID.Banner) )
+		if ( AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.QuestBanner) )
 		{
 			// A group left over from an earlier run is deleted first, so its events do not
 			// interfere with this one.
-			AppButtonEventManager.Instance().DeleteGroup( (int)eGroupID.Banner );
+			AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.QuestBanner );
 		}
 		AppButtonEventManager.Instance().CreateGroup(
-				(int)eGroupID.Banner,
+				(int)AppBtnEventGpPri.ePri.QuestBanner,
 				new AppButtonEvent.OnSelect(OnSelButton),
 				null,
 				0.6f );	
@@ -325,7 +325,7 @@ public class AppMenuQuestBannerComponent : aeMonoBehaviourBaseExtend
 		{
 			return null;
 		}
-		AppButtonEventManager.Instance().RegistButton( (int)eGroupID.Banner ,m_bannerBtnPri ,info.GetPanelObject() );
+		AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.QuestBanner ,m_bannerBtnPri ,info.GetPanelObject() );
 		++m_bannerBtnPri;
 		return obj;
 	}

@@ -49,7 +49,7 @@ public class AppMenuQuestChapterItemInterface : aeBase, aeTableViewDataInterface
 		// A failed init deletes the new object so no unregistered row is left behind.
 		if( !InitItem( index, obj ) ) { aeGameObject.Delete( obj ); return null; }
 		AppButtonEventManager.Instance().RegistButton(
-				(int)AppButtonEventManager.Group.Menu_Quest_Item, m_prio_offset + index, obj );
+				(int)AppBtnEventGpPri.ePri.QuestSelChapter, m_prio_offset + index, obj );
 
 		return obj;
 	}
@@ -83,7 +83,7 @@ public class AppMenuQuestChapterItemInterface : aeBase, aeTableViewDataInterface
 	 */
 	public int GetTableItemCacheType( int index, aeUITableViewComponent table_view )
 	{
-		return (int)aeResource.eCacheType.ON_MEMORY;
+		return (int)aeGameObjectCache.eTag.Max;
 	}
 
 	/**
@@ -103,7 +103,7 @@ public class AppMenuQuestChapterItemInterface : aeBase, aeTableViewDataInterface
 		// re-registered since OnDeleteTableItemObject removed it when the row left the view.
 		InitItem( index, obj );
 		AppButtonEventManager.Instance().RegistButton(
-				(int)AppButtonEventManager.Group.Menu_Quest_Item, m_prio_offset + index, obj );
+				(int)AppBtnEventGpPri.ePri.QuestSelChapter, m_prio_offset + index, obj );
 	}
 
 	/**
@@ -112,7 +112,7 @@ public class AppMenuQuestChapterItemInterface : aeBase, aeTableViewDataInterface
 	public void OnDeleteTableItemObject( int index, GameObject obj, aeUITableViewComponent table_view )
 	{
 		AppButtonEventManager.Instance().DeleteButton(
-				(int)AppButtonEventManager.Group.Menu_Quest_Item, obj );
+				(int)AppBtnEventGpPri.ePri.QuestSelChapter, obj );
 	}
 
 	/**

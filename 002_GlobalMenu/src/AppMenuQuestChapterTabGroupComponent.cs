@@ -15,10 +15,10 @@ public class AppMenuQuestChapterTabGroupComponent : AppModuleTabGroup
 	{
 		// Tab presses go through the button event manager under the Menu_Quest_Tab group; the tab
 		// index is used as each button's priority.
-		AppButtonEventManager.Instance().CreateGroup( (int)AppButtonEventManager.Group.Menu_Quest_Tab,TabButtonEvent, null, 0.6f );
+		AppButtonEventManager.Instance().CreateGroup( (int)AppBtnEventGpPri.ePri.QuestSelChapterTab,TabButtonEvent, null, 0.6f );
 		for( int i = 0;i < TAB_GROUP.Length;i++ )
 		{
-			AppButtonEventManager.Instance().RegistButton( (int)AppButtonEventManager.Group.Menu_Quest_Tab, 
+			AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.QuestSelChapterTab, 
 														   (int)i,
 														   TAB_GROUP[i].GetGameObject() );
 		}
@@ -26,12 +26,12 @@ public class AppMenuQuestChapterTabGroupComponent : AppModuleTabGroup
 
 	public void DeleteButtonEventGroup()
 	{
-		AppButtonEventManager.Instance().DeleteGroup( (int)AppButtonEventManager.Group.Menu_Quest_Tab );
+		AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.QuestSelChapterTab );
 	}
 
 	public void SetButtonEnableGroup( bool active )
 	{
-		AppButtonEventManager.Instance().SetEnableGroup( (int)AppButtonEventManager.Group.Menu_Quest_Tab,active );
+		AppButtonEventManager.Instance().SetEnableGroup( (int)AppBtnEventGpPri.ePri.QuestSelChapterTab,active );
 	}
 
 	public override void Initialize( AppModuleTabGroup.stSettingInfo info )
@@ -84,7 +84,7 @@ public class AppMenuQuestChapterTabGroupComponent : AppModuleTabGroup
 			AppMenuQuestChapterComponent.eTab id = (AppMenuQuestChapterComponent.eTab)i;
 			// Only the FirstStoryQuest tab stays usable; every other tab is greyed out and
 			// disabled.
-			if( id == AppMenuQuestChapterComponent.eTab.FirstStoryQuest ) {	tab.ButtonActive( true ); continue; }
+			if( id == AppMenuQuestChapterComponent.eTab.Story ) {	tab.ButtonActive( true ); continue; }
 			tab.ButtonActive( false );
 		}
 	}

@@ -1161,7 +1161,7 @@ public class AppMenuQuestComponent : AppMonoBehaviourBaseMenuExtend
         if (chapterData == null) { return false; }
         if (IsGuerrillaQuest(chapterData)) { return true; }
         if (IsLimitTimeQuestWdays(chapterData)) { return true; }
-        if (chapterData.GetPublishType() == (int)AppDataConst.ePublishType.Limited) { return true; }
+        if (chapterData.GetPublishType() == (int)AppDataConst.ePublishType.UseExpiration) { return true; }
         return false;
     }
     public static bool IsGuerrillaQuest(AppQuestChMasterData chapterData)
@@ -1446,7 +1446,7 @@ public class AppMenuQuestComponent : AppMonoBehaviourBaseMenuExtend
             return false;
         }
         //? 常設のクエストの場合は常に可能.
-        if (m_selChapterSectionInfo.userInfo.quest_chapter_master.GetPublishType() == (int)AppDataConst.ePublishType.Opened)
+        if (m_selChapterSectionInfo.userInfo.quest_chapter_master.GetPublishType() == (int)AppDataConst.ePublishType.NoExpiration)
         {
             return true;
         }
@@ -1546,7 +1546,7 @@ public class AppMenuQuestComponent : AppMonoBehaviourBaseMenuExtend
             // タブバー
             case (int)eStatus.SelectChapter:
                 {
-                    GlobalMenu.AppGlobalMenu.Instance().ChangeRoom((int)GlobalMenu.eRoom.OtherMenu1);
+                    GlobalMenu.AppGlobalMenu.Instance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_MY_PAGE);
                 }
                 break;
             // セクション
@@ -1746,7 +1746,7 @@ public class AppMenuQuestComponent : AppMonoBehaviourBaseMenuExtend
                 AppUserData player = new AppUserData();
                 {
                     player.SetUserId(0);
-                    player.SetSupportType((int)AppDataConst.eHelperKinds.Quest);
+                    player.SetSupportType((int)AppDataConst.eSupportType.Event);
                 }
                 AppStateInfo.stUnitInfo unit_info;
                 unit_info = new AppStateInfo.stUnitInfo();
@@ -1906,14 +1906,14 @@ public class AppMenuQuestComponent : AppMonoBehaviourBaseMenuExtend
             // before use so a later re-entry falls back to the chapter list. ToSec takes priority
             // over Next.
             case (int)eStatus.WaitInitialize:
-                if ((AppStateInfo.Instance().m_questInfo.flagID & (int)AppStateInfo.eQuestFlagID.ToSec) != 0)
+                if ((AppStateInfo.Instance().m_questInfo.flagID & (int)AppStateInfo.eFlag.Restore) != 0)
                 {
-                    AppStateInfo.Instance().m_questInfo.flagID &= ~(int)AppStateInfo.eQuestFlagID.ToSec;
+                    AppStateInfo.Instance().m_questInfo.flagID &= ~(int)AppStateInfo.eFlag.Restore;
                     InitializeCleanSectionSelect(AppStateInfo.Instance().m_questInfo, false);
                 }
-                else if ((AppStateInfo.Instance().m_questInfo.flagID & (int)AppStateInfo.eQuestFlagID.Next) != 0)
+                else if ((AppStateInfo.Instance().m_questInfo.flagID & (int)AppStateInfo.eFlag.NextQuestRestore) != 0)
                 {
-                    AppStateInfo.Instance().m_questInfo.flagID &= ~(int)AppStateInfo.eQuestFlagID.Next;
+                    AppStateInfo.Instance().m_questInfo.flagID &= ~(int)AppStateInfo.eFlag.NextQuestRestore;
                     InitializeCleanSectionSelect(AppStateInfo.Instance().m_questInfo, true);
                 }
                 else
@@ -2695,7 +2695,7 @@ public class AppMenuQuestComponent : AppMonoBehaviourBaseMenuExtend
     //----
     void OnEndChapterBannerAssetLoad(GameObject data, long handle, aeAssetBundleManager.eDownLoadState state, string error)
     {
-        if (state != aeAssetBundleManager.eDownLoadState.COMP) { return; }
+        if (state != aeAssetBundleManager.eDownLoadState.Success) { return; }
         stQuestTypeInfo info;
         if (!m_questList.TryGetValue(AppStateInfo.Instance().m_questInfo.chapterType, out info)) { return; }
 

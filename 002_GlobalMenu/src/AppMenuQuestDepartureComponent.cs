@@ -2,7 +2,6 @@ using UnityEngine;
 
 using System.Collections.Generic;
 
-using aeModuleAnalyzeTouch;
 
 /// <summary>
 /// Pre-quest team selection. Saved teams sit in a ring of DECK_ITEM slots that slides by animation.
@@ -383,7 +382,7 @@ public class AppMenuQuestDepartureComponent : aeMonoBehaviourBase
 	private void OnLoadEnd<T>(T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error)
 	{
 		GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Normal);
-		if(state != aeAssetBundleManager.eDownLoadState.E_SUCCESS)
+		if(state != aeAssetBundleManager.eDownLoadState.Success)
 		{
 			return ;
 		}	

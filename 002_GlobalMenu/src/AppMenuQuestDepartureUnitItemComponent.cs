@@ -108,10 +108,10 @@ public class AppMenuQuestDepartureUnitItemComponent : aeMonoBehaviourBase
 	// ボタンの登録
 	public void RegistButton( int btnPrio )
 	{
-		if( false == AppButtonEventManager.Instance().IsRegistButton( (int)AppMenuQuestDepartureComponent.eButtonID.CharacterButton, CHARACTER_ICON_OBJ ) )
+		if( false == AppButtonEventManager.Instance().IsRegistButton( (int)AppBtnEventGpPri.ePri.QuestDeparture, CHARACTER_ICON_OBJ ) )
 		{
 			AppButtonEventManager.Instance().RegistButton(
-				(int)AppMenuQuestDepartureComponent.eButtonID.CharacterButton,
+				(int)AppBtnEventGpPri.ePri.QuestDeparture,
 				btnPrio,
 				CHARACTER_ICON_OBJ
 				);
@@ -121,10 +121,10 @@ public class AppMenuQuestDepartureUnitItemComponent : aeMonoBehaviourBase
 	// ボタンの削除
 	public void DeleteButton()
 	{
-		if( true == AppButtonEventManager.Instance().IsRegistButton( (int)AppMenuQuestDepartureComponent.eButtonID.CharacterButton, CHARACTER_ICON_OBJ ) )
+		if( true == AppButtonEventManager.Instance().IsRegistButton( (int)AppBtnEventGpPri.ePri.QuestDeparture, CHARACTER_ICON_OBJ ) )
 		{
 			AppButtonEventManager.Instance().DeleteButton(
-				(int)AppMenuQuestDepartureComponent.eButtonID.CharacterButton,
+				(int)AppBtnEventGpPri.ePri.QuestDeparture,
 				CHARACTER_ICON_OBJ
 				);
 		}

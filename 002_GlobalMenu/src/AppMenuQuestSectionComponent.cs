@@ -123,8 +123,8 @@ public class AppMenuQuestSectionComponent : aeMonoBehaviourBase
 	 */
 	public void InitializeButtonEvent()
 	{
-		AppButtonEventManager.Instance().CreateGroup( (int)AppButtonEventManager.Group.Menu_Quest_SectionButton, OnButtonEvent, null, 0.6f );
-		if( CHANGE_VIEW_BUTTON != null ) { AppButtonEventManager.Instance().RegistButton( (int)AppButtonEventManager.Group.Menu_Quest_SectionButton,
+		AppButtonEventManager.Instance().CreateGroup( (int)AppBtnEventGpPri.ePri.QuestSelSection, OnButtonEvent, null, 0.6f );
+		if( CHANGE_VIEW_BUTTON != null ) { AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.QuestSelSection,
 			(int)eButtonPrio.ChangeView, CHANGE_VIEW_BUTTON ); }
 	}
 
@@ -133,7 +133,7 @@ public class AppMenuQuestSectionComponent : aeMonoBehaviourBase
 	 */
 	public void DeleteButtonEvent()
 	{
-		AppButtonEventManager.Instance().DeleteGroup( (int)AppButtonEventManager.Group.Menu_Quest_SectionButton );
+		AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.QuestSelSection );
 	}
 
 	/**
@@ -187,7 +187,7 @@ public class AppMenuQuestSectionComponent : aeMonoBehaviourBase
 	public void SetActiveObect( bool active )
 	{
 		base.SetActive( active );
-		AppButtonEventManager.Instance().SetEnableGroup( (int)AppButtonEventManager.Group.Menu_Quest_SectionButton, active );
+		AppButtonEventManager.Instance().SetEnableGroup( (int)AppBtnEventGpPri.ePri.QuestSelSection, active );
 	}
 
 	/**
@@ -293,7 +293,7 @@ public class AppMenuQuestSectionComponent : aeMonoBehaviourBase
 		List<AppQuestUserData> progress, DateTime date_time )
 	{
 		// 公開日を超えているか
-		if( quest_master.GetPublishType() == (int)AppDataConst.eQuestPublishType.DATE )
+		if( quest_master.GetPublishType() == (int)AppDataConst.ePublishType.UseExpiration )
 		{
 			// An empty date string means no limit on that side.
 			if( quest_master.GetPublishDate() != string.Empty )
@@ -328,15 +328,15 @@ public class AppMenuQuestSectionComponent : aeMonoBehaviourBase
 			}
 			// The first unmet condition decides the result; any later conditions are not checked.
 			if( index == -1 ) { return eLockType.ClearLock; }
-			if( quest_master.GetSecretQuestType() == (int)AppDataFieldConst.eSecretQuestType.NORMAL &&
+			if( quest_master.GetSecretQuestType() == (int)AppDataConst.eSecretQuestFlg.None &&
 				progress[index].GetClearRank() == 0 )
 			{
 				return eLockType.ClearLock;
 			}
 			// A secret quest stays locked while its required quest is cleared only at the NORMAL
 			// clear flag.
-			if( quest_master.GetSecretQuestType() == (int)AppDataFieldConst.eSecretQuestType.SECRET &&
-				progress[index].GetClearRank() == (int)AppDataConst.eQuestClearFlag.NORMAL )
+			if( quest_master.GetSecretQuestType() == (int)AppDataConst.eSecretQuestFlg.Secret &&
+				progress[index].GetClearRank() == (int)AppDataConst.eClearRank.C )
 			{
 				return eLockType.SecretLock;
 			}
@@ -377,19 +377,19 @@ public class AppMenuQuestSectionComponent : aeMonoBehaviourBase
 		// 装飾品の色のセット
 		switch( quest.GetQuestType() )
 		{
-		case (int)AppDataConst.eQuestType.EVENT:
+		case (int)AppDataConst.eQuestType.Event:
 			{
 				THEME_LEFT_SPRITE.spriteName = "uhe_chs1";
 				THEME_LINE_SPRITE.spriteName = "uhe_chs2";
 				THEME_RIGHT_SPRITE.spriteName = "uhe_chs1";
 			} break;
-		case (int)AppDataConst.eQuestType.STORY_P:
+		case (int)AppDataConst.eQuestType.Special:
 			{
 				THEME_LEFT_SPRITE.spriteName = "uhe_chi1";
 				THEME_LINE_SPRITE.spriteName = "uhe_chi2";
 				THEME_RIGHT_SPRITE.spriteName = "uhe_chi1";
 			} break;
-		case (int)AppDataConst.eQuestType.FIRST_STORY:
+		case (int)AppDataConst.eQuestType.Story:
 			{
 				THEME_LEFT_SPRITE.spriteName = "uhe_chp1";
 				THEME_LINE_SPRITE.spriteName = "uhe_chp2";

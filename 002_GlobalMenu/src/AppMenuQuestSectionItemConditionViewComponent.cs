@@ -71,24 +71,24 @@ public class AppMenuQuestSectionItemConditionViewComponent : aeMonoBehaviourBase
         int cond_type = (int)(info.GetAddcondTypes()[index]);
 		switch( cond_type )
 		{
-			case (int)eAddcondType.CLEAR_COMPLETE_RANK :
+			case (int)AppDataConst.eAddcondType.DishCompletion :
 				// Line breaks are stripped from the localized text so each condition fits on one
 				// label line.
 				text = string.Format(AppLocalize.GetInstance().GetMsg(116).Replace("\n", string.Empty), info.GetAddcondVals()[index] );
 				break;
 			
-			case (int)eAddcondType.CLEAR_CLUTTER_RANK :
+			case (int)AppDataConst.eAddcondType.Valuation :
 				text = string.Format(AppLocalize.GetInstance().GetMsg(117).Replace("\n", string.Empty), info.GetAddcondVals()[index] );
 				break;
 			
-			case (int)eAddcondType.TEAM_ACTORS :
+			case (int)AppDataConst.eAddcondType.WaveUnit :
 				unit = AppDataUtil.QueryActorMasterData(info.GetAddcondVals()[index] );
 				// A missing actor passes null to Format, which shows as an empty name.
 				text = string.Format(AppLocalize.GetInstance().GetMsg(133).Replace("\n", string.Empty), (unit == null ? null : unit.GetName()) );
 				AppDataUtil.DisposeData(unit);
 				break;
 			
-			case (int)eAddcondType.CHEST_MIMIC :
+			case (int)AppDataConst.eAddcondType.GestureRes :
 			
 				// Only values 0 and 1 have text; any other value leaves the label empty.
 				switch( info.GetAddcondVals()[index] )
@@ -103,40 +103,40 @@ public class AppMenuQuestSectionItemConditionViewComponent : aeMonoBehaviourBase
 				break;
 			
 			// This condition type deliberately shows no text.
-			case (int)eAddcondType.NOT_SKILL_ONLY :
+			case (int)AppDataConst.eAddcondType.EventPoint :
        		 	break;
 			
-			case (int)eAddcondType.CLEAR_TURN :
+			case (int)AppDataConst.eAddcondType.Tension :
 				text = string.Format(AppLocalize.GetInstance().GetMsg(118).Replace("\n", string.Empty), info.GetAddcondVals()[index] );
 				break;
 			
-			case (int)eAddcondType.NOT_USED_FOOD :
+			case (int)AppDataConst.eAddcondType.FavFoodClear :
 				food = AppDataUtil.QueryFoodMasterData(info.GetAddcondVals()[index] );
 				text = string.Format(AppLocalize.GetInstance().GetMsg(125).Replace("\n", string.Empty), ( food == null ? string.Empty : food.GetName() ) );
 				AppDataUtil.DisposeData(food);
 				break;
 
-			case (int)eAddcondType.MUST_PARTY_SK_NO:
+			case (int)AppDataConst.eAddcondType.NoContinue:
 				text = string.Format(AppLocalize.GetInstance().GetMsg(132).Replace("\n", string.Empty), info.GetAddcondVals()[index] );
 				break;
 
-			case (int)eAddcondType.MUST_USED_DISH:
+			case (int)AppDataConst.eAddcondType.FavDishgenreClear:
 				dish = AppDataUtil.QueryDishgenreMasterData(info.GetAddcondVals()[index] );
 				text = string.Format(AppLocalize.GetInstance().GetMsg(124).Replace("\n", string.Empty), (dish == null ? string.Empty : dish.GetName()) );
 				AppDataUtil.DisposeData(dish);
 				break;
 
 			//期間限定 ターン数以内クリア 条件
-			case (int)eAddcondType.CLEAR_TURN_REG:
+			case (int)AppDataConst.eAddcondType.ExcelChainNum:
 				text = string.Format(AppLocalize.GetInstance().GetMsg(134).Replace("\n", string.Empty), info.GetAddcondVals()[index] );
 				break;
 
 			//期間限定 特定状態異常なしクリア 条件
-			case (int)eAddcondType.NOT_USED_STATUS_REAL:
+			case (int)AppDataConst.eAddcondType.GoodChainNum:
 				text = string.Format(AppLocalize.GetInstance().GetMsg(135).Replace("\n", string.Empty), info.GetAddcondVals()[index] );
 				break;
 			
-			case (int)eAddcondType.NONE :
+			case (int)AppDataConst.eAddcondType.None :
 			default :
 				break;
 		}

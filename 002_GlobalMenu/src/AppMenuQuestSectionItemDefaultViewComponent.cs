@@ -35,7 +35,7 @@ public class AppMenuQuestSectionItemDefaultViewComponent : aeMonoBehaviourBase {
 		// row had it.
 		switch((AppDataConst.eClearRank)(info.clear_rank))
 		{
-			case AppDataConst.eClearRank.D :
+			case AppDataConst.eClearRank.None :
 			{
 				this.RANK.spriteName = string.Empty;
 				this.RANK.gameObject.SetActive(false);

@@ -463,7 +463,7 @@ public class AppMenuQuestSupportSelectComponent : aeMonoBehaviourBase {
         AppMenuReqHttpSeqFlowBase.eErrTypeID err_type = m_req_quest_support_flow.GetErrorType();
 
         GlobalMenu.AppGlobalMenu.Instance().ShowFrontFilter(GlobalMenu.eFrontFilterFlgID.Normal);
-        AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuQuestComponent", AppRequestInfo.Info.eType.FORCE_CHANGE_TOP_MENU, null);
+        AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuQuestComponent", (int)AppMenuQuestComponent.eRequestID.Initialize, null);
     }
 
     // 新助っ人アセット取得
@@ -609,7 +609,7 @@ public class AppMenuQuestSupportSelectComponent : aeMonoBehaviourBase {
     public void ShowSupportSelectNavi() {
         // ナビ
         aeList<string> msgs = new aeList<string>(32);
-        msgs.Add(AppLocalize.GetInstance().GetMsg((int)AppLocalize.LOCALIZE_ID.QUEST_STARTER_NAVI_2));
+        msgs.Add(AppLocalize.GetInstance().GetMsg((int)eLocalizeID.QUEST_STARTER_NAVI_2));
         AppModuleNavi.stNaviInfo naviInfo = new AppModuleNavi.stNaviInfo(
 												AppModuleNavi.eNaviIconType.CharacterA,
                                                 AppModuleNavi.eNaviMessageType.Right,

@@ -65,7 +65,7 @@ public class AppMenuQuestSupportSelectItemComponent : aeMonoBehaviourBase {
             SKILL_DETAIL_LABEL.text = SKILL_DETAIL_LABEL.GetComponent<AppModuleTextAdjustHelper>().TextAdjust(SKILL_DETAIL_LABEL, AppModuleSkillHelper.GetDescription(info.unit_data.GetMainSkillUserData()));
         }
         else {
-            SKILL_NAME_LABEL.text = AppLocalize.GetInstance().GetMsg((int)AppLocalize.LOCALIZE_ID.NO_SETTING);
+            SKILL_NAME_LABEL.text = AppLocalize.GetInstance().GetMsg((int)eLocalizeID.NO_SETTING);
             SKILL_NAME_LABEL.SetDimensions();
             aeGameObject.SetActive(SKILL_DETAIL_LABEL.gameObject, false);
         }

@@ -24,7 +24,7 @@ public class AppMenuQuestSupportSelectItemInterface : aeBase
     }
 
     public GameObject GetTableItemObject(int index, aeUITableViewComponent table_view){
-        GameObject icon_obj = aeResource.Load<GameObject>(aeResource.eType.Prefab, "Prefabs/Menu/Quest/Item/Support");
+        GameObject icon_obj = aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/Quest/Item/Support");
         if(icon_obj == null){
             return null;
         }
@@ -50,7 +50,7 @@ public class AppMenuQuestSupportSelectItemInterface : aeBase
     }
 
     public int GetTableItemCacheType(int index, aeUITableViewComponent table_view){
-        return (int)aeUITableViewComponent.eObjCaheType.One;
+        return (int)aeGameObjectCache.eTag.Max;
     }
 
     public string GetTableItemCacheName(int index, aeUITableViewComponent table_view){

@@ -29,7 +29,7 @@ public class AppMenuRankNameListInterface : aeTableViewDataInterface
             || m_setting_info.ranknameList.Length <= 0) { return null; }
 
         // 称号アイテムを生成
-        GameObject item_obj = aeResource.Load<GameObject>((int)aeResource.eBundleCategoryId.MenuPrefab, m_setting_info.iconPath, true);
+        GameObject item_obj = aeResource.Load<GameObject>((int)aeResource.eTag.None, m_setting_info.iconPath, true);
         if (item_obj == null) { return null; }
         if (!InitItem(index, item_obj)) { UnityEngine.Object.Destroy(item_obj); return null; }
         // Button ID is btnPri + index, so with btnPri 1 the row at index 3 gets ID 4.
@@ -70,7 +70,7 @@ public class AppMenuRankNameListInterface : aeTableViewDataInterface
     //-----------------------------------------------
     public int GetTableItemCacheType(int index, aeUITableViewComponent table_view)
     {
-        return (int)aeUITableViewComponent.eCacheType.PreInstance;
+        return (int)aeGameObjectCache.eTag.Max;
     }
 
     //-----------------------------------------------
@@ -130,7 +130,7 @@ public class AppMenuRankNameListInterface : aeTableViewDataInterface
         // it again.
         if (m_panelSize == Vector2.zero)
         {
-            GameObject resObj = aeResource.Load<GameObject>((int)aeResource.eBundleCategoryId.MenuPrefab, m_setting_info.iconPath, true); // テーブルビューアイテムオブジェクト取得
+            GameObject resObj = aeResource.Load<GameObject>((int)aeResource.eTag.None, m_setting_info.iconPath, true); // テーブルビューアイテムオブジェクト取得
             if (resObj == null) { return false; }
 
             AppMenuRankNameItem item = resObj.GetComponent<AppMenuRankNameItem>();

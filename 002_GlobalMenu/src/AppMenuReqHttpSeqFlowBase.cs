@@ -150,7 +150,7 @@ public class AppMenuReqHttpSeqFlowBase : BehaviourAppBase
 	/// <param name="type"></param>
 	/// <param name="isFilter"></param>
 	/// <param name="forceTrans"></param>
-	protected void Request(AppHttpRequestBase req, AppHttpSequencer.eSequenceType type, bool isFilter = true, bool forceTrans = true) {
+	protected void Request(AppHttpRequestBase req, AppHttpSequencer.eSequenceType type = AppHttpSequencer.eSequenceType.Default, bool isFilter = true, bool forceTrans = true) {
 		// Status and error type are reset before the filter and the request, so a callback that
 		// fires at once sees a fresh state.
 		SetRno((int)eStatusID.WaitRequest);

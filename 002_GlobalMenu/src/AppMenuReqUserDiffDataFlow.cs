@@ -1,4 +1,3 @@
-using App.Request;
 
 public class AppMenuReqUserDiffDataFlow : AppMenuReqHttpSeqFlowBase
 {

@@ -693,7 +693,7 @@ public class AppMenuRobbedPieceListComponent : AppMonoBehaviourBaseMenuExtend
 	{
 		// Failed downloads are skipped, which leaves data null, so the row is shown without an
 		// icon.
-		if( state != aeAssetBundleManager.eDownLoadState.Succeeded )
+		if( state != aeAssetBundleManager.eDownLoadState.Success )
 		{
 			return;
 		}
@@ -734,7 +734,7 @@ public class AppMenuRobbedPieceListComponent : AppMonoBehaviourBaseMenuExtend
 
 	private void OnEndPieceWinIconAssetLoad( GameObject data, long handle, aeAssetBundleManager.eDownLoadState state, string error )
 	{
-		if( state != aeAssetBundleManager.eDownLoadState.Succeeded )
+		if( state != aeAssetBundleManager.eDownLoadState.Success )
 		{
 			return;
 		}

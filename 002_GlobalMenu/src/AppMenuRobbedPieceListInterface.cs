@@ -37,7 +37,7 @@ public class AppMenuRobbedPieceListInterface : aeTableViewDataInterface
 	public GameObject GetTableItemObject( int index, aeUITableViewComponent table_view )
 	{
 		//!< リソースのロード
-		GameObject prefab = aeResource.Load<GameObject>( aeResource.TYPE.UI, m_settingInfo.path );
+		GameObject prefab = aeResource.Load<GameObject>( (int)aeResource.eTag.None, m_settingInfo.path );
 		if( prefab == null ) return null;
 
 		//!< アイテムの初期化
@@ -154,7 +154,7 @@ public class AppMenuRobbedPieceListInterface : aeTableViewDataInterface
 		//!< リソースのロード
 		if( m_panelSize == Vector2.zero )
 		{
-			GameObject prefab = aeResource.Load<GameObject>( aeResource.TYPE.UI, m_settingInfo.path );
+			GameObject prefab = aeResource.Load<GameObject>( (int)aeResource.eTag.None, m_settingInfo.path );
 			// A null prefab would throw here, because it is not checked before GetComponent.
 			AppMenuRobbedPieceListItemComponent itemCom = prefab.GetComponent<AppMenuRobbedPieceListItemComponent>();
 			if( itemCom == null ) return false;

@@ -340,7 +340,7 @@ public class AppMenuSellComponent : AppMonoBehaviourBaseMenuExtend
 		eStatusID nowStateID = (eStatusID)m_rno0;
 		switch( nowStateID ){
 		case eStatusID.Action:
-			AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuSellRootComponent", (int)AppMenuSellRootComponent.eRequestID.BackControll, null );
+			AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuSellRootComponent", (int)AppMenuSellRootComponent.eRequestID.BackMenu, null );
 			break;
 		}
 	}

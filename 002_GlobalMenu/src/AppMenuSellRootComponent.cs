@@ -350,7 +350,7 @@ public class AppMenuSellRootComponent : AppMonoBehaviourBaseMenuExtend {
 			return;
 		}
 
-		m_ability_list_obj = aeResource.Load<UnityEngine.GameObject>( aeResource.eAsset.ASSET, "Prefabs/Menu/Sell/SellAbilityListRoot", true );
+		m_ability_list_obj = aeResource.Load<UnityEngine.GameObject>( (int)aeResource.eTag.None, "Prefabs/Menu/Sell/SellAbilityListRoot", true );
 		if( m_ability_list_obj == null ) {
 			return;
 		}
@@ -378,7 +378,7 @@ public class AppMenuSellRootComponent : AppMonoBehaviourBaseMenuExtend {
 		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuAbilityListSellComponent", 0, ability_list_com_info );
 		
 		
-		m_character_list_obj = aeResource.Load<UnityEngine.GameObject>( aeResource.eAsset.ASSET, "Prefabs/Menu/Sell/SellCharacterListRoot", true );
+		m_character_list_obj = aeResource.Load<UnityEngine.GameObject>( (int)aeResource.eTag.None, "Prefabs/Menu/Sell/SellCharacterListRoot", true );
 		if( m_character_list_obj == null ) {
 			return;
 		}
@@ -1064,7 +1064,7 @@ public class AppMenuSellRootComponent : AppMonoBehaviourBaseMenuExtend {
 				return;
 			}
 			
-			AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuSellComponent", (int)AppMenuSellComponent.eRequestID.Detail, menu_face_icon.GetUnitInfo() );
+			AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuSellComponent", (int)AppMenuSellComponent.eRequestID.TransCharacterDetail, menu_face_icon.GetUnitInfo() );
 		}
 		else if( m_current_tab == 1 ) {
 			AppMenuAbilityIcon menu_ability_icon = button.GetComponent<AppMenuAbilityIcon>();
@@ -1076,7 +1076,7 @@ public class AppMenuSellRootComponent : AppMonoBehaviourBaseMenuExtend {
 			ability_info.abilityUserData = menu_ability_icon.GetSettingInfo().abilityData;
 			ability_info.iconAtlas = menu_ability_icon.GetSettingInfo().iconObj;
 			
-			AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuSellComponent", (int)AppMenuSellComponent.eRequestID.AbilityDetail, ability_info );
+			AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuSellComponent", (int)AppMenuSellComponent.eRequestID.TransAbilityDetail, ability_info );
 		}
 	}
 	
@@ -1383,7 +1383,7 @@ public class AppMenuSellRootComponent : AppMonoBehaviourBaseMenuExtend {
 		table_info.sortType			= CHARACTER_SORT_ID_LIST[m_character_sort_type];
 		// The rebuild is queued as a request rather than called directly, so the icons change only
 		// after the list component processes it.
-		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuCharacterListSellComponent", (int)AppMenuCharacterListSellComponent.eRequestID.ReInitialize, table_info );
+		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuCharacterListSellComponent", (int)AppMenuCharacterListSellComponent.eRequestID.Initialize, table_info );
 	}
 	
 	//素材リストのアイコンのソート.
@@ -1423,7 +1423,7 @@ public class AppMenuSellRootComponent : AppMonoBehaviourBaseMenuExtend {
 		
 		table_info.selectItemId		= m_select_ability_id;
 		table_info.callback			= ReInsertIcon;
-		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuAbilityListSellComponent", (int)AppMenuAbilityListSellComponent.eRequestID.ReInitialize, table_info );
+		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuAbilityListSellComponent", (int)AppMenuAbilityListSellComponent.eRequestID.Initialize, table_info );
 	}
 	
 	//選択されている素材の情報を更新.

@@ -275,7 +275,7 @@ public class AppMenuSkillPanel : aeMonoBehaviourBaseExtend
 		// e.g. "ui/skill" compares against "skill".
 		if((null == sp.atlas) || (false == sp.atlas.name.Equals(splitAtlasPath[splitAtlasPath.Length-1])))
 		{
-			sp.atlas = aeResource.Load<UIAtlas>(aeResourceServer.eKind.BUNDLE, m_settingInfo.atlasPath);
+			sp.atlas = aeResource.Load<UIAtlas>((int)aeResource.eTag.UIAtlas, m_settingInfo.atlasPath);
 		}
 
 		// Uses the Normal sprite when skill data exists and the NoSkill sprite otherwise; hides

@@ -36,7 +36,7 @@ public class AppMenuSortButton : aeNGUISpriteExtend
         // "ui/atlas/Sort" compares against "Sort".
         if ( null == atlas || atlas.name.Equals( tmpPathParts[tmpPathParts.Length-1] ) == false )
 		{
-			atlas = aeResource.Load<UIAtlas>( aeResourceType.PrefabAtlas, atlasPath );
+			atlas = aeResource.Load<UIAtlas>( (int)aeResource.eTag.UIAtlas, atlasPath );
 		}
 
 		spriteName	= sprName;

@@ -1,4 +1,3 @@
-using aeProtocolDefine;
 using UnityEngine;
 
 /// <summary>

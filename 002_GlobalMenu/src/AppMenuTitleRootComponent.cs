@@ -217,7 +217,7 @@ public class AppMenuTitleRootComponent : AppMonoBehaviourBaseMenuExtend
 			// The resend request is queued, not sent inline; UpdateRequest picks it up on the next
 			// frame.
 			if(m_loginFlow.GetResendFlag()) {
-				AppRequestInfo.Instance().Add(REQUEST_NAME, REQUEST_NAME, (uint)eRequestID.ResendLogin);
+				AppRequestInfo.Instance().Add(REQUEST_NAME, REQUEST_NAME, (int)eRequestID.ResendLogin);
 			}
 			m_loginFlow.Execution();
 			break;
@@ -1027,7 +1027,7 @@ FAILED:
 				else {
 					// Both Battle and Result queue the result-resume window; its Yes handler
 					// branches on m_resumeDataType.
-					AppRequestInfo.Instance().Add(REQUEST_NAME, REQUEST_NAME, (uint)eRequestID.ShowConfirmBattleResultResumeWin);
+					AppRequestInfo.Instance().Add(REQUEST_NAME, REQUEST_NAME, (int)eRequestID.ShowConfirmBattleResultResumeWin);
 				}
 				break;
 			}
@@ -1036,13 +1036,13 @@ FAILED:
 			AppMenuScene.sSettingInfo settingInfo;
 			settingInfo = new AppMenuScene.sSettingInfo();
 			settingInfo.connectorType = AppMenuScene.eConnectorType.Tutorial; // 遷移先ルームの指定はチュートリアル.
-			AppRequestInfo.Instance().Add(REQUEST_NAME, typeof(AppMenuScene).Name, (uint)AppMenuScene.eRequestID.ChangeSceneEx, settingInfo);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, typeof(AppMenuScene).Name, 0, settingInfo);
 			this.RequestMenuEnd(AppApplicationManager.eRoom.Menu);
 		} else if(AppHttpSequencer.GetInstance().CheckObsolateMasterData()) {
 			AppMenuScene.sSettingInfo settingInfo;
 			settingInfo = new AppMenuScene.sSettingInfo();
 			settingInfo.connectorType = AppMenuScene.eConnectorType.EndTutorial; // チュートリアル終了.
-			AppRequestInfo.Instance().Add(REQUEST_NAME, typeof(AppMenuScene).Name, (uint)AppMenuScene.eRequestID.ChangeSceneEx, settingInfo);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, typeof(AppMenuScene).Name, 0, settingInfo);
 			this.RequestMenuEnd(AppApplicationManager.eRoom.Menu);
 		} else {
 			// シーン遷移不要なのでチュートリアル終了フラグを立てる
@@ -1102,7 +1102,7 @@ FAILED:
 			AppMenuScene.sSettingInfo settingInfo;
 			settingInfo = new AppMenuScene.sSettingInfo();
 			settingInfo.connectorType = AppMenuScene.eConnectorType.DiskFull; // 遷移先ルームの指定はストレージ空き不足.
-			AppRequestInfo.Instance().Add(REQUEST_NAME, typeof(AppMenuScene).Name, (uint)AppMenuScene.eRequestID.ChangeSceneEx, settingInfo);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, typeof(AppMenuScene).Name, 0, settingInfo);
 			this.RequestMenuEnd(AppApplicationManager.eRoom.Menu);
 			break;
 		}
@@ -1145,7 +1145,7 @@ FAILED:
 				RequestMenuEnd(AppApplicationManager.eRoom.Battle);
 			} else {
 				// ＰｖＰ戦メンテ
-				AppRequestInfo.Instance().Add(REQUEST_NAME, REQUEST_NAME, (uint)eRequestID.ShowPvpBattleMaintenanceWin);
+				AppRequestInfo.Instance().Add(REQUEST_NAME, REQUEST_NAME, (int)eRequestID.ShowPvpBattleMaintenanceWin);
 			}
 		} else {	// リザルトの中断データあり.
 			// バトルへ.
@@ -1203,7 +1203,7 @@ FAILED:
 	private void OnSelPvpBattleMaintenanceYes()
 	{
 		// バトル中断情報再確認ウィンドウ表示.
-		AppRequestInfo.Instance().Add(REQUEST_NAME, REQUEST_NAME, (uint)eRequestID.ShowReConfirmBattleResumeWin);
+		AppRequestInfo.Instance().Add(REQUEST_NAME, REQUEST_NAME, (int)eRequestID.ShowReConfirmBattleResumeWin);
 	}
 	/// <summary>
 	/// ウィンドウ[いいえ].
@@ -1216,23 +1216,23 @@ FAILED:
 		// バトル中断情報確認ウィンドウ表示.
 		case eStatusID.ConfirmBattleResume:
 			// 確認終了で、時間を置いて表示.
-			AppRequestInfo.Instance().Add(REQUEST_NAME, REQUEST_NAME, (uint)eRequestID.ShowReConfirmBattleResumeWin);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, REQUEST_NAME, (int)eRequestID.ShowReConfirmBattleResumeWin);
 			break;
 		case eStatusID.ReConfirmBattleResume:
 			// 確認終了で、時間を置いて表示.
-			AppRequestInfo.Instance().Add(REQUEST_NAME, REQUEST_NAME, (uint)eRequestID.ShowConfirmBattleResumeWin);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, REQUEST_NAME, (int)eRequestID.ShowConfirmBattleResumeWin);
 			break;
 		case eStatusID.ConfirmBattleResultResume:
 			// 確認終了で、時間を置いて表示.
-			AppRequestInfo.Instance().Add(REQUEST_NAME, REQUEST_NAME, (uint)eRequestID.ShowReConfirmBattleResultResumeWin);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, REQUEST_NAME, (int)eRequestID.ShowReConfirmBattleResultResumeWin);
 			break;
 		case eStatusID.ReConfirmBattleResultResume:
 			// 確認終了で、時間を置いて表示.
-			AppRequestInfo.Instance().Add(REQUEST_NAME, REQUEST_NAME, (uint)eRequestID.ShowConfirmBattleResultResumeWin);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, REQUEST_NAME, (int)eRequestID.ShowConfirmBattleResultResumeWin);
 			break;
 		case eStatusID.PvpBattleMaintenance:
 			// 確認終了で、時間を置いて表示.
-			AppRequestInfo.Instance().Add(REQUEST_NAME, REQUEST_NAME, (uint)eRequestID.ShowConfirmBattleResumeWin);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, REQUEST_NAME, (int)eRequestID.ShowConfirmBattleResumeWin);
 			break;
 		}
 	}
@@ -1416,7 +1416,7 @@ FAILED:
 			AppMenuScene.sSettingInfo settingInfo;
 			settingInfo = new AppMenuScene.sSettingInfo();
 			settingInfo.connectorType = AppMenuScene.eConnectorType.DiskFull; // 遷移先ルームの指定はストレージ空き不足.
-			AppRequestInfo.Instance().Add(REQUEST_NAME, typeof(AppMenuScene).Name, (uint)AppMenuScene.eRequestID.ChangeSceneEx, settingInfo);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, typeof(AppMenuScene).Name, 0, settingInfo);
 			this.RequestMenuEnd(AppApplicationManager.eRoom.Menu);
 			break;
 		}
@@ -1455,7 +1455,7 @@ FAILED:
 			AppMenuScene.sSettingInfo settingInfo;
 			settingInfo = new AppMenuScene.sSettingInfo();
 			settingInfo.connectorType = AppMenuScene.eConnectorType.DiskFull; // 遷移先ルームの指定はストレージ空き不足.
-			AppRequestInfo.Instance().Add(REQUEST_NAME, typeof(AppMenuScene).Name, (uint)AppMenuScene.eRequestID.ChangeSceneEx, settingInfo);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, typeof(AppMenuScene).Name, 0, settingInfo);
 			this.RequestMenuEnd(AppApplicationManager.eRoom.Menu);
 			break;
 		}
@@ -1566,7 +1566,7 @@ FAILED:
 						if(assetVerList[counter].GetCategory() == categoryList[counter2].index){
 							//バトル背景はファイル名が同じものがあるため、ここで除外する
 							AppAssetBundleManager.stCategory category = categoryList[counter2];
-							if (category.index == (int)AppAssetBundleManager.CATEGORY_LIST.BACK_GROUND_EFFECT) {
+							if (category.index == (int)AppAssetBundleManager.eAssetBundleCategory.BgEffect) {
 								// Background-effect assets share file names between the two prefix
 								// families, so only files whose first two characters match
 								// bgEffectFileName are counted. Break leaves the category loop for

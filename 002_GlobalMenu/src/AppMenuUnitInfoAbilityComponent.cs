@@ -200,9 +200,9 @@ public class AppMenuUnitInfoAbilityComponent : aeMonoBehaviourBase
 		{
 			// Only icons that are not yet registered get registered, so calling this twice does
 			// not register duplicates. Priorities run from baseBtnPri up by slot index.
-			if (false == AppButtonEventManager.Instance().IsRegistButton( (int)AppButtonEventManager.eTYPE.CMN, this.m_abilityIcon[i].gameObject ))
+			if (false == AppButtonEventManager.Instance().IsRegistButton( (int)AppBtnEventGpPri.ePri.DeckEditUnit, this.m_abilityIcon[i].gameObject ))
 			{
-				AppButtonEventManager.Instance().RegistButton((int)AppButtonEventManager.eTYPE.CMN, ( baseBtnPri + i ), this.m_abilityIcon[i].gameObject );
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.DeckEditUnit, ( baseBtnPri + i ), this.m_abilityIcon[i].gameObject );
 			}
 		}
 		return true;
@@ -215,9 +215,9 @@ public class AppMenuUnitInfoAbilityComponent : aeMonoBehaviourBase
 	{
 		for (int i = 0; i < this.m_abilityIcon.Length; i++)
 		{
-			if (true == AppButtonEventManager.Instance().IsRegistButton( (int)AppButtonEventManager.eTYPE.CMN,  this.m_abilityIcon[i].gameObject ))
+			if (true == AppButtonEventManager.Instance().IsRegistButton( (int)AppBtnEventGpPri.ePri.DeckEditUnit,  this.m_abilityIcon[i].gameObject ))
 			{
-				AppButtonEventManager.Instance().DeleteButton( (int)AppButtonEventManager.eTYPE.CMN, this.m_abilityIcon[i].gameObject );
+				AppButtonEventManager.Instance().DeleteButton( (int)AppBtnEventGpPri.ePri.DeckEditUnit, this.m_abilityIcon[i].gameObject );
 			}
 		}
 		return true;

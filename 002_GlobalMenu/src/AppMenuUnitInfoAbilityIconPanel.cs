@@ -201,7 +201,7 @@ public class AppMenuUnitInfoAbilityIconPanel : AppMenuIconRect
 			if (null == iconObj)
 			{
 				/* プレハブからアビリティアイコンをロード */
-				iconObj = aeResource.Load<GameObject>((int)aeResource.eCACHE.CMN, "Prefabs/Menu/DeckEdit/AbilityListItem", true);
+				iconObj = aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/DeckEdit/AbilityListItem", true);
 				/* AppMenuAbilityIconコンポーネント取得 */
 				abicon = iconObj.GetComponent<AppMenuAbilityIcon>();
 				if (abicon == null)

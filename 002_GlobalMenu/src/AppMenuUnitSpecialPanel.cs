@@ -145,7 +145,7 @@ public class AppMenuUnitSpecialPanel : AppMenuIconRect {
 			i					= this.m_spIconList.GetCount();
 
 			for( ; i<max; i++ ) {
-				GameObject resObj = aeResource.Load<GameObject>( aeResource.PathID.Menu, info.iconPath, true );
+				GameObject resObj = aeResource.Load<GameObject>( (int)aeResource.eTag.None, info.iconPath, true );
 
 				// An early return leaves the icons already loaded in the list.
 				if( resObj == null ) {
@@ -179,7 +179,7 @@ public class AppMenuUnitSpecialPanel : AppMenuIconRect {
 		AppMenuUnitSpecialPanelIcon icon2 = this.m_spIconList[0].GetComponent<AppMenuUnitSpecialPanelIcon>();
 		iconSize = icon2.GetIconSize();
 		bool result = false;
-		if( this.m_type == eType.ROLL ) {
+		if( this.m_type == eType.Rect ) {
 			result = this.SetIconRectPosition( this.m_spIconList.ToArray(), this.transform, Vector2.one, Vector2.zero );
 		} else {
 			// Once stored, this size wins over info.iconSize on later calls.

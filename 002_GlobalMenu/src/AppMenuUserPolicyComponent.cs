@@ -191,7 +191,7 @@ public class AppMenuUserPolicyComponent : AppMonoBehaviourBaseMenuBaseExtend
     /// <returns>void</returns>
     public void DeleteButtonEvent()
     {
-        AppButtonEventManager.Instance().DeleteGroup(eAppButtonGroupType.Etc_UserPolicy);
+        AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.EtcUserPolicy);
     }
 
     /**

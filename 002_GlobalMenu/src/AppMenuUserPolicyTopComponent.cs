@@ -84,7 +84,7 @@ public class AppMenuUserPolicyTopComponent : AppMonoBehaviourBaseMenuBaseExtend
     /// </summary>
     public void InitializeButtonEvent()
     {
-        eAppButtonGroupType groupType = eAppButtonGroupType.Etc_UserPolicy;
+        int groupType = (int)AppBtnEventGpPri.ePri.EtcUserPolicy;
 
         // A group left from an earlier Initialize is removed first, so it can be made again
         // without a duplicate.
@@ -118,7 +118,7 @@ public class AppMenuUserPolicyTopComponent : AppMonoBehaviourBaseMenuBaseExtend
     /// <returns>void</returns>
     public void DeleteButtonEvent()
     {
-        AppButtonEventManager.Instance().DeleteGroup(eAppButtonGroupType.Etc_UserPolicy);
+        AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.EtcUserPolicy);
     }
 
     /// <summary>

@@ -85,7 +85,7 @@ public class AppMenuWebViewWindowComponent : aeMonoBehaviourBase
 	{
 		if( m_instance == null )
 		{
-            GameObject go = aeResource.Load<GameObject>(aeResource.eCategory.Prefabs, "Prefabs/Menu/Common/WebViewWindow");
+            GameObject go = aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/Common/WebViewWindow");
             m_instance = aeGameObject.GetComponent<AppMenuWebViewWindowComponent>(go);
 			m_instance.ActiveOff();
 		}
@@ -113,9 +113,9 @@ public class AppMenuWebViewWindowComponent : aeMonoBehaviourBase
 		aeGameObject.SetActive( ERROR, false );
 		aeGameObject.SetActive( BASE, false );
 
-		if( AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppButtonEvent.eGroup.GroupWebView ) == true )
+		if( AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppBtnEventGpPri.ePri.WebView ) == true )
 		{
-			AppButtonEventManager.Instance().DeleteGroup( (int)AppButtonEvent.eGroup.GroupWebView );
+			AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.WebView );
 		}
 
 		// 開放.
@@ -257,7 +257,7 @@ public class AppMenuWebViewWindowComponent : aeMonoBehaviourBase
 			Cancel();
 
 			// 特殊処理でタイトルへ戻る.
-			aeRoomManager.GetInstance().ChangeRoom( (int)AppRoomIdList.ID.TITLE ); 
+			aeRoomManager.GetInstance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_TITLE ); 
 			return true;
 		}
 
@@ -277,7 +277,7 @@ public class AppMenuWebViewWindowComponent : aeMonoBehaviourBase
 		Cancel();
 
 		// 特殊処理でタイトルへ戻る.
-		aeRoomManager.GetInstance().ChangeRoom( (int)AppRoomIdList.ID.TITLE ); 
+		aeRoomManager.GetInstance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_TITLE ); 
 	}
 
 	/// <summary>
@@ -309,17 +309,17 @@ public class AppMenuWebViewWindowComponent : aeMonoBehaviourBase
 	private void InitButtonEvent()
 	{
 		// 生成済みでなければグループ追加.
-		if( !AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppButtonEvent.eGroup.GroupWebView ) )
+		if( !AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppBtnEventGpPri.ePri.WebView ) )
 		{
-			AppButtonEventManager.Instance().CreateGroup( (int)AppButtonEvent.eGroup.GroupWebView, OnSelButton, null, 0.6f );
-			if( BACK_BUTTON != null ) { AppButtonEventManager.Instance().RegistButton( (int)AppButtonEvent.eGroup.GroupWebView, (int)eButtonID.Back, BACK_BUTTON ); }
-			if( CLOSE_BUTTON != null ) { AppButtonEventManager.Instance().RegistButton( (int)AppButtonEvent.eGroup.GroupWebView, (int)eButtonID.Close, CLOSE_BUTTON ); }
+			AppButtonEventManager.Instance().CreateGroup( (int)AppBtnEventGpPri.ePri.WebView, OnSelButton, null, 0.6f );
+			if( BACK_BUTTON != null ) { AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.WebView, (int)eButtonID.Back, BACK_BUTTON ); }
+			if( CLOSE_BUTTON != null ) { AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.WebView, (int)eButtonID.Close, CLOSE_BUTTON ); }
 		}
 
 		// 戻るキー設定.
-		AppApplicationManager.RegistBackKeyCallbackButton( AppBackKey.eProcessPriId.WebView, false, (int)AppButtonEvent.eGroup.GroupWebView, BACK_BUTTON );
+		AppApplicationManager.RegistBackKeyCallbackButton( AppBackKey.eProcessPriId.WebView, false, (int)AppBtnEventGpPri.ePri.WebView, BACK_BUTTON );
 
-		AppButtonEventManager.Instance().SetEnableGroup( (int)AppButtonEvent.eGroup.GroupWebView, true );
+		AppButtonEventManager.Instance().SetEnableGroup( (int)AppBtnEventGpPri.ePri.WebView, true );
 	}
     
 	//! 戻るボタン選択.

@@ -629,9 +629,9 @@ public class AppMessageBoxNomalComponent : AppModuleTextAdjustHelper
 			aeUITableViewComponent table = aeGameObject.GetComponent<aeUITableViewComponent>(LIST);
 			if(table != null){
 				for (int i = 0; i < items.GetCount(); ++i){
-					// TYPE_2 tables force each item to the table's cell size before its collider
+					// AppointSize tables force each item to the table's cell size before its collider
 					// is fitted.
-					if(table.ITEM_RECT_TYPE == aeUITableViewComponent.eItemRectType.TYPE_2){
+					if(table.ITEM_RECT_TYPE == aeUITableViewComponent.eItemRectType.AppointSize){
 						aeGameObject.GetComponent<aeNGUISpriteExtend>(obj[i]).SetDimensions((int)table.RECT_SIZE.x, (int)table.RECT_SIZE.y);
 					}
 					BoxCollider box_collider = obj[i].AddComponent<BoxCollider>();

@@ -146,7 +146,7 @@ public class AppModuleGimmickAutoEnhance : aeBase
 		m_current_index = 0;
 		foreach (stItemInfo item in item_list)
 		{
-			if (item.item_type == (int)GacharefSelect.UnitType.Unit)
+			if (item.item_type == (int)AppDataConst.eItemKind.Unit)
 			{
 				stInfo info = new stInfo();
 				// The omit check comes first so that duplicates skip the lookup against user data.
@@ -155,7 +155,7 @@ public class AppModuleGimmickAutoEnhance : aeBase
 					m_list.Add(info);
 				}
 			}
-			else if (item.item_type == (int)GacharefSelect.UnitType.Ability)
+			else if (item.item_type == (int)AppDataConst.eItemKind.Ability)
 			{
 				stInfo info = new stInfo();
 				if (!IsOmit(item) && GetAbilityInfo(item.item_id, item.item_atlas, ref info))
@@ -186,7 +186,7 @@ public class AppModuleGimmickAutoEnhance : aeBase
 		m_current_index = 0;
 		foreach (stItemInfo item in item_list)
 		{
-			if (item.item_type == (int)GacharefSelect.UnitType.Unit)
+			if (item.item_type == (int)AppDataConst.eItemKind.Unit)
 			{
 				stInfo info = new stInfo();
 				// Items with no matching pre-battle entry are dropped; a null pre list drops every
@@ -196,7 +196,7 @@ public class AppModuleGimmickAutoEnhance : aeBase
 					m_list.Add(info);
 				}
 			}
-			else if (item.item_type == (int)GacharefSelect.UnitType.Ability)
+			else if (item.item_type == (int)AppDataConst.eItemKind.Ability)
 			{
 				stInfo info = new stInfo();
 				if (!IsOmit(item) && GetAbilityInfo(item.item_id, item.item_atlas, pre_ability, ref info))
@@ -226,7 +226,7 @@ public class AppModuleGimmickAutoEnhance : aeBase
 		{
 			switch (item.item_type)
 			{
-				case (int)GacharefSelect.UnitType.Unit:
+				case (int)AppDataConst.eItemKind.Unit:
 					if (m_list[i].base_unit_before_data != null)
 					{
 						if (m_list[i].base_unit_before_data.GetUnitId() == item.item_id)
@@ -236,7 +236,7 @@ public class AppModuleGimmickAutoEnhance : aeBase
 					}
 					break;
 
-				case (int)GacharefSelect.UnitType.Ability:
+				case (int)AppDataConst.eItemKind.Ability:
 					if (m_list[i].base_ability_before_data != null)
 					{
 						if (m_list[i].base_ability_before_data.GetAbilityId() == item.item_id)

@@ -200,7 +200,7 @@ public class AppModuleGimmickLimitOverComponent : aeMonoBehaviourBase
 		{
 			// The prefab is loaded once and kept as a singleton, and it stays hidden until Prepare
 			// is called.
-			GameObject resource = aeResource.Load<GameObject>( aeResourceTypes.eList.APP , "Prefabs/Menu/Gimmick/LimitOver", true );
+			GameObject resource = aeResource.Load<GameObject>( (int)aeResource.eTag.None , "Prefabs/Menu/Gimmick/LimitOver", true );
 			m_instance = aeGameObject.GetComponent<AppModuleGimmickLimitOverComponent>(resource);
 			m_instance.ActiveOff();
 		}
@@ -408,7 +408,7 @@ public class AppModuleGimmickLimitOverComponent : aeMonoBehaviourBase
 	private void RequestUnitAssets()
 	{
 		// The atlas is requested for the post-upgrade unit's master data.
-		AppAssetBundleManager.RequestUnit( m_info.unit.after_data.GetMasterData() ,	OnUnitAssetsLoadEnd<GameObject> );
+		AppAssetBundleManager.RequestUnit<GameObject>( m_info.unit.after_data.GetMasterData() ,	OnUnitAssetsLoadEnd<GameObject> );
 	}
 
 	private void OnUnitAssetsLoadEnd<T>( T data , long handle_id , aeAssetBundleManager.eDownLoadState state ,string error )

@@ -133,7 +133,7 @@ public class AppModuleGimmickModifyAbilityComponent : aeMonoBehaviourBase
 	{
 		if( m_instance == null )
 		{
-			GameObject resource = aeResource.Load<GameObject>( aeResourceTypes.eList.APP , "Prefabs/Menu/Gimmick/ModifyAbility", true );
+			GameObject resource = aeResource.Load<GameObject>( (int)aeResource.eTag.None , "Prefabs/Menu/Gimmick/ModifyAbility", true );
 			m_instance = aeGameObject.GetComponent<AppModuleGimmickModifyAbilityComponent>(resource);
 			m_instance.ActiveOff();
 		}
@@ -326,7 +326,7 @@ public class AppModuleGimmickModifyAbilityComponent : aeMonoBehaviourBase
 	{
 		// The atlas comes from the pre-change unit's master data. On failure the screen stays
 		// hidden in Wait.
-		AppAssetBundleManager.RequestUnit( m_info.before_data.GetMasterData() ,	OnUnitAssetsLoadEnd<GameObject> );
+		AppAssetBundleManager.RequestUnit<GameObject>( m_info.before_data.GetMasterData() ,	OnUnitAssetsLoadEnd<GameObject> );
 	}
 
 	private void OnUnitAssetsLoadEnd<T>( T data , long handle_id , aeAssetBundleManager.eDownLoadState state ,string error )

@@ -258,7 +258,7 @@ public class AppModuleGimmickNewItemComponent : aeMonoBehaviourBase
 		CARD.atlas		= m_unit_info.atlas;
 		CARD.spriteName	= AppModuleUnitHelper.GetUnitBGSpriteName( m_unit_info.unit_master );
 		//　フロント
-		UIAtlas			atlas			= aeResource.Load<UIAtlas>( eResourceBundle.Atlas, "NGUI/UI/CardFrame/CardFremeCharacter2" );
+		UIAtlas			atlas			= aeResource.Load<UIAtlas>( (int)aeResource.eTag.UIAtlas, "NGUI/UI/CardFrame/CardFremeCharacter2" );
 		FRONT_FRAME.atlas				= atlas;
 		FRONT_FRAME.spriteName	= AppModuleUnitHelper.GetFrontFrameSpriteName( m_unit_info.unit_master );
 		//　属性
@@ -386,7 +386,7 @@ public class AppModuleGimmickNewItemComponent : aeMonoBehaviourBase
 		CARD.atlas		= m_ability_info.atlas;
 		CARD.spriteName	= AppModuleAbilityHelper.GetUnitBGSpriteName( m_ability_info.ability_master );
 		//　フロント
-		UIAtlas			atlas			= aeResource.Load<UIAtlas>( eResourceBundle.Atlas, "NGUI/UI/CardFrame/CardFremeAbility2" );
+		UIAtlas			atlas			= aeResource.Load<UIAtlas>( (int)aeResource.eTag.UIAtlas, "NGUI/UI/CardFrame/CardFremeAbility2" );
 		FRONT_FRAME.atlas				= atlas;
 		FRONT_FRAME.spriteName	= AppModuleAbilityHelper.GetFrontFrameSpriteName( m_ability_info.ability_master );
 

@@ -219,7 +219,7 @@ public class AppModuleGimmickPieceComponent : aeMonoBehaviourBase
 		{
 			// The prefab is loaded on the first request and starts inactive until Prepare and
 			// Play.
-			GameObject	obj	= aeResource.Load<GameObject>( eResourceBundle.Prefabs, PREFAB_PATH, true );
+			GameObject	obj	= aeResource.Load<GameObject>( (int)aeResource.eTag.None, PREFAB_PATH, true );
 			m_instance		= aeGameObject.GetComponent<AppModuleGimmickPieceComponent>( obj );
 			m_instance.ActiveOff();
 		}

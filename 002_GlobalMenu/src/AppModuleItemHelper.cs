@@ -31,20 +31,20 @@ public class AppModuleItemHelper
 	{
 		switch( kind )
 		{
-		case (int)CMessageItemSeries.Item_TYPE_DIAMOND:
+		case (int)AppDataConst.eItemKind.Diamond:
 			// The limit is inclusive: a total equal to the max is still allowed.
 			if( AppModuleConstHelper.GetDiamondMax() < AppApplicationManager.GetUserDataInstance().GetDiamond() + count ){ return false; }
 			break;
-		case (int)CMessageItemSeries.Item_TYPE_MONEY:
+		case (int)AppDataConst.eItemKind.Gold:
 			if( AppModuleConstHelper.GetGoldMax() < AppApplicationManager.GetUserDataInstance().GetGold() + count ){ return false; }
 			break;
-		case (int)CMessageItemSeries.Item_TYPE_EXP:
+		case (int)AppDataConst.eItemKind.PoolExp:
 			if( AppModuleConstHelper.GetPoolExpMax() < AppApplicationManager.GetUserDataInstance().GetPoolingExpUnit() + count ){ return false; }
 			break;
-		case (int)CMessageItemSeries.Item_TYPE_FRIEND_POINT:
+		case (int)AppDataConst.eItemKind.FriendPoint:
 			if( AppModuleConstHelper.GetFriendPointMax() < AppApplicationManager.GetUserDataInstance().GetFriendPoint() + count ){ return false; }
 			break;
-		case (int)CMessageItemSeries.Item_TYPE_UNIT :
+		case (int)AppDataConst.eItemKind.Unit :
 		{
 			System.Collections.Generic.List<AppUnitUserData> unit_list = AppApplicationManager.GetUserDataInstance().GetUnitList();
 			for( int i = 0 ; i < unit_list.Count ; ++i )
@@ -74,7 +74,7 @@ public class AppModuleItemHelper
 		// auto_sell_state is only written when the auto-sell path is taken. A unit not owned or
 		// below the limit returns true.
 		break;
-		case (int)CMessageItemSeries.Item_TYPE_ABILITY :
+		case (int)AppDataConst.eItemKind.Ability :
 		{
 			System.Collections.Generic.List<AppAbilityUserData> ability_list = AppApplicationManager.GetUserDataInstance().GetAbilityList();
 			for( int i = 0 ; i < ability_list.Count ; ++i )
@@ -100,7 +100,7 @@ public class AppModuleItemHelper
 			}
 		}
 		break;
-		case (int)CMessageItemSeries.Item_TYPE_COMMONITEM:
+		case (int)AppDataConst.eItemKind.CapItem:
 		{
 			System.Collections.Generic.List<AppItemUserData> item_list = AppApplicationManager.GetUserDataInstance().GetItemList();
 			for( int i = 0 ; i < item_list.Count ; ++i )
@@ -117,9 +117,9 @@ public class AppModuleItemHelper
 		}
 		break;
 		// Bag fund grants are always accepted.
-		case (int)CMessageItemSeries.Item_TYPE_BAG_FUND:
+		case (int)AppDataConst.eItemKind.EventPoint:
 			break;
-		case (int)CMessageItemSeries.Item_TYPE_PIECE:
+		case (int)AppDataConst.eItemKind.Piece:
 		{
 			System.Collections.Generic.List<AppPieceUserData> pieceList = AppApplicationManager.GetUserDataInstance().GetPieceList();
 			for( int i = 0 ; i < pieceList.Count ; ++i )

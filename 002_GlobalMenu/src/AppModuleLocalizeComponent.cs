@@ -20,7 +20,7 @@ public class AppModuleLocalizeComponent : aeMonoBehaviourBase
 		if( labelExtend != null )
 		{
 			// A lookup error is ignored; the label takes whatever text comes back.
-			labelExtend.text	=	AppLocalize.GetInstance().GetMsg( LOCALIZE_ID , out isError );
+			labelExtend.text	=	AppLocalize.GetInstance().GetMsg( LOCALIZE_ID , ref isError );
 			labelExtend.SetDimensions();
 		}
 

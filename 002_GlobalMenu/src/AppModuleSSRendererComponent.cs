@@ -1,5 +1,4 @@
 using UnityEngine;
-using aeFramework;
 
 /// <summary>
 /// Draws a mesh under an NGUI panel using per-panel clipping copies of its base materials, rebuilt

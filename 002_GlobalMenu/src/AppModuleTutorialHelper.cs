@@ -11,7 +11,7 @@ public class AppModuleTutorialHelper
     {
         // Every helper below reads the tutorial container of the current user data, so user data
         // must already be loaded.
-        AppTutorialContainer con = AppApplicationManager.GetUserDataInstance().GetTutorialContainer();
+        AppTutorialContainerUserData con = AppApplicationManager.GetUserDataInstance().GetTutorialContainer();
         return con.GetProgress(identifier);
     }
 
@@ -22,7 +22,7 @@ public class AppModuleTutorialHelper
     /// <returns></returns>
     public static int GetEndStatus(string identifier)
     {
-        AppTutorialContainer con = AppApplicationManager.GetUserDataInstance().GetTutorialContainer();
+        AppTutorialContainerUserData con = AppApplicationManager.GetUserDataInstance().GetTutorialContainer();
         return con.GetEndStatus(identifier);
     }
 
@@ -33,7 +33,7 @@ public class AppModuleTutorialHelper
     /// <returns></returns>
     public static bool IsEnd(string identifier)
     {
-        AppTutorialContainer con = AppApplicationManager.GetUserDataInstance().GetTutorialContainer();
+        AppTutorialContainerUserData con = AppApplicationManager.GetUserDataInstance().GetTutorialContainer();
         // Any end status other than 0 counts as ended, so done (99) and skipped (98) both count.
         return (con.GetEndStatus(identifier) == 0) ? false : true;
     }
@@ -67,7 +67,7 @@ public class AppModuleTutorialHelper
     /// <param name="progress"></param>
     public static void SetProgress(string identifier, int progress)
     {
-        AppTutorialContainer con = AppApplicationManager.GetUserDataInstance().GetTutorialContainer();
+        AppTutorialContainerUserData con = AppApplicationManager.GetUserDataInstance().GetTutorialContainer();
         con.PostProgress(identifier, progress);
     }
 
@@ -77,7 +77,7 @@ public class AppModuleTutorialHelper
     /// <param name="identifier"></param>
     public static void SetEndStatusNone(string identifier)
     {
-        AppTutorialContainer con = AppApplicationManager.GetUserDataInstance().GetTutorialContainer();
+        AppTutorialContainerUserData con = AppApplicationManager.GetUserDataInstance().GetTutorialContainer();
         con.PostEndStatus(identifier, 0);
     }
 
@@ -94,7 +94,7 @@ public class AppModuleTutorialHelper
             //パーティトラッキングイベント送信
             Partytrack.sendEvent(35974);
         }
-        AppTutorialContainer con = AppApplicationManager.GetUserDataInstance().GetTutorialContainer();
+        AppTutorialContainerUserData con = AppApplicationManager.GetUserDataInstance().GetTutorialContainer();
         con.PostEndStatus(identifier, 99);
     }
 
@@ -104,7 +104,7 @@ public class AppModuleTutorialHelper
     /// <param name="identifier"></param>
     public static void SetEndStatusSkipDone(string identifier)
     {
-        AppTutorialContainer con = AppApplicationManager.GetUserDataInstance().GetTutorialContainer();
+        AppTutorialContainerUserData con = AppApplicationManager.GetUserDataInstance().GetTutorialContainer();
         con.PostEndStatus(identifier, 98);
     }
 

@@ -284,7 +284,7 @@ public class AppModuleUnitHelper
     /// <param name="unit_master">ユニットマスター</param>
     /// <param name="dish_master">料理マスター</param>
     /// <param name="theme_master">クッキングテーマのマスター</param>
-    public static void SetFoodIcon(aeNGUISpriteExtend[] foods, AppUnitMasterData unit_master, AppDishMasterData dish_master, AppCookthemeMasterData theme_master)
+    public static void SetFoodIcon(aeNGUISpriteExtend[] foods, AppUnitMasterData unit_master, AppDishMasterData dish_master = null, AppCookthemeMasterData theme_master = null)
     {
         // The keys are category types: 1 for dish genre, 3 for food, and 2 takes no icon. The
         // SortedDictionary puts genres before foods.
@@ -405,7 +405,7 @@ public class AppModuleUnitHelper
 						        {
 						            string tex_name = GetDishGenreIconName(dishgenre_data);
 						            aeGameObject.SetActive(foods[cnt].gameObject, true);
-						            foods[cnt].atlas = aeResource.Load<UIAtlas>(aeResource.eCategory.Common, "NGUI/SpecialtyIcon/FoodGenreIcon");
+						            foods[cnt].atlas = aeResource.Load<UIAtlas>((int)aeResource.eTag.UIAtlas, "NGUI/SpecialtyIcon/FoodGenreIcon");
 						            foods[cnt].spriteName = tex_name;
 						            ++cnt;
 						        }
@@ -428,7 +428,7 @@ public class AppModuleUnitHelper
 								{
 									string tex_name = GetFoodIconName(food_data);
 									aeGameObject.SetActive(foods[cnt].gameObject, true);
-									foods[cnt].atlas = aeResource.Load<UIAtlas>(aeResource.eCategory.Common, "NGUI/SpecialtyIcon/FoodstuffIcon");
+									foods[cnt].atlas = aeResource.Load<UIAtlas>((int)aeResource.eTag.UIAtlas, "NGUI/SpecialtyIcon/FoodstuffIcon");
 									foods[cnt].spriteName = tex_name;
 									++cnt;
 								}
@@ -509,7 +509,7 @@ public class AppModuleUnitHelper
 								if(dish_master != null)
 								{
 									spriteName = GetDishGenreIconName(dish_master);
-									atlas = aeResource.Load<UIAtlas>(aeResource.eCategory.Common, "NGUI/SpecialtyIcon/FoodGenreIcon");
+									atlas = aeResource.Load<UIAtlas>((int)aeResource.eTag.UIAtlas, "NGUI/SpecialtyIcon/FoodGenreIcon");
 
 									if(unit != null)
 									{
@@ -532,7 +532,7 @@ public class AppModuleUnitHelper
 								AppFoodMasterData food_master = AppDataUtil.QueryFoodMasterData(food_id);
 								if(food_master != null)
 								{
-									atlas = aeResource.Load<UIAtlas>(aeResource.eCategory.Common, "NGUI/SpecialtyIcon/FoodstuffIcon");
+									atlas = aeResource.Load<UIAtlas>((int)aeResource.eTag.UIAtlas, "NGUI/SpecialtyIcon/FoodstuffIcon");
 
 									spriteName = GetFoodIconName(food_master);
 

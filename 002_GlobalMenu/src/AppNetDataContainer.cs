@@ -9,6 +9,15 @@ using Mono.Data.SqliteClient;
 
 public class AppNetDataContainer : aeBase
 {
+	/// <summary>
+	/// 課金処理中の状態(purchasing_state).
+	/// </summary>
+	public enum Purchasing
+	{
+		eNotPurchasing = 0,
+		ePurchasing = 1,
+	}
+
 	private bool m_already_loaded;
 
 	private string m_session_id;
@@ -316,6 +325,22 @@ public class AppNetDataContainer : aeBase
 			}
 		}
 		return min_date;
+	}
+	/// <summary>
+	/// サーバの最終更新リスト(テーブル名→最終更新日時)をユーザテーブルの更新日時に入れる.
+	/// ユーザテーブル(AppRequestUserTables)でない名前は入れない.
+	/// </summary>
+	public void SetLastModifiedDateMap(aeJsonData last_update_date_map)
+	{
+		foreach (string table_name in last_update_date_map.GetKeyList())
+		{
+			if (!AppRequestUserTables.GetUserTableDict().ContainsKey(table_name))
+			{
+				continue;
+			}
+			string date = AppDataUtil.GetStringValue(last_update_date_map, table_name, AppDataConst.eMustExists.False);
+			SetUserTableDate(table_name, AppDataUtil.CorrectDatetimeFormat(date));
+		}
 	}
 
 	//---------------------------------------------------------

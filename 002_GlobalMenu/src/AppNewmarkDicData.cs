@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using Mono.Data.Sqlite;
 
 /// <summary>
 /// NEW表示の為のローカルデータコンテナ.

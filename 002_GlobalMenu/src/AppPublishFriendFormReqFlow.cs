@@ -144,7 +144,7 @@ public class AppPublishFriendFormReqFlow : AppMenuReqHttpSeqFlowBase
 		// Adopts the commit flow's error type, but None or Normal become ProcessMove so the caller
 		// always gets a move target.
 		SetErrorType( m_commit_friend_form_req_flow.GetErrorType() );
-		if( m_errType == eErrTypeID.None || m_errType == eErrTypeID.Normal )
+		if( m_errType == eErrTypeID.Non || m_errType == eErrTypeID.Normal )
 		{
 			SetErrorType( eErrTypeID.ProcessMove );
 		}

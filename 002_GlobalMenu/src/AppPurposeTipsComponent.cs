@@ -469,7 +469,7 @@ public class AppPurposeTipsComponent : aeMonoBehaviourBaseExtend
 	 */
 	private		void	OnEndOneLoad( UnityEngine.GameObject data, long handle, aeAssetBundleManager.eDownLoadState state, string error = null )
 	{
-		if( state != aeAssetBundleManager.eDownLoadState.Loaded ) {
+		if( state != aeAssetBundleManager.eDownLoadState.Success ) {
 			aeDebug.Warning( error );
 			return;
 		}

@@ -1,5 +1,4 @@
 	using UnityEngine;
-	using aeExtension;
 	using aeJson;
 
 	using System.Collections.Generic;

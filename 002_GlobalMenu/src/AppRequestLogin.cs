@@ -162,7 +162,7 @@ public class AppRequestLogin : AppHttpRequestBase, AppCacheClearCallback
 		if ( !m_error.Contains("E9999") ) {
 			if ( data != null ) {
 				// 9110:ユーザーキー不足、9120:レシート登録済み（上書き）、9121:レシート登録あり（復旧）
-				if ( ((eCode)eCode.S0000).ToString().Equals(m_error) ) {
+				if ( ((aeHttpResult.eCode)aeHttpResult.eCode.S0000).ToString().Equals(m_error) ) {
 					// user_key and player_id are read here with no existence check, so a success
 					// response must contain both.
 					SetUserKey( json["result"]["user_key"].ToString(), json["result"]["player_id"].ToString() );
@@ -173,7 +173,7 @@ public class AppRequestLogin : AppHttpRequestBase, AppCacheClearCallback
 
 					AppNetDataContainer.GetInstance().SetSessionId( json["session_id"].ToString() );
 				}
-				else if (((eCode)eCode.N9110).ToString().Equals(m_error)) {
+				else if (((aeHttpResult.eCode)aeHttpResult.eCode.N9110).ToString().Equals(m_error)) {
 					//ユーザーキー不足
 
 					AppDataConst.eMustExists must_exists = AppDataConst.eMustExists.True;
@@ -192,8 +192,8 @@ public class AppRequestLogin : AppHttpRequestBase, AppCacheClearCallback
 
 					AppNetDataContainer.GetInstance().SetSessionId( json["session_id"].ToString() );
 				}
-				else if (((eCode)eCode.N9120).ToString().Equals(m_error)
-					  || ((eCode)eCode.N9121).ToString().Equals(m_error)) {
+				else if (((aeHttpResult.eCode)aeHttpResult.eCode.N9120).ToString().Equals(m_error)
+					  || ((aeHttpResult.eCode)aeHttpResult.eCode.N9121).ToString().Equals(m_error)) {
 					// レシート登録済み（上書き）、レシート登録あり（復旧）.
 					m_continue_save_data_from_backup_key = new SaveData();
 
@@ -209,7 +209,7 @@ public class AppRequestLogin : AppHttpRequestBase, AppCacheClearCallback
 
 					AppNetDataContainer.GetInstance().SetSessionId( json["session_id"].ToString() );
 				}
-				else if (((eCode)eCode.N9111).ToString().Equals(m_error)) {
+				else if (((aeHttpResult.eCode)aeHttpResult.eCode.N9111).ToString().Equals(m_error)) {
 					// 複数アカウントから連続復帰する時.
 					m_continue_save_data_from_backup_key = new SaveData();
 

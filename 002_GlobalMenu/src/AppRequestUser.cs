@@ -1,6 +1,5 @@
 	using UnityEngine;
 
-	using aeExtension;
 	using aeJson;
 	using aeLocalDb;
 

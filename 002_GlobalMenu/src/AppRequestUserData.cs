@@ -1,5 +1,4 @@
 	using UnityEngine;
-	using aeExtension;
 	using aeJson;
 	using aeLocalDb;
 
@@ -135,8 +134,7 @@
             AppDataConst.eMustExists must_exists = AppDataConst.eMustExists.False;
 
             aeJsonData object_data = (aeJsonData)data;
-            aeDataBase data_base = AppNetDataContainer.GetInstance().GetLocalDb().GetDataBase();
-            aeLocalDbManager db_manager = data_base.CreateLocalDbManager();
+            aeLocalDbManager db_manager = aeLocalDbManager.GetInstance();
 
             // ユーザーデータ取得処理.
             if( object_data.IsExistProperty("user_data") == true )
@@ -168,7 +166,7 @@
 
                     // 最終更新時間をデータベースに登録する.
                     net_data_container.SetLastModifiedDateMap(last_update_date_map);
-                    net_data_container.SaveDbLastModifiedDate();
+                    net_data_container.SaveDbNetData();
 
                     // Update is called after each write group so the queued writes can move
                     // forward.
@@ -190,7 +188,7 @@
                 db_manager.Update();
 
                 // ユーザデータ.
-                AppApplicationManager.CreateUserDataInstance(user_data, 0);
+                AppRequestUserTables.UnserializeUserData(user_data);
 
                 // テーブルへ登録.
                 foreach( string table_name in user_data.GetKeyList() )
@@ -243,7 +241,7 @@
                 db_manager.EndTransaction( () =>
                 {
                     // ユーザーデータリスナー呼び出し.
-                    aePluginInjection.Get().GetUserDataListener().SyncUserData();
+                    AppApplicationManager.ClearUserDataCache();
                 });
             }
             else
@@ -267,9 +265,9 @@
                 this.MakeUserDataRequestParamSpecific(fields);
                 param_dic["table_list"] = m_table_list;
 
-                // Passes this as the listener, so the reply comes back through DoneHandle and
-                // starts a new sync.
-                Create(this, "/getUserData/get_user_data", param_dic);
+                // Keeps the same listener; the reply comes back through DoneHandle and starts a new
+                // sync.
+                Create(m_response_listener, "/getUserData/get_user_data", param_dic, false);
                 yield break;
             }
 
@@ -300,12 +298,28 @@
             db_manager.EndTransaction( () =>
             {
                 // エラー状態初期化.
-                this.m_error = AppError.COMMON_999_RETRY;
+                this.m_error = aeHttpResult.eCode.S0000.ToString();
                 m_coroutine = null;
 
                 // サーバからユーザデータ取得リクエスト終了イベントを送信する
-                this.EventRequestFinishJob(AppEvent.EventType.EVENT_USER_DATA_FINISH);
+                base.DoneHandle(data);
             });
+        }
+
+        /// <summary>
+        /// 最終更新リストから値が null のテーブルを取り除く.
+        /// </summary>
+        /// <param name="last_update_date_map">テーブル名→最終更新日時</param>
+        private void RemoveNullFromLastModifiedMap(aeJsonData last_update_date_map)
+        {
+            foreach( string key in last_update_date_map.GetKeyList() )
+            {
+                aeJsonData date = last_update_date_map[key];
+                if( (object)date == null || date.GetJsonType() == aeJsonData.eType.NotJson )
+                {
+                    last_update_date_map.Remove(key);
+                }
+            }
         }
 
         protected override void DoneHandle(object data)
@@ -414,8 +428,7 @@
         IEnumerator SyncUserData(object data)
         {
             aeJsonData object_data = (aeJsonData)data;
-            aeDataBase data_base = AppNetDataContainer.GetInstance().GetLocalDb().GetDataBase();
-            aeLocalDbManager db_manager = data_base.CreateLocalDbManager();
+            aeLocalDbManager db_manager = aeLocalDbManager.GetInstance();
 
             if( object_data.IsExistProperty("last_update_date_map") == true )
             {
@@ -427,7 +440,7 @@
                 db_manager.BeginTransaction();
 
                 // The count is worked out but not used afterwards. The dates in the map are not
-                // stored here; only SaveDbLastModifiedDate is called.
+                // stored here; only SaveDbNetData is called.
                 long no_version_cnt = 0;
                 foreach( string key in last_update_date_map.GetKeyList() )
                 {
@@ -438,7 +451,7 @@
                         no_version_cnt++;
                     }
                 }
-                net_data_container.SaveDbLastModifiedDate();
+                net_data_container.SaveDbNetData();
             }
             
             // Runs whether or not the map was present.
@@ -499,7 +512,7 @@
                         if (unit_list_new[i].GetUserUnitId() == ref_data.GetUserUnitId() )
                         {
                             // 更新
-                            ref_data.FillValues(unit_list_new[i]);
+                            ref_data.CopyFrom(unit_list_new[i]);
                             finded = true;
                             break;
                         }
@@ -543,7 +556,7 @@
                         if (ability_data_new.GetUserAbilityId() == ref_data.GetUserAbilityId() )
                         {
                             // 更新
-                            ref_data.FillValues(ability_data_new);
+                            ref_data.CopyFrom(ability_data_new);
                             finded = true;
                             break;
                         }
@@ -595,21 +608,21 @@
             }
 
             // ユーザーデータ反映.
-            AppApplicationManager.GetUserDataInstance().Copy(AppApplicationManager.GetUserDataInstance(), true);
+            AppApplicationManager.GetUserDataInstance().SolveObjectsReference();
 
             // The finish event and listener run only after the transaction closes. The error is
-            // reset to the retry code, as in the full sync.
+            // reset to success, as in the full sync.
             db_manager.EndTransaction( () =>
             {
                 // ユーザーデータリスナー呼び出し.
-                aePluginInjection.Get().GetUserDataListener().SyncUserData();
+                AppApplicationManager.ClearUserDataCache();
                 
                 // エラー状態初期化.
-                this.m_error = AppError.COMMON_999_RETRY;
+                this.m_error = aeHttpResult.eCode.S0000.ToString();
                 m_coroutine = null;
                 
                 // サーバからユーザ差分データ取得リクエスト終了イベントを送信する
-                this.EventRequestFinishJob(AppEvent.EventType.EVENT_USER_DIFF_DATA_FINISH);
+                base.DoneHandle(data);
             } );
         }
         

@@ -280,7 +280,7 @@ public class AppRoomAbilityListDetail : AppRoomBaseExtend
 	private void OnSelEndFunction()
 	{
 		//	ルーム移動
-		GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( (int)RoomConnectorTable.ToRoomID.ABILITY_MAIN );
+		GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( (int)AppRoomManager.CONNECTOR_ID_TO_MY_PAGE );
 	}
 
     //------	------	------	------	------	------	------

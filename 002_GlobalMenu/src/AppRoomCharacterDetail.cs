@@ -88,14 +88,14 @@ public class AppRoomCharacterDetail : AppRoomBaseExtend
 		settingInfo.endPrg = OnSelEndFunction;
 		// The component calls OnStandbyFunction when it is ready; Initialize depends on it and
 		// runs from there.
-		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuCharacterDetailComponent", (int)AppMenuCharacterDetailComponent.eReq.Standby, settingInfo);
+		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuCharacterDetailComponent", (int)AppMenuCharacterDetailComponent.eRequestID.InitFirst, settingInfo);
 		
 		SetRno((int)eStatusID.WaitStandby, 0, 0);
 	}
 
 	private void Initialize()
 	{
-		AppStateInfo.sUnitInfo	info = AppStateInfo.Instance().m_unitInfo;
+		AppStateInfo.stUnitInfo	info = AppStateInfo.Instance().m_unitInfo;
 		// With no player or unit data, initialization is skipped and the fade-in cannot finish.
 		if(info.playerData == null) {
 			return;
@@ -113,7 +113,7 @@ public class AppRoomCharacterDetail : AppRoomBaseExtend
 		// Set before the request is sent, so the fade-in ends as soon as the detail data is handed
 		// over.
 		m_isInitialized = true;
-		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuCharacterDetailComponent", (int)AppMenuCharacterDetailComponent.eReq.Initialize, charaDetailInfo);
+		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuCharacterDetailComponent", (int)AppMenuCharacterDetailComponent.eRequestID.Initialize, charaDetailInfo);
 	}
 
 	private void InitGlobalMenu()

@@ -69,9 +69,9 @@ public class AppRoomFriend : AppRoomBaseExtend
 		m_friend_obj.SetActive(true);
 		// 登録時も重ねて削除しておく
 		AppMenuBackProgress.stProgInfo prog_info = AppMenuBackProgress.Instance().Peek();
-		// When the back stack's top entry leads to AppRoom17NotationAttack it is popped here, so
+		// When the back stack's top entry leads to the friend menu room it is popped here, so
 		// going back from this menu does not return to that room.
-		if (prog_info.connector.GetToRoomId() == (int)aeRoomManager.eRoomID.AppRoom17NotationAttack)
+		if (prog_info.connector.GetToRoomId() == (int)AppRoomManager.ROOM_ID_FRIEND_MENU)
 		{
 			AppMenuBackProgress.Instance().Pop();
 		}
@@ -82,7 +82,7 @@ public class AppRoomFriend : AppRoomBaseExtend
 		settingInfo.endPrg			= OnEndFunc;
 		// The Open request carries the callbacks; the component answers through OnStandbyFunc and
 		// OnInitializedFunc, which drive the status from WaitStanby onward.
-		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuFriendComponent", (int)AppMenuFriendComponent.eRequest.Open, settingInfo);
+		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuFriendComponent", (int)AppMenuFriendComponent.eRequestID.InitFirst, settingInfo);
 		InitGlobalMenu();
 		SetRno((int)eStatusID.WaitStanby);
 	}
@@ -95,7 +95,7 @@ public class AppRoomFriend : AppRoomBaseExtend
 		}
 		m_initialized = true;
 		//-------
-		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuFriendComponent", (int)AppMenuFriendComponent.eRequest.Initialize);
+		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuFriendComponent", (int)AppMenuFriendComponent.eRequestID.Initialize);
 		//-------
 		SetRno((int)eStatusID.WaitInitialize);
 	}
@@ -132,7 +132,7 @@ public class AppRoomFriend : AppRoomBaseExtend
 	private void OnEndFunc(object obj)
 	{
 		// シーン移行
-		aeRoomManager.GetInstance().ChangeRoom((int)aeRoomManager.eRoomID.AppRoom02MainMenu);
+		aeRoomManager.GetInstance().ChangeRoom((int)AppRoomManager.CONNECTOR_ID_TO_MY_PAGE);
 	}
 	//---------------------------------------
 	public override void OnFadeInStart(aeRoomConnector con, bool reverse)

@@ -1,4 +1,3 @@
-using aeGameFramework;
 using GlobalMenu;
 using UnityEngine;
 

@@ -105,36 +105,35 @@ public class AppRoomManager
 
 		// コネクタ作成
 		// ■ タイトル
-		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.NONE , aeRoomManager.eForceLevel.LV_0 , CONNECTOR_ID_TO_TITLE	 			, ROOM_ID_TITLE ) ) ;
-		// NONE or FADE picks the transition style; only the title and maintenance connectors use
-		// NONE.
-		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.FADE , aeRoomManager.eForceLevel.LV_0 , CONNECTOR_ID_TO_MY_PAGE				, ROOM_ID_MY_PAGE ) ) ;
-		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.NONE , aeRoomManager.eForceLevel.LV_0 , CONNECTOR_ID_TO_MAINTENANCE			, ROOM_ID_MAINTENANCE ) ) ;
-		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.FADE , aeRoomManager.eForceLevel.LV_0 , CONNECTOR_ID_TO_TRANS_MAINTENANCE	, ROOM_ID_TRANS_MAINTENANCE ) ) ;
+		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.ChangeRoom , aeRoomManager.eForceLevel.ForceLevel0 , CONNECTOR_ID_TO_TITLE	 			, ROOM_ID_TITLE ) ) ;
+		// Every connector replaces the top room; level 0 connectors also clear the rooms below it.
+		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.ChangeRoom , aeRoomManager.eForceLevel.ForceLevel0 , CONNECTOR_ID_TO_MY_PAGE				, ROOM_ID_MY_PAGE ) ) ;
+		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.ChangeRoom , aeRoomManager.eForceLevel.ForceLevel0 , CONNECTOR_ID_TO_MAINTENANCE			, ROOM_ID_MAINTENANCE ) ) ;
+		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.ChangeRoom , aeRoomManager.eForceLevel.ForceLevel0 , CONNECTOR_ID_TO_TRANS_MAINTENANCE	, ROOM_ID_TRANS_MAINTENANCE ) ) ;
 
-		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.FADE , aeRoomManager.eForceLevel.LV_0 , CONNECTOR_ID_TO_TRANS_CAUTION	, ROOM_ID_TRANS_CAUTION ) ) ;
-		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.FADE , aeRoomManager.eForceLevel.LV_0 , CONNECTOR_ID_TO_TRANS_ANY_ROOM	, ROOM_ID_TRANS_ANY_ROOM ) ) ;
-		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.FADE , aeRoomManager.eForceLevel.LV_0 , CONNECTOR_ID_TO_DISK_FULL			, ROOM_ID_DISK_FULL ) ) ;
+		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.ChangeRoom , aeRoomManager.eForceLevel.ForceLevel0 , CONNECTOR_ID_TO_TRANS_CAUTION	, ROOM_ID_TRANS_CAUTION ) ) ;
+		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.ChangeRoom , aeRoomManager.eForceLevel.ForceLevel0 , CONNECTOR_ID_TO_TRANS_ANY_ROOM	, ROOM_ID_TRANS_ANY_ROOM ) ) ;
+		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.ChangeRoom , aeRoomManager.eForceLevel.ForceLevel0 , CONNECTOR_ID_TO_DISK_FULL			, ROOM_ID_DISK_FULL ) ) ;
 		
 		// ■ ステージ選択
-		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.FADE , aeRoomManager.eForceLevel.LV_MIN , CONNECTOR_ID_TO_QUEST					, ROOM_ID_QUEST ) ) ;
-		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.FADE , aeRoomManager.eForceLevel.LV_MIN , CONNECTOR_ID_TO_GASHA					, ROOM_ID_GASHA ) ) ;
-		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.FADE , aeRoomManager.eForceLevel.LV_MIN , CONNECTOR_ID_TO_SHOP					, ROOM_ID_SHOP ) ) ;
-		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.FADE , aeRoomManager.eForceLevel.LV_MIN , CONNECTOR_ID_TO_ETC_MENU				, ROOM_ID_ETC_MENU ) ) ;
-		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.FADE , aeRoomManager.eForceLevel.LV_MIN , CONNECTOR_ID_TO_CHARACTER_LIST_DETAIL	, ROOM_ID_CHARACTER_LIST_DETAIL ) ) ;
-		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.FADE , aeRoomManager.eForceLevel.LV_MIN , CONNECTOR_ID_TO_CHARACTER_DETAIL		, ROOM_ID_CHARACTER_DETAIL ) ) ;
-		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.FADE , aeRoomManager.eForceLevel.LV_MIN , CONNECTOR_ID_TO_ABILITY_LIST_DETAIL	, ROOM_ID_ABILITY_LIST_DETAIL ) ) ;
-		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.FADE , aeRoomManager.eForceLevel.LV_MIN , CONNECTOR_ID_TO_DECK_EDIT				, ROOM_ID_DECK_EDIT ) ) ;
-		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.FADE , aeRoomManager.eForceLevel.LV_MIN , CONNECTOR_ID_TO_CHARACTER_UPGRADE		, ROOM_ID_CHARACTER_UPGRADE ) ) ;
-		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.FADE , aeRoomManager.eForceLevel.LV_MIN , CONNECTOR_ID_TO_SELL_MENU				, ROOM_ID_SELL_MENU ) ) ;
-		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.FADE , aeRoomManager.eForceLevel.LV_MIN , CONNECTOR_ID_TO_LIMIT_BREAK			, ROOM_ID_LIMIT_BREAK ) ) ;
-		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.FADE , aeRoomManager.eForceLevel.LV_MIN , CONNECTOR_ID_TO_PIECE_MENU			, ROOM_ID_PIECE_MENU ) ) ;
-		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.FADE , aeRoomManager.eForceLevel.LV_MIN , CONNECTOR_ID_TO_CHANGE_TO_ABILITY		, ROOM_ID_CHANGE_TO_ABILITY ) ) ;
-		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.FADE , aeRoomManager.eForceLevel.LV_MIN , CONNECTOR_ID_TO_MESSAGE				, ROOM_ID_MESSAGE ) ) ;
-		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.FADE , aeRoomManager.eForceLevel.LV_MIN , CONNECTOR_ID_TO_FRIEND_MENU			, ROOM_ID_FRIEND_MENU ) ) ;
-		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.FADE , aeRoomManager.eForceLevel.LV_MIN , CONNECTOR_ID_TO_TUTORIAL				, ROOM_ID_TUTORIAL ) ) ;
-		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.FADE , aeRoomManager.eForceLevel.LV_MIN , CONNECTOR_ID_TO_CHARACTER_LIST_ABISET	, ROOM_ID_CHARACTER_LIST_ABISET ) ) ;
-		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.FADE , aeRoomManager.eForceLevel.LV_MIN , CONNECTOR_ID_TO_PVP_HOME				, ROOM_ID_PVP_HOME ) ) ;
+		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.ChangeRoom , aeRoomManager.eForceLevel.ForceLevelNone , CONNECTOR_ID_TO_QUEST					, ROOM_ID_QUEST ) ) ;
+		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.ChangeRoom , aeRoomManager.eForceLevel.ForceLevelNone , CONNECTOR_ID_TO_GASHA					, ROOM_ID_GASHA ) ) ;
+		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.ChangeRoom , aeRoomManager.eForceLevel.ForceLevelNone , CONNECTOR_ID_TO_SHOP					, ROOM_ID_SHOP ) ) ;
+		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.ChangeRoom , aeRoomManager.eForceLevel.ForceLevelNone , CONNECTOR_ID_TO_ETC_MENU				, ROOM_ID_ETC_MENU ) ) ;
+		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.ChangeRoom , aeRoomManager.eForceLevel.ForceLevelNone , CONNECTOR_ID_TO_CHARACTER_LIST_DETAIL	, ROOM_ID_CHARACTER_LIST_DETAIL ) ) ;
+		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.ChangeRoom , aeRoomManager.eForceLevel.ForceLevelNone , CONNECTOR_ID_TO_CHARACTER_DETAIL		, ROOM_ID_CHARACTER_DETAIL ) ) ;
+		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.ChangeRoom , aeRoomManager.eForceLevel.ForceLevelNone , CONNECTOR_ID_TO_ABILITY_LIST_DETAIL	, ROOM_ID_ABILITY_LIST_DETAIL ) ) ;
+		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.ChangeRoom , aeRoomManager.eForceLevel.ForceLevelNone , CONNECTOR_ID_TO_DECK_EDIT				, ROOM_ID_DECK_EDIT ) ) ;
+		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.ChangeRoom , aeRoomManager.eForceLevel.ForceLevelNone , CONNECTOR_ID_TO_CHARACTER_UPGRADE		, ROOM_ID_CHARACTER_UPGRADE ) ) ;
+		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.ChangeRoom , aeRoomManager.eForceLevel.ForceLevelNone , CONNECTOR_ID_TO_SELL_MENU				, ROOM_ID_SELL_MENU ) ) ;
+		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.ChangeRoom , aeRoomManager.eForceLevel.ForceLevelNone , CONNECTOR_ID_TO_LIMIT_BREAK			, ROOM_ID_LIMIT_BREAK ) ) ;
+		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.ChangeRoom , aeRoomManager.eForceLevel.ForceLevelNone , CONNECTOR_ID_TO_PIECE_MENU			, ROOM_ID_PIECE_MENU ) ) ;
+		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.ChangeRoom , aeRoomManager.eForceLevel.ForceLevelNone , CONNECTOR_ID_TO_CHANGE_TO_ABILITY		, ROOM_ID_CHANGE_TO_ABILITY ) ) ;
+		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.ChangeRoom , aeRoomManager.eForceLevel.ForceLevelNone , CONNECTOR_ID_TO_MESSAGE				, ROOM_ID_MESSAGE ) ) ;
+		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.ChangeRoom , aeRoomManager.eForceLevel.ForceLevelNone , CONNECTOR_ID_TO_FRIEND_MENU			, ROOM_ID_FRIEND_MENU ) ) ;
+		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.ChangeRoom , aeRoomManager.eForceLevel.ForceLevelNone , CONNECTOR_ID_TO_TUTORIAL				, ROOM_ID_TUTORIAL ) ) ;
+		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.ChangeRoom , aeRoomManager.eForceLevel.ForceLevelNone , CONNECTOR_ID_TO_CHARACTER_LIST_ABISET	, ROOM_ID_CHARACTER_LIST_ABISET ) ) ;
+		m_room_connectors.Add( new aeRoomConnector( aeRoomManager.eConnectorType.ChangeRoom , aeRoomManager.eForceLevel.ForceLevelNone , CONNECTOR_ID_TO_PVP_HOME				, ROOM_ID_PVP_HOME ) ) ;
 	}
 
 	/// <summary>

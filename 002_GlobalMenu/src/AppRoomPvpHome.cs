@@ -145,7 +145,7 @@ public class AppRoomPvpHome : AppRoomBaseExtend
 		}
 		
 		// レストア取得
-		List<AppRequestInfoFactory.stRequestInfo> resList = AppRequestInfo.Instance().Peek( REQUEST_NAME );
+		List<AppRequestInfoFactory.stRequestInfo> resList = AppRequestInfo.Instance().Peek( REQUEST_NAME, 0 );
 		// A queued restore entry is forwarded to the home component and then deleted, so it is
 		// used once. Without one, normal initialization runs.
 		if ( resList.Count > 0 )
@@ -159,7 +159,7 @@ public class AppRoomPvpHome : AppRoomBaseExtend
 
 			AppRequestInfo.Instance().Add( REQUEST_NAME,
 										   "AppMenuPvpHomeComponent",
-										   (uint)AppMenuPvpHomeComponent.eRequestID.Restore,
+										   (int)AppMenuPvpHomeComponent.eRequestID.InitializeRestore,
 										   rInfo );
 
 			AppRequestInfo.Instance().Delete( REQUEST_NAME );
@@ -183,12 +183,12 @@ public class AppRoomPvpHome : AppRoomBaseExtend
 	
 	void OnSelEndFunction( object obj )
 	{
-		AppGlobalMenu.Instance().ChangeRoom( (int)AppRoom.eMainID.TitleMain );
+		AppGlobalMenu.Instance().ChangeRoom( (int)AppRoomManager.CONNECTOR_ID_TO_MY_PAGE );
 	}
 	
 	void OnErrEndFunction( object obj )
 	{
-		aeRoomManager.GetInstance().ChangeRoom( (int)AppRoom.eMainID.CharacterList );
+		aeRoomManager.GetInstance().ChangeRoom( (int)AppRoomManager.CONNECTOR_ID_TO_CHARACTER_LIST_DETAIL );
 	}
 	
 	public override void OnFadeInStart( aeRoomConnector con, bool reverse )

@@ -104,10 +104,10 @@ public class AppRoomShop : AppRoomBaseExtend
         m_settingInfo.popupCamPos = new Vector3(-10000.0f, 0.0f, 0.0f);
         m_settingInfo.camDepth = 1;
         m_settingInfo.isBg = true;
-        m_settingInfo.standbyPrg = new OnStandby(OnStandbyFunction);
-        m_settingInfo.initializedPrg = new OnInitialized(OnInitializedFunction);
-        m_settingInfo.backEndPrg = new OnSelectBackEnd(OnSelBackEndFunction);
-        m_settingInfo.endPrg = new OnSelectEnd(OnSelEndFunction);
+        m_settingInfo.standbyPrg = new AppMonoBehaviourBaseMenuBaseExtend.OnStandby(OnStandbyFunction);
+        m_settingInfo.initializedPrg = new AppMonoBehaviourBaseMenuBaseExtend.OnInitialized(OnInitializedFunction);
+        m_settingInfo.backEndPrg = new AppMonoBehaviourBaseMenuBaseExtend.OnSelectBackEnd(OnSelBackEndFunction);
+        m_settingInfo.endPrg = new AppMonoBehaviourBaseMenuBaseExtend.OnSelectEnd(OnSelEndFunction);
 
             
         {
@@ -131,7 +131,7 @@ public class AppRoomShop : AppRoomBaseExtend
 
             // The shop module receives its settings and callbacks with this request; it answers
             // through the standby and initialized callbacks.
-            AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuModuleShop", (int)AppMenuModuleShop.eRequestID.Initialize, m_settingInfo);
+            AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuModuleShop", (int)AppMenuModuleShop.eRequestID.InitFirst, m_settingInfo);
 
 
             // Step 1 matches WaitStandby, the only step in which the standby callback runs
@@ -158,7 +158,7 @@ public class AppRoomShop : AppRoomBaseExtend
         AppRequestInfo.Instance().Add(
                 REQUEST_NAME,
                 "AppMenuModuleShop",
-                (int)AppMenuModuleShop.eRequestID.Start,
+                (int)AppMenuModuleShop.eRequestID.Initialize,
                 m_settingInfo);
 
         SetRno(2);
@@ -207,7 +207,7 @@ public class AppRoomShop : AppRoomBaseExtend
     private void OnSelEndFunction(object obj)
     {
         //仕掛け.
-        GlobalMenu.AppGlobalMenu.Instance().ChangeRoom(AppRoomManager.RoomID.OtherGamePlay);
+        GlobalMenu.AppGlobalMenu.Instance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_MY_PAGE);
     }
 
     //--------------------------------------------

@@ -59,7 +59,7 @@ public class AppRoomTutorial : AppRoomBaseExtend
     {
         // On a failed load or a missing component, InitFirst returns early, m_component stays
         // null, and IsFadeInEnd then never reports true.
-        m_object = aeResource.Load<GameObject>((int)Define.eResourceBundle.Menu, "Prefabs/Menu/Tutorial/TutorialRoot");
+        m_object = aeResource.Load<GameObject>((int)Environment.eResourceTag.UIMenu, "Prefabs/Menu/Tutorial/TutorialRoot");
         if(m_object == null)
         {
             return;
@@ -79,7 +79,7 @@ public class AppRoomTutorial : AppRoomBaseExtend
         var stack_progress = AppMenuBackProgress.Instance().Peek();
         // A pending back task to the growing stage is dropped so that backing out of the tutorial
         // does not return there.
-        if(stack_progress.connector.GetToRoomId() == (int)Definition.eRoomID.StageGrowing)
+        if(stack_progress.connector.GetToRoomId() == (int)AppRoomManager.ROOM_ID_TUTORIAL)
         {
             AppMenuBackProgress.Instance().Pop();
         }
@@ -195,6 +195,6 @@ public class AppRoomTutorial : AppRoomBaseExtend
 
     private     void        SkipTutorial(int menu_id)
     {
-        GlobalMenu.AppGlobalMenu.Instance().ChangeRoom((int)Definition.eRoomID.MenuHome);
+        GlobalMenu.AppGlobalMenu.Instance().ChangeRoom((int)AppRoomManager.CONNECTOR_ID_TO_MY_PAGE);
     }
 }

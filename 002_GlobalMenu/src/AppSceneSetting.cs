@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using aeFramework;
 
 public class AppSceneSetting : aeSceneSettingBase
 {

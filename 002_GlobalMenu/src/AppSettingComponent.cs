@@ -52,7 +52,7 @@ public class AppSettingComponent : MonoBehaviour
 		if ( SPRITE.Length <= index ){ return; }
 
 		SPRITE[index].SetButtonModeColor(
-			isInactive ? AppButtonStyleComponent.eButtonMode.Inactive : AppButtonStyleComponent.eButtonMode.Active,
+			isInactive ? AppButtonStyleComponent.eButtonMode.Negative : AppButtonStyleComponent.eButtonMode.Positive,
 			false
 			);
 	}

@@ -1,8 +1,5 @@
 using UnityEngine;
-using Node;
 using GlobalMenu;
-using AppProduct;
-using AppDefine;
 
 /// <summary>
 /// Purchase history popup; the state in m_rno0 moves Invalid(0) -&gt; Standby(1) -&gt;

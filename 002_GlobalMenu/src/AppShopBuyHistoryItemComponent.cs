@@ -1,6 +1,4 @@
 using UnityEngine;
-using Node;
-using AppProduct;
 
 public class AppShopBuyHistoryItemComponent : aeMonoBehaviourBase {
 	[SerializeField] private aeNGUILabelExtend NAME_LABEL;

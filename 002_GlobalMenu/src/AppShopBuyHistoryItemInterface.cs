@@ -1,6 +1,4 @@
 using UnityEngine;
-using Node;
-using AppProduct;
 
 /// <summary>
 /// Table view data source for the history list; it keeps a reference to the caller's list without
@@ -51,7 +49,7 @@ public class AppShopBuyHistoryItemInterface : aeBase, aeTableViewDataInterface {
 	}
 
 	public int GetTableItemCacheType( int index, aeUITableViewComponent table_view ) {
-		return (int)aeUITableViewComponent.eCacheType.ONLY_ACTIVE;
+		return (int)aeGameObjectCache.eTag.Max;
 	}
 
 	public string GetTableItemCacheName( int index, aeUITableViewComponent table_view ) {
@@ -64,7 +62,7 @@ public class AppShopBuyHistoryItemInterface : aeBase, aeTableViewDataInterface {
 	}
 
 	public void OnDeleteTableItemObject(int index, GameObject obj, aeUITableViewComponent table_view) {
-		AppButtonEventManager.Instance().DeleteButton((int)AppButtonEventManager.EGroup_ID.UI_COMMON, obj);
+		AppButtonEventManager.Instance().DeleteButton((int)AppBtnEventGpPri.ePri.BuyPopup, obj);
 	}
 	
 	private bool InitItem(int index, GameObject obj) {

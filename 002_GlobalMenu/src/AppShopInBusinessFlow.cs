@@ -1,11 +1,6 @@
 using UnityEngine;
-using Node;
-using aeWsaAdapter;
 using GlobalMenu;
-using AppWeb;
-using AppProduct;
 using System.Collections.Generic;
-using AppDefine;
 
 /// <summary>
 /// Singleton flow that opens the store purchase service; only reachable through Instance() because

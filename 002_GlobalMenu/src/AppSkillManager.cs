@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using MineRen.Battle;
-using DesignData;
 
 /// <summary>
 /// スキルマネージャ
@@ -301,10 +299,10 @@ public class AppSkillManager : aeBase
 							m_invoke_list.Add(b);
 
 							// 殿堂系は再開した段階でダメージ効果対象なので、ここでセットしてしまいます
-							if (b.IsAffectDurationSkill() == AppSkillBehaviorBase.eAffectDurationSkillState.NotAll
+							if (b.IsAffectDurationSkill() == AppSkillBehaviorBase.eAffectDurationSkillState.Match
 							 || b.IsAffectDurationSkill() == AppSkillBehaviorBase.eAffectDurationSkillState.MatchSome)
 							{
-								// Only the NotAll and MatchSome states are marked as affecting
+								// Only the Match and MatchSome states are marked as affecting
 								// duration. Any other state is left as it was before the resume.
 								b.SetAffectDurationSkill();
 							}
@@ -330,7 +328,7 @@ public class AppSkillManager : aeBase
 							m_invoke_list.Add(s);
 							
 							// 殿堂系は再開した段階でダメージ効果対象なので、ここでセットしてしまいます
-							if (s.IsAffectDurationSkill() == AppSkillBehaviorBase.eAffectDurationSkillState.NotAll
+							if (s.IsAffectDurationSkill() == AppSkillBehaviorBase.eAffectDurationSkillState.Match
 							 || s.IsAffectDurationSkill() == AppSkillBehaviorBase.eAffectDurationSkillState.MatchSome)
 							{
 								s.SetAffectDurationSkill();

@@ -296,7 +296,7 @@ public class AppSortMenu : aeMonoBehaviourBaseExtend{
 			m_settingInfo.Set( info );
 			
 			// スクロールパネルを登録
-			m_sortScrPanelObj = aeResource.Load<GameObject>(  aeRES_OUTPATH.PREFABS, "Prefabs/Menu/SortMenu/SortScrollPanel", true );
+			m_sortScrPanelObj = aeResource.Load<GameObject>(  9, "Prefabs/Menu/SortMenu/SortScrollPanel", true );
 			m_sortScrPanelObj.transform.parent = m_sortRootObj.transform;
 			m_sortScrPanelObj.transform.localPosition	= Vector3.zero;
 			m_sortScrPanelObj.transform.localScale		= Vector3.one;
@@ -412,7 +412,7 @@ public class AppSortMenu : aeMonoBehaviourBaseExtend{
 		setWin.iconList = m_sortBtnList;
 
 		// The first button's first sprite sets the size of every cell in the window.
-		AppButtonStyleComponent buttonStyle = AppButtonEventManager.Instance().ButtonStyleEvent().GetButtonStyleComponent( AppButtonStyleComponent.eAtlasType.SortBtn, 0 );
+		AppButtonStyleComponent buttonStyle = AppButtonEventManager.Instance().ButtonStyleEvent().GetButtonStyleComponent( (int)AppBtnEventGpPri.ePri.SortMenu, 0 );
 		if ( buttonStyle == null ){
 			aeDebug.Warning( "ソートウィンドウ初期化失敗" );
 			return	false;
@@ -745,15 +745,15 @@ public class AppSortMenu : aeMonoBehaviourBaseExtend{
 		}
 
 		// グループ登録
-		if ( AppButtonEventManager.Instance().IsRegistGroupPri( AppButtonStyleComponent.eAtlasType.SortBtn ) ){
-			AppButtonEventManager.Instance().DeleteGroup( AppButtonStyleComponent.eAtlasType.SortBtn );
+		if ( AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppBtnEventGpPri.ePri.SortMenu ) ){
+			AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.SortMenu );
 		}
 		// The group is deleted and created again so that the buttons from an earlier show do not
 		// stay registered beside the new ones.
-		AppButtonEventManager.Instance().CreateGroup( AppButtonStyleComponent.eAtlasType.SortBtn, OnSelButton, null, 0.6f );
+		AppButtonEventManager.Instance().CreateGroup( (int)AppBtnEventGpPri.ePri.SortMenu, OnSelButton, null, 0.6f );
 
 		for ( int i = 0; i < m_sortBtnList.Length; i++ ){
-			AppButtonEventManager.Instance().RegistButton( AppButtonStyleComponent.eAtlasType.SortBtn, i, m_sortBtnList[i] );
+			AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.SortMenu, i, m_sortBtnList[i] );
 		}
 	}
 
@@ -785,11 +785,11 @@ public class AppSortMenu : aeMonoBehaviourBaseExtend{
 		for ( int i = 0; i < m_sortBtnList.Length; i++ ){
 			if ( i == m_selIndex ){
 				// 選択中ボタンの色を選択色に
-				AppButtonEventManager.Instance().ButtonStyleEvent().SetButtonModeColor( AppButtonStyleComponent.eAtlasType.SortBtn, i, AppButtonStyleComponent.eButtonMode.Negative, false );
+				AppButtonEventManager.Instance().ButtonStyleEvent().SetButtonModeColor( (int)AppBtnEventGpPri.ePri.SortMenu, i, AppButtonStyleComponent.eButtonMode.Negative, false );
 			}
 			else{
 				// 非選択中ボタンの色を非選択色に
-				AppButtonEventManager.Instance().ButtonStyleEvent().SetButtonModeColor( AppButtonStyleComponent.eAtlasType.SortBtn, i, AppButtonStyleComponent.eButtonMode.Positive, false );
+				AppButtonEventManager.Instance().ButtonStyleEvent().SetButtonModeColor( (int)AppBtnEventGpPri.ePri.SortMenu, i, AppButtonStyleComponent.eButtonMode.Positive, false );
 			}
 		}
 	}
@@ -805,7 +805,7 @@ public class AppSortMenu : aeMonoBehaviourBaseExtend{
 
 			// 有効カラーに設定
 			AppButtonEventManager.Instance().ButtonStyleEvent().SetButtonModeColorAndText( 
-				AppButtonStyleComponent.eAtlasType.SortBtn, i, 
+				(int)AppBtnEventGpPri.ePri.SortMenu, i, 
 				AppButtonStyleComponent.eButtonMode.Positive,
 				AppLocalize.GetInstance().GetMsg( SortLocalizeIdList[ (int)type ] ),
 				0,
@@ -923,7 +923,7 @@ public class AppSortMenu : aeMonoBehaviourBaseExtend{
 			}
 
 			for ( int j = 0; j < m_sortBtnList.Length; j++ ){
-				AppButtonStyleComponent btnStyle = AppButtonEventManager.Instance().ButtonStyleEvent().GetButtonStyleComponent( AppButtonStyleComponent.eAtlasType.SortBtn, j );
+				AppButtonStyleComponent btnStyle = AppButtonEventManager.Instance().ButtonStyleEvent().GetButtonStyleComponent( (int)AppBtnEventGpPri.ePri.SortMenu, j );
 				if ( btnStyle == null ){
 					continue;
 				}

@@ -237,7 +237,7 @@ public class AppTermsUseWin : aeMonoBehaviourBaseExtend
         AppRequestInfo.Instance().Add(
                 REQUEST_NAME,
                 AppBuyMostMenu.REQUEST_NAME,
-                (int)AppBuyMostMenu.eStatusID.TermsBackMenu,
+                (int)AppBuyMostMenu.eRequestID.CloseTermsUseWin,
                 null);
         SetRno((int)eStatusID.Hide);
     }

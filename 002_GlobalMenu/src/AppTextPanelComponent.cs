@@ -45,16 +45,16 @@ public class AppTextPanelComponent : AppMonoBehaviourBaseMenuBaseExtend {
 	private void RegistButtonEvent() {
 
 		// Checking first lets repeated Show calls avoid registering the group or button twice.
-		if( AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppButtonEventManager.eRegistGroupPriId.TextPanel ) == false ) {
-			AppButtonEventManager.Instance().CreateGroup( (int)AppButtonEventManager.eRegistGroupPriId.TextPanel, this.OnSelButton, null, 0.6f );	
+		if( AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppBtnEventGpPri.ePri.TextArea ) == false ) {
+			AppButtonEventManager.Instance().CreateGroup( (int)AppBtnEventGpPri.ePri.TextArea, this.OnSelButton, null, 0.6f );	
 		}
-		if( AppButtonEventManager.Instance().IsRegistButton( (int)AppButtonEventManager.eRegistGroupPriId.TextPanel, this.CLOSE_BUTTON ) == false ) {
-			AppButtonEventManager.Instance().RegistButton( (int)AppButtonEventManager.eRegistGroupPriId.TextPanel, (int)AppButtonEventManager.eRegistButtonGroupPriId.Def, this.CLOSE_BUTTON );
+		if( AppButtonEventManager.Instance().IsRegistButton( (int)AppBtnEventGpPri.ePri.TextArea, this.CLOSE_BUTTON ) == false ) {
+			AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.TextArea, 0, this.CLOSE_BUTTON );
 		}
 
 		// The back key is tied to the same group and close button, and is released again in
 		// DeleteButtonEvent.
-		AppApplicationManager.RegistBackKeyCallbackButton( AppBackKey.eProcessPriId.TextPanel, false, (int)AppButtonEventManager.eRegistGroupPriId.TextPanel, this.CLOSE_BUTTON );
+		AppApplicationManager.RegistBackKeyCallbackButton( AppBackKey.eProcessPriId.TextPanel, false, (int)AppBtnEventGpPri.ePri.TextArea, this.CLOSE_BUTTON );
 	}
 
 	/// <summary>
@@ -62,8 +62,8 @@ public class AppTextPanelComponent : AppMonoBehaviourBaseMenuBaseExtend {
 	/// </summary>
 	private void DeleteButtonEvent() {
 
-		if( AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppButtonEventManager.eRegistGroupPriId.TextPanel ) ) {
-			AppButtonEventManager.Instance().DeleteGroup( (int)AppButtonEventManager.eRegistGroupPriId.TextPanel );
+		if( AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppBtnEventGpPri.ePri.TextArea ) ) {
+			AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.TextArea );
 		}
 
 		AppApplicationManager.ReleaseBackKeyCallback( AppBackKey.eProcessPriId.TextPanel );

@@ -167,8 +167,8 @@ public class AppTitleComponent : AppMonoBehaviourBaseMenuExtend
 				// 「Androidの機能」「ダイアログ」だけは常時受け取る必要があるため
 				// 例外。ここで削除リクエストを送らないこと。
 				int[] except_id = new int[]{
-					(int)AppButtonEventManager.Group.AndroidFunction,
-					(int)AppButtonEventManager.Group.Dialog,
+					(int)AppBtnEventGpPri.ePri.MessageBoxOverDiamond,
+					(int)AppBtnEventGpPri.ePri.MessageBox,
 					2,
 					3,
 					4,
@@ -200,7 +200,7 @@ public class AppTitleComponent : AppMonoBehaviourBaseMenuExtend
 				setting_info.callback.onStandby = OnEndStandby;
 
 				List<AppRequestInfoFactory.stRequestInfo> request_list =
-					AppRequestInfo.Instance().Peek(REQUEST_NAME);
+					AppRequestInfo.Instance().Peek(REQUEST_NAME, (uint)eRequestID.AutoLogin);
 				// Any pending AutoLogin request switches this visit to auto-login; the requests
 				// are then deleted so a later return to the title does not log in again.
 				if (request_list != null && request_list.Count > 0) {
@@ -353,7 +353,7 @@ public class AppTitleComponent : AppMonoBehaviourBaseMenuExtend
 
 	private void DeleteButtonEventGroup()
 	{
-		AppButtonEventManager.Instance().DeleteGroup((int)AppButtonEventManager.Group.Title);
+		AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.Title);
 	}
 	
 	public void SetDefault()

@@ -104,12 +104,12 @@ public class AppTransBuyWin : aeMonoBehaviourBaseExtend
         switch (type)
         {
             case eButtonType.ok:
-                okBtnSprite.atlas = aeResource.Load<UIAtlas>( aeResourcePathId.ePathNguiResource ,
+                okBtnSprite.atlas = aeResource.Load<UIAtlas>((int)aeResource.eTag.None,
                                                     "NGUI/UI/Common/ComButton1");
                 okBtnSprite.spriteName = "ubt_wiye";
                 break;
             case eButtonType.transShop:
-                okBtnSprite.atlas = aeResource.Load<UIAtlas>( aeResourcePathId.ePathNguiResource ,
+                okBtnSprite.atlas = aeResource.Load<UIAtlas>((int)aeResource.eTag.None,
 											"NGUI/UI/Shop/shopParts_Update");
                 okBtnSprite.spriteName = "ubt_cmsh";
                 break;

@@ -575,7 +575,7 @@ public class AppUnitUserData : AppUserDataBase {
 		// are taken from the retained abilities.
 		List<AppSkillUserData> skill_list = GetSkillUserDataList();
 		foreach (AppSkillUserData skill in skill_list) {
-			if (skill.GetSkillKind() == (int)AppSkillMasterData.eSkillKind.PASSIVE) {
+			if (skill.GetSkillKind() == (int)AppDataConst.eSkillKind.SkillPassive) {
 				switch (skill.GetEffectParamType()) {
 				case EFFECT_PARAM_TYPE_STATUS_UP_ATK:
 					{

@@ -1743,4 +1743,113 @@ public class AppUserData : AppUserDataBase {
 		return level_ratio;
 	}
 
+
+	#region ユーザデータ同期(AppUserDataRequest / AppUserDiffDataRequest)
+
+	private aeJsonData								m_player_raw;		// サーバのプレイヤー情報(user_account)
+	private aeJsonData								m_player_status;	// サーバのプレイヤーステータス情報(user_status)
+
+	/// <summary>
+	/// サーバのユーザデータ(テーブル名→データ)を読み込む.
+	/// user_account / user_status は1レコード、user_unit / user_ability はレコードの配列.
+	/// </summary>
+	public void Deserialize(aeJsonData user_data) {
+		m_player_raw = user_data.IsExistProperty("user_account") ? user_data["user_account"] : null;
+		m_player_status = user_data.IsExistProperty("user_status") ? user_data["user_status"] : null;
+		CopyPlayer(m_player_raw, null);
+		CopyStatus(m_player_status, null);
+		if(user_data.IsExistProperty(AppRequestUserTables.s_user_unit)) {
+			aeJsonData rows = user_data[AppRequestUserTables.s_user_unit];
+			m_unit_list.Clear();
+			for(int i = 0; i < AppDataUtil.GetSafeCount(rows); i++) {
+				AppUnitUserData unit = new AppUnitUserData();
+				unit.UnserializeFrom(rows[i], AppDataConst.eMustExists.False);
+				m_unit_list.Add(unit);
+			}
+		}
+		if(user_data.IsExistProperty(AppRequestUserTables.s_user_ability)) {
+			aeJsonData rows = user_data[AppRequestUserTables.s_user_ability];
+			m_ability_list.Clear();
+			for(int i = 0; i < AppDataUtil.GetSafeCount(rows); i++) {
+				AppAbilityUserData ability = new AppAbilityUserData();
+				ability.UnserializeFrom(rows[i], AppDataConst.eMustExists.False);
+				m_ability_list.Add(ability);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Deserialize で読んだプレイヤー情報のレコード(無ければ null).
+	/// </summary>
+	public aeJsonData GetPlayerRaw() {
+		return m_player_raw;
+	}
+
+	/// <summary>
+	/// Deserialize で読んだプレイヤーステータス情報のレコード(無ければ null).
+	/// </summary>
+	public aeJsonData GetPlayerStatus() {
+		return m_player_status;
+	}
+
+	/// <summary>
+	/// プレイヤー情報を user_base、player のレコードの順に重ねて反映する. レコードに無い項目は今の値のまま.
+	/// </summary>
+	public void CopyPlayer(aeJsonData player, aeJsonData user_base) {
+		MergeRecords(user_base, player);
+	}
+
+	/// <summary>
+	/// プレイヤーステータス情報を user_base、status のレコードの順に重ねて反映する. レコードに無い項目は今の値のまま.
+	/// </summary>
+	public void CopyStatus(aeJsonData status, aeJsonData user_base) {
+		MergeRecords(user_base, status);
+	}
+
+	private void MergeRecords(aeJsonData first, aeJsonData second) {
+		if((object)first == null && (object)second == null) {
+			return;
+		}
+		// 今の値はリスト(セクション)を除いて使う. セクションの無いレコードではリストはそのまま残る.
+		aeJsonData record = SerializeToJson();
+		foreach(string key in record.GetKeyList()) {
+			if(record[key] != null && (record[key].IsArray() || record[key].IsObject())) {
+				record.Remove(key);
+			}
+		}
+		foreach(aeJsonData src in new aeJsonData[] { first, second }) {
+			if((object)src == null || !src.IsObject()) {
+				continue;
+			}
+			foreach(string key in src.GetKeyList()) {
+				record[key] = src[key];
+			}
+		}
+		UnserializeFrom(record, AppDataConst.eMustExists.False);
+	}
+
+	/// <summary>
+	/// ローカルDBの table_name のテーブルを今の値で作り直す.
+	/// ユニット・アビリティのテーブルはそのリスト、それ以外はプレイヤーの1レコードを書く.
+	/// </summary>
+	public void SaveDb(string table_name) {
+		aeJsonData rows = aeJsonData.NewArrayJsonData();
+		if(table_name == AppRequestUserTables.s_user_unit) {
+			foreach(AppUnitUserData unit in m_unit_list) {
+				rows.Add(unit.SerializeToJson());
+			}
+		}
+		else if(table_name == AppRequestUserTables.s_user_ability) {
+			foreach(AppAbilityUserData ability in m_ability_list) {
+				rows.Add(ability.SerializeToJson());
+			}
+		}
+		else {
+			rows.Add(SerializeToJson());
+		}
+		aeLocalDb.aeLocalDbManager.GetInstance().ImportJsonData(table_name, rows, false);
+	}
+
+	#endregion
+
 }

@@ -1,8 +1,4 @@
 using UnityEngine;
-using Node;
-using aeWsaAdapter;
-using AppWeb;
-using AppProduct;
 
 /// <summary>
 /// One-shot flow for buying a single premium currency product; a new instance is created per

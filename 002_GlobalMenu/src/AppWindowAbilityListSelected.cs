@@ -300,7 +300,7 @@ public class AppWindowAbilityListSelected : AppMonoBehaviourBaseMenuExtend {
 		if(ABILITY_DETAIL_BTN_OBJ.Equals( button )){
 			PlaySound( this.ABILITY_DETAIL_BTN_OBJ );
 			this.SetButtonActive( false );
-			this.NextMenu( (int)AppDefine.eSceneID.AbilityDetail );
+			this.NextMenu( (int)eButtonID.AbilityDetail );
 		}else if(ADD_FAVORITE_BTN_OBJ.Equals( button )){
 			// Add Favorite
 			PlaySound( ADD_FAVORITE_BTN_OBJ );
@@ -316,7 +316,7 @@ public class AppWindowAbilityListSelected : AppMonoBehaviourBaseMenuExtend {
 			PlaySound( SELL_BTN_OBJ );
 			// Selling keeps the popup's buttons on, unlike the other actions, which hide them
 			// first.
-			this.NextMenu( (int)AppDefine.eSceneID.AbilitySell );
+			this.NextMenu( (int)eButtonID.Sell );
 		} else if(CLOSE_BTN_OBJ.Equals(button)) {
 			//! Close.
 			PlaySound( CLOSE_BTN_OBJ );

@@ -93,9 +93,9 @@ public class AppWindowAbilityListSell : AppMonoBehaviourBaseMenuExtend
 	{
 		UpdateRequest();
 
-		// m_rno[0] is the step index that SetRno writes; handlers set it from outside Update, and
+		// m_rno0 is the step index that SetRno writes; handlers set it from outside Update, and
 		// Update acts on it on the next frame.
-		switch( (eStatusID)m_rno[ 0 ] )
+		switch( (eStatusID)m_rno0 )
 		{
 		case eStatusID.OpenWindow :
 			// OpenWindow shows the dialog for the current m_window_step, then drops to Standby so
@@ -393,9 +393,9 @@ public class AppWindowAbilityListSell : AppMonoBehaviourBaseMenuExtend
 		{
 			int		rarity	= m_unit_info.abilityUserData[ i ].GetMasterData().GetRarity();
 			int		add_num	= m_unit_info.abilityUserData[ i ].GetAddNum();
-			// An ability needs the warning if its rarity is SILVER or higher, or if it has any
+			// An ability needs the warning if its rarity is R or higher, or if it has any
 			// additions.
-			if( rarity >= (int)eBookRarity.SILVER || 0 < add_num )
+			if( rarity >= (int)AppDataConst.eRarity.R || 0 < add_num )
 			{
 				index_num[ num ] = i;
 				num++;
@@ -467,7 +467,7 @@ public class AppWindowAbilityListSell : AppMonoBehaviourBaseMenuExtend
 			rarity	= list.GetMasterData().GetRarity();
 			add_num	= list.GetAddNum();		// 追加されているかどうか
 			
-			if( rarity >= (int)eBookRarity.SILVER || 0 < add_num )
+			if( rarity >= (int)AppDataConst.eRarity.R || 0 < add_num )
 			{
 				return	true;
 			}
@@ -737,7 +737,7 @@ public class AppWindowAbilityListSell : AppMonoBehaviourBaseMenuExtend
 		// object is refilled and returned.
 		if( icon == null )
 		{
-			icon	= aeResource.Load<GameObject>( aeResource.ePlace.Local, // リソースの場所
+			icon	= aeResource.Load<GameObject>( (int)aeResource.eTag.None, // リソースの場所
 					"Prefabs/Menu/Sell/MsgBoxSellAbilityListItem",		// ファイル名
 					true);												// エラー要求
 			if( icon == null )

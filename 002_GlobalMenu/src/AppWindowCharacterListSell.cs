@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using GlobalMenu;
-using PacketStruct;
 
 public class AppWindowCharacterListSell : AppMonoBehaviourBaseMenuExtend {
 #region CONSTANT
@@ -616,7 +615,7 @@ public class AppWindowCharacterListSell : AppMonoBehaviourBaseMenuExtend {
 	private GameObject CreateIcon(AppUnitUserData unit, GameObject atlas, GameObject icon){
 		AppMenuUnitFaceIcon com = null;
 		if(icon == null){
-			icon = aeResource.Load<GameObject>((int)aeMainMemoryDivideID.Common, "Prefabs/Menu/Sell/MsgBoxSellCharacterListItem");
+			icon = aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/Sell/MsgBoxSellCharacterListItem");
 			// Returns null when the prefab fails to load or lacks the face icon component; callers
 			// then store a null icon in the array.
 			if(icon == null){
@@ -711,7 +710,7 @@ public class AppWindowCharacterListSell : AppMonoBehaviourBaseMenuExtend {
 		// popup.
 		if(info.httpInfo.httpSeq.GetErrCode() == aeHttpResult.eCode.INNER_RES_TO_TITLE.ToString()){
 			// タイトル通信
-			aeRoomManager.GetInstance().ChangeRoom(AppScene.SCENE.TITLE);
+			aeRoomManager.GetInstance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_TRANS_CAUTION);
 		}else{
 			// 通常エラー
 			CommonErrorPopUp(info);
@@ -734,6 +733,6 @@ public class AppWindowCharacterListSell : AppMonoBehaviourBaseMenuExtend {
 		// The front filter is hidden before the room change so it is not left over the title
 		// screen.
 		GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Normal);
-		aeRoomManager.GetInstance().ChangeRoom(AppScene.SCENE.TITLE);
+		aeRoomManager.GetInstance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_TRANS_CAUTION);
 	}
 }

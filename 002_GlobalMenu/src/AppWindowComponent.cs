@@ -208,7 +208,7 @@ public class AppWindowComponent : aeMonoBehaviourBase
 		{
 			return;
 		}
-		if (rect.m_type == AppMenuIconRectBase.eType.Null)
+		if (rect.m_type == AppMenuIconRectBase.eType.Rect)
 		{
 			rect.SetIconRectPosition(obj_list, ICON_LIST_OBJ.transform, Vector2.one);
 		}

@@ -1,9 +1,7 @@
 using UnityEngine;
 
 
-using GameGlobalConstant;
 
-using Error;
 
 /// ====================================================================================================
 /// <summary>
@@ -233,7 +231,7 @@ public class AppWindowEtcRequestError : aeMonoBehaviourBaseExtend
         bool hasInquiryButton = true;
         // The contact-us button is dropped only in the menu scene when inquiry is disabled; in
         // every other scene it is always shown.
-        if( Application.loadedLevel == (int)SceneDefine.eSceneID.MENU_SCENE )
+        if( Application.loadedLevel == (int)AppApplicationManager.eRoom.Title )
         {
             if( AppModuleConstHelper.GetActivateInquiry() == false )
             {
@@ -326,19 +324,19 @@ public class AppWindowEtcRequestError : aeMonoBehaviourBaseExtend
     /// <summary> お問い合わせ遷移 </summary>
     private static void FuncTransContactUs()
     {
-        if( Application.loadedLevel == (int)SceneDefine.eSceneID.MENU_SCENE )
+        if( Application.loadedLevel == (int)AppApplicationManager.eRoom.Title )
         {
             // In the menu scene, contacting support backs out of data takeover and reports a
             // download error to the title root.
-            AppRequestInfo.Instance().Add(AppMenuEtcComponent.REQUEST_NAME, "AppMenuDataTakeoverComponent", (int)AppMenuDataTakeoverComponent.eRequestID.BackMenu);
-            AppRequestInfo.Instance().Add(AppMenuEtcComponent.REQUEST_NAME, "AppMenuTitleRootComponent", (int)AppMenuTitleRootComponent.eRequestID.DownloadError);
+            AppRequestInfo.Instance().Add(AppMenuEtcComponent.REQUEST_NAME, "AppMenuDataTakeoverComponent", (int)AppMenuDataTakeoverComponent.eRequestID.HttpErrorClose);
+            AppRequestInfo.Instance().Add(AppMenuEtcComponent.REQUEST_NAME, "AppMenuTitleRootComponent", (int)AppMenuTitleRootComponent.eRequestID.ShowInquiry);
         }
         else
         {
             // Outside the menu scene, the same pair of requests carries 7 as data and then the
             // room changes to 25; these values must stay in step with the receivers.
-            AppRequestInfo.Instance().Add(AppMenuEtcComponent.REQUEST_NAME, "AppRoomEtc", (int)AppRoomEtc.eRequestID.BackMenu, 7);
-            AppRequestInfo.Instance().Add(AppMenuEtcComponent.REQUEST_NAME, "AppRoomTransAnyRoom", (int)AppRoomTransAnyRoom.eRequestID.BackRoom, 7);
+            AppRequestInfo.Instance().Add(AppMenuEtcComponent.REQUEST_NAME, "AppRoomEtc", (int)AppRoomEtc.eRequestID.SetFirstMenu, 7);
+            AppRequestInfo.Instance().Add(AppMenuEtcComponent.REQUEST_NAME, "AppRoomTransAnyRoom", (int)AppRoomTransAnyRoom.eRequestID.TransRoom, 7);
             
             GlobalMenu.AppGlobalMenu.Instance().ChangeRoom(25);
         }

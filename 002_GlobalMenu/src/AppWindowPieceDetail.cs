@@ -290,7 +290,7 @@ public class AppWindowPieceDetail : aeMonoBehaviourBaseExtend
     {
         // If a download does not reach End, its slot keeps null data, and the icons and card get a
         // null atlas object.
-        if( state != aeAssetBundleManager.eDownLoadState.End )
+        if( state != aeAssetBundleManager.eDownLoadState.Success )
         {
             return;
         }

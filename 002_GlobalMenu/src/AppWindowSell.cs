@@ -368,7 +368,7 @@ public class AppWindowSell : AppMonoBehaviourBaseMenuExtend
 		// add nothing.
 		for(int i = 0 ; i < m_unit_info.user_data_list.Length; i++)
 		{
-			if(m_unit_info.typeList[i] == AppMenuSellRootComponent.eIconType.Face)
+			if(m_unit_info.typeList[i] == AppMenuSellRootComponent.eIconType.Character)
 			{
 				AppUnitUserData pUnitData = (AppUnitUserData)m_unit_info.user_data_list[i];
 				m_sell_gold += pUnitData.GetGoldSell();
@@ -426,7 +426,7 @@ public class AppWindowSell : AppMonoBehaviourBaseMenuExtend
 			int rarity = 0;
 			int addnum = 0;
 			
-			if(m_unit_info.typeList[i] == AppMenuSellRootComponent.eIconType.Face)
+			if(m_unit_info.typeList[i] == AppMenuSellRootComponent.eIconType.Character)
 			{
 				AppUnitUserData pUnitData = (AppUnitUserData)m_unit_info.user_data_list[i];
 				rarity = pUnitData.GetMasterData().GetRarity();
@@ -442,7 +442,7 @@ public class AppWindowSell : AppMonoBehaviourBaseMenuExtend
 			// An entry needs a warning when its rarity is at least Rare, or when it has any
 			// additions. The same rule is repeated in IsNeedRarityConfirm and
 			// CreateWindowIconList, so all three must change together.
-			if(rarity >= (int)AppMasterData.eRarityType.Rare || addnum > 0)
+			if(rarity >= (int)AppDataConst.eRarity.R || addnum > 0)
 			{
 				warning_list[warning_num] = i;
 				warning_num++;
@@ -464,8 +464,8 @@ public class AppWindowSell : AppMonoBehaviourBaseMenuExtend
 		
 		string sell_message = string.Empty;
 
-		// Only Character uses message 708. Every other sell type gets 709.
-		if(m_unit_info.sellType == AppMenuSellRootComponent.eSellType.Character)
+		// Only Normal uses message 708. Every other sell type gets 709.
+		if(m_unit_info.sellType == AppMenuSellRootComponent.eSellType.Normal)
 		{
 			sell_message = AppLocalize.GetInstance().GetMsg(708);
 		}
@@ -508,7 +508,7 @@ public class AppWindowSell : AppMonoBehaviourBaseMenuExtend
 			int rarity = 0;
 			int addnum = 0;
 			
-			if(m_unit_info.typeList[i] == AppMenuSellRootComponent.eIconType.Face)
+			if(m_unit_info.typeList[i] == AppMenuSellRootComponent.eIconType.Character)
 			{
 				AppUnitUserData pUnitData = (AppUnitUserData)m_unit_info.user_data_list[i];
 				rarity = pUnitData.GetMasterData().GetRarity();
@@ -521,7 +521,7 @@ public class AppWindowSell : AppMonoBehaviourBaseMenuExtend
 				addnum = pAbilityData.GetAddNum();
 			}
 
-			if(rarity >= (int)AppMasterData.eRarityType.Rare || addnum > 0)
+			if(rarity >= (int)AppDataConst.eRarity.R || addnum > 0)
 			{
 				return true;
 			}
@@ -566,7 +566,7 @@ public class AppWindowSell : AppMonoBehaviourBaseMenuExtend
 
 		for(int i = 0 ; i < m_unit_info.user_data_list.Length ; i++)
 		{
-			if(m_unit_info.typeList[i] == AppMenuSellRootComponent.eIconType.Face)
+			if(m_unit_info.typeList[i] == AppMenuSellRootComponent.eIconType.Character)
 			{
 				AppUnitUserData pUnitData = (AppUnitUserData)m_unit_info.user_data_list[i];
 				// Only characters are checked, because abilities cannot carry set abilities.
@@ -689,7 +689,7 @@ public class AppWindowSell : AppMonoBehaviourBaseMenuExtend
 		
 		for(int i = 0 ; i < m_unit_info.user_data_list.Length ; i++)
 		{
-			if(m_unit_info.typeList[i] == AppMenuSellRootComponent.eIconType.Face)
+			if(m_unit_info.typeList[i] == AppMenuSellRootComponent.eIconType.Character)
 			{
 				AppUnitUserData p_unitdata = (AppUnitUserData)m_unit_info.user_data_list[i];
 				// The new mark is dropped locally before the request is sent, whether or not the
@@ -850,7 +850,7 @@ public class AppWindowSell : AppMonoBehaviourBaseMenuExtend
 		
 		for(int i = 0 ; i < m_unit_info.user_data_list.Length ; i++)
 		{
-			if(m_unit_info.typeList[i] == AppMenuSellRootComponent.eIconType.Face)
+			if(m_unit_info.typeList[i] == AppMenuSellRootComponent.eIconType.Character)
 			{
 				continue;
 			}
@@ -1056,7 +1056,7 @@ public class AppWindowSell : AppMonoBehaviourBaseMenuExtend
 		// INNER_RES_TO_TITLE goes straight to the title room. Any other code shows the common
 		// popup first, and its OK button also goes to the title.
 		if(info.httpInfo.httpSeq.GetErrCode() == aeHttpResult.eCode.INNER_RES_TO_TITLE.ToString()){
-			aeRoomManager.GetInstance().ChangeRoom( (int)aeRoomManager.ROOM_ID.TITLE );
+			aeRoomManager.GetInstance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_TRANS_CAUTION );
 		}else{
 			CommonErrorPopUp(info);
 		}
@@ -1070,12 +1070,12 @@ public class AppWindowSell : AppMonoBehaviourBaseMenuExtend
 	private void CommonErrorPopUpSelOK()
 	{
 		AppGlobalMenu.Instance().HideFrontFilter(eFrontFilterFlgID.Normal);
-		aeRoomManager.GetInstance().ChangeRoom( (int)aeRoomManager.ROOM_ID.TITLE );
+		aeRoomManager.GetInstance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_TRANS_CAUTION );
 	}
 	#region MENU_ICON_LIST
 	private GameObject CreateAppMenuAbilityIcon(int index)
 	{
-		GameObject obj = aeResource.Load<GameObject>((int)aeResourceManager.LOAD_CATEGORY.UI,"Prefabs/Menu/Sell/MsgBoxSellAbilityListItem",true);
+		GameObject obj = aeResource.Load<GameObject>((int)aeResource.eTag.None,"Prefabs/Menu/Sell/MsgBoxSellAbilityListItem",true);
 
 		if(obj == null)
 		{
@@ -1101,7 +1101,7 @@ public class AppWindowSell : AppMonoBehaviourBaseMenuExtend
 
 	private GameObject CreateAppMenuUnitFaceIcon(int index)
 	{
-		GameObject obj = aeResource.Load<GameObject>((int)aeResourceManager.LOAD_CATEGORY.UI, "Prefabs/Menu/Sell/MsgBoxSellCharacterListItem",true);
+		GameObject obj = aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/Sell/MsgBoxSellCharacterListItem",true);
 
 		if(obj == null)
 		{
@@ -1162,13 +1162,13 @@ public class AppWindowSell : AppMonoBehaviourBaseMenuExtend
 				int rarity = 0;
 				int addnum = 0;
 
-				if(m_unit_info.typeList[i] == AppMenuSellRootComponent.eIconType.Face)
+				if(m_unit_info.typeList[i] == AppMenuSellRootComponent.eIconType.Character)
 				{
 					AppUnitUserData pUnitData = (AppUnitUserData)m_unit_info.user_data_list[i];
 					rarity = pUnitData.GetMasterData().GetRarity();
 					addnum = pUnitData.GetAddNum();
 
-					if(rarity >= (int)AppMasterData.eRarityType.Rare || addnum > 0)
+					if(rarity >= (int)AppDataConst.eRarity.R || addnum > 0)
 					{
 						// A failed load adds a null entry. DestroyWindowIconList skips nulls.
 						icon_list.Add(this.CreateAppMenuUnitFaceIcon(i));						
@@ -1180,7 +1180,7 @@ public class AppWindowSell : AppMonoBehaviourBaseMenuExtend
 					rarity = pAbilityData.GetMasterData().GetRarity();
 					addnum = pAbilityData.GetAddNum();
 
-					if(rarity >= (int)AppMasterData.eRarityType.Rare || addnum > 0)
+					if(rarity >= (int)AppDataConst.eRarity.R || addnum > 0)
 					{
 						icon_list.Add(this.CreateAppMenuAbilityIcon(i));					
 					}
@@ -1188,7 +1188,7 @@ public class AppWindowSell : AppMonoBehaviourBaseMenuExtend
 			}
 			else if(m_window_step == eWindowStep.AbilitySetConfirm)
 			{
-				if(m_unit_info.typeList[i] == AppMenuSellRootComponent.eIconType.Face)
+				if(m_unit_info.typeList[i] == AppMenuSellRootComponent.eIconType.Character)
 				{
 					AppUnitUserData pUnitData = (AppUnitUserData)m_unit_info.user_data_list[i];
 					if(pUnitData.GetSetAbilityList().Count > 0)
@@ -1199,7 +1199,7 @@ public class AppWindowSell : AppMonoBehaviourBaseMenuExtend
 			}
 			else 
 			{		
-				if(m_unit_info.typeList[i] == AppMenuSellRootComponent.eIconType.Face)
+				if(m_unit_info.typeList[i] == AppMenuSellRootComponent.eIconType.Character)
 				{
 					icon_list.Add(this.CreateAppMenuUnitFaceIcon(i));			
 				}

@@ -37,7 +37,6 @@ AppBattleExcellentChain
 			return 0;
 		}
 
-        // Same source as the base class, so this override currently returns the same count.
-        return AppBattleObject.GetRackPhraseController().GetChainInfo().GetGoodChainCount();
+        return AppBattleObject.GetRackPhraseController().GetChainInfo().GetExcellentChainCount();
 	}
 };

@@ -263,7 +263,7 @@ public class LoginBonusIconComponent : aeMonoBehaviourBaseExtend
 
 		// ダイアモンドアイコン初期化処理.
 
-		sprite.atlas = aeResource.Load<UIAtlas>(eResourceResidentTable.eRresource_NGUI, "NGUI/UI/LogInBonus/LogInBonus");
+		sprite.atlas = aeResource.Load<UIAtlas>((int)aeResource.eTag.None, "NGUI/UI/LogInBonus/LogInBonus");
 		sprite.spriteName = "Dummy_dish";
 
 		return true;
@@ -286,7 +286,7 @@ public class LoginBonusIconComponent : aeMonoBehaviourBaseExtend
 		}
 		
 		// ゴールドアイコン初期化処理.
-		sprite.atlas = aeResource.Load<UIAtlas>(eResourceResidentTable.eRresource_NGUI, "NGUI/UI/LogInBonus/LogInBonus");
+		sprite.atlas = aeResource.Load<UIAtlas>((int)aeResource.eTag.None, "NGUI/UI/LogInBonus/LogInBonus");
 		sprite.spriteName = "Dummy_coin";
 		
 		return true;
@@ -309,7 +309,7 @@ public class LoginBonusIconComponent : aeMonoBehaviourBaseExtend
 		}
 
 		// プールEXPアイコン初期化処理.
-		sprite.atlas = aeResource.Load<UIAtlas>(eResourceResidentTable.eRresource_NGUI, "NGUI/UI/LogInBonus/LogInBonus");
+		sprite.atlas = aeResource.Load<UIAtlas>((int)aeResource.eTag.None, "NGUI/UI/LogInBonus/LogInBonus");
 		sprite.spriteName = "Dummy_Exp";
 		
 		return true;
@@ -332,7 +332,7 @@ public class LoginBonusIconComponent : aeMonoBehaviourBaseExtend
 		}
 
 		// フレンドポイントアイコン初期化処理.
-		sprite.atlas = aeResource.Load<UIAtlas>(eResourceResidentTable.eRresource_NGUI, "NGUI/UI/LogInBonus/LogInBonus");
+		sprite.atlas = aeResource.Load<UIAtlas>((int)aeResource.eTag.None, "NGUI/UI/LogInBonus/LogInBonus");
 		sprite.spriteName = "Dummy_FP";
 		
 		return true;

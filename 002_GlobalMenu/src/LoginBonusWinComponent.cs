@@ -1055,7 +1055,7 @@ public class LoginBonusWinComponent : aeMonoBehaviourBaseExtend
 	void OnEndBonusAssetsLoad(GameObject data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error)
 	{
 		// Any state other than Complete is dropped, which leaves that item's data unset.
-		if (aeAssetBundleManager.eDownLoadState.Complete != state) 
+		if (aeAssetBundleManager.eDownLoadState.Success != state) 
 		{
 			return;
 		}

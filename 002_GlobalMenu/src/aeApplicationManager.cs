@@ -8,12 +8,12 @@ public class aeApplicationManager : aeMonoBehaviourBase
     /// <summary>
     /// インスタンス.
     /// </summary>
-    private static aeApplicationManager m_instance = null;
+    protected static aeApplicationManager m_instance = null;
 
     /// <summary>
     /// 初期FPS
     /// </summary>
-    private static int DEFAULT_FRAME_RATE = 30;
+    protected static int DEFAULT_FRAME_RATE = 30;
 
     /// <summary>
     /// インスタンスを作成して返却します.
@@ -46,7 +46,15 @@ public class aeApplicationManager : aeMonoBehaviourBase
     /// <summary>
     /// 初期化.
     /// </summary>
-    protected virtual void Initialize()
+    public virtual void Initialize()
+    {
+        Prepare();
+    }
+
+    /// <summary>
+    /// 準備. Initialize から呼ばれる.
+    /// </summary>
+    protected virtual void Prepare()
     {
     }
 
@@ -58,15 +66,10 @@ public class aeApplicationManager : aeMonoBehaviourBase
         //キーのポーリング
         aeTouchManager.GetInstance().Execution();
 
-        // Touch input is polled first so button events, scene and task updates this frame see
-        // current input.
-        AppButtonEventManager.Instance().Execution();
+        // Touch input is polled first so scene and task updates this frame see current input.
+        // Button events, asset bundles, sound and HTTP are run by AppApplicationManager's Update.
         aeSceneManager.GetInstance().Execution();
         aeObjectTaskManager.GetInstance().Execution();
-        AppAssetBundleManager.GetInstance().Execution();
-
-        aeSoundManager.Execution();
-        aeHttpRequestManager.GetInstance().Execution();
     }
 
     /// <summary>

@@ -37,8 +37,17 @@ public class aeHttpRequestManager : aeBase
         return m_instance;
     }
 	
+	/// <summary>
+	/// 環境変数 GAME_SERVER_URL (末尾 "/" 付き。例 http://127.0.0.1:8080/) があればそのアドレス、
+	/// 無ければ固定のアドレスを返す。
+	/// </summary>
 	public static string GetGameServerURL()
 	{
+		string url = System.Environment.GetEnvironmentVariable( "GAME_SERVER_URL" );
+		if( ! string.IsNullOrEmpty( url ) )
+		{
+			return url;
+		}
 		return "https://api.game-server.example/";
 	}
 	

@@ -275,12 +275,12 @@ public class AppBattleRackIntegrityEffect : aeObjectTaskExtend
     {
         switch (msg)
         {
-            case eStateMsg.Enter:
+            case eStateMsg.Initialize:
                 {
                 }
                 break;
 
-            case eStateMsg.Main:
+            case eStateMsg.Execution:
                 {
                 }
                 break;
@@ -292,7 +292,7 @@ public class AppBattleRackIntegrityEffect : aeObjectTaskExtend
     {
         switch (msg)
         {
-            case eStateMsg.Enter:
+            case eStateMsg.Initialize:
                 {
                     m_rno = 0;
                     // The easing rate rises from 0 to 1 over 0.5 seconds. It drives both turning
@@ -304,7 +304,7 @@ public class AppBattleRackIntegrityEffect : aeObjectTaskExtend
                 }
                 break;
 
-            case eStateMsg.Main:
+            case eStateMsg.Execution:
                 {
                     //マルチチェイン崩れチェック
                     if (TryChainIndex())

@@ -288,7 +288,7 @@ namespace AppMenuAbilitySet
 
             if(m_abilityListCom != null)
             {
-                m_abilityListCom.Reset();
+                m_abilityListCom.Reset(true);
             }
 
             if(m_shopCom != null)
@@ -394,7 +394,7 @@ namespace AppMenuAbilitySet
                 return true;
             }
 
-            m_unitPanelObj = (GameObject)aeResource.Load<GameObject>((int)AppUserData.eDataType.Prefab, "Prefabs/Menu/" + "CharacterDetail/AbilitySet/AbilitySetUnitPanel", true);
+            m_unitPanelObj = (GameObject)aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/" + "CharacterDetail/AbilitySet/AbilitySetUnitPanel", true);
 
             if (m_unitPanelObj == null)
             {
@@ -453,7 +453,7 @@ namespace AppMenuAbilitySet
                 return true;
             }
 
-            m_dragIconObj = (GameObject)aeResource.Load<GameObject>((int)AppUserData.eDataType.Prefab, "Prefabs/Menu/" + "CharacterDetail/AbilitySet/AbilitySetListItem", true);
+            m_dragIconObj = (GameObject)aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/" + "CharacterDetail/AbilitySet/AbilitySetListItem", true);
             if(m_dragIconObj == null)
             {
                 return false;
@@ -479,7 +479,7 @@ namespace AppMenuAbilitySet
                 return true;
             }
 
-            m_abilityDetailInfoPanelObj = (GameObject)aeResource.Load<GameObject>((int)AppUserData.eDataType.Prefab, "Prefabs/Menu/" + "CharacterDetail/AbilitySet/AbilityDetailPanel", true);
+            m_abilityDetailInfoPanelObj = (GameObject)aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/" + "CharacterDetail/AbilitySet/AbilityDetailPanel", true);
 
             if(m_abilityDetailInfoPanelObj == null)
             {
@@ -645,7 +645,7 @@ namespace AppMenuAbilitySet
 
             AppMenuAbilitySetUnitPanelComponent.sSettingInfo setInfo = new AppMenuAbilitySetUnitPanelComponent.sSettingInfo();
 
-            setInfo.btnGpPri = (int)eGroupPri.AbilitySet;
+            setInfo.btnGpPri = (int)AppBtnEventGpPri.ePri.CharacterDetailAbilitySet;
             // Set-slot buttons are numbered from 50 and owned-list buttons from 100. These ranges
             // keep their IDs apart from the sort and window buttons.
             setInfo.btnPriTop = (int)eButtonID.AbilitySetList;
@@ -670,7 +670,7 @@ namespace AppMenuAbilitySet
             }
 
             AppMenuAbilitySetListInterface.sSettingInfo setInfo = new AppMenuAbilitySetListInterface.sSettingInfo();
-            setInfo.btnGpPri = (int)eGroupPri.AbilitySet;
+            setInfo.btnGpPri = (int)AppBtnEventGpPri.ePri.CharacterDetailAbilitySet;
             setInfo.btnPri = (int)eButtonID.AbilityList;
             setInfo.btnPriMax = (int)eButtonID.AbilityList;
             // The owned list is sorted by the current sort type each time the list is rebuilt.
@@ -949,24 +949,24 @@ namespace AppMenuAbilitySet
         // ボタンイベント登録
         void RegistButtonEvent()
         {
-            if (AppButtonEventManager.Instance().IsRegistGroupPri((int)eGroupPri.AbilitySet) == true)
+            if (AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.CharacterDetailAbilitySet) == true)
             {
-                AppButtonEventManager.Instance().DeleteGroup((int)eGroupPri.AbilitySet);
+                AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.CharacterDetailAbilitySet);
             }
 
-            AppButtonEventManager.Instance().CreateGroup((int)eGroupPri.AbilitySet, OnSelButton, OnLongPressButton, m_longPressTime);
+            AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.CharacterDetailAbilitySet, OnSelButton, OnLongPressButton, m_longPressTime);
 
             // 固定ボタン
             if (m_sortBtnObj != null)
             {
-                AppButtonEventManager.Instance().RegistButton((int)eGroupPri.AbilitySet, (int)eButtonID.SortButton, m_sortBtnObj);
+                AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.CharacterDetailAbilitySet, (int)eButtonID.SortButton, m_sortBtnObj);
             }
         }
 
         // ボタンイベント解除
         void DeleteButtonEvent()
         {
-            AppButtonEventManager.Instance().DeleteGroup((int)eGroupPri.AbilitySet);
+            AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.CharacterDetailAbilitySet);
         }
 
         // 戻る

@@ -244,7 +244,7 @@ namespace AppMenuChangeToAbility
 		private void	DeleteButtonEventGroup()
 		{
 			// 作成したボタンイベントを削除.
-			const int GROUP_ID = (int)AppDefine.eButtonEventGroupID.AppMenuChangeToAbility;
+			const int GROUP_ID = (int)AppBtnEventGpPri.ePri.ChangeToAbilityBase;
 			AppButtonEventManager.Instance().DeleteGroup(GROUP_ID);
 			return;
 		}

@@ -806,7 +806,7 @@ namespace AppMenuChangeToAbility
 				is_detail_ssr = true;
 			}
 			
-			AppModuleSpriteHelper.SetButtonActive(m_plusBtn.GetSprite((int)AppButtonStyleComponent.eSpriteIndexID.DISABLE).gameObject, is_plus);
+			AppModuleSpriteHelper.SetButtonActive(m_plusBtn.GetSprite(0).gameObject, is_plus);
 			if(!is_plus)
 			{
 				m_plusBtn.SetButtonModeColor(AppButtonStyleComponent.eButtonMode.Negative, false);
@@ -816,7 +816,7 @@ namespace AppMenuChangeToAbility
 				m_plusBtn.SetButtonModeColor(AppButtonStyleComponent.eButtonMode.Positive, false);
 			}
 			
-			AppModuleSpriteHelper.SetButtonActive(m_minusBtn.GetSprite((int)AppButtonStyleComponent.eSpriteIndexID.DISABLE).gameObject, is_minus);
+			AppModuleSpriteHelper.SetButtonActive(m_minusBtn.GetSprite(0).gameObject, is_minus);
 			if(!is_minus)
 			{
 				m_minusBtn.SetButtonModeColor(AppButtonStyleComponent.eButtonMode.Negative, false);
@@ -826,7 +826,7 @@ namespace AppMenuChangeToAbility
 				m_minusBtn.SetButtonModeColor(AppButtonStyleComponent.eButtonMode.Positive, false);
 			}
 			
-			AppModuleSpriteHelper.SetButtonActive(m_plusMaxBtn.GetSprite((int)AppButtonStyleComponent.eSpriteIndexID.DISABLE).gameObject, is_plus_max);
+			AppModuleSpriteHelper.SetButtonActive(m_plusMaxBtn.GetSprite(0).gameObject, is_plus_max);
 			if(!is_plus_max)
 			{
 				m_plusMaxBtn.SetButtonModeColor(AppButtonStyleComponent.eButtonMode.Negative, false);
@@ -836,7 +836,7 @@ namespace AppMenuChangeToAbility
 				m_plusMaxBtn.SetButtonModeColor(AppButtonStyleComponent.eButtonMode.Positive, false);
 			}
 			
-			AppModuleSpriteHelper.SetButtonActive(m_changeToAbilityBtn.GetSprite((int)AppButtonStyleComponent.eSpriteIndexID.DISABLE).gameObject, is_to_ability);
+			AppModuleSpriteHelper.SetButtonActive(m_changeToAbilityBtn.GetSprite(0).gameObject, is_to_ability);
 			if(!is_to_ability)
 			{
 				m_changeToAbilityBtn.SetButtonModeColor(AppButtonStyleComponent.eButtonMode.Negative, false);
@@ -846,7 +846,7 @@ namespace AppMenuChangeToAbility
 				m_changeToAbilityBtn.SetButtonModeColor(AppButtonStyleComponent.eButtonMode.Positive, false);
 			}
 			
-			AppModuleSpriteHelper.SetButtonActive(m_detailRBtn.GetSprite((int)AppButtonStyleComponent.eSpriteIndexID.DISABLE).gameObject, is_detail_r);
+			AppModuleSpriteHelper.SetButtonActive(m_detailRBtn.GetSprite(0).gameObject, is_detail_r);
 			if(!is_detail_r)
 			{
 				m_detailRBtn.SetButtonModeColor(AppButtonStyleComponent.eButtonMode.Negative, false);
@@ -856,7 +856,7 @@ namespace AppMenuChangeToAbility
 				m_detailRBtn.SetButtonModeColor(AppButtonStyleComponent.eButtonMode.Positive, false);
 			}
 			
-			AppModuleSpriteHelper.SetButtonActive(m_detailSRBtn.GetSprite((int)AppButtonStyleComponent.eSpriteIndexID.DISABLE).gameObject, is_detail_sr);
+			AppModuleSpriteHelper.SetButtonActive(m_detailSRBtn.GetSprite(0).gameObject, is_detail_sr);
 			if(!is_detail_sr)
 			{
 				m_detailSRBtn.SetButtonModeColor(AppButtonStyleComponent.eButtonMode.Negative, false);
@@ -866,7 +866,7 @@ namespace AppMenuChangeToAbility
 				m_detailSRBtn.SetButtonModeColor(AppButtonStyleComponent.eButtonMode.Positive, false);
 			}
 			
-			AppModuleSpriteHelper.SetButtonActive(m_detailSSRBtn.GetSprite((int)AppButtonStyleComponent.eSpriteIndexID.DISABLE).gameObject, is_detail_ssr);
+			AppModuleSpriteHelper.SetButtonActive(m_detailSSRBtn.GetSprite(0).gameObject, is_detail_ssr);
 			if(!is_detail_ssr)
 			{
 				m_detailSSRBtn.SetButtonModeColor(AppButtonStyleComponent.eButtonMode.Negative, false);
@@ -975,64 +975,64 @@ namespace AppMenuChangeToAbility
 		
 		void InitButtonEventGroup()
 		{
-			if(!AppButtonEventManager.Instance().IsRegistGroupPri((int)AppButtonEvent.ePriority.EVENT_LAST))
+			if(!AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.ChangeToAbilityMenu))
 			{
-				AppButtonEventManager.Instance().CreateGroup((int)AppButtonEvent.ePriority.EVENT_LAST, OnSelectButton, OnLongPressButton, 0.6f);
+				AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.ChangeToAbilityMenu, OnSelectButton, OnLongPressButton, 0.6f);
 			}
 			
 			if(m_changeToAbilityBtn != null)
 			{
-				AppButtonEventManager.Instance().RegistButton((int)AppButtonEvent.ePriority.EVENT_LAST, (int)eButtonID.ChangeToAbility, m_changeToAbilityBtn.GetGameObject());
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.ChangeToAbilityMenu, (int)eButtonID.ChangeToAbility, m_changeToAbilityBtn.GetGameObject());
 			}
 			
 			if(m_plusBtn != null)
 			{
-				AppButtonEventManager.Instance().RegistButton((int)AppButtonEvent.ePriority.EVENT_LAST, (int)eButtonID.Plus, m_plusBtn.GetGameObject());
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.ChangeToAbilityMenu, (int)eButtonID.Plus, m_plusBtn.GetGameObject());
 			}
 			
 			if(m_plusMaxBtn != null)
 			{
-				AppButtonEventManager.Instance().RegistButton((int)AppButtonEvent.ePriority.EVENT_LAST, (int)eButtonID.PlusMax, m_plusMaxBtn.GetGameObject());
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.ChangeToAbilityMenu, (int)eButtonID.PlusMax, m_plusMaxBtn.GetGameObject());
 			}
 			
 			if(m_minusBtn != null)
 			{
-				AppButtonEventManager.Instance().RegistButton((int)AppButtonEvent.ePriority.EVENT_LAST, (int)eButtonID.Minus, m_minusBtn.GetGameObject());
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.ChangeToAbilityMenu, (int)eButtonID.Minus, m_minusBtn.GetGameObject());
 			}
 			
 			if(m_iconParentObj != null)
 			{
-				AppButtonEventManager.Instance().RegistButton((int)AppButtonEvent.ePriority.EVENT_LAST, (int)eButtonID.Character, m_iconParentObj);
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.ChangeToAbilityMenu, (int)eButtonID.Character, m_iconParentObj);
 			}
 			
 			if(m_detailRBtn != null)
 			{
-				AppButtonEventManager.Instance().RegistButton((int)AppButtonEvent.ePriority.EVENT_LAST, (int)eButtonID.AbilityRDetail, m_detailRBtn.GetGameObject());
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.ChangeToAbilityMenu, (int)eButtonID.AbilityRDetail, m_detailRBtn.GetGameObject());
 			}
 			
 			if(m_detailSRBtn != null)
 			{
-				AppButtonEventManager.Instance().RegistButton((int)AppButtonEvent.ePriority.EVENT_LAST, (int)eButtonID.AbilitySRDetail, m_detailSRBtn.GetGameObject());
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.ChangeToAbilityMenu, (int)eButtonID.AbilitySRDetail, m_detailSRBtn.GetGameObject());
 			}
 			
 			if(m_detailSSRBtn != null)
 			{
-				AppButtonEventManager.Instance().RegistButton((int)AppButtonEvent.ePriority.EVENT_LAST, (int)eButtonID.AbilitySSRDetail, m_detailSSRBtn.GetGameObject());
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.ChangeToAbilityMenu, (int)eButtonID.AbilitySSRDetail, m_detailSSRBtn.GetGameObject());
 			}
 			
 			if(m_abilityIconR != null)
 			{
-				AppButtonEventManager.Instance().RegistButton((int)AppButtonEvent.ePriority.EVENT_LAST, (int)eButtonID.AbilityR, m_abilityIconR);
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.ChangeToAbilityMenu, (int)eButtonID.AbilityR, m_abilityIconR);
 			}
 			
 			if(m_abilityIconSR != null)
 			{
-				AppButtonEventManager.Instance().RegistButton((int)AppButtonEvent.ePriority.EVENT_LAST, (int)eButtonID.AbilitySR, m_abilityIconSR);
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.ChangeToAbilityMenu, (int)eButtonID.AbilitySR, m_abilityIconSR);
 			}
 			
 			if(m_abilityIconSSR != null)
 			{
-				AppButtonEventManager.Instance().RegistButton((int)AppButtonEvent.ePriority.EVENT_LAST, (int)eButtonID.AbilitySSR, m_abilityIconSSR);
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.ChangeToAbilityMenu, (int)eButtonID.AbilitySSR, m_abilityIconSSR);
 			}
 		}
 		
@@ -1050,7 +1050,7 @@ namespace AppMenuChangeToAbility
 		
 		void DeleteButtonEventGroup()
 		{
-			AppButtonEventManager.Instance().DeleteGroup((int)AppButtonEvent.ePriority.EVENT_LAST);
+			AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.ChangeToAbilityMenu);
 		}
 		
 		void OnSliderChangeValue()
@@ -1187,7 +1187,7 @@ namespace AppMenuChangeToAbility
 				
 				// Units flagged as favourite, or attached to a deck, only get an OK message and
 				// are never converted.
-				if(m_unitInfo.unitInfo.unitData.GetFavFlg() == (int)AppDefine.eFlag.ON)
+				if(m_unitInfo.unitInfo.unitData.GetFavFlg() == (int)AppDataConst.eFavFlg.Favorite)
 				{
 					AppMessageBox.ShowOK(string.Empty, AppLocalize.GetInstance().GetMsg(807), new AppMessageBox.stButton(OnSelPopUpNo, AppMessageBox.stButton.eType.OK),
 						new AppMessageBox.stBoxState("ScaleStart", true));
@@ -1247,7 +1247,7 @@ namespace AppMenuChangeToAbility
 					info.callback = new cCallbackInfo();
 					info.callback.onSelBackEnd = OnSelBackDetail;
 					
-					AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuChangeToAbilityRootComponent", (int)AppMenuChangeToAbilityRootComponent.eRequestID.CallUnitDetail, info);
+					AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuChangeToAbilityRootComponent", (int)AppMenuChangeToAbilityRootComponent.eRequestID.TransCharacterDetail, info);
 				}
 			}
 		}
@@ -1472,14 +1472,14 @@ namespace AppMenuChangeToAbility
 					// A rarity outside R, SR and SSR leaves mode at 0.
 					switch(m_request.GetAddedUserAbility().GetMasterData().GetRarity())
 					{
-						case (int)AppAbilityDataDefine.eRarity.R:
-							mode = (int)AppModuleGimmickModifyAbilityComponent.eMode.Success;
+						case (int)AppDataConst.eRarity.R:
+							mode = 1;	// AfterR
 							break;
-						case (int)AppAbilityDataDefine.eRarity.SR:
-							mode = (int)AppModuleGimmickModifyAbilityComponent.eMode.Great;
+						case (int)AppDataConst.eRarity.SR:
+							mode = 2;	// AfterSR
 							break;
-						case (int)AppAbilityDataDefine.eRarity.SSR:
-							mode = (int)AppModuleGimmickModifyAbilityComponent.eMode.GreatSuper;
+						case (int)AppDataConst.eRarity.SSR:
+							mode = 3;	// AfterSSR
 							break;
 					}
 					info.mode = mode;
@@ -1504,7 +1504,7 @@ namespace AppMenuChangeToAbility
 		{
 			if(data.httpInfo.httpSeq.GetErrCode() == aeHttpResult.eCode.INNER_RES_TO_TITLE.ToString())
 			{
-				aeRoomManager.GetInstance().ChangeRoom((int)AppRoomManager.eRoomSequence.Title);
+				aeRoomManager.GetInstance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_TITLE);
 				return true;
 			}
 			
@@ -1524,7 +1524,7 @@ namespace AppMenuChangeToAbility
 		{
 			GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Normal);
 
-			aeRoomManager.GetInstance().ChangeRoom((int)AppRoomManager.eRoomSequence.Title);
+			aeRoomManager.GetInstance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_TITLE);
 		}
 
 		/// <summary>
@@ -1570,7 +1570,7 @@ namespace AppMenuChangeToAbility
 		
 		void OnFaceIconLoadEnd<T>(T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error)
 		{
-			if(state != aeAssetBundleManager.eDownLoadState.Completed)
+			if(state != aeAssetBundleManager.eDownLoadState.Success)
 			{
 				aeDebug.Log(error);
 				

@@ -289,7 +289,7 @@ namespace AppMenuChangeToAbility
 						}
 				
 						m_rootPanelObj.SetActive( false );
-						AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuChangeToAbilityComponent", AppSkillEnhancementComponent.eRequestID.Initialize );
+						AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuChangeToAbilityComponent", (int)AppMenuChangeToAbilityComponent.eRequestID.Initialize );
 						break;
 				
 						// キャラクタ詳細へ遷移リクエスト.
@@ -512,7 +512,7 @@ namespace AppMenuChangeToAbility
 			settingInfo.iconType		= AppMenuUnitFaceIcon.eIconType.ChangeToAbility;
 			// The list finishes setting itself up through the request queue and reports back
 			// through the callbacks set here.
-			AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuCharacterListComponent", AppMenuCharacterListComponent.eRequestID.InitFirst, settingInfo );
+			AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuCharacterListComponent", (int)AppMenuCharacterListComponent.eRequestID.InitFirst, settingInfo );
 		}
 		
 		/*
@@ -542,7 +542,7 @@ namespace AppMenuChangeToAbility
 				settingInfo.initializedPrg	= this.OnInitializedMenu;
 				settingInfo.backEndPrg		= this.OnSelBackMenu;
 				settingInfo.endPrg			= this.OnSelEndMenu;
-				AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuCharacterDetailComponent", AppMenuCharacterDetailComponent.eRequestID.InitFirst, settingInfo );
+				AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuCharacterDetailComponent", (int)AppMenuCharacterDetailComponent.eRequestID.InitFirst, settingInfo );
 			}
 			
 			return	true;
@@ -577,7 +577,7 @@ namespace AppMenuChangeToAbility
 				settingInfo.initializedPrg	= this.OnInitializedMenu;
 				settingInfo.backEndPrg		= this.OnSelBackMenu;
 				settingInfo.endPrg			= this.OnSelEndMenu;
-				AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuChangeToAbilityMenuComponent", AppMenuChangeToAbilityMenuComponent.eRequestID.InitFirst, settingInfo );
+				AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuChangeToAbilityMenuComponent", (int)AppMenuChangeToAbilityMenuComponent.eRequestID.InitFirst, settingInfo );
 			}
 			
 			return	true;
@@ -656,7 +656,7 @@ namespace AppMenuChangeToAbility
 			unitInfo = new AppMenuChangeToAbilityMenuComponent.sUnitDetailInfo();
 			unitInfo.unitInfo		= data;
 
-			AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuChangeToAbilityMenuComponent", AppMenuChangeToAbilityMenuComponent.eRequestID.Exec, unitInfo );
+			AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuChangeToAbilityMenuComponent", (int)AppMenuChangeToAbilityMenuComponent.eRequestID.Initialize, unitInfo );
 
 			this.SetRno( ( int )( eStatusID.ActionChangeToAbilityMenu ) );
 		}
@@ -1026,14 +1026,14 @@ namespace AppMenuChangeToAbility
 			
 			// WaitAssetLoad holds the screen while the tutorial bundle downloads.
 			this.SetRno( ( int )eStatusID.WaitAssetLoad );
-			AppAssetBundleManager.RequestTutorial<GameObject>( AppModuleTutorial.eAssetCategory.ABILITY_TUTORIAL, this.OnLoadTutorialAssetEnd<GameObject>, false );
+			AppAssetBundleManager.RequestTutorial<GameObject>( (int)AppAssetBundleConstHelper.eAssetBundleListType.GAME_MENU_CHANGE_TO_ABILITY, this.OnLoadTutorialAssetEnd<GameObject>, false );
 		}
 		
 		private void OnLoadTutorialAssetEnd<T>( T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error )
 		{
 			// On a failed download the status stays at WaitAssetLoad and the front filter stays
 			// up.
-			if( state != aeAssetBundleManager.eDownLoadState.Succeeded ){
+			if( state != aeAssetBundleManager.eDownLoadState.Success ){
 				return;
 			}
 			

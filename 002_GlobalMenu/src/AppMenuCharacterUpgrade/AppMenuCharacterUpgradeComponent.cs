@@ -247,7 +247,7 @@ namespace AppMenuCharacterUpgrade
 		//! ボタンイベントグループ削除
 		private void DeleteButtonEventGroup()
 		{
-			AppButtonEventManager.Instance().DeleteGroup( (int)AppButtonEventManager.eButtonGroupPriority.ATTENTION );
+			AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.CharacterUpgradeBase );
 		}
 		#endregion
 

@@ -1130,7 +1130,7 @@ namespace AppMenuCharacterUpgrade {
         private void OnFaceIconLoadEnd< T >( T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error ) {
 
             // Only a load that reached End is recorded and subtracted from the counter.
-            if( aeAssetBundleManager.eDownLoadState.End != state ) {
+            if( aeAssetBundleManager.eDownLoadState.Success != state ) {
                 aeDebug.Log( error );
                 return;
             }

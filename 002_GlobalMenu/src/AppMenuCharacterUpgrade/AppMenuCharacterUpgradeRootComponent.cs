@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Model;
-using Cache;
 
 namespace AppMenuCharacterUpgrade
 {
@@ -344,18 +342,18 @@ namespace AppMenuCharacterUpgrade
 		private void InitButtonEvent()
 		{
 			// ボタンイベントリクエスト発行.
-			if( AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppButtonEventInfo.eRequest.Group1_0 ) == false ){
-				AppButtonEventManager.Instance().CreateGroup( (int)AppButtonEventInfo.eRequest.Group1_0, this.OnSelectButton, this.OnPressButton, 0.6f );
+			if( AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppBtnEventGpPri.ePri.CharacterUpgradeBase ) == false ){
+				AppButtonEventManager.Instance().CreateGroup( (int)AppBtnEventGpPri.ePri.CharacterUpgradeBase, this.OnSelectButton, this.OnPressButton, 0.6f );
 			}
 
 			if( m_sortBtnObj != null ) {
-				AppButtonEventManager.Instance().RegistButton((int)AppButtonEventInfo.eRequest.Group1_0, (int)(((eButtonID)eButtonID.SortBtn)), m_sortBtnObj.gameObject );
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.CharacterUpgradeBase, (int)(((eButtonID)eButtonID.SortBtn)), m_sortBtnObj.gameObject );
 			}
 			if( m_prevButton != null ) {
-				AppButtonEventManager.Instance().RegistButton((int)AppButtonEventInfo.eRequest.Group1_0, (int)(((eButtonID)eButtonID.NextBtn)), m_prevButton );
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.CharacterUpgradeBase, (int)(((eButtonID)eButtonID.NextBtn)), m_prevButton );
 			}
 			if( m_nextButton != null ) {
-				AppButtonEventManager.Instance().RegistButton((int)AppButtonEventInfo.eRequest.Group1_0, (int)(((eButtonID)eButtonID.PrevBtn)), m_nextButton );
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.CharacterUpgradeBase, (int)(((eButtonID)eButtonID.PrevBtn)), m_nextButton );
 			}
 		}
 
@@ -375,7 +373,7 @@ namespace AppMenuCharacterUpgrade
 			setting.cam				= m_settingInfo.cam;
 			setting.parent			= m_menuListObj;
 			setting.panelDepth		= 1;
-			setting.btnGpPri		= (int)AppButtonEventInfo.eRequest.Group1_0;
+			setting.btnGpPri		= (int)AppBtnEventGpPri.ePri.CharacterUpgradeBase;
 			setting.btnPri			= (int)eButtonID.MenuItem;
 			setting.standbyPrg		= this.OnStandbyMenu;
 			setting.initializedPrg	= this.OnInitializedMenu;
@@ -414,7 +412,7 @@ namespace AppMenuCharacterUpgrade
 		private bool InitFirstUpgradeMenu()
 		{
 			if( this.m_upgradeMenuObj == null ) {
-				m_upgradeMenuObj	= aeResource.Load<GameObject>( aeResourceTagName.eMenu2D,
+				m_upgradeMenuObj	= aeResource.Load<GameObject>( (int)aeResource.eTag.None,
 						"Prefabs/Menu/CharacterUpgrade/CharacterUpgradeMenu", true );
 				m_upgradeMenuObj.SetActive( true );
 
@@ -834,7 +832,7 @@ namespace AppMenuCharacterUpgrade
 			// it.
 			GlobalMenu.AppGlobalMenu.Instance().ShowFrontFilter(GlobalMenu.eFrontFilterFlgID.Tutorial);
 			SetRno((int)eStatusID.WaitAssetsLoad );
-			AppAssetBundleManager.RequestTutorial<GameObject>(AppAssetBundleDefine.eRequest.FttUpgrade_Load, OnLoadTutorialAssetEnd<GameObject>);
+			AppAssetBundleManager.RequestTutorial<GameObject>((int)AppAssetBundleConstHelper.eAssetBundleListType.GAME_MENU_UPGRADE, OnLoadTutorialAssetEnd<GameObject>);
 		}
 
 		/// <summary>

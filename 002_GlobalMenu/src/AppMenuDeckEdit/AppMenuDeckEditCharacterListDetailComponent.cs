@@ -247,7 +247,7 @@ namespace AppMenuDeckEdit
 			}
 			SetRno( (int)eStatusID.MenuEnd );
 			// true marks an end through selection; the back button below sends false.
-			AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuDeckEditCharacterListDetailRootComponent", (int)AppMenuDeckEditCharacterListDetailRootComponent.eRequestID.EndCharacterList, true );
+			AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuDeckEditCharacterListDetailRootComponent", (int)AppMenuDeckEditCharacterListDetailRootComponent.eRequestID.EndUnitList, true );
 
 			return;
 		}
@@ -293,7 +293,7 @@ namespace AppMenuDeckEdit
 				m_rootMenuPanelObj.SetActive(false);
 			}
 			SetRno( (int)eStatusID.MenuEnd );
-			AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuDeckEditCharacterListDetailRootComponent", (int)AppMenuDeckEditCharacterListDetailRootComponent.eRequestID.EndCharacterList, false );
+			AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuDeckEditCharacterListDetailRootComponent", (int)AppMenuDeckEditCharacterListDetailRootComponent.eRequestID.EndUnitList, false );
 
 			return;
 		}

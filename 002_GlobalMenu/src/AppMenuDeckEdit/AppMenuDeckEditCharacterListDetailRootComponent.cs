@@ -235,7 +235,7 @@ namespace AppMenuDeckEdit
 			AppRequestInfoFactory.stRequestInfo stRequestInfo = default(AppRequestInfoFactory.stRequestInfo);
 			// Drains every request queued under this component's name in one frame, so several
 			// requests posted in a single frame are all handled in order.
-			while (AppRequestInfo.Instance().Get("AppMenuDeckEditCharacterListDetailRootComponent", out stRequestInfo))
+			while (AppRequestInfo.Instance().Get("AppMenuDeckEditCharacterListDetailRootComponent", ref stRequestInfo))
 			{
 				AppMenuDeckEditCharacterListDetailRootComponent.eRequestID req_id = (AppMenuDeckEditCharacterListDetailRootComponent.eRequestID)stRequestInfo.detail.req_id;
 				// Before initialization only InitFirst (in Invalid) and Initialize (in Standby or
@@ -390,7 +390,7 @@ namespace AppMenuDeckEdit
 				sSetInfo.endPrg = new AppMonoBehaviourBaseMenuBaseExtend.OnSelectEnd(this.OnSelEndMenu);
 				// Request 0 hands the list component its setup. Its callbacks advance this screen:
 				// OnStandbyMenu sets Standby, and OnInitializedMenu sets Action.
-				AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditCharacterListComponent", 0u, sSetInfo);
+				AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditCharacterListComponent", 0, sSetInfo);
 			}
 			return true;
 		}
@@ -514,7 +514,7 @@ namespace AppMenuDeckEdit
 				sSelDeckInfo.SelDeckIndex = this.m_deckEditInfo.selDeckIndex;
 				sSelDeckInfo.SelDeckSeq = this.m_deckEditInfo.selDeckSeq;
 			}
-			AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditCharacterListComponent", 1u, sSelDeckInfo);
+			AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditCharacterListComponent", 1, sSelDeckInfo);
 		}
 
 		private void SetDeckMemberFilter(int deck_seq, bool flag)
@@ -620,33 +620,33 @@ namespace AppMenuDeckEdit
 
 		private void InitButtonEvent()
 		{
-			if (!AppButtonEventManager.Instance().IsRegistGroupPri(142u))
+			if (!AppButtonEventManager.Instance().IsRegistGroupPri(142))
 			{
 				// The group is created only once. Priority 142 is also passed to the character
 				// list as btnGpPri, so taps and long presses on its face icons reach
 				// OnSelectButton and OnLongPressButton.
-				AppButtonEventManager.Instance().CreateGroup(142u, new AppButtonEvent.OnSelect(this.OnSelectButton), new AppButtonEvent.OnLongPress(this.OnLongPressButton), 0.6f);
+				AppButtonEventManager.Instance().CreateGroup(142, new AppButtonEvent.OnSelect(this.OnSelectButton), new AppButtonEvent.OnLongPress(this.OnLongPressButton), 0.6f);
 			}
 			if (this.m_sortBtnCom != null)
 			{
 				// Button ids 0 to 4 match the first five eButtonID values.
-				AppButtonEventManager.Instance().RegistButton(142u, 0, this.m_sortBtnCom.gameObject);
+				AppButtonEventManager.Instance().RegistButton(142, 0, this.m_sortBtnCom.gameObject);
 			}
 			if (this.m_decideBtnObj != null)
 			{
-				AppButtonEventManager.Instance().RegistButton(142u, 1, this.m_decideBtnObj);
+				AppButtonEventManager.Instance().RegistButton(142, 1, this.m_decideBtnObj);
 			}
 			if (this.m_clearBtnObj != null)
 			{
-				AppButtonEventManager.Instance().RegistButton(142u, 2, this.m_clearBtnObj);
+				AppButtonEventManager.Instance().RegistButton(142, 2, this.m_clearBtnObj);
 			}
 			if (this.m_prevButton != null)
 			{
-				AppButtonEventManager.Instance().RegistButton(142u, 3, this.m_prevButton);
+				AppButtonEventManager.Instance().RegistButton(142, 3, this.m_prevButton);
 			}
 			if (this.m_nextButton != null)
 			{
-				AppButtonEventManager.Instance().RegistButton(142u, 4, this.m_nextButton);
+				AppButtonEventManager.Instance().RegistButton(142, 4, this.m_nextButton);
 			}
 		}
 
@@ -704,7 +704,7 @@ namespace AppMenuDeckEdit
 				cCallbackInfo.onSelBackEnd = new AppMonoBehaviourBaseMenuBaseExtend.OnSelectBackEnd(this.OnSelBackMenu);
 				sSetInfo.detailInfo = sDetailInfo;
 				sSetInfo.callbackInfo = cCallbackInfo;
-				AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditRootComponent", 5u, sSetInfo);
+				AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditRootComponent", 5, sSetInfo);
 			}
 		}
 
@@ -729,7 +729,7 @@ namespace AppMenuDeckEdit
 							return;
 						}
 					}
-					AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditCharacterListDetailComponent", 2u, true);
+					AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditCharacterListDetailComponent", 2, true);
 					return;
 				}
 				return;
@@ -827,7 +827,7 @@ namespace AppMenuDeckEdit
 							aeSoundManager.GetSE().Play(aeSoundFileName.eList.SeOk);
 							this.m_deckEditInfo.deckUnitList[num] = this.m_deckEditInfo.deckUnitList[this.m_deckEditInfo.selDeckSeq];
 							this.m_deckEditInfo.deckUnitList[this.m_deckEditInfo.selDeckSeq] = component.GetUnitInfo().unitData.GetUserUnitId();
-							AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditCharacterListDetailComponent", 2u, true);
+							AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditCharacterListDetailComponent", 2, true);
 						}
 						else
 						{
@@ -840,7 +840,7 @@ namespace AppMenuDeckEdit
 					{
 						aeSoundManager.GetSE().Play(aeSoundFileName.eList.SeOk);
 						this.m_deckEditInfo.deckUnitList[this.m_deckEditInfo.selDeckSeq] = component.GetUnitInfo().unitData.GetUserUnitId();
-						AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditCharacterListDetailComponent", 2u, true);
+						AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditCharacterListDetailComponent", 2, true);
 					}
 				}
 				return;
@@ -946,11 +946,11 @@ namespace AppMenuDeckEdit
 			if ((bool)info)
 			{
 				// The struct is copied, but deckUnitList inside it still refers to the same array.
-				AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditRootComponent", 3u, this.m_deckEditInfo);
+				AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditRootComponent", 3, this.m_deckEditInfo);
 			}
 			else
 			{
-				AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditRootComponent", 4u, this.m_deckEditInfo);
+				AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditRootComponent", 4, this.m_deckEditInfo);
 			}
 		}
 

@@ -521,9 +521,9 @@ namespace AppMenuDeckEdit
             {
                 DECK_ITEM_LIST[i].DeleteButtonEvent(i);
             }
-            // The unit-select group is removed, but the DeckBackMenu group is kept, so the check
+            // The unit-select group is removed, but the DeckEditBase group is kept, so the check
             // in InitButtonEvent skips creating it again.
-            AppButtonEventManager.Instance().DeleteGroup((int)(AppButtonEvent.eGroupID.DeckCharaSelect));
+            AppButtonEventManager.Instance().DeleteGroup((int)(AppBtnEventGpPri.ePri.DeckEditUnit));
 
             m_settingInfo.Clear();
 
@@ -692,7 +692,7 @@ namespace AppMenuDeckEdit
                             // it calls OnEndDeckMenu back with the end type given here.
                             SetRno(8, 0, 0);
                             AppRequestInfo.Instance().Add(REQUEST_NAME, typeof(AppMenuDeckEditCharacterListDetailComponent).Name, 
-                                (int)AppMenuDeckEditCharacterListDetailComponent.eRequestID.End, eEndType.BackButton);
+                                (int)AppMenuDeckEditCharacterListDetailComponent.eRequestID.EndMenu, eEndType.BackButton);
                         } break;
                     case eRequestID.EndMenu:            // メニュー終了.
                         {
@@ -742,7 +742,7 @@ namespace AppMenuDeckEdit
                             // end type, so end_prg can tell the two apart.
                             SetRno(8, 0, 0);
                             AppRequestInfo.Instance().Add(REQUEST_NAME, typeof(AppMenuDeckEditCharacterListDetailComponent).Name, 
-                                (int)AppMenuDeckEditCharacterListDetailComponent.eRequestID.End, eEndType.GlobalMenu);
+                                (int)AppMenuDeckEditCharacterListDetailComponent.eRequestID.EndMenu, eEndType.GlobalMenu);
                         } break;
                 }
             }
@@ -969,7 +969,7 @@ namespace AppMenuDeckEdit
             // The list component is initialized through the request queue, and its standby arrives
             // later through OnStandbyFunction. OnEndDeckMenu is the path back when editing ends.
             AppRequestInfo.Instance().Add(REQUEST_NAME, typeof(AppMenuDeckEditCharacterListDetailComponent).Name, 
-                (int)AppMenuDeckEditCharacterListDetailComponent.eRequestID.TransInitFirst, info);
+                (int)AppMenuDeckEditCharacterListDetailComponent.eRequestID.InitFirst, info);
         }
 
         /// <summary>
@@ -978,43 +978,43 @@ namespace AppMenuDeckEdit
         void InitButtonEvent()
         {
             // ボタングループ登録.
-            if (AppButtonEventManager.Instance().IsRegistGroupPri((int)AppButtonEvent.eGroupID.DeckBackMenu) == false)
+            if (AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.DeckEditBase) == false)
             {
                 // Group creation is skipped if the group already exists, so entering the screen
                 // again does not register the handlers twice. The value 0.6f is passed to both
                 // groups unchanged.
-                AppButtonEventManager.Instance().CreateGroup((int)AppButtonEvent.eGroupID.DeckBackMenu,
+                AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.DeckEditBase,
                     OnSelectButton, null, 0.6f);
             }
-            if (AppButtonEventManager.Instance().IsRegistGroupPri((int)AppButtonEvent.eGroupID.DeckCharaSelect) == false)
+            if (AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.DeckEditUnit) == false)
             {
-                AppButtonEventManager.Instance().CreateGroup((int)AppButtonEvent.eGroupID.DeckCharaSelect,
+                AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.DeckEditUnit,
                     OnSelectUnitButton, OnLongPressButton, 0.6f);
             }
 
             if (SWITCH_BUTTON != null)
             {
-                AppButtonEventManager.Instance().RegistButton((int)AppButtonEvent.eGroupID.DeckBackMenu,
+                AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.DeckEditBase,
                     (int)eButtonID.Switch, SWITCH_BUTTON);
             }
             if (ALL_SEL_BUTTON != null)
             {
-                AppButtonEventManager.Instance().RegistButton((int)AppButtonEvent.eGroupID.DeckBackMenu,
+                AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.DeckEditBase,
                     (int)eButtonID.AllSel, ALL_SEL_BUTTON);
             }
             if (DECK_AUTO_BUTTON != null)
             {
-                AppButtonEventManager.Instance().RegistButton((int)AppButtonEvent.eGroupID.DeckBackMenu,
+                AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.DeckEditBase,
                     (int)eButtonID.DeckSuggestion, DECK_AUTO_BUTTON);
             }
             if (LEFT_ARROW != null)
             {
-                AppButtonEventManager.Instance().RegistButton((int)AppButtonEvent.eGroupID.DeckBackMenu,
+                AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.DeckEditBase,
                     (int)eButtonID.LeftArrow, LEFT_ARROW);
             }
             if (RIGHT_ARROW != null)
             {
-                AppButtonEventManager.Instance().RegistButton((int)AppButtonEvent.eGroupID.DeckBackMenu,
+                AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.DeckEditBase,
                     (int)eButtonID.RightArrow, RIGHT_ARROW);
             }
 
@@ -1796,7 +1796,7 @@ namespace AppMenuDeckEdit
             // it until Release deletes it.
             if (m_window_obj == null)
             {
-                m_window_obj = aeResource.Load<GameObject>((int)(aeObject.eResourceDynamicID.Menu), "Prefabs/Menu/DeckEdit/DeckSuggestionWindow", true);
+                m_window_obj = aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/DeckEdit/DeckSuggestionWindow", true);
                 if (m_window_obj == null) { return; }
                 m_window_com = aeGameObject.GetComponent<AppMenuDeckSuggestionWindowComponent>(m_window_obj);
                 if (m_window_com == null) { return; }
@@ -1923,11 +1923,11 @@ namespace AppMenuDeckEdit
 
             switch(type)
             {
-                case AppMenuDeckSuggestionWindowComponent.eButtonType.Attr_Chikara: { ret = (int)AppDefine.AttrType.CHIKARA; } break;
-                case AppMenuDeckSuggestionWindowComponent.eButtonType.Attr_Waza:    { ret = (int)AppDefine.AttrType.WAZA; } break;
-                case AppMenuDeckSuggestionWindowComponent.eButtonType.Attr_Kokoro:  { ret = (int)AppDefine.AttrType.KOKORO; } break;
-                case AppMenuDeckSuggestionWindowComponent.eButtonType.Attr_Seito:   { ret = (int)AppDefine.AttrType.WEAPON_SEITO; } break;
-                case AppMenuDeckSuggestionWindowComponent.eButtonType.Attr_Dokuso:  { ret = (int)AppDefine.AttrType.WEAPON_DOKUSO; } break;
+                case AppMenuDeckSuggestionWindowComponent.eButtonType.Attr_Chikara: { ret = (int)AppDataConst.ePersonAttr.Chikara; } break;
+                case AppMenuDeckSuggestionWindowComponent.eButtonType.Attr_Waza:    { ret = (int)AppDataConst.ePersonAttr.Waza; } break;
+                case AppMenuDeckSuggestionWindowComponent.eButtonType.Attr_Kokoro:  { ret = (int)AppDataConst.ePersonAttr.Kokoro; } break;
+                case AppMenuDeckSuggestionWindowComponent.eButtonType.Attr_Seito:   { ret = (int)AppDataConst.ePersonAttr.Seito; } break;
+                case AppMenuDeckSuggestionWindowComponent.eButtonType.Attr_Dokuso:  { ret = (int)AppDataConst.ePersonAttr.Dokuso; } break;
             }
 
             return ret;
@@ -1942,7 +1942,7 @@ namespace AppMenuDeckEdit
             // The state is WaitAssetsLoad (2) while the tutorial bundle downloads.
             SetRno(2, 0, 0);
             AppAssetBundleManager.RequestTutorial<GameObject>(
-                (int)AppModuleTutorialCommon.eTutorialID.COMMON,
+                (int)AppAssetBundleConstHelper.eAssetBundleListType.GAME_MENU_DECK_EDIT,
                 OnLoadTutorialAssetEnd<GameObject>,
                 false
                 );
@@ -1955,12 +1955,12 @@ namespace AppMenuDeckEdit
         {
             // A failed tutorial download returns before Show is called, so the tutorial is not
             // shown and the screen stays in WaitAssetsLoad.
-            if (state != aeAssetBundleManager.eDownLoadState.Done) { return; }
+            if (state != aeAssetBundleManager.eDownLoadState.Success) { return; }
             GameObject obj = data as GameObject;
             UIAtlas[] ATLAS = aeGameObject.GetComponent<AppModuleTutorialAtlas>(obj).ATLAS;
-            GlobalMenu.AppModuleTutorial.Show(
+            AppModuleTutorial.Show(
                     ATLAS,
-                    new AppModuleTutorial.stTutorialState(AppModuleTutorial.stTutorialState.eViewType.Page, AppModuleTutorial.stTutorialState.eStart.ScaleStart.ToString()),
+                    new AppModuleTutorial.stTutorialState(AppModuleTutorial.stTutorialState.eViewType.Page, AppModuleTutorial.stTutorialState.WINDOW_APPEAR),
                     OnTutorialEnd);
 
             // init_prg is called when the tutorial appears, not when it closes.
@@ -2048,7 +2048,7 @@ namespace AppMenuDeckEdit
         void OnFaceIconLoadEnd<T>(T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error)
         {
             // エラー.
-            if (state != aeAssetBundleManager.eDownLoadState.Done)
+            if (state != aeAssetBundleManager.eDownLoadState.Success)
             {
                 // A failed download is logged and does not subtract from the counter.
                 aeDebug.Log(error);
@@ -2169,7 +2169,7 @@ namespace AppMenuDeckEdit
         void OnDeckLoadEnd<T>(T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error)
         {
             // エラー.
-            if (state != aeAssetBundleManager.eDownLoadState.Done)
+            if (state != aeAssetBundleManager.eDownLoadState.Success)
             {
                 aeDebug.Log(error);
                 return;

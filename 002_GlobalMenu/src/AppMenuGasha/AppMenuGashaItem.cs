@@ -126,7 +126,7 @@ public class AppMenuGashaItem : aeMonoBehaviourBaseExtend
 		}
 
 		// Unlike ItemMove, the refresh is skipped when the asset lacks a gasha component.
-		AppModuleGashaComponent com = m_settingInfo.gashaInfo.assetInfo.data.GetComponent<AppModuleGashaComponent>();
+		AppModuleGashaComponent com = ((GameObject)m_settingInfo.gashaInfo.assetInfo.data).GetComponent<AppModuleGashaComponent>();
 		if(com == null){
 			return;
 		}
@@ -217,7 +217,7 @@ public class AppMenuGashaItem : aeMonoBehaviourBaseExtend
 		// before.
 		if(m_settingInfo.gashaInfo.gashaData != null){
 			
-			AppModuleGashaComponent com = m_settingInfo.gashaInfo.assetInfo.data.GetComponent<AppModuleGashaComponent>();
+			AppModuleGashaComponent com = ((GameObject)m_settingInfo.gashaInfo.assetInfo.data).GetComponent<AppModuleGashaComponent>();
 			if(com == null){
 				return false;
 			}

@@ -1,7 +1,6 @@
 using System;
 using GlobalMenu;
 using System.Collections.Generic;
-using aeGeometry;
 using UnityEngine;
 
 namespace AppMenuGasha
@@ -643,25 +642,25 @@ namespace AppMenuGasha
 		 */
 		public void InitButtonEvent()
 		{
-			if (!AppButtonEventManager.Instance().IsRegistGroupPri((int)cBaseButtonGroup.eBaseGroupList.MapSelectUiGroupId))
+			if (!AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.GashaBase))
 			{
-				AppButtonEventManager.Instance().CreateGroup((int)cBaseButtonGroup.eBaseGroupList.MapSelectUiGroupId, this.OnSelectButton, null, 0.6f);
+				AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.GashaBase, this.OnSelectButton, null, 0.6f);
 			}
 			TAB_GROUP.InitializeButtonEventGroup ();
 
 			if( PURCHASE_DIAMOND_BUTTON != null )
 			{
-				AppButtonEventManager.Instance().RegistButton((int)cBaseButtonGroup.eBaseGroupList.MapSelectUiGroupId, (int)eButtonID.PurchaseDiamondButton, PURCHASE_DIAMOND_BUTTON);
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.GashaBase, (int)eButtonID.PurchaseDiamondButton, PURCHASE_DIAMOND_BUTTON);
 			}
 
 			if( BUSINESS_BUTTON != null )
 			{
-				AppButtonEventManager.Instance().RegistButton((int)cBaseButtonGroup.eBaseGroupList.MapSelectUiGroupId, (int)eButtonID.Business, BUSINESS_BUTTON);
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.GashaBase, (int)eButtonID.Business, BUSINESS_BUTTON);
 			}
 
 			if( BUSINESS_CLOSE_BUTTON != null )
 			{
-				AppButtonEventManager.Instance().RegistButton((int)cBaseButtonGroup.eBaseGroupList.MapSelectUiGroupId, (int)eButtonID.BusinessClose, BUSINESS_CLOSE_BUTTON);
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.GashaBase, (int)eButtonID.BusinessClose, BUSINESS_CLOSE_BUTTON);
 			}
 
 			for (int num = 0; num < CHARACTER_GASHA_ITEM.Length; num++)
@@ -669,12 +668,12 @@ namespace AppMenuGasha
 				// Each item registers its button ids in a block of 7. Character items start at 500
 				// and ability items at 100. With more than 57 ability items, the ability ids would
 				// run into the character range.
-				CHARACTER_GASHA_ITEM[num].RegistButton((int)cBaseButtonGroup.eBaseGroupList.MapSelectUiGroupId, (int)eButtonID.Character + (num * 7));
+				CHARACTER_GASHA_ITEM[num].RegistButton((int)AppBtnEventGpPri.ePri.GashaBase, (int)eButtonID.Character + (num * 7));
 			}
 
 			for (int num = 0; num < ABILITY_GASHA_ITEM.Length; num++)
 			{
-				ABILITY_GASHA_ITEM[num].RegistButton((int)cBaseButtonGroup.eBaseGroupList.MapSelectUiGroupId, (int)eButtonID.Ability + (num * 7));
+				ABILITY_GASHA_ITEM[num].RegistButton((int)AppBtnEventGpPri.ePri.GashaBase, (int)eButtonID.Ability + (num * 7));
 			}
 		}
 		
@@ -683,7 +682,7 @@ namespace AppMenuGasha
 		 */
 		public void DeleteButtonEventGroup()
 		{
-			AppButtonEventManager.Instance().DeleteGroup((int)cBaseButtonGroup.eBaseGroupList.MapSelectUiGroupId);
+			AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.GashaBase);
 
 			TAB_GROUP.DeleteButtonEventGroup ();
 		}
@@ -724,7 +723,7 @@ namespace AppMenuGasha
 				AppModuleGimmickGashaComponent.stUnitGashaInfo unitData = new AppModuleGimmickGashaComponent.stUnitGashaInfo();
 				// The tutorial family plays the tutorial reveal. Every other family plays the
 				// normal one.
-				unitData.mode = m_selGashaInfo.catFamily == (int)AppDataConst.eGashaCatFamily.Tutorial ? (int)AppDataConst.eGashaType.Tutorial : (int)AppDataConst.eGashaType.Normal;
+				unitData.mode = m_selGashaInfo.catFamily == (int)AppDataConst.eGasha_Type.Tutorial ? (int)AppDataConst.eGasha_Type.Tutorial : (int)AppDataConst.eGasha_Type.General;
 				unitData.list = new AppModuleGimmickGashaComponent.stUnitInfo[m_gashaItemInfo.itemCount];
 				for (int cnt = 0; cnt < unitData.list.Length; cnt++)
 				{
@@ -742,7 +741,7 @@ namespace AppMenuGasha
 			case AppDataConst.eGashaCatGainitem.Ability:
 				//演出準備
 				AppModuleGimmickGashaComponent.stAbilityGashaInfo abilityData = new AppModuleGimmickGashaComponent.stAbilityGashaInfo();
-				abilityData.mode = m_selGashaInfo.catFamily == (int)AppDataConst.eGashaCatFamily.Tutorial ? (int)AppDataConst.eGashaType.Tutorial : (int)AppDataConst.eGashaType.Normal;
+				abilityData.mode = m_selGashaInfo.catFamily == (int)AppDataConst.eGasha_Type.Tutorial ? (int)AppDataConst.eGasha_Type.Tutorial : (int)AppDataConst.eGasha_Type.General;
 				abilityData.list = new AppModuleGimmickGashaComponent.stAbilityInfo[m_gashaItemInfo.itemCount];
 				for (int cnt = 0; cnt < abilityData.list.Length; cnt++)
 				{
@@ -992,7 +991,7 @@ namespace AppMenuGasha
 					   m_selGashaInfo.gashaShiftRateData[0].GetShiftRateUrl() != string.Empty)
 					{
 						string tmpUrl = m_selGashaInfo.gashaShiftRateData[0].GetShiftRateUrl();
-						if(m_selGashaInfo.gashaData[0].GetGashaCatClass() == (int)AppDataConst.eGashaCatClass.Free)
+						if(m_selGashaInfo.gashaData[0].GetGashaCatClass() == (int)AppDataConst.eGashaCatClass.Stepup)
 						{
 							// Free draws get the current step count appended, using '&' when the
 							// URL already has a query and '?' when it does not.
@@ -1007,7 +1006,7 @@ namespace AppMenuGasha
 					   m_selGashaInfo.gashaShiftRateData[0].GetShiftRateUrl2() != string.Empty)
 					{
 						string tmpUrl = m_selGashaInfo.gashaShiftRateData[0].GetShiftRateUrl2();
-						if(m_selGashaInfo.gashaData[0].GetGashaCatClass() == (int)AppDataConst.eGashaCatClass.Free)
+						if(m_selGashaInfo.gashaData[0].GetGashaCatClass() == (int)AppDataConst.eGashaCatClass.Stepup)
 						{
 							string div = tmpUrl.IndexOf("?") == -1 ? "?step=" : "&step=";
 							tmpUrl = tmpUrl + div + m_selGashaInfo.stepCount[0].ToString();
@@ -1018,7 +1017,7 @@ namespace AppMenuGasha
 					   m_selGashaInfo.gashaShiftRateData[0].GetShiftRateUrl() != string.Empty)
 					{
 						string tmpUrl = m_selGashaInfo.gashaShiftRateData[0].GetShiftRateUrl();
-						if(m_selGashaInfo.gashaData[0].GetGashaCatClass() == (int)AppDataConst.eGashaCatClass.Free)
+						if(m_selGashaInfo.gashaData[0].GetGashaCatClass() == (int)AppDataConst.eGashaCatClass.Stepup)
 						{
 							string div = tmpUrl.IndexOf("?") == -1 ? "?step=" : "&step=";
 							tmpUrl = tmpUrl + div + m_selGashaInfo.stepCount[0].ToString();
@@ -2141,7 +2140,7 @@ namespace AppMenuGasha
 			// handling.
 			if( data.httpInfo.httpSeq.GetErrCode() == aeHttpResult.eCode.INNER_RES_TO_TITLE.ToString() )
 			{
-				aeRoomManager.GetInstance().ChangeRoom( (int)AppDefine.eRoomID.Title_ID );
+				aeRoomManager.GetInstance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_TITLE );
 				return true;
 			}
 			return false;
@@ -2164,7 +2163,7 @@ namespace AppMenuGasha
 			GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Http);
 			
 			//タイトルに戻す
-			aeRoomManager.GetInstance().ChangeRoom( (int)AppDefine.eRoomID.Title_ID );
+			aeRoomManager.GetInstance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_TITLE );
 		}
 		//リセット処理の通知(毎回共有の奴使ってるからローカル関数生成)
 		void NormalProcessing()
@@ -2232,7 +2231,7 @@ namespace AppMenuGasha
 		{
 			// A failed download returns without calling Sub. The counter then never reaches zero
 			// and OnEndAssetsLoad is never called for this batch.
-			if (state != aeAssetBundleManager.eDownLoadState.END)
+			if (state != aeAssetBundleManager.eDownLoadState.Success)
 			{
 				aeDebug.Log(error);
 				return;
@@ -2376,7 +2375,7 @@ namespace AppMenuGasha
 		//アセットロード終了
 		private void OnGashaItemAssetsLoadEnd<T>( T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error )
 		{
-			if (state != aeAssetBundleManager.eDownLoadState.END)
+			if (state != aeAssetBundleManager.eDownLoadState.Success)
 			{
 				aeDebug.Log(error);
 				return;
@@ -2467,7 +2466,7 @@ namespace AppMenuGasha
 		//アセットロードが終わった時の通知
 		private void OnLoadTutorialAssetEnd<T>( T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error )
 		{
-			if (state != aeAssetBundleManager.eDownLoadState.END)
+			if (state != aeAssetBundleManager.eDownLoadState.Success)
 			{
 				return;
 			}
@@ -2486,7 +2485,7 @@ namespace AppMenuGasha
 		//ガシャを確認して、回すかどうかを確認
 		private void OnSelPlayGashaYes()
 		{
-			if(m_selGashaInfo.catFamily == (int)AppDataConst.eGashaCatFamily.Tutorial)
+			if(m_selGashaInfo.catFamily == (int)AppDataConst.eGasha_Type.Tutorial)
 			{
 				// The tutorial family first checks whether virtual money may be used.
 				if (!AppShopInBusinessFlow.Instance().IsUseVirtualMoney())
@@ -2549,8 +2548,8 @@ namespace AppMenuGasha
 			SetRno((int)eStatusID.ActionBase);
 			// Queues a room transition request, then changes to the lobby. Both run from
 			// OnGashaListReset, which NormalProcessing also reaches.
-			AppRequestInfo.Instance().Add( "AppGlobalMenu", "AppRoomTransAnyRoom", (int)AppGlobalMenu.eRequestID.Room_AnyRoom, 5 );
-			aeRoomManager.GetInstance().ChangeRoom( (int)AppDefine.eRoomID.Lobby_ID );
+			AppRequestInfo.Instance().Add( "AppGlobalMenu", "AppRoomTransAnyRoom", (int)AppRoomTransAnyRoom.eRequestID.TransRoom, 5 );
+			aeRoomManager.GetInstance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_MY_PAGE );
 		}
 		
 		//ガシャが終わってないかをチェック

@@ -1,4 +1,3 @@
-using GlobalDefine;
 using UnityEngine;
 
 

@@ -429,26 +429,26 @@ namespace AppMenuLimitBreak
 		// ボタンイベントの登録
 		private void InitButtonEventGroup()
 		{
-			if( !AppButtonEventManager.Instance().IsRegistGroupPri( (int)eButtonGroupID.DEFAULT ) )
+			if( !AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppBtnEventGpPri.ePri.LimitBreakMenu ) )
 			{
 				// The group is created only once. Later calls reuse it and only register buttons.
 				// The 0.6f argument is passed as the long-press setting.
-				AppButtonEventManager.Instance().CreateGroup( (int)eButtonGroupID.DEFAULT, OnSelectButton, OnLongPressButton, 0.6f );
+				AppButtonEventManager.Instance().CreateGroup( (int)AppBtnEventGpPri.ePri.LimitBreakMenu, OnSelectButton, OnLongPressButton, 0.6f );
 			}
 			
 			if( m_limitBreakBtn != null )
 			{
-				AppButtonEventManager.Instance().RegistButton( (int)eButtonGroupID.DEFAULT, (int)eButtonID.LimitBreak, m_limitBreakBtn );
+				AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.LimitBreakMenu, (int)eButtonID.LimitBreak, m_limitBreakBtn );
 			}
 			if( m_iconParentObj != null )
 			{
-				AppButtonEventManager.Instance().RegistButton( (int)eButtonGroupID.DEFAULT, (int)eButtonID.Character, m_iconParentObj );
+				AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.LimitBreakMenu, (int)eButtonID.Character, m_iconParentObj );
 			}
 		}
 		
 		private void DeleteButtonEventGroup()
 		{
-			AppButtonEventManager.Instance().DeleteGroup( (int)eButtonGroupID.DEFAULT );
+			AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.LimitBreakMenu );
 		}
 		
 		private void OnSelectButton( GameObject button )
@@ -757,7 +757,7 @@ namespace AppMenuLimitBreak
 			// タイトルに戻る処理
 			if( data.httpInfo.httpSeq.GetErrCode() == aeHttpResult.eCode.INNER_RES_TO_TITLE.ToString() )
 			{
-				aeRoomManager.GetInstance().ChangeRoom( (int)aeRoomManager.eRoomID.Title );
+				aeRoomManager.GetInstance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_TRANS_CAUTION );
 				return true;
 			}
 			
@@ -779,7 +779,7 @@ namespace AppMenuLimitBreak
 		{
 			GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter( GlobalMenu.eFrontFilterFlgID.Normal );
 			
-			aeRoomManager.GetInstance().ChangeRoom( (int)aeRoomManager.eRoomID.Title );
+			aeRoomManager.GetInstance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_TRANS_CAUTION );
 		}
 	
 		private void RequestAssets()
@@ -807,7 +807,7 @@ namespace AppMenuLimitBreak
 		
 		private void OnIconLoadEnd<T>( T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error )
 		{
-			if( state != aeAssetBundleManager.eDownLoadState.Complete )
+			if( state != aeAssetBundleManager.eDownLoadState.Success )
 			{
 				aeDebug.Log( error );
 				

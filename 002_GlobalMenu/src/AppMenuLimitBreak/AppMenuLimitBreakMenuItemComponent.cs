@@ -70,7 +70,7 @@ namespace AppMenuLimitBreak
                 // アイコングラフィックセット
                 m_iconObj.SetActive(true);
                 // Atlas is set before spriteName so the name is looked up in the item's own atlas.
-                sprite_extend.atlas = aeResource.Load<UIAtlas>(aeResource.PresetFlag.System, AppModuleItemHelper.GetAtlasName(m_settingInfo.itemMasterData));
+                sprite_extend.atlas = aeResource.Load<UIAtlas>((int)aeResource.eTag.UIAtlas, AppModuleItemHelper.GetAtlasName(m_settingInfo.itemMasterData));
                 sprite_extend.spriteName = AppModuleItemHelper.GetSpriteName(m_settingInfo.itemMasterData);
             }
             return true;

@@ -646,7 +646,7 @@ namespace AppMenuLimitBreak
 		/// </summary>
 		private void InitItemList()
 		{
-			m_itemListObj = aeResource.Load<GameObject>((int)aeFileListID.PrefabsId,
+			m_itemListObj = aeResource.Load<GameObject>((int)aeResource.eTag.None,
 				"Prefabs/Menu/LimitBreak/ItemListRoot", true);
 			if (m_itemListObj == null)
 			{
@@ -705,7 +705,7 @@ namespace AppMenuLimitBreak
 		{
 			if (m_limitBreakMenuObj == null)
 			{
-				m_limitBreakMenuObj = aeResource.Load<GameObject>((int)aeFileListID.PrefabsId,
+				m_limitBreakMenuObj = aeResource.Load<GameObject>((int)aeResource.eTag.None,
 						"Prefabs/Menu/LimitBreak/LimitBreakMenu", true);
 
 				m_limitBreakMenuObj.SetActive(true);
@@ -803,7 +803,7 @@ namespace AppMenuLimitBreak
 			transInfo.unitInfo = data;
 
 			//! 遷移先（AppMenuLimitBreakMenu)にユニット情報を渡す。
-			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuLimitBreakMenuComponent", (int)AppMenuLimitBreakMenuComponent.eRequestID.ChangeLimitBreak, transInfo);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuLimitBreakMenuComponent", (int)AppMenuLimitBreakMenuComponent.eRequestID.Initialize, transInfo);
 
 			SetRno((int)eStatusID.ActionLimitBreakMenu);
 		}
@@ -817,7 +817,7 @@ namespace AppMenuLimitBreak
 		{
 			if (m_itemProfileObj == null)
 			{
-				m_itemProfileObj = aeResource.Load<GameObject>((int)aeFileListID.PrefabsId,
+				m_itemProfileObj = aeResource.Load<GameObject>((int)aeResource.eTag.None,
 						"Prefabs/Menu/LimitBreak/ItemProfile/ItemProfileRoot", true);
 				m_itemProfileCom = m_itemProfileObj.GetComponent<AppMenuItemProfileWindowComponent>();
 

@@ -455,7 +455,7 @@ namespace AppMenuTutorial
 			// 編成補助機能完了後チュートリアルガシャの終了処理で実行するとトークが表示されないためここで編成補助チェック
 			if (AppModuleTutorialHelper.BasicTutorialIsDone())
 			{
-				AppGlobalMenu.Instance().ChangeRoom((int)AppApplicationManager.eRoom.Home);
+				AppGlobalMenu.Instance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_MY_PAGE);
 			}
 			else
 			{
@@ -474,7 +474,7 @@ namespace AppMenuTutorial
 				// The prefab's own local position and scale are read before AddChild and set again
 				// afterward, so reparenting does not change them. The same pattern appears for
 				// each loaded step.
-				m_user_policy_obj = aeResource.Load<GameObject>(eBundleType.Scene, "Prefabs/Menu/Tutorial/UserPolicy/UserPolicyBase", true);
+				m_user_policy_obj = aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/Tutorial/UserPolicy/UserPolicyBase", true);
 				m_user_policy_com = aeGameObject.GetComponent<AppMenuTutorialUserPolicyComponent>(m_user_policy_obj);
 				Vector3 lpos = m_user_policy_com.GetLocalPosition();
 				Vector3 lsca = m_user_policy_com.GetLocalScale();
@@ -500,7 +500,7 @@ namespace AppMenuTutorial
 
 			if (m_user_name_obj == null)
 			{
-				m_user_name_obj = aeResource.Load<GameObject>(eBundleType.Scene, "Prefabs/Menu/Tutorial/PlayerName/PlayerName", true);
+				m_user_name_obj = aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/Tutorial/PlayerName/PlayerName", true);
 				m_user_name_com = aeGameObject.GetComponent<AppMenuChangePlayerNameComponent>(m_user_name_obj);
 				Vector3 lpos = m_user_name_com.GetLocalPosition();
 				Vector3 lsca = m_user_name_com.GetLocalScale();
@@ -552,7 +552,7 @@ namespace AppMenuTutorial
 			{
 				if (m_select_leader_obj == null)
 				{
-					m_select_leader_obj = aeResource.Load<GameObject>(eBundleType.Scene, "Prefabs/Menu/Tutorial/SelectLeader/SelectLeader", true);
+					m_select_leader_obj = aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/Tutorial/SelectLeader/SelectLeader", true);
 					m_select_leader_com = aeGameObject.GetComponent<AppMenuTutorialSelectLeaderComponent>(m_select_leader_obj);
 					Vector3 lpos = m_select_leader_com.GetLocalPosition();
 					Vector3 lsca = m_select_leader_com.GetLocalScale();
@@ -593,7 +593,7 @@ namespace AppMenuTutorial
 			// 演出 シーン上に存在しない可能性を踏まえここで読み込み
 			if (m_gasha_obj == null)
 			{
-				m_gasha_obj = aeResource.Load<GameObject>( eBundleType.Scene, "Prefabs/Menu/Tutorial/Gasha/Gasha", true );
+				m_gasha_obj = aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/Tutorial/Gasha/Gasha", true );
 				m_gasha_com = aeGameObject.GetComponent<AppMenuTutorialGashaComponent>( m_gasha_obj );
 				Vector3 lpos = m_gasha_com.GetLocalPosition();
 				Vector3 lsca = m_gasha_com.GetLocalScale();

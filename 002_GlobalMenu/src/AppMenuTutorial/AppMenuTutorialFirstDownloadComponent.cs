@@ -756,7 +756,7 @@ namespace AppMenuTutorial
 		/// </summary>
 		private void OnLoadEnd<T>(T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error)
 		{
-            if (state != aeAssetBundleManager.eDownLoadState.COMPLETE)
+            if (state != aeAssetBundleManager.eDownLoadState.Success)
             {
                 aeDebug.Log(error);
                 return;

@@ -734,7 +734,7 @@ namespace AppMenuTutorial
                     direciton_info = new AppModuleGimmickGashaComponent.stUnitGashaInfo();
 
                     // アリーナはタイプ2、それ以外はタイプ1
-                    direciton_info.mode = (m_gasha_info.catFamily == (int)AppDataConst.eGashaCatFamily.Arena) ? 2 : 1;
+                    direciton_info.mode = (m_gasha_info.catFamily == (int)AppDataConst.eGashaCatFamily.FriendGasha) ? 2 : 1;
                     
                     direciton_info.list = new AppModuleGimmickGashaComponent.stUnitInfo[m_gasha_item_info.itemCount];
                     for (int i = 0; i < direciton_info.list.Length; i++)

@@ -567,7 +567,7 @@ namespace AppMenuTutorial
             if (data.httpInfo.httpSeq.GetErrCode() == aeHttpResult.eCode.INNER_RES_TO_TITLE.ToString())
             {
                 // タイトルに引き戻す
-                aeRoomManager.GetInstance().ChangeRoom((int)AppMenuTutorialFirstDownloadRoom.eChildRoomID.TitleTutorial);
+                aeRoomManager.GetInstance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_TITLE);
                 return true;
             }
             return false;
@@ -601,7 +601,7 @@ namespace AppMenuTutorial
             GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Normal);
 
             // チュートリアルリトライ用の部屋にもどしてやる
-            aeRoomManager.GetInstance().ChangeRoom((int)AppMenuTutorialFirstDownloadRoom.eChildRoomID.TitleTutorial);
+            aeRoomManager.GetInstance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_TITLE);
         }
     }
 }

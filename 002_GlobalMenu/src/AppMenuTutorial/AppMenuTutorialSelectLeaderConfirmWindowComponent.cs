@@ -389,7 +389,7 @@ namespace AppMenuTutorial
 
         public int GetTableItemCacheType(int index, aeUITableViewComponent table_view)
         {
-            return (int)aeUITableViewComponent.eCacheType.OnlyNew;
+            return (int)aeGameObjectCache.eTag.Max;
         }
 
         public string GetTableItemCacheName(int index, aeUITableViewComponent table_view)

@@ -258,7 +258,7 @@ namespace AppMenuTutorial
             // box.
             if (data.httpInfo.httpSeq.GetErrCode() == aeHttpResult.eCode.INNER_RES_TO_TITLE.ToString())
             {
-                aeRoomManager.GetInstance().ChangeRoom((int)aeRoom.eList.Title);
+                aeRoomManager.GetInstance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_TITLE);
                 return true;
             }
             return false;
@@ -272,7 +272,7 @@ namespace AppMenuTutorial
         private void CommonErrorPopUpSelOK()
         {
             GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Normal);
-            aeRoomManager.GetInstance().ChangeRoom((int)aeRoom.eList.Title);
+            aeRoomManager.GetInstance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_TITLE);
         }
 
         public void SetList(System.Collections.Generic.List<AppUserData> supports)

@@ -144,7 +144,7 @@ namespace GlobalMenu
 			m_isInitialized = false;
 
 			// シーンオブジェクト生成
-			m_rootObject = aeResource.Load<GameObject>(aeResource.eResourceCategory.RC_COMPONENT, "Prefabs/Menu/GlobalMenu/GlobalMenuRoot", true);
+			m_rootObject = aeResource.Load<GameObject>((int)Environment.eResourceTag.UIMenu, "Prefabs/Menu/GlobalMenu/GlobalMenuRoot", true);
 
 			// Failing to load the prefab leaves everything reset, and Instance() returns null to
 			// the caller.
@@ -337,10 +337,10 @@ namespace GlobalMenu
 				AppGlobalMenuLoading.sSettingInfo loadingInfo = new AppGlobalMenuLoading.sSettingInfo();
 				loadingInfo.cam = m_cam;
 				loadingInfo.rootPanel = m_loadingPanel;
-				loadingInfo.textObj = new GameObject[(int)AppGlobalMenuLoadingComponent.eTextId.Max];
-				loadingInfo.textObj[(int)AppGlobalMenuLoadingComponent.eTextId.Share] = m_shareTextObj;
-				loadingInfo.textObj[(int)AppGlobalMenuLoadingComponent.eTextId.NowLoading] = m_loadingTextObj;
-				loadingInfo.textObj[(int)AppGlobalMenuLoadingComponent.eTextId.Http] = m_httpTextObj;
+				loadingInfo.textObj = new GameObject[(int)eLoadingTextType.MaxType];
+				loadingInfo.textObj[(int)eLoadingTextType.Share] = m_shareTextObj;
+				loadingInfo.textObj[(int)eLoadingTextType.NowLoading] = m_loadingTextObj;
+				loadingInfo.textObj[(int)eLoadingTextType.Http] = m_httpTextObj;
 				loadingInfo.textAnmTime = 1.0f;
 				if(!m_loading.Initialize(loadingInfo))
 				{

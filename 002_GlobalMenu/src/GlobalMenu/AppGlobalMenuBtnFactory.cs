@@ -487,7 +487,7 @@ namespace GlobalMenu
 				goto ErrorTag;
 			}
 			
-			outInfo.obj = Instantiate( original ) as GameObject;
+			outInfo.obj = UnityEngine.Object.Instantiate( original ) as GameObject;
 			if ( outInfo.obj == null )
 			{
 				goto ErrorTag;
@@ -497,7 +497,7 @@ namespace GlobalMenu
 			outInfo.info.id = eButtonTypeID.Back;
 
 			// ボタンID登録
-			AppButtonEventManager.Instance().RegistButton( eButtonEventGroupID.GlobalMenu, (int)eButtonTypeID.Back, outInfo.GetBtnObj() );
+			AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.GlobalMenu, (int)eButtonTypeID.Back, outInfo.GetBtnObj() );
 			
 			// 初期非表示
 			outInfo.obj.SetActive( false );
@@ -507,7 +507,7 @@ namespace GlobalMenu
 
 			if ( outInfo.obj != null )
 			{
-				AppButtonEventManager.Instance().DeleteButton( eButtonEventGroupID.GlobalMenu, outInfo.GetBtnObj() );
+				AppButtonEventManager.Instance().DeleteButton( (int)AppBtnEventGpPri.ePri.GlobalMenu, outInfo.GetBtnObj() );
 				outInfo.Clear();
 			}
 			return false;
@@ -535,7 +535,7 @@ namespace GlobalMenu
 			outInfo.info.id = id;
 
 			// ボタンID登録
-			AppButtonEventManager.Instance().RegistButton( eButtonEventGroupID.GlobalMenu, (int)btnID, outInfo.GetBtnObj() );
+			AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.GlobalMenu, (int)btnID, outInfo.GetBtnObj() );
 			
 			// 初期非表示
 			outInfo.obj.SetActive( false );
@@ -545,7 +545,7 @@ namespace GlobalMenu
 
 			if ( outInfo.obj != null )
 			{
-				AppButtonEventManager.Instance().DeleteButton( eButtonEventGroupID.GlobalMenu, outInfo.GetBtnObj() );
+				AppButtonEventManager.Instance().DeleteButton( (int)AppBtnEventGpPri.ePri.GlobalMenu, outInfo.GetBtnObj() );
 				outInfo.Clear();
 			}
 			return false;
@@ -560,7 +560,7 @@ namespace GlobalMenu
 				goto ErrorTag;
 			}
 			
-			outInfo.obj = Instantiate( original ) as GameObject;
+			outInfo.obj = UnityEngine.Object.Instantiate( original ) as GameObject;
 			if ( outInfo.obj == null )
 			{
 				goto ErrorTag;
@@ -595,7 +595,7 @@ namespace GlobalMenu
 			btnTxt.text = label;
 			
 			// ボタンID登録
-			AppButtonEventManager.Instance().RegistButton( eButtonEventGroupID.GlobalMenu, (int)outInfo.info.id, outInfo.GetBtnObj() );
+			AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.GlobalMenu, (int)outInfo.info.id, outInfo.GetBtnObj() );
 			
 			// 初期非表示
 			outInfo.obj.SetActive( false );
@@ -605,7 +605,7 @@ namespace GlobalMenu
 
 			if ( outInfo.obj != null )
 			{
-				AppButtonEventManager.Instance().DeleteButton( eButtonEventGroupID.GlobalMenu, outInfo.GetBtnObj() );
+				AppButtonEventManager.Instance().DeleteButton( (int)AppBtnEventGpPri.ePri.GlobalMenu, outInfo.GetBtnObj() );
 				outInfo.Clear();
 			}
 			return false;
@@ -622,7 +622,7 @@ namespace GlobalMenu
 				goto ErrorTag;
 			}
 			
-			outInfo.obj = Instantiate( original ) as GameObject;
+			outInfo.obj = UnityEngine.Object.Instantiate( original ) as GameObject;
 			if ( outInfo.obj == null )
 			{
 				goto ErrorTag;
@@ -656,7 +656,7 @@ namespace GlobalMenu
 			btnTxt.text = label;
 			
 			// ボタンID登録
-			AppButtonEventManager.Instance().RegistButton( eButtonEventGroupID.GlobalMenu, (int)outInfo.info.id, outInfo.GetBtnObj() );
+			AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.GlobalMenu, (int)outInfo.info.id, outInfo.GetBtnObj() );
 			
 			// 初期非表示
 			outInfo.obj.SetActive( false );
@@ -666,7 +666,7 @@ namespace GlobalMenu
 
 			if ( outInfo.obj != null )
 			{
-				AppButtonEventManager.Instance().DeleteButton( eButtonEventGroupID.GlobalMenu, outInfo.GetBtnObj() );
+				AppButtonEventManager.Instance().DeleteButton( (int)AppBtnEventGpPri.ePri.GlobalMenu, outInfo.GetBtnObj() );
 				outInfo.Clear();
 			}
 			return false;
@@ -785,9 +785,9 @@ namespace GlobalMenu
 				{
 					// ボタン情報が登録されていないか確認
 					// 登録されていない場合再登録
-					if( !AppButtonEventManager.Instance().IsRegistButtonPriority( eButtonEventGroupID.GlobalMenu, (int)id ) )
+					if( !AppButtonEventManager.Instance().IsRegistButtonPriority( (int)AppBtnEventGpPri.ePri.GlobalMenu, (int)id ) )
 					{						
-						AppButtonEventManager.Instance().RegistButton( eButtonEventGroupID.GlobalMenu, (int)id, m_stockBtnInfoList[i].obj );
+						AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.GlobalMenu, (int)id, m_stockBtnInfoList[i].obj );
 					}
 
 					outInfo.Set( m_stockBtnInfoList[i] );
@@ -803,7 +803,7 @@ namespace GlobalMenu
 			}
 
 			// ボタンイベント情報削除
-			AppButtonEventManager.Instance().DeleteButtonPri( eButtonEventGroupID.GlobalMenu, (int)id );
+			AppButtonEventManager.Instance().DeleteButtonPri( (int)AppBtnEventGpPri.ePri.GlobalMenu, (int)id );
 
 			// ボタン情報生成
 			stButtonTypeInfo typeInfo = new stButtonTypeInfo();
@@ -881,9 +881,9 @@ namespace GlobalMenu
 
 				// ストック中にオブジェクトが無い場合
 				// ボタンイベント情報削除
-				if( AppButtonEventManager.Instance().IsRegistButtonPriority( eButtonEventGroupID.GlobalMenu, (int)m_stockBtnInfoList[i].info.id ) )
+				if( AppButtonEventManager.Instance().IsRegistButtonPriority( (int)AppBtnEventGpPri.ePri.GlobalMenu, (int)m_stockBtnInfoList[i].info.id ) )
 				{
-					AppButtonEventManager.Instance().DeleteButtonPri( eButtonEventGroupID.GlobalMenu, (int)m_stockBtnInfoList[i].info.id );
+					AppButtonEventManager.Instance().DeleteButtonPri( (int)AppBtnEventGpPri.ePri.GlobalMenu, (int)m_stockBtnInfoList[i].info.id );
 				}
 
 				// ストック情報削除
@@ -1020,7 +1020,7 @@ namespace GlobalMenu
 
 				if ( list[i].obj != null )
 				{
-					AppButtonEventManager.Instance().DeleteButton( eButtonEventGroupID.GlobalMenu, list[i].GetBtnObj() );
+					AppButtonEventManager.Instance().DeleteButton( (int)AppBtnEventGpPri.ePri.GlobalMenu, list[i].GetBtnObj() );
 				}
 
 				// Only the first match is removed, and the loop breaks before the index shift
@@ -1044,7 +1044,7 @@ namespace GlobalMenu
 			{
 				if ( list[i].obj != null )
 				{
-					AppButtonEventManager.Instance().DeleteButton( eButtonEventGroupID.GlobalMenu, list[i].GetBtnObj() );
+					AppButtonEventManager.Instance().DeleteButton( (int)AppBtnEventGpPri.ePri.GlobalMenu, list[i].GetBtnObj() );
 				}
 				// Clear destroys the GameObject, so entries removed here cannot be reused.
 				list[i].Clear();

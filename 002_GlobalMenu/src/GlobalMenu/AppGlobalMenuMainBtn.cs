@@ -286,9 +286,9 @@ namespace GlobalMenu {
 
 			// 通常のボタン群表示.
 			var map = new stMenuInfo();
-			map.list = new stButtonInfo[AppGlobalMenu.MainMenuBtnList[ (int)eMainMenuBtnType.Normal ].Length];
+			map.list = new stButtonInfo[AppGlobalMenu.MainMenuBtnList[ (int)eMainBtnPosType.Normal ].Length];
 			for ( int count = 0; count < map.list.Length; count++ ) {
-				map.list[ count ].id = AppGlobalMenu.MainMenuBtnList[ (int)eMainMenuBtnType.Normal ][ count ];
+				map.list[ count ].id = AppGlobalMenu.MainMenuBtnList[ (int)eMainBtnPosType.Normal ][ count ];
 			}
 			m_setting.factory.SetMainButtonPosType( eMainBtnPosType.Normal );
 			return m_setting.factory.ResetMainButton( map );

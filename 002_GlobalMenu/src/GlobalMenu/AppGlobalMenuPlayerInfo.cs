@@ -63,7 +63,7 @@ namespace GlobalMenu {
 			
 			// プレイヤー情報の生成.
 			m_playerInfoPanelObj = aeResource.Load< GameObject >( 
-				(int)eResourceCategory.UIC,
+				(int)Environment.eResourceTag.UIMenu,
 				"Prefabs/Menu/GlobalMenu/PlayerInfoPanel",
 				true );
 			if ( m_playerInfoPanelObj == null ) {

@@ -655,7 +655,7 @@ namespace GlobalMenu
         {
             switch (state)
             {
-                case aeAssetBundleManager.eDownLoadState.DowunLoadEnd:
+                case aeAssetBundleManager.eDownLoadState.Success:
                     // Only a finished download with data shows the tutorial; any other state
                     // leaves the tutorial filter up.
                     if (data != null)

@@ -1,11 +1,11 @@
 namespace GlobalMenu
 {
   /// <summary>
-  /// Ids start at 8, after the eSystemFilter range; MaxType 16 is the exclusive bound.
+  /// Ids start at 8, after the eSystemFilter range; Max 16 is the exclusive bound.
   /// </summary>
   public enum eBackFilterFlgID
   {
     Normal = 8,
-    MaxType = 16,
+    Max = 16,
   }
 }

@@ -1,7 +1,7 @@
 namespace GlobalMenu
 {
   /// <summary>
-  /// Layers run contiguously from 8 to 15; a new layer must stay below MaxType 16.
+  /// Layers run contiguously from 8 to 20, each a bit of the filter flags; Max 21 is the exclusive bound.
   /// </summary>
   public enum eFrontFilterFlgID
   {
@@ -13,6 +13,11 @@ namespace GlobalMenu
     Infomation = 13,
     DownLoad = 14,
     GlobalMenu = 15,
-    MaxType = 16,
+    ModalPopup = 16,
+    EventMovie = 17,
+    BootDataUpdate = 18,
+    BootMaintenance = 19,
+    BootNewVersion = 20,
+    Max = 21,
   }
 }

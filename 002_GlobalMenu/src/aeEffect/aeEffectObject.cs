@@ -692,7 +692,7 @@ namespace aeEffect
 		public void SetColor(Color color, string serch_material_name)
 		{
 			aeMaterial.SetMaterialColor(
-					aeMaterial.eType.Particle,
+					aeMaterial.eType.Effect,
 					m_object,
 					color,
 					serch_material_name
@@ -705,7 +705,7 @@ namespace aeEffect
 		public float GetAlpha(string serch_material_name)
 		{
 			return aeMaterial.GetMaterialAlpha(
-					aeMaterial.eType.Particle,
+					aeMaterial.eType.Effect,
 					m_object,
 					serch_material_name
 				);
@@ -728,7 +728,7 @@ namespace aeEffect
 			}
 
 			aeMaterial.SetMaterialAlpha(
-					aeMaterial.eType.Particle,
+					aeMaterial.eType.Effect,
 					m_object,
 					alpha,
 					serch_material_name

@@ -1,0 +1,58 @@
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Framework
+{
+	[Collection("EngineLoop")]
+	public class TouchTests
+	{
+		static Touch At(int id, float x, float y, TouchPhase phase)
+		{
+			return new Touch { fingerId = id, position = new Vector2(x, y), phase = phase };
+		}
+
+		[Fact]
+		public void TouchManagerReadsAStartedTouch()
+		{
+			EngineLoop.Reset();
+			aeTouchManager manager = aeTouchManager.GetInstance();
+			Input.SetTouches(At(3, 10f, 20f, TouchPhase.Began));
+			manager.Execution();
+
+			Assert.Equal(1, manager.GetTouchCount());
+			aeTouchManager.TouchData data = manager.GetTouchData()[0];
+			Assert.Equal(3, data.touch_id);
+			Assert.Equal(aeTouchManager.eTouchState.Start, data.status);
+			Assert.Equal(new Vector2(10f, 20f), data.position);
+			manager.Dispose();
+		}
+
+		[Fact]
+		public void MovesOverTwoPixelsDragAndEndedTouchesDropTheirId()
+		{
+			EngineLoop.Reset();
+			aeInput.aeTouchData touches = new aeInput.aeTouchData(2);
+			Input.SetTouches(At(1, 10f, 10f, TouchPhase.Began), At(2, 0f, 0f, TouchPhase.Began), At(5, 0f, 0f, TouchPhase.Began));
+			touches.Execution();
+			Assert.Equal(2, touches.GetTouchCount());	// a third finger has no slot
+
+			Input.SetTouches(At(1, 11f, 11f, TouchPhase.Moved), At(2, 0f, 0f, TouchPhase.Stationary));
+			touches.Execution();
+			Assert.Equal(aeTouchManager.eTouchState.Start, touches.GetTouchData()[0].status);	// jitter keeps the state
+			Assert.Equal(aeTouchManager.eTouchState.Stay, touches.GetTouchData()[1].status);
+
+			Input.SetTouches(At(1, 14f, 11f, TouchPhase.Moved), At(2, 0f, 0f, TouchPhase.Canceled));
+			touches.Execution();
+			Assert.Equal(aeTouchManager.eTouchState.Drag, touches.GetTouchData()[0].status);
+			Assert.Equal(aeTouchManager.eTouchState.Cancel, touches.GetTouchData()[1].status);
+			Assert.Equal(-1, touches.GetTouchData()[1].touch_id);
+
+			Input.SetTouches(At(1, 14f, 11f, TouchPhase.Ended));
+			touches.Execution();
+			Assert.Equal(aeTouchManager.eTouchState.End, touches.GetTouchData()[0].status);
+			Assert.Equal(-1, touches.GetTouchData()[0].touch_id);
+			Assert.Equal(aeTouchManager.eTouchState.None, touches.GetTouchData()[1].status);
+			Assert.Equal(1, touches.GetTouchCount());
+		}
+	}
+}

@@ -1,0 +1,154 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using System.Threading.Tasks;
+using aeJson;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Server
+{
+	/// <summary>
+	/// The game server stand-in (stubs/GameServer), built and run as its own process on a free
+	/// loopback port, with a download folder of its own. The game reaches it through GAME_SERVER_URL.
+	/// </summary>
+	public sealed class GameServerProcess : IDisposable
+	{
+		public readonly string Url;
+		public readonly string FilesDir;
+		readonly Process m_process;
+
+		static string ThisFile([CallerFilePath] string path = null)
+		{
+			return path;
+		}
+
+		public GameServerProcess()
+		{
+			// The work tree: the folder above this file that holds Game.slnx.
+			string root = Path.GetDirectoryName(ThisFile());
+			while (!File.Exists(Path.Combine(root, "Game.slnx"))) root = Path.GetDirectoryName(root);
+			string artifacts = Path.Combine(AppContext.BaseDirectory, "gameserver");
+			Run("build \"" + Path.Combine(root, "stubs", "GameServer", "GameServer.csproj") + "\" --artifacts-path \"" + artifacts + "\" -nologo -v q", null);
+
+			FilesDir = Path.Combine(Path.GetTempPath(), "gameserver-files-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Path.Combine(FilesDir, "bundles"));
+			File.WriteAllBytes(Path.Combine(FilesDir, "bundles", "unit.asset"), new byte[] { 1, 2, 3 });
+
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			Url = "http://127.0.0.1:" + port + "/";
+
+			TaskCompletionSource<bool> listening = new TaskCompletionSource<bool>();
+			m_process = Start("\"" + Path.Combine(artifacts, "bin", "GameServer", "debug", "GameServer.dll") + "\" " + port + " \"" + FilesDir + "\"",
+				line => { if (line != null && line.Contains("listening")) listening.TrySetResult(true); });
+			Assert.True(listening.Task.Wait(TimeSpan.FromSeconds(30)), "the stand-in did not start");
+		}
+
+		static Process Start(string args, Action<string> on_line)
+		{
+			ProcessStartInfo info = new ProcessStartInfo("dotnet", args) { RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
+			Process process = Process.Start(info);
+			process.OutputDataReceived += (s, e) => { if (on_line != null) on_line(e.Data); };
+			process.ErrorDataReceived += (s, e) => { };
+			process.BeginOutputReadLine();
+			process.BeginErrorReadLine();
+			return process;
+		}
+
+		static void Run(string args, Action<string> on_line)
+		{
+			using (Process process = Start(args, on_line))
+			{
+				process.WaitForExit();
+				Assert.True(process.ExitCode == 0, "dotnet " + args + " failed");
+			}
+		}
+
+		public void Dispose()
+		{
+			m_process.Kill(true);
+			m_process.WaitForExit();
+			m_process.Dispose();
+			Directory.Delete(FilesDir, true);
+		}
+	}
+
+	[Collection("EngineLoop")]
+	public class GameServerTests : IClassFixture<GameServerProcess>
+	{
+		readonly GameServerProcess m_server;
+
+		public GameServerTests(GameServerProcess server)
+		{
+			m_server = server;
+		}
+
+		class Response : aeHttpResponseBase
+		{
+			public aeJsonData data;
+			public string error;
+			public void OnSuccess(aeJsonData data) { this.data = data; }
+			public void OnError(string error) { this.error = error; }
+		}
+
+		/// <summary> Runs frames (the request's coroutines) until done() or 20 s. </summary>
+		static void RunUntil(Func<bool> done)
+		{
+			Stopwatch clock = Stopwatch.StartNew();
+			while (!done() && clock.Elapsed < TimeSpan.FromSeconds(20))
+			{
+				EngineLoop.RunFrame();
+				Thread.Sleep(1);
+			}
+			Assert.True(done(), "no answer in time");
+		}
+
+		[Fact]
+		public void AuthRequestGetsTokensThenABareSuccessWithTheSessionCookie()
+		{
+			EngineLoop.Reset();
+			System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", m_server.Url);
+			try
+			{
+				Response response = new Response();
+				aeHttpRequestAuthBase request = new aeHttpRequestAuthBase();
+				request.Create(response, "index.php/no/data_file", new Dictionary<string, object> { { "session_id", "" } });
+				RunUntil(request.IsEnd);
+
+				Assert.Null(response.error);
+				Assert.Equal(0, response.data.Count);
+				aeHttpRequestManager manager = aeHttpRequestManager.GetInstance();
+				Assert.Equal("stand-in-access-token", manager.GetAuthAccessToken());
+				Assert.Equal("stand-in-refresh-token", manager.GetAuthRefreshToken());
+				Assert.Equal(3600, manager.GetAuthExpiresIn());
+				Assert.StartsWith("session_id=", manager.GetSustainHeader()["Cookie"]);
+			}
+			finally
+			{
+				System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+			}
+			Assert.Equal("https://api.game-server.example/", aeHttpRequestManager.GetGameServerURL());
+		}
+
+		[Fact]
+		public void DownloadsComeFromTheFolderAndAMissingOneIs404()
+		{
+			using (WWW found = new WWW(m_server.Url + "bundles/unit.asset"))
+			using (WWW missing = new WWW(m_server.Url + "bundles/none.asset"))
+			{
+				RunUntil(() => found.isDone && missing.isDone);
+				Assert.Null(found.error);
+				Assert.Equal(new byte[] { 1, 2, 3 }, found.bytes);
+				Assert.StartsWith("404", missing.error);
+			}
+		}
+	}
+}
