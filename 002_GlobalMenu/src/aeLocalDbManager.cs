@@ -172,6 +172,10 @@ namespace aeLocalDb
 			AppendWhereExtension( sql, where, extension );
 
 			DataTable result = new DataTable();
+			// A table not yet written (fresh install, before its data is received) reads as empty.
+			if( ! IsTableExists( table_name ) ){
+				return result;
+			}
 			using( SqliteCommand command = CreateCommand( sql.ToString(), replacement ) ){
 				using( var reader = command.ExecuteReader() ){
 					while( reader.Read() ){

@@ -91,7 +91,6 @@ namespace UnityEngine
 
 		public Vector3 TransformPoint(Vector3 position) { return localToWorldMatrix.MultiplyPoint3x4(position); }
 		public Vector3 InverseTransformPoint(Vector3 position) { return worldToLocalMatrix.MultiplyPoint3x4(position); }
-		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
 		public void LookAt(Transform target) { if (target != null) LookAt(target.position); }
 		public void LookAt(Vector3 worldPosition)
@@ -109,8 +108,7 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
-		public void SetParent(Transform parent) { SetParent(parent, true); }
-		public void SetParent(Transform parent, bool worldPositionStays)
+		internal void SetParent(Transform parent, bool worldPositionStays)
 		{
 			if (parent == m_Parent) return;
 			for (Transform t = parent; t != null; t = t.m_Parent)

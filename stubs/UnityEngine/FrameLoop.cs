@@ -210,7 +210,8 @@ namespace UnityEngine
 		}
 
 		/// Loads a registered scene at once: drops the old scene's objects (not the DontDestroyOnLoad
-		/// ones) unless additive, builds the new one, then calls OnLevelWasLoaded.
+		/// ones) unless additive, builds the new one, then calls OnLevelWasLoaded (not for the first
+		/// scene the player starts with, as the engine does).
 		public static void LoadSceneNow(string name, bool additive = false)
 		{
 			Action build;
@@ -219,6 +220,7 @@ namespace UnityEngine
 				Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings.");
 				return;
 			}
+			bool starting = s_LoadedSceneIndex < 0;
 			if (!additive)
 			{
 				foreach (GameObject go in s_GameObjects.ToArray())
@@ -229,7 +231,7 @@ namespace UnityEngine
 			}
 			try { build(); }
 			catch (Exception e) { Debug.LogException(e); }
-			if (!additive)
+			if (!additive && !starting)
 			{
 				int level = s_LoadedSceneIndex;
 				foreach (MonoBehaviour mb in s_Behaviours.ToArray())

@@ -22,15 +22,7 @@ namespace UnityEngine
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = new RaycastHit(); return false; }
 	}
 
-	public class CapsuleCollider : Collider
-	{
-		Vector3 m_Center;
-		float m_Radius = 0.5f;
-		float m_Height = 2f;
-		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-		public float radius { get { return m_Radius; } set { m_Radius = value; } }
-		public float height { get { return m_Height; } set { m_Height = value; } }
-	}
+	public class CapsuleCollider : Collider { }
 
 	public class Collider2D : Behaviour
 	{

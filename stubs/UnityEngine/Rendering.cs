@@ -26,7 +26,6 @@ namespace UnityEngine
 
 		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
 		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
-		public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
 		/// The engine's older name for orthographic.
 		public bool isOrthoGraphic { get { return m_Orthographic; } set { m_Orthographic = value; } }
 		public float nearClipPlane { get { return m_Near; } set { m_Near = value; } }
@@ -36,7 +35,7 @@ namespace UnityEngine
 		public CameraClearFlags clearFlags { get { return m_ClearFlags; } set { m_ClearFlags = value; } }
 		public Rect rect { get { return m_Rect; } set { m_Rect = value; } }
 		internal Rect pixelRect { get { return new Rect(m_Rect.x * Screen.width, m_Rect.y * Screen.height, m_Rect.width * Screen.width, m_Rect.height * Screen.height); } }
-		public float aspect { get { Rect r = pixelRect; return r.height > 0f ? r.width / r.height : 1f; } }
+		internal float aspect { get { Rect r = pixelRect; return r.height > 0f ? r.width / r.height : 1f; } }
 
 
 		Vector3 ViewportToCamera(Vector3 v)
@@ -59,21 +58,21 @@ namespace UnityEngine
 		Vector3 CameraToWorld(Vector3 c) { return transform.position + transform.rotation * c; }
 		Vector3 WorldToCamera(Vector3 w) { return Quaternion.Inverse(transform.rotation) * (w - transform.position); }
 
-		public Vector3 ViewportToWorldPoint(Vector3 position) { return CameraToWorld(ViewportToCamera(position)); }
+		internal Vector3 ViewportToWorldPoint(Vector3 position) { return CameraToWorld(ViewportToCamera(position)); }
 		public Vector3 WorldToViewportPoint(Vector3 position) { return CameraToViewport(WorldToCamera(position)); }
 		public Vector3 ScreenToViewportPoint(Vector3 position)
 		{
 			Rect r = pixelRect;
 			return new Vector3(r.width != 0f ? (position.x - r.x) / r.width : 0f, r.height != 0f ? (position.y - r.y) / r.height : 0f, position.z);
 		}
-		public Vector3 ViewportToScreenPoint(Vector3 position)
+		internal Vector3 ViewportToScreenPoint(Vector3 position)
 		{
 			Rect r = pixelRect;
 			return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z);
 		}
 		public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
 		public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
-		public Ray ViewportPointToRay(Vector3 position)
+		internal Ray ViewportPointToRay(Vector3 position)
 		{
 			if (m_Orthographic)
 				return new Ray(ViewportToWorldPoint(new Vector3(position.x, position.y, m_Near)), transform.rotation * Vector3.forward);
@@ -259,8 +258,6 @@ namespace UnityEngine
 	public sealed class Texture2D : Texture
 	{
 		public Texture2D(int width, int height) { m_Width = width; m_Height = height; }
-		public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
-		public void Apply() { }
 	}
 
 	public sealed class RenderTexture : Texture

@@ -99,16 +99,52 @@ namespace Tests.Server
 			public void OnError(string error) { this.error = error; }
 		}
 
-		/// <summary> Runs frames (the request's coroutines) until done() or 20 s. </summary>
-		static void RunUntil(Func<bool> done)
+		class SequencerCallback : AppHttpSequencerCallback
+		{
+			public string error;
+			public void RequestDone(string error, object data) { this.error = error; }
+		}
+
+		/// <summary> Runs frames (the request's coroutines, and each_frame) until done() or 20 s. </summary>
+		static void RunUntil(Func<bool> done, Action each_frame = null)
 		{
 			Stopwatch clock = Stopwatch.StartNew();
 			while (!done() && clock.Elapsed < TimeSpan.FromSeconds(20))
 			{
+				if (each_frame != null) each_frame();
 				EngineLoop.RunFrame();
 				Thread.Sleep(1);
 			}
 			Assert.True(done(), "no answer in time");
+		}
+
+		[Fact]
+		public void LoginThroughTheSequencerStoresTheUserKeyAndTheSession()
+		{
+			EngineLoop.Reset();
+			EngineLoop.PersistentDataPath = Path.Combine(Path.GetTempPath(), "server-tests-" + Guid.NewGuid().ToString("N"));
+			// As the game's start does: the application manager opens the local DB and makes the player data.
+			AppApplicationManager.Instance();
+			System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", m_server.Url);
+			try
+			{
+				SequencerCallback callback = new SequencerCallback();
+				AppHttpSequencer sequencer = AppHttpSequencer.GetInstance();
+				Assert.True(sequencer.RequestStart(callback, new AppRequestLogin(), AppHttpSequencer.eSequenceType.AtFirst));
+				// The sequencer runs once a frame, as AppApplicationManager runs it.
+				RunUntil(() => callback.error != null, sequencer.Execution);
+
+				Assert.Equal("S0000", callback.error);
+				AppNetDataContainer net = AppNetDataContainer.GetInstance();
+				Assert.Equal("0123456789abcdef0123456789abcdef", net.GetUserKey());
+				Assert.Equal("100000001", net.GetPlayerId());
+				Assert.Equal("0123456789abcdef0123456789abcdef", aeLocalDb.aeLocalDbManager.GetInstance().Select(null, "net_data", null, null, null)[0]["user_key"]);
+				Assert.Equal("session_id=" + net.GetSessionId(), aeHttpRequestManager.GetInstance().GetSustainHeader()["Cookie"]);
+			}
+			finally
+			{
+				System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+			}
 		}
 
 		[Fact]

@@ -1,0 +1,266 @@
+using UnityEngine;
+using Xunit;
+using aeJson;
+
+namespace Tests.Battle
+{
+	/// The battle keeps its state in statics (AppBattleObject, AppBattleData, the task manager), so
+	/// these tests run one at a time.
+	[CollectionDefinition("Battle", DisableParallelization = true)]
+	public class BattleCollection
+	{
+	}
+
+	[Collection("Battle")]
+	public class BattleRulesTests
+	{
+		// ---- chain / combo ----
+
+		[Fact]
+		public void ChainInfo_StreaksFollowJudgements()
+		{
+			AppBattleRackPhraseController.stChainInfo chain = new AppBattleRackPhraseController.stChainInfo();
+			chain.Clear();
+			chain.AddExcellentChain();
+			chain.AddExcellentChain();
+			Assert.Equal(2, chain.GetExcellentChainCount());
+			Assert.Equal(2, chain.GetGoodChainCount());
+
+			// A good breaks the excellent streak only.
+			chain.AddGoodChain();
+			Assert.Equal(0, chain.GetExcellentChainCount());
+			Assert.Equal(3, chain.GetGoodChainCount());
+
+			// A miss breaks both; the best streaks stay.
+			chain.AddMissChain();
+			Assert.Equal(0, chain.GetGoodChainCount());
+			Assert.Equal(1, chain.GetMissChainCount());
+			Assert.Equal(2, chain.GetExcellentChainMaxCount());
+			Assert.Equal(3, chain.GetGoodChainMaxCount());
+
+			chain.ResetChain();
+			Assert.Equal(0, chain.GetMissChainCount());
+			Assert.Equal(3, chain.GetGoodChainMaxCount());
+		}
+
+		// ---- score ----
+
+		[Fact]
+		public void Score_CountsUpToTheAddedTotalAndDrawsItsDigits()
+		{
+			aeSoundManager.Release();			// another test's frame loop may have dropped its objects
+			GameObject[] digits = { new GameObject("d0"), new GameObject("d1"), new GameObject("d2"), new GameObject("d3") };
+			AppBattleScore score = new AppBattleScore();
+			score.Create(digits, 0.5f, false, "n", aeSpeedRate.eType.NORMAL);
+
+			score.AddScore(120, false);
+			score.AddScore(5, false);				// added to the target, not to the shown value
+			Assert.Equal(125, score.GetVal());
+			Assert.True(score.IsPlaying());
+
+			for (int i = 0; i < 30 && score.IsPlaying(); i++) {
+				score.Execution();
+			}
+			Assert.False(score.IsPlaying());
+
+			// Sprite 0 is the rightmost digit; unused places are hidden.
+			Assert.Equal("n5", digits[0].GetComponent<aeNGUISpriteExtend>().spriteName);
+			Assert.Equal("n2", digits[1].GetComponent<aeNGUISpriteExtend>().spriteName);
+			Assert.Equal("n1", digits[2].GetComponent<aeNGUISpriteExtend>().spriteName);
+			Assert.False(digits[3].activeSelf);
+
+			score.AddScore(875, true);				// immediate: no count-up
+			Assert.False(score.IsPlaying());
+			Assert.Equal("n1", digits[3].GetComponent<aeNGUISpriteExtend>().spriteName);
+			score.UnRegist();
+		}
+
+		// ---- gauges ----
+
+		[Fact]
+		public void Gauge_ClampsTheTargetAndEasesTheFillOntoIt()
+		{
+			GameObject obj = new GameObject("gauge");
+			AppBattleGauge gauge = new AppBattleGauge();
+			gauge.Create(obj, 0.3f);
+			aeNGUISpriteExtend sprite = obj.GetComponent<aeNGUISpriteExtend>();
+			Assert.Equal(0f, sprite.fillAmount);
+
+			gauge.SetFillAmount(1.4f, false);
+			Assert.Equal(1f, gauge.GetValue());
+			gauge.Execution();
+			Assert.InRange(sprite.fillAmount, 0.01f, 0.99f);	// part of the way after one frame
+			for (int i = 0; i < 20; i++) {
+				gauge.Execution();
+			}
+			Assert.Equal(1f, sprite.fillAmount, 3);
+
+			gauge.SetFillAmount(-0.5f, true);
+			Assert.Equal(0f, sprite.fillAmount);
+			gauge.UnRegist();
+		}
+
+		// ---- unit conditions ----
+
+		[Theory]
+		[InlineData(1499f, AppBattleUnitCondition.eCondition.Confuse)]
+		[InlineData(1500f, AppBattleUnitCondition.eCondition.Defensive)]
+		[InlineData(5000f, AppBattleUnitCondition.eCondition.Normal)]
+		[InlineData(6500f, AppBattleUnitCondition.eCondition.Aggressive)]
+		[InlineData(9000f, AppBattleUnitCondition.eCondition.Confidence)]
+		[InlineData(10000f, AppBattleUnitCondition.eCondition.FeverReady)]
+		public void Condition_BandFollowsTension(float tension, AppBattleUnitCondition.eCondition expected)
+		{
+			Assert.Equal(expected, AppBattleUnitCondition.GetConditionFromTensionRate(tension));
+		}
+
+		[Fact]
+		public void EnemyUnit_FeverAndSpecialConditionEndOverTheTurns()
+		{
+			AppBattleEnemyUnit unit = new AppBattleEnemyUnit();
+			Assert.True(unit.IsEnemyUnit());
+
+			// Resumed in fever with two fever markers left.
+			unit.ResumeTension(1600f, AppBattleUnitCondition.eCondition.FeverMode, AppBattleUnitCondition.eCondition.Normal, 2);
+			Assert.Equal(AppBattleUnitCondition.eCondition.FeverMode, unit.GetCurrentCondition());
+			Assert.Equal(2, unit.GetFeverRemainCount());
+
+			// The wave result ends fever; the mood comes back from the tension.
+			unit.OnBeginWaveResult();
+			Assert.Equal(AppBattleUnitCondition.eCondition.Defensive, unit.GetCurrentCondition());
+
+			// A special condition holds the tension it started with and gives it back at process end.
+			AppSkillBehaviorBase skill = NewSkill(unit, AppConstSkill.TARGET_RIVAL);
+			unit.OnStartConditionSkill(skill);
+			Assert.Equal(AppBattleUnitCondition.eCondition.SpecialConditionDown, unit.GetCurrentCondition());
+			unit.SetTension(100f);
+			Assert.Equal(AppBattleUnitCondition.eCondition.SpecialConditionDown, unit.GetCurrentCondition());
+			unit.OnProcessEnd();
+			Assert.Equal(1600f, unit.GetTension());
+			Assert.Equal(AppBattleUnitCondition.eCondition.Defensive, unit.GetCurrentCondition());
+			unit.UnRegist();
+		}
+
+		// ---- skills applied to units ----
+
+		[Fact]
+		public void ConditionSkill_OnOwnSideRaisesTheUnitAndOnlyItsOwnEndResetsIt()
+		{
+			AppBattleEnemyUnit unit = new AppBattleEnemyUnit();
+			unit.SetTension(1000f);
+			AppSkillBehaviorBase own = NewSkill(unit, AppConstSkill.TARGET_OWN);
+			AppSkillBehaviorBase other = NewSkill(unit, AppConstSkill.TARGET_OWN);
+
+			unit.OnStartConditionSkill(own);
+			Assert.Equal(AppBattleUnitCondition.eCondition.SpecialConditionUp, unit.GetCurrentCondition());
+
+			unit.OnEndConditionSkill(other);		// not the skill that set it
+			Assert.Equal(AppBattleUnitCondition.eCondition.SpecialConditionUp, unit.GetCurrentCondition());
+
+			unit.OnEndConditionSkill(own);
+			Assert.Equal(AppBattleUnitCondition.eCondition.Confuse, unit.GetCurrentCondition());
+			unit.UnRegist();
+		}
+
+		private static AppSkillBehaviorBase NewSkill(AppBattleUnit owner, int target)
+		{
+			AppSkillUserData data = new AppSkillUserData();
+			data.SetAffectTargetType(target);
+			data.SetDlrIdstr("sc");
+			AppSkillBehaviorBase skill = new AppSkillBehaviorBase();
+			skill.SetSkillUserData(data);
+			skill.SetOwner(owner);
+			return skill;
+		}
+
+		// ---- rack phrase generator ----
+
+		[Fact]
+		public void PhraseGenerator_BuildsThePhraseFromItsPackedMasterData()
+		{
+			// One phrase of one line: a straight path 100 long, a tap and a long tap, one input point.
+			System.IO.MemoryStream packed = new System.IO.MemoryStream();
+			System.IO.BinaryWriter w = new System.IO.BinaryWriter(packed);
+			w.Write((byte)1); w.Write((byte)1);							// phrases, lines of phrase 0
+			w.Write((byte)1); w.Write((byte)3);							// groups
+			w.Write((byte)1); w.Write((byte)1); w.Write((byte)2); w.Write((byte)2); w.Write(0.5f);	// tutorial
+			w.Write(1.5f); w.Write((byte)2); w.Write((byte)2); w.Write((byte)1);	// speed, vertices, markers, inputs
+			w.Write((byte)AppBezierSpline.eLineType.Line); w.Write(0f); w.Write(0f);
+			w.Write((byte)AppBezierSpline.eLineType.Line); w.Write(100f); w.Write(0f); w.Write(100f);
+			w.Write((byte)AppBattleRackPoint.eGesture.Tap); w.Write(0.25f); w.Write((byte)0);
+			w.Write((byte)AppBattleRackPoint.eGesture.LongTap); w.Write(1f); w.Write(0.4f); w.Write((byte)7);
+			w.Write(50f); w.Write((byte)AppBattleRackPoint.eCookingType.Boil);
+			w.Flush();
+
+			aeJsonData rows = aeJsonData.NewArrayJsonData();
+			aeJsonData row = aeJsonData.NewObjectJsonData();
+			row["id"] = 9901;
+			row["phrase_idstr"] = "9901";
+			row["data"] = System.Convert.ToBase64String(packed.ToArray());
+			rows.Add(row);
+			aeLocalDb.aeLocalDbManager db = aeLocalDb.aeLocalDbManager.GetInstance();
+			db.OpenDB(true);
+			Assert.True(db.ImportJsonData("phrase_data", rows, false));
+
+			AppBattleRackPhraseGenerator generator = new AppBattleRackPhraseGenerator();
+			AppBattleRackPhraseGenerator.stPhraseWorkData[] phrases = generator.GetPhraseData("9901");
+
+			Assert.Single(phrases);
+			Assert.Equal(new int[] { 3 }, phrases[0].groups);
+			Assert.Equal(2, phrases[0].tutorials[0].end_index);
+			Assert.Equal(0.5f, phrases[0].tutorials[0].revert_time);
+			AppBattleRackPhraseGenerator.LineData line = Assert.Single(phrases[0].lines);
+			Assert.Equal(1.5f, line.speed);
+			Assert.Equal(100f, line.spline.GetLength());
+			Assert.Equal(AppBattleRackPoint.eGesture.Tap, line.markers[0].gesture);
+			Assert.Equal(0.4f, line.markers[1].long_tap_time);
+			Assert.Equal(7, line.markers[1].trigger_index);
+			Assert.Equal(AppBattleRackPoint.eCookingType.Boil, line.inputs[0].cook_type);
+			Assert.Equal(50f, line.spline.GetPosition(line.inputs[0].input_len).x, 3);
+
+			// Decoded once: the same arrays come back for the same key.
+			Assert.Same(phrases, generator.GetPhraseData("9901"));
+		}
+
+		// ---- section controller ----
+
+		private class Controller : AppBattleSectionController
+		{
+			public void Enter(eSection section)
+			{
+				m_current_section = (int)section;
+				m_section[m_current_section].Reset();
+			}
+		}
+
+		[Fact]
+		public void SectionController_GameOverMovesOnToExit()
+		{
+			aeLocalDb.aeLocalDbManager.GetInstance().OpenDB(true);		// game over deletes the resume data
+			Controller controller = new Controller();
+			controller.Initialize();
+			controller.Enter(AppBattleSectionController.eSection.GameOver);
+
+			controller.Execution();
+
+			Assert.Equal((int)AppBattleSectionController.eSection.Exit, controller.GetCurrentSectionIndex());
+			controller.Terminate();
+		}
+
+		[Fact]
+		public void SectionController_SkipIsIgnoredBySectionsThatDoNotOptIn()
+		{
+			Controller controller = new Controller();
+			controller.Initialize();
+			controller.Enter(AppBattleSectionController.eSection.ExitError);
+
+			controller.SkipBattle();
+			controller.Execution();
+
+			Assert.Equal((int)AppBattleSectionController.eSection.ExitError, controller.GetCurrentSectionIndex());
+			Assert.Equal(0, aeObjectTaskManager.GetInstance().GetPause());
+			Assert.True(controller.IsExit());
+			controller.Terminate();
+		}
+	}
+}
