@@ -120,8 +120,7 @@ public class aeGameObjectCache : aeBase
         {
             if (GetInstance  ().m_cache_maxima.ContainsKey (pair.Key) == false)
             {
-                // The check is against m_cache_maxima, but m_cache_maxima is not updated here, so
-                // PrepareChache for this tag never sees a limit.
+                GetInstance ().m_cache_maxima.Add (pair.Key, pair.Value);
                 GetInstance ().m_caches.Add (pair.Key, new stObjectChache [pair.Value]);
 
                 for (int i = 0; i < GetInstance ().m_caches [pair.Key].Length; i++)

@@ -190,12 +190,12 @@ namespace UnityEngine
 				{
 					if (f.IsStatic || f.IsLiteral) continue;
 					if (!engineType && !IsSerialized(f)) continue;
-					f.SetValue(dst, CopyValue(f.GetValue(src), map, engineType));
+					f.SetValue(dst, CopyValue(f.GetValue(src), map));
 				}
 			}
 		}
 
-		static object CopyValue(object value, Dictionary<Object, Object> map, bool shallow)
+		static object CopyValue(object value, Dictionary<Object, Object> map)
 		{
 			if (value == null) return null;
 			Object uo = value as Object;
@@ -204,7 +204,6 @@ namespace UnityEngine
 				Object mapped;
 				return map.TryGetValue(uo, out mapped) ? mapped : uo;
 			}
-			if (shallow) return value;
 			Type t = value.GetType();
 			if (t.IsPrimitive || t.IsEnum || value is string || value is decimal) return value;
 			if (t.IsArray)
@@ -212,14 +211,14 @@ namespace UnityEngine
 				Array a = (Array)value;
 				if (a.Rank != 1) return a.Clone();
 				Array na = Array.CreateInstance(t.GetElementType(), a.Length);
-				for (int i = 0; i < a.Length; i++) na.SetValue(CopyValue(a.GetValue(i), map, false), i);
+				for (int i = 0; i < a.Length; i++) na.SetValue(CopyValue(a.GetValue(i), map), i);
 				return na;
 			}
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
 			{
 				IList l = (IList)value;
 				IList nl = (IList)Activator.CreateInstance(t);
-				foreach (object e in l) nl.Add(CopyValue(e, map, false));
+				foreach (object e in l) nl.Add(CopyValue(e, map));
 				return nl;
 			}
 			if (t.IsValueType || t.IsDefined(typeof(SerializableAttribute), false))
@@ -229,7 +228,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in AllFields(t))
 				{
 					if (t.IsValueType ? f.IsStatic : !IsSerialized(f)) continue;
-					f.SetValue(copy, CopyValue(f.GetValue(value), map, false));
+					f.SetValue(copy, CopyValue(f.GetValue(value), map));
 				}
 				return copy;
 			}

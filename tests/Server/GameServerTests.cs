@@ -105,13 +105,12 @@ namespace Tests.Server
 			public void RequestDone(string error, object data) { this.error = error; }
 		}
 
-		/// <summary> Runs frames (the request's coroutines, and each_frame) until done() or 20 s. </summary>
-		static void RunUntil(Func<bool> done, Action each_frame = null)
+		/// <summary> Runs frames until done() or 20 s. </summary>
+		static void RunUntil(Func<bool> done)
 		{
 			Stopwatch clock = Stopwatch.StartNew();
 			while (!done() && clock.Elapsed < TimeSpan.FromSeconds(20))
 			{
-				if (each_frame != null) each_frame();
 				EngineLoop.RunFrame();
 				Thread.Sleep(1);
 			}
@@ -121,18 +120,24 @@ namespace Tests.Server
 		[Fact]
 		public void LoginThroughTheSequencerStoresTheUserKeyAndTheSession()
 		{
+			// The start as the Player runs it: the first scene makes the application manager, which
+			// opens the local DB, makes the player data and runs the sequencer each frame.
 			EngineLoop.Reset();
 			EngineLoop.PersistentDataPath = Path.Combine(Path.GetTempPath(), "server-tests-" + Guid.NewGuid().ToString("N"));
-			// As the game's start does: the application manager opens the local DB and makes the player data.
-			AppApplicationManager.Instance();
+			for (var room = (AppApplicationManager.eRoom)0; room < AppApplicationManager.eRoom.RoomMax; room++)
+			{
+				Type setting = typeof(AppSceneSetting).Assembly.GetType("App" + room + "SceneSetting");
+				EngineLoop.RegisterScene(room.ToString(), () => new GameObject(setting.Name).AddComponent(setting));
+			}
+			EngineLoop.LoadSceneNow(AppApplicationManager.eRoom.Caution.ToString());
+			EngineLoop.Run(3);
 			System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", m_server.Url);
 			try
 			{
 				SequencerCallback callback = new SequencerCallback();
 				AppHttpSequencer sequencer = AppHttpSequencer.GetInstance();
 				Assert.True(sequencer.RequestStart(callback, new AppRequestLogin(), AppHttpSequencer.eSequenceType.AtFirst));
-				// The sequencer runs once a frame, as AppApplicationManager runs it.
-				RunUntil(() => callback.error != null, sequencer.Execution);
+				RunUntil(() => callback.error != null);
 
 				Assert.Equal("S0000", callback.error);
 				AppNetDataContainer net = AppNetDataContainer.GetInstance();
