@@ -30,7 +30,7 @@ public class aeViewPort : aeBase
 
         // Half the difference between the chosen virtual size and the default size, e.g. 1136x640
         // against 960x640 gives (88, 0).
-        m_screen_adjust = new Vector2((GetScreenWidth() - GetDefaultScreenWidth()) / 2.0f, (GetScreenHeight() - GetDefaultScreenHeight()) / 2.0f);
+        m_screen_adjust = new Vector2((m_screen_width - m_default_aspcect.x) / 2.0f, (m_screen_height - m_default_aspcect.y) / 2.0f);
     }
 
 	//-------------------------------

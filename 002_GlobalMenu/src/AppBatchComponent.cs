@@ -12,7 +12,7 @@ public class AppBatchComponent : aeMonoBehaviourBase
 	/*
 	 * メンバ変数
 	 */
-	private int m_count;
+	private int m_count = -1;
 
 	[SerializeField] private aeNGUISpriteExtend BG;
 	[SerializeField] private aeNGUILabelExtend NUMBER;
@@ -25,8 +25,7 @@ public class AppBatchComponent : aeMonoBehaviourBase
 		GameObject res = aeResource.Load<GameObject>( (int)aeResource.eTag.None, "Prefabs/Menu/Common/Batch", true );
 		aeGameObject.AddChild(parent_obj, res);
 		aeGameObject.SetLocalScale(res, Vector3.one);
-		// The count is set to 0 here, which hides the badge for a new one but does nothing if
-		// m_count is already 0.
+		// The count is set to 0 here, which hides the badge for a new one (m_count starts at -1).
 		aeGameObject.GetComponent<AppBatchComponent>(res).SetCount(0);
 		return aeGameObject.GetComponent<AppBatchComponent>(res);
 	}

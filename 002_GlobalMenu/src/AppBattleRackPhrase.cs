@@ -627,9 +627,7 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
           stGuideOverlapList.Add(stGuideOverlap);
         }
       }
-      // Assigned, not summed, so after the loop it holds only the last line's markers times
-      // inputs.
-      this.m_total_input_count = this.m_work.lines[index1].markers.Length * this.m_work.lines[index1].inputs.Length;
+      this.m_total_input_count += this.m_work.lines[index1].markers.Length * this.m_work.lines[index1].inputs.Length;
       if (this.m_mesh_path != null)
       {
         this.m_mesh_path[index1].SetPathFromSpline(this.m_work.lines[index1].spline, bAppearPath, this.m_work.lines[index1].speed);

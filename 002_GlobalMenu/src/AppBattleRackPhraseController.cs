@@ -2499,7 +2499,7 @@ public class AppBattleRackPhraseController : aeObjectTaskExtend
             if (unit != null)
             {
                 AppBattleRule.AddTensionFromInputResult(unit, result, m_continuity_miss_count, this.GetTotalInputCount(), AppBattleObject.GetEnemyUnitController().GetBattleRule());
-                AppBattleObject.GetUnitController().GetBattleRule().AffectSkillIcon(unit.IsEnemyUnit(), false);
+                AppBattleObject.GetEnemyUnitController().GetBattleRule().AffectSkillIcon(unit.IsEnemyUnit(), false);
             }
         }
 

@@ -73,17 +73,17 @@ public class AppCacheClear
                 }
             }
 
-            AppNetDataContainer.GetInstance().ClearTableDate1();
-            AppNetDataContainer.GetInstance().ClearTableDate2();
-            AppNetDataContainer.GetInstance().SaveDbNetData();
-
             var table_dict = AppNetDataContainer.GetInstance().GetTableDateDict2();
             // Whichever date dictionary has more keys is used, so a table listed in only one of
             // them is still dropped when the larger one holds it.
             if (table_dict.Count < AppNetDataContainer.GetInstance().GetTableDateDict1().Count)
                 table_dict = AppNetDataContainer.GetInstance().GetTableDateDict1();
-            // The dictionaries were cleared above, yet their keys are iterated here, so this
-            // relies on GetTableDateDict1/2 still holding the table names.
+            // The table names are copied before the dates are cleared and saved below.
+            table_dict = new Dictionary<string, string>(table_dict);
+
+            AppNetDataContainer.GetInstance().ClearTableDate1();
+            AppNetDataContainer.GetInstance().ClearTableDate2();
+            AppNetDataContainer.GetInstance().SaveDbNetData();
             foreach (var data in table_dict)
             {
                 var table_name = data.Key;
@@ -142,13 +142,14 @@ public class AppCacheClear
                 }
             }
 
-            AppNetDataContainer.GetInstance().ClearTableDate1();
-            AppNetDataContainer.GetInstance().ClearTableDate2();
-            AppNetDataContainer.GetInstance().SaveDbNetData();
-
             var table_dict = AppNetDataContainer.GetInstance().GetTableDateDict2();
             if (table_dict.Count < AppNetDataContainer.GetInstance().GetTableDateDict1().Count)
                 table_dict = AppNetDataContainer.GetInstance().GetTableDateDict1();
+            table_dict = new Dictionary<string, string>(table_dict);
+
+            AppNetDataContainer.GetInstance().ClearTableDate1();
+            AppNetDataContainer.GetInstance().ClearTableDate2();
+            AppNetDataContainer.GetInstance().SaveDbNetData();
             foreach (var data in table_dict)
             {
                 var table_name = data.Key;

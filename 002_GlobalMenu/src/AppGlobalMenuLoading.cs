@@ -854,9 +854,7 @@ public class AppGlobalMenuLoading : BehaviourAppBase
 	{
 		if( m_loadingCom != null )
 		{
-			// Iterates over m_loadingCom.Length (object types) but casts the index to eAnimID, so
-			// only IDs below that count are force-hidden.
-			for( int id = 0;id < m_loadingCom.Length;id++ )
+			for( int id = 0;id < (int)AppGlobalMenuLoadingComponent.eAnimID.MaxType;id++ )
 			{
 				Hide( (AppGlobalMenuLoadingComponent.eAnimID)id, true );
 			}

@@ -248,11 +248,11 @@ public partial class AppMasterDataBaseRequest : AppHttpRequestBase {
 				{
 					if (!is_done_basic_tutorial)
 					{
-						AppNetDataContainer.GetInstance().SetTableDate1(client_table_name, update_date_dict[table_name]);
+						AppNetDataContainer.GetInstance().SetTableDate1(table_name, update_date_dict[table_name]);
 					}
 					else
 					{
-						AppNetDataContainer.GetInstance().SetTableDate2(client_table_name, update_date_dict[table_name]);
+						AppNetDataContainer.GetInstance().SetTableDate2(table_name, update_date_dict[table_name]);
 					}
 				}
 			}

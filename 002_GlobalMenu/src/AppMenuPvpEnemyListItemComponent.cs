@@ -134,11 +134,10 @@ public class AppMenuPvpEnemyListItemComponent : aeMonoBehaviourBase
 		}
 
 		if( atk <= 0 ){	// 表示なし
-			// Hidden here but never set active again, so a reused panel stays hidden even when a
-			// later row has positive attack.
 			m_atkNumCom.gameObject.SetActive( false );
 		}else{
 			m_atkNumCom.CreateSprite( atk );
+			m_atkNumCom.gameObject.SetActive( true );
 		}
 
 		return true;

@@ -56,7 +56,7 @@ public class AppNpcUnitMasterData : aeBase, AppIMasterData
 	private void InnerClear() 
 	{
 		m_id				= 0;
-		// m_unit_id is not reset here, so Clear leaves the old unit_id in place.
+		m_unit_id			= 0;
 		m_level				= 0;
 		m_exp_next			= 0;
 		m_atk				= 0;

@@ -255,16 +255,16 @@ public class AppTutorialContainerUserData : AppUserDataBase
 	{
 		AppTutorialUserData user_tutorial = null;
 
-		int longest = int.MaxValue;
+		int longest = 0;
 		string cmp_str;
 
 		foreach(AppTutorialUserData item in m_tutorial_list)
 		{
 			string target_identifier = item.GetIdentifier();
 
-			// Skips entries longer than the best match; an equal length can still replace it, so
+			// Skips entries shorter than the best match; an equal length can still replace it, so
 			// with duplicates the last one wins.
-			if(longest < target_identifier.Length) continue;
+			if(longest > target_identifier.Length) continue;
 			
 			if(target_identifier.Length > identifier.Length)
 			{	// It can not be a substring

@@ -410,15 +410,14 @@ public class AppWindowAbilityListSell : AppMonoBehaviourBaseMenuExtend
 
 		GameObject[]	list	= new GameObject[ num ];
 
-		// Icons are taken from the first num entries of iconObj, not from the matched positions
-		// kept in index_num.
+		// Icons are taken from the matched positions kept in index_num.
 		for( int i = 0; i < num; i++ )
 		{
-			aeNGUISpriteExtend		nsp			= m_unit_info.iconObj[ i ].GetComponent< aeNGUISpriteExtend >();
+			aeNGUISpriteExtend		nsp			= m_unit_info.iconObj[ index_num[ i ] ].GetComponent< aeNGUISpriteExtend >();
 			if( nsp == null ) continue;
 
 			// アイテム作成
-			m_icon_list	= CreateIcon( m_unit_info.iconObj[ i ], m_icon_list );
+			m_icon_list	= CreateIcon( m_unit_info.iconObj[ index_num[ i ] ], m_icon_list );
 			list[ i ]	= m_icon_list;
 		}
 

@@ -53,13 +53,11 @@ public class AppWindowIndicatorComponent : aeMonoBehaviourBase	// インジケ�
 	{
 		// 表示中なら値のみ更新
 		if( AppMessageBox.IsShownIndicator() ){
-			// Both paths add m_add_reserve_count here, and SetData adds it again, so the reserve
-			// is counted twice in the shown total.
-			SetData( "", currnt_count, max_count + m_add_reserve_count, percent );
+			SetData( "", currnt_count, max_count, percent );
 			return;
 		}
 
-		SetData( "", currnt_count, max_count + m_add_reserve_count, percent );
+		SetData( "", currnt_count, max_count, percent );
 
 		if( box_state.GetUseFilter() == true ){
 		}

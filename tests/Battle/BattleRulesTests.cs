@@ -222,6 +222,37 @@ namespace Tests.Battle
 			Assert.Same(phrases, generator.GetPhraseData("9901"));
 		}
 
+		[Fact]
+		public void Phrase_TotalInputCountSumsEveryLine()
+		{
+			// Two lines: 2 markers x 1 input and 1 marker x 3 inputs.
+			AppBattleRackPhraseGenerator.stPhraseWorkData data = new AppBattleRackPhraseGenerator.stPhraseWorkData();
+			data.lines = new AppBattleRackPhraseGenerator.LineData[] { NewLine(2, 1), NewLine(1, 3) };
+			AppBattleObject.CreateEnemyUnitController();
+			AppBattleRackPhrase phrase = new AppBattleRackPhrase(null, true);
+
+			phrase.SetupFromPhraseData(data, false);
+
+			Assert.Equal(5, phrase.GetTotalInputCount());
+			phrase.UnRegist();
+			AppBattleObject.ReleaseEnemyUnit();
+		}
+
+		private static AppBattleRackPhraseGenerator.LineData NewLine(int markers, int inputs)
+		{
+			System.IO.MemoryStream packed = new System.IO.MemoryStream();
+			System.IO.BinaryWriter w = new System.IO.BinaryWriter(packed);
+			w.Write((byte)AppBezierSpline.eLineType.Line); w.Write(0f); w.Write(0f);
+			w.Write((byte)AppBezierSpline.eLineType.Line); w.Write(100f); w.Write(0f); w.Write(100f);
+			AppBattleRackPhraseGenerator.LineData line = new AppBattleRackPhraseGenerator.LineData();
+			line.speed = 1f;
+			line.spline = new AppBezierSpline();
+			line.spline.GenerateFromBinary(packed.ToArray(), 0, 2);
+			line.markers = new AppBattleRackPhraseGenerator.stMarkerData[markers];
+			line.inputs = new AppBattleRackPhraseGenerator.stInputPointData[inputs];
+			return line;
+		}
+
 		// ---- section controller ----
 
 		private class Controller : AppBattleSectionController

@@ -301,5 +301,28 @@ namespace Tests.Data
 			Assert.Empty(db.Select(null, "item", null, null, null).Rows);
 			Assert.Throws<Mono.Data.Sqlite.SqliteException>(() => db.CountData("item", null, null, null));
 		}
+
+		[Fact]
+		public void TutorialEndStatusFallsBackToTheClosestParent()
+		{
+			AppTutorialContainerUserData container = new AppTutorialContainerUserData();
+			foreach (string row in new string[] { "{\"identifier\":\"a.b\",\"end_status\":2}", "{\"identifier\":\"a\",\"end_status\":1}", "{\"identifier\":\"a.bc\",\"end_status\":3}" }) {
+				AppTutorialUserData tutorial = new AppTutorialUserData();
+				tutorial.UnserializeFrom(Json(row), AppDataConst.eMustExists.False);
+				container.GetTutorialList().Add(tutorial);
+			}
+			Assert.Equal(2, container.GetEndStatus("a.b.c"));
+			Assert.Equal(1, container.GetEndStatus("a.x"));
+			Assert.Equal(0, container.GetEndStatus("b"));
+		}
+
+		[Fact]
+		public void NpcUnitClearResetsEveryField()
+		{
+			AppNpcUnitMasterData npc_unit = new AppNpcUnitMasterData();
+			npc_unit.UnserializeFrom(Json("{\"id\":4,\"unit_id\":7,\"level\":3}"), AppDataConst.eMustExists.False);
+			npc_unit.Clear();
+			Assert.Equal(0, npc_unit.GetUnitId());
+		}
 	}
 }

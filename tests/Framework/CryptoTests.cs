@@ -56,7 +56,10 @@ namespace Tests.Framework
 			string dir = Path.Combine(Path.GetTempPath(), "fw-crc-" + System.Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
 			UnityEngine.EngineLoop.PersistentDataPath = dir;
-			new aeCRC32File().Save("save.dat", "abc");
+			aeCRC32File file = new aeCRC32File();
+			file.Save("save.dat", "abc");
+			// a second save by the same instance writes the same CRCs
+			file.Save("save.dat", "abc");
 			// python: md5("save.dat"); header = <len><len><crc32 of each prefix>, data ^ low crc byte
 			byte[] stored = File.ReadAllBytes(Path.Combine(dir, "61dc8632302b89b1f39f339cfed809fe"));
 			Assert.Equal("030000000300000043beb7e86d48839ec2412435220fa1", System.Convert.ToHexString(stored).ToLowerInvariant());

@@ -186,5 +186,17 @@ namespace Tests.Framework
 			EngineLoop.RunFrame();
 			Assert.Equal("Second", Application.loadedLevelName);
 		}
+
+		[Fact]
+		public void LayerPanelSitsAtItsCameraAndAddingOneLeavesTheCameraInPlace()
+		{
+			EngineLoop.Reset();
+			aeLayerSystem.aeLayer layer = new aeLayerSystem.aeLayer();
+			long first = layer.Regist("root", "cam", "p1");
+			Assert.True(layer.SetCameraPosition(first, new Vector3(5f, 0f, 0f)));
+			long second = layer.Regist("root", "cam", "p2");
+			Assert.Equal(new Vector3(5f, 0f, 0f), layer.GetCamera(second).GetGameObject().transform.localPosition);
+			Assert.Equal(Vector3.zero, layer.GetPanelLocalPosition(second));
+		}
 	}
 }

@@ -68,6 +68,19 @@ namespace Tests.Framework
 		}
 
 		[Fact]
+		public void AnimationSpeedRateSetBeforePlayIsApplied()
+		{
+			EngineLoop.Reset();
+			Animation animation = new GameObject("anim").AddComponent<Animation>();
+			animation.AddClip(new AnimationClip(), "walk");
+			aeUnityEngine.aeAnimation player = new aeUnityEngine.aeAnimation();
+			player.SetAnimation(animation);
+			player.SetSpeedRate(0.5f);
+			player.Play("walk");
+			Assert.Equal(0.5f * aeSpeedRate.GetRate(player.GetSpeedType()), animation["walk"].speed);
+		}
+
+		[Fact]
 		public void AbortedCoroutineStopsAdvancing()
 		{
 			EngineLoop.Reset();

@@ -48,6 +48,7 @@ namespace Tests.MenuA
 namespace Tests.MenuA
 {
 	/// <summary>ガシャを回せるか：ダイヤ残高が 単価×回数 以上のときだけ.</summary>
+	[Collection("Data")]		// ユーザーデータの差し替えを他のテストと並べない
 	public class GashaCostTests
 	{
 		[Fact]
@@ -71,6 +72,114 @@ namespace Tests.MenuA
 			Assert.True( (bool)check.Invoke( root, new object[] { 5 } ) );
 			user.SetDiamond( 249 );
 			Assert.False( (bool)check.Invoke( root, new object[] { 5 } ) );
+		}
+	}
+}
+
+namespace Tests.MenuA
+{
+	/// <summary>インジケーターの枚数表示：余剰枠は最大数に一度だけ足す.</summary>
+	[Collection("Data")]
+	public class IndicatorTests
+	{
+		[Fact]
+		public void Show_AddsTheReserveToTheMaxOnce()
+		{
+			UnityEngine.EngineLoop.PersistentDataPath = System.IO.Path.Combine( System.IO.Path.GetTempPath(), "menua-tests-" + System.Guid.NewGuid().ToString( "N" ) );
+			Assert.True( aeLocalDb.aeLocalDbManager.GetInstance().OpenDB( true ) );		// 文言は空の DB から引く
+			System.Reflection.BindingFlags priv = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+			UnityEngine.GameObject obj = new UnityEngine.GameObject( "indicator" );
+			AppWindowIndicatorComponent ind = obj.AddComponent<AppWindowIndicatorComponent>();
+			aeNGUILabelExtend num = null;
+			foreach( string name in new string[] { "LBL_MESSAGE", "LBL_NUM", "LBL_PERCENT" } ) {
+				aeNGUILabelExtend lbl = new UnityEngine.GameObject( name ).AddComponent<aeNGUILabelExtend>();
+				typeof( AppWindowIndicatorComponent ).GetField( name, priv ).SetValue( ind, lbl );
+				if( name == "LBL_NUM" ) { num = lbl; }
+			}
+			foreach( string name in new string[] { "SPRITE_NUM", "SPRITE_PERCENT" } ) {
+				typeof( AppWindowIndicatorComponent ).GetField( name, priv ).SetValue( ind, new UnityEngine.GameObject( name ).AddComponent<aeNGUISpriteExtend>() );
+			}
+			ind.SetAddReserveCount( 2 );
+			ind.Show( 3, 10, 0.5f, new AppMessageBox.stBoxState( "ScaleStart", false ) );
+			Assert.Equal( "3/12", num.text );
+		}
+	}
+}
+
+namespace Tests.MenuA
+{
+	/// <summary>ログインボーナス：スタンプ数までの日は受け取り済み、スタンプ数の日が今日.</summary>
+	public class LoginBonusDayTests
+	{
+		[Fact]
+		public void ShowBonusIcon_MarksDaysUpToTheStampAsGotAndTheStampDayAsToday()
+		{
+			System.Reflection.BindingFlags priv = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+			LoginBonusWinComponent win = new UnityEngine.GameObject( "bonus" ).AddComponent<LoginBonusWinComponent>();
+			AppMyPageRequest.Result.BonusInfo info = new AppMyPageRequest.Result.BonusInfo();
+			info.SetStampIndex( 1 );
+			System.Collections.Generic.List<LoginBonusWinComponent.sBonusItems> sheet = new System.Collections.Generic.List<LoginBonusWinComponent.sBonusItems>();
+			LoginBonusIconComponent[] icons = new LoginBonusIconComponent[3];
+			UnityEngine.GameObject[] pos = new UnityEngine.GameObject[3];
+			for( int i = 0; i < 3; i++ ) {
+				info.GetMasterBonusItems().Add( i, new System.Collections.Generic.List<AppMyPageRequest.Result.BonusInfo.BonusItem>() );
+				icons[i] = new UnityEngine.GameObject( "icon" + i ).AddComponent<LoginBonusIconComponent>();
+				pos[i] = new UnityEngine.GameObject( "pos" + i );
+				LoginBonusWinComponent.sBonusItems items = new LoginBonusWinComponent.sBonusItems();
+				items.Initialize();
+				LoginBonusWinComponent.sBonusItemInfo item = new LoginBonusWinComponent.sBonusItemInfo();
+				item.iconObj = icons[i].gameObject;
+				items.itemList.Add( item );
+				sheet.Add( items );
+			}
+			System.Reflection.FieldInfo field = typeof( LoginBonusWinComponent ).GetField( "m_bonusInfo", priv );
+			object bonus = field.GetValue( win );
+			bonus.GetType().GetField( "info" ).SetValue( bonus, info );
+			bonus.GetType().GetField( "nowBonusList" ).SetValue( bonus, info.GetMasterBonusItems() );
+			bonus.GetType().GetField( "sheetInfo" ).SetValue( bonus, sheet );
+			field.SetValue( win, bonus );
+			typeof( LoginBonusWinComponent ).GetField( "m_iconPosList", priv ).SetValue( win, pos );
+			typeof( LoginBonusWinComponent ).GetField( "m_frameObjList", priv ).SetValue( win, new UnityEngine.GameObject[0] );
+
+			Assert.True( (bool)typeof( LoginBonusWinComponent ).GetMethod( "ShowBonusIcon", priv ).Invoke( win, null ) );
+			System.Reflection.FieldInfo setting = typeof( LoginBonusIconComponent ).GetField( "m_settingInfo", priv );
+			bool[] got = new bool[3];
+			bool[] today = new bool[3];
+			for( int i = 0; i < 3; i++ ) {
+				LoginBonusIconComponent.sSettingInfo s = (LoginBonusIconComponent.sSettingInfo)setting.GetValue( icons[i] );
+				got[i] = s.isGet;
+				today[i] = s.isNowStamp;
+			}
+			Assert.Equal( new bool[] { true, true, false }, got );
+			Assert.Equal( new bool[] { false, true, false }, today );
+		}
+	}
+
+	/// <summary>スタミナ回復：1 点の周期は回復分数×60 秒、次の 1 点までは周期から経過の余りを引いた時間.</summary>
+	[Collection("Data")]
+	public class StaminaRecoveryTests
+	{
+		[Fact]
+		public void RenewUserAct_CountsTheRemainingTimeToTheNextPoint()
+		{
+			UnityEngine.EngineLoop.PersistentDataPath = System.IO.Path.Combine( System.IO.Path.GetTempPath(), "menua-tests-" + System.Guid.NewGuid().ToString( "N" ) );
+			Assert.True( aeLocalDb.aeLocalDbManager.GetInstance().OpenDB( true ) );		// 定数なし: 回復 3 分
+			System.Reflection.FieldInfo field = typeof( AppApplicationManager ).GetField( "m_user_data_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static );
+			object saved = field.GetValue( null );
+			AppUserData user = new AppUserData();
+			field.SetValue( null, user );
+			try {
+				user.SetStaminaMax( 20 );
+				user.SetStaminaCurrent( 10 );
+				user.SetStaminaRecoveryTime( AppNetDataContainer.GetInstance().GetPresumedServerTime().AddSeconds( -400 ) );
+
+				AppGlobalMenuStaminaComponent stamina = new UnityEngine.GameObject( "stamina" ).AddComponent<AppGlobalMenuStaminaComponent>();
+				stamina.RenewUserAct();
+				Assert.Equal( 12, stamina.GetUserStamina() );
+				Assert.InRange( stamina.GetOnePointRemainRepairTime(), 130.0f, 140.0f );	// 400 秒経過: 180 - 400 % 180
+			} finally {
+				field.SetValue( null, saved );
+			}
 		}
 	}
 }

@@ -56,5 +56,35 @@ namespace Tests.Start
 			Assert.True(aeRoomManager.GetInstance().IsActiveRoom(aeRoomManager.ROOM_ID_STARTER));
 			Assert.Same(app, GameObject.Find("__aeApplicationManager"));
 		}
+
+		[Fact]
+		public void SeAndVoiceFaderStartOneSound()
+		{
+			EngineLoop.Reset();
+			aeSoundManager.Release();
+
+			// Each Fader entry point ends in the group's FaderBase and hands back the new handle.
+			Assert.NotEqual(-1L, aeSoundManager.GetSE().Fader(aeSoundFileName.eList.SeBgEffIn, 0.5f, 0.5f));
+			Assert.NotEqual(-1L, aeSoundManager.GetVoice().Fader("voice", 0.5f, 0.5f));
+		}
+
+		[Fact]
+		public void DatabaseCacheClearDropsTheMasterTablesItHasDatesFor()
+		{
+			EngineLoop.PersistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "start-tests-" + Guid.NewGuid().ToString("N"));
+			StartAsPlayer();
+			aeLocalDb.aeLocalDbManager db = aeLocalDb.aeLocalDbManager.GetInstance();
+			aeJson.aeJsonData rows = aeJson.aeJsonData.NewArrayJsonData();
+			aeJson.aeJsonData row = aeJson.aeJsonData.NewObjectJsonData();
+			row["name"] = AppDataUtil.ConvertFromPrimitiveToJsonData("Curry");
+			rows.Add(row);
+			Assert.True(db.ImportJsonData("cooktheme", rows, false));
+			AppNetDataContainer.GetInstance().SetTableDate1("cooktheme", "2020-01-01 00:00:00");
+
+			AppCacheClear.CacheClear(AppCacheClear.CDFLG_DATABASE);
+
+			Assert.False(db.IsTableExists("cooktheme"));
+			Assert.Null(AppNetDataContainer.GetInstance().GetTableDate1("cooktheme"));
+		}
 	}
 }

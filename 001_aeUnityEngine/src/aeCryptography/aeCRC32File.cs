@@ -53,8 +53,7 @@ namespace aeCryptography
 		{
 			// CRCデータを計算
 			uint[] crc = new uint[length];
-			// m_crc is never reset here, so these values also depend on every byte saved earlier
-			// by this instance. Load does not recompute them; it reads them from the header.
+			m_crc.Reset();
 			for (int i = 0; i < length; ++i) crc[i] = m_crc.Update(buf[start+i]); // 1バイト単位で計算
 
 			byte[] header_0 = ((length > 0) ? aeBinary.GetEncodeData(length, CRC_LENGTH) : new byte[0]);

@@ -46,8 +46,7 @@ namespace aeLayerSystem
             }
 
             aeGameObject.AddChild(parent_object, this.m_object);
-            // This resets the parent camera's local position, not the panel's position.
-            aeGameObject.SetLocalPosition(parent_object, Vector3.zero);
+            aeGameObject.SetLocalPosition(this.m_object, Vector3.zero);
             aeGameObject.SetLocalEulerAngles(this.m_object, Vector3.zero);
             aeGameObject.SetLocalScale(this.m_object, Vector3.one);
         }

@@ -88,14 +88,13 @@ namespace aeUnityEngine
         /// <param name="speed">Speed.</param>
         public void SetSpeedRate(float speed)
         {
-            // With no current clip the new rate is not stored, so a rate set before Play is lost.
-            // Play reapplies the last stored rate.
+            // The rate is stored even with no current clip; Play reapplies the last stored rate.
+            m_speed_rate = speed;
             if ( ( m_animation == null ) || ( !IsExistAnimationClip( m_animation_name ) ) )
             {
                 return;
             }
 
-            m_speed_rate = speed;
             // The final speed is the rate times the type multiplier: a rate of 0.5 with a
             // multiplier of 2 gives 1.0.
             m_animation[ m_animation_name ].speed = m_speed_rate * aeSpeedRate.GetRate( m_speed_type );

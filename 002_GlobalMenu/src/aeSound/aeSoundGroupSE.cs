@@ -418,7 +418,7 @@ namespace aeSound
 
 #region Fader
 		/// <summary>
-		/// in_time and out_time are passed unchanged to the shared Fader overload, which handles
+		/// in_time and out_time are passed unchanged to FaderBase, which handles
 		/// both the fade-in and the fade-out of one sound.
 		/// </summary>
 		public long Fader( aeSoundFileName.eList name, float in_time, float out_time )
@@ -460,15 +460,14 @@ namespace aeSound
 
 		public long Fader( string name, float in_time, float out_time, Vector3 position, aeSoundData.CallBack call_back )
 		{
-			// This resolves to the Fader overload that takes the prepared sound data set and both
-			// times, not to another name-based overload. The same fade-in and fade-out pair is
-			// shared by all Fader entry points.
-			return	Fader( GetSoundDataSet( name, 1.0f, m_group_volume_rate, position, null, call_back ), in_time, out_time );
+			// The prepared sound data set and both times go to FaderBase, which plays one sound
+			// with its fade-in and fade-out.
+			return	FaderBase( GetSoundDataSet( name, 1.0f, m_group_volume_rate, position, null, call_back ), in_time, out_time );
 		}
 
 		public long Fader( aeSoundData data, float in_time, float out_time, Vector3 position, aeSoundData.CallBack call_back )
 		{
-			return	Fader( GetSoundDataSet( data, 1.0f, m_group_volume_rate, position, null, call_back ), in_time, out_time );
+			return	FaderBase( GetSoundDataSet( data, 1.0f, m_group_volume_rate, position, null, call_back ), in_time, out_time );
 		}
 
 
@@ -495,12 +494,12 @@ namespace aeSound
 
 		public long Fader( string name, float in_time, float out_time, GameObject obj, aeSoundData.CallBack call_back )
 		{
-			return	Fader( GetSoundDataSet( name, 1.0f, m_group_volume_rate, Vector3.zero, obj == null ? null : obj.transform, call_back ), in_time, out_time );
+			return	FaderBase( GetSoundDataSet( name, 1.0f, m_group_volume_rate, Vector3.zero, obj == null ? null : obj.transform, call_back ), in_time, out_time );
 		}
 
 		public long Fader( aeSoundData data, float in_time, float out_time, GameObject obj, aeSoundData.CallBack call_back )
 		{
-			return	Fader( GetSoundDataSet( data, 1.0f, m_group_volume_rate, Vector3.zero, obj == null ? null : obj.transform, call_back ), in_time, out_time );
+			return	FaderBase( GetSoundDataSet( data, 1.0f, m_group_volume_rate, Vector3.zero, obj == null ? null : obj.transform, call_back ), in_time, out_time );
 		}
 
 
@@ -527,12 +526,12 @@ namespace aeSound
 
 		public long Fader( string name, float in_time, float out_time, Transform transform, aeSoundData.CallBack call_back )
 		{
-			return	Fader( GetSoundDataSet( name, 1.0f, m_group_volume_rate, Vector3.zero, transform, call_back ), in_time, out_time );
+			return	FaderBase( GetSoundDataSet( name, 1.0f, m_group_volume_rate, Vector3.zero, transform, call_back ), in_time, out_time );
 		}
 
 		public long Fader( aeSoundData data, float in_time, float out_time, Transform transform, aeSoundData.CallBack call_back )
 		{
-			return	Fader( GetSoundDataSet( data, 1.0f, m_group_volume_rate, Vector3.zero, transform, call_back ), in_time, out_time );
+			return	FaderBase( GetSoundDataSet( data, 1.0f, m_group_volume_rate, Vector3.zero, transform, call_back ), in_time, out_time );
 		}
 #endregion
 	}

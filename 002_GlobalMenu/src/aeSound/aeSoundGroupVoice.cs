@@ -446,12 +446,12 @@ namespace aeSound
 
     public long Fader(string name, float in_time, float out_time, Vector3 position, aeSoundData.CallBack call_back)
     {
-      return(Fader(GetSoundDataSet(name, MASTER_VOLUME_RATE, m_group_volume_rate, position, (Transform)null, call_back), in_time, out_time));
+      return(FaderBase(GetSoundDataSet(name, MASTER_VOLUME_RATE, m_group_volume_rate, position, (Transform)null, call_back), in_time, out_time));
     }
 
     public long Fader(aeSoundData data, float in_time, float out_time, Vector3 position, aeSoundData.CallBack call_back)
     {
-      return(Fader(GetSoundDataSet(data, MASTER_VOLUME_RATE, m_group_volume_rate, position, (Transform)null, call_back), in_time, out_time));
+      return(FaderBase(GetSoundDataSet(data, MASTER_VOLUME_RATE, m_group_volume_rate, position, (Transform)null, call_back), in_time, out_time));
     }
     
     public long Fader(aeSoundFileName.eList name, float in_time, float out_time, GameObject obj)
@@ -476,12 +476,12 @@ namespace aeSound
 
     public long Fader(string name, float in_time, float out_time, GameObject obj, aeSoundData.CallBack call_back)
     {
-      return(Fader(GetSoundDataSet(name, MASTER_VOLUME_RATE, m_group_volume_rate, Vector3.zero, (null == obj) ? null : obj.transform, call_back), in_time, out_time));
+      return(FaderBase(GetSoundDataSet(name, MASTER_VOLUME_RATE, m_group_volume_rate, Vector3.zero, (null == obj) ? null : obj.transform, call_back), in_time, out_time));
     }
 
     public long Fader(aeSoundData data, float in_time, float out_time, GameObject obj, aeSoundData.CallBack call_back)
     {
-      return(Fader(GetSoundDataSet(data, MASTER_VOLUME_RATE, m_group_volume_rate, Vector3.zero, (null == obj) ? null : obj.transform, call_back), in_time, out_time));
+      return(FaderBase(GetSoundDataSet(data, MASTER_VOLUME_RATE, m_group_volume_rate, Vector3.zero, (null == obj) ? null : obj.transform, call_back), in_time, out_time));
     }
     
     public long Fader(aeSoundFileName.eList name, float in_time, float out_time, Transform transform)
@@ -506,12 +506,12 @@ namespace aeSound
 
     public long Fader(string name, float in_time, float out_time, Transform transform, aeSoundData.CallBack call_back)
     {
-      return(Fader(GetSoundDataSet(name, MASTER_VOLUME_RATE, m_group_volume_rate, Vector3.zero, transform, call_back), in_time, out_time));
+      return(FaderBase(GetSoundDataSet(name, MASTER_VOLUME_RATE, m_group_volume_rate, Vector3.zero, transform, call_back), in_time, out_time));
     }
 
     public long Fader(aeSoundData data, float in_time, float out_time, Transform transform, aeSoundData.CallBack call_back)
     {
-      return(Fader(GetSoundDataSet(data, MASTER_VOLUME_RATE, m_group_volume_rate, Vector3.zero, transform, call_back), in_time, out_time));
+      return(FaderBase(GetSoundDataSet(data, MASTER_VOLUME_RATE, m_group_volume_rate, Vector3.zero, transform, call_back), in_time, out_time));
     }
     
     /// <summary>
