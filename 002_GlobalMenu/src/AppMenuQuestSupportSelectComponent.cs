@@ -334,7 +334,7 @@ public class AppMenuQuestSupportSelectComponent : aeMonoBehaviourBase {
             m_sort_type = AppLocalDataContainer.GetInstance().GetSortType(AppLocalDataContainer.eSortType.QuestSupport);
         }
 
-        supports = AppSort.User(supports,AppSort.eUserSort.Rarity);
+        supports = AppSort.User(supports,(AppSort.eUserSort)m_sort_type);
 
         int size = supports.Count;
 

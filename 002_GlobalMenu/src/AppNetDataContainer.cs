@@ -219,18 +219,17 @@ public class AppNetDataContainer : aeBase
 	{
 		bool result = false;
 		int origin_time = AppConstContainer.GetInstance().GetConstIntValue("origin_time");
-		// Builds the reset boundary on the reference day at hour "origin_time", keeping the
-		// reference minute and second. The constant must lie in 0..23 or the DateTime constructor
-		// throws.
+		// Builds the reset boundary on the reference day at hour "origin_time", on the hour. The
+		// constant must lie in 0..23 or the DateTime constructor throws.
 		DateTime originDateTime = new DateTime(m_time_for_day_change.Year, 
 		                                       m_time_for_day_change.Month, 
 		                                       m_time_for_day_change.Day, 
 		                                       origin_time, 
-		                                       m_time_for_day_change.Minute, 
-		                                       m_time_for_day_change.Second);
+		                                       0, 
+		                                       0);
 		// A reference at or past today's boundary moves the boundary to tomorrow. Example:
-		// origin_time 4, reference 05:10:00 gives a boundary of 04:10:00, which is earlier, so the
-		// day changes at 04:10:00 next day.
+		// origin_time 4, reference 05:10:00 gives a boundary of 04:00:00, which is earlier, so the
+		// day changes at 04:00:00 next day.
 		if (originDateTime <= m_time_for_day_change)
 		{
 			originDateTime = originDateTime.AddDays(1.0);

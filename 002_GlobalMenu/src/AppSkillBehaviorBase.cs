@@ -790,13 +790,12 @@ public class AppSkillBehaviorBase : aeBase
 				return eAbnormalState.LineDisable;
 		}
 
-		// IsAffectAntiTensionHold is a narrower form of IsAffectTensionHold, so this branch is
-		// always taken first. AntiFixTension is never returned from here.
-		if (IsAffectTensionHold()) {
-			return eAbnormalState.FixTension;
-
-		} else if (IsAffectAntiTensionHold()) {
+		// IsAffectAntiTensionHold is a narrower form of IsAffectTensionHold, so it is checked first.
+		if (IsAffectAntiTensionHold()) {
 			return eAbnormalState.AntiFixTension;
+
+		} else if (IsAffectTensionHold()) {
+			return eAbnormalState.FixTension;
 		}
 
 		return eAbnormalState.None;

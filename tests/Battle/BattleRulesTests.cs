@@ -162,6 +162,19 @@ namespace Tests.Battle
 			unit.UnRegist();
 		}
 
+		[Fact]
+		public void TensionHoldSkill_AtOrBelowZeroIsPooledAsAntiHold()
+		{
+			AppSkillBehaviorBase hold = NewSkill(null, AppConstSkill.TARGET_OWN);
+			hold.GetSkillUserData().SetEffectParamType(AppConstSkill.EFFECT_VAL_TENSION_STATUE);
+			hold.GetSkillUserData().SetEffectParamValType(AppConstSkill.EFFECT_VAL_TENSION_VALUE);
+			hold.GetSkillUserData().SetEffectParamVal(50f);
+			Assert.Equal(AppSkillBehaviorBase.eAbnormalState.FixTension, hold.GetAbnormalStateType());
+
+			hold.GetSkillUserData().SetEffectParamVal(0f);
+			Assert.Equal(AppSkillBehaviorBase.eAbnormalState.AntiFixTension, hold.GetAbnormalStateType());
+		}
+
 		private static AppSkillBehaviorBase NewSkill(AppBattleUnit owner, int target)
 		{
 			AppSkillUserData data = new AppSkillUserData();

@@ -317,6 +317,23 @@ namespace Tests.Data
 		}
 
 		[Fact]
+		public void DayChangesAtTheOriginHourWhateverTheMinuteOfTheReference()
+		{
+			OpenFreshDb();
+			AppConstContainer.GetInstance().ClearCache();
+			AppNetDataContainer net = AppNetDataContainer.GetInstance();
+			DateTime saved = net.GetSnapshotServerTime();
+			// No constant table: origin_time reads 0, so the day turns at midnight.
+			net.SetSnapshotServerTime(new DateTime(2020, 1, 1, 5, 10, 0));
+			net.ResetTimeForDayChange();
+			net.SetSnapshotServerTime(new DateTime(2020, 1, 1, 23, 59, 0));
+			Assert.False(net.IsDayChanged());
+			net.SetSnapshotServerTime(new DateTime(2020, 1, 2, 0, 5, 0));
+			Assert.True(net.IsDayChanged());
+			net.SetSnapshotServerTime(saved);
+		}
+
+		[Fact]
 		public void NpcUnitClearResetsEveryField()
 		{
 			AppNpcUnitMasterData npc_unit = new AppNpcUnitMasterData();

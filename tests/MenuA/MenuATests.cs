@@ -183,3 +183,44 @@ namespace Tests.MenuA
 		}
 	}
 }
+
+namespace Tests.MenuA
+{
+	/// <summary>助っ人一覧は選択中のソート種別で並ぶ（ランク＝ユーザーレベル降順）.</summary>
+	[Collection("Data")]
+	public class SupportSortTests
+	{
+		[Fact]
+		public void InitNewSupportList_SortsByTheChosenType()
+		{
+			System.Reflection.BindingFlags priv = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+			System.Reflection.FieldInfo field = typeof( AppApplicationManager ).GetField( "m_user_data_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static );
+			object saved = field.GetValue( null );
+			field.SetValue( null, new AppUserData() );
+			try {
+				AppMenuQuestSupportSelectComponent com = new UnityEngine.GameObject( "support" ).AddComponent<AppMenuQuestSupportSelectComponent>();
+				typeof( AppMenuQuestSupportSelectComponent ).GetField( "m_sort_type", priv ).SetValue( com, (int)AppSort.eUserSort.Rank );
+				System.Collections.Generic.List<AppUserData> users = new System.Collections.Generic.List<AppUserData> { Support( 10 ), Support( 50 ) };
+				typeof( AppMenuQuestSupportSelectComponent ).GetMethod( "InitNewSupportList", priv ).Invoke( com, new object[] { users } );
+
+				aeList<AppMenuQuestSupportSelectComponent.stSupportInfo> list = (aeList<AppMenuQuestSupportSelectComponent.stSupportInfo>)typeof( AppMenuQuestSupportSelectComponent ).GetField( "m_list", priv ).GetValue( com );
+				Assert.Equal( 50, list[0].user_data.GetLevel() );
+			} finally {
+				field.SetValue( null, saved );
+			}
+		}
+
+		private static AppUserData Support( int level )
+		{
+			AppUserData user = new AppUserData();
+			user.SetLevel( level );
+			AppSetUnitUserData set_unit = new AppSetUnitUserData();
+			set_unit.SetRefUnit( new AppUnitUserData() );
+			AppDeckUserData deck = new AppDeckUserData();
+			deck.GetSetUnitList().Add( set_unit );
+			user.GetDeckList().Add( deck );
+			user.SetCurDeckIdx( 0 );
+			return user;
+		}
+	}
+}

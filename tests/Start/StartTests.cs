@@ -86,5 +86,31 @@ namespace Tests.Start
 			Assert.False(db.IsTableExists("cooktheme"));
 			Assert.Null(AppNetDataContainer.GetInstance().GetTableDate1("cooktheme"));
 		}
+
+		[Fact]
+		public void FullEffectPoolReplacesTheEffectOfLowestRankNotAListEnd()
+		{
+			EngineLoop.Reset();
+			string excellent = aeEffectFileName.eList.InputExcellent.ToString();
+			string boil = aeEffectFileName.eList.Boil.ToString();
+			var pool = new aeEffect.aeEffectController(2);
+			Func<string, long> create = name =>
+			{
+				aeGameObjectCache.Regist(0, aeEffect.aeEffectFile.GetFileData(name).GetPath(), new GameObject(name));
+				return pool.Create(name, null, -1, Vector3.zero, Vector3.zero, Vector3.one, null);
+			};
+			long first = create(excellent);
+			long rank10 = create(excellent);
+			pool.Delete(first);
+			long rank0 = create(boil);
+
+			// The pool is full: the new rank-0 effect takes the place of the rank-10 one, the only
+			// slot whose rank number is above its own.
+			create(boil);
+
+			Assert.False(pool.IsActive(rank10));
+			Assert.True(pool.IsActive(rank0));
+			Assert.Equal(2, pool.GetActiveCount());
+		}
 	}
 }

@@ -102,9 +102,8 @@ namespace aeAnimationSprite {
             m_on_play_end = release_call_back;
             m_priority = data.GetPriority();
 
-            // These component arrays are kept while the slot is reused. Release clears only the
-            // animation and state arrays, so the sprite and widget lists from an earlier object
-            // stay cached.
+            // These component arrays are gathered from the current object; Release clears them so
+            // a reused slot does not keep the lists of an earlier object.
             if (m_animation_list == null) {
                 m_animation_list = aeGameObject.GetComponents<Animation>(m_game_object);                             //子供アニメーション群を取ってくる
             }
@@ -307,6 +306,8 @@ namespace aeAnimationSprite {
             m_priority = -1;
             if (m_animation_list != null) m_animation_list = null;
             if (m_animation_state_list != null) m_animation_state_list = null;
+            m_animation_sprite_list = null;
+            m_widgets = null;
             m_on_play_end = null;
         }
 

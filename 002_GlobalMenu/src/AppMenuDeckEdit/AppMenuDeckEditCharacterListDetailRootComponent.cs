@@ -605,12 +605,12 @@ namespace AppMenuDeckEdit
 			if (this.m_markerInfo == null)
 			{
 				// Three team slots. A slot counts as filled only when deckUnitList has more than i
-				// entries; the id stored in that slot is not checked.
+				// entries and the id stored in that slot is not 0 (an empty slot).
 				int num = 3;
 				this.m_markerInfo = new AppMenuDeckEditCharacterListDetailRootComponent.sMarkerInfo[num];
 				for (int i = 0; i < this.m_markerInfo.Length; i++)
 				{
-					if (this.m_deckEditInfo.deckUnitList.Length > i)
+					if (this.m_deckEditInfo.deckUnitList.Length > i && this.m_deckEditInfo.deckUnitList[i] != 0L)
 					{
 						this.m_markerInfo[i].isSetting = true;
 					}

@@ -116,7 +116,7 @@ namespace aeEffect
 					}
 				}
 				else
-				if( m_effects[delete_index].GetPriority() > data.GetPriority() )
+				if( m_effects[m_effect_id].GetPriority() > m_effects[delete_index].GetPriority() )
 				{
 					delete_index = m_effect_id;
 				}

@@ -8,9 +8,6 @@ namespace aeNGUI.aeNGUIWidget
         protected UIWidget m_widget = null;
         //当たり判定(拡張可能なように)
         protected BoxCollider m_box;
-        /// <summary>
-        /// Dispose and Release clear m_widget and m_box but leave this reference in place.
-        /// </summary>
         protected BoxCollider2D m_box_2d;
 
         /// <summary>
@@ -27,6 +24,7 @@ namespace aeNGUI.aeNGUIWidget
         {
             m_widget = null;
             m_box = null;
+            m_box_2d = null;
             base.Dispose();
         }
         /// <summary>
@@ -36,6 +34,7 @@ namespace aeNGUI.aeNGUIWidget
         {
             m_widget = null;
             m_box = null;
+            m_box_2d = null;
             base.Release(tag, key_name);
         }
         /// <summary>

@@ -1,0 +1,62 @@
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Framework
+{
+	[Collection("EngineLoop")]
+	public class PooledObjectTests
+	{
+		static aeAnimationSprite.aeAnimationSpriteData Data(string path)
+		{
+			return new aeAnimationSprite.aeAnimationSpriteData(0, path, path, 1, 0, aeSpeedRate.eType.Player, 1f,
+				Vector3.zero, Vector3.zero, Vector3.one, 5f, "", true);
+		}
+
+		static UISprite CachedEffect(string path)
+		{
+			GameObject obj = new GameObject(path);
+			GameObject child = new GameObject("sprite");
+			child.transform.parent = obj.transform;
+			UISprite sprite = child.AddComponent<UISprite>();
+			aeGameObjectCache.Regist(1, path, obj);
+			return sprite;
+		}
+
+		[Fact]
+		public void ReusedSlotColoursItsOwnObjectNotThePreviousOne()
+		{
+			EngineLoop.Reset();
+			UISprite first = CachedEffect("fx_first");
+			UISprite second = CachedEffect("fx_second");
+			aeAnimationSprite.aeAnimationSprite slot = new aeAnimationSprite.aeAnimationSprite();
+
+			Assert.True(slot.Create(0, Data("fx_first"), 0, Vector3.zero, Vector3.one, Vector3.zero, null));
+			slot.Release();
+			Assert.True(slot.Create(1, Data("fx_second"), 0, Vector3.zero, Vector3.one, Vector3.zero, null));
+			slot.SetAlpha(0.25f);
+
+			Assert.Equal(0.25f, second.color.a);
+			Assert.Equal(1f, first.color.a);
+		}
+
+		[Fact]
+		public void ReleasedSpriteWrapperSwitchesTheColliderOfItsNewObject()
+		{
+			EngineLoop.Reset();
+			GameObject first = new GameObject("first");
+			BoxCollider2D first_box = first.AddComponent<BoxCollider2D>();
+			GameObject second = new GameObject("second");
+			BoxCollider2D second_box = second.AddComponent<BoxCollider2D>();
+			aeNGUISprite sprite = new aeNGUISprite();
+
+			Assert.True(sprite.Create(first));
+			sprite.SetActiveBoxCollider2D(true);
+			sprite.Release(0, "first");
+			Assert.True(sprite.Create(second));
+			sprite.SetActiveBoxCollider2D(false);
+
+			Assert.False(second_box.enabled);
+			Assert.True(first_box.enabled);
+		}
+	}
+}
