@@ -18,6 +18,7 @@ namespace aeAnimationEngine
 
         private ae2DAnimationSystem         m_system;                       ///< シーケンス再生
         private float                       m_direct = 0.0f;                ///< 向き(度)
+        private Vector3                     m_key = Vector3.zero;           ///< 前回の位置キー
 
         #endregion
 
@@ -49,7 +50,6 @@ namespace aeAnimationEngine
         /// 向き(度). ae2DAnimation.SetDirect と同じく移動量を回す角度として持つ.
         /// </summary>
         public void SetDirect( float direct )       { m_direct = direct; }
-        public float GetDirect()                    { return m_direct; }
 
         #endregion
 
@@ -60,6 +60,7 @@ namespace aeAnimationEngine
             if( m_system == null ){
                 m_system = new ae2DAnimationSystem();
                 m_system.Prepare( gameObject );
+                SetAnimationList();
             }
             return m_system;
         }
@@ -75,11 +76,11 @@ namespace aeAnimationEngine
             }
         }
 
-        public void Play( string animation_name )               { GetSystem().ReStart(); GetSystem().Play( animation_name ); }
+        public void Play( string animation_name )               { m_key = Vector3.zero; GetSystem().ReStart(); GetSystem().Play( animation_name ); }
         public bool IsPlayEnd()                                 { return GetSystem().IsPlayEnd(); }
-        public void Execution()                                 { GetSystem().Execution(); }
-        public void Skip()                                      { GetSystem().Skip(); }
-        public void Sampling( float time )                      { GetSystem().Sampling( time ); }
+        public void Execution()                                 { Move( GetSystem().Execution ); }
+        public void Skip()                                      { Move( GetSystem().Skip ); }
+        public void Sampling( float time )                      { Move( () => GetSystem().Sampling( time ) ); }
         public float GetLength()                                { return GetSystem().GetLength(); }
         public float GetLength( string animation_name )         { return GetSystem().GetLength( animation_name ); }
         public void Pause()                                     { GetSystem().Pause(); }
@@ -87,7 +88,23 @@ namespace aeAnimationEngine
         public bool IsPause()                                   { return GetSystem().IsPause(); }
         public bool IsFlagOn( int index )                       { return GetSystem().IsFlagOn( index ); }
         public void SetSpeedType( aeSpeedRate.eType type )      { GetSystem().SetSpeedType( type ); }
+        public void SetSpeedRate( float rate )                  { GetSystem().SetSpeedRate( rate ); }
         public void SetSpriteChangeFunc( ae2DAnimationSequence.SpriteChangeFunc func ) { GetSystem().SetSpriteChangeFunc( func ); }
+
+        /// <summary>
+        /// 位置キーは立っている所からの移動量: 前回のキーからの差を向きで回して今の位置に足す
+        /// </summary>
+        private void Move( System.Action update )
+        {
+            Vector3 stand = aeGameObject.GetLocalPosition( gameObject );
+            aeGameObject.SetLocalPosition( gameObject, m_key );
+            update();
+            Vector3 move = aeGameObject.GetLocalPosition( gameObject ) - m_key;
+            m_key += move;
+            stand.x += move.x * aeMath.Cos( m_direct ) - move.y * aeMath.Sin( m_direct );
+            stand.y += move.x * aeMath.Sin( m_direct ) + move.y * aeMath.Cos( m_direct );
+            aeGameObject.SetLocalPosition( gameObject, stand );
+        }
 
         #endregion
     }

@@ -4,6 +4,7 @@ namespace aeAnimationEngine
     /// 2Dアニメーションリストコンポーネント
     /// オブジェクトにアニメーションリストを持たせる. 同じオブジェクトの ae2DAnimationComponent が読む.
     /// </summary>
+    [UnityEngine.RequireComponent( typeof( ae2DAnimationComponent ) )]
     public class ae2DAnimationListComponent : aeMonoBehaviourBase
     {
         [UnityEngine.SerializeField]

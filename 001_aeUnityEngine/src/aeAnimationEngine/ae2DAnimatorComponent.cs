@@ -193,6 +193,7 @@ namespace aeAnimationEngine
                     if( comp == null ){
                         continue;
                     }
+                    comp.SetSpeedRate( GetRate( playing.index ) );
                     comp.Execution();
                     if( comp.IsPlayEnd() == false ){
                         end = false;

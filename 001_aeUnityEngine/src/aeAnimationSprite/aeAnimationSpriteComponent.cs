@@ -38,6 +38,13 @@ namespace aeAnimationSprite {
             return SPRITE_NAMES.Length * FRAME_TIME;
         }
 
+        /// <summary>
+        /// キャッシュから取り出されて有効になったら最初のコマから.
+        /// </summary>
+        protected void OnEnable() {
+            m_time = 0.0f;
+        }
+
         protected void Update() {
             if (m_update == false || SPRITE_NAMES == null || SPRITE_NAMES.Length == 0 || FRAME_TIME <= 0.0f) {
                 return;
