@@ -36,11 +36,6 @@ public class aeUIButtonComponent : aeMonoBehaviourBase, aeUIComponent
         m_is_select = select;
     }
 
-    public bool IsButtonSelect()
-    {
-        return m_is_select;
-    }
-
     /// <summary>
     /// クリックされた(NGUI から呼ばれる). ポーズ中は何もしない.
     /// </summary>

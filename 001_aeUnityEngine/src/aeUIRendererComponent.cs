@@ -77,10 +77,6 @@ public class aeUIRendererComponent : UIWidget
 			}
 			return null;
 		}
-		set
-		{
-			throw new System.NotImplementedException(GetType().ToString() + " has no material setter");
-		}
 	}
 
 	/// <summary>

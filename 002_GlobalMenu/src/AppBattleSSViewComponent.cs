@@ -815,19 +815,19 @@ public class AppBattleSSViewComponent : aeMonoBehaviourBase {
 				// Player slots are mapped from formation position to unit number. Front goes to
 				// PL1, Center to PL2 and Back to PL3, and the same mapping is used for the name
 				// plates and the win/lose art.
-				int ai_no = 0;
+				int ai_no = AppModuleUnitHelper.StrategyAI2No( AppModuleUnitHelper.eStrategyAI.Front );
 				sprite.atlas		= AppBattleObject.GetUnitController().GetUnit( ai_no ).GetAtlas();
 				sprite.sprite_name	= AppModuleUnitHelper.GetDetailSpriteName( AppBattleObject.GetUnitController().GetUnit( ai_no ).GetUnitUserData().GetMasterData() );
 				} break;
 			case ( int )eVSSprite3.PL2:
 			{
-				int ai_no = 1;
+				int ai_no = AppModuleUnitHelper.StrategyAI2No( AppModuleUnitHelper.eStrategyAI.Center );
 				sprite.atlas		= AppBattleObject.GetUnitController().GetUnit( ai_no ).GetAtlas();
 				sprite.sprite_name	= AppModuleUnitHelper.GetDetailSpriteName( AppBattleObject.GetUnitController().GetUnit( ai_no ).GetUnitUserData().GetMasterData() );
 				} break;
 			case ( int )eVSSprite3.PL3:
 			{
-				int ai_no = 2;
+				int ai_no = AppModuleUnitHelper.StrategyAI2No( AppModuleUnitHelper.eStrategyAI.Back );
 				sprite.atlas		= AppBattleObject.GetUnitController().GetUnit( ai_no ).GetAtlas();
 				sprite.sprite_name	= AppModuleUnitHelper.GetDetailSpriteName( AppBattleObject.GetUnitController().GetUnit( ai_no ).GetUnitUserData().GetMasterData() );
 				} break;
@@ -848,19 +848,19 @@ public class AppBattleSSViewComponent : aeMonoBehaviourBase {
 				break;
 			case ( int )eVSSprite4.PLName1:
 			{
-				int ai_no = 0;
+				int ai_no = AppModuleUnitHelper.StrategyAI2No( AppModuleUnitHelper.eStrategyAI.Front );
 				sprite.atlas		= AppBattleObject.GetUnitController().GetUnit( ai_no ).GetAtlas();
 				sprite.sprite_name	= AppModuleUnitHelper.GetNamePlateSpriteName( AppBattleObject.GetUnitController().GetUnit( ai_no ).GetUnitUserData().GetMasterData() );
 				} break;
 			case ( int )eVSSprite4.PLName2:
 			{
-				int ai_no = 1;
+				int ai_no = AppModuleUnitHelper.StrategyAI2No( AppModuleUnitHelper.eStrategyAI.Center );
 				sprite.atlas		= AppBattleObject.GetUnitController().GetUnit( ai_no ).GetAtlas();
 				sprite.sprite_name	= AppModuleUnitHelper.GetNamePlateSpriteName( AppBattleObject.GetUnitController().GetUnit( ai_no ).GetUnitUserData().GetMasterData() );
 				} break;
 			case ( int )eVSSprite4.PLName3:
 			{
-				int ai_no = 2;
+				int ai_no = AppModuleUnitHelper.StrategyAI2No( AppModuleUnitHelper.eStrategyAI.Back );
 				sprite.atlas		= AppBattleObject.GetUnitController().GetUnit( ai_no ).GetAtlas();
 				sprite.sprite_name	= AppModuleUnitHelper.GetNamePlateSpriteName( AppBattleObject.GetUnitController().GetUnit( ai_no ).GetUnitUserData().GetMasterData() );
 				} break;
@@ -1651,21 +1651,21 @@ public class AppBattleSSViewComponent : aeMonoBehaviourBase {
 			{
 			case ( int )eWinLoseSprite1.PLUnit1:
 				{
-					int ai_no = 0;
+					int ai_no = AppModuleUnitHelper.StrategyAI2No( AppModuleUnitHelper.eStrategyAI.Front );
 					sprite.atlas = AppBattleObject.GetUnitController().GetUnit( ai_no ).GetAtlas();
 					sprite.sprite_name = AppModuleUnitHelper.GetDetailSpriteName( AppBattleObject.GetUnitController().GetUnit( ai_no ).GetUnitUserData().GetMasterData() );
 				}
 				break;
 			case ( int )eWinLoseSprite1.PLUnit2:
 				{
-					int ai_no = 1;
+					int ai_no = AppModuleUnitHelper.StrategyAI2No( AppModuleUnitHelper.eStrategyAI.Center );
 					sprite.atlas = AppBattleObject.GetUnitController().GetUnit( ai_no ).GetAtlas();
 					sprite.sprite_name = AppModuleUnitHelper.GetDetailSpriteName( AppBattleObject.GetUnitController().GetUnit( ai_no ).GetUnitUserData().GetMasterData() );
 				}
 				break;
 			case ( int )eWinLoseSprite1.PLUnit3:
 				{
-					int ai_no = 2;
+					int ai_no = AppModuleUnitHelper.StrategyAI2No( AppModuleUnitHelper.eStrategyAI.Back );
 					sprite.atlas = AppBattleObject.GetUnitController().GetUnit( ai_no ).GetAtlas();
 					sprite.sprite_name = AppModuleUnitHelper.GetDetailSpriteName( AppBattleObject.GetUnitController().GetUnit( ai_no ).GetUnitUserData().GetMasterData() );
 				}

@@ -4839,7 +4839,7 @@ public class AppDataUtil : aeBase
 	{
 		int result_sum = 0;
 		// The loop is inclusive of add_num and starts at 0, but index 0 always yields 0. With
-		// add_num 3, a 2, b 0.5, c 0.1 the sum is 0+0+2+4 = 6.
+		// add_num 2, a 1, b 1, c 0 the sum is 0+1+2 = 3.
 		for(int i = 0; i <= add_num; i++) {
 			result_sum += CalculateAddNumEffectOne(i, coef_a, coef_b, coef_c);
 		}
@@ -4852,14 +4852,12 @@ public class AppDataUtil : aeBase
 	public static int CalculateAddNumEffectOne(int add_num, double coef_a, double coef_b, double coef_c)
 	{
 		double result_one = 0;
-		// Zero and negative counts contribute nothing; this also keeps Log away from 0 and
-		// negative inputs.
+		// Zero and negative counts contribute nothing.
 		if(add_num > 0) {
-			// Computes floor(add_num^coef_a * coef_b + coef_c), with the power written as
-			// e^(ln(add_num)*coef_a). With add_num 3, a 2, b 0.5, c 0.1 this is floor(9*0.5+0.1) = 4.
-			// The power is not exact: e^(ln(4)*0.5) is just under 2, so add_num 4, a 0.5, b 10, c 1
-			// gives 20, not 21. The result is cast to int, so the fractional part is dropped by Floor first.
-			result_one = System.Math.Floor(System.Math.Pow(System.Math.E, System.Math.Log(add_num)*coef_a)*coef_b+coef_c);
+			// Computes floor(add_num^coef_a * coef_b + coef_c). With add_num 4, a 0.5, b 10, c 1
+			// this is floor(2*10+1) = 21.
+			// The result is cast to int, so the fractional part is dropped by Floor first.
+			result_one = System.Math.Floor(System.Math.Pow(add_num, coef_a)*coef_b+coef_c);
 		}
 		return (int)result_one;
 	}

@@ -239,11 +239,6 @@ public class AppModuleGimmickEnhanceComponent : aeMonoBehaviourBase
 		m_state = eState.Before;
 	}
 
-	public bool IsPlayEnd()
-	{
-		return m_state == eState.End && ANIMATOR.IsPlayEnd() == true;
-	}
-
 	public void ActiveOff()
 	{
 		aeGameObject.SetActive( GetGameObject(), false );

@@ -55,11 +55,6 @@ public class AppModuleGimmickGashaComponent : aeMonoBehaviourBase
 	{
 		public UIAtlas					atlas;
 		public AppAbilityUserData		ability_data;
-		public void Clear()
-		{
-			atlas			= null;
-			ability_data	= null;
-		}
 	}
 
 	/// <summary>
@@ -174,11 +169,6 @@ public class AppModuleGimmickGashaComponent : aeMonoBehaviourBase
 		{ m_ability_list[i] = info.list[i]; }
 	}
 
-	public bool IsPlayEnd()
-	{
-		return m_state == eState.End;
-	}
-
 	/// <summary>
 	/// m_index のユニットを表示してボイスを鳴らす.
 	/// </summary>
@@ -216,7 +206,7 @@ public class AppModuleGimmickGashaComponent : aeMonoBehaviourBase
 		aeList<AppModuleSSController.stSprite> sprites = new aeList<AppModuleSSController.stSprite>(1);
 		AppModuleSSController.stSprite sprite = new AppModuleSSController.stSprite();
 		sprite.atlas		= ability.atlas;
-		sprite.sprite_name	= string.Format( "abi{0}", ability.ability_data == null ? "9999" : ability.ability_data.GetMasterData().GetDlrIdstr() );
+		sprite.sprite_name	= AppModuleAbilityHelper.GetIconSpriteName( ability.ability_data == null ? null : ability.ability_data.GetMasterData() );
 		sprites.Add( sprite );
 		m_ss.SetSprite( SS_KEY, sprites );
 

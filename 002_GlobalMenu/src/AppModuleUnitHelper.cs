@@ -624,4 +624,26 @@ public class AppModuleUnitHelper
         }
         return abilitySlotNum;
     }
+
+    /// <summary>
+    /// デッキの配置
+    /// </summary>
+    public enum eStrategyAI
+    {
+        Front = 0,
+        Center,
+        Back,
+    }
+
+    /// <summary>
+    /// 配置からユニット番号を返す
+    /// </summary>
+    /// <param name="ai"></param>
+    /// <returns></returns>
+    public static int StrategyAI2No(eStrategyAI ai)
+    {
+        // The battle's units are the deck's slots in order (GetUnit(n) is slot n, slot 0 the
+        // leader), so Front is unit 0, Center 1 and Back 2.
+        return (int)ai;
+    }
 }

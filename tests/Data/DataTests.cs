@@ -233,13 +233,11 @@ namespace Tests.Data
 		}
 
 		[Fact]
-		public void AddNumEffectFollowsItsCurveAndSumsEveryStep()
+		public void AddNumEffectSumsEveryStepOfItsCurve()
 		{
-			// floor(3^2 * 0.5 + 0.1)
-			Assert.Equal(4, AppDataUtil.CalculateAddNumEffectOne(3, 2, 0.5, 0.1));
-			Assert.Equal(0, AppDataUtil.CalculateAddNumEffectOne(0, 2, 0.5, 0.1));
-			// 0 + 0 + 2 + 4
-			Assert.Equal(6, AppDataUtil.CalculateAddNumEffectSum(3, 2, 0.5, 0.1));
+			// the examples beside the code: 0+1+2, and floor(4^0.5 * 10 + 1)
+			Assert.Equal(3, AppDataUtil.CalculateAddNumEffectSum(2, 1, 1, 0));
+			Assert.Equal(21, AppDataUtil.CalculateAddNumEffectOne(4, 0.5, 10, 1));
 		}
 
 		[Fact]

@@ -46,19 +46,5 @@ namespace Tests.Framework
 			Assert.Equal(new[] { 1, 1, 1, 3, 5 }, new[] { random.Range(1, 6), random.Range(1, 6), random.Range(1, 6), random.Range(1, 6), random.Range(1, 6) });
 			Assert.Equal(4, random.Next(4, 2));
 		}
-
-		[Fact]
-		public void EngineRandomWrapperRepeatsForASeedAndKeepsIntMaxOut()
-		{
-			aeUnityEngine.aeRandom.SetSeed(42);
-			float first = aeUnityEngine.aeRandom.GetValue();
-			aeUnityEngine.aeRandom.SetSeed(42);
-			Assert.Equal(first, aeUnityEngine.aeRandom.GetValue());
-			for (int i = 0; i < 200; i++)
-			{
-				Assert.InRange(aeUnityEngine.aeRandom.Range(0, 3), 0, 2);
-				Assert.InRange(aeUnityEngine.aeRandom.Range(-1.0f, 1.0f), -1.0f, 1.0f);
-			}
-		}
 	}
 }

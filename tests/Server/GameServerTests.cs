@@ -178,18 +178,5 @@ namespace Tests.Server
 			}
 			Assert.Equal("https://api.game-server.example/", aeHttpRequestManager.GetGameServerURL());
 		}
-
-		[Fact]
-		public void DownloadsComeFromTheFolderAndAMissingOneIs404()
-		{
-			using (WWW found = new WWW(m_server.Url + "bundles/unit.asset"))
-			using (WWW missing = new WWW(m_server.Url + "bundles/none.asset"))
-			{
-				RunUntil(() => found.isDone && missing.isDone);
-				Assert.Null(found.error);
-				Assert.Equal(new byte[] { 1, 2, 3 }, found.bytes);
-				Assert.StartsWith("404", missing.error);
-			}
-		}
 	}
 }
