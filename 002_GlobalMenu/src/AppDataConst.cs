@@ -476,7 +476,8 @@ public class AppDataConst : aeBase
 	public enum eGashaCatFamily
 	{
 		DiamondGasha = 11,
-		FriendGasha = 21
+		FriendGasha = 21,
+		Tutorial = 99
 	}
 
 	public enum eGashaCatGainitem

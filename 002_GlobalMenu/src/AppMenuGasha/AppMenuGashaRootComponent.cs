@@ -723,7 +723,7 @@ namespace AppMenuGasha
 				AppModuleGimmickGashaComponent.stUnitGashaInfo unitData = new AppModuleGimmickGashaComponent.stUnitGashaInfo();
 				// The tutorial family plays the tutorial reveal. Every other family plays the
 				// normal one.
-				unitData.mode = m_selGashaInfo.catFamily == (int)AppDataConst.eGasha_Type.Tutorial ? (int)AppDataConst.eGasha_Type.Tutorial : (int)AppDataConst.eGasha_Type.General;
+				unitData.mode = m_selGashaInfo.catFamily == (int)AppDataConst.eGashaCatFamily.Tutorial ? (int)AppDataConst.eGasha_Type.Tutorial : (int)AppDataConst.eGasha_Type.General;
 				unitData.list = new AppModuleGimmickGashaComponent.stUnitInfo[m_gashaItemInfo.itemCount];
 				for (int cnt = 0; cnt < unitData.list.Length; cnt++)
 				{
@@ -741,7 +741,7 @@ namespace AppMenuGasha
 			case AppDataConst.eGashaCatGainitem.Ability:
 				//演出準備
 				AppModuleGimmickGashaComponent.stAbilityGashaInfo abilityData = new AppModuleGimmickGashaComponent.stAbilityGashaInfo();
-				abilityData.mode = m_selGashaInfo.catFamily == (int)AppDataConst.eGasha_Type.Tutorial ? (int)AppDataConst.eGasha_Type.Tutorial : (int)AppDataConst.eGasha_Type.General;
+				abilityData.mode = m_selGashaInfo.catFamily == (int)AppDataConst.eGashaCatFamily.Tutorial ? (int)AppDataConst.eGasha_Type.Tutorial : (int)AppDataConst.eGasha_Type.General;
 				abilityData.list = new AppModuleGimmickGashaComponent.stAbilityInfo[m_gashaItemInfo.itemCount];
 				for (int cnt = 0; cnt < abilityData.list.Length; cnt++)
 				{
@@ -993,7 +993,7 @@ namespace AppMenuGasha
 						string tmpUrl = m_selGashaInfo.gashaShiftRateData[0].GetShiftRateUrl();
 						if(m_selGashaInfo.gashaData[0].GetGashaCatClass() == (int)AppDataConst.eGashaCatClass.Stepup)
 						{
-							// Free draws get the current step count appended, using '&' when the
+							// Step-up draws get the current step count appended, using '&' when the
 							// URL already has a query and '?' when it does not.
 							string div = tmpUrl.IndexOf("?") == -1 ? "?step=" : "&step=";
 							tmpUrl = tmpUrl + div + m_selGashaInfo.stepCount[0].ToString();
@@ -2485,7 +2485,7 @@ namespace AppMenuGasha
 		//ガシャを確認して、回すかどうかを確認
 		private void OnSelPlayGashaYes()
 		{
-			if(m_selGashaInfo.catFamily == (int)AppDataConst.eGasha_Type.Tutorial)
+			if(m_selGashaInfo.catFamily == (int)AppDataConst.eGashaCatFamily.Tutorial)
 			{
 				// The tutorial family first checks whether virtual money may be used.
 				if (!AppShopInBusinessFlow.Instance().IsUseVirtualMoney())
@@ -2546,7 +2546,7 @@ namespace AppMenuGasha
 		private void OnGashaListReset()
 		{
 			SetRno((int)eStatusID.ActionBase);
-			// Queues a room transition request, then changes to the lobby. Both run from
+			// Queues a room transition request, then changes to my page. Both run from
 			// OnGashaListReset, which NormalProcessing also reaches.
 			AppRequestInfo.Instance().Add( "AppGlobalMenu", "AppRoomTransAnyRoom", (int)AppRoomTransAnyRoom.eRequestID.TransRoom, 5 );
 			aeRoomManager.GetInstance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_MY_PAGE );
@@ -2556,7 +2556,7 @@ namespace AppMenuGasha
 		private bool CheckGashaPlayDate(string close_date)
 		{
 			//終了日時までの残り時間があれば回せる
-			if(AppModuleDateTimeHelper.CalcDiffDateTime(close_date).TotalMilliseconds > 0d)
+			if(AppModuleDateTimeHelper.CalcDiffDateTime(close_date, false).TotalMilliseconds > 0d)
 			{
 				return true;
 			}
