@@ -1,6 +1,7 @@
 // The start: plays the engine player's part and no more. It registers each scene of
 // AppApplicationManager.eRoom as one GameObject holding its App*SceneSetting component, loads the
-// first (Caution) and runs the engine stand-in's frame loop; the game logs through Debug.Log.
+// first (Caution) and runs the engine stand-in's frame loop, each frame paced to its time step in
+// real time as a device runs it; the game logs through Debug.Log.
 using System;
 using UnityEngine;
 
@@ -35,6 +36,7 @@ static class Program
 			}
 		}
 
+		EngineLoop.PaceToRealTime = true;
 		EngineLoop.LoadSceneNow(first);
 		int run = EngineLoop.Run(frames);
 		Console.WriteLine("[Player] " + run + " frames run, scene '" + Application.loadedLevelName + "'");

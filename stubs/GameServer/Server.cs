@@ -1,7 +1,8 @@
 // Stand-in for the game's server: answers the POSTs the game makes and serves downloads.
 //   POST index.php/<api>   form field "params" in the wire format (WireFormat), or "param" in plain
 //                          JSON; the answer is data/<api>.json in the same form, or a bare success
-//                          when there is none.
+//                          when there is none. The purchase api shop/buy is refused (E9110), whatever
+//                          the request holds: the billing chain answers unpaid.
 //   POST accesstoken, refreshtoken   the token paths of aeHttpRequestAuthBase; plain JSON both ways,
 //                          the answer from data/accesstoken.json / data/refreshtoken.json.
 //   any other path         a file of the download folder (asset bundles, files), else 404.
@@ -23,6 +24,9 @@ namespace GameServer
 		const string API_PREFIX = "index.php/";
 		const string SESSION_COOKIE = "session_id";
 		const string RESULT_SUCCESS = "S0000";
+		const string PURCHASE_API = "shop/buy";
+		/// <summary> aeHttpResult.eCode.E9110, the store payment's check failed. </summary>
+		const string RESULT_PURCHASE_REFUSED = "E9110";
 
 		readonly HttpListener m_listener = new HttpListener();
 		readonly string m_data_dir;
@@ -82,7 +86,7 @@ namespace GameServer
 		/// <summary>
 		/// An api call. AppHttpRequestBase sends "params" in the wire format and gets the answer in
 		/// it; aeHttpRequestBase sends "param" as plain JSON and gets plain JSON. The answer is the
-		/// api's data file, or a bare success when there is none.
+		/// api's data file, or a bare success when there is none; the purchase api is refused.
 		/// </summary>
 		void AnswerApi(HttpListenerRequest request, HttpListenerResponse response, string api)
 		{
@@ -140,13 +144,17 @@ namespace GameServer
 		/// <summary>
 		/// The answer's top level as the game reads it: the data file's object (or an empty one)
 		/// with result_code, result, server_datetime and session_id added where the file leaves
-		/// them out.
+		/// them out. The purchase api gets the refusal's result_code, whatever file there is.
 		/// </summary>
 		JsonObject Envelope(string api, string session, out string file)
 		{
 			string path = Path.GetFullPath(Path.Combine(m_data_dir, api + ".json"));
 			JsonObject answer;
-			if (path.StartsWith(m_data_dir + Path.DirectorySeparatorChar, StringComparison.Ordinal) && File.Exists(path)) {
+			if (api == PURCHASE_API) {
+				answer = new JsonObject();
+				answer["result_code"] = RESULT_PURCHASE_REFUSED;
+				file = "refused";
+			} else if (path.StartsWith(m_data_dir + Path.DirectorySeparatorChar, StringComparison.Ordinal) && File.Exists(path)) {
 				answer = JsonNode.Parse(File.ReadAllText(path)).AsObject();
 				file = Path.GetRelativePath(m_data_dir, path);
 			} else {

@@ -1,5 +1,6 @@
-// Stands in for the Unity engine's API: colliders and physics casts (they keep their values; a cast
-// hits nothing, an overlap finds nothing).
+// Stands in for the Unity engine's API: colliders and physics casts (they keep their values;
+// Physics.Raycast hits the nearest enabled BoxCollider of an active object, by its world bounds; any
+// other cast hits nothing, an overlap finds nothing).
 using System;
 
 namespace UnityEngine
@@ -47,7 +48,7 @@ namespace UnityEngine
 		Vector3 m_Point;
 		Vector3 m_Normal;
 		float m_Distance;
-		Collider m_Collider;
+		internal Collider m_Collider;
 		public Vector3 point { get { return m_Point; } set { m_Point = value; } }
 		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
 		public float distance { get { return m_Distance; } set { m_Distance = value; } }
@@ -80,10 +81,45 @@ namespace UnityEngine
 		public static float sleepVelocity { get { return s_SleepVelocity; } set { s_SleepVelocity = value; } }
 		public static int solverIterationCount { get { return s_SolverIterationCount; } set { s_SolverIterationCount = value; } }
 
-		public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { hitInfo = new RaycastHit(); return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { hitInfo = new RaycastHit(); return false; }
+		public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { RaycastHit hit; return Raycast(ray, out hit, maxDistance, layerMask); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { RaycastHit hit; return Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask); }
+
+		/// The nearest enabled BoxCollider of an active object on a layer of layerMask that the ray
+		/// enters within maxDistance, by its world bounds (the box's axis-aligned bounds in the world).
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		{
+			hitInfo = new RaycastHit();
+			foreach (GameObject go in EngineLoop.s_GameObjects)
+			{
+				if (go.m_Destroyed || !go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
+				foreach (Component c in go.m_Components)
+				{
+					BoxCollider box = c as BoxCollider;
+					if (box == null || !box.enabled) continue;
+					// world bounds: the centre carried by the transform, the extents by the matrix's absolute values
+					Matrix4x4 m = box.transform.localToWorldMatrix;
+					Vector3 centre = m.MultiplyPoint3x4(box.center), e = box.size * 0.5f;
+					// slab method: the ray's distances into and out of each axis' slab
+					float enter = 0f, leave = maxDistance;
+					for (int i = 0; i < 3 && enter <= leave; i++)
+					{
+						float ext = Math.Abs(m[i, 0] * e.x) + Math.Abs(m[i, 1] * e.y) + Math.Abs(m[i, 2] * e.z);
+						float o = ray.origin[i], d = ray.direction[i], lo = centre[i] - ext, hi = centre[i] + ext;
+						if (d == 0f) { if (o < lo || o > hi) enter = Mathf.Infinity; continue; }
+						float t0 = (lo - o) / d, t1 = (hi - o) / d;
+						enter = Math.Max(enter, Math.Min(t0, t1));
+						leave = Math.Min(leave, Math.Max(t0, t1));
+					}
+					if (enter > leave || (hitInfo.m_Collider != null && enter >= hitInfo.distance)) continue;
+					hitInfo.m_Collider = box;
+					hitInfo.distance = enter;
+					hitInfo.point = ray.GetPoint(enter);
+				}
+			}
+			return hitInfo.m_Collider != null;
+		}
+
 		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return new RaycastHit[0]; }
 		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return new RaycastHit[0]; }
 		public static bool SphereCast(Ray ray, float radius, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return false; }

@@ -54,5 +54,26 @@ namespace Tests.Framework
 			Assert.Equal(aeTouchManager.eTouchState.None, touches.GetTouchData()[1].status);
 			Assert.Equal(1, touches.GetTouchCount());
 		}
+
+		[Fact]
+		public void ATouchOverAButtonsColliderUnderAUICameraRunsItsAction()
+		{
+			EngineLoop.Reset();
+			GameObject camera = new GameObject("camera");
+			camera.AddComponent<Camera>();
+			camera.AddComponent<UICamera>();
+			new GameObject("behind").AddComponent<BoxCollider>().transform.position = new Vector3(0f, 0f, 20f);
+			GameObject button = new GameObject("button");
+			button.transform.position = new Vector3(0f, 0f, 10f);
+			button.AddComponent<BoxCollider>();
+			int actions = 0;
+			button.AddComponent<aeUIButtonComponent>().RegistrButtonActionEvent(b => actions++);
+
+			Input.SetTouches(At(0, Screen.width / 2f, Screen.height / 2f, TouchPhase.Began));
+			EngineLoop.RunFrame();
+			Input.SetTouches(At(0, Screen.width / 2f, Screen.height / 2f, TouchPhase.Ended));
+			EngineLoop.RunFrame();
+			Assert.Equal(1, actions);
+		}
 	}
 }

@@ -191,5 +191,30 @@ namespace Tests.Server
 				Assert.StartsWith("404", missing.error);
 			}
 		}
+
+		[Fact]
+		public void ThePurchaseRequestIsRefusedWhateverItHolds()
+		{
+			EngineLoop.Reset();
+			EngineLoop.PersistentDataPath = Path.Combine(Path.GetTempPath(), "server-tests-" + Guid.NewGuid().ToString("N"));
+			EngineLoop.RegisterScene("Caution", () => new GameObject("setting").AddComponent<AppCautionSceneSetting>());
+			EngineLoop.LoadSceneNow("Caution");
+			EngineLoop.Run(3);
+			System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", m_server.Url);
+			try
+			{
+				SequencerCallback callback = new SequencerCallback();
+				AppProductBuyRequest request = new AppProductBuyRequest();
+				request.SetProductKey("diamond_100");
+				request.SetPurchaseInfo("{\"orderId\":\"1\"}");
+				Assert.True(AppHttpSequencer.GetInstance().RequestStart(callback, request, AppHttpSequencer.eSequenceType.Default));
+				RunUntil(() => callback.error != null);
+				Assert.Equal("E9110", callback.error);
+			}
+			finally
+			{
+				System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+			}
+		}
 	}
 }
