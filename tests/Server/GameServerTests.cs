@@ -37,8 +37,7 @@ namespace Tests.Server
 			Run("build \"" + Path.Combine(root, "stubs", "GameServer", "GameServer.csproj") + "\" --artifacts-path \"" + artifacts + "\" -nologo -v q", null);
 
 			FilesDir = Path.Combine(Path.GetTempPath(), "gameserver-files-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(Path.Combine(FilesDir, "bundles"));
-			File.WriteAllBytes(Path.Combine(FilesDir, "bundles", "unit.asset"), new byte[] { 1, 2, 3 });
+			Directory.CreateDirectory(FilesDir);
 
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
@@ -177,6 +176,31 @@ namespace Tests.Server
 				System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
 			}
 			Assert.Equal("https://api.game-server.example/", aeHttpRequestManager.GetGameServerURL());
+		}
+
+		[Fact]
+		public void ThePurchaseRequestIsRefusedWhateverItHolds()
+		{
+			EngineLoop.Reset();
+			EngineLoop.PersistentDataPath = Path.Combine(Path.GetTempPath(), "server-tests-" + Guid.NewGuid().ToString("N"));
+			EngineLoop.RegisterScene("Caution", () => new GameObject("setting").AddComponent<AppCautionSceneSetting>());
+			EngineLoop.LoadSceneNow("Caution");
+			EngineLoop.Run(3);
+			System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", m_server.Url);
+			try
+			{
+				SequencerCallback callback = new SequencerCallback();
+				AppProductBuyRequest request = new AppProductBuyRequest();
+				request.SetProductKey("diamond_100");
+				request.SetPurchaseInfo("{\"orderId\":\"1\"}");
+				Assert.True(AppHttpSequencer.GetInstance().RequestStart(callback, request, AppHttpSequencer.eSequenceType.Default));
+				RunUntil(() => callback.error != null);
+				Assert.Equal("E9110", callback.error);
+			}
+			finally
+			{
+				System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+			}
 		}
 	}
 }
