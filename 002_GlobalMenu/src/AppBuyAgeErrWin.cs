@@ -7,7 +7,7 @@ using UnityEngine;
 
 /// <summary>
 /// Notice window shown when the buyer's age blocks a purchase. Its close button and the back key
-/// both lead to BackMenu, which reports OK to the purchase menu.
+/// both lead to BackMenu, which sends the purchase menu back to the age input.
 /// </summary>
 public class AppBuyAgeErrWin : aeMonoBehaviourBaseExtend
 {
@@ -178,11 +178,11 @@ public class AppBuyAgeErrWin : aeMonoBehaviourBaseExtend
 
         m_rootPanelObj.SetActive(false);
 
-        // The purchase menu picks up this request and continues with the OK status.
+        // The purchase menu picks up this request and shows the age input again, its text reset.
         AppRequestInfo.Instance().Add(
              REQUEST_NAME,
              AppBuyMostMenu.REQUEST_NAME,
-             (int)AppBuyMostMenu.eRequestID.StayMode,
+             (int)AppBuyMostMenu.eRequestID.ShowAgeCheckWin,
              true);
         //待機状態にもどす
         SetRno((int)eStatusID.Hide);

@@ -54,7 +54,7 @@ public class AppMessageBoxItemListInterface : aeBase, aeTableViewDataInterface
 	public int GetTableItemCacheType( int index, aeUITableViewComponent table_view )
 	{
 		// 渡されたオブジェクトをそのまま使うのでキャッシュしない
-		return ( int )aeGameObjectCache.eTag.Max;
+		return -1;
 	}
 
 	public string GetTableItemCacheName( int index, aeUITableViewComponent table_view )

@@ -435,9 +435,18 @@ public class AppPurchaseManager : aeBase, AppHttpSequencerCallback
     // Inventory is not checked during init. It is queried explicitly in OpenEnd101.
     options.checkInventory = false;
     options.verifyMode = OnePF.OptionsVerifyMode.VERIFY_SKIP; // Changes if receipt verification is on
-    options.storeKeys = new System.Collections.Generic.Dictionary<string, string> {   // 以下、課金認証
-      { OnePF.OpenIAB_Android.STORE_GOOGLE, AppDataUtil.DecryptStr("ENCRYPTED_STORE_PUBLIC_KEY_PLACEHOLDER") },
-    };
+    try {
+      options.storeKeys = new System.Collections.Generic.Dictionary<string, string> {   // 以下、課金認証
+        { OnePF.OpenIAB_Android.STORE_GOOGLE, AppDataUtil.DecryptStr("ENCRYPTED_STORE_PUBLIC_KEY_PLACEHOLDER") },
+      };
+    } catch (System.FormatException e) {
+      // When the hidden store key cannot be had, billing is not started: the open ends as the open
+      // failure, which OpenEndNotify calls back with.
+      this.BillingNotSupportedEvent(e.Message);
+      this.m_at_first = false;
+      this.m_open_callback = callback;
+      return true;
+    }
     options.availableStoreNames = new string[] {
       OnePF.OpenIAB_Android.STORE_GOOGLE,
     };

@@ -217,9 +217,9 @@ namespace Tests.Data
 			db.ImportJsonData("shop", Json("[{\"id\":1,\"product_key\":\"gem_100\",\"name\":\"Gems\",\"price\":120,\"device_type\":0,\"enable_flg\":1}]"), false);
 			AppPurchaseManager manager = AppPurchaseManager.GetInstance();
 			PurchaseListener listener = new PurchaseListener();
-			// The store key is one of the code's hidden strings and is not decoded here: Open stops at it,
+			// The store key is one of the code's hidden strings and is not decoded here: Open fails at it,
 			// after hooking the store's events.
-			Assert.ThrowsAny<Exception>(() => manager.Open(listener));
+			manager.Open(listener);
 
 			manager.PurchaseProduct(listener, "gem_100", true);
 			for (int i = 0; i < 30 && listener.purchase_error == null; i++) {
