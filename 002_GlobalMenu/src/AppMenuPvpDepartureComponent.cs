@@ -184,7 +184,7 @@ public class AppMenuPvpDepartureComponent : AppMonoBehaviourBaseMenuExtend
 		deck_info.cam		= m_settingInfo.cam;
 		deck_info.btnPri	= 0;
 		deck_info.callback	= new AppMonoBehaviourBaseMenuBaseExtend.cCallbackInfo();
-		deck_info.callback.original	= OnMoveEndDeck;
+		deck_info.callback.original	= (AppMonoBehaviourBaseMenuBaseExtend.OnSelectEnd)OnMoveEndDeck;
 
 		if( m_deckViewCom.Initialize( deck_info) == false ){
 			goto ERR;
