@@ -8,7 +8,7 @@ namespace Tests.MenuA
 	[Collection("EngineLoop")]
 	public class BuyAgeErrWinTests
 	{
-		static T Set<T>(T com, string name, object value)
+		internal static T Set<T>(T com, string name, object value)
 		{
 			FieldInfo f = typeof(T).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
 			f.SetValue(f.IsStatic ? null : (object)com, value);

@@ -3,19 +3,13 @@ using aeAnimationEngine;
 using GlobalMenu;
 using UnityEngine;
 using Xunit;
+using static Tests.MenuA.BuyAgeErrWinTests;
 
 namespace Tests.MenuA
 {
 	[Collection("EngineLoop")]
 	public class PvpDepartureTests
 	{
-		static T Set<T>(T com, string name, object value)
-		{
-			FieldInfo f = typeof(T).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
-			f.SetValue(f.IsStatic ? null : (object)com, value);
-			return com;
-		}
-
 		static C Part<T, C>(T com, string name) where C : Component
 		{
 			C part = new GameObject(name).AddComponent<C>();
