@@ -134,7 +134,7 @@ public class aeAnimationSequenceCommand
         src.ACTIVE_FLAG = this.ACTIVE_FLAG;
         // Gives the target its own Born, so the two commands never share a bone object.
         src.BORN = new Born();
-        BORN.Copy(src.BORN);
+        src.BORN.Clone(BORN);
     }
 
     /// <summary>
