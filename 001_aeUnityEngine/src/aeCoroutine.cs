@@ -56,7 +56,7 @@ public class aeCoroutine : aeMonoBehaviourBase
             m_object = null;
         }
         m_coroutine = null;
-        m_flag = null;
+        m_flag.Off( (int)eFlag.Run );
     }
 
 //----------------------------------------  
@@ -70,8 +70,10 @@ public class aeCoroutine : aeMonoBehaviourBase
 
         if( ( m_object == null ) && ( m_flag.Check( (int)eFlag.Run ) == false ) && ( routine != null ) )
         {
-            Create();
-            SetCoroutine( routine, auto_del );
+            aeCoroutine co = Create();
+            co.m_flag = m_flag;
+            co.SetCoroutine( routine, auto_del );
+            m_object = co.m_object;
             result = true;
         }
         return  result;

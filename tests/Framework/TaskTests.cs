@@ -68,6 +68,20 @@ namespace Tests.Framework
 		}
 
 		[Fact]
+		public void AFinishedCoroutineReportsItsEndAndRunsANewlyRegisteredRoutine()
+		{
+			EngineLoop.Reset();
+			List<int> log = new List<int>();
+			aeCoroutine co = aeCoroutine.Execution(Steps(log));
+			EngineLoop.Run(10);
+			Assert.True(co.IsEnd());
+
+			Assert.True(co.Regist(Steps(log)));
+			EngineLoop.Run(10);
+			Assert.Equal(new[] { 0, 1, 2, 0, 1, 2 }, log);
+		}
+
+		[Fact]
 		public void AnimationSpeedRateSetBeforePlayIsApplied()
 		{
 			EngineLoop.Reset();
