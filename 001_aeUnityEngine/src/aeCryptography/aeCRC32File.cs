@@ -27,7 +27,7 @@ namespace aeCryptography
 		}
 
 		/// <summary>
-		/// With length -1 the whole buffer is used with no 65535 cap. The cap applies only when
+		/// With length -1 the rest of the buffer from start is used with no 65535 cap. The cap applies only when
 		/// start+length fits in the buffer.
 		/// </summary>
 		public void Save(string file_name, byte[] buf, int start = 0, int length = -1)
@@ -37,7 +37,7 @@ namespace aeCryptography
 			else if (start < 0) start = 0;
 
 			// 切り出しサイズを全バイト数か自由なサイズのどちらかに決める
-			if (length == -1) length = buf.Length;
+			if (length == -1) length = (buf.Length - start);
 			else if ((start + length) > buf.Length) length = (buf.Length - start);
 			// 切り出しサイズを少な目にしておく
 			else if (length > 65535) length = 65535;
