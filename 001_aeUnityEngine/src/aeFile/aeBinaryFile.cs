@@ -12,15 +12,14 @@ namespace aeFile
 	public class aeBinaryFile 
 	{
 		/// <summary>
-		/// Returns null if the file is missing. Opening with ReadWrite needs write permission even
-		/// for reading.
+		/// Returns null if the file is missing. The file is opened with read access only.
 		/// </summary>
 		public static byte[] Load(string file_name)
 		{
 			if (!File.Exists(file_name)) return null;
 
 			List<byte> buf = new List<byte>();
-			FileStream fs = new FileStream(file_name, FileMode.Open, FileAccess.ReadWrite);
+			FileStream fs = new FileStream(file_name, FileMode.Open, FileAccess.Read);
 			BinaryReader br = new BinaryReader(fs);
 			fs.Seek(0, SeekOrigin.Begin);
 			// The int cast limits the file to under 2 GB.
