@@ -103,14 +103,14 @@ public class aeList<T> : aeBase {
 	public bool Contains(T item)
 	{
 		if (m_buffer == null) return false;
-		for (var i = 0; i < m_pointer; ++i) if (m_buffer[i].Equals(item)) return true;
+		for (var i = 0; i < m_pointer; ++i) if (EqualityComparer<T>.Default.Equals(m_buffer[i], item)) return true;
 		return false;
 	}
 
 	public int IndexOf(T item)
 	{
 		if (m_buffer == null) return -1;
-		for (var i = 0; i < m_pointer; ++i) if (m_buffer[i].Equals(item)) return i;
+		for (var i = 0; i < m_pointer; ++i) if (EqualityComparer<T>.Default.Equals(m_buffer[i], item)) return i;
 		return -1;
 	}
 
