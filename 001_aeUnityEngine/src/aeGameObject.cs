@@ -823,9 +823,8 @@ public static class aeGameObject
 
     public static Vector3 GetWorldPosition(GameObject obj)
     {
-        // A null obj throws when transform is read, so this check cannot catch a missing object;
-        // transform itself is never null on a live object.
-        if (obj.transform == null)
+        // A null obj, such as a name that matched nothing, gives the zero vector.
+        if (obj == null)
         {
             return Vector3.zero;
         }
@@ -855,7 +854,7 @@ public static class aeGameObject
 
     public static void SetWorldPosition(GameObject obj, Vector3 position)
     {
-        if (obj.transform != null)
+        if (obj != null)
         {
             SetWorldPosition(obj.transform, position);
         }
@@ -881,7 +880,7 @@ public static class aeGameObject
 
     public static Vector3 GetLocalPosition(this GameObject obj)
     {
-        if (obj.transform == null)
+        if (obj == null)
         {
             return Vector3.zero;
         }
@@ -911,7 +910,7 @@ public static class aeGameObject
 
     public static void SetLocalPosition(this GameObject obj, Vector3 position)
     {
-        if (obj.transform != null)
+        if (obj != null)
         {
             SetLocalPosition(obj.transform, position);
         }
@@ -940,7 +939,7 @@ public static class aeGameObject
 
     public static Quaternion GetWorldRotation(GameObject obj)
     {
-        if (obj.transform == null)
+        if (obj == null)
         {
             // default(Quaternion) is all zeros, not Quaternion.identity, so it is not a valid
             // rotation.
@@ -972,7 +971,7 @@ public static class aeGameObject
 
     public static void SetWorldRotation(GameObject obj, Quaternion rotation)
     {
-        if (obj.transform != null)
+        if (obj != null)
         {
             SetWorldRotation(obj.transform, rotation);
         }
@@ -998,7 +997,7 @@ public static class aeGameObject
 
     public static Quaternion GetLocalRotation(GameObject obj)
     {
-        if (obj.transform == null)
+        if (obj == null)
         {
             return default(Quaternion);
         }
@@ -1028,7 +1027,7 @@ public static class aeGameObject
 
     public static void SetLocalRotation(GameObject obj, Quaternion rotation)
     {
-        if (obj.transform != null)
+        if (obj != null)
         {
             SetLocalRotation(obj.transform, rotation);
         }
@@ -1054,7 +1053,7 @@ public static class aeGameObject
 
     public static Vector3 GetWorldEulerAngles(GameObject obj)
     {
-        if (obj.transform == null)
+        if (obj == null)
         {
             return Vector3.zero;
         }
@@ -1084,7 +1083,7 @@ public static class aeGameObject
 
     public static void SetWorldEulerAngles(GameObject obj, Vector3 rotate)
     {
-        if (obj.transform != null)
+        if (obj != null)
         {
             SetWorldEulerAngles(obj.transform, rotate);
         }
@@ -1112,7 +1111,7 @@ public static class aeGameObject
 
     public static Vector3 GetLocalEulerAngles(GameObject obj)
     {
-        if (obj.transform == null)
+        if (obj == null)
         {
             return Vector3.zero;
         }
@@ -1142,7 +1141,7 @@ public static class aeGameObject
 
     public static void SetLocalEulerAngles(GameObject obj, Vector3 rotate)
     {
-        if (obj.transform != null)
+        if (obj != null)
         {
             SetLocalEulerAngles(obj.transform, rotate);
         }
@@ -1170,9 +1169,9 @@ public static class aeGameObject
 
     public static Vector3 GetLocalScale(this GameObject obj)
     {
-        if (obj.transform == null)
+        if (obj == null)
         {
-            // Zero scale is returned for a missing transform, which differs from the usual default
+            // Zero scale is returned for a missing object, which differs from the usual default
             // scale of one.
             return Vector3.zero;
         }
@@ -1197,7 +1196,7 @@ public static class aeGameObject
 
     public static void SetLocalScale(this GameObject obj, Vector3 scale)
     {
-        if (obj.transform != null)
+        if (obj != null)
         {
             SetLocalScale(obj.transform, scale);
         }
