@@ -6,9 +6,9 @@ namespace Tests.Framework
 	[Collection("EngineLoop")]
 	public class TouchTests
 	{
-		static Touch At(int id, float x, float y, TouchPhase phase)
+		static Touch At(int id, float x, float y, TouchPhase phase, float dx = 0f, float dy = 0f)
 		{
-			return new Touch { fingerId = id, position = new Vector2(x, y), phase = phase };
+			return new Touch { fingerId = id, position = new Vector2(x, y), deltaPosition = new Vector2(dx, dy), phase = phase };
 		}
 
 		[Fact]
@@ -36,12 +36,12 @@ namespace Tests.Framework
 			touches.Execution();
 			Assert.Equal(2, touches.GetTouchCount());	// a third finger has no slot
 
-			Input.SetTouches(At(1, 11f, 11f, TouchPhase.Moved), At(2, 0f, 0f, TouchPhase.Stationary));
+			Input.SetTouches(At(1, 11f, 11f, TouchPhase.Moved, 1f, 1f), At(2, 0f, 0f, TouchPhase.Stationary));
 			touches.Execution();
-			Assert.Equal(aeTouchManager.eTouchState.Start, touches.GetTouchData()[0].status);	// jitter keeps the state
+			Assert.Equal(aeTouchManager.eTouchState.Stay, touches.GetTouchData()[0].status);	// jitter is no drag, and the start is past
 			Assert.Equal(aeTouchManager.eTouchState.Stay, touches.GetTouchData()[1].status);
 
-			Input.SetTouches(At(1, 14f, 11f, TouchPhase.Moved), At(2, 0f, 0f, TouchPhase.Canceled));
+			Input.SetTouches(At(1, 14f, 11f, TouchPhase.Moved, 3f, 0f), At(2, 0f, 0f, TouchPhase.Canceled));
 			touches.Execution();
 			Assert.Equal(aeTouchManager.eTouchState.Drag, touches.GetTouchData()[0].status);
 			Assert.Equal(aeTouchManager.eTouchState.Cancel, touches.GetTouchData()[1].status);

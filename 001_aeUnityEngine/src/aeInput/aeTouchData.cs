@@ -12,7 +12,6 @@ namespace aeInput
 		private const int MOVE_DISTANCE = 2;
 
 		private aeTouchManager.TouchData[] m_touch_data;
-		private Vector2[] m_old_position;
 		private int m_max_date_count;
 		private int m_touch_data_count;
 
@@ -45,14 +44,12 @@ namespace aeInput
 				m_touch_data[i].position = Vector2.zero;
 			}
 
-			m_old_position = new Vector2[m_max_date_count];
-
 			m_touch_data_count = 0;
 		}
 		
 		/// <summary>
-		/// Must run once per frame; the previous-position buffer is what makes the drag test
-		/// compare frame to frame.
+		/// Must run once per frame; the drag test reads each touch's own move since the last
+		/// frame.
 		/// </summary>
 		public void Execution()
 		{
@@ -85,7 +82,7 @@ namespace aeInput
 						}
 						break;
 
-					// A Moved touch under the threshold keeps whatever status it had last frame,
+					// A Moved touch under the threshold keeps its last status (a Start becomes Stay),
 					// so small jitter does not turn a hold into a drag.
 					case TouchPhase.Moved:
 						{
@@ -93,9 +90,13 @@ namespace aeInput
 
 							// Example: moving from (10,10) to (11,11) is about 1.41 pixels, not
 							// over 2, so no Drag.
-							if( Vector2.Distance(m_old_position[i], m_touch_data[i].position) > MOVE_DISTANCE )
+							if( Vector2.Distance(touch.position - touch.deltaPosition, m_touch_data[i].position) > MOVE_DISTANCE )
 							{
 								m_touch_data[i].status = aeTouchManager.eTouchState.Drag;
+							}
+							else if(m_touch_data[i].status == aeTouchManager.eTouchState.Start)
+							{
+								m_touch_data[i].status = aeTouchManager.eTouchState.Stay;
 							}
 						}
 						break;
@@ -127,13 +128,6 @@ namespace aeInput
 					m_touch_data[i].position = Vector2.zero;
 				}
 			}
-
-			// Saved after the update so the next frame's drag test compares against this frame's
-			// position.
-			for(int i=0; i<m_touch_data.Length; i++)
-			{				
-				m_old_position[i] = m_touch_data[i].position;
-			}
 		}
 
 		/// <summary>
@@ -152,7 +146,6 @@ namespace aeInput
 		public override void Dispose()
 		{
 			m_touch_data = null;
-			m_old_position = null;
 
 			base.Dispose();
 		}
