@@ -111,8 +111,7 @@ namespace aeLayerSystem
 
 		
 		/// <summary>
-		/// The camera is disposed even when other panels remain registered, so those panels lose
-		/// their camera object.
+		/// The camera is disposed only once no other panels remain registered.
 		/// </summary>
 		public bool Delete(string panel_name)
 		{
@@ -125,11 +124,13 @@ namespace aeLayerSystem
 			}
             this.m_panels.Remove(panel_name);
 			
-			if(m_camera != null){
-				m_camera.Dispose();
-			}
+			if(this.m_panels.Count <= 0){
+				if(m_camera != null){
+					m_camera.Dispose();
+				}
 
-			base.Dispose();
+				base.Dispose();
+			}
 			return true;
 		}
 		

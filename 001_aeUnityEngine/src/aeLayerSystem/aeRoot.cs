@@ -98,8 +98,8 @@ namespace aeLayerSystem
 		}
 		
 		/// <summary>
-		/// After removing the panel, the whole camera entry is removed and the root object is
-		/// disposed too.
+		/// After removing the panel, the camera entry is removed once its camera was disposed (no
+		/// panel left), and the root object is disposed once no camera remains.
 		/// </summary>
 		public bool Delete(string camera_name, string panel_name)
 		{
@@ -110,9 +110,13 @@ namespace aeLayerSystem
 			if(!this.m_cameras[camera_name].Delete(panel_name)){
 				return false;
 			}
-            this.m_cameras.Remove(camera_name);
+			if(this.m_cameras[camera_name].GetCamera().GetGameObject() == null){
+				this.m_cameras.Remove(camera_name);
+			}
 
-			base.Dispose();
+			if(this.m_cameras.Count <= 0){
+				base.Dispose();
+			}
 			return true;
 		}
 		
