@@ -204,10 +204,17 @@ namespace aeLayerSystem
 				return false;
 			}
 			
-			// The whole root entry is dropped, even if other handles still name it; those then
-			// fail their lookups.
-			m_roots.Remove(names[(int)eRegist.Root]);
+			// The root entry is disposed and dropped only when no other handle still names it.
 			m_handles.Remove(handle_id);
+			foreach(long h in m_handles.Keys)
+			{
+				if(GetRegistedNames(h)[(int)eRegist.Root] == names[(int)eRegist.Root])
+				{
+					return true;
+				}
+			}
+			m_roots[names[(int)eRegist.Root]].Dispose();
+			m_roots.Remove(names[(int)eRegist.Root]);
 			
 			return true;
 		}
