@@ -146,9 +146,8 @@ public class aeMaterial
 		}
 		
 		foreach(Renderer renderer in renderers){
-			// A null texture keeps the matched slot's current main texture. The renderer's first
-			// slot is replaced with the new material, then the texture goes into slot i; for i
-			// above 0 that slot is the old material.
+			// A null texture keeps the matched slot's current main texture. The matched slot i
+			// is replaced with the new material, then the texture goes into that slot.
 			for(int i = 0; i < renderer.materials.Length; ++i){
 				if(serch_material_name == "" || renderer.materials[i].name.IndexOf(serch_material_name) != -1){
 					Texture set_texture = texture;
@@ -156,7 +155,9 @@ public class aeMaterial
 						set_texture = renderer.materials[i].mainTexture;
 					}				
 
-					renderer.material = material;
+					Material[] set_materials = renderer.materials;
+					set_materials[i] = material;
+					renderer.materials = set_materials;
 					renderer.materials[i].mainTexture = set_texture;
 				}
 			}
