@@ -124,7 +124,7 @@ public class aeMesh : aeMonoBehaviourBase
 	
 	/// <summary>
 	/// Returns null when no mesh component was found. For non-skinned meshes the vertex array
-	/// starts as all zeros and is never filled from the mesh.
+	/// starts as a copy of the mesh's local vertices.
 	/// </summary>
 	public Vector3[] GetVertices()
 	{
@@ -133,7 +133,7 @@ public class aeMesh : aeMonoBehaviourBase
 			return null;
 		}
 	
-		Vector3[] vertices = new Vector3[ m_mesh.vertices.Length ];
+		Vector3[] vertices = ( m_mesh_type == eMeshType.Skin ) ? new Vector3[ m_mesh.vertices.Length ] : m_mesh.vertices;
 		
 		if ( m_mesh_type == eMeshType.Skin )
 		{
@@ -143,9 +143,9 @@ public class aeMesh : aeMonoBehaviourBase
 		
 		for ( var i = 0; i < vertices.Length; ++i )
 		{
-			// Each point is converted to local space, rotated by the world rotation, then offset
-			// by the world position.
-			vertices[i] = transform.InverseTransformPoint( vertices[i] );
+			// Skinned points are converted to local space; each point is then rotated by the world
+			// rotation and offset by the world position.
+			vertices[i] = ( m_mesh_type == eMeshType.Skin ) ? transform.InverseTransformPoint( vertices[i] ) : vertices[i];
 			vertices[i] = transform.rotation * vertices[i];
 			vertices[i] += transform.position;
 		}
