@@ -177,6 +177,7 @@ public class aeNGUISprite : aeNGUI.aeNGUIWidget.aeNGUIWidgetBase
 		}
 		
 		m_object			    = sprite.gameObject;
+		m_sprite			    = sprite;
 		m_atlas			        = sprite.atlas;
 		
 		return true;
