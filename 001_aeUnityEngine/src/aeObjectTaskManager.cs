@@ -231,7 +231,7 @@ public class aeObjectTaskManager : aeBase
             return false;
         }
 
-        if (null == m_task_array[task_id])
+        if (null == m_task_array[task_id] || m_task_regist_info_array[task_id] != eRegistInfo.Regist)
         {
             return false;
         }
@@ -257,8 +257,7 @@ public class aeObjectTaskManager : aeBase
 
             aeObjectTask task = m_task_array[pos_task_id];
 
-            // The next id is read before unlinking because RegistToDeleteList rewrites the task's
-            // links.
+            // The next id is read before unlinking.
             pos_task_id = task.GetNextTaskId();
 
             //自動削除してしまうタスクだけ削除
@@ -273,8 +272,8 @@ public class aeObjectTaskManager : aeBase
     }
 
     /// <summary>
-    /// Reuses the task's next link to chain it into a delete list; removing the same task twice
-    /// would corrupt the list.
+    /// Reuses the task's prev link to chain it into a delete list and keeps its next link, so a
+    /// walk in progress can step past it; removing the same task twice would corrupt the list.
     /// </summary>
     private void RegistToDeleteList(int task_id)
     {
@@ -286,19 +285,19 @@ public class aeObjectTaskManager : aeBase
         m_task_array[prev_task_id].SetNextTaskId(next_task_id);
         m_task_array[next_task_id].SetPrevTaskId(prev_task_id);
 
+        m_task_regist_info_array[task_id] = eRegistInfo.Deleting;
+
         if (null == m_delete_task)
         {
             m_delete_task = task;
 
             // First entry ends the chain with -1.
-            m_delete_task.SetNextTaskId(-1);
             m_delete_task.SetPrevTaskId(-1);
         }
         else
         {
-            m_delete_task.SetPrevTaskId(task_id);
             // New entries go in front, so deletion runs newest first.
-            task.SetNextTaskId(m_delete_task.GetTaskId());
+            task.SetPrevTaskId(m_delete_task.GetTaskId());
 
             m_delete_task = task;
         }
@@ -314,7 +313,7 @@ public class aeObjectTaskManager : aeBase
         while (true)
         {
             // Read before Delete, which nulls the slot.
-            int next_task_id = m_delete_task.GetNextTaskId();
+            int next_task_id = m_delete_task.GetPrevTaskId();
             Delete(m_delete_task.GetTaskId());
             
             if( next_task_id == -1 )
@@ -427,6 +426,11 @@ public class aeObjectTaskManager : aeBase
             if (LAST_TASK_ID == pos_task_id)
             {
                 break;
+            }
+
+            if (m_task_regist_info_array[pos_task_id] != eRegistInfo.Regist)
+            {
+                continue;
             }
 
             aeObjectTask task = m_task_array[pos_task_id];
@@ -618,6 +622,7 @@ public class aeObjectTaskManager : aeBase
     {
         NonRegist,
         Regist,
+        Deleting,
     }
 
     private enum eExectionType

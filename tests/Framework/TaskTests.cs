@@ -43,6 +43,34 @@ namespace Tests.Framework
 			Assert.Equal(3, early.count);
 		}
 
+		class SelfRemovingTask : CountTask
+		{
+			public override void Execution()
+			{
+				base.Execution();
+				UnRegistFromManager();
+			}
+		}
+
+		[Fact]
+		public void ATaskThatUnregistersItselfInItsStepLetsTheFrameGoOn()
+		{
+			aeObjectTaskManager manager = aeObjectTaskManager.GetInstance();
+			List<string> log = new List<string>();
+			CountTask once = new SelfRemovingTask { log = log, name = "once" };
+			CountTask after = new CountTask { log = log, name = "after" };
+			manager.RegistTask(once, 1000);
+			manager.RegistTask(after, 2000);
+
+			manager.Execution();
+			Assert.False(once.UnRegistFromManager());	// already on its way out
+			manager.Execution();
+
+			Assert.Equal(new[] { "once", "after", "after" }, log);
+			Assert.True(after.UnRegistFromManager());
+			manager.Execution();
+		}
+
 		static IEnumerator Steps(List<int> log)
 		{
 			for (int i = 0; i < 3; i++)
