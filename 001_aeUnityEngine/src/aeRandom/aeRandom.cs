@@ -164,11 +164,11 @@ namespace aeRandom {
       if( max <= min || _diff <= 0.0f ) {
         return min;
       }
-      // Scaling by 10^6 draws on a grid of 0.000001. For example, Next(0.5f, 1.5f) draws from
-      // 500000..1499999 and returns 0.5..1.499999.
+      // Scaling by 10^6 draws on a grid of 0.000001. For example, Next(0.5f, 1.5f) draws an offset
+      // from 0..999999 and returns 0.5..1.499999.
       float _pow = Mathf.Pow( 10f, 6f );
-      ulong _value = this.Next( (uint)( min * _pow ), (uint)( max * _pow ) );
-      return _value / (float)_pow;
+      ulong _value = this.Next( 0u, (uint)( _diff * _pow ) );
+      return _value / (float)_pow + min;
     }
     public ulong Range( uint min, uint max ) {
       // The +1 makes max inclusive; Range(1, 6) calls Next(1, 7) and yields 1..6.
@@ -179,8 +179,8 @@ namespace aeRandom {
         return min;
       }
       float _pow = Mathf.Pow( 10f, 6f );
-      ulong _value = this.Range( (uint)( min * _pow ), (uint)( max * _pow ) );
-      return _value / (float)_pow;
+      ulong _value = this.Range( 0u, (uint)( ( max - min ) * _pow ) );
+      return _value / (float)_pow + min;
     }
   }
 
