@@ -149,6 +149,11 @@ public class aeResource : aeBase {
         m_caches.Add( (int)_tag, new Dictionary<string, UnityEngine.Object>( this.GetMaxCount( (int)_tag ) ) );
         m_cache_keys.Add( (int)_tag,  new string[ this.GetMaxCount( (int)_tag ) ] );
       }
+      foreach( KeyValuePair<int, int> _max in m_cache_maxima ) {
+        if( m_caches.ContainsKey( _max.Key ) ) continue;
+        m_caches.Add( _max.Key, new Dictionary<string, UnityEngine.Object>( _max.Value ) );
+        m_cache_keys.Add( _max.Key, new string[ _max.Value ] );
+      }
     }
 
     // ロードカウント設定
@@ -257,8 +262,7 @@ public class aeResource : aeBase {
   /// </summary>
   public bool DelCache() {
     this.Release();
-    // This rebuilds only the eTag categories; Initialize does not recreate caches added through
-    // AddCacheDirectory.
+    // This rebuilds the eTag categories and the caches added through AddCacheDirectory.
     this.Initialize();
     return true;
   }
