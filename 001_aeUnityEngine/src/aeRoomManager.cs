@@ -73,8 +73,8 @@ public class aeRoomManager : aeBase
 	/// </summary>
 	protected List<aeRoomBase> m_tmp_room_stack = null;
 	/// <summary>
-	/// One connector per sub-room or pop-up still open, pushed on open and popped by CloseRoom, so
-	/// its top matches the room on top of the stack.
+	/// One connector per sub-room or pop-up still open, pushed on open and popped by CloseRoom or
+	/// by force trimming, so its top matches the room on top of the stack.
 	/// </summary>
 	protected Stack<aeRoomConnector> m_room_connector_stack = null;
 	protected int m_prev_room_id = ROOM_ID_NONE;
@@ -304,6 +304,13 @@ public class aeRoomManager : aeBase
 					aeRoomBase room = m_room_stack[m_room_stack.Count - 1];
 					ReleaseRoom(room);
 					m_room_stack.RemoveAt(m_room_stack.Count - 1);
+				}
+
+				// The connectors of the trimmed rooms go too; the new room keeps the connector of
+				// the slot it takes.
+				while( m_room_connector_stack.Count > force_level )
+				{
+					m_room_connector_stack.Pop();
 				}
 			}
 			

@@ -124,6 +124,21 @@ namespace Tests.Framework
 			Assert.Equal(new[] { "3:prepare", "2:out", "3:in", "2:end", "1:end" }, manager.log);
 		}
 
+		[Fact]
+		public void ForceTrimmingDropsTheConnectorsOfTheRoomsItRemoves()
+		{
+			TwoRoomManager manager = NewManager();
+			manager.ChangeRoom(1);
+			EngineLoop.Run(5);
+			manager.ChangeRoom(5);	// sub-room 4 over room 1
+			EngineLoop.Run(5);
+
+			Assert.True(manager.ChangeRoom(3));	// force level 0 keeps no room below
+			EngineLoop.Run(5);
+			Assert.Single(manager.GetRoomStack());
+			Assert.Empty(manager.GetRoomConnectorStack());
+		}
+
 		class LogScene : aeSceneBase
 		{
 			public List<string> log = new List<string>();
