@@ -18,10 +18,14 @@ public class aeUIManagerComponent : aeMonoBehaviourBase {
             return;
         }
 
-        // Registers each direct child of each panel as a managed object. The child count is read
-        // before the null check, so a null entry in the list fails there.
+        // Registers each direct child of each panel as a managed object. Empty or destroyed
+        // entries in the list are skipped.
         for (int i = 0; i < UI_PANEL_LIST.Length; i++)
         {
+            if (UI_PANEL_LIST[i] == null)
+            {
+                continue;
+            }
             for (int j = 0, j_cnt = UI_PANEL_LIST[i].transform.childCount; j < j_cnt; j++)
             {
                 if(UI_PANEL_LIST[i] != null)
