@@ -165,7 +165,10 @@ public class aeUITabGroupComponent : aeMonoBehaviourBase, aeUIComponent
                 }
                 //現在アクティブのタブを更新する
                 m_active_data = TAB_GROUP_DATA_LIST[cnt];
-                TAB_GROUP_DATA_LIST[cnt].UI_BUTTON.SetButtonSelect(true);
+                if (TAB_GROUP_DATA_LIST[cnt].UI_BUTTON != null)
+                {
+                    TAB_GROUP_DATA_LIST[cnt].UI_BUTTON.SetButtonSelect(true);
+                }
             }
             else
             {
@@ -173,7 +176,10 @@ public class aeUITabGroupComponent : aeMonoBehaviourBase, aeUIComponent
                 if (TAB_GROUP_DATA_LIST[cnt].GROUP_OBJECT != null)
                 {
                     TAB_GROUP_DATA_LIST[cnt].GROUP_OBJECT.gameObject.SetActive(false);
-                    TAB_GROUP_DATA_LIST[cnt].UI_BUTTON.SetButtonSelect(false);
+                    if (TAB_GROUP_DATA_LIST[cnt].UI_BUTTON != null)
+                    {
+                        TAB_GROUP_DATA_LIST[cnt].UI_BUTTON.SetButtonSelect(false);
+                    }
                 }
             }
         }
@@ -206,12 +212,12 @@ public class aeUITabGroupComponent : aeMonoBehaviourBase, aeUIComponent
         {
 			aeUITabGroupComponent.aeUITabGroupComponentData tab =  TAB_GROUP_DATA_LIST[i];
             //切り替えるタブのボタン
-            if (m_selected_button == tab.UI_BUTTON)
+            if (tab.UI_BUTTON != null && m_selected_button == tab.UI_BUTTON)
             {
                 after_active_data = tab;
                 tab.UI_BUTTON.SetButtonSelect(true);
             }
-            else
+            else if (tab.UI_BUTTON != null)
             {
                 tab.UI_BUTTON.SetButtonSelect(false);
             }
