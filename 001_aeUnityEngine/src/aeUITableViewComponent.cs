@@ -2535,6 +2535,7 @@ public class aeUITableViewComponent : aeUIScrollViewComponent
         // 動かない場合は失敗
         if (m_tween.Start(param) == false)
         {
+            m_is_now_tween = false;
             return false;
         }
 
@@ -2558,6 +2559,7 @@ public class aeUITableViewComponent : aeUIScrollViewComponent
         // 動かない場合は失敗
         if (m_tween.Start(param) == false)
         {
+            m_is_now_tween = false;
             return false;
         }
 
