@@ -1147,9 +1147,9 @@ public class aeUITableViewDragObjectAdhesion : aeMonoBehaviourBaseExtend
         }
         else
         {
-            // Returns true without enabling the drag, so a touch on a missing item still moves to
-            // the dragging state.
-            return true;
+            // Returns false without enabling the drag, so a missing item does not move to the
+            // dragging state.
+            return false;
         }
 
 
