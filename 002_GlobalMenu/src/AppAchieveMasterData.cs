@@ -143,10 +143,9 @@ public class AppAchieveMasterData : aeBase, AppIMasterData {
 		public void UnserializeFrom (IDictionary src_data, AppDataConst.eMustExists must_exists)
 		{
 				m_id = AppDataUtil.GetIntValue (src_data, "id", must_exists);
-				// This reads the "achieve_cat_seq" key, not "achieve_cat", so m_achieve_cat ends
-				// up equal to m_achieve_cat_seq. SerializeToJson writes "achieve_cat", which is
-				// therefore not read back into this field.
-				m_achieve_cat = AppDataUtil.GetIntValue (src_data, "achieve_cat_seq", AppDataConst.eMustExists.False);
+				// This reads the "achieve_cat" key, which SerializeToJson writes, so the stored
+				// category is read back into this field.
+				m_achieve_cat = AppDataUtil.GetIntValue (src_data, "achieve_cat", AppDataConst.eMustExists.False);
 				m_achieve_cat_seq = AppDataUtil.GetIntValue (src_data, "achieve_cat_seq", AppDataConst.eMustExists.False);
 				m_name = AppDataUtil.GetStringValue (src_data, "name", must_exists);
 				m_description = AppDataUtil.GetStringValue (src_data, "description", must_exists);

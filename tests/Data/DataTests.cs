@@ -120,6 +120,17 @@ namespace Tests.Data
 		}
 
 		[Fact]
+		public void AchieveMasterRowKeepsItsCategoryApartFromItsSequence()
+		{
+			aeLocalDbManager db = OpenFreshDb();
+			db.ImportJsonData("achieve", Json("[{\"id\":4,\"achieve_cat\":3,\"achieve_cat_seq\":5,\"name\":\"n\",\"description\":\"d\",\"accomplish_num\":1,\"dlr_idstr\":\"a\",\"send_message_id\":0}]"), false);
+
+			AppAchieveMasterData master = AppDataUtil.QueryAchieveMasterData(4);
+			Assert.Equal(3, master.GetAchieveCat());
+			Assert.Equal(5, master.GetAchieveCatSeq());
+		}
+
+		[Fact]
 		public void RequestIsSentEncryptedAndItsEncryptedAnswerIsParsed()
 		{
 			OpenFreshDb();
