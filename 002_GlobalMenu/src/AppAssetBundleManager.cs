@@ -23,7 +23,7 @@ public class AppAssetBundleManager : aeAssetBundleManager
 	protected const string	ASSET_TYPE_PIECE				= "P";		// P
 	protected const string	ASSET_TYPE_DISH					= "D";		// D
 	protected const string	ASSET_TYPE_EXAMINER_ACTOR		= "EA";		// EA
-	protected const string	ASSET_TYPE_COOK_EFFECT			= "cf";		// CF
+	protected const string	ASSET_TYPE_COOK_EFFECT			= "CF";		// CF
 	protected const string	ASSET_TYPE_DEMO					= "ADV";	// ADV
 	protected const string	ASSET_TYPE_DEMO_L				= "ADVL";	// ADVL
 	protected const string	ASSET_TYPE_DEMO_UI				= "DC";		// DC
@@ -500,14 +500,13 @@ public class AppAssetBundleManager : aeAssetBundleManager
 		{
 			if (list[i].GetLoader().IsFinishDownload() && list[i].GetLoader().IsError())
 			{
-				// The fallback is chosen from the first character of the asset name, so two-letter
-				// prefixes starting with C or E (CI, EA) match the one-letter branches first; the
-				// EA branch below is only reached for names whose first letter is none of C, E, D,
-				// P.
+				// The fallback is chosen from the prefix of the asset name; the two-letter
+				// prefixes CI and EA are kept out of the one-letter C and E branches.
 				string name = list[i].GetLoader().GetRequestInstance().GetAssetName().Substring(0, 1);
+				string full_name = list[i].GetLoader().GetRequestInstance().GetAssetName();
 
 				// C
-				if (name == ASSET_TYPE_UNIT)
+				if (name == ASSET_TYPE_UNIT && !full_name.StartsWith(ASSET_TYPE_UNIT_ICON, StringComparison.Ordinal))
 				{
 					// A failed download of these categories is retried with the category's
 					// placeholder file ending in 9999, taking that file's own version and address.
@@ -518,8 +517,18 @@ public class AppAssetBundleManager : aeAssetBundleManager
 					list[i].GetLoader().GetRequestInstance().SetVersion(version);
 					list[i].GetLoader().GetRequestInstance().SetAssetName(unit);
 				}
+				// CI
+				else if (full_name.StartsWith(ASSET_TYPE_UNIT_ICON, StringComparison.Ordinal))
+				{
+					string icon = string.Format("{0}{1}", ASSET_TYPE_UNIT_ICON, "9999");
+					int version = GetVersion(eAssetBundle.CIcon, icon);
+
+					list[i].GetLoader().GetRequestInstance().SetURL(MakeAssetBundleLoadUrl(AppAssetBundleManager.ASSET_DIRECORY_UNIT_ICON, icon));
+					list[i].GetLoader().GetRequestInstance().SetVersion(version);
+					list[i].GetLoader().GetRequestInstance().SetAssetName(icon);
+				}
 				// E
-				else if (name == ASSET_TYPE_EXAMINER)
+				else if (name == ASSET_TYPE_EXAMINER && !full_name.StartsWith(ASSET_TYPE_EXAMINER_ACTOR, StringComparison.Ordinal))
 				{
 					string examiner = string.Format("{0}{1}", ASSET_TYPE_EXAMINER, "9999");
 					int version = GetVersion(eAssetBundle.Examiner, examiner);
