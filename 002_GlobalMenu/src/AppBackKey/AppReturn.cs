@@ -243,7 +243,7 @@ namespace AppBackKey
             {
                 info.prg();
             }
-            else if( info.btnInfo.obj != null && AppButtonEventManager.Instance().IsRegistButton( info.btnInfo.gpPri, info.btnInfo.obj ) )
+            else if( info.btnInfo.obj != null && ( info.btnInfo.isMost ? AppButtonEventManager.Instance().IsRegistMostButton( info.btnInfo.gpPri, info.btnInfo.obj ) : AppButtonEventManager.Instance().IsRegistButton( info.btnInfo.gpPri, info.btnInfo.obj ) ) )
             {
                      if( info.btnInfo.isMost )  AppButtonEventManager.Instance().SetForcePressMostButton( info.btnInfo.gpPri, info.btnInfo.obj );
                 else                            AppButtonEventManager.Instance().SetForcePressButton( info.btnInfo.gpPri, info.btnInfo.obj );
