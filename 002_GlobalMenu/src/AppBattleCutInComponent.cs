@@ -265,7 +265,7 @@ public class AppBattleCutInComponent : aeMonoBehaviourBase {
 
 	private void GetInGameExaminerSerif(AppWavemsgMasterData pl_msg_master, int op_id, out string textL, out string textR)
 	{
-		textL = pl_msg_master.GetGenmsgAlways1();
+		textL = (pl_msg_master != null) ? pl_msg_master.GetGenmsgAlways1() : null;
 		
 		AppWavemsgMasterData master = AppBattleData.GetExaminerWavemsgMasterData(op_id);
 		if (master != null)
@@ -287,7 +287,7 @@ public class AppBattleCutInComponent : aeMonoBehaviourBase {
 
 	private void GetInGameEnemySerif(AppWavemsgMasterData pl_msg_master, int op_id, out string textL, out string textR)
 	{
-		textL = pl_msg_master.GetGenmsgAlways2();
+		textL = (pl_msg_master != null) ? pl_msg_master.GetGenmsgAlways2() : null;
 		
 		AppWavemsgMasterData master = AppBattleData.GetUnitWavemsgMasterData(op_id);
 		if (master != null)
@@ -362,7 +362,11 @@ public class AppBattleCutInComponent : aeMonoBehaviourBase {
 			switch (AppBattleData.GetProcessIndex())
 			{
 			case AppBattleDefine.PROC_BATTLE_WAVE_1ST:
-				plSerif = userWavemsg.GetGenmsgStart1();
+				if (request.enemy == null)
+				{
+					return bResult;
+				}
+				plSerif = (userWavemsg != null) ? userWavemsg.GetGenmsgStart1() : null;
 				type = AppBattleCutInComponent.eCutInType.InGameEnemy;
 
 				// セリフ再生前に相手情報の取得
@@ -374,6 +378,10 @@ public class AppBattleCutInComponent : aeMonoBehaviourBase {
 				break;
 			case AppBattleDefine.PROC_BATTLE_WAVE_2ND:
 			case AppBattleDefine.PROC_BATTLE_WAVE_3RD:
+				if (request.enemy == null)
+				{
+					return bResult;
+				}
 				// Range(0,101) gives 0 to 100 inclusive: 51 even values against 50 odd, so the
 				// general enemy line is slightly more likely.
 				int r = UnityEngine.Random.Range(0, 101);

@@ -1063,11 +1063,11 @@ public class AppBattleSSViewComponent : aeMonoBehaviourBase {
 			switch( i )
 			{
 			case ( int )ePEMatchUpLabel3.EM:
-				label.text = em_wavemsg.GetGenmsgStart1();
+				label.text = ( em_wavemsg != null ) ? em_wavemsg.GetGenmsgStart1() : null;
 				label.use_dimensions = false;
 				break;
 			case ( int )ePEMatchUpLabel3.PL:
-				label.text = pl_wavemsg.GetGenmsgStart1();
+				label.text = ( pl_wavemsg != null ) ? pl_wavemsg.GetGenmsgStart1() : null;
 				label.use_dimensions = false;
 				break;
 			}
@@ -1082,10 +1082,10 @@ public class AppBattleSSViewComponent : aeMonoBehaviourBase {
 			switch( i )
 			{
 			case ( int )ePEMatchUpHide3.EM:
-				msg = em_wavemsg.GetGenmsgStart1();
+				msg = ( em_wavemsg != null ) ? em_wavemsg.GetGenmsgStart1() : string.Empty;
 				break;
 			case ( int )ePEMatchUpHide3.PL:
-				msg = pl_wavemsg.GetGenmsgStart1();
+				msg = ( pl_wavemsg != null ) ? pl_wavemsg.GetGenmsgStart1() : string.Empty;
 				break;
 			}
 
