@@ -914,6 +914,7 @@ public class AppBattleData : aeBase
         m_wave_index = 0;
         m_process_index = 0;
         m_event_point = 0;
+        m_continued = false;
     }
 
     /// <summary>
@@ -1965,7 +1966,11 @@ public class AppBattleData : aeBase
             {
                 // On lines longer than the success count, a random start offset is drawn. This
                 // keeps the successes from always beginning at the first marker.
-                success_start = (int)m_rand.Next(1u, (uint)(data[process_index].lines[rack_data_sorted[i]].markers.Length - tmp[0] - (success_num - 1) - 1));
+                int success_range = data[process_index].lines[rack_data_sorted[i]].markers.Length - tmp[0] - (success_num - 1) - 1;
+                if (success_range > 0)
+                {
+                    success_start = (int)m_rand.Next(1u, (uint)success_range);
+                }
             }
             for (int j = success_start; j < data[process_index].lines[rack_data_sorted[i]].markers.Length; j++)
             {
@@ -4327,8 +4332,11 @@ public class AppBattleData : aeBase
             }
         }
 
-        // This line reads result_param without the null check used above it.
-        m_battle_result.player_data.add_friend_point = result_param.get_friend_point;
+        // The friend point is read only when a result is given.
+        if (result_param != null)
+        {
+            m_battle_result.player_data.add_friend_point = result_param.get_friend_point;
+        }
 
         if (result_param != null && result_param.piece_list != null)
         {

@@ -266,6 +266,20 @@ namespace Tests.Battle
 			return line;
 		}
 
+		// ---- battle data ----
+
+		[Fact]
+		public void BattleData_AContinueIsNotCarriedIntoTheNextBattle()
+		{
+			AppBattleData.Initialize();
+			Tests.MenuA.BuyAgeErrWinTests.Set<AppBattleData>(null, "m_continued", true);	// as OnContinue leaves it
+			AppBattleData.Release();
+
+			AppBattleData.Initialize();
+			Assert.False(AppBattleData.IsContinued());
+			AppBattleData.Release();
+		}
+
 		// ---- section controller ----
 
 		private class Controller : AppBattleSectionController
