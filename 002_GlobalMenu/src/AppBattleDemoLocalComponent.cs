@@ -283,12 +283,13 @@ public class AppBattleDemoLocalComponent : aeMonoBehaviourBase {
 
 
 			//改ページ
-			string[] text = m_data[playdata.Key].TEXT.Split( new string[]{ "\n[Next]\n", "\r\n[Next]\r\n" }, System.StringSplitOptions.RemoveEmptyEntries );
+			int data_index = GetDataIndex( playdata.Key );
+			string[] text = m_data[data_index].TEXT.Split( new string[]{ "\n[Next]\n", "\r\n[Next]\r\n" }, System.StringSplitOptions.RemoveEmptyEntries );
 
 
 			//表示数取得
 			int length = GetTextLength( text[playdata.Value.page] );	//文字数取得
-			int timer = ( m_data[playdata.Key].SPEED == 0f ) ? length : (int)Mathf.Floor( playdata.Value.timer / m_data[playdata.Key].SPEED );	//全表示数算出
+			int timer = ( m_data[data_index].SPEED == 0f ) ? length : (int)Mathf.Floor( playdata.Value.timer / m_data[data_index].SPEED );	//全表示数算出
 			if( timer > length ) {
 				timer = length;
 			}
@@ -302,7 +303,7 @@ public class AppBattleDemoLocalComponent : aeMonoBehaviourBase {
 				touch_up = false;
 
 				//タイマーを修正する
-				playdata.Value.timer = (length * m_data[playdata.Key].SPEED);
+				playdata.Value.timer = (length * m_data[data_index].SPEED);
 			}
 
 			
@@ -544,6 +545,20 @@ public class AppBattleDemoLocalComponent : aeMonoBehaviourBase {
 		total_length += line_length;
 
 		return total_length;
+	}
+
+
+
+	/*
+		フラグ番号から情報番号取得
+	*/
+	private int GetDataIndex( int flag_index ) {
+		for( int ii=0; ii<m_data.Length; ii++ ) {
+			if( m_data[ii].FLAG_INDEX == flag_index ) {
+				return ii;
+			}
+		}
+		return -1;
 	}
 
 
