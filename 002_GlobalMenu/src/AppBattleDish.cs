@@ -187,6 +187,7 @@ public class AppBattleDishData : aeBase
 {
 	private	string	m_index;
 	private	UIAtlas	m_atlas;
+	private	bool	m_load_end;
 	
 	/**
 	 * コンストラクタ
@@ -225,9 +226,8 @@ public class AppBattleDishData : aeBase
 	 */
 	public bool IsLoadEnd()
 	{
-		// Loading ends only once a UIAtlas was found; a failed or component-less result keeps this
-		// false.
-		return ( m_atlas != null );
+		// Loading ends once the request has reported back, whether or not a UIAtlas was found.
+		return m_load_end;
 	}
 	
 	/**
@@ -245,6 +245,7 @@ public class AppBattleDishData : aeBase
 	 */
 	private void OnLoadEnd< T >( T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error )
 	{
+		m_load_end = true;
 		GameObject atlas = data as GameObject;
 		m_atlas = aeGameObject.GetComponent< UIAtlas >( atlas );
 	}

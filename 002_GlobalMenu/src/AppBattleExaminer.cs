@@ -135,6 +135,7 @@ public class AppBattleExaminerData : aeBase
 {
 	private	int		m_index;
 	private	UIAtlas	m_atlas;
+	private	bool	m_load_end;
 	
 	/**
 	 * コンストラクタ
@@ -171,8 +172,8 @@ public class AppBattleExaminerData : aeBase
 	 */
 	public bool IsLoadEnd()
 	{
-		// Stays false when the loaded object has no UIAtlas, so IsLoadEnd keeps waiting.
-		return ( m_atlas != null );
+		// Loading ends once the request has reported back, whether or not a UIAtlas was found.
+		return m_load_end;
 	}
 	
 	/**
@@ -190,6 +191,7 @@ public class AppBattleExaminerData : aeBase
 	 */
 	private void OnLoadEnd< T >( T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error )
 	{
+		m_load_end = true;
 		GameObject atlas = data as GameObject;
 		m_atlas = aeGameObject.GetComponent< UIAtlas >( atlas );
 	}

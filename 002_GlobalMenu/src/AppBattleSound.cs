@@ -384,6 +384,7 @@ public class AppBattleSoundData : aeBase
 {
 	private	string		m_file_name;
 	private AudioClip	m_audio;
+	private	bool		m_load_end;
 
 	/**
 	 * コンストラクタ
@@ -420,8 +421,8 @@ public class AppBattleSoundData : aeBase
 	 */
 	public bool IsLoadEnd()
 	{
-		// A failed load or a non AudioClip result keeps this false, so IsLoadEnd waits.
-		return ( m_audio != null );
+		// Loading ends once the request has reported back, whether or not an AudioClip came.
+		return m_load_end;
 	}
 
 	/**
@@ -456,6 +457,7 @@ public class AppBattleSoundData : aeBase
 	 */
 	private void OnLoadEnd< T >( T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error )
 	{
+		m_load_end = true;
 		m_audio = data as AudioClip;
 	}
 

@@ -113,12 +113,13 @@ public class AppBattleBG : aeBase
 };
 
 /// <summary>
-/// One background request; complete once the loaded prefab has given its UIAtlas.
+/// One background request; complete once the download has reported back.
 /// </summary>
 public class AppBattleBGData : aeBase
 {
     private string   m_name;
     private UIAtlas  m_atlas;
+    private bool     m_load_end;
 
     public AppBattleBGData()
     {
@@ -142,9 +143,9 @@ public class AppBattleBGData : aeBase
 
     public bool IsLoadEnd()
     {
-        // Stays false if the download callback never runs or the prefab has no UIAtlas, which
-        // keeps AppBattleBG.IsLoadEnd false.
-        return (m_atlas != null);
+        // Stays false until the download callback runs, which keeps AppBattleBG.IsLoadEnd false;
+        // a prefab without a UIAtlas still ends the load.
+        return m_load_end;
     }
 
     public void Load(string name)
@@ -157,6 +158,7 @@ public class AppBattleBGData : aeBase
 
     private void OnLoadEnd<T>(T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error)
     {
+        m_load_end = true;
         GameObject gameObject = data as GameObject;
 
         m_atlas = aeGameObject.GetComponent<UIAtlas>(gameObject);
