@@ -73,13 +73,12 @@ public class AppBattleLongTapComponent : aeMonoBehaviourBase
 	{
 		this.SetLocalPosition(AppBattleRackPhrase.OFF_SCREEN_POS);
 		this.m_deactive = true;
-		this.m_touch_index = int.MinValue;
-		// Clears the whole shared list, including releases posted for other instances that have
-		// not handled theirs yet.
+		// Removes only this instance's release entry, leaving entries posted for other instances.
 		if (AppBattleLongTapComponent.m_release_touch_list != null)
 		{
-			AppBattleLongTapComponent.m_release_touch_list.Clear();
+			AppBattleLongTapComponent.m_release_touch_list.Remove(this.m_touch_index);
 		}
+		this.m_touch_index = int.MinValue;
 	}
 	
 	//更新情報.
