@@ -176,6 +176,7 @@ public class AppBattlePieceData : aeBase
 {
 	private	string	m_index;
 	private	UIAtlas	m_atlas;
+	private	bool	m_is_load_end;
 	
 	/**
 	 * コンストラクタ
@@ -214,7 +215,7 @@ public class AppBattlePieceData : aeBase
 	 */
 	public bool IsLoadEnd()
 	{
-		return ( m_atlas != null );
+		return m_is_load_end;
 	}
 	
 	/**
@@ -232,6 +233,7 @@ public class AppBattlePieceData : aeBase
 	 */
 	private void OnLoadEnd< T >( T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error )
 	{
+		m_is_load_end = true;
 		GameObject atlas = data as GameObject;
 		m_atlas = aeGameObject.GetComponent< UIAtlas >( atlas );
 	}
