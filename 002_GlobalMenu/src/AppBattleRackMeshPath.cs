@@ -196,6 +196,10 @@ public class AppBattleRackMeshPath : aeBase
             // Vertex colours start opaque. AppearAnimation then rewrites their alpha every frame.
             mesh.colors = color;
 
+            if (m_mesh_filter.sharedMesh != null)
+            {
+                UnityEngine.Object.Destroy(m_mesh_filter.sharedMesh);
+            }
             m_mesh_filter.mesh = mesh;
         }
 
@@ -352,6 +356,10 @@ public class AppBattleRackMeshPath : aeBase
 
         if (m_mesh_filter != null)
         {
+            if (m_mesh_filter.sharedMesh != null)
+            {
+                UnityEngine.Object.Destroy(m_mesh_filter.sharedMesh);
+            }
             m_mesh_filter.mesh = null;
 
             m_mesh_filter = null;
