@@ -674,7 +674,7 @@ public class AppBattleRackPhraseController : aeObjectTaskExtend
         m_good_count = 0;
         m_input_miss_count = 0;
         m_noinput_miss_count = 0;
-        m_prev_point = AppBattleObject.GetPlayerScoreController().GetVal();
+        m_prev_point = IsEnemyMode() ? AppBattleObject.GetEnemyScoreController().GetVal() : AppBattleObject.GetPlayerScoreController().GetVal();
     }
 
     public void ResumePhrase(AppBattleRackPhrase.SuspendData suspend = null)
@@ -859,8 +859,11 @@ public class AppBattleRackPhraseController : aeObjectTaskExtend
                 if (bMeshAppearSkip)
                 {
                     phrase.MeshPathAppearSkip();
-                    // Here phrase_enemy is used without a null check, unlike the setup call above.
-                    phrase_enemy.MeshPathAppearSkip();
+                    // phrase_enemy is checked for null here, as in the setup call above.
+                    if (phrase_enemy != null)
+                    {
+                        phrase_enemy.MeshPathAppearSkip();
+                    }
                     phrase.SetGuideActive(true, false, false);
                 }
             }
@@ -2067,9 +2070,10 @@ public class AppBattleRackPhraseController : aeObjectTaskExtend
         {
             phrase.SkipProcessFromStart();
             phrase_enemy.SkipProcessFromStart();
-            AppBattleData.NextProcessIndex();
 
             AppBattleSectionOperation.SetWaveScoreData();
+
+            AppBattleData.NextProcessIndex();
         }
 
         AppBattleData.RelaseEnemyInputInfo();
