@@ -188,7 +188,7 @@ public class AppBattleRackTrail : aeBase
 			if( m_points.Count > 0 ){
 				// The last point is held in world space, so it is brought back into parent space
 				// before the distance check.
-				Vector3 deltaPos = pointInfo.pos - (Vector3)( m_parent_transform.worldToLocalMatrix * m_points[ m_points.Count - 1 ].pos );
+				Vector3 deltaPos = pointInfo.pos - m_parent_transform.worldToLocalMatrix.MultiplyPoint3x4( m_points[ m_points.Count - 1 ].pos );
 				// Points closer than the store period to the last point are skipped, which keeps
 				// the list from growing while the owner stands still.
 				if( deltaPos.sqrMagnitude < m_store_period_len ){
@@ -199,7 +199,7 @@ public class AppBattleRackTrail : aeBase
 			if( bStore ){
 				pointInfo.time = current_time;
 				// world position
-				pointInfo.pos = m_parent_transform.localToWorldMatrix * pointInfo.pos;
+				pointInfo.pos = m_parent_transform.localToWorldMatrix.MultiplyPoint3x4( pointInfo.pos );
 				m_points.Add( pointInfo );			
 			}
 		}
@@ -233,7 +233,7 @@ public class AppBattleRackTrail : aeBase
 		if( m_points.Count > 0 ){
 			// Index 0 is the oldest surviving point, i.e. the tail end of the trail, returned in
 			// parent space.
-			dst = m_parent_transform.worldToLocalMatrix * m_points[0].pos;
+			dst = m_parent_transform.worldToLocalMatrix.MultiplyPoint3x4( m_points[0].pos );
 			bGet = true;
 		} else {
 			dst = Vector3.zero;
