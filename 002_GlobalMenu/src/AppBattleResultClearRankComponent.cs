@@ -172,6 +172,7 @@ public class AppBattleResultClearRankComponent : aeMonoBehaviourBase
 
             // ランク評価
             PlayIdlingAnimation();
+            m_state = eState.Idling;
         }
     }
 }
