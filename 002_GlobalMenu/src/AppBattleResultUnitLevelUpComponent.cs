@@ -48,7 +48,7 @@ public class AppBattleResultUnitLevelUpComponent : aeMonoBehaviourBase
 	{
 		if( IsPlayEnd() == false )
 		{
-			GetComponent<ae2DAnimationComponent>().Skip();
+			GetComponentObject<ae2DAnimatorComponent>().Skip();
 		}
 	}
 }
