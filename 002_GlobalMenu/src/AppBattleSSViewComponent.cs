@@ -1132,12 +1132,15 @@ public class AppBattleSSViewComponent : aeMonoBehaviourBase {
 		}
 		
 		m_controllers[ ( int )eController.Parent1 ].Release( ( int )eKey.PEMatchUp1 );
+		AppBattleObject.GetBattleResource().ClearPrefabInstance( PE_MATCHUP_PATH_1 );
 		m_regist_list.Remove( ( int )eKey.PEMatchUp1 );
 
-		m_controllers[ ( int )eController.Parent1 ].Release( ( int )eKey.PEMatchUp2 );
+		m_controllers[ ( int )eController.Parent2 ].Release( ( int )eKey.PEMatchUp2 );
+		AppBattleObject.GetBattleResource().ClearPrefabInstance( PE_MATCHUP_PATH_2 );
 		m_regist_list.Remove( ( int )eKey.PEMatchUp2 );
 
-		m_controllers[ ( int )eController.Parent1 ].Release( ( int )eKey.PEMatchUp3 );
+		m_controllers[ ( int )eController.Parent3 ].Release( ( int )eKey.PEMatchUp3 );
+		AppBattleObject.GetBattleResource().ClearPrefabInstance( PE_MATCHUP_PATH_3 );
 		m_regist_list.Remove( ( int )eKey.PEMatchUp3 );
 	}
 
