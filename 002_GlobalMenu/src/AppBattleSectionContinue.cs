@@ -378,8 +378,8 @@ public class AppBattleSectionContinue : AppBattleSectionBase {
 	 */
 	private bool InitShop()
 	{
-		// The shop prefab is fetched from the shared cache only once per section lifetime and then
-		// reused. SetDefault resets it on every opening.
+		// The shop prefab is fetched from the shared cache when none is held, since closing the
+		// shop returns it. SetDefault resets it on every opening.
 		if( m_shopObj == null ) 
 		{
 			m_shopObj = AppShareCacheObject.Instance().GetObject( "Prefabs/Menu/Shop/ShopMenuRoot" );
@@ -448,11 +448,18 @@ public class AppBattleSectionContinue : AppBattleSectionBase {
 	 */
 	private void OnEndShop( object data )
 	{
-		// The shop object goes back to the cache and the back key is re-registered. Step 0 then
-		// reopens the continue dialog, so it shows the updated diamond count.
+		// The shop is released and its object goes back to the cache, as Dispose does, and the
+		// back key is re-registered. Step 0 then reopens the continue dialog, so it shows the
+		// updated diamond count.
+		if( m_shopCom != null )
+		{
+			m_shopCom.Release();
+			m_shopCom = null;
+		}
 		if( m_shopObj != null )
 		{
 			AppShareCacheObject.Instance().DeleteObject( m_shopObj );
+			m_shopObj = null;
 		}
 
         // インゲームでショップを表示するのでバックキー登録を解除。表示終了で再登録
