@@ -117,7 +117,7 @@ public class AppBattleSectionRequestResult : AppBattleSectionBase
 		request_arg.SetAddPlayerExpAmount( (int)(AppBattleObject.GetUnitController().GetBattleRule().GetAddPlayerExp()) );
 		
 		request_arg.SetAddGoldRate( 0.0f );
-		request_arg.SetAddPlayerExpAmount( 0 );
+		request_arg.SetAddGoldAmount( 0 );
 
 		int win_flg = 1;
 		int cook_the_idx = 0;
