@@ -79,7 +79,7 @@ public class AppBattleSectionRetire : AppBattleSectionBase
 			{
 				AppBattleObject.GetPanelSSComponent().PlayGameOverIn(new AppModuleSSComponent.OnEnd(this.PlayEndIn));
 			}
-			this.m_idling = false;
+			this.m_idling = AppBattleObject.GetPanelSSComponent() == null;
 			this.m_is_played = false;
 			this.m_rno = 1;
 			break;
