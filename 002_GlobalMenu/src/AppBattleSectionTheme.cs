@@ -128,6 +128,7 @@ public class AppBattleSectionTheme : AppBattleSectionBase
 			if (AppBattleObject.GetPanelSSComponent() != null)
 			{
 				AppBattleObject.GetPanelSSComponent().ReleaseExaminerAppear();
+				AppBattleObject.GetPanelSSComponent().ReleaseCookThemeView();
 			}
 			AppBattleData.ChangeCharacterInCoopBattle(false);
 			AppBattleObject.GetUnitController().GetMainUnit().ResetTension();
