@@ -444,7 +444,10 @@ public class AppBattleSectionWaveResult : AppBattleSectionBase
                 SendTutorialProgress();
 
                 // システム終了
-                AppBattleObject.GetPanelSSComponent().ReleaseWinLose();
+                if (AppBattleObject.GetPanelSSComponent() != null)
+                {
+                    AppBattleObject.GetPanelSSComponent().ReleaseWinLose();
+                }
 
                 // Section 8 is requested every frame while in End.
                 base.RequestChangeSection(8);
