@@ -40,6 +40,7 @@ public class AppBattleSkipButtonComponent : aeMonoBehaviourBase
 
         this.SetActiveSkipButton(true);
         this.m_on_skip_trigger = callback;
+        ret = true;
 
         return ret;
     }
