@@ -213,9 +213,11 @@ public class AppBattleSound : aeBase
 				{
 					// 戦闘終了ボイス
 					string file_name_end = AppAssetBundleManager.GetVoiceFileName( AppAssetBundleManager.eVoiceType.WaveEnd, master );
-					if( IsRequestRegist( file_name_end ) == true )
+					if( file_name_end == null ||
+						file_name_end == string.Empty ||
+						IsRequestRegist( file_name_end ) == true )
 					{
-						// The end voice file name is not checked for null or empty, unlike the
+						// The end voice file name is checked for null or empty, like the
 						// start voice.
 						continue;
 					}
