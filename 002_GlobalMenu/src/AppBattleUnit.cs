@@ -41,7 +41,7 @@ public class AppBattleUnit : AppBattleUnitBase
 	 * バトルカードスプライト.
 	 */
 	//-----------------------------------------------------
-	private static aeNGUISprite m_sprite;
+	private aeNGUISprite m_sprite;
 	//-----------------------------------------------------
 	/*!
 	 * フラグ管理.
@@ -129,7 +129,7 @@ public class AppBattleUnit : AppBattleUnitBase
         // The base class is disposed first, then the shared sprite and the condition.
         base.Dispose();
 
-		// This disposes the shared static sprite, not one owned by this unit alone.
+		// This disposes the sprite owned by this unit.
 		if(m_sprite != null){
 			m_sprite.Dispose();
 			m_sprite = null;
@@ -154,12 +154,11 @@ public class AppBattleUnit : AppBattleUnitBase
 
 		InitializeFromUserData( user_data );
 
-		// m_sprite is static, so every unit shares one sprite. The first Create builds it and
-		// later units reuse it. Dispose on any unit releases it for all of them, and the next
-		// Create builds a new one.
+		// Each unit owns its sprite, bound to the unit object at its placement index. Dispose
+		// releases it, and the next Create builds a new one.
 		if(m_sprite == null){
 			m_sprite = new aeNGUISprite();
-			m_sprite.Create(AppBattleObject.GetUnitObjects()[0]);
+			m_sprite.Create(AppBattleObject.GetUnitObjects()[index]);
 		}
 
 		SetState(0);
@@ -408,7 +407,7 @@ public class AppBattleUnit : AppBattleUnitBase
         // this is called.
         if (IsEnemyUnit()) {    //敵の場合はこの設定.
             if (m_condition != null) {
-                m_condition.SetDisableFeverMode(bFever);
+                m_condition.SetDisableFeverMode(!bFever);
             }
         }
     }
