@@ -26,8 +26,7 @@ public class AppBattleUnitController : aeObjectTask
 		this.Create();
 	}
 	/// <summary>
-	/// Unregisters every unit before the controller itself; assumes every slot was filled, as a
-	/// null slot would throw here.
+	/// Unregisters every filled unit slot before the controller itself; empty slots are skipped.
 	/// </summary>
 	public void UnRegist()
 	{
@@ -35,7 +34,10 @@ public class AppBattleUnitController : aeObjectTask
 		{
 			for (int i = 0; i < this.m_units.Length; i++)
 			{
-				this.m_units[i].UnRegist();
+				if (this.m_units[i] != null)
+				{
+					this.m_units[i].UnRegist();
+				}
 			}
 		}
 		aeObjectTaskManager.GetInstance().UnRegist(base.GetTaskId());
@@ -74,10 +76,9 @@ public class AppBattleUnitController : aeObjectTask
 		AppUserData userData = AppBattleObject.GetUserData();
 		int num = 0;
 		AppDeckUserData appDeckUserData = userData.GetDeckList()[AppBattleData.GetCurrentDeckIndex()];
-		// Outside PVP one extra slot is reserved for the support unit. Example: 3 set units gives
-		// 3 slots in PVP and 4 otherwise. If no support unit is supplied that last slot stays
-		// null.
-		this.m_units = new AppBattleUnit[AppBattleData.IsPVP() ? appDeckUserData.GetSetUnitList().Count : (appDeckUserData.GetSetUnitList().Count + 1)];
+		// One extra slot is reserved only when a support unit is supplied (never in PVP), so no
+		// slot stays null. Example: 3 set units gives 4 slots with a support unit and 3 without.
+		this.m_units = new AppBattleUnit[(AppBattleData.GetSupportUnitData() == null) ? appDeckUserData.GetSetUnitList().Count : (appDeckUserData.GetSetUnitList().Count + 1)];
 		List<AppSetUnitUserData> setUnitList = appDeckUserData.GetSetUnitList();
 		if (setUnitList != null && setUnitList.Count > 0)
 		{
@@ -90,8 +91,8 @@ public class AppBattleUnitController : aeObjectTask
 				num++;
 			}
 		}
-		// num now equals the set unit count, so the support unit lands right after the deck units.
-		// In PVP no slot is reserved, so a support unit there would index past the array.
+		// num now equals the set unit count, so the support unit lands right after the deck units,
+		// in the slot reserved for it above.
 		AppUnitUserData supportUnitData = AppBattleData.GetSupportUnitData();
 		if (supportUnitData != null)
 		{
@@ -251,7 +252,7 @@ public class AppBattleUnitController : aeObjectTask
 		AppBattleUnit result = null;
 		for (int i = 0; i < this.m_units.Length; i++)
 		{
-			if (unit_id == this.m_units[i].GetUnitID())
+			if (this.m_units[i] != null && unit_id == this.m_units[i].GetUnitID())
 			{
 				if (result != null)
 				{
@@ -375,7 +376,10 @@ public class AppBattleUnitController : aeObjectTask
 		int i;
 		for (i = 0; i < this.m_units.Length; i++)
 		{
-			this.m_units[i].SieveInvokeSkill(rule);
+			if (this.m_units[i] != null)
+			{
+				this.m_units[i].SieveInvokeSkill(rule);
+			}
 		}
 		// One slot per abnormal state value; index 0 is eAbnormalState.None, which is never
 		// written. Adding a state beyond four would overflow this array.
@@ -546,8 +550,7 @@ public class AppBattleUnitController : aeObjectTask
 		}
 	}
 	/// <summary>
-	/// Reports loading until the team exists and every unit has loaded; a null slot would throw
-	/// here.
+	/// Reports loading until the team exists and every unit has loaded; empty slots are skipped.
 	/// </summary>
 	public bool IsLoading()
 	{
@@ -557,7 +560,7 @@ public class AppBattleUnitController : aeObjectTask
 		}
 		for (int i = 0; i < this.m_units.Length; i++)
 		{
-			if (!this.m_units[i].HasLoaded())
+			if (this.m_units[i] != null && !this.m_units[i].HasLoaded())
 			{
 				return true;
 			}
