@@ -267,9 +267,10 @@ public class AppBattleUnitSelectComponent : aeMonoBehaviourBase
                 aeGameObject.SetActive(ADVANTAGE_OBJ, false);
                 aeGameObject.SetActive(DIS_ADVANTAGE_OBJ, true);    // 不利状態.
             } else {
-                // On a neutral rate the advantage and disadvantage objects keep whatever state the
-                // previous unit left them in.
+                // On a neutral rate both the advantage and disadvantage objects are hidden.
                 m_animator.Play("Default");
+                aeGameObject.SetActive(ADVANTAGE_OBJ, false);
+                aeGameObject.SetActive(DIS_ADVANTAGE_OBJ, false);
             }
         }
 
