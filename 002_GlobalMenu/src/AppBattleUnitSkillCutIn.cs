@@ -233,11 +233,10 @@ public class AppBattleUnitSkillCutIn : aeMonoBehaviourBase
 			break;
 		case 1:
 		case 2:
-			// Skills are applied only while an animation is still running; once it has ended,
-			// Update applies them in step 2 instead.
+			// Skills are always applied here; the animation is skipped only while it is still running.
+			AffectSkill();
 			if(!m_animator.IsPlayEnd())
 			{
-				AffectSkill();
 				m_animator.Skip ();
 			}
 			break;
@@ -276,7 +275,7 @@ public class AppBattleUnitSkillCutIn : aeMonoBehaviourBase
 		// リスト分回す
 		for(int i=0;i<SKILL_COUNT.Length;i++)
 		{
-			if( SKILL_COUNT[ i ] == null )
+			if( SKILL_COUNT[ i ] == null || i >= m_skill_count )
 			{
 				continue;
 			}
