@@ -110,10 +110,10 @@ public class AppBezierSpline : aeBase
 		for( int i=0; i<m_data.Length; ++i ){
 			if( i == 0 ){
 				// When i is 0, the first segment is judged by entry 1 and the type used is entry
-				// 0's.
+				// 1's.
 				if( position <= m_data[i+1].length ){
 					float rate = (position - offset) / (m_data[i+1].length - offset);
-					switch( m_data[i].type ){
+					switch( m_data[i+1].type ){
 						case eLineType.Line:
 							{
 								return Vector3.Lerp( m_data[i].end_position, m_data[i+1].end_position, rate );
@@ -172,7 +172,7 @@ public class AppBezierSpline : aeBase
 			if( i == 0 ){
 				if( position <= m_data[i+1].length ){
 					float rate = (position - offset) / (m_data[i+1].length - offset);
-					switch( m_data[i].type ){
+					switch( m_data[i+1].type ){
 						case eLineType.Line:
 							{
 								return Vector3.Lerp( m_data[i].end_position, m_data[i+1].end_position, rate );
@@ -226,12 +226,12 @@ public class AppBezierSpline : aeBase
 		int idx = 0;
 		int j;
 		// The search resumes from the last bucket only for the same segment; it scans forward
-		// only, so a smaller position than last time falls through to the last bucket.
+		// only, so a smaller position than last time restarts from the first bucket.
 		if( cache.index == index ){
 			idx = cache.tbl_ofs;
 			if( idx < 0 ){
 				idx = 0;
-			} else if( idx >= t_step_max ){
+			} else if( idx >= t_step_max || nowCntF < table[idx] ){
 				idx = 0;
 			}
 		}

@@ -236,6 +236,27 @@ namespace Tests.Battle
 		}
 
 		[Fact]
+		public void Spline_FirstSegmentFollowsItsOwnTypeAndTheCurveCanBeWalkedBack()
+		{
+			// The start point typed Curve, a straight segment 100 long, then a curve 100 long.
+			System.IO.MemoryStream packed = new System.IO.MemoryStream();
+			System.IO.BinaryWriter w = new System.IO.BinaryWriter(packed);
+			w.Write((byte)AppBezierSpline.eLineType.Curve); w.Write(0f); w.Write(0f);
+			w.Write((byte)AppBezierSpline.eLineType.Line); w.Write(100f); w.Write(0f); w.Write(100f);
+			w.Write((byte)AppBezierSpline.eLineType.Curve); w.Write(200f); w.Write(0f); w.Write(100f);
+			w.Write(130f); w.Write(50f); w.Write(170f); w.Write(50f);
+			AppBezierSpline spline = new AppBezierSpline();
+			spline.GenerateFromBinary(packed.ToArray(), 0, 3);
+			AppBezierSpline.stBezierInterpolateCache cache = new AppBezierSpline.stBezierInterpolateCache();
+
+			Assert.Equal(50f, spline.GetPosition(50f).x, 3);
+			Assert.Equal(50f, spline.GetPositionInterpolate(50f, ref cache).x, 3);
+			Vector3 first = spline.GetPositionInterpolate(120f, ref cache);
+			spline.GetPositionInterpolate(180f, ref cache);
+			Assert.Equal(first, spline.GetPositionInterpolate(120f, ref cache));
+		}
+
+		[Fact]
 		public void Phrase_TotalInputCountSumsEveryLine()
 		{
 			// Two lines: 2 markers x 1 input and 1 marker x 3 inputs.
