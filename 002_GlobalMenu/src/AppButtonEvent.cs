@@ -446,7 +446,7 @@ public class AppButtonEvent : aeBase
 				return false;
 			}
 			// The touch id is only taken once per press and is cleared on release. With
-			// multi-touch input, no id is set, so long press never fires.
+			// multi-touch input, the id of the tap over the button is used.
 			if (info.touchId == -1)
 			{
 				UpdateLongTapTouchId(ref info);
@@ -514,7 +514,7 @@ public class AppButtonEvent : aeBase
 		}
 		else
 		{
-			info.touchId = -1;
+			info.touchId = GetNowTouchId(info);
 		}
 	}
 
