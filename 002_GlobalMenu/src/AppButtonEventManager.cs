@@ -124,6 +124,9 @@ public class AppButtonEventManager {
 	private static bool m_is_now_execution;		// 現在実行中か?
 	private static List<OnEndBtnEvExec> m_end_exec_ev_list;		// 処理後実行イベントリスト.
 	private static bool m_is_now_end_exec_callback;		// コールバック中か?
+	private static bool m_is_reset_req;			// 実行中に要求されたリセットがあるか?
+	private static int[] m_reset_most_not_del;		// 保留中リセットのMost削除しないリスト.
+	private static int[] m_reset_normal_not_del;	// 保留中リセットのNormal削除しないリスト.
 
 	/// <summary>
 	/// コンストラクタ
@@ -187,6 +190,7 @@ public class AppButtonEventManager {
 		m_longPressBlurred = LONG_PRESS_BLURRED;
 
 		m_is_now_execution = false;
+		m_is_reset_req = false;
 		// A fresh list discards every registered end callback whenever Initialize runs again.
 		m_end_exec_ev_list = new List<OnEndBtnEvExec>();
 		m_is_now_end_exec_callback = false;
@@ -250,6 +254,14 @@ public class AppButtonEventManager {
 		case eStatus.NowClick:{
 			UpdateNowClick();
 			}break;
+		}
+
+		// 実行中に要求されたリセットを反映.
+		if ( m_is_reset_req ) {
+			m_is_reset_req = false;
+			DeleteGroupListLimit( m_most_list, m_reset_most_not_del );
+			DeleteGroupListLimit( m_normal_list, m_reset_normal_not_del );
+			m_click_info.clear();
 		}
 
 		// 追加したリクエストを再チェック.
@@ -644,6 +656,15 @@ public class AppButtonEventManager {
 	/// <param name="normalNotDelList">Normal削除する必要がないグループ優先リスト</param>
 	public bool Reset( int[] mostNotDelList=null, int[] normalNotDelList=null )
 	{
+		// 実行中の場合はリストの巡回後に反映.
+		if ( m_is_now_execution ) {
+			m_is_reset_req = true;
+			m_reset_most_not_del = mostNotDelList;
+			m_reset_normal_not_del = normalNotDelList;
+			// 未実行のリクエストは削除.
+			m_request.Clear();
+			return true;
+		}
 		// 最優先グループリストリセット.
 		if ( !DeleteGroupListLimit( m_most_list, mostNotDelList ) ) {
 			return false;
