@@ -146,6 +146,9 @@ public class AppButtonStyleComponent : aeMonoBehaviourBase
 			m_def_sp_col_list = new Color[SPRITE_LIST.Length];
 			
 			for (int i = 0; i < SPRITE_LIST.Length; ++i){
+				if (SPRITE_LIST[i] == null){
+					continue;
+				}
 				m_def_sp_col_list[i] = SPRITE_LIST[i].color;
 			}
 		}
@@ -154,6 +157,9 @@ public class AppButtonStyleComponent : aeMonoBehaviourBase
 		if (LABEL_LIST != null && LABEL_LIST.Length > 0){
 			m_def_label_col_list = new stLabelColorInfo[LABEL_LIST.Length];
 			for (int i = 0; i < LABEL_LIST.Length; ++i){
+				if (LABEL_LIST[i] == null){
+					continue;
+				}
 				// Each label keeps one slot per eLabelColorTypeID below Max: text colour at
 				// Default and effect colour at Effect.
 				m_def_label_col_list[i].col = new Color[(int)eLabelColorTypeID.Max];
@@ -543,8 +549,11 @@ public class AppButtonStyleComponent : aeMonoBehaviourBase
 			if (col_2d == null){
 				// Only reached when this object has no collider of either kind; each listed
 				// sprite's own collider and button handler are then toggled. An unassigned entry
-				// in SPRITE_LIST is not skipped here.
+				// in SPRITE_LIST is skipped here.
 				for (int i = 0; i < SPRITE_LIST.Length; ++i){
+					if (SPRITE_LIST[i] == null){
+						continue;
+					}
 					col = SPRITE_LIST[i].gameObject.GetComponent<BoxCollider>();
 					if (col == null){
 						col_2d = SPRITE_LIST[i].gameObject.GetComponent<BoxCollider2D>();
