@@ -111,7 +111,7 @@ public class AppCacheClear
         {
             AppAssetBundleManager.GetInstance().CleanCache();
             WebViewObject web_view_object = aeGameObject.Create("__webview_forcacheclear__").AddComponent<WebViewObject>();
-            web_view_object.Init();
+            web_view_object.Init(null, true);
             aeGameObject.Delete(web_view_object.gameObject);
         }
 
