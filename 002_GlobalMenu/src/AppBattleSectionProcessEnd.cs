@@ -218,7 +218,7 @@ public class AppBattleSectionProcessEnd : AppBattleSectionBase
 					{
 						// Entries beyond the table count give a rate of 0. The roll is 0 to 100,
 						// so a rate of 30 passes when the random value is 30 or lower.
-						float rate = (pieceDropInfo.GetCount() <= offs) ? 0.0f : float.Parse(pieceDropInfo[offs]);
+						float rate = (pieceDropInfo.GetCount() <= offs) ? 0.0f : float.Parse(pieceDropInfo[offs], System.Globalization.CultureInfo.InvariantCulture);
 						float rand = AppBattleObject.GetRandom().Next(100.0f);
 						if (rate >= rand)
 						{

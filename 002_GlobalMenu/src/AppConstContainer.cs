@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 //----------------------------------------------------------------------------
 /**
@@ -163,9 +164,9 @@ public class AppConstContainer : aeBase
 		if (value != null)
 		{
 			float num = 0F;
-			// Parsing follows the current culture, so a value such as "1.5" depends on the
+			// Parsing uses the invariant culture, so a value such as "1.5" does not depend on the
 			// device's decimal separator.
-			if (float.TryParse(value, out num))
+			if (float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num))
 			{
 				result = num;
 			}
@@ -266,7 +267,7 @@ public class AppConstContainer : aeBase
 		if (value != null)
 		{
 			float num = 0F;
-			if (float.TryParse(value, out num))
+			if (float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num))
 			{
 				result = num;
 			}

@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 using aeJson;
 using aeLocalDb;
@@ -4109,8 +4110,9 @@ public class AppDataUtil : aeBase
 		if(container.Contains(key)) {
 			object tmp_val = container[key];
 			float tmp_result_val = 0;
-			// Parses with the current culture. A missing or unparsable value gives 0.
-			if(float.TryParse(tmp_val.ToString(), out tmp_result_val)) {
+			// Parses with the invariant culture, so a decimal point reads the same on every device.
+			// A missing or unparsable value gives 0.
+			if(float.TryParse(Convert.ToString(tmp_val, CultureInfo.InvariantCulture), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out tmp_result_val)) {
 				result_val = tmp_result_val;
 			}
 		}

@@ -343,6 +343,22 @@ namespace Tests.Data
 		}
 
 		[Fact]
+		public void DecimalConstantReadsTheSameUnderACommaLocale()
+		{
+			OpenFreshDb().ImportJsonData("constant", Json("[{\"id\":1,\"constant_key\":\"rate\",\"constant_value\":\"1.5\"}]"), false);
+			AppConstContainer.GetInstance().ClearCache();
+			System.Globalization.CultureInfo saved = System.Globalization.CultureInfo.CurrentCulture;
+			System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			try {
+				Assert.Equal(1.5f, AppConstContainer.GetInstance().GetConstFloatValue("rate"));
+				Assert.Equal(1.5f, AppDataUtil.GetFloatValue(Json("{\"rate\":1.5}"), "rate", AppDataConst.eMustExists.False));
+			} finally {
+				System.Globalization.CultureInfo.CurrentCulture = saved;
+				AppConstContainer.GetInstance().ClearCache();
+			}
+		}
+
+		[Fact]
 		public void NpcUnitClearResetsEveryField()
 		{
 			AppNpcUnitMasterData npc_unit = new AppNpcUnitMasterData();
