@@ -233,7 +233,7 @@ public class AppDataConst : aeBase
 
 	public const string CONKEY_PVP_CAT_ID = "pvp_cat_id"; // PvPのcat_idを指定
 	public const string CONKEY_PVP_REBATTLE_MINUTES = "pvp_rebattle_minutes"; // 敵再挑戦待ち時間（分）
-	public const string CONKEY_PVP_ROBBED_LIST_NUM = "'pvp_robbed_list_num"; // 「おおよそ」取られた人一覧の最大表示数
+	public const string CONKEY_PVP_ROBBED_LIST_NUM = "pvp_robbed_list_num"; // 「おおよそ」取られた人一覧の最大表示数
 	public const string CONKEY_PVP_ROBBED_LIST_DAY = "pvp_robbed_list_day"; // 取られた人一覧の対象期間（日）
 
 	public const string CONKEY_PIECE_DROP_PRE = "piece_drop_pre_info"; // ピース事前告知のjsonファイル名 // プロジェクト毎にここは調整する。
