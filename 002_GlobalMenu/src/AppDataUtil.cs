@@ -891,11 +891,11 @@ public class AppDataUtil : aeBase
 		Dictionary<string, object> query_params = new Dictionary<string, object>();
 		
 		if(phrase_data_id != -1) {
-			ConcatAnd(select_query, "id=':phrase_data_id'");
+			ConcatAnd(select_query, "id=:phrase_data_id");
 			query_params[":phrase_data_id"] = phrase_data_id;
 		}
 		if(phrase_idstr != null) {
-			ConcatAnd(select_query, "phrase_idstr=:phrase_idstr");
+			ConcatAnd(select_query, "phrase_idstr=':phrase_idstr'");
 			query_params[":phrase_idstr"] = phrase_idstr;
 		}
 
