@@ -16,7 +16,11 @@ public class AppDeckUnitBatch : aeMonoBehaviourBase
 	public void SetCountAndSprite( int index )
 	{
 		//表示OFFにしていたら表示ONにする.
-		this.GetComponent<aeNGUISpriteExtend>().enabled = true;
+		aeNGUISpriteExtend own_sprite = this.GetComponent<aeNGUISpriteExtend>();
+		if( own_sprite != null )
+		{
+			own_sprite.enabled = true;
+		}
 		// The count is stored even when there is no sprite to update.
 		this.m_batch_count = index;
 		aeNGUISpriteExtend temp_str = aeGameObject.GetComponent<aeNGUISpriteExtend>(base.GetGameObject());
