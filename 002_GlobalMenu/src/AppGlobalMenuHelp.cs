@@ -95,10 +95,16 @@ public class AppGlobalMenuHelp : AppCaptionSpeedBase
         {
             // Only the panels are turned off. Labels keep their own active state, and the selected
             // label is switched on again below.
-            PANEL_LIST[i].gameObject.SetActive(false);
+            if (PANEL_LIST[i] != null)
+            {
+                PANEL_LIST[i].gameObject.SetActive(false);
+            }
         }
 
-        PANEL_LIST[m_dispIndex].gameObject.SetActive(true);
+        if (PANEL_LIST[m_dispIndex] != null)
+        {
+            PANEL_LIST[m_dispIndex].gameObject.SetActive(true);
+        }
         TEXT_LIST[m_dispIndex].gameObject.SetActive(true);
 
         return true;
