@@ -179,6 +179,9 @@ public class AppHttpRequestBase : aeHttpRequestBase
 	protected byte[] PackRequestParams( Dictionary<string, object> request_params )
 	{
 		MiniMessagePacker packer_ = new MiniMessagePacker();
+		if (m_copied_request_params == null) {
+			m_copied_request_params = new Dictionary<string, object>();
+		}
 		// バイナリサイズが小さすぎるとサーバ側でエラーになるため、ダミーの値を追加する
 		if (!m_copied_request_params.ContainsKey("FILLER")) {
 			m_copied_request_params.Add("FILLER", 1);	// dummy
@@ -1116,6 +1119,7 @@ public class AppHttpRequestBase : aeHttpRequestBase
 			primitive_dict_[":limit_id"] = limit_id;
 
 			dbman.Execute( sql_.ToString(), table_name, primitive_dict_, true );
+			result = true;
 		}
 		catch (Exception) {
 			result = false;

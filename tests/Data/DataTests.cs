@@ -150,6 +150,15 @@ namespace Tests.Data
 		}
 
 		[Fact]
+		public void RequestCreatedWithoutFieldsSendsTheFillerOnly()
+		{
+			OpenFreshDb();
+			TestRequest request = new TestRequest();
+			IDictionary sent = request.Open(request.Start(null));
+			Assert.Equal(1, Convert.ToInt32(sent["FILLER"]));
+		}
+
+		[Fact]
 		public void UserDataIsUpdatedFromTheTablesOfAResponse()
 		{
 			aeLocalDbManager db = StartApp();
