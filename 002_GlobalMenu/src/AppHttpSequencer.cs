@@ -1203,6 +1203,7 @@ public class AppHttpSequencer : aeBase, AppHttpResponseBase
 							}
 							else
 							{
+								m_retry_count					= 0;
 								m_state							= eInnerState.CommonRequestErrorStart;
 							}
 						}
