@@ -161,10 +161,10 @@ public class AppInput : aeObjectTask {
 			TouchPhase	phase = aeInput.aeTouch.GetTouches()[ i ].phase;
 			Vector2		position = aeInput.aeTouch.GetTouches()[ i ].position;
 
-			// Finger IDs at or above the limit stop the loop entirely, so any touches listed after
-			// them are skipped for this frame as well.
+			// Finger IDs at or above the limit are skipped; touches listed after them are still
+			// processed this frame.
 			if( touch_id >= m_enable_touch_count ) {
-				break;
+				continue;
 			}
 
 			// マルチタッチだとマウスは1点のみ.
