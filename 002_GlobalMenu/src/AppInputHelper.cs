@@ -38,7 +38,7 @@ public class AppInputHelper
         }
 
         Vector2 wp = cam.ScreenToWorldPoint( aeInput.aeTouch.GetTouches()[ touch_id ].position );
-        RaycastHit2D[] hit2d = Physics2D.RaycastAll( wp, Vector2.one );
+        RaycastHit2D[] hit2d = Physics2D.RaycastAll( wp, Vector2.zero );
 
         // True only when the release point hits no 2D collider, i.e. the tap landed on empty
         // space.
