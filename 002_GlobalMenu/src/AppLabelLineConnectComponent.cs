@@ -88,10 +88,9 @@ public class AppLabelLineConnectComponent : aeMonoBehaviourBaseExtend
 		
 		this.CreateAlphaLabelList();
 		
-		if ( isHeader ){
-			// An empty header list returns early, so footer labels are then skipped even when
-			// isFooter is true.
-			if ( m_alpha_label_header_list == null || m_alpha_label_header_list.Length <= 0 ){ return true; }
+		if ( isHeader && m_alpha_label_header_list != null && m_alpha_label_header_list.Length > 0 ){
+			// An empty header list skips only the header labels; footer labels are still updated
+			// when isFooter is true.
 			
 			for( int i=0;i<m_alpha_label_header_list.Length;i++ ){
 				if ( m_alpha_label_header_list[i] == null ){ continue; }
@@ -116,8 +115,7 @@ public class AppLabelLineConnectComponent : aeMonoBehaviourBaseExtend
 		
 		this.CreateAlphaLabelList();
 		
-		if ( isHeader ){
-			if ( m_alpha_label_header_list == null || m_alpha_label_header_list.Length <= 0 ){ return true; }
+		if ( isHeader && m_alpha_label_header_list != null && m_alpha_label_header_list.Length > 0 ){
 			
 			for( int i=0;i<m_alpha_label_header_list.Length;i++ ){
 				if ( m_alpha_label_header_list[i] == null ){ continue; }
