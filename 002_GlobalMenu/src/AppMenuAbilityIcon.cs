@@ -415,10 +415,15 @@ public class AppMenuAbilityIcon : aeMonoBehaviourBaseExtend
 			AppMenuNumberSpriteComponent spComp = m_addValue.GetComponent<AppMenuNumberSpriteComponent>();
 			if( spComp != null )
 			{
-				// Reaches here only with abilityData set or with a null-data path that
-				// dereferences it; callers passing no ability should rely on the label branch.
-				spComp.CreateSprite( m_settingInfo.abilityData.GetAddNum() );
-				m_addValue.SetActive(true);
+				// As in the label branch, the counter is hidden when no ability is given.
+				if( m_settingInfo.abilityData != null )
+				{
+					spComp.CreateSprite( m_settingInfo.abilityData.GetAddNum() );
+					m_addValue.SetActive(true);
+				}else
+				{
+					m_addValue.SetActive(false);
+				}
 			}else
 			{
 				m_addValue.SetActive(false);
@@ -473,7 +478,7 @@ public class AppMenuAbilityIcon : aeMonoBehaviourBaseExtend
 			break;
 			
 			case eType.abilitySell:
-				m_lockObj.SetActive( m_settingInfo.abilityData.IsFavorite() );
+				m_lockObj.SetActive( m_settingInfo.abilityData != null && m_settingInfo.abilityData.IsFavorite() );
 			break;
 		}
 		
