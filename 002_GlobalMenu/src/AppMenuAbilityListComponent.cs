@@ -625,11 +625,12 @@ public class AppMenuAbilityListComponent : AppMonoBehaviourBaseMenuExtend
 	/// <param name="error">エラーログが格納されている.</param>
 	private void OnIconLoadEnd<T>( T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error )
 	{
-		// A failed load never calls Sub, so the group count never reaches its end and OnEndAssets
-		// is not raised.
+		// A failed load still calls Sub, so the group count reaches its end and OnEndAssets
+		// is raised.
 		if( state != aeAssetBundleManager.eDownLoadState.Success )
 		{
 			aeDebug.Log( error );
+			AppCounterReport.Instance().Sub( REQUEST_NAME );
 		}
 		else
 		{

@@ -627,9 +627,10 @@ public class AppMenuAbilityListSellComponent : AppMonoBehaviourBaseMenuExtend
 	/// </summary>
 	void OnIconLoadEnd< T >( T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error )
 	{
-		// Nothing is subtracted from the counter on this path.
+		// A failed load is still subtracted from the counter, so the wait ends.
 		if( state != aeAssetBundleManager.eDownLoadState.Success ){
 			aeDebug.Log( error );
+			AppCounterReport.Instance().Sub( REQUEST_NAME );
 			return;
 		}
 
