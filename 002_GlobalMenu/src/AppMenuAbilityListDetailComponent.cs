@@ -275,8 +275,9 @@ public class AppMenuAbilityListDetailComponent : AppMonoBehaviourBaseMenuExtend
 				BackAbilityDetailMenu();
 				break;
 				
-			// BackMenu is accepted and consumed without any action.
+			// BackMenu is accepted and leaves the menu through ReqBackMenu.
 			case eRequestID.BackMenu:		//	メニューバック
+				ReqBackMenu();
 				break;
             }
         }
