@@ -756,6 +756,7 @@ public class AppMenuAbilityListDetailRootComponet : AppMonoBehaviourBaseMenuExte
 					// The chosen ability and its atlas are kept for the detail view, favourite and
 					// sell actions that follow.
 					m_ability_data		= sel_ability_icon.GetSettingInfo().abilityData;
+					m_ability_icon		= CreateAppMenuAbilityIcon(sel_ability_icon, m_ability_icon);
 					
 					m_sel_ability_obj	= button;
 					m_atlas				= m_ability_list_com.GetAtlas(m_ability_data);
