@@ -1089,6 +1089,7 @@ namespace AppMenuAbilitySet
 
             if (revers == true)
             {
+                SetAbilitySetReqErrAfterReset();
                 return;
             }
         }
