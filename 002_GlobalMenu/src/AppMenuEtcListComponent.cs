@@ -219,10 +219,12 @@ public partial class AppMenuEtcListComponent : AppMonoBehaviourBaseMenuBaseExten
 
 	private void OnLoadTutorialAssetEnd<T>(T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error)
 	{
-		// Any state other than DONE returns without hiding the tutorial filter, so the filter
-		// stays shown.
+		// Any state other than DONE hides the tutorial filter and opens the web view, leaving the
+		// tutorial unread.
 		if (state != aeAssetBundleManager.eDownLoadState.Success)
 		{
+			GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Tutorial);
+			this.ShowAchievementWebView();
 			return;
 		}
 		if (data != null)

@@ -510,6 +510,9 @@ public class AppMenuMyPageSubMenuItemComponent : aeMonoBehaviourBaseExtend
 		// ダウンロード完了
 		if (state != aeAssetBundleManager.eDownLoadState.Success)
 		{
+			// A failed load opens the web view without the tutorial, which stays unread.
+			AppGlobalMenu.Instance().HideFrontFilter(eFrontFilterFlgID.Tutorial);
+			ShowAchievementWebView();
 			return;
 		}
 

@@ -2283,6 +2283,7 @@ namespace AppMenuAbilitySet
 		//--------------------------------------------------------------------
 		private void OnLvUpAbilityWinNo()
 		{
+			m_setAbiInfo.setSlotIndex = m_unitPanelCom.GetSlotIndex(m_setAbiInfo.slotInfo.obj);
 			SetSelectAbilityMode(false);
 		}
 		
@@ -2856,6 +2857,9 @@ namespace AppMenuAbilitySet
 		{
 			if (state != aeAssetBundleManager.eDownLoadState.Success)
 			{
+				aeDebug.Log(error);
+				OnTutorialEnd();
+				if( m_settingInfo.callback.onInitialized != null ) m_settingInfo.callback.onInitialized( this );
 				return;
 			}
 			var asset = data as GameObject;
@@ -2866,7 +2870,7 @@ namespace AppMenuAbilitySet
 				var inputTipsData = locationList.INFO_LIST[0].DATA;
 				AppModuleTutorial.Show(inputTipsData, new AppModuleTutorial.stTutorialState(AppModuleTutorial.stTutorialState.eViewType.Page, "ScaleStart", false), OnTutorialEnd);
 			}
-			// Raised even when the asset has no location component, but not when the load fails.
+			// Raised even when the asset has no location component.
 			if( m_settingInfo.callback.onInitialized != null ) m_settingInfo.callback.onInitialized( this );
 		}
 

@@ -2452,8 +2452,8 @@ namespace AppMenuGasha
 		public void LoadTutorialAsset()
 		{
 			GlobalMenu.AppGlobalMenu.Instance().ShowFrontFilter(GlobalMenu.eFrontFilterFlgID.Tutorial);
-			// Status stays at WaitTutorial until OnTutorialEnd. A failed tutorial load leaves it
-			// there, because the callback returns early.
+			// Status stays at WaitTutorial until OnTutorialEnd. A failed tutorial load goes on
+			// as if the tutorial had been seen, but leaves it unread.
 			SetRno( (int)eStatusID.WaitTutorial );
 			// 8 is the tutorial index requested here.
 			AppAssetBundleManager.RequestTutorial<GameObject>(8, 
@@ -2468,6 +2468,13 @@ namespace AppMenuGasha
 		{
 			if (state != aeAssetBundleManager.eDownLoadState.Success)
 			{
+				SetRno((int)eStatusID.WaitInitialize);
+				GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Tutorial);
+				if (m_setting_info.initializedPrg != null)
+				{
+					m_setting_info.initializedPrg();
+				}
+				this.RequestGetGashaList();
 				return;
 			}
 
