@@ -19,7 +19,7 @@ public class AppMenuCacheClear : AppCacheClearCallback
 
 	private static AppMenuCacheClear	m_instance = null;
 	/// <summary>
-	/// Status is static and set to Stay only when the instance is first created.
+	/// Status is static; it is WaitClear from Start until AppCacheClear reports completion.
 	/// </summary>
 	private static eStatus				m_status;
 
@@ -60,6 +60,7 @@ public class AppMenuCacheClear : AppCacheClearCallback
 		if( prg == null )					{ return false; }
 		
 		m_callback = prg;
+		m_status = eStatus.WaitClear;
 		
 		aeCoroutine.Execution(
 			AppCacheClear.CacheClearWithCoroutine(
@@ -77,6 +78,7 @@ public class AppMenuCacheClear : AppCacheClearCallback
 	/// </summary>
 	public void CacheClearDone()
 	{
+		m_status = eStatus.Stay;
 		if( m_instance == null )	{ return; }
 		
 		if( m_callback != null)
