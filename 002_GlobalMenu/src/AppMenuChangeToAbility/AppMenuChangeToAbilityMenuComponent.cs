@@ -1561,7 +1561,7 @@ namespace AppMenuChangeToAbility
 			SetRno(2);
 			
 			// Reporting is re-enabled only after all 2 + m_abilityInfo.Length requests are
-			// counted. OnEndAssetsLoad fires once each successful load has called Sub.
+			// counted. OnEndAssetsLoad fires once each load has called Sub.
 			AppCounterReport.Instance().SetNotReport(REQUEST_NAME, false);
 			
 			// Starts the queued asset bundle loads.
@@ -1574,11 +1574,13 @@ namespace AppMenuChangeToAbility
 			{
 				aeDebug.Log(error);
 				
+				AppCounterReport.Instance().Sub(REQUEST_NAME);
+				
 				return;
 			}
 			
 			// The handles tell the loads apart because all of them share this callback. A failed
-			// load returns before Sub, so it is not counted down.
+			// load is also counted down, so the wait still ends.
 			if(m_unitInfo.iconAssetInfo.handle == handle_id)
 			{
 				m_unitInfo.iconAssetInfo.data = (object)data as UnityEngine.GameObject;

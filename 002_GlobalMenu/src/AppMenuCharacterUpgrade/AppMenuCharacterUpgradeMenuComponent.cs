@@ -1129,9 +1129,11 @@ namespace AppMenuCharacterUpgrade {
         /// <param name="error"></param>
         private void OnFaceIconLoadEnd< T >( T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error ) {
 
-            // Only a load that reached End is recorded and subtracted from the counter.
+            // Only a load that reached End is recorded; a failed one is still subtracted from the
+            // counter.
             if( aeAssetBundleManager.eDownLoadState.Success != state ) {
                 aeDebug.Log( error );
+                AppCounterReport.Instance().Sub(REQUEST_NAME);
                 return;
             }
 
