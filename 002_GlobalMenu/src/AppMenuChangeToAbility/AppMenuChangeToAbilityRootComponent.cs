@@ -390,14 +390,14 @@ namespace AppMenuChangeToAbility
 				+ (AppApplicationManager.GetUserDataInstance().GetUnitList().Count % AppModuleConstHelper.GetUnitAbilityListItems() > 0 ? 1 : 0);
 			// Clamps the requested page into 1..page_max and stores it in m_pageIndex, so callers
 			// can pass m_pageIndex ± 1 without their own bounds checks. When page_max is 0 the
-			// lower bound is checked first, so the index ends as 1.
+			// upper bound is raised to page_min, so the index ends as 1.
 			if(index < page_min)
 			{
 				m_pageIndex =  page_min;
 			}
 			else if(index > page_max)
 			{
-				m_pageIndex = page_max;
+				m_pageIndex = Math.Max(page_max, page_min);
 			}
 			else
 			{
@@ -958,6 +958,11 @@ namespace AppMenuChangeToAbility
 				
 				m_characterListCom.SetWaitInitialize();
 				
+				int page_max = 0;
+				SetPageIndexAndButtonActive(m_pageIndex, out page_max);
+				(m_pageIndexLabel as UILabel).text = m_pageIndex + AppLocalize.GetInstance().GetMsg(213) + page_max;
+				m_pageIndexLabel.SetDimensions();
+				
 				AppMenuCharacterListComponent.sSortInfo	sortInfo;
 				
 				sortInfo	= new AppMenuCharacterListComponent.sSortInfo();
@@ -966,7 +971,9 @@ namespace AppMenuChangeToAbility
 				sortInfo.sortType		= sortIdList[ m_sortType ];
 				
 				// ソート後リスト.
-				sortInfo.unitList		= AppSort.Unit( RestrictUnit(), sortIdList[ m_sortType ] );
+				List<AppUnitUserData> sortedUnitList = AppSort.Unit( RestrictUnit(), sortIdList[ m_sortType ] );
+				sortInfo.unitList		= sortedUnitList.GetRange(AppModuleConstHelper.GetUnitAbilityListItems() * (m_pageIndex - 1)
+				                                                , sortedUnitList.Count >= AppModuleConstHelper.GetUnitAbilityListItems() * m_pageIndex ? AppModuleConstHelper.GetUnitAbilityListItems() : sortedUnitList.Count % AppModuleConstHelper.GetUnitAbilityListItems() );
 				
 				
 				m_characterListCom.Initialize( sortInfo );
@@ -1031,9 +1038,13 @@ namespace AppMenuChangeToAbility
 		
 		private void OnLoadTutorialAssetEnd<T>( T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error )
 		{
-			// On a failed download the status stays at WaitAssetLoad and the front filter stays
-			// up.
+			// On a failed download selection begins without the tutorial, which stays unread.
 			if( state != aeAssetBundleManager.eDownLoadState.Success ){
+				base.SetRno( ( int )(eStatusID.ActionSelUnit) );
+				GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Tutorial);
+				if( m_settingInfo.initializedPrg != null ){
+					m_settingInfo.initializedPrg(null);
+				}
 				return;
 			}
 			

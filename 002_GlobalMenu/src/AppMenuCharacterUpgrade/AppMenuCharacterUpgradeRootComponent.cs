@@ -303,7 +303,7 @@ namespace AppMenuCharacterUpgrade
 			if( index < pageMin ) {
 				m_pageIndex = pageMin;
 			} else if ( index > page_max ) {
-				m_pageIndex = page_max;
+				m_pageIndex = Math.Max( page_max, pageMin );
 			} else {
 				m_pageIndex = index;
 			}

@@ -472,7 +472,7 @@ namespace AppMenuDeckEdit
 			}
 			else if (index > page_max)
 			{
-				this.m_pageIndex = page_max;
+				this.m_pageIndex = Mathf.Max(page_max, num);
 			}
 			else
 			{
