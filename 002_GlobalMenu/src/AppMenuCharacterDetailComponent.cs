@@ -498,6 +498,11 @@ public class AppMenuCharacterDetailComponent : AppMonoBehaviourBaseMenuExtend {
 			return;
 		}
 
+		//アビリティセットメニューの生成.
+		if(InitFirstAbilitySetMenu() == false) {
+			return;
+		}
+
 		//状態変更.
 		SetRno((int)eStatusID.WaitAbilitySetInit);
 
