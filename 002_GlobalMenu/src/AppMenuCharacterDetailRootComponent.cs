@@ -444,7 +444,8 @@ public class AppMenuCharacterDetailRootComponent : AppMonoBehaviourBaseMenuBaseE
 		{
             // The current background is saved so ReqBackMenu can restore it when the screen
             // closes.
-            m_beforeBgId= AppBGComponent.GetActiveBgId();
+            if (m_rno0 != (int)eStatusID.ActionAbilitySet)
+                m_beforeBgId= AppBGComponent.GetActiveBgId();
             AppBGComponent.SetInActiveBg(AppBGComponent.eBgId.CharacterList, null);
             AppBGComponent.ChangeActiveBg();
 		}
