@@ -88,9 +88,9 @@ public class AppMenuCharacterDetailSpSkillPanelComponent : AppMonoBehaviourBaseM
 
 	private void InitButtonEvent()
 	{
-		// Group 136 is deleted here only when IsRegistGroupPri reports false, before being created
+		// Group 136 is deleted here when IsRegistGroupPri reports it registered, before being created
 		// again with a 0.6 second long-press threshold.
-		if (!AppButtonEventManager.Instance().IsRegistGroupPri(136))
+		if (AppButtonEventManager.Instance().IsRegistGroupPri(136))
 		{
 			AppButtonEventManager.Instance().DeleteGroup(136);
 		}
