@@ -385,7 +385,10 @@ public class AppMenuCharacterListComponent : AppMonoBehaviourBaseMenuExtend
 		// 既にスタンバイ状態なら状態を転送して終了.
 		if (IsAlreadyStandby())
 		{
-			((sSettingInfo)data).standbyPrg(this);
+			if (((sSettingInfo)data).standbyPrg != null)
+			{
+				((sSettingInfo)data).standbyPrg(this);
+			}
 			return;
 		}
 
@@ -735,11 +738,12 @@ public class AppMenuCharacterListComponent : AppMonoBehaviourBaseMenuExtend
 	/// <param name="error"></param>
 	private void OnIconLoadEnd<T>(T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error)
 	{
-		// A failed download never calls Sub, so the counter never reaches zero and the list stays
-		// in the asset wait state.
+		// A failed download still calls Sub, so the counter reaches zero and the list leaves the
+		// asset wait state.
 		if (state != aeAssetBundleManager.eDownLoadState.Success)
 		{
 			aeDebug.Log(error);
+			AppCounterReport.Instance().Sub(REQUEST_NAME);
 			return;
 		}
 
