@@ -393,12 +393,11 @@ public class AppMenuCharacterListDetailComponent : AppMonoBehaviourBaseMenuExten
 	 */
 	public override void Initialize(System.Object data=null, cCallbackInfo callback=null)
 	{
-		// Initialize is accepted from Standby, from MenuEnd (so the menu can be reopened after
-		// ending) and from ActionCharacterDetail. m_rootComponent is assigned only in
+		// Initialize is accepted from Standby and from MenuEnd (so the menu can be reopened after
+		// ending). m_rootComponent is assigned only in
 		// OnStandbyMenu, so this call requires standby to have completed.
 		if(m_rno0 != (int)eStatusID.Standby  &&
-		   m_rno0 != (int)eStatusID.MenuEnd &&
-		   m_rno0 != (int)eStatusID.ActionCharacterDetail)
+		   m_rno0 != (int)eStatusID.MenuEnd)
 		{
 			return;
 		}
