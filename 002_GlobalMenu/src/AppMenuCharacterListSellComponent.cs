@@ -446,7 +446,7 @@ public class AppMenuCharacterListSellComponent : AppMonoBehaviourBaseMenuExtend
 
 	/// <summary>
 	/// Requests only the icons whose handle is still unset. Each request adds one to the counter
-	/// group, and OnIconLoadEnd subtracts one when it completes successfully.
+	/// group, and OnIconLoadEnd subtracts one when it completes.
 	/// </summary>
 	private bool RequestIconAssets()
 	{
@@ -484,11 +484,20 @@ public class AppMenuCharacterListSellComponent : AppMonoBehaviourBaseMenuExtend
 
 	private void OnIconLoadEnd<T>(T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error)
 	{
-		// A failed load returns before subtracting, so the counter stays above zero and
-		// OnEndAssets does not fire.
+		// A failed load clears its handle so a later Initialize requests it again, and still
+		// subtracts, so the list is built without that icon.
 		if (state != 0)
 		{
 			aeDebug.Log(error);
+			for (int j = 0; j < m_unitList.Length; j++)
+			{
+				if (m_unitList[j].assetInfo.handle == handle_id)
+				{
+					m_unitList[j].assetInfo.Clear();
+					break;
+				}
+			}
+			AppCounterReport.Instance().Sub("AppMenuCharacterListSellComponent");
 			return;
 		}
 		for (int i = 0; i < m_unitList.Length; i++)
