@@ -130,7 +130,7 @@ public class AppMenuCharacterListSellInterface : aeTableViewDataInterface
 			num = m_settingInfo.selectItemId.IndexOf(unitData.GetUserUnitId());
 		}
 		bool flag = IsUseDeck(m_settingInfo.unitList[index].unitInfo.unitData);
-		bool isLock = m_settingInfo.unitList[index].unitInfo.unitData.IsFavorite();
+		bool isLock = unitData != null && unitData.IsFavorite();
 		component.m_iconType = m_settingInfo.iconType;
 		AppMenuUnitFaceIcon.sSettingInfo info = default(AppMenuUnitFaceIcon.sSettingInfo);
 		info.unitInfo = m_settingInfo.unitList[index].unitInfo;
