@@ -840,9 +840,13 @@ namespace AppMenuCharacterUpgrade
 		/// </summary>
 		/// <typeparam name="T"></typeparam>
 		private void OnLoadTutorialAssetEnd<T>(T data, long handle_id, aeAssetBundleManager.eDownLoadState state, String error) {
-			// On any failed download the method returns at once, so neither the tutorial nor
-			// initializedPrg runs.
-			if(state != aeAssetBundleManager.eDownLoadState.Success) return;
+			// On any failed download the filter is removed and selection resumes, but neither the
+			// tutorial nor initializedPrg runs.
+			if(state != aeAssetBundleManager.eDownLoadState.Success) {
+				SetRno((int)eStatusID.ActionSelUnit);
+				GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Tutorial);
+				return;
+			}
 			GameObject loadAsset = data as GameObject;
 			UIAtlas[] atlas = aeGameObject.GetComponent<AppModuleTutorialAtlas>(loadAsset).ATLAS;
 			AppModuleTutorial.Show(atlas, new AppModuleTutorial.stTutorialState(AppModuleTutorial.stTutorialState.eViewType.Page, "ScaleStart", false), OnTutorialEnd);
