@@ -559,10 +559,11 @@ namespace AppMenuDeckEdit
 		/*!	@brief	アイコンロード完了 */
 		private void OnIconLoadEnd<T>(T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error )
 		{
-			// A failed load is only logged and does not decrement the counter, so in that case
-			// OnEndAssets is not reached through this load.
+			// A failed load is logged and still decrements the counter, leaving the asset empty
+			// so a later request can load it again.
 			if( state != aeAssetBundleManager.eDownLoadState.Success ){
 				aeDebug.Log( error );
+				AppCounterReport.Instance().Sub( REQUEST_NAME );
 				return;
 			}
 
@@ -573,7 +574,7 @@ namespace AppMenuDeckEdit
 				break;
 			}
 
-			// Decrements for each successful load; the last one triggers OnEndAssets.
+			// Decrements for each successful load; the last pending load triggers OnEndAssets.
 			AppCounterReport.Instance().Sub( REQUEST_NAME );
 		}
 
