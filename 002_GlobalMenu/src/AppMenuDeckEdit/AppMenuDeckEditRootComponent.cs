@@ -545,8 +545,9 @@ namespace AppMenuDeckEdit
                 eRequestID reqID = (eRequestID)info.detail.req_id;
 
                 // Before initialization, only InitFirst (in the Invalid state) or Initialize (in
-                // Standby) are acted on here. The reqID switch below still runs afterwards, and
-                // each case in it that needs initialization checks m_isInitialized itself.
+                // Standby) are acted on here. The reqID switch below still runs afterwards, except
+                // after that Initialize, and each case in it that needs initialization checks
+                // m_isInitialized itself.
                 if (m_isInitialized == false)
                 {
                     switch ((eStatusID)m_rno0)
@@ -565,6 +566,7 @@ namespace AppMenuDeckEdit
                                 if (reqID == eRequestID.Initialize)
                                 {
                                     Initialize(info.detail.data);
+                                    continue;
                                 }
                             }break;
                     };
@@ -1954,8 +1956,14 @@ namespace AppMenuDeckEdit
         void OnLoadTutorialAssetEnd<T>(T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error)
         {
             // A failed tutorial download returns before Show is called, so the tutorial is not
-            // shown and the screen stays in WaitAssetsLoad.
-            if (state != aeAssetBundleManager.eDownLoadState.Success) { return; }
+            // shown and stays unread; the screen goes to Action as it does without the tutorial.
+            if (state != aeAssetBundleManager.eDownLoadState.Success)
+            {
+                SetRno(3, 0, 0);
+                AppGlobalMenu.Instance().HideFrontFilter(eFrontFilterFlgID.Tutorial);
+                if (m_settingInfo.init_prg != null) { m_settingInfo.init_prg(this); }
+                return;
+            }
             GameObject obj = data as GameObject;
             UIAtlas[] ATLAS = aeGameObject.GetComponent<AppModuleTutorialAtlas>(obj).ATLAS;
             AppModuleTutorial.Show(
@@ -2050,8 +2058,9 @@ namespace AppMenuDeckEdit
             // エラー.
             if (state != aeAssetBundleManager.eDownLoadState.Success)
             {
-                // A failed download is logged and does not subtract from the counter.
+                // A failed download is logged and still subtracts from the counter.
                 aeDebug.Log(error);
+                AppCounterReport.Instance().Sub(REQUEST_NAME);
                 return;
             }
 
