@@ -180,25 +180,25 @@ namespace AppMenuDeckEdit {
 				return;
 			}
 
-			if( button.Equals( this.ATK_BUTTON.gameObject ) == true ) {
+			if( this.ATK_BUTTON != null && button.Equals( this.ATK_BUTTON.gameObject ) == true ) {
 				this.Close( AppMenuDeckSuggestionWindowComponent.eButtonType.Atk );
 			}
-			else if( button.Equals( this.CHIKARA_BUTTON.gameObject ) == true ) {
+			else if( this.CHIKARA_BUTTON != null && button.Equals( this.CHIKARA_BUTTON.gameObject ) == true ) {
 				this.Close( AppMenuDeckSuggestionWindowComponent.eButtonType.Attr_Chikara );
 			}
-			else if( button.Equals( this.WAZA_BUTTON.gameObject ) == true ) {
+			else if( this.WAZA_BUTTON != null && button.Equals( this.WAZA_BUTTON.gameObject ) == true ) {
 				this.Close( AppMenuDeckSuggestionWindowComponent.eButtonType.Attr_Waza );
 			}
-			else if( button.Equals( this.KOKORO_BUTTON.gameObject ) == true ) {
+			else if( this.KOKORO_BUTTON != null && button.Equals( this.KOKORO_BUTTON.gameObject ) == true ) {
 				this.Close( AppMenuDeckSuggestionWindowComponent.eButtonType.Attr_Kokoro );
 			}
-			else if( button.Equals( this.SEITO_BUTTON.gameObject ) == true ) {
+			else if( this.SEITO_BUTTON != null && button.Equals( this.SEITO_BUTTON.gameObject ) == true ) {
 				this.Close( AppMenuDeckSuggestionWindowComponent.eButtonType.Attr_Seito );
 			}
-			else if( button.Equals( this.DOKUSO_BUTTON.gameObject ) == true ) {
+			else if( this.DOKUSO_BUTTON != null && button.Equals( this.DOKUSO_BUTTON.gameObject ) == true ) {
 				this.Close( AppMenuDeckSuggestionWindowComponent.eButtonType.Attr_Dokuso );
 			}
-			else if( button.Equals( this.CLOSE_BUTTON.gameObject ) == true ) {
+			else if( this.CLOSE_BUTTON != null && button.Equals( this.CLOSE_BUTTON.gameObject ) == true ) {
 				this.Close( AppMenuDeckSuggestionWindowComponent.eButtonType.Close );
 			}
 		}
