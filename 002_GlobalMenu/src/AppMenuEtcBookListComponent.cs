@@ -425,7 +425,13 @@ public class AppMenuEtcBookListComponent : AppMonoBehaviourBaseMenuExtend
 		bool is_completed = true;
 		foreach (KeyValuePair<int, AppMenuEtcBookItem> item in m_list) {
 			if (item.Value.handle_id == handle_id) {
-				item.Value.atlas = aeGameObject.GetComponent<UIAtlas>(data as GameObject);
+				if (state == aeAssetBundleManager.eDownLoadState.Success) {
+					item.Value.atlas = aeGameObject.GetComponent<UIAtlas>(data as GameObject);
+				}
+				// A failed download leaves the dish shown as not cooked so the table can still be built.
+				if (item.Value.atlas == null) {
+					item.Value.cooked = false;
+				}
 			}
 			if (item.Value.atlas == null && item.Value.cooked) {
 				is_completed = false;
@@ -578,8 +584,8 @@ public class AppMenuEtcBookListComponent : AppMonoBehaviourBaseMenuExtend
 	}
 
 	/// <summary>
-	/// Rebuilds m_list in sorted order because a Dictionary keeps no explicit order; the old items
-	/// are disposed, but the same instances are re-added from the work list.
+	/// Rebuilds m_list in sorted order because a Dictionary keeps no explicit order; the same
+	/// instances are re-added from the work list.
 	/// </summary>
 	private void ListSort() {
 
@@ -594,9 +600,6 @@ public class AppMenuEtcBookListComponent : AppMonoBehaviourBaseMenuExtend
 		}
 
 		if (this.m_list != null) {
-			foreach (KeyValuePair<int, AppMenuEtcBookItem> item in m_list) {
-				item.Value.Dispose();
-			}
 			this.m_list.Clear();
 			this.m_list = null;
 		}
