@@ -226,6 +226,8 @@ public class AppMenuEtcComponent : AppMonoBehaviourBaseMenuExtend
             m_menu_list = null;
         }
 
+        GlobalMenu.AppGlobalMenu.ReleaseBackButtonEvent( OnSelGlobalMenuBack );
+
         base.OnDestroy();
     }
 
@@ -329,8 +331,7 @@ public class AppMenuEtcComponent : AppMonoBehaviourBaseMenuExtend
             m_next_menu_id = 0;
         }
 
-        // The back-button handler is registered here and released in Release, so each InitFirst
-        // must be paired with a Release.
+        // The back-button handler is registered here and released in Release or OnDestroy.
         GlobalMenu.AppGlobalMenu.Instance().RegistBackButtonEvent( OnSelGlobalMenuBack );
         this.InitFirstRootMenu(data);
         // InitFirstRootMenu sets rno 2, but this immediately overrides it to 1, which is the state
