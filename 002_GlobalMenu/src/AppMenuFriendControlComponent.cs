@@ -537,6 +537,7 @@ public class AppMenuFriendControlComponent : AppMonoBehaviourBaseMenuExtend
 	public override void Initialize(System.Object data=null, AppMonoBehaviourBaseMenuBaseExtend.cCallbackInfo callback=null)
 	{
 		// コールバックの取得.
+		if(callback != null && m_setting_info.callback == null) m_setting_info.callback = new AppMonoBehaviourBaseMenuBaseExtend.cCallbackInfo();
 		if(callback != null) m_setting_info.callback.Set(callback);
 
 		// 非表示.

@@ -132,13 +132,17 @@ public class AppMenuFriendHomeComponent : AppMonoBehaviourBaseMenuExtend
 	}
 
 	/// <summary>
-	/// Expects InitFirst to have run with setting data, since callback.Set is called on
-	/// m_setting_info.callback without a null check.
+	/// A callback given here is copied into the settings; without InitFirst data the holder is
+	/// created first.
 	/// </summary>
 	public override void Initialize( object data=null, cCallbackInfo callback=null )
 	{
 		if( callback != null )
 		{
+			if( m_setting_info.callback == null )
+			{
+				m_setting_info.callback = new cCallbackInfo();
+			}
 			m_setting_info.callback.Set( callback );
 		}
 
