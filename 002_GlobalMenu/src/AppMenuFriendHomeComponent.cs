@@ -229,7 +229,7 @@ public class AppMenuFriendHomeComponent : AppMonoBehaviourBaseMenuExtend
 		// 友達リスト
 		if( FRIEND_LIST_BTN_OBJ.Equals( button ) )
 		{
-			if( AppUIHelper.IsActiveDelegate( m_setting_info.callback.onEvent ) )
+			if( ( m_setting_info.callback != null ) && ( AppUIHelper.IsActiveDelegate( m_setting_info.callback.onEvent ) ) )
 			{
 				tReqData.req_id = (int)eButtonID.FriendList;
 				m_setting_info.callback.onEvent( tReqData );
@@ -242,7 +242,7 @@ public class AppMenuFriendHomeComponent : AppMonoBehaviourBaseMenuExtend
 		// 承認申請リスト
 		else if( FRIEND_REQUEST_BTN_OBJ.Equals( button ) )
 		{
-			if( AppUIHelper.IsActiveDelegate( m_setting_info.callback.onEvent ) )
+			if( ( m_setting_info.callback != null ) && ( AppUIHelper.IsActiveDelegate( m_setting_info.callback.onEvent ) ) )
 			{
 				tReqData.req_id = (int)eButtonID.FriendRequest;
 				m_setting_info.callback.onEvent( tReqData );
@@ -255,7 +255,7 @@ public class AppMenuFriendHomeComponent : AppMonoBehaviourBaseMenuExtend
 		// フレンド検索
 		else if( FRIEND_SEARCH_BTN_OBJ.Equals( button ) )
 		{
-			if( AppUIHelper.IsActiveDelegate( m_setting_info.callback.onEvent ) )
+			if( ( m_setting_info.callback != null ) && ( AppUIHelper.IsActiveDelegate( m_setting_info.callback.onEvent ) ) )
 			{
 				tReqData.req_id = (int)eButtonID.FriendSearch;
 				m_setting_info.callback.onEvent( tReqData );
