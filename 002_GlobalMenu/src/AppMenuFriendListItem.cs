@@ -88,6 +88,7 @@ public class AppMenuFriendListItem : aeMonoBehaviourBaseExtend
 		// checks what it uses.
 		m_user_data = m_setting_info.faceIconInfo.unitInfo.playerData;
 		m_unit_data = m_setting_info.faceIconInfo.unitInfo.unitData;
+		InitBGObj();
 		if( !InitFaceIcon() )
 		{
 			return;
@@ -105,6 +106,10 @@ public class AppMenuFriendListItem : aeMonoBehaviourBaseExtend
 			return ;
 		}
 		if( !InitSkill() )
+		{
+			return ;
+		}
+		if( !InitLvObj() )
 		{
 			return ;
 		}
@@ -260,8 +265,8 @@ public class AppMenuFriendListItem : aeMonoBehaviourBaseExtend
 		{
 			return false;
 		}
-		// Checks m_user_data, yet reads the level from m_unit_data.
-		if( m_user_data == null )
+		// Checks m_unit_data, which the level is read from.
+		if( m_unit_data == null )
 		{
 			return false;
 		}
