@@ -306,6 +306,9 @@ public class AppMenuFriendListRootComponent : AppMonoBehaviourBaseMenuExtend
 		if( m_listObj == null )
 			return;
 
+		if( !(data is sSettingInfo) )
+			return;
+
 		//設定
 		m_settingInfo.Set( (sSettingInfo)data );
 
@@ -466,13 +469,13 @@ public class AppMenuFriendListRootComponent : AppMonoBehaviourBaseMenuExtend
 		AppCounterReport.Instance().SetNotReport( REQUEST_NAME, true );
 		for(int i=0; i<m_unitList.Length; i++)
 		{
-			// The count goes up for every unit, including those skipped below, which have no
-			// callback to subtract it.
-			AppCounterReport.Instance().Add( REQUEST_NAME );
-            
             AppUnitUserData unit = m_unitList[i].unitInfo.unitData;
             if(unit == null)
                 continue;
+
+			// The count goes up only for units that request a load, each with a callback to
+			// subtract it.
+			AppCounterReport.Instance().Add( REQUEST_NAME );
 
 			m_unitList[i].assetInfo.handle =
 				AppAssetBundleManager.RequestUnit<GameObject>(
