@@ -185,7 +185,7 @@ public class AppMenuGashaItem : aeMonoBehaviourBaseExtend
 		if(InitGashaType() == false){
 			return false;
 		}
-		InitAll();	//!< 初期化し直し
+		ret = InitAll();	//!< 初期化し直し
 		
 		m_baseObj.SetActive(false);
 		m_baseObj.SetActive(is_show);
@@ -623,7 +623,7 @@ public class AppMenuGashaItem : aeMonoBehaviourBaseExtend
 
 			// 次の上限アップまでの残数
 			m_maxStepObj.CreateSprite(
-					m_settingInfo.gashaInfo.stepCount[0] - m_settingInfo.gashaInfo.maxStep[0]);
+					m_settingInfo.gashaInfo.maxStep[0] - m_settingInfo.gashaInfo.stepCount[0]);
 		}
 		else {
 			m_stepUpBaseObj.SetActive(false);
@@ -648,7 +648,7 @@ public class AppMenuGashaItem : aeMonoBehaviourBaseExtend
 		// フレンドポイント
 		case eConsumeItemType.Friend:
 			if (index < m_settingInfo.gashaInfo.gashaData.Count) {
-				if (m_settingInfo.gashaInfo.gashaData[index].GetExebtns()[index] == 1) {
+				if (m_settingInfo.gashaInfo.gashaData[index].GetExebtns()[index] <= 1) {
 					count = 1;
 				}
 				else {
