@@ -501,11 +501,11 @@ public class AppMenuFriendListRootComponent : AppMonoBehaviourBaseMenuExtend
 	//----------------------------------------------------------------------------
 	private void OnIconLoadEnd<T>( T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error )
 	{
-		// A failed load returns before Sub, so the counter never reaches zero and OnEndAssets is
-		// not called.
+		// A failed load is subtracted too, so OnEndAssets still runs; that entry keeps no data.
 		if(state != aeAssetBundleManager.eDownLoadState.Success)
 		{
 			aeDebug.Log( error );
+			AppCounterReport.Instance().Sub( REQUEST_NAME );
 			return;
 		}
 

@@ -474,7 +474,7 @@ public class AppMenuMyPageDeckMenuComponent : aeMonoBehaviourBaseExtend
 				info.isLeader = true;
 			}
 
-			// One Add per request; each successful load callback performs the matching Sub.
+			// One Add per request; each load callback performs the matching Sub.
 			AppCounterReport.Instance().Add(REQUEST_NAME);
 			info.assetsInfo.handle
 				= AppAssetBundleManager.RequestUnit<GameObject>(
@@ -512,8 +512,12 @@ public class AppMenuMyPageDeckMenuComponent : aeMonoBehaviourBaseExtend
 					aeAssetBundleManager.eDownLoadState state,
 					string error )
 	{
-		// Failed loads never Sub, so the group stays pending and OnEndAssetsLoad is not called.
-		if(state != aeAssetBundleManager.eDownLoadState.Success) return;
+		// A failed load is subtracted too, so OnEndAssetsLoad still runs; that unit keeps no data.
+		if(state != aeAssetBundleManager.eDownLoadState.Success)
+		{
+			AppCounterReport.Instance().Sub(REQUEST_NAME);
+			return;
+		}
 
 		// Matches by handle, because callbacks can arrive in any order and a unit has separate
 		// body and icon handles.

@@ -811,6 +811,7 @@ namespace AppMenuLimitBreak
 			{
 				aeDebug.Log( error );
 				
+				AppCounterReport.Instance().Sub( REQUEST_NAME );
 				return ;
 			}
 			
