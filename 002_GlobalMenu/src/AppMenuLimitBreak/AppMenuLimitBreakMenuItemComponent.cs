@@ -112,7 +112,7 @@ namespace AppMenuLimitBreak
                 }
                 else // 素材持ってない
                 {
-                    m_filterObj.SetActive(false);
+                    m_filterObj.SetActive(true);
                 }
             }
             return true;
