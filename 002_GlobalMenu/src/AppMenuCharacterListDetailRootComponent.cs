@@ -877,7 +877,7 @@ public class AppMenuCharacterListDetailRootComponent : AppMonoBehaviourBaseMenuE
         }
         else if (index > page_max)
         {
-            m_pageIndex = Math.Max(page_max, page_min);
+            m_pageIndex = Mathf.Max(page_max, page_min);
         }
         else
         {

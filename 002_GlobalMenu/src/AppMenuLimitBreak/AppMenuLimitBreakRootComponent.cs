@@ -508,7 +508,7 @@ namespace AppMenuLimitBreak
 			// per page give 2 + 1 = 3 pages. With no units, page_max is 0.
 			page_max = AppApplicationManager.GetUserDataInstance().GetUnitList().Count / AppModuleConstHelper.GetUnitAbilityListItems()
 								+ ((AppApplicationManager.GetUserDataInstance().GetUnitList().Count % AppModuleConstHelper.GetUnitAbilityListItems()) > 0 ? 1 : 0);
-			// The index is clamped into [1, page_max]. When page_max is 0, the first branch still
+			// The index is clamped into [1, page_max]. When page_max is 0, the second branch still
 			// leaves the page at 1.
 			if (index < page_min)
 			{
@@ -516,7 +516,7 @@ namespace AppMenuLimitBreak
 			}
 			else if (index > page_max)
 			{
-				m_pageIndex = page_max;
+				m_pageIndex = Mathf.Max(page_max, page_min);
 			}
 			else
 			{
@@ -1336,9 +1336,9 @@ namespace AppMenuLimitBreak
 
 		private static int ConvertItemNameToIndex(string name)
 		{
-			// Only the first character of the name is kept. A prefix that matches no entry falls
+			// Only the first two characters of the name are kept. A prefix that matches no entry falls
 			// into index 0 and sorts with the first group.
-			string colorWord = name.Remove(1);
+			string colorWord = name.Length >= 2 ? name.Remove(2) : name;
 			for (int i = 0; i < itemNameList.Length; ++i)
 			{
 				if (colorWord == itemNameList[i])
