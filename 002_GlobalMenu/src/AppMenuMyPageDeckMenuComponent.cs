@@ -625,7 +625,7 @@ public class AppMenuMyPageDeckMenuComponent : aeMonoBehaviourBaseExtend
 		{
 			for(int ii=0; ii<m_unitObjList.Length; ii++)
 			{
-				if(m_unitObjList[ii].Equals(button) == true)
+				if(m_unitObjList[ii] != null && m_unitObjList[ii].Equals(button) == true)
 				{
 					if(m_settingInfo.onTransPopup == null) return;
 					// Any of the three slots opens the popup for the selected unit, not for the
@@ -650,7 +650,7 @@ public class AppMenuMyPageDeckMenuComponent : aeMonoBehaviourBaseExtend
 		{
 			for (int i = 0; i < m_unitObjList.Length; i++)
 			{
-				if (m_unitObjList[i].Equals(button) == true)
+				if (m_unitObjList[i] != null && m_unitObjList[i].Equals(button) == true)
 				{
 					if (m_settingInfo.onTransChrDetail != null)
 					{
