@@ -194,10 +194,10 @@ public class AppMenuMyPageRootComponent : AppMonoBehaviourBaseMenuExtend
 				m_loginBonusPopupCom = null;
 			}
 
-			// The popup objects are destroyed but the fields keep their references, so
-			// InitFirstLoginBonusPopup and InitFirstEventBonusPopup will see non-null fields and
-			// skip reloading.
+			// The popup objects are destroyed and the fields cleared, so
+			// InitFirstLoginBonusPopup and InitFirstEventBonusPopup load them again.
 			Destroy(m_loginBonusPopupObj.gameObject);
+			m_loginBonusPopupObj = null;
 		}
 
 		//イベントログインボーナスポップアップの開放.
@@ -211,6 +211,7 @@ public class AppMenuMyPageRootComponent : AppMonoBehaviourBaseMenuExtend
 			}
 
 			Destroy(m_eventBonusPopupObj.gameObject);
+			m_eventBonusPopupObj = null;
 		}
 
 		if(m_popupFaceIconObj != null)
