@@ -33,6 +33,9 @@ public class AppMenuNumberSpriteComponent : aeMonoBehaviourBaseExtend
 	[SerializeField]
 	public GameObject CENTER_POS_OBJ;
 
+	/* Digits up to this index are currently moved right for the dot */
+	int shifted_dot_index = -1;
+
 	/* Make sprite */
 	public void CreateSprite(int value)
 	{
@@ -167,6 +170,13 @@ public class AppMenuNumberSpriteComponent : aeMonoBehaviourBaseExtend
 	/// </summary>
 	public void CreateSprite(float val)
 	{
+		/* Move back the digits shifted for the previous dot */
+		for(int i = 0; i <= shifted_dot_index; i++)
+		{
+			AddDiff(SPRITE[i].gameObject, -DOT.sprite_move_right_diff);
+		}
+		shifted_dot_index = -1;
+
 		/* Make the number of digits appear at maximum */
 		int dot_pos = 0;
 		float value = val;
@@ -186,13 +196,13 @@ public class AppMenuNumberSpriteComponent : aeMonoBehaviourBaseExtend
 		}
 		/* Verification of the number of digits */
 		float temp_value = value;
-		// Counts how many characters the string form has beyond the sprite count. A minus sign or
-		// exponent notation also counts toward this.
-		int prefix_len = (temp_value.ToString().Length - SPRITE.Length);
+		// Counts how many characters the integer part has beyond the sprite count. A minus sign
+		// also counts toward this.
+		int prefix_len = (((long)temp_value).ToString().Length - SPRITE.Length);
 		if(prefix_len > 0)
 		{
 			/* Truncate to maximum number of digits */
-			string temp = value.ToString().Remove(SPRITE.Length);
+			string temp = ((long)value).ToString().Remove(SPRITE.Length);
 			value = int.Parse(temp);
 
 			/* Synchronize the number of digits made */
@@ -234,6 +244,7 @@ public class AppMenuNumberSpriteComponent : aeMonoBehaviourBaseExtend
 				{
 					AddDiff(SPRITE[i].gameObject, DOT.sprite_move_right_diff);
 				}
+				shifted_dot_index = dot_index;
 
 				/* Points 'On' */
 				aeGameObject.SetActive(DOT.dot, true);

@@ -27,5 +27,26 @@ namespace Tests.MenuB
 			icon.InitItem( new AppMenuAbilityIcon.sSettingInfo() );
 			Assert.False( icon.m_addValue.activeSelf );
 		}
+
+		[Fact]
+		public void FloatNumberKeepsItsDigitsInPlace()
+		{
+			AppMenuNumberSpriteComponent num = new GameObject("num").AddComponent<AppMenuNumberSpriteComponent>();
+			num.SPRITE = new aeNGUISpriteExtend[3];
+			for( int i = 0; i < 3; i++ )
+				num.SPRITE[i] = new GameObject("digit" + i).AddComponent<aeNGUISpriteExtend>();
+			num.SPRITE_NAME = "num_";
+			num.DOT.dot = new GameObject("dot");
+			num.DOT.sprite_move_right_diff = new Vector3( 5f, 0f, 0f );
+
+			num.CreateSprite( 1.23456f );	// more fractional digits than sprites: 1.23
+			Assert.Equal( "num_1", num.SPRITE[2].spriteName );
+			Assert.Equal( 5f, num.SPRITE[1].transform.localPosition.x );
+			Assert.Equal( 0f, num.SPRITE[2].transform.localPosition.x );
+
+			num.CreateSprite( 2.5f );	// the shown value is updated
+			Assert.Equal( 5f, num.SPRITE[0].transform.localPosition.x );
+			Assert.Equal( 0f, num.SPRITE[1].transform.localPosition.x );
+		}
 	}
 }
