@@ -112,8 +112,8 @@ public class AppMenuOptionComponent : AppMonoBehaviourBaseMenuBaseExtend
 					AppLocalDataContainer.GetInstance().SetVoiceVolume(0f);
 					break;
 				case 6:
-					// Only the local flag changes here. The push tag is updated later, in
-					// OnBackMenu.
+					// Only the local flag changes here. The push tag is updated later, on
+					// Return or in OnBackMenu.
 					AppLocalDataContainer.GetInstance().SetPushFlag(true);
 					break;
 				case 7:
@@ -122,6 +122,7 @@ public class AppMenuOptionComponent : AppMonoBehaviourBaseMenuBaseExtend
 				case 8:
 					AppMenuEtcComponent.RequestChangeMenu(AppMenuEtcComponent.eMenuID.List, false, "AppMenuEtcComponent", null);
 					AppLocalDataContainer.GetInstance().SaveData();
+					GrowthPush.GetInstance().SetTag("allow_push_notify", (!AppLocalDataContainer.GetInstance().IsOnPush()) ? "0" : "1");
 					break;
 				}
 			}
