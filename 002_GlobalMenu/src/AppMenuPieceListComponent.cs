@@ -499,7 +499,7 @@ public class AppMenuPieceListComponent : AppMonoBehaviourBaseMenuExtend
 		}
 
 		// Reordering needs the same number of entries as the last build. Matching below is by user
-		// piece id, and an id with no match leaves a default entry with null pieceData.
+		// piece id, and an id with no match makes the resort fail so the caller rebuilds.
 		if( this.m_pieceList.Count != this.m_piece_info_list.Length)
 		{
 			return false;
@@ -518,6 +518,11 @@ public class AppMenuPieceListComponent : AppMonoBehaviourBaseMenuExtend
 					work_info[i] = this.m_piece_info_list[j];
 					break;
 				}
+			}
+
+			if( work_info[i].pieceData == null)
+			{
+				return false;
 			}
 		}
 
@@ -676,6 +681,11 @@ public class AppMenuPieceListComponent : AppMonoBehaviourBaseMenuExtend
 
 				work_ability_info_list[i] = result;
 				break;
+			}
+
+			if( work_ability_info_list[i].abilityMaster == null)
+			{
+				return false;
 			}
 		}
 
