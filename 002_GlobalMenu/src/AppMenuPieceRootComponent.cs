@@ -477,6 +477,8 @@ public class AppMenuPieceRootComponent : AppMonoBehaviourBaseMenuExtend
 		// ソートメニュー初期化
 		InitSortMenu();
 
+		m_init_list_flag	= 0;
+
 		// The server reply drives the rest: OnGetPieceListComp fills the lists, and then both
 		// lists must report through OnInitializedMenu.
 		RequestGetPieceList();
