@@ -576,12 +576,16 @@ public class AppMenuPvpHomeRootComponent : AppMonoBehaviourBaseMenuExtend {
 
 		switch (cur_status) {
 			case eStatus.TransRankingMenu: {
+				m_menuPanelObj.SetActive(true);
+				SetRno(4);
 				ShowRootMenuHelpMessage();
 
 				break;
 			}
 			
 			case eStatus.TransRankingBtlMenu: {
+				m_menuPanelObj.SetActive(true);
+				SetRno(4);
 				ShowRootMenuHelpMessage();
 
 				break;

@@ -76,3 +76,40 @@ namespace Tests.MenuA
 		}
 	}
 }
+
+namespace Tests.MenuA
+{
+	[Collection("EngineLoop")]
+	public class PvpHomeRootTests
+	{
+		[Fact]
+		public void BackFromTheRankingMenuShowsTheRootMenuAgain()
+		{
+			EngineLoop.Reset();
+			FieldInfo service = typeof(AppApplicationManager).GetField("m_service_available", BindingFlags.NonPublic | BindingFlags.Static);
+			object savedService = service.GetValue(null);
+			service.SetValue(null, new AppServiceAvailable());
+			try
+			{
+				AppGlobalMenu global = new GameObject("global").AddComponent<AppGlobalMenu>();
+				global.gameObject.SetActive(false);
+				Set(global, "m_instance", global);
+				AppMenuPvpHomeRootComponent root = new GameObject("pvpRoot").AddComponent<AppMenuPvpHomeRootComponent>();
+				GameObject panel = new GameObject("panel");
+				Set(root, "m_menuPanelObj", panel);
+
+				// the ranking button hid the root panel; the home menu asks the root back
+				panel.SetActive(false);
+				root.SetRno((int)AppMenuPvpHomeRootComponent.eStatus.TransRankingMenu);
+				AppRequestInfo.Instance().Add("AppMenuPvpHomeComponent", AppMenuPvpHomeRootComponent.REQUEST_NAME, (int)AppMenuPvpHomeRootComponent.eRequestID.ReversMenu, null);
+				EngineLoop.RunFrame();
+				Assert.True(panel.activeSelf);
+				Assert.Equal((int)AppMenuPvpHomeRootComponent.eStatus.Action, root.GetRno());
+			}
+			finally
+			{
+				service.SetValue(null, savedService);
+			}
+		}
+	}
+}
