@@ -166,7 +166,7 @@ public class AppMenuQuestBannerComponent : aeMonoBehaviourBaseExtend
 		info.onFinishMovePrg= OnFinishMoveBanner;
 		info.parent			= m_rootPanelObj;
 		// maxItem follows the list count, and OnGetBannerItem returns null for an index past it.
-		info.maxItem		= m_settingInfo.list.Count;
+		info.maxItem		= ( null == m_settingInfo.list ) ? 0 : m_settingInfo.list.Count;
 		info.autoMoveTime	= BANNER_AUTO_MOVE_TIME;	// バナーの自動移動時間は5秒固定
 		info.isOneItemStay	= true;
 		
