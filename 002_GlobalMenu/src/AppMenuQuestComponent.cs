@@ -669,6 +669,7 @@ public class AppMenuQuestComponent : AppMonoBehaviourBaseMenuExtend
         // stamina can never be played, so recovery is not offered.
         if (!CheckQuestPlayMaxStamina())
         {
+            m_recovery_state = eRecoveryState.SectionList;
             AppMessageBox.ShowOK(
                 string.Empty,
                 string.Format(AppLocalize.GetInstance().GetMsg((int)eLocalizeID.ID_RECOVERY_MAX), new object[] { }),
