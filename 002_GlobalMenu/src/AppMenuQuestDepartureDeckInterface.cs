@@ -10,6 +10,7 @@ public class AppMenuQuestDepartureDeckInterface : aeBase, aeTableViewDataInterfa
 	public const string				OBJECT_NAME	= "DeckList";
 
 	private Dictionary<int, aeList<AppMenuQuestDepartureComponent.stDeckInfo>>		m_decks;
+	private int						m_prio;
 
 	//==========================================================================
 	// パブリック関数
@@ -103,6 +104,7 @@ public class AppMenuQuestDepartureDeckInterface : aeBase, aeTableViewDataInterfa
 		AppMenuQuestDepartureDeckComonent cmp = aeGameObject.GetComponent<AppMenuQuestDepartureDeckComonent>( obj );
 		
 		cmp.SetData( m_decks[index] );
+		cmp.RegistButton( m_prio, index );
 		aeGameObject.SetName( obj, OBJECT_NAME + index );
 		
 		return true;
@@ -117,5 +119,6 @@ public class AppMenuQuestDepartureDeckInterface : aeBase, aeTableViewDataInterfa
 		// Keeps a reference to the caller's dictionary, not a copy. Dispose clears it, which also
 		// empties the caller's dictionary.
 		m_decks = decks;
+		m_prio = prio;
 	}
 };
