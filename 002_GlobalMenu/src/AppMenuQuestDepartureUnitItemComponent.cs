@@ -63,14 +63,14 @@ public class AppMenuQuestDepartureUnitItemComponent : aeMonoBehaviourBase
 		// Rank is shown only for another player's unit. Your own unit gets a fixed localized title
 		// instead of a player name.
 		RANK_PARENT.SetActive( !m_is_mine );
-		FRIEND_TYPE.SetActive( info.user_data.IsFriend() );
+		FRIEND_TYPE.SetActive( null != info.user_data && info.user_data.IsFriend() );
 
 		if( m_is_mine )
 		{
 			TITLE.text = AppLocalize.GetInstance().GetMsg(1324);
 			TITLE.SetDimensions();
 		}
-		else
+		else if( null != info.user_data )
 		{
 			TITLE.text = info.user_data.GetPlayerName();
 			TITLE.SetDimensions();
