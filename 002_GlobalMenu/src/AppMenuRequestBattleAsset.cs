@@ -28,6 +28,10 @@ public class AppMenuRequestBattleAsset
         // ユーザーユニットリスト
         for (int i = 0; i < unitList.Count; ++i)
         {
+            if (unitList[i] == null)
+            {
+                continue;
+            }
             unitIds.Add(unitList[i].GetUnitId());
         }
         //料理生成
@@ -71,6 +75,10 @@ public class AppMenuRequestBattleAsset
         List<AppUnitMasterData> unitMasters = new List<AppUnitMasterData>();
         for (int i = 0; i < playerUnitList.Count; ++i)
         {
+            if (playerUnitList[i] == null)
+            {
+                continue;
+            }
             unitMasters.Add(playerUnitList[i].GetMasterData());
         }
 
@@ -117,10 +125,14 @@ public class AppMenuRequestBattleAsset
                 List<AppSetAbilityUserData> abilityDataList = AppStateInfo.Instance().m_selHelperInfo.unitInfo.unitData.GetSetAbilityList();
                 if (abilityDataList != null)
                 {
-                    // Unlike the deck loop, null entries in the helper's ability list are not
+                    // As in the deck loop, null entries in the helper's ability list are
                     // skipped here.
                     for (int abiIndex = 0; abiIndex < abilityDataList.Count; ++abiIndex)
                     {
+                        if (abilityDataList[abiIndex] == null)
+                        {
+                            continue;
+                        }
                         AppAbilityUserData abilityData = abilityDataList[abiIndex].GetRefAbility();
                         if (abilityData == null)
                         {
