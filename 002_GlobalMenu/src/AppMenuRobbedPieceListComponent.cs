@@ -490,6 +490,8 @@ public class AppMenuRobbedPieceListComponent : AppMonoBehaviourBaseMenuExtend
 		return;
 	FAILED:
 		aeDebug.Warning( "奪われたピース一覧アセットバンドル失敗" );
+		AppGlobalMenu.Instance().HideLoading( AppGlobalMenuLoadingComponent.eAnimID.Loading );
+		OnRobbedPieceListError();
 	}
 
 	private bool RobbedListLimit()
@@ -629,8 +631,8 @@ public class AppMenuRobbedPieceListComponent : AppMonoBehaviourBaseMenuExtend
 
 		AppGlobalMenu.Instance().ShowLoading( eFilterType.Alpha, AppGlobalMenuLoadingComponent.eAnimID.Loading );
 
-		// The status is set before the request, so a failed request leaves the status at
-		// WaitPieceWindow with the menu hidden.
+		// The status is set before the request; a failed request restores the menu and the
+		// Action status.
 		SetRno( (int)eStatus.WaitPieceWindow );
 		//ピースウィンドウの生成
 		if( !RequestAssetBundlePieceWindowItem( itemCom.GetSettingInfo() ) ) goto FAILED;
@@ -638,6 +640,9 @@ public class AppMenuRobbedPieceListComponent : AppMonoBehaviourBaseMenuExtend
 		return;
 	FAILED:
 		aeDebug.Warning( "ピースウィンドウアイテムのアセットバンドル失敗" );
+		AppGlobalMenu.Instance().HideLoading( AppGlobalMenuLoadingComponent.eAnimID.Loading );
+		m_menuPanelObj.SetActive( true );
+		SetRno( (int)eStatus.Action );
 	}
 
 	private void OnLongTapButton( GameObject button )
