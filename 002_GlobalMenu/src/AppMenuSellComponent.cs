@@ -511,9 +511,11 @@ public class AppMenuSellComponent : AppMonoBehaviourBaseMenuExtend
 	{
 		//	能力詳細画面を戻る
 		if( m_abilityDetailCom != null ){
-			// Only the ability detail is hidden here. The character detail object stays active
-			// after return.
+			// Both detail screens are hidden here before the list is shown again.
 			m_abilityDetailCom.SetActive( false );
+		}
+		if( m_characterDetailCom != null ){
+			m_characterDetailCom.SetActive( false );
 		}
 
 		// One of the two ids is always -1, set by whichever Trans method ran last, so only the
