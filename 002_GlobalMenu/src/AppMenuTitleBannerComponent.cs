@@ -232,7 +232,7 @@ public class AppMenuTitleBannerComponent : aeMonoBehaviourBaseExtend
 		}
 		
 		// Success goes to the same handlers the flow would call directly, and the success handler
-		// accepts only the WaitBannerReq state.
+		// accepts the WaitBannerReq and WaitBannerReqCallback states.
 		if ( AppMenuTitleNoLoginFlow.Instance().IsSuccess() == true )
 		{
 			//------------------------------------------------
@@ -384,8 +384,7 @@ public class AppMenuTitleBannerComponent : aeMonoBehaviourBaseExtend
 				return	false;
 			}
 			
-			// In this state the success handler returns at once, because it checks for
-			// WaitBannerReq.
+			// In this state the success handler accepts the reply from the flow's callback.
 			SetRno( ( int )eStatus.WaitBannerReqCallback );
 		}
 		else
@@ -464,8 +463,9 @@ public class AppMenuTitleBannerComponent : aeMonoBehaviourBaseExtend
 	//-------------------------------------------------------------------------
 	private void OnEndRequestBannerInfoSuccess( object obj = null )
 	{
-		// Accepts only the polled path; any other state ignores the reply.
-		if ( m_rno0 != ( int )eStatus.WaitBannerReq )
+		// Accepts the polled path and the direct callback; any other state ignores the reply.
+		if ( m_rno0 != ( int )eStatus.WaitBannerReq
+		 && m_rno0 != ( int )eStatus.WaitBannerReqCallback )
 		{
 			return;
 		}
