@@ -321,13 +321,18 @@ namespace AppMenuTutorial
         }
 
         /// <summary>
-        /// Called once per finished download. A failed download is ignored, so its entry keeps a
-        /// null atlas and Setup never runs.
+        /// Called once per finished download. A failed download shows an error box that returns
+        /// to the title, and Setup does not run.
         /// </summary>
         void OnLoadEnd<T>(T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error)
         {
             if (state != aeAssetBundleManager.eDownLoadState.Success)
             {
+                if (m_rno0 == (int)eStatus.WaitAssetsLoad)
+                {
+                    this.SetRno((int)eStatus.End, 0, 0);
+                    AppMessageBox.ShowOK(string.Empty, string.Format(AppLocalize.GetInstance().GetMsg(1901), error), new AppMessageBox.stButton(new AppMessageBox.stButton.ButtonCallback(this.CommonErrorPopUpSelOK), AppMessageBox.stButton.eType.OK, false), new AppMessageBox.stBoxState("ScaleStart", true));
+                }
                 return;
             }
             UnityEngine.GameObject obj = (object)data as UnityEngine.GameObject;
