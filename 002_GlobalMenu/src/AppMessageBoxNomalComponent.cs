@@ -153,10 +153,10 @@ public class AppMessageBoxNomalComponent : AppModuleTextAdjustHelper
 		}
 		//ボタンが一つの場合はタップで閉じる.
 		if(m_reserve_active_button_count.GetCount() == 1){
-			// Tap-to-close only fires for a short tap that didn't drag (see CheckTouch) and always
-			// acts as button 0.
+			// Tap-to-close only fires for a short tap that didn't drag (see CheckTouch) and acts as
+			// the one shown button.
 			if(AppInputHelper.IsTapUp(true) && CheckTouch()){
-				ButtonEvent(BUTTONS[0]);
+				ButtonEvent(BUTTONS[m_reserve_active_button_count[0]]);
 			}
 		}
 	}
