@@ -164,9 +164,12 @@ public class AppMintableInfoMasterData : aeBase
 		if (!IsEnableTable(table_name)) {
 			return false;
 		}
-		// For "scheme" or "mintable" without a map entry, this indexer throws
-		// KeyNotFoundException, since IsEnableTable accepted them without checking the map.
-		List<stEnableRowInfo> info_list = m_info[table_name];
+		// For "scheme" or "mintable" without a map entry, every row counts as enabled,
+		// since IsEnableTable accepted them without checking the map.
+		List<stEnableRowInfo> info_list;
+		if (!m_info.TryGetValue(table_name, out info_list)) {
+			return true;
+		}
 		foreach (stEnableRowInfo info in info_list) {
 			// The first range that contains id wins. Overlapping or duplicate ranges are harmless.
 			if (info.start_id <= id && id <= info.end_id) {
@@ -183,9 +186,11 @@ public class AppMintableInfoMasterData : aeBase
 			return false;
 		}
 
-		// The same KeyNotFoundException applies here for the two built-in table names when they
-		// are not in the map.
-		List<stEnableRowInfo> info_list = m_info[table_name];
+		// The two built-in table names count as included here when they are not in the map.
+		List<stEnableRowInfo> info_list;
+		if (!m_info.TryGetValue(table_name, out info_list)) {
+			return true;
+		}
 		foreach (stEnableRowInfo info in info_list) {
 			if (0 != info.inidb_flg) {
 				return true;
