@@ -6,7 +6,7 @@ public class AppModuleDishHelper
 	public static string GetSpriteName(AppDishMasterData dish)
 	{
 		// A null dish gets the "9999" sprite name.
-		return string.Format("{0:D4}", dish == null ? "9999" : dish.GetId().ToString() );
+		return string.Format("{0:D4}", dish == null ? 9999 : dish.GetId() );
 	}
 	public static bool IsOpenBook(int dish_id)
 	{

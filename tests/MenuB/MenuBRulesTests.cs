@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static Tests.MenuA.BuyAgeErrWinTests;
 
 namespace Tests.MenuB
 {
@@ -47,6 +48,19 @@ namespace Tests.MenuB
 			num.CreateSprite( 2.5f );	// the shown value is updated
 			Assert.Equal( 5f, num.SPRITE[0].transform.localPosition.x );
 			Assert.Equal( 0f, num.SPRITE[1].transform.localPosition.x );
+		}
+
+		[Fact]
+		public void CookedDishInTheBookShowsItsZeroPaddedSprite()
+		{
+			AppMenuEtcBookListItemComponent item = new GameObject("book item").AddComponent<AppMenuEtcBookListItemComponent>();
+			aeNGUISpriteExtend icon = new GameObject("icon").AddComponent<aeNGUISpriteExtend>();
+			Set(item, "ITEM", icon);
+			Set(item, "IS_NEW", new GameObject("new").AddComponent<aeNGUISpriteExtend>());
+			AppDishMasterData dish = new AppDishMasterData();
+			dish.SetId(7);
+			item.SetData(new AppMenuEtcBookItem { dish = dish, cooked = true });
+			Assert.Equal("0007", icon.spriteName);
 		}
 	}
 }
