@@ -103,9 +103,10 @@ public class AppModuleFirstTutorialSkipComponent : aeMonoBehaviourBase
 
         switch (m_state)
         {
-            // While in Error, the current step is resent on every frame until a callback succeeds
-            // or moves the state on.
+            // While in Error, the current step is resent once and the state waits until its
+            // callback succeeds or moves the state on.
             case eState.Error:
+                m_state = eState.Wait;
                 SendTransmission();
                 break;
         }
@@ -166,10 +167,16 @@ public class AppModuleFirstTutorialSkipComponent : aeMonoBehaviourBase
         Vector2 pos = m_camera.ScreenToWorldPoint(aeInput.aeTouch.GetTouches()[touch].position);
         if (m_mode == eMode.Camera2D)
         {
-            // In 2D mode any collider under the point counts as a hit, not only the skip sprite's
-            // collider.
-            Collider2D _col = Physics2D.OverlapPoint(pos);
-            return _col != null;
+            // In 2D mode the hit must also be the skip sprite's own GameObject.
+            Collider2D[] _cols2d = Physics2D.OverlapPointAll(pos);
+            for (int i = 0; i < _cols2d.Length; i++)
+            {
+                if (_cols2d[i].gameObject == m_skip_sprite.GetGameObject())
+                {
+                    return true;
+                }
+            }
+            return false;
         }
         else
         {
@@ -197,6 +204,11 @@ public class AppModuleFirstTutorialSkipComponent : aeMonoBehaviourBase
         // The HTTP front filter stays up until the chain reaches End, which hides it again.
         GlobalMenu.AppGlobalMenu.Instance().ShowFrontFilter(GlobalMenu.eFrontFilterFlgID.Http);
         
+        if (m_send_state == (int)eSendState.None)
+        {
+            m_send_state = (int)eSendState.Gasha;
+        }
+
         if(AppModuleTutorialHelper.IsEnd_Tutorial("tutorial.renewal_st.beforeIg") == true)
         {
             int _status = AppModuleTutorialHelper.GetProgress("tutorial.renewal_st.Ig");
@@ -393,9 +405,11 @@ public class AppModuleFirstTutorialSkipComponent : aeMonoBehaviourBase
         AppMenuReqHttpSequencer.sReqInfo _req;
         AppMenuReqHttpSequencer.Instance().GetRequestInfo(m_rno1, out _req);
 
-        // Unlike the other callbacks, this one does not check the common error codes.
+        // Like the other callbacks, this one checks the common error codes first.
         if (_req.httpInfo.httpSeq.IsError() == true)
         {
+            if (CheckCommonErrorCode(_req) == true) { return; }
+
             m_state = eState.Error;
             return;
         }
