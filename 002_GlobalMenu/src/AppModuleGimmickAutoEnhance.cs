@@ -406,7 +406,7 @@ public class AppModuleGimmickAutoEnhance : aeBase
 			for (int j = 0; j < ins_list.Count; ++j)
 			{
 
-				if (ins_list[j].GetAbilityId() == ability_List[i].GetAbilityId())
+				if (ins_list[j].GetAbilityId() == ability_List[i].GetAbilityId() && ins_list[j].GetUserAbilityId() == ability_List[i].GetUserAbilityId())
 				{
 					int add_material_num = ability_List[i].GetAddNum();
 					if (add_material_num > 0)
