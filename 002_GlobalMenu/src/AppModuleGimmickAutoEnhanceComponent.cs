@@ -712,6 +712,13 @@ public class AppModuleGimmickAutoEnhanceComponent : aeMonoBehaviourBase
 		if( state != aeAssetBundleManager.eDownLoadState.Success )
 		{
 			aeDebug.Log( error );
+			m_state	= eState.End;
+			ANIMATOR.Skip();
+			ActiveOff();
+			if( m_ability_info.func_end != null )
+			{
+				m_ability_info.func_end();
+			}
 			return;
 		}
 
@@ -735,11 +742,18 @@ public class AppModuleGimmickAutoEnhanceComponent : aeMonoBehaviourBase
 	/// </summary>
 	private void OnUnitAssetsLoadEnd< T >( T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error )
 	{
-		// On failure the error is only logged and the screen is never shown, so the end callback
-		// never runs.
+		// On failure the error is logged, the screen is never shown and the end callback runs
+		// right away.
 		if( state != aeAssetBundleManager.eDownLoadState.Success )
 		{
 			aeDebug.Log( error );
+			m_state	= eState.End;
+			ANIMATOR.Skip();
+			ActiveOff();
+			if( m_unit_info.func_end != null )
+			{
+				m_unit_info.func_end();
+			}
 			return;
 		}
 
