@@ -80,9 +80,9 @@ public class AppModuleSSComponent : aeMonoBehaviourBase
         // fade-in of 30 frames gives alpha 0.
         float rate = force_end ? m_fade_time : ROOT.FrameNoNow - m_fade_timer;
 
-        // Zero length makes rate the raw frame delta, so alpha jumps straight to the end value
+        // Zero length uses a full rate, so alpha jumps straight to the end value
         // instead of dividing by zero.
-        float a = Mathf.Lerp(start, end, m_fade_time > 0 ? rate / m_fade_time : rate);
+        float a = Mathf.Lerp(start, end, m_fade_time > 0 ? rate / m_fade_time : 1.0f);
         m_fade_com.color = new Color(
             m_fade_com.color.r,
             m_fade_com.color.g,
