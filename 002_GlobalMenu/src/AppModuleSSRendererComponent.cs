@@ -20,6 +20,7 @@ public class AppModuleSSRendererComponent : aeUIRendererComponent
 	static int[] m_clipRange;
 	static int[] m_clipArgs;
 	bool m_is_start;
+	int m_clip_material;
 
 	//
 	// Constructor.
@@ -189,6 +190,7 @@ public class AppModuleSSRendererComponent : aeUIRendererComponent
 			{
 				if (!m_is_legacy_shader)
 				{
+					m_clip_material = i;
 					UIPanel uIPanel = m_panel;
 					int num = 0;
 					// The walk goes from this panel up through its parents, giving one clip slot
@@ -266,12 +268,12 @@ public class AppModuleSSRendererComponent : aeUIRendererComponent
 			Vector3 vector2 = m_panel.transform.InverseTransformPoint(transform.position);
 			Vector2 vector3 = new Vector2 (transform.lossyScale.x / m_panel.transform.lossyScale.x, transform.lossyScale.y / m_panel.transform.lossyScale.y);
 
-			m_material [index].SetVector(m_clipRange [index], new Vector4((-cr.x + vector2.x) / cr.z, (-cr.y + vector2.y) / cr.w, 1f / (cr.z / vector3.x), 1f / (cr.w / vector3.y)));
+			m_material [m_clip_material].SetVector(m_clipRange [index], new Vector4((-cr.x + vector2.x) / cr.z, (-cr.y + vector2.y) / cr.w, 1f / (cr.z / vector3.x), 1f / (cr.w / vector3.y)));
 			// This second write overwrites the previous one, so the scale-corrected values never
 			// reach the material.
-			m_material [index].SetVector(m_clipRange [index], new Vector4((-cr.x + vector2.x) / cr.z, (-cr.y + vector2.y) / cr.w, 1f / cr.z, 1f / cr.w));
+			m_material [m_clip_material].SetVector(m_clipRange [index], new Vector4((-cr.x + vector2.x) / cr.z, (-cr.y + vector2.y) / cr.w, 1f / cr.z, 1f / cr.w));
 
-			m_material [index].SetVector (m_clipArgs [index], new Vector4(vector.x, vector.y, Mathf.Sin(angle), Mathf.Cos(angle)));
+			m_material [m_clip_material].SetVector (m_clipArgs [index], new Vector4(vector.x, vector.y, Mathf.Sin(angle), Mathf.Cos(angle)));
 		}
 	}
 
@@ -282,8 +284,10 @@ public class AppModuleSSRendererComponent : aeUIRendererComponent
 
 	void CreateMaterial ()
 	{
-		m_is_texture_clip = false;
-		m_is_legacy_shader = false;
+		bool is_texture_clip = m_panel.clipping == UIDrawCall.Clipping.TextureMask;
+		bool changed = m_clip_count != m_panel.clipCount || m_is_texture_clip != is_texture_clip;
+		m_is_texture_clip = is_texture_clip;
+		if (changed) m_is_legacy_shader = false;
 		m_clip_count = m_panel.clipCount;
 		if (m_material == null || m_material.Length != m_base_material.Length)
 		{
@@ -295,8 +299,9 @@ public class AppModuleSSRendererComponent : aeUIRendererComponent
 		}
 		for (int i = 0; i < m_base_material.Length; ++i)
 		{
-			if (m_base_material[i] != null && m_material[i] == null)
+			if (m_base_material[i] != null && (m_material[i] == null || changed))
 			{
+				if (m_material[i] != null) NGUITools.DestroyImmediate (m_material[i]);
 				// The clip suffixes are stripped from the shader name so the matching clipped
 				// variant can be looked up: a trailing space and digit 1 to 9, the "Hidden/"
 				// prefix, and the SoftClip or TextureClip tags.
