@@ -154,9 +154,9 @@ public class AppModuleSpriteHelper
             {
                 if (0 <= sp_idx)
                 {
-                    // The percent sprite goes just after the last digit and is not activated here,
-                    // so it shows only if it was already active.
+                    // The percent sprite goes just after the last digit and is activated here.
                     sprites[sp_idx].spriteName = percent;
+                    aeGameObject.SetActive(sprites[sp_idx].gameObject, true);
                     sp_idx--;
                 }
             }
