@@ -145,7 +145,7 @@ public class AppModuleTutorial : aeMonoBehaviourBase
 			atlas_list[ i ].ATLAS	= data_list[ i ];
 			atlas_list[ i ].from	= 0;									// 全部表示
 			// Covers every sprite; an atlas with 3 sprites gives from 0, to 2.
-			atlas_list[ i ].to		= data_list[ i ].GetListOfSprites().size - 1;	// 全部表示
+			atlas_list[ i ].to		= data_list[ i ] != null ? data_list[ i ].GetListOfSprites().size - 1 : -1;	// 全部表示
 		}
 
 		Show( atlas_list, state, callback );
