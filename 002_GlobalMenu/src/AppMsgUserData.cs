@@ -132,6 +132,8 @@ public class AppMsgUserData : AppUserDataBase
 
             m_user_id = src_data.GetUserId();
 
+            InnerClearCacheData();
+
             m_msg_id = src_data.GetMsgId();
 
             m_title = src_data.GetTitle();
