@@ -165,17 +165,17 @@ public class AppNavigatorComponent : aeMonoBehaviourBase
 		SetActive( false );
 		aeGameObject.SetActive( m_root_object, false );
 
+		// Cleared before invoking; if the callback starts a new Show, that callback is kept.
+		AppModuleNavi.OnEndCallBack callback = m_callback;
+		m_callback = null;
+
 		// コールバックを呼ぶ
-		if( m_callback != null )
+		if( callback != null )
 		{
 			// The callback is invoked after the root is hidden, so it may show something new
 			// straight away.
-			m_callback();
+			callback();
 		}
-
-		// Cleared after invoking; if the callback started a new Show, that callback is dropped
-		// here.
-		m_callback = null;
 	}
 
 	/// <summary>
