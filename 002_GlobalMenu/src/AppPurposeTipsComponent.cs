@@ -123,6 +123,7 @@ public class AppPurposeTipsComponent : aeMonoBehaviourBaseExtend
 
 		switch( (eStatus)m_rno0 ) {
 		case eStatus.Show:
+			UpdateShow();
 			break;
 
 		case eStatus.WaitAssets:
@@ -352,7 +353,7 @@ public class AppPurposeTipsComponent : aeMonoBehaviourBaseExtend
 	 */
 	public	void	Hide()
 	{
-		AppMessageBox.HideFilter( AppMessageBox.eFilterFlag.Tips  );
+		AppMessageBox.HideFilter( AppMessageBox.eFilterFlag.PurposeTips  );
 		if( ( AppMessageBox.IsShownIndicator()   == false )
 		 && ( AppMessageBox.IsShownMessageBox()  == false )
 		 && ( AppMessageBox.IsShownTips()        == false ) ) {
