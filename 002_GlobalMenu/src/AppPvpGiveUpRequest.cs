@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using aeJson;
 
 /// <summary>
@@ -94,12 +95,12 @@ public class AppPvpGiveUpRequest : AppHttpRequestBase
 		// Rates and ids go as strings while the amounts and per-unit flags and points go as raw
 		// ints, so the server sees mixed types.
 		request_params.Add("opponent_user_id", argument.GetOpponentUserId().ToString());
-		request_params.Add("excellent_rate", argument.GetExcellentRate().ToString());
-		request_params.Add("good_rate", argument.GetGoodRate().ToString());
-		request_params.Add("miss_rate", argument.GetMissRate().ToString());
-		request_params.Add("add_player_exp_rate", argument.GetAddPlayerExpRate().ToString());
+		request_params.Add("excellent_rate", argument.GetExcellentRate().ToString(CultureInfo.InvariantCulture));
+		request_params.Add("good_rate", argument.GetGoodRate().ToString(CultureInfo.InvariantCulture));
+		request_params.Add("miss_rate", argument.GetMissRate().ToString(CultureInfo.InvariantCulture));
+		request_params.Add("add_player_exp_rate", argument.GetAddPlayerExpRate().ToString(CultureInfo.InvariantCulture));
 		request_params.Add("add_player_exp_amount", argument.GetAddPlayerExpAmount());
-		request_params.Add("add_gold_rate", argument.GetAddGoldRate().ToString());
+		request_params.Add("add_gold_rate", argument.GetAddGoldRate().ToString(CultureInfo.InvariantCulture));
 		request_params.Add("add_gold_amount", argument.GetAddGoldAmount());
 
 		// Order of units in the list is preserved in the request.
@@ -111,7 +112,7 @@ public class AppPvpGiveUpRequest : AppHttpRequestBase
 			Dictionary<string, object> unit_params = new Dictionary<string, object>();
 			unit_params.Add("user_unit_id", unit.user_unit_id.ToString());
 			unit_params.Add("unit_id", unit.unit_id.ToString());
-			unit_params.Add("add_exp_rate", unit.add_exp_rate.ToString());
+			unit_params.Add("add_exp_rate", unit.add_exp_rate.ToString(CultureInfo.InvariantCulture));
 			unit_params.Add("add_exp_amount", unit.add_exp_amount);
 			unit_params.Add("win_flg", unit.win_flg);
 			unit_params.Add("atk", unit.atk);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 using aeJson;
 
@@ -570,15 +571,15 @@ public class AppPvpSaveBattleResultRequest : AppHttpRequestBase
 		// Long ids and float rates are sent as strings from ToString(), while int fields go as
 		// numbers. The server therefore sees two kinds of values under this one request.
 		request_params.Add("opponent_user_id", argument.GetOpponentUserId().ToString());
-		request_params.Add("excellent_rate", argument.GetExcellentRate().ToString());
-		request_params.Add("good_rate", argument.GetGoodRate().ToString());
-		request_params.Add("miss_rate", argument.GetMissRate().ToString());
+		request_params.Add("excellent_rate", argument.GetExcellentRate().ToString(CultureInfo.InvariantCulture));
+		request_params.Add("good_rate", argument.GetGoodRate().ToString(CultureInfo.InvariantCulture));
+		request_params.Add("miss_rate", argument.GetMissRate().ToString(CultureInfo.InvariantCulture));
 		// The flag goes as a plain int, as do the other int fields, with no conversion.
 		request_params.Add("all_win_flag", argument.GetAllWinFlag());
 		request_params.Add("mvp_unit_id", argument.GetMvpUnitId().ToString());
-		request_params.Add("add_player_exp_rate", argument.GetAddPlayerExpRate().ToString());
+		request_params.Add("add_player_exp_rate", argument.GetAddPlayerExpRate().ToString(CultureInfo.InvariantCulture));
 		request_params.Add("add_player_exp_amount", argument.GetAddPlayerExpAmount());
-		request_params.Add("add_gold_rate", argument.GetAddGoldRate().ToString());
+		request_params.Add("add_gold_rate", argument.GetAddGoldRate().ToString(CultureInfo.InvariantCulture));
 		request_params.Add("add_gold_amount", argument.GetAddGoldAmount());
 		List<object> jsonWaveTryUnitList = new List<object>();
 		foreach (var waveTry in argument.wave_try_unit_list)
@@ -587,7 +588,7 @@ public class AppPvpSaveBattleResultRequest : AppHttpRequestBase
 			 {
 				jsonWaveTry.Add("user_unit_id", waveTry.user_unit_id.ToString());
 				jsonWaveTry.Add("unit_id", waveTry.unit_id.ToString());
-				jsonWaveTry.Add("add_exp_rate", waveTry.add_exp_rate.ToString());
+				jsonWaveTry.Add("add_exp_rate", waveTry.add_exp_rate.ToString(CultureInfo.InvariantCulture));
 				jsonWaveTry.Add("add_exp_amount", waveTry.add_exp_amount);
 				jsonWaveTry.Add("win_flg", waveTry.win_flg);
 				jsonWaveTry.Add("atk", waveTry.atk);

@@ -1,7 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using aeCryptography;
 using aeJson;
@@ -356,13 +358,13 @@ namespace Tests.Data
 		{
 			OpenFreshDb().ImportJsonData("constant", Json("[{\"id\":1,\"constant_key\":\"rate\",\"constant_value\":\"1.5\"}]"), false);
 			AppConstContainer.GetInstance().ClearCache();
-			System.Globalization.CultureInfo saved = System.Globalization.CultureInfo.CurrentCulture;
-			System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			CultureInfo saved = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = CommaLocale();
 			try {
 				Assert.Equal(1.5f, AppConstContainer.GetInstance().GetConstFloatValue("rate"));
 				Assert.Equal(1.5f, AppDataUtil.GetFloatValue(Json("{\"rate\":1.5}"), "rate", AppDataConst.eMustExists.False));
 			} finally {
-				System.Globalization.CultureInfo.CurrentCulture = saved;
+				CultureInfo.CurrentCulture = saved;
 				AppConstContainer.GetInstance().ClearCache();
 			}
 		}
@@ -374,6 +376,33 @@ namespace Tests.Data
 			npc_unit.UnserializeFrom(Json("{\"id\":4,\"unit_id\":7,\"level\":3}"), AppDataConst.eMustExists.False);
 			npc_unit.Clear();
 			Assert.Equal(0, npc_unit.GetUnitId());
+		}
+
+		/// <summary>A device locale that writes 0.5 as "0,5" and reads "0.5" as 5.</summary>
+		private static CultureInfo CommaLocale()
+		{
+			CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+			comma.NumberFormat.NumberDecimalSeparator = ",";
+			comma.NumberFormat.NumberGroupSeparator = ".";
+			return comma;
+		}
+
+		[Fact]
+		public void PvpBattleResultSendsItsRatesWithADotOnACommaLocale()
+		{
+			OpenFreshDb();
+			CultureInfo was = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = CommaLocale();
+			try {
+				AppPvpSaveBattleResultRequest request = new AppPvpSaveBattleResultRequest();
+				request.GetArgument().SetExcellentRate(0.5f);
+				request.Create(new TestRequest(), true);
+				IDictionary sent = (IDictionary)typeof(AppHttpRequestBase)
+					.GetField("m_copied_request_params", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(request);
+				Assert.Equal("0.5", sent["excellent_rate"]);
+			} finally {
+				CultureInfo.CurrentCulture = was;
+			}
 		}
 	}
 }
