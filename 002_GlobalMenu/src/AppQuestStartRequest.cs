@@ -329,9 +329,9 @@ public class AppQuestStartRequest : AppHttpRequestBase
 		{
 			foreach (aeJson.aeJsonData node in (aeJson.aeJsonData)src_data_result[pprob_prop_name])
 			{
-				// float.Parse uses the current culture and throws on text it cannot parse; the
+				// float.Parse uses the invariant culture and throws on text it cannot parse; the
 				// probabilities keep the server's order.
-				piece_prob.Add(float.Parse(node.ToString()));
+				piece_prob.Add(float.Parse(node.ToString(), System.Globalization.CultureInfo.InvariantCulture));
 			}
 		}
 

@@ -404,5 +404,19 @@ namespace Tests.Data
 				CultureInfo.CurrentCulture = was;
 			}
 		}
+
+		[Fact]
+		public void QuestStartReadsThePieceProbabilitiesOnACommaLocale()
+		{
+			CultureInfo was = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = CommaLocale();
+			try {
+				AppQuestStartRequest.Result result = AppQuestStartRequest.UnserializeFromQuestStartResponse(
+					Json("{\"result\":{\"piece_prob\":[0.5,\"12.5\"]}}"), AppDataConst.eMustExists.False);
+				Assert.Equal(new float[] { 0.5f, 12.5f }, result.GetPieceProbList());
+			} finally {
+				CultureInfo.CurrentCulture = was;
+			}
+		}
 	}
 }
