@@ -54,9 +54,9 @@ public class AppRoomCharacterDetail : AppRoomBaseExtend
 
 	private void InitFirst()
 	{
-		// InitFirst only runs from Invalid, so a repeated fade-in start does not load the prefab
+		// InitFirst only runs from Invalid or EndMenu, so a repeated fade-in start does not load the prefab
 		// or register requests twice.
-		if (m_rno0 != (int)eStatusID.Invalid) {
+		if (m_rno0 != (int)eStatusID.Invalid && m_rno0 != (int)eStatusID.EndMenu) {
 			return;
 		}
 
