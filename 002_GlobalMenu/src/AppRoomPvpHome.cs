@@ -63,9 +63,9 @@ public class AppRoomPvpHome : AppRoomBaseExtend
 	
 	private void InitFirst()
 	{
-		// Acts only while the state is 0, which stops a second fade-in start from loading the
-		// prefab twice.
-		if( m_rno0 != 0 )
+		// Acts only while the state is 0 or EndMenu, which stops a second fade-in start from
+		// loading the prefab twice.
+		if( m_rno0 != 0 && m_rno0 != (int)eStatus.EndMenu )
 		{
 			return;
 		}
