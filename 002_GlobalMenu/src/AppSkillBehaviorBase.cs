@@ -57,6 +57,8 @@ public class AppSkillBehaviorBase : aeBase
 	private aeFlag m_flag;
 
 	private int m_sustain_len;
+
+	private bool m_seeking;
 	// ==================================================================================
 
 	/** コンストラクタ */
@@ -220,10 +222,9 @@ public class AppSkillBehaviorBase : aeBase
 							bTarget = prein_skill.m_skill_user_data.GetEvalParamVal() == GetSkillId();
 							if (bTarget == false) {
 								// The search recurses through the chain of skills that wait on
-								// other skills. A chain with no mutual pair and no end can recurse
-								// without limit, because only the skill itself is skipped at each
-								// level.
-								bTarget = prein_skill.SeekTargetSkill();
+								// other skills. A skill already being searched is not entered
+								// again, so a closed chain ends.
+								bTarget = prein_skill.SeekTargetSkillGuarded();
 							}
 							if (bTarget == true) {
 								return bTarget;
@@ -249,7 +250,7 @@ public class AppSkillBehaviorBase : aeBase
 						if (val == prein_skill.GetSkillId()) {
 							bTarget = prein_skill.m_skill_user_data.GetEvalParamVal() == GetSkillId();
 							if (bTarget == false) {
-								bTarget = prein_skill.SeekTargetSkill();
+								bTarget = prein_skill.SeekTargetSkillGuarded();
 							}
 							if (bTarget == true) {
 								return bTarget;
@@ -260,6 +261,19 @@ public class AppSkillBehaviorBase : aeBase
 			}
 		}
 		return bTarget;
+	}
+
+	private bool SeekTargetSkillGuarded()
+	{
+		if (m_seeking) {
+			return false;
+		}
+		m_seeking = true;
+		try {
+			return SeekTargetSkill();
+		} finally {
+			m_seeking = false;
+		}
 	}
 	// ==================================================================================
 
@@ -1401,7 +1415,7 @@ public class AppSkillBehaviorBase : aeBase
 			case AppConstSkill.SKILL_FUNC_EQ:
 			case AppConstSkill.SKILL_FUNC_INCLUDE_FELLOW:
 			case AppConstSkill.SKILL_FUNC_INCLUDE_RIVAL: {
-				flag = SeekTargetSkill();
+				flag = SeekTargetSkillGuarded();
 			}
 			break;
 			default:
@@ -1831,7 +1845,7 @@ public class AppSkillBehaviorBase : aeBase
 					if (IsAffectTargetOwn()) {
 						rule.AddAddPoint(val);
 
-					} else {
+					} else if (IsEffectiveToRival()) {
 						rule.AddAtkPoint(val);
 					}
 				}
