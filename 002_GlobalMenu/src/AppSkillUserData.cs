@@ -208,6 +208,8 @@ public class AppSkillUserData : AppUserDataBase
 		{
 			AppSkillUserData src_cast = (AppSkillUserData)src;
 			
+			InnerClearCacheData();
+			
 			// Cached master lookups are not copied; the copy queries or grabs its own on first
 			// use.
 			m_id = src_cast.GetUserSkillId();
