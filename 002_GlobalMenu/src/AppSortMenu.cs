@@ -798,9 +798,12 @@ public class AppSortMenu : aeMonoBehaviourBaseExtend{
 	/// ボタンスタイル初期化
 	/// </summary>
 	void InitButtonStyle( ){
+		if ( m_settingInfo.typeList == null ){
+			return;
+		}
 		for ( int i = 0; i < m_sortBtnList.Length; i++ ){
-			// This indexes typeList by button number, so in window mode it needs typeList even
-			// when iconList was supplied, with at least as many entries.
+			// This indexes typeList by button number, so when typeList is set it needs at least
+			// as many entries as there are buttons.
 			eType type = m_settingInfo.typeList[i];
 
 			// 有効カラーに設定
