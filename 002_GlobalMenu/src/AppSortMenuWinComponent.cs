@@ -188,7 +188,7 @@ public class AppSortMenuWinComponent : aeMonoBehaviourBaseExtend {
 			return	false;
 		}
 
-		if ( m_winCenterObj != null && m_winCenterObj.Equals( obj ) ){
+		if ( m_winCenterObj != null && m_winCenterObj.gameObject == obj ){
 			return	true;
 		}
 
