@@ -92,6 +92,7 @@ public class AppUnitCapMasterData : aeBase
 		if(src_type.Equals(typeof(AppUnitCapMasterData)) || src_type.IsSubclassOf(typeof(AppUnitCapMasterData)))
 		{
 			AppUnitCapMasterData _src = (AppUnitCapMasterData)src;
+			InnerClearCacheData();
 			m_cap_item_ids.Clear();
 			foreach(int work in _src.GetCapItemIds())
 			{
