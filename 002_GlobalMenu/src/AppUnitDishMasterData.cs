@@ -115,6 +115,7 @@ public class AppUnitDishMasterData : aeBase, AppIMasterData
 		if(src_type.Equals(typeof(AppUnitDishMasterData)) || src_type.IsSubclassOf(typeof(AppUnitDishMasterData)))
 		{
 			AppUnitDishMasterData _src = (AppUnitDishMasterData)src;
+			InnerClearCacheData();
 			m_cooktheme_id = _src.GetCookthemeId();
 			m_dish_id = _src.GetDishId();
 			m_id = _src.GetId();
