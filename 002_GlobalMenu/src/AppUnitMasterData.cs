@@ -312,9 +312,13 @@ public override void CopyFrom(object src) {
 		m_base_exp_next			= casted_src.GetBaseExpNext();
 		m_base_gold_next		= casted_src.GetBaseGoldNext();
 		m_base_atk				= casted_src.GetBaseAtk();
+		m_base_gold_sell		= casted_src.GetBaseGoldSell();
+		m_base_exp_sell			= casted_src.GetBaseExpSell();
 		m_max_exp_next			= casted_src.GetMaxExpNext();
 		m_max_gold_next			= casted_src.GetMaxGoldNext();
 		m_max_atk				= casted_src.GetMaxAtk();
+		m_max_gold_sell			= casted_src.GetMaxGoldSell();
+		m_max_exp_sell			= casted_src.GetMaxExpSell();
 		m_personal				= casted_src.GetPersonal();
 		// Each list is cleared and then refilled element by element, so this record never shares a
 		// list instance with the source.
