@@ -64,6 +64,7 @@ public class AppUnitMasterData : AppAbstractItemMasterData, AppIMasterData {
 	private	AppSkillMasterData				m_personal_skill_master;			//!< Au^ L !
 	private	System.Collections.Generic.List<string>	m_forquery_skill_master_list;	//!< KΚXLbv è !
 	private	System.Collections.Generic.List<AppSkillMasterData>	m_skill_master_list;	//!< KΚXLbv Af[^ !
+	private	int								m_skill_master_override_id;	//!< override_skill_id the skill list was built with !
 	private	System.Collections.Generic.List<string>	m_forquery_dish_master_list;	//!< KΚDIX Af[^ è !
 	private	System.Collections.Generic.List<AppDishMasterData>	m_dish_master_list;		//!< KΚDIX Af[^ ! G3A 1 `O !
 	private	System.Collections.Generic.List<string>	m_forquery_food_master_list;	//!< KΚDIXΚ Af[^ è !
@@ -1129,9 +1130,16 @@ public System.Collections.Generic.List<int> GetSkillIds() {
  *	@return	KEXLbv ŵ½f[^Έ
  */
 public System.Collections.Generic.List<AppSkillMasterData> QuerySkillMasterDataList(int override_skill_id = 0) {
-	// The list is built once. Later calls return the cached list whatever override_skill_id they
-	// pass, until ClearCacheData runs.
+	// The list is built once for each override_skill_id. A call with another override drops the
+	// list built for the old one and builds it again.
+	if (m_forquery_skill_master_list != null && m_skill_master_override_id != override_skill_id) {
+		foreach(string key in m_forquery_skill_master_list) {
+			AppCacheDataManager.GetInstance().DropObject(key);
+		}
+		m_forquery_skill_master_list = null;
+	}
 	if (m_forquery_skill_master_list == null) {
+		m_skill_master_override_id = override_skill_id;
 		// }X^f[^Μ ΐ½i[p Ζ
 		m_skill_master_list = new System.Collections.Generic.List<AppSkillMasterData>();
 		int	skill_index = 0;

@@ -268,6 +268,8 @@ public class AppUnitUserData : AppUserDataBase {
 		if (type.Equals(typeof(AppUnitUserData)) || type.IsSubclassOf(typeof(AppUnitUserData))) {
 			AppUnitUserData data = (AppUnitUserData)src;
 			
+			// The cached lookups depend on the ids copied below, so they are discarded first.
+			InnerClearCacheData();
 			m_id = data.GetUserUnitId();
 			m_user_id = data.GetUserId();
 			m_unit_id = data.GetUnitId();
@@ -911,8 +913,8 @@ public class AppUnitUserData : AppUserDataBase {
 	 */
 	public void SetOverrideSkillId(int override_skill_id) {
 		m_override_skill_id = override_skill_id;
-		// The main skill choice depends on this ID, so the built skill user data are discarded.
-		ClearCacheUserData();
+		// The skill lists depend on this ID, so the built master and user data are discarded.
+		InnerClearCacheData();
 	}
 	
 	/**
@@ -1015,6 +1017,9 @@ public class AppUnitUserData : AppUserDataBase {
 	 */
 	public AppSkillUserData GetPersonalSkillUserData() {
 		AppSkillMasterData skill_master = GetPersonalSkillMasterData();
+		if (skill_master == null) {
+			return null;
+		}
 		
 		// This is built once and reused until SetAddNum, SetOverrideSkillId or a cache clear
 		// discards it.
@@ -1153,7 +1158,7 @@ public class AppUnitUserData : AppUserDataBase {
 		// only if that ID was part of the list.
 		if (skill_id > 0 && m_skill_master_list != null) {
 			foreach (AppSkillMasterData skill_master in m_skill_master_list) {
-				if (skill_id == skill_master.GetId()) {
+				if (skill_master != null && skill_id == skill_master.GetId()) {
 					return skill_master;
 				}
 			}

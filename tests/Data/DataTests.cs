@@ -370,6 +370,25 @@ namespace Tests.Data
 		}
 
 		[Fact]
+		public void OverrideSkillSetAfterTheSkillListsWereBuiltIsTheMainSkill()
+		{
+			aeLocalDbManager db = OpenFreshDb();
+			db.ImportJsonData("skill", Json("[{\"id\":990101,\"name\":\"a\"},{\"id\":990102,\"name\":\"b\"}]"), false);
+			AppUnitMasterData master = new AppUnitMasterData();
+			master.SetId(990100);
+			master.GetSkillIds().Add(990101);
+			AppCacheDataManager.GetInstance().StoreObject(master.GetCacheIdentifier(), master);
+
+			AppUnitUserData unit = new AppUnitUserData();
+			unit.SetUnitId(990100);
+			Assert.Equal(990101, unit.GetMainSkillMasterData().GetId());
+			unit.SetOverrideSkillId(990102);
+			Assert.Equal(990102, unit.GetMainSkillMasterData().GetId());
+			unit.Dispose();
+			AppCacheDataManager.GetInstance().DropObject(master.GetCacheIdentifier());
+		}
+
+		[Fact]
 		public void NpcUnitClearResetsEveryField()
 		{
 			AppNpcUnitMasterData npc_unit = new AppNpcUnitMasterData();
