@@ -567,7 +567,9 @@ public class AppUserData : AppUserDataBase {
 				m_spirit_recovery_time = AppNetDataContainer.GetInstance().GetPresumedServerTime();
 			}
 		}
-		m_spirit_max = AppDataUtil.GetIntValue(src_data, "spirit_max", AppDataConst.eMustExists.False);
+		if(src_data.Contains("spirit_max")) {
+			m_spirit_max = AppDataUtil.GetIntValue(src_data, "spirit_max", AppDataConst.eMustExists.False);
+		}
 		m_userself_exp_next = AppDataUtil.GetIntValue(src_data, "userself_exp_next", must_exists);
 		m_userself_atk = AppDataUtil.GetIntValue(src_data, "userself_atk", must_exists);
 		m_deck_num_max = AppDataUtil.GetIntValue(src_data, "deck_num_max", must_exists);
@@ -1111,11 +1113,20 @@ public class AppUserData : AppUserDataBase {
 			foreach(AppSetAbilityUserData set_ability_append in unit_search.GetSetAbilityList()) {
 				long user_ability_id = set_ability_append.GetUserAbilityId();
 				if(user_ability_id >= 0) {
+					AppAbilityUserData found_ability = null;
 					foreach(AppAbilityUserData ability_search in m_ability_list) {
 						if(ability_search.GetUserAbilityId() == user_ability_id) {
-							set_ability_append.SetRefAbility(ability_search);
-							break;
+							if(found_ability == null) {
+								found_ability = ability_search;
+							}
+							if(ability_search.GetUserUnitId() == unit_search.GetUserUnitId()) {
+								found_ability = ability_search;
+								break;
+							}
 						}
+					}
+					if(found_ability != null) {
+						set_ability_append.SetRefAbility(found_ability);
 					}
 				}
 			}

@@ -389,6 +389,27 @@ namespace Tests.Data
 		}
 
 		[Fact]
+		public void UserDataWithoutSpiritMaxKeepsTheDefaultCap()
+		{
+			AppUserData user = new AppUserData();
+			user.UnserializeFrom(Json("{\"level\":3,\"spirit_current\":1}"), AppDataConst.eMustExists.False);
+			Assert.Equal(3, user.GetSpiritMax());
+		}
+
+		[Fact]
+		public void OpponentCharactersKeepTheirOwnAbilities()
+		{
+			OpenFreshDb();
+			AppUserData opponent = new AppUserData();
+			opponent.UnserializeFromOpponentData(Json("{\"deck_character_section\":["
+				+ "{\"user_unit_section\":{\"unit_id\":1,\"level\":1,\"add_num\":0,\"atk\":1,\"set_ability_section\":[{\"ability_id\":71}]}},"
+				+ "{\"user_unit_section\":{\"unit_id\":2,\"level\":1,\"add_num\":0,\"atk\":1,\"set_ability_section\":[{\"ability_id\":72}]}}]}"));
+			// Both characters' abilities have user ability id 1.
+			Assert.Equal(71, opponent.GetUnitList()[0].GetSetAbilityList()[0].GetRefAbility().GetAbilityId());
+			Assert.Equal(72, opponent.GetUnitList()[1].GetSetAbilityList()[0].GetRefAbility().GetAbilityId());
+		}
+
+		[Fact]
 		public void NpcUnitClearResetsEveryField()
 		{
 			AppNpcUnitMasterData npc_unit = new AppNpcUnitMasterData();
