@@ -209,9 +209,9 @@ public class AppWindowAbilityListSell : AppMonoBehaviourBaseMenuExtend
 		// アクティブ状態へ
 		SetMenuStatusID( eMenuStatusID.Active );
 
-		// Each Initialize starts at the sell confirmation. RareConfirm is only reached by calling
-		// OpenRareSellWarningWindow.
-		m_window_step = eWindowStep.Sell;
+		// Each Initialize starts at the rarity warning when a rare or enhanced ability is included,
+		// and at the sell confirmation otherwise.
+		m_window_step = IsNeedRarityConfirm() ? eWindowStep.RareConfirm : eWindowStep.Sell;
 	}
 
 	// ------------------------------------------------------------
@@ -329,9 +329,8 @@ public class AppWindowAbilityListSell : AppMonoBehaviourBaseMenuExtend
 		int		total_gold_num	= 0;				// 装備売却時合計入手ゴールド
 		int		total_exp_num	= 0;				// 装備売却時合計入手EXP
 
-		// data_num is fixed at 1, so the totals cover only the first ability even when more are
-		// passed. For example, with abilities that sell for 100 and 50 gold, the dialog shows 100.
-		int		data_num		= 1;				// データ数
+		// data_num covers every passed ability, so the totals include all of them.
+		int		data_num		= m_unit_info.abilityUserData.Length;				// データ数
 		GameObject[]	action_item_list	= new GameObject[ data_num ];
 
 		for( int i = 0; i < data_num; i++ )
@@ -564,21 +563,20 @@ public class AppWindowAbilityListSell : AppMonoBehaviourBaseMenuExtend
 			return;
 		}
 
+		// 通信を生成
+		AppSellAbilityRequest		cmd	= new AppSellAbilityRequest();
+
 		// 通信開始を作成
 		for( int i = 0; i < m_unit_info.abilityUserData.Length; i++ )
 		{
-			// 通信を生成
-			AppSellAbilityRequest		cmd	= new AppSellAbilityRequest();
-
 			// 通信準備
 			cmd.AddUserAbilityId( m_unit_info.abilityUserData[ i ].GetUserAbilityId() );
-			// One request is sent per ability. Each call overwrites the handle, so the completion
-			// check reads the most recently sent request.
-			m_Com102_handle = AppMenuReqHttpSequencer.Instance().Request( cmd,
-			                                                   AppHttpSequencer.eSequenceType.Default, 
-			                                                   OnCompleteRequest,
-			                                                   true );
 		}
+		// One request carries every ability, so the completion check reads that request's handle.
+		m_Com102_handle = AppMenuReqHttpSequencer.Instance().Request( cmd,
+		                                                   AppHttpSequencer.eSequenceType.Default, 
+		                                                   OnCompleteRequest,
+		                                                   true );
 
 	}
 
