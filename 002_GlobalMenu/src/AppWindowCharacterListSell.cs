@@ -211,7 +211,7 @@ public class AppWindowCharacterListSell : AppMonoBehaviourBaseMenuExtend {
 		SetMenuStatusID(eMenuStatusID.Active);
 
 		// ウィンドウ開始のステップをセットする
-		m_window_step = eWindowStep.Sell;
+		m_window_step = IsNeedRarityConfirm() ? eWindowStep.RareConfirm : eWindowStep.Sell;
 
 		if(m_setting_info.initializedPrg != null){
 			m_setting_info.initializedPrg(null);
