@@ -309,9 +309,9 @@ AppBattleChain
 		int			val
 	)
 	{
-        // Zero and negative values are ignored, so this overload never clears the count and only
-        // ever makes the counter visible.
-        if (val <= 0)
+        // Negative values are ignored; zero clears the count and, when a count was shown, restarts
+        // the hide timer.
+        if (val < 0)
             return;
 
 		if( val > 0 && m_parent_obj != null && aeGameObject.IsActive( m_parent_obj ) == false ) {
