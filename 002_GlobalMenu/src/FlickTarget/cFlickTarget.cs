@@ -481,13 +481,13 @@ namespace FlickTarget
 			// float.MinValue marks an axis with no overlap; a hit needs both axes set.
 			Vector2 ra	= new Vector2( float.MinValue, float.MinValue );
 			float lp, ov;
-			if( sa.x <= hfSize.x || aDr <= hfSize.x ){
+			if( sa.x <= hfSize.x || aDr <= hfSize.x || sa.x <= hfSize.x + drHalf.x ){
 				lp	= ( trPos.x + hfSize.x ) - ( trPos.x + sa.x - drHalf.x );
 				ra.x	= lp / ( hfSize.x * 2.0f );
 			}
 			
 			float bDr	= Mathf.Abs( sa.y - drHalf.y );
-			if( sa.y <= hfSize.y || bDr <= hfSize.y ){
+			if( sa.y <= hfSize.y || bDr <= hfSize.y || sa.y <= hfSize.y + drHalf.y ){
 				ov	= ( trPos.y + hfSize.y ) - ( trPos.y + sa.y - drHalf.y );
 				ra.y	= ov / ( hfSize.y * 2.0f );
 			}
