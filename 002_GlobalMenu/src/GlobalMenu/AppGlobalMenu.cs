@@ -2034,7 +2034,11 @@ namespace GlobalMenu
 				}
 				else
 				{
-					if(mainBtnList[bIndex].id != id)
+					if(bIndex < mainBtnList.Length && mainBtnList[bIndex].id == id)
+					{
+						bIndex++;
+					}
+					if(bIndex < mainBtnList.Length)
 					{
 						info.list[ai].id = mainBtnList[bIndex].id;
 					}
