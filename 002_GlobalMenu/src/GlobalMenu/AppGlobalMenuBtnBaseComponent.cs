@@ -203,6 +203,7 @@ public class AppGlobalMenuBtnBaseComponent : aeMonoBehaviourBaseExtend
 
 		m_state = state;
 		m_btnPosType = type;
+		m_isAnimation = true;
 		
 		// アニメーション再生を実行
         m_defScale = AppGlobalMenu.Instance().GetNowMainButtonDefScale( m_settingInfo.id );
