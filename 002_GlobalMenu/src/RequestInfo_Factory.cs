@@ -232,7 +232,7 @@ public class AppRequestInfoFactory
 				bool is_except = false;
 				for (int n=0; n<stay_list.Length; n++) {
 					//一致した場合は次の通信
-					if (m_request_list [i].detail.req_id == stay_list[n]) {
+					if ((uint)m_request_list [i].detail.req_id == stay_list[n]) {
 						is_except = true;
 						break;
 					}
@@ -296,7 +296,7 @@ public class AppRequestInfoFactory
 			}
 			
 			//IDチェック
-			if( m_request_list[i].detail.req_id != req_id){
+			if( (uint)m_request_list[i].detail.req_id != req_id){
 				continue;
 			}
 
@@ -367,7 +367,7 @@ public class AppRequestInfoFactory
 				continue;
 			}
 			//リクエストID比較
-			if( m_request_list[i].detail.req_id != id){
+			if( (uint)m_request_list[i].detail.req_id != id){
 				continue;
 			}
 			
@@ -391,7 +391,7 @@ public class AppRequestInfoFactory
 			//distinction無視
 			
 			//リクエストID比較
-			if( m_request_list[i].detail.req_id != id){
+			if( (uint)m_request_list[i].detail.req_id != id){
 				continue;
 			}
 			
@@ -428,7 +428,7 @@ public class AppRequestInfoFactory
 			for(int n=0; n<id_list.Length; n++)
 			{
 				//リクエストID比較
-				if( m_request_list[i].detail.req_id != id_list[n]){
+				if( (uint)m_request_list[i].detail.req_id != id_list[n]){
 					continue;
 				}
 				
@@ -457,7 +457,7 @@ public class AppRequestInfoFactory
 			for(int n=0; n<id_list.Length; n++)
 			{
 				//リクエストID比較
-				if( m_request_list[i].detail.req_id != id_list[n]){
+				if( (uint)m_request_list[i].detail.req_id != id_list[n]){
 					continue;
 				}
 				
@@ -516,8 +516,7 @@ public class AppRequestInfoFactory
 	public bool IsRequestName(string name, int id)
 	{
 		byte[] tmp = System.Text.Encoding.UTF8.GetBytes (name);
-		// The uint CRC is compared with an int, so ids whose CRC has the top bit set never match a
-		// negative int.
-		return aeCryptography.aeCRC32.GetValue (tmp) == id;
+		// The int id is compared by its uint bit pattern against the CRC.
+		return aeCryptography.aeCRC32.GetValue (tmp) == (uint)id;
 	}
 }
