@@ -571,6 +571,7 @@ public class AppBattleCardData : aeBase
 {
     private string      m_index;
     private UIAtlas     m_atlas;
+    private bool        m_isLoadEnd;
 
     public AppBattleCardData()
     {
@@ -599,7 +600,7 @@ public class AppBattleCardData : aeBase
 
     public bool IsLoadEnd()
     {
-        return (m_atlas != null);
+        return m_isLoadEnd || (m_atlas != null);
     }
 
     public void Load(AppAbilityMasterData ability)
@@ -617,6 +618,7 @@ public class AppBattleCardData : aeBase
 
     private void OnLoadEnd<T>(T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error)
     {
+        m_isLoadEnd = true;
         GameObject gameObject = data as GameObject;
 
         m_atlas = aeGameObject.GetComponent<UIAtlas>(gameObject);
