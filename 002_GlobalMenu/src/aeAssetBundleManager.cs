@@ -832,7 +832,10 @@ public class aeAssetBundleManager : aeMonoBehaviourBase
 
 	protected virtual eRequestStartReusltCode ReStartDownLoad(aeAssetBundleRequest request)
 	{
+		// An automatic retry keeps what is left of the retry budget.
+		int retry_count = m_retry_count;
 		OnReStart();
+		m_retry_count = retry_count;
 
 		return eRequestStartReusltCode.None;
 	}
@@ -973,7 +976,6 @@ public class aeAssetBundleManager : aeMonoBehaviourBase
 
 			m_cache_requests.Enqueue(request);
 
-			if ( func != null )
 			{
 				aeAssetBundleCallBack<T>	callback = new aeAssetBundleCallBack<T>(handle_id, func);
 				m_cache_request_callback.Enqueue(callback);
@@ -1129,6 +1131,11 @@ public class aeAssetBundleManager : aeMonoBehaviourBase
 
         // Only categories registered through SetLocalCacheCapacity are cleared. Caching.CleanCache
         // also clears Unity's disk cache.
+        if (m_cache_capacity == null)
+        {
+            return;
+        }
+
         foreach (var kvp in m_cache_capacity)
         {
 			m_caches[kvp.Key].Clear();
