@@ -381,6 +381,11 @@ namespace aeEffect
 
 			if (m_object != null)
 			{
+				// Put the authored speeds back before caching so the next Create records them as base speeds.
+				if (m_particle_speeds != null && m_animation_speeds != null)
+				{
+					SetPlaySpeed(1.0f);
+				}
 				// cache
 				aeGameObject.SetActive(
 					m_object,
