@@ -162,14 +162,15 @@ namespace aeSound {
 					return( m_sounds[channel].GetHandleID() );
 				}
 				// The clip was found on a channel that is idle, paused or stopped. Idle or paused
-				// replays it fresh. Anything else crossfades on that channel with its own handle.
+				// replays it fresh, fading out the given handle. Anything else crossfades on that
+				// channel with its own handle.
 				switch( m_sounds[channel].GetState() ) {
 				case aeSoundObject.eState.None:
-					return( PlayBase( data ) );
+					return( ChangePlayBase( handle_id, GetSoundDataSet( data, MASTER_VOLUME_RATE, m_group_volume_rate, Vector3.zero, null, null ), time ) );
 				case aeSoundObject.eState.Pause:
 					// 同じものが再生中の場合は、ストップさせてから再度再生開始.
 					m_sounds[channel].Stop();
-					return( PlayBase( data ) );
+					return( ChangePlayBase( handle_id, GetSoundDataSet( data, MASTER_VOLUME_RATE, m_group_volume_rate, Vector3.zero, null, null ), time ) );
 				default:
 					// フェード.
 					return( ChangePlayBase( m_sounds[channel].GetHandleID(), GetSoundDataSet( data, MASTER_VOLUME_RATE, m_group_volume_rate, Vector3.zero, null, null ), time ) );
