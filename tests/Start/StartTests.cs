@@ -69,6 +69,31 @@ namespace Tests.Start
 		}
 
 		[Fact]
+		public void SoundResumedDuringItsPauseFadeKeepsPlaying()
+		{
+			EngineLoop.Reset();
+			aeSound.aeSoundObject sound = new GameObject("bgm").AddComponent<aeSound.aeSoundObject>();
+			sound.Create();
+			aeSound.aeSoundData data = new aeSound.aeSoundData();
+			data.SetClip(new AudioClip());
+			data.SetVolume(100f);
+			data.SetMasterGroupVolumeRate(1f);
+			data.SetGroupVolumeRate(1f);
+			data.SetPitch(1f);
+			data.SetLoop(true);
+			data.SetPauseTime(1f);
+			data.SetRePlayTime(0.1f);
+			sound.Play(1, data);
+
+			sound.Pause();
+			EngineLoop.RunFrame();
+			sound.RePlay();
+			for (int i = 0; i < 60; i++) EngineLoop.RunFrame();
+			Assert.True(sound.IsPlaying());
+			Assert.Equal(1f, sound.GetAudio().volume);
+		}
+
+		[Fact]
 		public void DatabaseCacheClearDropsTheMasterTablesItHasDatesFor()
 		{
 			EngineLoop.PersistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "start-tests-" + Guid.NewGuid().ToString("N"));

@@ -40,6 +40,7 @@ namespace aeSound {
 		private aeSoundData			m_data;
 		private eState				m_state;			// 状態.
 		private stFader				m_fader;			// 時間設定.
+		private IEnumerator			m_pause_fade;		// ポーズ用フェード.
 
 		/// <summary>
 		/// コンストラクタ.
@@ -193,9 +194,12 @@ namespace aeSound {
 		/// </summary>
 		public void RePlay() {
 			m_state					= eState.Play;
-			// The state is set to Play before the fade starts. That way a fade-out that is still
-			// running from Pause will stop the sound when it finishes, instead of leaving it
-			// paused.
+			// The state is set to Play before the fade starts. A fade-out that is still running
+			// from Pause is halted first, so it neither writes the volume nor stops the sound.
+			if( m_pause_fade != null ) {
+				StopCoroutine( m_pause_fade );
+				m_pause_fade		= null;
+			}
 			StartCoroutine( FadeExecution( GetHandleID(), eFade.In, m_data, m_data.GetRePlayTime() ) );
 		}
 
@@ -206,7 +210,8 @@ namespace aeSound {
 			m_state					= eState.Pause;
 			// Pause only fades the volume down. The state stays Pause, so the fade-out coroutine
 			// leaves the AudioSource playing at zero volume.
-			StartCoroutine( FadeExecution( GetHandleID(), eFade.Out, m_data, m_data.GetPauseTime() ) );
+			m_pause_fade			= FadeExecution( GetHandleID(), eFade.Out, m_data, m_data.GetPauseTime() );
+			StartCoroutine( m_pause_fade );
 		}
 
 		/// <summary>
