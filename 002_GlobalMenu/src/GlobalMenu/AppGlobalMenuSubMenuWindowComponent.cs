@@ -656,16 +656,23 @@ namespace GlobalMenu
             switch (state)
             {
                 case aeAssetBundleManager.eDownLoadState.Success:
-                    // Only a finished download with data shows the tutorial; any other state
-                    // leaves the tutorial filter up.
+                    // Only a finished download with data shows the tutorial; otherwise the
+                    // tutorial filter is hidden and the menu ends.
                     if (data != null)
                     {
                         GameObject res = data as GameObject;
                         AppModuleTutorialAtlas com = aeGameObject.GetComponent<AppModuleTutorialAtlas>(res);
                         AppModuleTutorial.Show(com.ATLAS, new AppModuleTutorial.stTutorialState(AppModuleTutorial.stTutorialState.eViewType.Page, "ScaleStart", true), OnEndTutorial);
                     }
+                    else
+                    {
+                        AppGlobalMenu.Instance().HideFrontFilter(eFrontFilterFlgID.Tutorial);
+                        OnHide();
+                    }
                     break;
                 default:
+                    AppGlobalMenu.Instance().HideFrontFilter(eFrontFilterFlgID.Tutorial);
+                    OnHide();
                     break;
             }
         }
