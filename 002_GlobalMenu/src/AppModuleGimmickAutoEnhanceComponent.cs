@@ -695,6 +695,20 @@ public class AppModuleGimmickAutoEnhanceComponent : aeMonoBehaviourBase
 	}
 
 	/// <summary>
+	/// A failed asset load ends the screen at once: it is hidden and the given end callback runs.
+	/// </summary>
+	private void EndOnLoadError( OnEnd func_end )
+	{
+		m_state	= eState.End;
+		ANIMATOR.Skip();
+		ActiveOff();
+		if( func_end != null )
+		{
+			func_end();
+		}
+	}
+
+	/// <summary>
 	/// アセットの取得
 	/// </summary>
 	private void RequestAbilityAssets()
@@ -712,13 +726,7 @@ public class AppModuleGimmickAutoEnhanceComponent : aeMonoBehaviourBase
 		if( state != aeAssetBundleManager.eDownLoadState.Success )
 		{
 			aeDebug.Log( error );
-			m_state	= eState.End;
-			ANIMATOR.Skip();
-			ActiveOff();
-			if( m_ability_info.func_end != null )
-			{
-				m_ability_info.func_end();
-			}
+			EndOnLoadError( m_ability_info.func_end );
 			return;
 		}
 
@@ -747,13 +755,7 @@ public class AppModuleGimmickAutoEnhanceComponent : aeMonoBehaviourBase
 		if( state != aeAssetBundleManager.eDownLoadState.Success )
 		{
 			aeDebug.Log( error );
-			m_state	= eState.End;
-			ANIMATOR.Skip();
-			ActiveOff();
-			if( m_unit_info.func_end != null )
-			{
-				m_unit_info.func_end();
-			}
+			EndOnLoadError( m_unit_info.func_end );
 			return;
 		}
 
