@@ -75,10 +75,7 @@ namespace Tests.MenuA
 			}
 		}
 	}
-}
 
-namespace Tests.MenuA
-{
 	[Collection("EngineLoop")]
 	public class PvpHomeRootTests
 	{
