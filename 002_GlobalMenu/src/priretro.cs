@@ -307,7 +307,7 @@ public class AppBattleRackIntegrityEffect : aeObjectTaskExtend
             case eStateMsg.Execution:
                 {
                     //マルチチェイン崩れチェック
-                    if (TryChainIndex())
+                    if (m_rno == 0 && TryChainIndex())
                     {
                         return;
                     }

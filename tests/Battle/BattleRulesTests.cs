@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using aeJson;
@@ -41,6 +42,44 @@ namespace Tests.Battle
 			chain.ResetChain();
 			Assert.Equal(0, chain.GetMissChainCount());
 			Assert.Equal(3, chain.GetGoodChainMaxCount());
+		}
+
+		private static T Chain<T>(string field) where T : AppBattleChain, new()
+		{
+			GameObject gauge = new GameObject(field);
+			GameObject[] digits = { new GameObject("d0"), new GameObject("d1") };
+			aeGameObject.AddChild(gauge, digits[0]);
+			aeGameObject.AddChild(gauge, digits[1]);
+			T chain = new T();
+			chain.Create(digits, 0.5f, false, "n", aeSpeedRate.eType.BATTLE);
+			Tests.MenuA.BuyAgeErrWinTests.Set<AppBattleObject>(null, field, chain);
+			return chain;
+		}
+
+		[Fact]
+		public void IntegrityEffect_AChainMissWhileTheArrivedMarkerFadesReleasesItsEffectOnce()
+		{
+			AppBattleChain good = Chain<AppBattleChain>("m_good_chain");
+			Chain<AppBattleExcellentChain>("m_excellent_chain");
+			AppBattleRackIntegrityEffect effect = new AppBattleRackIntegrityEffect();
+			effect.Create();
+			effect.StartMove(good.GetChainIndex(), new Vector3(-300f, -200f, 0f));
+
+			for (int i = 0; i < 300 && good.GetVal() == 0; i++) {
+				effect.Execution();
+			}
+			Assert.Equal(1, good.GetVal());		// arrived: counted and its effect released
+			Assert.True(effect.IsUsed());		// still fading
+
+			good.SetMiss();
+			effect.Execution();
+
+			FieldInfo count = typeof(AppBattleChain).GetField("m_effect_count", BindingFlags.NonPublic | BindingFlags.Instance);
+			Assert.Equal(0, (int)count.GetValue(good));
+			effect.UnRegist();
+			effect.Dispose();
+			AppBattleObject.ReleaseGoodChain();
+			AppBattleObject.ReleaseExcellentChain();
 		}
 
 		// ---- score ----
