@@ -963,20 +963,7 @@ namespace AppMenuChangeToAbility
 				(m_pageIndexLabel as UILabel).text = m_pageIndex + AppLocalize.GetInstance().GetMsg(213) + page_max;
 				m_pageIndexLabel.SetDimensions();
 				
-				AppMenuCharacterListComponent.sSortInfo	sortInfo;
-				
-				sortInfo	= new AppMenuCharacterListComponent.sSortInfo();
-				
-				// ソート種別.
-				sortInfo.sortType		= sortIdList[ m_sortType ];
-				
-				// ソート後リスト.
-				List<AppUnitUserData> sortedUnitList = AppSort.Unit( RestrictUnit(), sortIdList[ m_sortType ] );
-				sortInfo.unitList		= sortedUnitList.GetRange(AppModuleConstHelper.GetUnitAbilityListItems() * (m_pageIndex - 1)
-				                                                , sortedUnitList.Count >= AppModuleConstHelper.GetUnitAbilityListItems() * m_pageIndex ? AppModuleConstHelper.GetUnitAbilityListItems() : sortedUnitList.Count % AppModuleConstHelper.GetUnitAbilityListItems() );
-				
-				
-				m_characterListCom.Initialize( sortInfo );
+				CharacterListComInitialize();
 				
 				base.SetRno( ( int )( eStatusID.ActionSelUnit ) );
 				
