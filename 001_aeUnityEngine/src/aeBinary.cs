@@ -92,7 +92,7 @@ public class aeBinary
 
     public static byte[] AddByteList( byte[] src, byte[] copy )
     {
-        return  (byte[])aeUtillity.ArrayMerge<byte>( src, copy );
+        return  aeUtillity.ArrayMerge<byte>( src, copy );
     }
     public static byte[] ConvertToByte( string text )
     {

@@ -1290,7 +1290,7 @@ public static class aeGameObject
     public static Type Copy<Type>(string object_name)
     {
         // A name that finds nothing passes null to Instantiate, which throws.
-        return Copy<Type>((UnityEngine.Object)GetObject(object_name));
+        return Copy<Type>(GetObject(object_name));
     }
     #endregion
 }

@@ -212,7 +212,7 @@ public class aeResource : aeBase {
       } else {
         // When a copy is requested, the cached object is passed through aeGameObject.Copy and that
         // result is returned.
-        return (T)aeGameObject.Copy<T>( m_caches[ tag ][ file_path ] );
+        return aeGameObject.Copy<T>( m_caches[ tag ][ file_path ] );
       }
     }
 
@@ -230,7 +230,7 @@ public class aeResource : aeBase {
       if( !require_cloned ) {
         return (T)_object;
       } else {
-        return (T)aeGameObject.Copy<T>( _object );
+        return aeGameObject.Copy<T>( _object );
       }
     }
     // When Resources.Load finds nothing, null is returned and nothing is cached.

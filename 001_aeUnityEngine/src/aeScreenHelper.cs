@@ -31,7 +31,7 @@ public class aeScreenHelper
 			float scale		= application_screen_width / viewport_width;		// アプリケーションのビューポートに拡張した比率
 			// With a 1080x1920 screen and a 540x540 viewport, the scale is 2 and the padding is
 			// (1920-1080)/2 = 420.
-			float screen_hh	= Mathf.Abs((float)application_screen_height - viewport_height * scale) * 0.5f;
+			float screen_hh	= Mathf.Abs(application_screen_height - viewport_height * scale) * 0.5f;
 
 			float height = margin_height * scale + screen_hh;
 			float y		 = margin_y * scale + screen_hh;
@@ -43,7 +43,7 @@ public class aeScreenHelper
 		else
 		{
 			float scale		= application_screen_height / viewport_height;		// アプリケーションのビューポートに拡張した比率
-			float screen_hw = Mathf.Abs((float)application_screen_width - viewport_width * scale) * 0.5f;
+			float screen_hw = Mathf.Abs(application_screen_width - viewport_width * scale) * 0.5f;
 
 			float height	= margin_height * scale;
 			float y			= margin_y * scale;

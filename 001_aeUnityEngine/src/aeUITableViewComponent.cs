@@ -50,8 +50,8 @@ public class aeUITableViewComponent : aeUIScrollViewComponent
         }
         public void Clear()
         {
-            // The Vector2 cast sets z to 0 as well, the same result as Vector3.zero.
-            local_position = (Vector2)Vector2.zero;
+            // Vector2.zero converts with z set to 0, the same result as Vector3.zero.
+            local_position = Vector2.zero;
             offset = Vector3.zero;
             tween_offset = Vector3.zero;
 
@@ -76,8 +76,8 @@ public class aeUITableViewComponent : aeUIScrollViewComponent
         {
             float tmpX = local_position.x + offset.x + tween_offset.x - clip.x;
             float tmpY = local_position.y + offset.y + tween_offset.y - clip.y;
-            if (((float)Mathf.Abs(tmpX) - (size.x * scale.x * 0.5f)) < (clip.z * 0.5f) &&
-                ((float)Mathf.Abs(tmpY) - (size.y * scale.y * 0.5f)) < (clip.w * 0.5f))
+            if ((Mathf.Abs(tmpX) - (size.x * scale.x * 0.5f)) < (clip.z * 0.5f) &&
+                (Mathf.Abs(tmpY) - (size.y * scale.y * 0.5f)) < (clip.w * 0.5f))
             {
                 return true;
             }
@@ -86,7 +86,7 @@ public class aeUITableViewComponent : aeUIScrollViewComponent
         public bool IsInBoundsX(Vector4 clip)
         {
             float tmpX = local_position.x + offset.x + tween_offset.x - clip.x;
-            if (((float)Mathf.Abs(tmpX) - (size.x * scale.x * 0.5f)) < (clip.z * 0.5f))
+            if ((Mathf.Abs(tmpX) - (size.x * scale.x * 0.5f)) < (clip.z * 0.5f))
             {
                 return true;
             }
@@ -95,7 +95,7 @@ public class aeUITableViewComponent : aeUIScrollViewComponent
         public bool IsInBoundsY(Vector4 clip)
         {
             float tmpY = local_position.y + offset.y + tween_offset.y - clip.y;
-            if (((float)Mathf.Abs(tmpY) - (size.y * scale.y * 0.5f)) < (clip.w * 0.5f))
+            if ((Mathf.Abs(tmpY) - (size.y * scale.y * 0.5f)) < (clip.w * 0.5f))
             {
                 return true;
             }
@@ -140,12 +140,12 @@ public class aeUITableViewComponent : aeUIScrollViewComponent
 
             // Clip centre in the panel parent's space: panel position plus clip offset plus the
             // base clip centre.
-            Vector3 tmp = ((Component)panel).gameObject.transform.localPosition + (Vector3)panel.clipOffset;
+            Vector3 tmp = panel.gameObject.transform.localPosition + (Vector3)panel.clipOffset;
             tmp.x += panel.baseClipRegion.x;
             tmp.y += panel.baseClipRegion.y;
 
             // スクロール量を得る
-            Vector3 localPos = transform.localPosition + ((Component)panel).gameObject.transform.localPosition;
+            Vector3 localPos = transform.localPosition + panel.gameObject.transform.localPosition;
             localPos -= tmp;
 
             Vector3 refRate = new Vector3();
@@ -1613,7 +1613,7 @@ public class aeUITableViewComponent : aeUIScrollViewComponent
     private int GetNearCenterObjectIndex(ref Vector3 out_near_size)
     {  // 親からの計算
         Transform parentTransform = panel.cachedTransform.parent;
-        Vector3 center = ((Component)panel).gameObject.transform.localPosition + (Vector3)panel.clipOffset;
+        Vector3 center = panel.gameObject.transform.localPosition + (Vector3)panel.clipOffset;
         Vector3 overSize = new Vector3(float.MaxValue, float.MaxValue, 0);
         int index = -1;
         for (int i = 0; i < m_table_view_data.Length; ++i)
@@ -2614,7 +2614,7 @@ public class aeUITableViewComponent : aeUIScrollViewComponent
         // 時間から割合を計算して使用
         float at = aeMath.RoundToInt(Mathf.Abs(panel.alpha - m_fade_info.last_alpha) * aeMath.resolutionTime);
         float ft = aeMath.RoundToInt(m_fade_info.time * aeMath.resolutionTime);
-        m_fade_info.progress_value = at / ft / (float)(aeMath.resolutionTime);
+        m_fade_info.progress_value = at / ft / aeMath.resolutionTime;
         m_is_fade = true;
 
         return true;

@@ -70,7 +70,7 @@ public class aeViewPort : aeBase
                 // shape is from that entry; 0 means the same ratio.
                 float h = aeScreen.GetHeight() / m_aspcects[i].ASPECT.y;
                 //比較用
-                float result = (float)System.Math.Abs(w - h);
+                float result = System.Math.Abs(w - h);
 
                 //初回もしくは、より差が少ない場合は保存しておく
                 if (error == -1.0f || error > result)

@@ -168,7 +168,7 @@ namespace aeRandom {
       // from 0..999999 and returns 0.5..1.499999.
       float _pow = Mathf.Pow( 10f, 6f );
       ulong _value = this.Next( 0u, (uint)( _diff * _pow ) );
-      return _value / (float)_pow + min;
+      return _value / _pow + min;
     }
     public ulong Range( uint min, uint max ) {
       // The +1 makes max inclusive; Range(1, 6) calls Next(1, 7) and yields 1..6.
@@ -180,7 +180,7 @@ namespace aeRandom {
       }
       float _pow = Mathf.Pow( 10f, 6f );
       ulong _value = this.Range( 0u, (uint)( ( max - min ) * _pow ) );
-      return _value / (float)_pow + min;
+      return _value / _pow + min;
     }
   }
 
@@ -250,7 +250,7 @@ namespace aeRandom {
     public float Next( float min, float max ) {
       float _pow = Mathf.Pow( 10f, 6f );
       int _value = this.Next( (int)( min * _pow ), (int)( max * _pow ) );
-      return _value / (float)_pow;
+      return _value / _pow;
     }
     public int Range( int min, int max ) {
       // The +1 makes max inclusive, as in the Mersenne version.
@@ -262,7 +262,7 @@ namespace aeRandom {
       }
       float _pow = Mathf.Pow( 10f, 6f );
       int _value = this.Range( (int)( min * _pow ), (int)( max * _pow ) );
-      return _value / (float)_pow;
+      return _value / _pow;
     }
   }
 }
