@@ -72,7 +72,7 @@ public class aeNGUILabel : aeNGUI.aeNGUIWidget.aeNGUIWidgetBase
 		m_object = obj;
 		
 		if (font_path != "") {
-			m_font = aeResource.Load<UIFont>(6, font_path);
+			m_font = aeResource.Load<UIFont>((int)aeResource.eTag.UIFont, font_path);
 		}
 
 		// 親指定がある場合は親指定
@@ -115,7 +115,7 @@ public class aeNGUILabel : aeNGUI.aeNGUIWidget.aeNGUIWidgetBase
 			return false;
 		}
 		
-		UIFont font = aeResource.Load<UIFont>(6, font_path);
+		UIFont font = aeResource.Load<UIFont>((int)aeResource.eTag.UIFont, font_path);
 		if (font == null) {
 			return false;
 		}

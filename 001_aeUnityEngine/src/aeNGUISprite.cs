@@ -133,7 +133,7 @@ public class aeNGUISprite : aeNGUI.aeNGUIWidget.aeNGUIWidgetBase
 		m_object = obj;
 
 		if (atlas_path != "") {
-			m_atlas = aeResource.Load<UIAtlas>(3, atlas_path);
+			m_atlas = aeResource.Load<UIAtlas>((int)aeResource.eTag.UIAtlas, atlas_path);
 		}
 		
 		// 親指定がある場合は親指定
@@ -232,7 +232,7 @@ public class aeNGUISprite : aeNGUI.aeNGUIWidget.aeNGUIWidgetBase
 			return false;
 		}
 		
-		UIAtlas atlas = aeResource.Load <UIAtlas>(3, atlas_path);
+		UIAtlas atlas = aeResource.Load <UIAtlas>((int)aeResource.eTag.UIAtlas, atlas_path);
 		
 		return SetAtlas (atlas);
 	}
@@ -261,7 +261,7 @@ public class aeNGUISprite : aeNGUI.aeNGUIWidget.aeNGUIWidgetBase
 			return false;
 		}
 		
-		UIAtlas atlas = aeResource.Load <UIAtlas>(3, atlas_path);
+		UIAtlas atlas = aeResource.Load <UIAtlas>((int)aeResource.eTag.UIAtlas, atlas_path);
 
 		return SetAtlas (atlas, sprite_name);
 	}
