@@ -77,7 +77,7 @@ namespace aeAnimationSprite {
         {
             // Cached objects are registered under type 1 and the data path by Release, so a reused
             // object comes back inactive and must be reactivated.
-            m_game_object = aeGameObjectCache.GetGameObject(1, data.GetPath());                                 //キャッシュからゲームオブジェクト探す
+            m_game_object = aeGameObjectCache.GetGameObject((int)aeGameObjectCache.eTag.UIAnimation, data.GetPath());                                 //キャッシュからゲームオブジェクト探す
             if (m_game_object == null) { // キャッシュ中に無かったなら、新しく作る。
                 m_game_object = aeResource.Load<GameObject>(data.GetCacheType(), data.GetPath(), true);
             }
@@ -292,7 +292,7 @@ namespace aeAnimationSprite {
 
             if (m_game_object != null) {
                 aeGameObject.SetActive(m_game_object, false);
-                aeGameObjectCache.Regist(1, m_data.GetPath(), m_game_object);       //キャッシュにゲームオブジェクトを登録する
+                aeGameObjectCache.Regist((int)aeGameObjectCache.eTag.UIAnimation, m_data.GetPath(), m_game_object);       //キャッシュにゲームオブジェクトを登録する
                 m_game_object = null;
             }
             if (m_flag != null) {
