@@ -337,8 +337,8 @@ namespace aeAnimationSprite {
 
         public void SetColor(Color color) {
             // Every widget is cast to UISprite, so a child widget of another kind throws here.
-            foreach(UIWidget outer in m_widgets) {
-                UISprite sprite = (UISprite)outer;
+            foreach(UIWidget widget in m_widgets) {
+                UISprite sprite = (UISprite)widget;
                 sprite.color = color;
             }
         }
@@ -346,8 +346,8 @@ namespace aeAnimationSprite {
         {
             if (alpha < 0) { alpha = 0;}
             else if (alpha > 1) { alpha = 1;}
-            foreach(UIWidget outer in m_widgets) {
-                UISprite sprite = (UISprite)outer;
+            foreach(UIWidget widget in m_widgets) {
+                UISprite sprite = (UISprite)widget;
                 Color temp = sprite.color;
                 temp.a = alpha;
                 sprite.color = temp;
