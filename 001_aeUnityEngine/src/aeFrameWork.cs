@@ -480,9 +480,9 @@ public class aeFlag
 	public int On(int flag) { return On(0, flag); }
 	public int On(int number, int flag)
 	{
-		// IsBitRange is true for flags outside 0..31. In that case On, Off and Reverse return 0
+		// IsOutOfBitRange is true for flags outside 0..31. In that case On, Off and Reverse return 0
 		// with no change, and Check returns false.
-		if (IsBitRange(flag)) return 0; // BITでないなら動かさない
+		if (IsOutOfBitRange(flag)) return 0; // BITでないなら動かさない
 		CheckListRange(number);
 		m_data[number] = m_data[number] | (1 << flag);
 		return m_data[number];
@@ -491,7 +491,7 @@ public class aeFlag
 	public int Off(int flag) { return Off(0, flag); }
 	public int Off(int number, int flag)
 	{
-		if (IsBitRange(flag)) return 0; // BITでないなら動かさない
+		if (IsOutOfBitRange(flag)) return 0; // BITでないなら動かさない
 		CheckListRange(number);
 		m_data[number] = m_data[number] & ~(1 << flag);
 		return m_data[number];
@@ -500,7 +500,7 @@ public class aeFlag
 	public bool Check(int flag) { return Check(0, flag); }
 	public bool Check(int number, int flag)
 	{
-		if (IsBitRange(flag)) return false; // BITでないなら動かさない
+		if (IsOutOfBitRange(flag)) return false; // BITでないなら動かさない
 		CheckListRange(number);
 		return ((m_data[number] & (1 << flag)) == 0) ? false : true;
 	}
@@ -508,7 +508,7 @@ public class aeFlag
 	public int Reverse(int flag) { return Reverse(0, flag); }
 	public int Reverse(int number, int flag)
 	{
-		if (IsBitRange(flag)) return 0; // BITでないなら動かさない
+		if (IsOutOfBitRange(flag)) return 0; // BITでないなら動かさない
 		CheckListRange(number);
 		m_data[number] = m_data[number] ^ (1 << flag);
 		return m_data[number];
@@ -569,7 +569,7 @@ public class aeFlag
 
 	}
 
-	bool IsBitRange(int flag) { return ((flag<0) || (flag>31)) ? true : false; }
+	bool IsOutOfBitRange(int flag) { return ((flag<0) || (flag>31)) ? true : false; }
 }
 #endregion
 
