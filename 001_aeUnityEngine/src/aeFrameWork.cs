@@ -610,8 +610,7 @@ public class aeUtillity
 		// Swaps in place and returns the same array. Index 0 leaves it unchanged.
 		if (list == null || index <= 0) return list;
 		Type temp = list[index-1];
-		Type val = list[index];
-		list[index-1] = val;
+		list[index-1] = list[index];
 		list[index] = temp;
 		return list;
 	}
@@ -623,8 +622,7 @@ public class aeUtillity
 	{
 		if (list == null || index >= (list.Length-1)) return list;
 		Type temp = list[index+1];
-		Type val = list[index];
-		list[index+1] = val;
+		list[index+1] = list[index];
 		list[index] = temp;
 		return list;
 	}
