@@ -1072,7 +1072,7 @@ public class AppHttpSequencer : aeBase, AppHttpResponseBase
 			{
 				// After the inquiry page opens, the caller is told INNER_RES_TO_TITLE rather than
 				// the lock error.
-				m_cur_error		= ((aeHttpResult.eCode)(aeHttpResult.eCode.INNER_RES_TO_TITLE)).ToString();
+				m_cur_error		= aeHttpResult.eCode.INNER_RES_TO_TITLE.ToString();
 				Application.OpenURL(AppModuleConstHelper.GetInquiryURL());
 				m_state			= eInnerState.RequestEndNotify;
 			}
@@ -1083,19 +1083,19 @@ public class AppHttpSequencer : aeBase, AppHttpResponseBase
 				// A connection loss on a request typed Default_IgnoreHandlingNoResponse skips the
 				// dialog and goes straight to the caller's callback.
 				if(	BitAnd(m_seq_type, eSequenceAbility.IgnoreHandlingNoResponse) &&
-					((aeHttpResult.eCode)(aeHttpResult.eCode.INNER_RES_NO_RESPONSE)).ToString().Equals(m_cur_error) )
+					aeHttpResult.eCode.INNER_RES_NO_RESPONSE.ToString().Equals(m_cur_error) )
 				{
 					m_state = eInnerState.RequestEndNotify;
 					break;
 				}
 				//
-				if(((aeHttpResult.eCode)(aeHttpResult.eCode.N0001)).ToString().Equals(m_cur_error) ||
-				   ((aeHttpResult.eCode)(aeHttpResult.eCode.INNER_RES_REGIST_DATA_FAILED)).ToString().Equals(m_cur_error) )
+				if(aeHttpResult.eCode.N0001.ToString().Equals(m_cur_error) ||
+				   aeHttpResult.eCode.INNER_RES_REGIST_DATA_FAILED.ToString().Equals(m_cur_error) )
 				{//通信失敗のエラーを吐かない
 					m_state			= eInnerState.RequestEndNotify;
 					break;
 				}
-				if(((aeHttpResult.eCode)(aeHttpResult.eCode.INNER_RES_NO_RESPONSE)).ToString().Equals(m_cur_error) )
+				if(aeHttpResult.eCode.INNER_RES_NO_RESPONSE.ToString().Equals(m_cur_error) )
 				{
 					ShowFailedServerConnectionConfirm();
 				}
@@ -1124,7 +1124,7 @@ public class AppHttpSequencer : aeBase, AppHttpResponseBase
 				// INNER_RES_TO_TITLE, so the callback sees a back-to-title result.
 				if(IsTransTitleCommonRequestError(m_cur_error))
 				{
-					m_cur_error		= ((aeHttpResult.eCode)(aeHttpResult.eCode.INNER_RES_TO_TITLE)).ToString();
+					m_cur_error		= aeHttpResult.eCode.INNER_RES_TO_TITLE.ToString();
 				}
 				m_state				= eInnerState.RequestEndNotify;
 			}
@@ -1426,7 +1426,7 @@ public class AppHttpSequencer : aeBase, AppHttpResponseBase
 					{
 						Type   filling_type   = m_request.GetType();
 						if(filling_type.Equals(typeof(AppPublishFriendFormRequest)) &&
-							((aeHttpResult.eCode)(aeHttpResult.eCode.E0319)).ToString().Equals(m_cur_error))
+							aeHttpResult.eCode.E0319.ToString().Equals(m_cur_error))
 						{
 							m_commit_friend_form_requested		= true;
 							PushRequestStack();
@@ -1540,125 +1540,125 @@ public class AppHttpSequencer : aeBase, AppHttpResponseBase
 	{
 		// Unlisted codes, including success, map to normal; E9998 maps to outdated user data.
 		int						local_state		        = s_local_state_normal;
-		if(((aeHttpResult.eCode)(aeHttpResult.eCode.INNER_RES_NO_RESPONSE)).ToString().Equals(error))
+		if(aeHttpResult.eCode.INNER_RES_NO_RESPONSE.ToString().Equals(error))
 		{
 			local_state = s_local_state_no_response;
 		}
-		else if(((aeHttpResult.eCode)(aeHttpResult.eCode.INNER_RES_TO_TITLE)).ToString().Equals(error))
+		else if(aeHttpResult.eCode.INNER_RES_TO_TITLE.ToString().Equals(error))
 		{
 			local_state = s_local_inner_res_to_title;
 		}
-		else if(((aeHttpResult.eCode)(aeHttpResult.eCode.N0001)).ToString().Equals(error))
+		else if(aeHttpResult.eCode.N0001.ToString().Equals(error))
 		{
 			local_state = s_local_common_request_error;
 		}
-		else if(((aeHttpResult.eCode)(aeHttpResult.eCode.INNER_RES_REGIST_DATA_FAILED)).ToString().Equals(error))
+		else if(aeHttpResult.eCode.INNER_RES_REGIST_DATA_FAILED.ToString().Equals(error))
 		{
 			local_state = s_local_common_request_error;
 		}
-		else if(((aeHttpResult.eCode)(aeHttpResult.eCode.N0007)).ToString().Equals(error))
+		else if(aeHttpResult.eCode.N0007.ToString().Equals(error))
 		{
 			local_state = s_local_session_timeout;
 		}
-		else if(((aeHttpResult.eCode)(aeHttpResult.eCode.N0008)).ToString().Equals(error))
+		else if(aeHttpResult.eCode.N0008.ToString().Equals(error))
 		{
 			local_state = s_local_versionup;
 		}
-		else if(((aeHttpResult.eCode)(aeHttpResult.eCode.E9998)).ToString().Equals(error))
+		else if(aeHttpResult.eCode.E9998.ToString().Equals(error))
 		{
 			local_state = s_local_user_data_is_outdated;
 		}
-		else if(((aeHttpResult.eCode)(aeHttpResult.eCode.E0102)).ToString().Equals(error) ||//↓「エラーダイアログ」のエラー
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0300)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0301)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0302)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0303)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0304)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0305)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0306)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0307)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0308)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0309)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0311)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0312)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0313)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0322)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0323)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0324)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0400)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0401)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0402)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0403)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0404)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0405)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0406)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0407)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0408)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0409)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0410)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0411)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0412)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0413)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0414)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0415)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0416)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0419)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0420)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0421)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0424)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0425)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0426)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0427)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0428)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0429)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0432)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0433)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0435)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0436)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0437)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0439)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0440)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0442)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0443)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0444)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0445)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0446)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0447)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0448)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0449)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0452)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0453)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0454)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0455)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0500)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0501)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0502)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0503)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0504)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0602)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0603)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0604)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0700)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0701)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0702)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0703)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0705)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0706)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0707)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0800)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E0920)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E1000)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E1002)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E1003)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E1100)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E1101)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E1200)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E1202)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E1203)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E1204)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E1205)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E1206)).ToString().Equals(error) ||
-			((aeHttpResult.eCode)(aeHttpResult.eCode.E9999)).ToString().Equals(error))
+		else if(aeHttpResult.eCode.E0102.ToString().Equals(error) ||//↓「エラーダイアログ」のエラー
+			aeHttpResult.eCode.E0300.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0301.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0302.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0303.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0304.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0305.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0306.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0307.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0308.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0309.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0311.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0312.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0313.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0322.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0323.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0324.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0400.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0401.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0402.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0403.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0404.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0405.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0406.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0407.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0408.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0409.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0410.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0411.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0412.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0413.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0414.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0415.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0416.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0419.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0420.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0421.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0424.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0425.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0426.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0427.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0428.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0429.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0432.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0433.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0435.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0436.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0437.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0439.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0440.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0442.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0443.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0444.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0445.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0446.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0447.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0448.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0449.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0452.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0453.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0454.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0455.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0500.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0501.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0502.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0503.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0504.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0602.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0603.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0604.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0700.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0701.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0702.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0703.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0705.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0706.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0707.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0800.ToString().Equals(error) ||
+			aeHttpResult.eCode.E0920.ToString().Equals(error) ||
+			aeHttpResult.eCode.E1000.ToString().Equals(error) ||
+			aeHttpResult.eCode.E1002.ToString().Equals(error) ||
+			aeHttpResult.eCode.E1003.ToString().Equals(error) ||
+			aeHttpResult.eCode.E1100.ToString().Equals(error) ||
+			aeHttpResult.eCode.E1101.ToString().Equals(error) ||
+			aeHttpResult.eCode.E1200.ToString().Equals(error) ||
+			aeHttpResult.eCode.E1202.ToString().Equals(error) ||
+			aeHttpResult.eCode.E1203.ToString().Equals(error) ||
+			aeHttpResult.eCode.E1204.ToString().Equals(error) ||
+			aeHttpResult.eCode.E1205.ToString().Equals(error) ||
+			aeHttpResult.eCode.E1206.ToString().Equals(error) ||
+			aeHttpResult.eCode.E9999.ToString().Equals(error))
 		{
 			local_state = s_local_common_request_error;
 		}
@@ -1669,9 +1669,9 @@ public class AppHttpSequencer : aeBase, AppHttpResponseBase
 		// Only E0314, E0317 and E0701 keep the player in place; every other error goes back to
 		// title.
 		bool							will_trans_title		= true;
-		if(((aeHttpResult.eCode)(aeHttpResult.eCode.E0314)).ToString().Equals(error) ||//データ書き込み失敗
-		   ((aeHttpResult.eCode)(aeHttpResult.eCode.E0317)).ToString().Equals(error) ||//パラメータチェックエラー
-		   ((aeHttpResult.eCode)(aeHttpResult.eCode.E0701)).ToString().Equals(error) )//データベース書き込み失敗
+		if(aeHttpResult.eCode.E0314.ToString().Equals(error) ||//データ書き込み失敗
+		   aeHttpResult.eCode.E0317.ToString().Equals(error) ||//パラメータチェックエラー
+		   aeHttpResult.eCode.E0701.ToString().Equals(error) )//データベース書き込み失敗
 		{
 			will_trans_title = false;
 		}
@@ -1745,7 +1745,7 @@ public class AppHttpSequencer : aeBase, AppHttpResponseBase
 		public void RequestDone(string error, object data)
 		{
 			aeJson.aeJsonData json = data as aeJson.aeJsonData;
-			if(((aeHttpResult.eCode)(aeHttpResult.eCode.S0000)).ToString().Equals(error))//成功
+			if(aeHttpResult.eCode.S0000.ToString().Equals(error))//成功
 			{
 				AppNetDataContainer.GetInstance().SetSessionId(AppDataUtil.GetStringValue(json, "session_id", AppDataConst.eMustExists.True));
 			}

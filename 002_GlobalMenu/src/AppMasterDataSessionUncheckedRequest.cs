@@ -78,7 +78,7 @@ public class AppMasterDataSessionUncheckedRequest : AppMasterDataBaseRequest
 	{
 		// Result codes are compared by enum name, so only the S0000 string counts as success; any
 		// other code skips parsing but still reaches base.DoneHandle.
-		if(((aeHttpResult.eCode)aeHttpResult.eCode.S0000).ToString().Equals(m_error))
+		if(aeHttpResult.eCode.S0000.ToString().Equals(m_error))
 		{
 			aeJsonData response_data = (aeJsonData)data;
 			// Both keys must be present; otherwise the intermediate lists and the constant cache

@@ -108,7 +108,7 @@ public class AppMasterSplitDataRequest : AppMasterDataBaseRequest, AppHttpRespon
 		bool error_flag = false;
 		// Any code other than S0000 skips the diff and the chaining, and the error goes straight
 		// to the caller.
-		if (false == ((aeHttpResult.eCode)aeHttpResult.eCode.S0000).ToString().Equals(error))
+		if (false == aeHttpResult.eCode.S0000.ToString().Equals(error))
 		{
 			error_flag = true;
 		}

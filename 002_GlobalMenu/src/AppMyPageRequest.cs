@@ -45,7 +45,7 @@ public class AppMyPageRequest : AppHttpRequestBase
 	{
 		//	正常終了の場合のみ
 		if(true
-			&& (true == ((aeHttpResult.eCode)aeHttpResult.eCode.S0000).ToString().Equals(m_error))
+			&& (true == aeHttpResult.eCode.S0000.ToString().Equals(m_error))
 			&& (null != data))
 		{
 			//	取得

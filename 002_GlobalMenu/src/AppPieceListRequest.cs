@@ -36,7 +36,7 @@ public class AppPieceListRequest : AppHttpRequestBase
 	{
 		//	正常終了の場合のみ
 		if(true
-			&& (true == ((aeHttpResult.eCode)aeHttpResult.eCode.S0000).ToString().Equals(m_error))
+			&& (true == aeHttpResult.eCode.S0000.ToString().Equals(m_error))
 			&& (null != data))
 		{
 			//	使用可能なかけら情報を保持

@@ -149,7 +149,7 @@ public class AppQuestStartRequest : AppHttpRequestBase
 	{
 		// The result is parsed only on success code S0000; on any other code GetResult keeps its
 		// previous value, null for a new request.
-		if ( ((aeHttpResult.eCode)aeHttpResult.eCode.S0000).ToString().Equals(m_error) ) {
+		if ( aeHttpResult.eCode.S0000.ToString().Equals(m_error) ) {
 			if  ( data != null ) {
 				m_result = UnserializeFromQuestStartResponse(data, AppDataConst.eMustExists.False);
 			}

@@ -186,7 +186,7 @@
 
             // Any code other than S0000 counts as a failure, and the failure goes to the caller
             // unchanged.
-            if (((aeHttpResult.eCode)aeHttpResult.eCode.S0000).ToString().Equals(error) == false)
+            if (aeHttpResult.eCode.S0000.ToString().Equals(error) == false)
             {
                 error_mode = true;
             }

@@ -115,7 +115,7 @@
         {
             // Local state is wiped only on S0000 with a result holding user_key. Any other reply
             // leaves the current account data untouched and goes straight to the base handler.
-            if( ((aeHttpResult.eCode)aeHttpResult.eCode.S0000).ToString().Equals(m_error) == true && data != null )
+            if( aeHttpResult.eCode.S0000.ToString().Equals(m_error) == true && data != null )
             {
                 // ゲームサーバにエラーがないことを確認する.
                 aeJsonData object_data = data as aeJsonData;
@@ -493,7 +493,7 @@
             // than failing.
             AppDataConst.eMustExists must_exists = AppDataConst.eMustExists.False;
 
-            if( ((aeHttpResult.eCode)aeHttpResult.eCode.S0000).ToString().Equals(m_error) == true && data != null )
+            if( aeHttpResult.eCode.S0000.ToString().Equals(m_error) == true && data != null )
             {
                 aeJsonData object_data = data as aeJsonData;
 

@@ -128,7 +128,7 @@ public class AppRobbedPieceListRequest : AppHttpRequestBase
 	// レスポンスを受けて通信が無時終了した時に呼ばれます.
 	protected override void DoneHandle(object data) {
 		// Parsed with must_exists True, and only on success code S0000.
-		if ( ((aeHttpResult.eCode)aeHttpResult.eCode.S0000).ToString().Equals(m_error) ) {
+		if ( aeHttpResult.eCode.S0000.ToString().Equals(m_error) ) {
 			if  ( data != null ) {
 				// 結果の格納.
 				m_result = UnserializeFromRobbedPieceListResponse(data, AppDataConst.eMustExists.True);

@@ -40,7 +40,7 @@ public class AppSearchFriendRequest : AppHttpRequestBase
 	// レスポンスを受けて通信が無時終了した時に呼ばれます.
 	protected override void DoneHandle(object data)
 	{
-		if ( ((aeHttpResult.eCode)aeHttpResult.eCode.S0000).ToString().Equals(m_error) ) 
+		if ( aeHttpResult.eCode.S0000.ToString().Equals(m_error) ) 
 		{
 			if ( data != null ) 
 			{

@@ -67,7 +67,7 @@ public class AppSelectSaveDataRequest : AppHttpRequestBase
 	{
 		// On success the user key and player id are saved and the login event is tracked; on other
 		// codes GetResult stays null.
-		if ( ((aeHttpResult.eCode)aeHttpResult.eCode.S0000).ToString().Equals(m_error) ) {
+		if ( aeHttpResult.eCode.S0000.ToString().Equals(m_error) ) {
 			if ( data != null ) {
 				aeJson.aeJsonData jsonData = data as aeJson.aeJsonData;
 
