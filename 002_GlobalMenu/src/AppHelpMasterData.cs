@@ -59,11 +59,11 @@ public class AppHelpMasterData : aeBase , AppIMasterData
 	{
 		// Id zero is the cleared state, which is also what the cache key uses until a real id is
 		// set.
-		m_id				= (int)0;
-		m_parent_help_id	= (int)0;
-		m_node_type			= (int)0;
-		m_name				= (string)"";
-		m_description		= (string)"";
+		m_id				= 0;
+		m_parent_help_id	= 0;
+		m_node_type			= 0;
+		m_name				= "";
+		m_description		= "";
 	}
 	
 	//! パラメータを渡し、自分を複製させる.

@@ -51,8 +51,8 @@ public class AppLocalizeMasterData : aeBase , AppIMasterData
 	
 	void InnerClear()
 	{
-		m_id	= (int)0;
-		m_lang	= (string)"";
+		m_id	= 0;
+		m_lang	= "";
 	}
 	
 	//! パラメータを渡し、自分を複製させる.

@@ -55,12 +55,12 @@ public class AppLoginBonusItemMasterData : aeBase , AppIMasterData
 	
 	void InnerClear()
 	{
-		m_id				= (int)0;
-		m_login_bonus_id	= (int)0;
-		m_stamp_count		= (int)0;
-		m_item_kind			= (int)0;
-		m_item_id			= (int)0;
-		m_item_amount		= (int)0;
+		m_id				= 0;
+		m_login_bonus_id	= 0;
+		m_stamp_count		= 0;
+		m_item_kind			= 0;
+		m_item_id			= 0;
+		m_item_amount		= 0;
 	}
 	
 	//! パラメータを渡し、自分を複製させる.

@@ -56,14 +56,14 @@ public class AppLoginBonusMasterData : aeBase , AppIMasterData
 	
 	void InnerClear()
 	{
-		m_id			= (int)0;
-		m_bonus_type	= (int)0;
-		m_name			= (string)"";
-		m_max_count		= (int)0;
-		m_start_date	= (string)"";
-		m_end_date		= (string)"";
-		m_msg			= (string)"";
-		m_memo			= (string)"";
+		m_id			= 0;
+		m_bonus_type	= 0;
+		m_name			= "";
+		m_max_count		= 0;
+		m_start_date	= "";
+		m_end_date		= "";
+		m_msg			= "";
+		m_memo			= "";
 	}
 	
 	//! パラメータを渡し、自分を複製させる.

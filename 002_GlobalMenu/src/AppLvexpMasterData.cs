@@ -72,14 +72,14 @@ public class AppLvexpMasterData : aeBase , AppIMasterData
 	
 	void InnerClear()
 	{
-		m_id				= (int)0;
-		m_name				= (string)"";
-		m_level_init		= (int)0;
-		m_level_max			= (int)0;
+		m_id				= 0;
+		m_name				= "";
+		m_level_init		= 0;
+		m_level_max			= 0;
 		// Clears the lists in place, so references handed out by the getters are emptied too.
 		AppDataUtil.SafeDeepClearData( m_cap_levels );
 		AppDataUtil.SafeDeepClearData( m_cap_exp_coefs );
-		m_exp_coef			= (float)0.0f;
+		m_exp_coef			= 0.0f;
 		AppDataUtil.SafeDeepClearData( m_cap_growth_coefs );
 	}
 	
@@ -312,11 +312,11 @@ public class AppLvexpMasterData : aeBase , AppIMasterData
 	//-----------------------------------------------------------------
 	public double CalculateExpRatio( double level_ratio )
 	{
-		double exp_ratio = (double)0.0;
+		double exp_ratio = 0.0;
 		
 		// At zero or below, exp_ratio stays 0. Otherwise this is level_ratio to the power
 		// exp_coef, computed as e^(ln x * coef): 0.25 with coef 2 gives 0.0625.
-		if( level_ratio > (double)0.0 ) {
+		if( level_ratio > 0.0 ) {
 			exp_ratio = (double)System.Math.Pow( (double)System.Math.E, (double)System.Math.Log( (double)level_ratio ) * (double)this.GetExpCoef() );
 		}
 		
@@ -324,11 +324,11 @@ public class AppLvexpMasterData : aeBase , AppIMasterData
 		// infinite or NaN bounds.
 		int level_length = this.GetLevelMax()-this.GetLevelInit();
 		// Above 1.0 no limit-break bonus applies and only the power curve is returned.
-		if( level_ratio <= (double)1.0 ) {
+		if( level_ratio <= 1.0 ) {
 			List<int>   cap_level_list = this.GetCapLevels();
 			List<float> cap_coef_list = this.GetCapExpCoefs();
 			
-			double lv_next = (double)1.0;
+			double lv_next = 1.0;
 			// Scans breaks from last to first, so the highest break at or below level_ratio is
 			// used; this assumes cap levels are ascending.
 			for( int i=cap_level_list.Count-1; i>=0; i-- ) {
@@ -341,9 +341,9 @@ public class AppLvexpMasterData : aeBase , AppIMasterData
 					float	cap_coef = cap_coef_list[ i ];
 					// Share of the interval still left, 1 at the break and 0 at the next one: at
 					// 0.6 between 0.5 and 1.0 it is 0.8.
-					double	level_cap_ratio = (double)1.0-((double)(level_ratio-lv_cap)/(double)(lv_next-lv_cap));
+					double	level_cap_ratio = 1.0-((double)(level_ratio-lv_cap)/(double)(lv_next-lv_cap));
 					// With coef 1.2 and 0.8 left, exp_ratio is multiplied by 1 + 0.96 = 1.96.
-					exp_ratio *= (double)1.0 + (double)(cap_coef * level_cap_ratio);
+					exp_ratio *= 1.0 + (double)(cap_coef * level_cap_ratio);
 					break;
 				}
 				// The next scanned break ends its interval at this break's start.
@@ -364,14 +364,14 @@ public class AppLvexpMasterData : aeBase , AppIMasterData
 	public double CalculateGrothEffectRatio( double level_ratio, int limit_break_num )
 	{
 		// Returns 1.0, no effect, when level_ratio is above 1.0 or falls below every break.
-		double effect_ratio = (double)1.0;
+		double effect_ratio = 1.0;
 
 		int level_length = this.GetLevelMax()-this.GetLevelInit();
-		if( level_ratio <= (double)1.0 ) {
+		if( level_ratio <= 1.0 ) {
 			List<int>   cap_level_list = this.GetCapLevels();
 			List<float> cap_coef_list = this.GetCapGrowthCoefs();
 			
-			double lv_next = (double)1.0;
+			double lv_next = 1.0;
 			for( int i=cap_level_list.Count-1; i>=0; i-- ) {
 				int		cap_level = cap_level_list[ i ];
 				int		lv_first  = (cap_level-this.GetLevelInit());
@@ -381,10 +381,10 @@ public class AppLvexpMasterData : aeBase , AppIMasterData
 					// Break i (zero-based) applies only after more than i limit breaks, so break 0
 					// needs limit_break_num of at least 1.
 					if( limit_break_num > i ) {
-						double	level_cap_ratio = (double)1.0-((double)(level_ratio-lv_cap)/(double)(lv_next-lv_cap));
+						double	level_cap_ratio = 1.0-((double)(level_ratio-lv_cap)/(double)(lv_next-lv_cap));
 						// Unlike the exp curve, this replaces the ratio rather than multiplying
 						// it: coef 0.5 with 0.8 left gives 1.4.
-						effect_ratio = (double)1.0 + (double)(cap_coef * level_cap_ratio);
+						effect_ratio = 1.0 + (double)(cap_coef * level_cap_ratio);
 					}
 					// The loop stops at the first matching interval even when that break is not
 					// yet unlocked, leaving 1.0.

@@ -57,14 +57,14 @@ public class AppMessageMasterData : aeBase , AppIMasterData
 	
 	void InnerClear()
 	{
-		m_id				= (int)0;
-		m_device_type		= (int)0;
-		m_title				= (string)"";
-		m_msg				= (string)"";
-		m_dlr_idstr			= (string)"";
-		m_attach_item_kind	= (int)0;
-		m_attach_item_id	= (int)0;
-		m_attach_item_num	= (int)0;
+		m_id				= 0;
+		m_device_type		= 0;
+		m_title				= "";
+		m_msg				= "";
+		m_dlr_idstr			= "";
+		m_attach_item_kind	= 0;
+		m_attach_item_id	= 0;
+		m_attach_item_num	= 0;
 	}
 	
 	//! パラメータを渡し、自分を複製させる.

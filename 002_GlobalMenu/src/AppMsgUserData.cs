@@ -162,27 +162,27 @@ public class AppMsgUserData : AppUserDataBase
     {
         aeJson.aeJsonData json = base.SerializeToJson();
 
-        AppDataUtil.SetLongValue(json, (string)"id", m_id);
+        AppDataUtil.SetLongValue(json, "id", m_id);
 
-        AppDataUtil.SetLongValue(json, (string)"user_id", m_user_id);
+        AppDataUtil.SetLongValue(json, "user_id", m_user_id);
 
-        AppDataUtil.SetIntValue(json, (string)"msg_id", m_msg_id);
+        AppDataUtil.SetIntValue(json, "msg_id", m_msg_id);
 
-        AppDataUtil.SetStringValue(json, (string)"title", m_title);
+        AppDataUtil.SetStringValue(json, "title", m_title);
 
-        AppDataUtil.SetStringValue(json, (string)"msg", m_msg);
+        AppDataUtil.SetStringValue(json, "msg", m_msg);
 
-        AppDataUtil.SetIntValue(json, (string)"item_received_flg", m_item_received_flg);
+        AppDataUtil.SetIntValue(json, "item_received_flg", m_item_received_flg);
 
-        AppDataUtil.SetStringValue(json, (string)"item_recieved_date", m_item_recieved_date);
+        AppDataUtil.SetStringValue(json, "item_recieved_date", m_item_recieved_date);
 
-        AppDataUtil.SetIntValue(json, (string)"is_read", m_is_read);
+        AppDataUtil.SetIntValue(json, "is_read", m_is_read);
 
-        AppDataUtil.SetIntValue(json, (string)"attach_item_kind", m_attach_item_kind);
+        AppDataUtil.SetIntValue(json, "attach_item_kind", m_attach_item_kind);
 
-        AppDataUtil.SetIntValue(json, (string)"attach_item_id", m_attach_item_id);
+        AppDataUtil.SetIntValue(json, "attach_item_id", m_attach_item_id);
 
-        AppDataUtil.SetIntValue(json, (string)"attach_item_num", m_attach_item_num);
+        AppDataUtil.SetIntValue(json, "attach_item_num", m_attach_item_num);
 
         // dlr_idstr is read on load but never written here, because it is normally taken from the
         // master in ReflectFromMasterData.

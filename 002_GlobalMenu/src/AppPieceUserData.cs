@@ -103,13 +103,13 @@ public class AppPieceUserData : AppUserDataBase
     {
         aeJson.aeJsonData json = base.SerializeToJson();
 
-        AppDataUtil.SetLongValue(json, (string)"id", m_id);
+        AppDataUtil.SetLongValue(json, "id", m_id);
 
-        AppDataUtil.SetLongValue(json, (string)"user_id", m_user_id);
+        AppDataUtil.SetLongValue(json, "user_id", m_user_id);
 
-        AppDataUtil.SetIntValue(json, (string)"piece_id", m_piece_id);
+        AppDataUtil.SetIntValue(json, "piece_id", m_piece_id);
 
-        AppDataUtil.SetIntValue(json, (string)"life", m_life);
+        AppDataUtil.SetIntValue(json, "life", m_life);
 
         return json;
     }

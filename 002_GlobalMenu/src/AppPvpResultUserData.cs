@@ -123,21 +123,21 @@ public class AppPvpResultUserData : AppUserDataBase
     {
         aeJson.aeJsonData json = base.SerializeToJson();
 
-        AppDataUtil.SetLongValue(json, (string)"id", m_id);
+        AppDataUtil.SetLongValue(json, "id", m_id);
 
-        AppDataUtil.SetLongValue(json, (string)"user_id", m_user_id);
+        AppDataUtil.SetLongValue(json, "user_id", m_user_id);
 
-        AppDataUtil.SetIntValue(json, (string)"win_count", m_win_count);
+        AppDataUtil.SetIntValue(json, "win_count", m_win_count);
 
-        AppDataUtil.SetIntValue(json, (string)"lose_count", m_lose_count);
+        AppDataUtil.SetIntValue(json, "lose_count", m_lose_count);
 
-        AppDataUtil.SetIntValue(json, (string)"retire_count", m_retire_count);
+        AppDataUtil.SetIntValue(json, "retire_count", m_retire_count);
 
-        AppDataUtil.SetIntValue(json, (string)"seq_battle_count", m_seq_battle_count);
+        AppDataUtil.SetIntValue(json, "seq_battle_count", m_seq_battle_count);
 
-        AppDataUtil.SetIntValue(json, (string)"seq_win_count", m_seq_win_count);
+        AppDataUtil.SetIntValue(json, "seq_win_count", m_seq_win_count);
 
-        AppDataUtil.SetStringValue(json, (string)"last_battle_date", m_last_battle_date);
+        AppDataUtil.SetStringValue(json, "last_battle_date", m_last_battle_date);
 
         return json;
     }

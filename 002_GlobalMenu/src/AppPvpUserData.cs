@@ -152,27 +152,27 @@ public class AppPvpUserData : AppUserDataBase
     {
         aeJson.aeJsonData json = base.SerializeToJson();
 
-        AppDataUtil.SetLongValue(json, (string)"id", m_id);
+        AppDataUtil.SetLongValue(json, "id", m_id);
 
-        AppDataUtil.SetLongValue(json, (string)"user_id", m_user_id);
+        AppDataUtil.SetLongValue(json, "user_id", m_user_id);
 
-        AppDataUtil.SetLongValue(json, (string)"opponent_user_id", m_opponent_user_id);
+        AppDataUtil.SetLongValue(json, "opponent_user_id", m_opponent_user_id);
 
-        AppDataUtil.SetIntValue(json, (string)"target_piece_id", m_target_piece_id);
+        AppDataUtil.SetIntValue(json, "target_piece_id", m_target_piece_id);
 
-        AppDataUtil.SetStringValue(json, (string)"battle_start_date", m_battle_start_date);
+        AppDataUtil.SetStringValue(json, "battle_start_date", m_battle_start_date);
 
-        AppDataUtil.SetStringValue(json, (string)"battle_end_date", m_battle_end_date);
+        AppDataUtil.SetStringValue(json, "battle_end_date", m_battle_end_date);
 
-        AppDataUtil.SetIntValue(json, (string)"battle_status", m_battle_status);
+        AppDataUtil.SetIntValue(json, "battle_status", m_battle_status);
 
-        AppDataUtil.SetFloatValue(json, (string)"excellent_rate", m_excellent_rate);
+        AppDataUtil.SetFloatValue(json, "excellent_rate", m_excellent_rate);
 
-        AppDataUtil.SetFloatValue(json, (string)"good_rate", m_good_rate);
+        AppDataUtil.SetFloatValue(json, "good_rate", m_good_rate);
 
-        AppDataUtil.SetFloatValue(json, (string)"miss_rate", m_miss_rate);
+        AppDataUtil.SetFloatValue(json, "miss_rate", m_miss_rate);
 
-        AppDataUtil.SetIntValue(json, (string)"gain_pvp_point", m_gain_pvp_point);
+        AppDataUtil.SetIntValue(json, "gain_pvp_point", m_gain_pvp_point);
 
         return json;
     }

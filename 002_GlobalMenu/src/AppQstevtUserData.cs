@@ -90,13 +90,13 @@ public class AppQstevtUserData : AppUserDataBase
     {
         aeJson.aeJsonData json = base.SerializeToJson();
 
-        AppDataUtil.SetLongValue(json, (string)"id", m_id);
+        AppDataUtil.SetLongValue(json, "id", m_id);
 
-        AppDataUtil.SetLongValue(json, (string)"user_id", m_user_id);
+        AppDataUtil.SetLongValue(json, "user_id", m_user_id);
 
-        AppDataUtil.SetIntValue(json, (string)"qstevt_type", m_qstevt_type);
+        AppDataUtil.SetIntValue(json, "qstevt_type", m_qstevt_type);
 
-        AppDataUtil.SetIntValue(json, (string)"point", m_point);
+        AppDataUtil.SetIntValue(json, "point", m_point);
 
         return json;
     }

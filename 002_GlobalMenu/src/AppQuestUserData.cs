@@ -128,17 +128,17 @@ public class AppQuestUserData : AppUserDataBase
 
         var wkaryi = new List<int>();
 
-        AppDataUtil.SetLongValue(json, (string)"id", m_id);
+        AppDataUtil.SetLongValue(json, "id", m_id);
 
-        AppDataUtil.SetLongValue(json, (string)"user_id", m_user_id);
+        AppDataUtil.SetLongValue(json, "user_id", m_user_id);
 
-        AppDataUtil.SetIntValue(json, (string)"quest_ch_id", m_quest_ch_id);
+        AppDataUtil.SetIntValue(json, "quest_ch_id", m_quest_ch_id);
 
-        AppDataUtil.SetIntValue(json, (string)"quest_id", m_quest_id);
+        AppDataUtil.SetIntValue(json, "quest_id", m_quest_id);
 
-        AppDataUtil.SetIntValue(json, (string)"new_mark", m_new_mark);
+        AppDataUtil.SetIntValue(json, "new_mark", m_new_mark);
 
-        AppDataUtil.SetIntValue(json, (string)"clear_rank", m_clear_rank);
+        AppDataUtil.SetIntValue(json, "clear_rank", m_clear_rank);
 
         // Pads the array to at least 3 entries with 0. For example, [2] is written as [2,0,0]. A
         // longer list is written in full and never cut to 3.
@@ -151,7 +151,7 @@ public class AppQuestUserData : AppUserDataBase
         for (; wkidx < 3; wkidx++) {
             wkaryi.Add(0);
         }
-        AppDataUtil.SetIntValues(json, (string)"addcond_comp_stat", wkaryi, AppDataConst.eRefkeyMode.Normal);
+        AppDataUtil.SetIntValues(json, "addcond_comp_stat", wkaryi, AppDataConst.eRefkeyMode.Normal);
 
         return json;
     }
