@@ -94,10 +94,10 @@ public class AppAbstractItemMasterData : AppItemIdentifier {
 			this.SetItemKind(41);
 		}
 		// Name, description and dlr_idstr2 are optional regardless of must_exists.
-		this.m_name = (string)AppDataUtil.GetStringValue(src_data, "name", AppDataConst.eMustExists.False);
-		this.m_description = (string)AppDataUtil.GetStringValue(src_data, "description", AppDataConst.eMustExists.False);
-		this.m_dlr_idstr = (string)AppDataUtil.GetStringValue(src_data, "dlr_idstr", must_exists);
-		this.m_dlr_idstr2 = (string)AppDataUtil.GetStringValue(src_data, "dlr_idstr2", AppDataConst.eMustExists.False);
+		this.m_name = AppDataUtil.GetStringValue(src_data, "name", AppDataConst.eMustExists.False);
+		this.m_description = AppDataUtil.GetStringValue(src_data, "description", AppDataConst.eMustExists.False);
+		this.m_dlr_idstr = AppDataUtil.GetStringValue(src_data, "dlr_idstr", must_exists);
+		this.m_dlr_idstr2 = AppDataUtil.GetStringValue(src_data, "dlr_idstr2", AppDataConst.eMustExists.False);
 	}
 
 	

@@ -1878,7 +1878,7 @@ public class AppAssetBundleManager : aeAssetBundleManager
 			return 1;
 		}
 
-		return !m_asset_data_list.ContainsKey(dlr) ? 1 : (int)m_asset_data_list[dlr].version;
+		return !m_asset_data_list.ContainsKey(dlr) ? 1 : m_asset_data_list[dlr].version;
 	}
 
 	/// <summary>
@@ -1900,7 +1900,7 @@ public class AppAssetBundleManager : aeAssetBundleManager
 			SetAssetBundleVersionMasterData();
 		}
 
-		return !m_asset_data_list.ContainsKey(dlr) ? string.Empty : (string)m_asset_data_list[dlr].ref_name;
+		return !m_asset_data_list.ContainsKey(dlr) ? string.Empty : m_asset_data_list[dlr].ref_name;
 	}
 
 	/// [CH起動]アセットバージョンマスターを元にリストを作成する

@@ -226,7 +226,7 @@ public class AppGrowthMasterData : aeBase, AppIMasterData {
             iy[k] = GetCoef(mp);
             //--------------------------------
             // 2..6点の本来の傾きを実測値から求める
-            jy[k] = (double)((GetCoef(mp + 1) - GetCoef(mp)) / (XJ[mp + 1] - XJ[mp])
+            jy[k] = ((GetCoef(mp + 1) - GetCoef(mp)) / (XJ[mp + 1] - XJ[mp])
                         - (XJ[mp + 1] - XJ[mp])
                         * (2.0 * vec[k] + vec[k + 1]) / 6.0);
             //--------------------------------

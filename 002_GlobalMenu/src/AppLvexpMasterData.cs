@@ -317,7 +317,7 @@ public class AppLvexpMasterData : aeBase , AppIMasterData
 		// At zero or below, exp_ratio stays 0. Otherwise this is level_ratio to the power
 		// exp_coef, computed as e^(ln x * coef): 0.25 with coef 2 gives 0.0625.
 		if( level_ratio > 0.0 ) {
-			exp_ratio = (double)System.Math.Pow( (double)System.Math.E, (double)System.Math.Log( (double)level_ratio ) * (double)this.GetExpCoef() );
+			exp_ratio = System.Math.Pow( System.Math.E, System.Math.Log( level_ratio ) * (double)this.GetExpCoef() );
 		}
 		
 		// A level_max equal to level_init makes this zero, and the divisions below then give
@@ -341,9 +341,9 @@ public class AppLvexpMasterData : aeBase , AppIMasterData
 					float	cap_coef = cap_coef_list[ i ];
 					// Share of the interval still left, 1 at the break and 0 at the next one: at
 					// 0.6 between 0.5 and 1.0 it is 0.8.
-					double	level_cap_ratio = 1.0-((double)(level_ratio-lv_cap)/(double)(lv_next-lv_cap));
+					double	level_cap_ratio = 1.0-((level_ratio-lv_cap)/(lv_next-lv_cap));
 					// With coef 1.2 and 0.8 left, exp_ratio is multiplied by 1 + 0.96 = 1.96.
-					exp_ratio *= 1.0 + (double)(cap_coef * level_cap_ratio);
+					exp_ratio *= 1.0 + (cap_coef * level_cap_ratio);
 					break;
 				}
 				// The next scanned break ends its interval at this break's start.
@@ -381,10 +381,10 @@ public class AppLvexpMasterData : aeBase , AppIMasterData
 					// Break i (zero-based) applies only after more than i limit breaks, so break 0
 					// needs limit_break_num of at least 1.
 					if( limit_break_num > i ) {
-						double	level_cap_ratio = 1.0-((double)(level_ratio-lv_cap)/(double)(lv_next-lv_cap));
+						double	level_cap_ratio = 1.0-((level_ratio-lv_cap)/(lv_next-lv_cap));
 						// Unlike the exp curve, this replaces the ratio rather than multiplying
 						// it: coef 0.5 with 0.8 left gives 1.4.
-						effect_ratio = 1.0 + (double)(cap_coef * level_cap_ratio);
+						effect_ratio = 1.0 + (cap_coef * level_cap_ratio);
 					}
 					// The loop stops at the first matching interval even when that break is not
 					// yet unlocked, leaving 1.0.

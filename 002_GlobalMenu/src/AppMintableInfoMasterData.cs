@@ -147,8 +147,8 @@ public class AppMintableInfoMasterData : aeBase
 	public bool IsEnableTable(string table_name)
 	{
 		// These two tables are always enabled, even when m_info has no entry for them.
-		if ("scheme" == (string)table_name ||
-		    "mintable" == (string)table_name) {
+		if ("scheme" == table_name ||
+		    "mintable" == table_name) {
 			return true;
 		}
 

@@ -223,7 +223,7 @@ public class AppPieceUserData : AppUserDataBase
     public bool IsNewItem()
     {
         // With no master there is no id to check, so the piece is reported as not new.
-        AppPieceMasterData wimd = (AppPieceMasterData)GetMasterData();
+        AppPieceMasterData wimd = GetMasterData();
         if (wimd == null) {
             return false;
         }
@@ -238,7 +238,7 @@ public class AppPieceUserData : AppUserDataBase
     /// </summary>
     public void DropItemNew()
     {
-        AppPieceMasterData wimd = (AppPieceMasterData)GetMasterData();
+        AppPieceMasterData wimd = GetMasterData();
         if (wimd == null) {
             return;
         }

@@ -174,7 +174,7 @@ public class AppQuestStartRequest : AppHttpRequestBase
 		string drop_result_prop_name = "drop_result";
 		if(src_data_result.IsExistProperty(drop_result_prop_name) && src_data_result[drop_result_prop_name].IsArray())
 		{
-			foreach (aeJson.aeJsonData drop_node in (aeJson.aeJsonData)src_data_result["drop_result"])
+			foreach (aeJson.aeJsonData drop_node in src_data_result["drop_result"])
 			{
 				drop_info.Add(drop_node.ToString());
 			}
@@ -327,7 +327,7 @@ public class AppQuestStartRequest : AppHttpRequestBase
 		string pprob_prop_name = "piece_prob";
 		if(src_data_result.IsExistProperty(pprob_prop_name) && src_data_result[pprob_prop_name].IsArray())
 		{
-			foreach (aeJson.aeJsonData node in (aeJson.aeJsonData)src_data_result[pprob_prop_name])
+			foreach (aeJson.aeJsonData node in src_data_result[pprob_prop_name])
 			{
 				// float.Parse uses the invariant culture and throws on text it cannot parse; the
 				// probabilities keep the server's order.

@@ -119,11 +119,11 @@ public class AppUnitDishUserData : AppUserDataBase
             AppUnitDishUserData data = (AppUnitDishUserData)src;
             // Cached master references are not copied, so the copy looks up its own master data on
             // first use.
-            m_id = (long)data.GetId();
-            m_user_id = (long)data.GetUserId();
-            m_unit_id = (int)data.GetUnitId();
-            m_dish_id = (int)data.GetDishId();
-            m_have_made = (int)data.GetHaveMadeId();
+            m_id = data.GetId();
+            m_user_id = data.GetUserId();
+            m_unit_id = data.GetUnitId();
+            m_dish_id = data.GetDishId();
+            m_have_made = data.GetHaveMadeId();
         }
     }
 

@@ -1051,7 +1051,7 @@ public class AppUserData : AppUserDataBase {
 				if(skill_num < skill.Count) {
 					work_skill = skill[skill_num];
 				}
-				recommend_unit_section["skill_id" + (skill_num + 1)] = (aeJsonData)(int)work_skill;
+				recommend_unit_section["skill_id" + (skill_num + 1)] = (aeJsonData)work_skill;
 			}
 			deck_unit_section["unit_section"] = recommend_unit_section;
 

@@ -74,9 +74,9 @@ public class AppVersionUserData : AppUserDataBase
             type.IsSubclassOf(typeof(AppVersionUserData)) == true)
         {
             AppVersionUserData data = (AppVersionUserData)src;
-            m_id = (long)data.GetId();
-            m_user_id = (long)data.GetUserId();
-            m_app_version = (int)data.GetAppVersion();
+            m_id = data.GetId();
+            m_user_id = data.GetUserId();
+            m_app_version = data.GetAppVersion();
             // The master version object is copied into the existing instance, so this record never
             // shares it with the source.
             m_master_vers.CopyFrom(data.GetMasterVers());
