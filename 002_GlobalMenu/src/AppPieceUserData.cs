@@ -223,14 +223,14 @@ public class AppPieceUserData : AppUserDataBase
     public bool IsNewItem()
     {
         // With no master there is no id to check, so the piece is reported as not new.
-        AppPieceMasterData wimd = GetMasterData();
-        if (wimd == null) {
+        AppPieceMasterData piece_master = GetMasterData();
+        if (piece_master == null) {
             return false;
         }
 
         AppNewmarkDataContainer container = AppNewmarkDataContainer.GetInstance();
         
-        return container.IsNewPiece(wimd.GetId());
+        return container.IsNewPiece(piece_master.GetId());
     }
 
     /// <summary>
@@ -238,14 +238,14 @@ public class AppPieceUserData : AppUserDataBase
     /// </summary>
     public void DropItemNew()
     {
-        AppPieceMasterData wimd = GetMasterData();
-        if (wimd == null) {
+        AppPieceMasterData piece_master = GetMasterData();
+        if (piece_master == null) {
             return;
         }
 
         AppNewmarkDataContainer container = AppNewmarkDataContainer.GetInstance();
 
         // Uses the master's id, not m_piece_id, as the key for the new mark.
-        container.DropPieceNew(wimd.GetId());
+        container.DropPieceNew(piece_master.GetId());
     }
 }
