@@ -91,13 +91,13 @@ public class AppMenuReqMyPageFlow : AppMenuReqHttpSeqFlowBase
 			return false;
 		}
 
-		var mavb_list = m_basicBonusInfo.GetMasterBonusItems();
-		if (mavb_list == null)
+		var bonus_items = m_basicBonusInfo.GetMasterBonusItems();
+		if (bonus_items == null)
 		{
 			return false;
 		}
 
-		return mavb_list.Count > 0;
+		return bonus_items.Count > 0;
 	}
 	/* イベントログインボーナスがあるか */
 	public bool IsEventBonus()
@@ -112,13 +112,13 @@ public class AppMenuReqMyPageFlow : AppMenuReqHttpSeqFlowBase
 			return false;
 		}
 
-		var mavb_list = m_eventBonusInfo.GetMasterBonusItems();
-		if (mavb_list == null)
+		var bonus_items = m_eventBonusInfo.GetMasterBonusItems();
+		if (bonus_items == null)
 		{
 			return false;
 		}
 
-		return mavb_list.Count > 0;
+		return bonus_items.Count > 0;
 	}
 
 	/* 果し状未受け取りがあるかどうか */
