@@ -66,9 +66,7 @@ public class AppDataUtil : aeBase
 			return null;
 		}
 		
-		DataRow row_data = dt.Rows[0];
-		
-		return row_data;
+		return dt.Rows[0];
 	}
 	
 	
@@ -3731,9 +3729,7 @@ public class AppDataUtil : aeBase
 		
 		// Counts the matching rows without building any records. The filters are the same as in
 		// QueryAchieveMasterDataList.
-		int result_count = local_db_manager.CountData("achieve", select_query.ToString(), null, query_params);
-		
-		return result_count;
+		return local_db_manager.CountData("achieve", select_query.ToString(), null, query_params);
 	}
 
 

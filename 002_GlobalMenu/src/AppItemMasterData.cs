@@ -29,9 +29,7 @@ public class AppItemMasterData : AppAbstractItemMasterData , AppIMasterData
 	{
 		// An override key, when not null, replaces the default "Item_" plus id key, so two items
 		// with the same id can be cached apart.
-		string type = (m_ow_cache_identifier != null) ? m_ow_cache_identifier : (this.GetClassName() + "_" + this.GetId()); 
-
-		return type;	// キャッシュは左記の識別子を使用.
+		return (m_ow_cache_identifier != null) ? m_ow_cache_identifier : (this.GetClassName() + "_" + this.GetId());	// キャッシュは左記の識別子を使用.
 	}
 	
 }

@@ -406,8 +406,6 @@ public class AppLvexpMasterData : aeBase , AppIMasterData
 		// Only loaded breaks are counted; zero slots were dropped on load, so this can be below
 		// LIMIT_BREAK_NUM_MAX.
 		List<int> list = this.GetCapLevels();
-		int len = list.Count;
-		
-		return len;
+		return list.Count;
 	}
 }

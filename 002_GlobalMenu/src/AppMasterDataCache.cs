@@ -1179,8 +1179,7 @@ public class AppMasterDataCache
 		param_info.param = new List<object>();
 		param_info.param.Add(quest_ch_id);
 		AppMasterInfoBase data = this.GetMasterData(AppMasterDataCache.eType.QuestCh, param_info, AppMasterDataCache.m_quest_ch_master_cache);
-		AppQuestChMasterData appQuestChMasterData = (AppQuestChMasterData)AppMasterDataCache.m_quest_ch_master_cache.GetMasterData(data);
-		return appQuestChMasterData;
+		return (AppQuestChMasterData)AppMasterDataCache.m_quest_ch_master_cache.GetMasterData(data);
 	}
 
 	public bool SetQuestChMasterData(AppQuestChMasterData master)

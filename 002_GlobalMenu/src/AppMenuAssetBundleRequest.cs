@@ -946,8 +946,7 @@ public class AppMenuAssetBundleRequest : BehaviourAppBase
 			if ( m_reqHandleList[list][i].handle != handle ) {
 				continue;
 			}
-			var tmp = m_reqHandleList[list][i];
-			return	tmp;
+			return	m_reqHandleList[list][i];
 		}
 		// An unknown handle gives a default entry with a null name, which the caller treats as no
 		// match.

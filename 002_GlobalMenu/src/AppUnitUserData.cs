@@ -1359,9 +1359,7 @@ public class AppUnitUserData : AppUserDataBase {
 		// 51 and level 26, it is 25 / 50 = 0.5.
 		int lv_length = lvexp.GetLevelMax() - lvexp.GetLevelInit();
 		int lv_diff = m_level - lvexp.GetLevelInit();
-		double ratio = (double)lv_diff / (double)lv_length;
-		
-		return ratio;
+		return (double)lv_diff / (double)lv_length;
 	}
 	
 	/**

@@ -1750,8 +1750,7 @@ public class AppUserData : AppUserDataBase {
 		AppLvexpMasterData lvexp_master = GetLvexpMasterData();
 		int level_max = lvexp_master.GetLevelMax() - lvexp_master.GetLevelInit();
 		int level = m_level - lvexp_master.GetLevelInit();
-		double level_ratio = (double)level / (double) level_max;
-		return level_ratio;
+		return (double)level / (double) level_max;
 	}
 
 

@@ -87,8 +87,7 @@ public class aeHttpRequestBase : aeBase
 	/// </summary>
 	protected virtual string GetRequestData( string val )
 	{
-		var request_str			= val;
-		return request_str;
+		return val;
 	}
 	protected virtual IEnumerator Request()
 	{
