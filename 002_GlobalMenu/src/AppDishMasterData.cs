@@ -193,7 +193,7 @@ public class AppDishMasterData : aeBase, AppIMasterData {
 		m_dlr_idstr				= AppDataUtil.GetStringValue(src_data, "dlr_idstr", must_exists);
 		
 		{
-			AppDataUtil.GetIntValues(date_list, src_data, "food_id", 5, must_exists, AppDataConst.eRefkeyMode.Normal);
+			AppDataUtil.GetIntValues(date_list, src_data, "food_id", FOOD_NUM_MAX, must_exists, AppDataConst.eRefkeyMode.Normal);
 			m_food_ids.Clear();
 			foreach (int item in date_list){
 				// Zero and negative ids are empty slots and are dropped, so {3, 7, 0, 0, 0} is

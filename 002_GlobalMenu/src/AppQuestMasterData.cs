@@ -481,8 +481,7 @@ public class AppQuestMasterData : aeBase, AppIMasterData
 		m_firsttime_diam = AppDataUtil.GetIntValue( src_data, "firsttime_diam", must_exists );
 
 		List<int> oc_ids = new List<int>();
-		// The literal 5 equals OPEN_COND_QUEST_NUM_MAX. Change both together.
-		AppDataUtil.GetIntValues( oc_ids, src_data, "open_cond_quest_id", 5, must_exists, AppDataConst.eRefkeyMode.Normal );
+		AppDataUtil.GetIntValues( oc_ids, src_data, "open_cond_quest_id", OPEN_COND_QUEST_NUM_MAX, must_exists, AppDataConst.eRefkeyMode.Normal );
 		m_open_cond_quest_ids.Clear();
 		foreach ( int id in oc_ids )
 		{

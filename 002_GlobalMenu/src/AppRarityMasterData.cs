@@ -93,7 +93,7 @@ public class AppRarityMasterData : aeBase, AppIMasterData
 		// The array is padded with zeros up to three entries, so the JSON always holds at least
 		// COEF_NUM values. For example, coefficients [1.5] are written as [1.5, 0, 0]. Lists
 		// longer than three are written out in full.
-		while (num < 3)
+		while (num < COEF_NUM)
 		{
 			list.Add(0f);
 			num++;
@@ -109,7 +109,7 @@ public class AppRarityMasterData : aeBase, AppIMasterData
 		mName = AppDataUtil.GetStringValue(src_data, "name", must_exists);
 		// Values are read into a scratch list first, and mCoefs is replaced only after the read
 		// returns.
-		AppDataUtil.GetFloatValues(list, src_data, "coef", 3, must_exists, AppDataConst.eRefkeyMode.Normal);
+		AppDataUtil.GetFloatValues(list, src_data, "coef", COEF_NUM, must_exists, AppDataConst.eRefkeyMode.Normal);
 		mCoefs.Clear();
 		using (List<float>.Enumerator enumerator = list.GetEnumerator())
 		{
