@@ -148,7 +148,7 @@ public class AppQuestUserData : AppUserDataBase
             wkaryi.Add(wki);
             wkidx++;
         }
-        for (; wkidx < 3; wkidx++) {
+        for (; wkidx < AppQuestMasterData.ADDCOND_NUM_MAX; wkidx++) {
             wkaryi.Add(0);
         }
         AppDataUtil.SetIntValues(json, "addcond_comp_stat", wkaryi, AppDataConst.eRefkeyMode.Normal);
@@ -176,7 +176,7 @@ public class AppQuestUserData : AppUserDataBase
 
         // Reads up to 3 extra-condition values into a work list first, and then replaces the
         // contents of the member list.
-        AppDataUtil.GetIntValues(wkaryi, src_data, "addcond_comp_stat", 3, must_exists, AppDataConst.eRefkeyMode.Normal);
+        AppDataUtil.GetIntValues(wkaryi, src_data, "addcond_comp_stat", AppQuestMasterData.ADDCOND_NUM_MAX, must_exists, AppDataConst.eRefkeyMode.Normal);
         m_addcond_comp_stats.Clear();
         foreach (int wki in wkaryi) {
             m_addcond_comp_stats.Add(wki);
