@@ -224,7 +224,7 @@ public class AppMenuReqHttpSequencer
 		AppMenuReqHttpSequencer.m_list.Add(info);
 		// Caps the list: reaching 15 entries evicts the oldest, so at most 14 stay tracked and old
 		// handles silently stop resolving.
-		if (AppMenuReqHttpSequencer.m_list.GetCount() >= 15)
+		if (AppMenuReqHttpSequencer.m_list.GetCount() >= MAX_REQ)
 		{
 			// Entries are structs, so the cleared copy must be written back before removal to drop
 			// its references.
