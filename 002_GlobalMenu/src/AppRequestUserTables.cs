@@ -600,12 +600,12 @@ public class AppRequestUserTables
 		{
 			// Like diamonds, the collection book is replaced by a fresh object, which stays
 			// default when the table has no rows.
-			AppDishBookUserData	utud = new AppDishBookUserData();
+			AppDishBookUserData	dish_book = new AppDishBookUserData();
 			if( AppDataUtil.GetSafeCount( cur_data ) > 0 )
 			{
-				utud.UnserializeFrom( cur_data[0], AppDataConst.eMustExists.True );
+				dish_book.UnserializeFrom( cur_data[0], AppDataConst.eMustExists.True );
 			}
-			user_data.SetDishBookUserData( utud );
+			user_data.SetDishBookUserData( dish_book );
 		}
 
 		// ピース獲得アイテムデータ
