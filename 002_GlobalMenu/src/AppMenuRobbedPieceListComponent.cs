@@ -398,7 +398,7 @@ public class AppMenuRobbedPieceListComponent : AppMonoBehaviourBaseMenuExtend
 		List<AppRobbedPieceListRequest.ResultPieceBattle> robbedList = AppRobbedPieceListFlow.Instance().GetRobbedPieceList();
 		// Elapsed time is measured against the presumed server time, not the device clock, so the
 		// 'days ago' cutoff does not depend on the local clock setting.
-		DateTime presuserver = AppNetDataContainer.GetInstance().GetPresumedServerTime();
+		DateTime presumedServerTime = AppNetDataContainer.GetInstance().GetPresumedServerTime();
 
 		if( m_robbedPieceListItemInfoList == null )
 		{
@@ -416,7 +416,7 @@ public class AppMenuRobbedPieceListComponent : AppMonoBehaviourBaseMenuExtend
 			// built.
 			if( !DateTime.TryParse( setting.data.GetBattleDate(), out robtime ) ) goto FAILED;
 
-			setting.timeSpan = presuserver.Subtract( robtime );
+			setting.timeSpan = presumedServerTime.Subtract( robtime );
 			m_robbedPieceListItemInfoList.Add( setting );
 		}
 		//!< 経過時間の短い奪われた情報を最大保存数にする	
