@@ -240,16 +240,16 @@ public class AppMenuQuestSectionComponent : aeMonoBehaviourBase
 							// flag list counts as Complete.
 							if( q_progress[j].GetClearRank() != 0 )
 							{
-								bool iscompp = true;
+								bool is_complete = true;
 								for( int k = 0;k < q_progress[j].GetAddcondCompStats().Count;k++ )
 								{
 									if( q_progress[j].GetAddcondCompStats()[k] == 0 )
 									{
-										iscompp = false;
+										is_complete = false;
 										break;
 									}
 								}
-								info.progress = iscompp ? stQuestSectionUserInfo.eProgress.Complete : stQuestSectionUserInfo.eProgress.Clear;
+								info.progress = is_complete ? stQuestSectionUserInfo.eProgress.Complete : stQuestSectionUserInfo.eProgress.Clear;
 							}
 							else
 							{
