@@ -109,8 +109,8 @@ public class AppMenuRankNameItem : aeMonoBehaviourBaseExtend
         BoxCollider2D box_collider_2d = RANK_NAME_BG_OBJ.GetComponent<BoxCollider2D>();
         if (box_collider_2d != null) { return box_collider_2d.size; }
 
-        aeNGUISpriteExtend ntex = RANK_NAME_BG_OBJ.GetComponent<aeNGUISpriteExtend>();
-        if (ntex != null) { return new Vector2(ntex.width, ntex.height); }
+        aeNGUISpriteExtend sprite = RANK_NAME_BG_OBJ.GetComponent<aeNGUISpriteExtend>();
+        if (sprite != null) { return new Vector2(sprite.width, sprite.height); }
 
         return Vector2.zero;
     }
