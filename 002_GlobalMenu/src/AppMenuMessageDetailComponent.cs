@@ -484,7 +484,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 		// means nothing is attached.
 		bool before_flag		= ( ( this.m_setting_info.message_data.message.GetIsRead() != 1 ) && ( this.m_setting_info.message_data.message.GetAttachItemKind() != 0 ) )? true : false;
 		AppModuleItemHelper.eAutoSellState state = AppModuleItemHelper.eAutoSellState.None;
-		AppModuleItemHelper.IsAvailable( (int)this.m_setting_info.message_data.message.GetAttachItemKind(), this.m_setting_info.message_data.message.GetAttachItemId(), this.m_setting_info.message_data.message.GetAttachItemNum(), ref state );
+		AppModuleItemHelper.IsAvailable( this.m_setting_info.message_data.message.GetAttachItemKind(), this.m_setting_info.message_data.message.GetAttachItemId(), this.m_setting_info.message_data.message.GetAttachItemNum(), ref state );
 
 		// The leftover caution text appears only when auto-sell applies and the reward is still
 		// unclaimed.
@@ -522,7 +522,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 			aeGameObject.SetActive( this.ITEM_NAME.gameObject, true );
 			this.ITEM.atlas	= this.m_setting_info.message_data.atlas;
 
-			int kind	= (int)this.m_setting_info.message_data.message.GetAttachItemKind();
+			int kind	= this.m_setting_info.message_data.message.GetAttachItemKind();
 			if( kind == (int)AppDataConst.eItemKind.Diamond )
 			{
 				this.ITEM_NAME.text = string.Format
@@ -569,7 +569,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 			}
 			else if( kind == (int)AppDataConst.eItemKind.Unit )
 			{
-				AppUnitMasterData m_data	= AppDataUtil.QueryUnitMasterData( ( int )this.m_setting_info.message_data.message.GetAttachItemId() );
+				AppUnitMasterData m_data	= AppDataUtil.QueryUnitMasterData( this.m_setting_info.message_data.message.GetAttachItemId() );
 				
 				this.ITEM_NAME.text = m_data.GetName() + AppLocalize.GetInstance().GetMsg(206) + this.m_setting_info.message_data.message.GetAttachItemNum();
 				this.ITEM_NAME.SetDimensions();
@@ -580,7 +580,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 			}
 			else if( kind == (int)AppDataConst.eItemKind.Ability )
 			{
-				AppAbilityMasterData a_data	= AppDataUtil.QueryAbilityMasterData( (int)this.m_setting_info.message_data.message.GetAttachItemId() );
+				AppAbilityMasterData a_data	= AppDataUtil.QueryAbilityMasterData( this.m_setting_info.message_data.message.GetAttachItemId() );
 				
 				this.ITEM_NAME.text = a_data.GetName() + AppLocalize.GetInstance().GetMsg(206) + this.m_setting_info.message_data.message.GetAttachItemNum();
 				this.ITEM_NAME.SetDimensions();
@@ -591,7 +591,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 			}
 			else if( kind == (int)AppDataConst.eItemKind.CapItem )
 			{
-				AppItemMasterData i_data	= AppDataUtil.QueryItemMasterData( ( int )this.m_setting_info.message_data.message.GetAttachItemId() );
+				AppItemMasterData i_data	= AppDataUtil.QueryItemMasterData( this.m_setting_info.message_data.message.GetAttachItemId() );
 				
 				this.ITEM_NAME.text = i_data.GetName() + AppLocalize.GetInstance().GetMsg(206) + this.m_setting_info.message_data.message.GetAttachItemNum();
 				this.ITEM_NAME.SetDimensions();
@@ -602,7 +602,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 			}
 			else if( kind == (int)AppDataConst.eItemKind.Piece )
 			{
-				AppPieceMasterData p_data	= AppDataUtil.QueryPieceMasterData( (int)this.m_setting_info.message_data.message.GetAttachItemId() );
+				AppPieceMasterData p_data	= AppDataUtil.QueryPieceMasterData( this.m_setting_info.message_data.message.GetAttachItemId() );
 				
 				this.ITEM_NAME.text = p_data.GetName() + AppLocalize.GetInstance().GetMsg(206) + this.m_setting_info.message_data.message.GetAttachItemNum();
 				this.ITEM_NAME.SetDimensions();
@@ -612,7 +612,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 			}
 			else if( kind == (int)AppDataConst.eItemKind.Rankname )
 			{
-				AppRanknameMasterData r_data	= AppDataUtil.QueryRanknameMasterData( ( int )this.m_setting_info.message_data.message.GetAttachItemId() );
+				AppRanknameMasterData r_data	= AppDataUtil.QueryRanknameMasterData( this.m_setting_info.message_data.message.GetAttachItemId() );
 
 				// A rank name is shown as a line added to the detail text instead of an item icon.
 				this.DETAIL.text	+= "\n\n" + string.Format
@@ -787,7 +787,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 			AppModuleItemHelper.eAutoSellState state = AppModuleItemHelper.eAutoSellState.None;
 			// Checks whether the reward fits the player's limits; state reports whether an
 			// auto-sell applies or which limit would overflow.
-			bool add_enable = AppModuleItemHelper.IsAvailable( (int)this.m_setting_info.message_data.message.GetAttachItemKind(), this.m_setting_info.message_data.message.GetAttachItemId(), this.m_setting_info.message_data.message.GetAttachItemNum(), ref state );
+			bool add_enable = AppModuleItemHelper.IsAvailable( this.m_setting_info.message_data.message.GetAttachItemKind(), this.m_setting_info.message_data.message.GetAttachItemId(), this.m_setting_info.message_data.message.GetAttachItemNum(), ref state );
 			if( add_enable == true )
 			{
 				//	判定用ユーザーデータを退避.
@@ -813,7 +813,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						// 売却よますか.
 						this.m_before_user_data[0].is_auto_sell	= true;
 
-						AppUnitMasterData m_data	= AppDataUtil.QueryUnitMasterData( ( int )this.m_setting_info.message_data.message.GetAttachItemId() );
+						AppUnitMasterData m_data	= AppDataUtil.QueryUnitMasterData( this.m_setting_info.message_data.message.GetAttachItemId() );
 						AppMessageBox.ShowConfirm
 						(
 							AppLocalize.GetInstance().GetMsg(902),
@@ -830,7 +830,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						// Keeps a copy of the owned unit so the enhance animation can compare
 						// before and after. With no owned unit, nothing needs loading and the
 						// claim is sent at once.
-						AppUnitUserData u_data	= this.GetUserUnitData( ( int )this.m_setting_info.message_data.message.GetAttachItemId() );
+						AppUnitUserData u_data	= this.GetUserUnitData( this.m_setting_info.message_data.message.GetAttachItemId() );
 						if( u_data != null )
 						{
 							this.m_before_user_data[0].unit	= new AppUnitUserData();
@@ -860,7 +860,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						// 売却よますか.
 						this.m_before_user_data[0].is_auto_sell	= true;
 
-						AppAbilityMasterData a_data	= AppDataUtil.QueryAbilityMasterData( ( int )this.m_setting_info.message_data.message.GetAttachItemId() );
+						AppAbilityMasterData a_data	= AppDataUtil.QueryAbilityMasterData( this.m_setting_info.message_data.message.GetAttachItemId() );
 						AppMessageBox.ShowConfirm
 						(
 							AppLocalize.GetInstance().GetMsg(902),
@@ -877,7 +877,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						// A temporary ability built from master data with no added count, used
 						// only to load its icon atlas.
 						this.m_before_user_data[0].ability	= new AppAbilityUserData();
-						this.m_before_user_data[0].ability.SetAbilityId( (int)this.m_setting_info.message_data.message.GetAttachItemId() );
+						this.m_before_user_data[0].ability.SetAbilityId( this.m_setting_info.message_data.message.GetAttachItemId() );
 						this.m_before_user_data[0].ability.SetAddNum( 0 );
 						this.m_before_user_data[0].ability.ReflectFromMasterData();
 
@@ -893,7 +893,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 				//	ピース.
 				else if( this.m_setting_info.message_data.message.GetAttachItemKind() == (int)AppDataConst.eItemKind.Piece )
 				{
-					AppPieceMasterData p_data	= AppDataUtil.QueryPieceMasterData( ( int )this.m_setting_info.message_data.message.GetAttachItemId() );
+					AppPieceMasterData p_data	= AppDataUtil.QueryPieceMasterData( this.m_setting_info.message_data.message.GetAttachItemId() );
 					// A non-null list marks this slot as waiting in OnAtlasLoadEnd.
 					this.m_before_user_data[0].have_piece_count_list	= new int[6];
 
@@ -1001,7 +1001,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						count++;
 						this.m_before_user_data[i]		= new stBeforeUserData();
 						this.m_before_user_data[i].unit	= new AppUnitUserData();
-						this.m_before_user_data[i].unit.SetUnitId( ( int )this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
+						this.m_before_user_data[i].unit.SetUnitId( this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
 						// A level 1 copy stands in for the granted unit and is used only to load
 						// its icon atlas.
 						this.m_before_user_data[i].unit.SetLevel( 1 );
@@ -1021,7 +1021,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 
 						this.m_before_user_data[i]				= new stBeforeUserData();
 						this.m_before_user_data[i].ability		= new AppAbilityUserData();
-						this.m_before_user_data[i].ability.SetAbilityId( (int)this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
+						this.m_before_user_data[i].ability.SetAbilityId( this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
 						this.m_before_user_data[i].ability.SetAddNum( 0 );
 						this.m_before_user_data[i].ability.ReflectFromMasterData();
 
@@ -1038,7 +1038,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						count++;
 
 						this.m_before_user_data[i]				= new stBeforeUserData();
-						AppPieceMasterData p_data	= AppDataUtil.QueryPieceMasterData( ( int )this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
+						AppPieceMasterData p_data	= AppDataUtil.QueryPieceMasterData( this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
 						this.m_before_user_data[i].have_piece_count_list	= new int[6];
 						this.m_before_user_data[i].piece_rel_item_id	= p_data.GetRelItemId();
 						this.m_before_user_data[i].handle_id	= AppAssetBundleManager.RequestPiece<GameObject>
@@ -1673,7 +1673,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 					// is shown, with no animation.
 					if( this.m_before_user_data[0].is_auto_sell == true )
 					{
-						AppUnitMasterData m_data	= AppDataUtil.QueryUnitMasterData( ( int )this.m_setting_info.message_data.message.GetAttachItemId() );
+						AppUnitMasterData m_data	= AppDataUtil.QueryUnitMasterData( this.m_setting_info.message_data.message.GetAttachItemId() );
 						AppMessageBox.ShowShort
 						(
 							AppLocalize.GetInstance().GetMsg( 933 ),
@@ -1691,7 +1691,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 					}
 					else if( this.m_before_user_data[0].unit == null )
 					{
-						AppUnitMasterData m_data	= AppDataUtil.QueryUnitMasterData( ( int )this.m_setting_info.message_data.message.GetAttachItemId() );
+						AppUnitMasterData m_data	= AppDataUtil.QueryUnitMasterData( this.m_setting_info.message_data.message.GetAttachItemId() );
 						AppMessageBox.ShowShort
 						(
 							AppLocalize.GetInstance().GetMsg( 933 ),
@@ -1716,7 +1716,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						unit_info.base_before_data	= this.m_before_user_data[0].unit;
 						// The after state is the live user unit looked up again after the grant,
 						// compared with the copy taken before the request.
-						unit_info.base_after_data	= this.GetUserUnitData( ( int )this.m_setting_info.message_data.message.GetAttachItemId() );
+						unit_info.base_after_data	= this.GetUserUnitData( this.m_setting_info.message_data.message.GetAttachItemId() );
 
 						// One level 1 material unit is built for each granted copy. Example: an
 						// attach count of 3 builds 3 materials.
@@ -1724,7 +1724,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						for( int i=0; i<this.m_setting_info.message_data.message.GetAttachItemNum(); i++ )
 						{
 							AppUnitUserData u_data	= new AppUnitUserData();
-							u_data.SetUnitId( ( int )this.m_setting_info.message_data.message.GetAttachItemId() );
+							u_data.SetUnitId( this.m_setting_info.message_data.message.GetAttachItemId() );
 							u_data.SetLevel( 1 );
 							u_data.ReflectFromMasterData();
 
@@ -1743,7 +1743,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 				{
 					if( this.m_before_user_data[0].is_auto_sell == true )
 					{
-						AppAbilityMasterData m_data	= AppDataUtil.QueryAbilityMasterData( ( int )this.m_setting_info.message_data.message.GetAttachItemId() );
+						AppAbilityMasterData m_data	= AppDataUtil.QueryAbilityMasterData( this.m_setting_info.message_data.message.GetAttachItemId() );
 						AppMessageBox.ShowShort
 						(
 							AppLocalize.GetInstance().GetMsg( 933 ),
@@ -1769,8 +1769,8 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						aeList<AppModuleGimmickAutoEnhance.stItemInfo> list	= new aeList<AppModuleGimmickAutoEnhance.stItemInfo>();
 						AppModuleGimmickAutoEnhance.stItemInfo info	= new AppModuleGimmickAutoEnhance.stItemInfo();
 						info.item_atlas	= this.m_before_user_data[0].atlas;
-						info.item_id	= (int)this.m_setting_info.message_data.message.GetAttachItemId();
-						info.item_type	= (int)this.m_setting_info.message_data.message.GetAttachItemKind();
+						info.item_id	= this.m_setting_info.message_data.message.GetAttachItemId();
+						info.item_type	= this.m_setting_info.message_data.message.GetAttachItemKind();
 						list.Add( info );
 
 						// If the enhance animation cannot be prepared, a plain received popup is
@@ -1802,7 +1802,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 				//	称号.
 				else if( this.m_setting_info.message_data.message.GetAttachItemKind() == (int)AppDataConst.eItemKind.Rankname )
 				{
-					AppRanknameMasterData data	= AppDataUtil.QueryRanknameMasterData( ( int )this.m_setting_info.message_data.message.GetAttachItemId() );
+					AppRanknameMasterData data	= AppDataUtil.QueryRanknameMasterData( this.m_setting_info.message_data.message.GetAttachItemId() );
 					AppMessageBox.ShowShort
 					(
 						AppLocalize.GetInstance().GetMsg( 933 ),
@@ -1821,7 +1821,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 				//	アイテム.
 				else if( this.m_setting_info.message_data.message.GetAttachItemKind() == (int)AppDataConst.eItemKind.CapItem )
 				{
-					AppItemMasterData i_data	= AppDataUtil.QueryItemMasterData( ( int )this.m_setting_info.message_data.message.GetAttachItemId() );
+					AppItemMasterData i_data	= AppDataUtil.QueryItemMasterData( this.m_setting_info.message_data.message.GetAttachItemId() );
 					AppMessageBox.ShowShort
 					(
 						AppLocalize.GetInstance().GetMsg( 933 ),
@@ -1846,7 +1846,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 
 					//	既存ピースデータ.
 					aeList<AppPieceMasterData> get_pieces	= new aeList<AppPieceMasterData>();
-					get_pieces.Add( AppDataUtil.QueryPieceMasterData( (int)this.m_setting_info.message_data.message.GetAttachItemId() ) );
+					get_pieces.Add( AppDataUtil.QueryPieceMasterData( this.m_setting_info.message_data.message.GetAttachItemId() ) );
 
 					// The counts array is created fresh here; the piece branch in
 					// RequestReadMessage only sized it to start the atlas load.
@@ -1955,17 +1955,17 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == 6 )
 					{
 						//既存データがあるか.
-						if( item.ContainsKey( (int)this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() ) == true )
+						if( item.ContainsKey( this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() ) == true )
 						{
 							// Numeric kinds are summed across messages and kept as a decimal
 							// string so ShowLumpEndPopUp can parse them back. Example: two coin
 							// messages of 100 and 250 give "350".
-							item[(int)this.m_setting_info.lump_message_data[i].message.GetAttachItemKind()]	=
-							( int.Parse( item[(int)this.m_setting_info.lump_message_data[i].message.GetAttachItemKind()] ) + this.m_setting_info.lump_message_data[i].message.GetAttachItemNum() ).ToString();
+							item[this.m_setting_info.lump_message_data[i].message.GetAttachItemKind()]	=
+							( int.Parse( item[this.m_setting_info.lump_message_data[i].message.GetAttachItemKind()] ) + this.m_setting_info.lump_message_data[i].message.GetAttachItemNum() ).ToString();
 						}
 						else
 						{
-							item[(int)this.m_setting_info.lump_message_data[i].message.GetAttachItemKind()]	=
+							item[this.m_setting_info.lump_message_data[i].message.GetAttachItemKind()]	=
 							this.m_setting_info.lump_message_data[i].message.GetAttachItemNum().ToString();
 						}
 					}
@@ -1976,7 +1976,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						//既存データがあるか.
 						if( item.ContainsKey( (int)AppDataConst.eItemKind.CapItem ) == true )
 						{
-							AppItemMasterData idata	= AppDataUtil.QueryItemMasterData( ( int )this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
+							AppItemMasterData idata	= AppDataUtil.QueryItemMasterData( this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
 
 							item[(int)AppDataConst.eItemKind.CapItem]	= item[(int)AppDataConst.eItemKind.CapItem] + "\n" +
 							string.Format
@@ -1990,7 +1990,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						}
 						else
 						{
-							AppItemMasterData idata	= AppDataUtil.QueryItemMasterData( ( int )this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
+							AppItemMasterData idata	= AppDataUtil.QueryItemMasterData( this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
 
 							item[(int)AppDataConst.eItemKind.CapItem]	= string.Format
 							(
@@ -2007,7 +2007,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						//既存データがあるか.
 						if( item.ContainsKey( (int)AppDataConst.eItemKind.Rankname ) == true )
 						{
-							AppRanknameMasterData idata	= AppDataUtil.QueryRanknameMasterData( ( int )this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
+							AppRanknameMasterData idata	= AppDataUtil.QueryRanknameMasterData( this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
 
 							item[(int)AppDataConst.eItemKind.Rankname]	= item[(int)AppDataConst.eItemKind.Rankname] + "\n" +
 							string.Format
@@ -2020,7 +2020,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						}
 						else
 						{
-							AppRanknameMasterData idata	= AppDataUtil.QueryRanknameMasterData( ( int )this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
+							AppRanknameMasterData idata	= AppDataUtil.QueryRanknameMasterData( this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
 
 							item[(int)AppDataConst.eItemKind.Rankname]	= string.Format
 							(
@@ -2036,7 +2036,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						//既存データがあるか.
 						if( item.ContainsKey( (int)AppDataConst.eItemKind.Unit ) == true )
 						{
-							AppUnitMasterData idata	= AppDataUtil.QueryUnitMasterData( ( int )this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
+							AppUnitMasterData idata	= AppDataUtil.QueryUnitMasterData( this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
 
 							item[(int)AppDataConst.eItemKind.Unit]	= item[(int)AppDataConst.eItemKind.Unit] + "\n" +
 							string.Format
@@ -2050,7 +2050,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						}
 						else
 						{
-							AppUnitMasterData idata	= AppDataUtil.QueryUnitMasterData( ( int )this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
+							AppUnitMasterData idata	= AppDataUtil.QueryUnitMasterData( this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
 
 							item[(int)AppDataConst.eItemKind.Unit]	= string.Format
 							(
@@ -2064,8 +2064,8 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 
 						AppModuleGimmickAutoEnhance.stItemInfo info	= new AppModuleGimmickAutoEnhance.stItemInfo();
 						info.item_atlas	= this.m_before_user_data[i].atlas;
-						info.item_id	= (int)this.m_setting_info.lump_message_data[i].message.GetAttachItemId();
-						info.item_type	= (int)this.m_setting_info.lump_message_data[i].message.GetAttachItemKind();
+						info.item_id	= this.m_setting_info.lump_message_data[i].message.GetAttachItemId();
+						info.item_type	= this.m_setting_info.lump_message_data[i].message.GetAttachItemKind();
 						auto_list.Add( info );
 					}
 					else if( this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == (int)AppDataConst.eItemKind.Ability )
@@ -2073,7 +2073,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						//既存データがあるか.
 						if( item.ContainsKey( (int)AppDataConst.eItemKind.Ability ) == true )
 						{
-							AppAbilityMasterData idata	= AppDataUtil.QueryAbilityMasterData( ( int )this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
+							AppAbilityMasterData idata	= AppDataUtil.QueryAbilityMasterData( this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
 
 							item[(int)AppDataConst.eItemKind.Ability]	= item[(int)AppDataConst.eItemKind.Ability] + "\n" +
 							string.Format
@@ -2087,7 +2087,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						}
 						else
 						{
-							AppAbilityMasterData idata	= AppDataUtil.QueryAbilityMasterData( ( int )this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
+							AppAbilityMasterData idata	= AppDataUtil.QueryAbilityMasterData( this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
 
 							item[(int)AppDataConst.eItemKind.Ability]	= string.Format
 							(
@@ -2101,8 +2101,8 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 
 						AppModuleGimmickAutoEnhance.stItemInfo info	= new AppModuleGimmickAutoEnhance.stItemInfo();
 						info.item_atlas	= this.m_before_user_data[i].atlas;
-						info.item_id	= (int)this.m_setting_info.lump_message_data[i].message.GetAttachItemId();
-						info.item_type	= (int)this.m_setting_info.lump_message_data[i].message.GetAttachItemKind();
+						info.item_id	= this.m_setting_info.lump_message_data[i].message.GetAttachItemId();
+						info.item_type	= this.m_setting_info.lump_message_data[i].message.GetAttachItemKind();
 						auto_list.Add( info );
 					}
 					else if( this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == (int)AppDataConst.eItemKind.Piece )
@@ -2110,7 +2110,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						//既存データがあるか.
 						if( item.ContainsKey( (int)AppDataConst.eItemKind.Piece ) == true )
 						{
-							AppPieceMasterData idata	= AppDataUtil.QueryPieceMasterData( ( int )this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
+							AppPieceMasterData idata	= AppDataUtil.QueryPieceMasterData( this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
 
 							item[(int)AppDataConst.eItemKind.Piece]	= item[(int)AppDataConst.eItemKind.Piece] + "\n" +
 							string.Format
@@ -2124,7 +2124,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						}
 						else
 						{
-							AppPieceMasterData idata	= AppDataUtil.QueryPieceMasterData( ( int )this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
+							AppPieceMasterData idata	= AppDataUtil.QueryPieceMasterData( this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
 
 							item[(int)AppDataConst.eItemKind.Piece]	= string.Format
 							(
@@ -2139,7 +2139,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						// Pieces are grouped by their related item id, so several pieces of one
 						// series share a single animation and one snapshot of the counts held
 						// before the grant.
-						AppPieceMasterData data	= AppDataUtil.QueryPieceMasterData( (int)this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
+						AppPieceMasterData data	= AppDataUtil.QueryPieceMasterData( this.m_setting_info.lump_message_data[i].message.GetAttachItemId() );
 						if( data != null )
 						{
 							//	シリーズでまとめて演出.

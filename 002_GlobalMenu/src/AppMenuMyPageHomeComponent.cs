@@ -857,18 +857,18 @@ public class AppMenuMyPageHomeComponent : AppMonoBehaviourBaseMenuExtend
 		// 0b11 = 3).
 		if (m_login_bonus_popup_com.Equals(obj) != false)
 		{
-			m_bonus_assets_end_flag	|= (int)(0x01 << (int)eBonusID.Login);
+			m_bonus_assets_end_flag	|= (0x01 << (int)eBonusID.Login);
 		}
 		else if (m_event_bonus_popup_com.Equals(obj) != false)
 		{
-			m_bonus_assets_end_flag	|= (int)(0x01 << (int)eBonusID.Event);
+			m_bonus_assets_end_flag	|= (0x01 << (int)eBonusID.Event);
 		}
 
 		// Any bonus whose bit is still clear means a load is outstanding, so wait for its callback
 		// rather than showing a half-built page.
 		for (int i = 0; i < (int)eBonusID.MaxType; i++)
 		{
-			if ((m_bonus_assets_end_flag & (int)(0x01 << i)) == 0)
+			if ((m_bonus_assets_end_flag & (0x01 << i)) == 0)
 			{
 				return;
 			}

@@ -266,18 +266,18 @@ public class AppMenuPieceItem : aeMonoBehaviourBase
 
 			// Button ids are index times Max plus the button kind, so row 3 gets ids 6 and 7 and
 			// rows never overlap.
-			AppButtonEventManager.Instance().RegistButton( gp_pri, (int)index*(int)AppMenuPieceItem.eButtonID.Max + (int)AppMenuPieceItem.eButtonID.Icon, this.FACE_ICON_OBJ );
-			AppButtonEventManager.Instance().RegistButton( gp_pri, (int)index*(int)AppMenuPieceItem.eButtonID.Max + (int)AppMenuPieceItem.eButtonID.BG, this.BG );
+			AppButtonEventManager.Instance().RegistButton( gp_pri, index*(int)AppMenuPieceItem.eButtonID.Max + (int)AppMenuPieceItem.eButtonID.Icon, this.FACE_ICON_OBJ );
+			AppButtonEventManager.Instance().RegistButton( gp_pri, index*(int)AppMenuPieceItem.eButtonID.Max + (int)AppMenuPieceItem.eButtonID.BG, this.BG );
 			break;
 
 		case AppMenuPieceListComponent.eListTypeID.Pvp:
 			if( this.FACE_ICON_OBJ == null )
 				return;
 
-			AppButtonEventManager.Instance().RegistButton( gp_pri, (int)index*(int)AppMenuPieceItem.eButtonID.Max + (int)AppMenuPieceItem.eButtonID.Icon, this.FACE_ICON_OBJ );
+			AppButtonEventManager.Instance().RegistButton( gp_pri, index*(int)AppMenuPieceItem.eButtonID.Max + (int)AppMenuPieceItem.eButtonID.Icon, this.FACE_ICON_OBJ );
 			// For Pvp the row object itself is registered as the background button, matching
 			// GetBgObject.
-			AppButtonEventManager.Instance().RegistButton( gp_pri, (int)index*(int)AppMenuPieceItem.eButtonID.Max + (int)AppMenuPieceItem.eButtonID.BG, this.gameObject );
+			AppButtonEventManager.Instance().RegistButton( gp_pri, index*(int)AppMenuPieceItem.eButtonID.Max + (int)AppMenuPieceItem.eButtonID.BG, this.gameObject );
 			break;
 		}
 	}

@@ -19,7 +19,7 @@ public class AppMenuQuestChapterTabGroupComponent : AppModuleTabGroup
 		for( int i = 0;i < TAB_GROUP.Length;i++ )
 		{
 			AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.QuestSelChapterTab, 
-														   (int)i,
+														   i,
 														   TAB_GROUP[i].GetGameObject() );
 		}
 	}

@@ -68,7 +68,7 @@ public class AppMenuQuestSectionItemConditionViewComponent : aeMonoBehaviourBase
         AppDishgenreMasterData dish;
 
 
-        int cond_type = (int)(info.GetAddcondTypes()[index]);
+        int cond_type = info.GetAddcondTypes()[index];
 		switch( cond_type )
 		{
 			case (int)AppDataConst.eAddcondType.DishCompletion :

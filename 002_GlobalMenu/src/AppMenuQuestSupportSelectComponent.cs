@@ -240,14 +240,14 @@ public class AppMenuQuestSupportSelectComponent : aeMonoBehaviourBase {
             // with the same unit id each take a different old entry.
             for(int i=0; i < m_list.GetCount(); i++) {
                 for(int j=0; j < old_info_list.GetCount(); j++) {
-                    stSupportInfo oldInfo = (stSupportInfo)old_info_list[j];
+                    stSupportInfo oldInfo = old_info_list[j];
                     if(oldInfo.unit_data.GetUnitId()
                      != m_list[i].unit_data.GetUnitId()) {
                         continue;
                     }
 
-                    stSupportInfo newInfo = (stSupportInfo)m_list[i];
-                    stSupportInfo oldInfoJ = (stSupportInfo)old_info_list[j];
+                    stSupportInfo newInfo = m_list[i];
+                    stSupportInfo oldInfoJ = old_info_list[j];
                     {
                         newInfo.handle = oldInfoJ.handle;
                         newInfo.atlas = old_info_list[j].atlas;

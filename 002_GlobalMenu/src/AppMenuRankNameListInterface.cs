@@ -33,7 +33,7 @@ public class AppMenuRankNameListInterface : aeTableViewDataInterface
         if (item_obj == null) { return null; }
         if (!InitItem(index, item_obj)) { UnityEngine.Object.Destroy(item_obj); return null; }
         // Button ID is btnPri + index, so with btnPri 1 the row at index 3 gets ID 4.
-        AppButtonEventManager.Instance().RegistButton((int)m_setting_info.btnGpPri, (int)m_setting_info.btnPri + index, item_obj);
+        AppButtonEventManager.Instance().RegistButton(m_setting_info.btnGpPri, m_setting_info.btnPri + index, item_obj);
 
         return item_obj;
     }
@@ -88,7 +88,7 @@ public class AppMenuRankNameListInterface : aeTableViewDataInterface
     {
         InitItem(index, obj);
         // Rows reused from the cache are registered again because their index may have changed.
-        AppButtonEventManager.Instance().RegistButton((int)m_setting_info.btnGpPri, (int)m_setting_info.btnPri + index, obj);
+        AppButtonEventManager.Instance().RegistButton(m_setting_info.btnGpPri, m_setting_info.btnPri + index, obj);
     }
 
     //-----------------------------------------------
@@ -96,7 +96,7 @@ public class AppMenuRankNameListInterface : aeTableViewDataInterface
     //-----------------------------------------------
     public void OnDeleteTableItemObject(int index, GameObject obj, aeUITableViewComponent table_view)
     {
-        AppButtonEventManager.Instance().DeleteButton((int)m_setting_info.btnGpPri, obj);
+        AppButtonEventManager.Instance().DeleteButton(m_setting_info.btnGpPri, obj);
     }
 
     //-----------------------------------------------

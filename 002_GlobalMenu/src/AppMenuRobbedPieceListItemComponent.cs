@@ -250,7 +250,7 @@ public class AppMenuRobbedPieceListItemComponent : aeMonoBehaviourBaseExtend
                     loss -= (span.Hours * 60 * 60 * 1000);
                     loss -= (span.Minutes * 60 * 1000);
                     loss -= (span.Seconds * 1000);
-                    loss -= (int)span.Milliseconds;
+                    loss -= span.Milliseconds;
                     roundSpan = new TimeSpan(0, 0, 0, 0, loss);
                 }
             }
@@ -266,7 +266,7 @@ public class AppMenuRobbedPieceListItemComponent : aeMonoBehaviourBaseExtend
                     loss *= 60;
                     loss -= (span.Minutes * 60 * 1000);
                     loss -= (span.Seconds * 1000);
-                    loss -= (int)span.Milliseconds;
+                    loss -= span.Milliseconds;
                     roundSpan = new TimeSpan(0, 0, 0, 0, loss);
                 }
             }
@@ -280,7 +280,7 @@ public class AppMenuRobbedPieceListItemComponent : aeMonoBehaviourBaseExtend
                 {
                     // 5 min 20 s: 60,000 - 20,000 = 40,000 ms are added, giving 6 min.
                     loss -= (span.Seconds * 1000);
-                    loss -= (int)span.Milliseconds;
+                    loss -= span.Milliseconds;
                     roundSpan = new TimeSpan(0, 0, 0, 0, loss);
                 }
             }

@@ -64,7 +64,7 @@ public class AppMenuScene : aeSceneBase
 		AppApplicationManager.LoadPvpUserDataInstance();
 
 		// どのシーンから来たかでシーンクラスを切り替える.
-		this.m_connectorId = (int)AppRoomManager.CONNECTOR_ID_TO_MY_PAGE;
+		this.m_connectorId = AppRoomManager.CONNECTOR_ID_TO_MY_PAGE;
 
 		// リクエストを見る.
 		AppRequestInfoFactory.stRequestInfo req = new AppRequestInfoFactory.stRequestInfo();
@@ -77,7 +77,7 @@ public class AppMenuScene : aeSceneBase
 				// クエスト.
 				case eConnectorType.Quest:
 					{
-						m_connectorId = (int)AppRoomManager.CONNECTOR_ID_TO_QUEST;
+						m_connectorId = AppRoomManager.CONNECTOR_ID_TO_QUEST;
 					}
 					break;
 
@@ -90,27 +90,27 @@ public class AppMenuScene : aeSceneBase
 						// QuestRestore passes its rno values on to the quest room as a new request
 						// under this scene's name.
 						AppRequestInfo.Instance().Add( REQUEST_NAME, "AppRoomQuest", 0, quest_info );
-						m_connectorId = (int)AppRoomManager.CONNECTOR_ID_TO_QUEST;
+						m_connectorId = AppRoomManager.CONNECTOR_ID_TO_QUEST;
 					}
 					break;
 
 				// チュートリアル.
 				case eConnectorType.Tutorial:
 					{
-						m_connectorId = (int)AppRoomManager.CONNECTOR_ID_TO_TUTORIAL;
+						m_connectorId = AppRoomManager.CONNECTOR_ID_TO_TUTORIAL;
 					}
 					break;
 				
 				// チュートリアル完了.
 				case eConnectorType.EndTutorial:
 					AppModuleTutorialHelper.SetEndStatusDone("tutorial.renewal_st.Ig");
-					m_connectorId = (int)AppRoomManager.CONNECTOR_ID_TO_TUTORIAL;
+					m_connectorId = AppRoomManager.CONNECTOR_ID_TO_TUTORIAL;
 				break;
 
 				// 対抗戦.
 				case eConnectorType.Pvp:
 					{
-						m_connectorId = (int)AppRoomManager.CONNECTOR_ID_TO_PVP_HOME;
+						m_connectorId = AppRoomManager.CONNECTOR_ID_TO_PVP_HOME;
 					}
 					break;
 
@@ -123,18 +123,18 @@ public class AppMenuScene : aeSceneBase
 						AppRoomPvpHome.sRestoreInfo pvp_info = new AppRoomPvpHome.sRestoreInfo();
 						pvp_info.id = (AppMenuPvpHomeComponent.eModeID)((AppMenuScene.sSettingInfo)req.detail.data).rno1;
 						AppRequestInfo.Instance().Add( REQUEST_NAME, "AppRoomPvpHome", 0, pvp_info );
-						m_connectorId = (int)AppRoomManager.CONNECTOR_ID_TO_PVP_HOME;
+						m_connectorId = AppRoomManager.CONNECTOR_ID_TO_PVP_HOME;
 					}
 					else
 					{
-						m_connectorId = (int)AppRoomManager.CONNECTOR_ID_TO_MY_PAGE;
+						m_connectorId = AppRoomManager.CONNECTOR_ID_TO_MY_PAGE;
 					}
 				break;
 
 				// ディスクフル.
 				case eConnectorType.DiskFull:
 					{
-						m_connectorId = (int)AppRoomManager.CONNECTOR_ID_TO_DISK_FULL;
+						m_connectorId = AppRoomManager.CONNECTOR_ID_TO_DISK_FULL;
 					}
 					break;
 			}

@@ -1727,7 +1727,7 @@ public class AppMenuSellRootComponent : AppMonoBehaviourBaseMenuExtend {
 				if( this.icon_type[i] != type ) {
 					continue;
 				}
-				if( (long)this.itemID[i] == id ) {
+				if( this.itemID[i] == id ) {
 					return i;
 				}
 			}

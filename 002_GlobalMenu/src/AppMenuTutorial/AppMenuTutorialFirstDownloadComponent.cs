@@ -667,7 +667,7 @@ namespace AppMenuTutorial
 								// Voice is requested only when the unit has a gacha voice file.
 								// Without one, the slot keeps no handle and its data stays unset.
 								AppUnitMasterData voice_data = AppBattleData.GetUnitMasterData(int.Parse(m_data_list[i].m_dlr_id_str));
-								string file_name = AppAssetBundleManager.GetVoiceFileName(AppAssetBundleManager.eVoiceType.Gasha, (AppUnitMasterData)voice_data);
+								string file_name = AppAssetBundleManager.GetVoiceFileName(AppAssetBundleManager.eVoiceType.Gasha, voice_data);
 								if (file_name != null && file_name != string.Empty)
 								{
 									m_asset_request_count++;
