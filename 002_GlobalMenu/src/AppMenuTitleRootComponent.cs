@@ -358,7 +358,7 @@ public class AppMenuTitleRootComponent : AppMonoBehaviourBaseMenuExtend
 		AppShopInBusinessFlow.Instance().Close();
 
 		// ボタンイベントグループの削除.
-		AppButtonEventManager.Instance().DeleteGroup(190);
+		AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.Title);
 	}
 
 	// ============================================================
@@ -603,30 +603,30 @@ FAILED:
 	/// </summary>
 	private void InitButtonEvent()
 	{
-		if(!AppButtonEventManager.Instance().IsRegistGroupPri(190)) {
+		if(!AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.Title)) {
 			// Group 190 is shared with the banner (btnGpPri) and is deleted in Release. The 0.6f
 			// interval is passed through to CreateGroup.
-			AppButtonEventManager.Instance().CreateGroup(190, new AppButtonEvent.OnSelect(this.OnSellButton), null, 0.6f);
+			AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.Title, new AppButtonEvent.OnSelect(this.OnSellButton), null, 0.6f);
 		}
 
-		if(this.m_startBtnObj != null && !AppButtonEventManager.Instance().IsRegistButton(190, this.m_startBtnObj)) {
-			AppButtonEventManager.Instance().RegistButton(190, (int)eButtonID.Start, this.m_startBtnObj);
+		if(this.m_startBtnObj != null && !AppButtonEventManager.Instance().IsRegistButton((int)AppBtnEventGpPri.ePri.Title, this.m_startBtnObj)) {
+			AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.Title, (int)eButtonID.Start, this.m_startBtnObj);
 		}
 
-		if(this.m_inquiryBtnObj != null && !AppButtonEventManager.Instance().IsRegistButton(190, this.m_inquiryBtnObj)) {
-			AppButtonEventManager.Instance().RegistButton(190, (int)eButtonID.Inquiry, this.m_inquiryBtnObj);
+		if(this.m_inquiryBtnObj != null && !AppButtonEventManager.Instance().IsRegistButton((int)AppBtnEventGpPri.ePri.Title, this.m_inquiryBtnObj)) {
+			AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.Title, (int)eButtonID.Inquiry, this.m_inquiryBtnObj);
 		}
 
-		if(this.m_cacheClearBtnObj != null && !AppButtonEventManager.Instance().IsRegistButton(190, this.m_cacheClearBtnObj)) {
-			AppButtonEventManager.Instance().RegistButton(190, (int)eButtonID.CacheClear, this.m_cacheClearBtnObj);
+		if(this.m_cacheClearBtnObj != null && !AppButtonEventManager.Instance().IsRegistButton((int)AppBtnEventGpPri.ePri.Title, this.m_cacheClearBtnObj)) {
+			AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.Title, (int)eButtonID.CacheClear, this.m_cacheClearBtnObj);
 		}
 
-		if(this.m_dataTakeoverBtnObj != null && !AppButtonEventManager.Instance().IsRegistButton(190, this.m_dataTakeoverBtnObj)) {
-			AppButtonEventManager.Instance().RegistButton(190, (int)eButtonID.DataTakeover, this.m_dataTakeoverBtnObj);
+		if(this.m_dataTakeoverBtnObj != null && !AppButtonEventManager.Instance().IsRegistButton((int)AppBtnEventGpPri.ePri.Title, this.m_dataTakeoverBtnObj)) {
+			AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.Title, (int)eButtonID.DataTakeover, this.m_dataTakeoverBtnObj);
 		}
 
-		if(this.m_lumpAssetsBtnObj != null && !AppButtonEventManager.Instance().IsRegistButton(190, this.m_lumpAssetsBtnObj)) {
-			AppButtonEventManager.Instance().RegistButton(190, (int)eButtonID.LumpAssets, this.m_lumpAssetsBtnObj);
+		if(this.m_lumpAssetsBtnObj != null && !AppButtonEventManager.Instance().IsRegistButton((int)AppBtnEventGpPri.ePri.Title, this.m_lumpAssetsBtnObj)) {
+			AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.Title, (int)eButtonID.LumpAssets, this.m_lumpAssetsBtnObj);
 		}
 	}
 
@@ -733,7 +733,7 @@ FAILED:
 		if(this.m_bannerItemObj != null) {
 			AppMenuTitleBannerComponent.sSettingInfo bann = new AppMenuTitleBannerComponent.sSettingInfo();
 			bann.bannerObj = this.m_bannerItemObj;
-			bann.btnGpPri = 190;
+			bann.btnGpPri = (int)AppBtnEventGpPri.ePri.Title;
 			bann.btnPri = (int)eButtonID.Banner;
 			bann.end_prg = OnEndNoLoginRequest;
 
