@@ -11,7 +11,7 @@ public class AppMenuMyPageBannerComponent : aeMonoBehaviourBaseExtend
 
     public const string REQUEST_NAME = "AppMenuMyPageBannerComponent";
 
-    private const int BUTTON_GROUP_MYPAGE_BANNER = 188;     //ボタングループ.
+    private const int BUTTON_GROUP_MYPAGE_BANNER = (int)AppBtnEventGpPri.ePri.MyPageBanner;     //ボタングループ.
 
     private enum eStatusID
     {

@@ -336,7 +336,7 @@ public class AppMenuMyPageComponent : AppMonoBehaviourBaseMenuExtend
 
 	private void DeleteButtonEventGroup()
 	{
-		AppButtonEventManager.Instance().DeleteGroup(187);
+		AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.MyPage);
 	}
 
 	private void SetRootComSettingInfoCallback(ref AppMenuMyPageRootComponent.sSettingInfo setting)

@@ -148,7 +148,7 @@ public class AppMenuMyPageHomeComponent : AppMonoBehaviourBaseMenuExtend
 		m_sub_menu_list = null;
 
 		AppRequestInfo.Instance().Delete(REQUEST_NAME);
-		AppButtonEventManager.Instance().DeleteGroup(187);
+		AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.MyPage);
 	}
 
 	// ============================================================================
@@ -326,7 +326,7 @@ public class AppMenuMyPageHomeComponent : AppMonoBehaviourBaseMenuExtend
 
 			AppMenuMyPageSubMenuItemComponent.sSettingInfo info = default(AppMenuMyPageSubMenuItemComponent.sSettingInfo);
 			info.id			= (AppMenuMyPageSubMenuItemComponent.eMenuID)i;
-			info.btnGpPri	= 187;
+			info.btnGpPri	= (int)AppBtnEventGpPri.ePri.MyPage;
 			// Sub-menu button priorities start at subMenuTop (50), e.g. ID 2 gets 52, kept apart
 			// from navi (20) and banner (100) ranges.
 			info.btnPri		= (int)eButtonID.subMenuTop + i;
@@ -379,7 +379,7 @@ public class AppMenuMyPageHomeComponent : AppMonoBehaviourBaseMenuExtend
 
 		LoginBonusWinComponent.sSettingInfo info = default(LoginBonusWinComponent.sSettingInfo);
 		info.bonusType		= LoginBonusWinComponent.eBonusType.Basic;
-		info.btnGpPri		= 187;
+		info.btnGpPri		= (int)AppBtnEventGpPri.ePri.MyPage;
 		info.closeBtnPri	= (int)eButtonID.loginBonusCloseBtn;
 		info.reqFlow		= m_req_mypage_flow;
 		info.onSelEnd		= OnEndLoginBonusPopup;
@@ -407,7 +407,7 @@ public class AppMenuMyPageHomeComponent : AppMonoBehaviourBaseMenuExtend
 
 		LoginBonusWinComponent.sSettingInfo info = default(LoginBonusWinComponent.sSettingInfo);
 		info.bonusType		= LoginBonusWinComponent.eBonusType.Event;
-		info.btnGpPri		= 187;
+		info.btnGpPri		= (int)AppBtnEventGpPri.ePri.MyPage;
 		info.closeBtnPri	= (int)eButtonID.eventBonusCloseBtn;
 		info.reqFlow		= m_req_mypage_flow;
 		info.onSelEnd		= OnEndLoginBonusPopup;
@@ -473,10 +473,10 @@ public class AppMenuMyPageHomeComponent : AppMonoBehaviourBaseMenuExtend
 	{
 		// Group 187 is shared by every button on this page; it is created once and deleted in
 		// Release.
-		if (AppButtonEventManager.Instance().IsRegistGroupPri(187) == false)
+		if (AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.MyPage) == false)
 		{
 			AppButtonEventManager.Instance().CreateGroup(
-				187,
+				(int)AppBtnEventGpPri.ePri.MyPage,
 				OnSelectButton,
 				null,
 				0.6f);
@@ -492,7 +492,7 @@ public class AppMenuMyPageHomeComponent : AppMonoBehaviourBaseMenuExtend
 		AppMenuMyPageNaviComponent.sSettingInfo info = default(AppMenuMyPageNaviComponent.sSettingInfo);
 		SetCallback(ref info.callback);
 
-		info.gpPri			= 187;
+		info.gpPri			= (int)AppBtnEventGpPri.ePri.MyPage;
 		info.btnPri			= (int)eButtonID.naviMenuTop;
 		info.unitInfo.playerData	= AppApplicationManager.GetUserDataInstance();
 

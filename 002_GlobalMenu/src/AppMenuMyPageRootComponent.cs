@@ -249,7 +249,7 @@ public class AppMenuMyPageRootComponent : AppMonoBehaviourBaseMenuExtend
 
 		m_subMenuList	= null;
 
-		AppButtonEventManager.Instance().DeleteGroup(187);
+		AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.MyPage);
 	}
 
 	//リクエストの更新.
@@ -548,7 +548,7 @@ ERROR_END:;
 			info.id			= (AppMenuMyPageSubMenuItemComponent.eMenuID)i;
 			// All page buttons share group priority 187, which InitButtonEvent creates and Release
 			// deletes; each sub menu button's priority is 50 plus its id.
-			info.btnGpPri	= 187;
+			info.btnGpPri	= (int)AppBtnEventGpPri.ePri.MyPage;
 			info.btnPri		= (int)eButtonID.subMenuTop + i;
 
 			if(!com.Initialize(info))
@@ -617,7 +617,7 @@ ERROR_END:;
 		//通常ボーナスポップアップコンポーネントの初期化.
 		LoginBonusWinComponent.sSettingInfo info = new LoginBonusWinComponent.sSettingInfo();
 		info.bonusType		= LoginBonusWinComponent.eBonusType.Basic;
-		info.btnGpPri		= 187;
+		info.btnGpPri		= (int)AppBtnEventGpPri.ePri.MyPage;
 		info.closeBtnPri	= (int)AppMenuMyPageRootComponent.eButtonID.loginBonusCloseBtn;
 		info.reqFlow		= m_reqMyPageFlow;
 		info.onSelEnd		= OnEndLoginBonusPopup;
@@ -658,7 +658,7 @@ ERROR_END:;
 		//イベントログインボーナスポップアップコンポーネントの初期化.
 		LoginBonusWinComponent.sSettingInfo info = new LoginBonusWinComponent.sSettingInfo();
 		info.bonusType		= LoginBonusWinComponent.eBonusType.Event;
-		info.btnGpPri		= 187;
+		info.btnGpPri		= (int)AppBtnEventGpPri.ePri.MyPage;
 		info.closeBtnPri	= (int)AppMenuMyPageRootComponent.eButtonID.eventBonusCloseBtn;
 		info.reqFlow		= m_reqMyPageFlow;
 		info.onSelEnd		= OnEndLoginBonusPopup;
@@ -731,11 +731,11 @@ ERROR_END:;
 	//ボタンイベント初期化.
 	void InitButtonEvent()
 	{
-		if(!AppButtonEventManager.Instance().IsRegistGroupPri(187))
+		if(!AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.MyPage))
 		{
 			// The group is created only once; repeated InitFirst calls reuse it. The 0.6 argument
 			// is passed through as given.
-			AppButtonEventManager.Instance().CreateGroup(187, OnSelectButton, null, 0.6f);
+			AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.MyPage, OnSelectButton, null, 0.6f);
 		}
 	}
 
