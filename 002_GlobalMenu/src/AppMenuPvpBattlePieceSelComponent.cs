@@ -286,14 +286,14 @@ public class AppMenuPvpBattlePieceSelComponent : AppMonoBehaviourBaseMenuExtend
 		this.DeleteButtonEvent();
 		// Group 205 is also the priority used by InitPieceWindow and the list interface; all must
 		// agree or buttons stop routing here.
-		AppButtonEventManager.Instance().CreateGroup(205, new AppButtonEvent.OnSelect(this.OnSelButtonEvent), null, 0.6f);
+		AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.PvpBattlePieceSel, new AppButtonEvent.OnSelect(this.OnSelButtonEvent), null, 0.6f);
 	}
 
 	private void DeleteButtonEvent()
 	{
-		if (AppButtonEventManager.Instance().IsRegistGroupPri(205))
+		if (AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.PvpBattlePieceSel))
 		{
-			AppButtonEventManager.Instance().DeleteGroup(205);
+			AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.PvpBattlePieceSel);
 		}
 	}
 
@@ -308,7 +308,7 @@ public class AppMenuPvpBattlePieceSelComponent : AppMonoBehaviourBaseMenuExtend
 			this.m_interface = new AppMenuPvpBattlePieceListInterface();
 		}
 		AppMenuPvpBattlePieceListInterface.sSettingInfo listSetting = default(AppMenuPvpBattlePieceListInterface.sSettingInfo);
-		listSetting.btnGpPri = 205;
+		listSetting.btnGpPri = (int)AppBtnEventGpPri.ePri.PvpBattlePieceSel;
 		listSetting.btnPri = 0;
 		listSetting.panelPath = "Prefabs/Menu/PvpPieceList/PvpPieceListItem";
 		listSetting.pieceInfo.Set(this.m_pieceInfo);
@@ -346,7 +346,7 @@ public class AppMenuPvpBattlePieceSelComponent : AppMonoBehaviourBaseMenuExtend
 			sSettingInfo.isFilter = false;
 			this.m_pieceWinItemList[i].InitItem(sSettingInfo);
 			// Button id equals the slot index, 0 to 5.
-			AppButtonEventManager.Instance().RegistButton(205, 0 + i, this.m_pieceWinItemList[i].GetButtonObject());
+			AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.PvpBattlePieceSel, 0 + i, this.m_pieceWinItemList[i].GetButtonObject());
 		}
 		return true;
 	}

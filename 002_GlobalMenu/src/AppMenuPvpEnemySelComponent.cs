@@ -197,24 +197,24 @@ public class AppMenuPvpEnemySelComponent : AppMonoBehaviourBaseMenuExtend
 
 	private void InitButtonEvent()
 	{
-		if (AppButtonEventManager.Instance().IsRegistGroupPri(206))
+		if (AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.PvpEnemySel))
 		{
-			AppButtonEventManager.Instance().DeleteGroup(206);
+			AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.PvpEnemySel);
 		}
 		// Any existing group 206 is deleted first so the group can be re-created; 0.6f is the
 		// long-press threshold that opens unit details.
-		AppButtonEventManager.Instance().CreateGroup(206, new AppButtonEvent.OnSelect(this.OnSelButtonEvent), new AppButtonEvent.OnLongPress(this.OnSelLongButtonEvent), 0.6f);
+		AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.PvpEnemySel, new AppButtonEvent.OnSelect(this.OnSelButtonEvent), new AppButtonEvent.OnLongPress(this.OnSelLongButtonEvent), 0.6f);
 		if (this.m_updateBtnObj != null)
 		{
-			AppButtonEventManager.Instance().RegistButton(206, 0, this.m_updateBtnObj);
+			AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.PvpEnemySel, 0, this.m_updateBtnObj);
 		}
 	}
 
 	private void DeleteButtonEvent()
 	{
-		if (AppButtonEventManager.Instance().IsRegistGroupPri(206))
+		if (AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.PvpEnemySel))
 		{
-			AppButtonEventManager.Instance().DeleteGroup(206);
+			AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.PvpEnemySel);
 		}
 	}
 
@@ -291,7 +291,7 @@ public class AppMenuPvpEnemySelComponent : AppMonoBehaviourBaseMenuExtend
 			this.m_interface = new AppMenuPvpEnemyListInterface();
 		}
 		AppMenuPvpEnemyListInterface.sSettingInfo sSettingInfo = default(AppMenuPvpEnemyListInterface.sSettingInfo);
-		sSettingInfo.btnGpPri = 206;
+		sSettingInfo.btnGpPri = (int)AppBtnEventGpPri.ePri.PvpEnemySel;
 		sSettingInfo.btnPri = 100;
 		sSettingInfo.panelPath = "Prefabs/Menu/PvpEnemySel/Enemy";
 		sSettingInfo.list = this.m_enemyList;

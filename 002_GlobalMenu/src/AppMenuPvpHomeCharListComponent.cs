@@ -153,7 +153,7 @@ public class AppMenuPvpHomeCharListComponent : AppMonoBehaviourBaseMenuExtend
 		// 208 is the button group this component creates in InitializeButtonEvent. Both values
 		// must match so that taps on the icons reach OnSelButton.
 		sInfo.panelDepth		= 1;
-		sInfo.btnGpPri			= 208;
+		sInfo.btnGpPri			= (int)AppBtnEventGpPri.ePri.PvpCharacterList;
 		sInfo.btnPri			= 0;
 		sInfo.isNotParentDetach	= true;
 		
@@ -207,7 +207,7 @@ public class AppMenuPvpHomeCharListComponent : AppMonoBehaviourBaseMenuExtend
 	
 	private void InitializeButtonEvent()
 	{
-		int btnGpPri = 208;
+		int btnGpPri = (int)AppBtnEventGpPri.ePri.PvpCharacterList;
 		// Deletes any existing group at this priority first, so re-initializing never registers
 		// the same group twice.
 		if(AppButtonEventManager.Instance().IsRegistGroupPri(btnGpPri))
@@ -223,9 +223,9 @@ public class AppMenuPvpHomeCharListComponent : AppMonoBehaviourBaseMenuExtend
 
 	private void DeleteButtonEvent()
 	{
-		if( AppButtonEventManager.Instance().IsRegistGroupPri(208) )
+		if( AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.PvpCharacterList) )
 		{
-			AppButtonEventManager.Instance().DeleteGroup(208);
+			AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.PvpCharacterList);
 		}
 	}
 

@@ -328,12 +328,12 @@ public class AppMenuPvpPieceListComponent : AppMonoBehaviourBaseMenuExtend
 	private void InitButtonEvent()
 	{
 		// ソートボタンイベント.
-		if(AppButtonEventManager.Instance().IsRegistGroupPri(204) == true){
-			AppButtonEventManager.Instance().DeleteGroup(204);
+		if(AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.PvpPieceList) == true){
+			AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.PvpPieceList);
 		}
-		AppButtonEventManager.Instance().CreateGroup(204, new AppButtonEvent.OnSelect(OnSelButtonEvent));
+		AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.PvpPieceList, new AppButtonEvent.OnSelect(OnSelButtonEvent));
 
-		if(m_sortBtnObj != null)		AppButtonEventManager.Instance().RegistButton(204, (int)eButtonID.SortBtn, m_sortBtnObj);
+		if(m_sortBtnObj != null)		AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.PvpPieceList, (int)eButtonID.SortBtn, m_sortBtnObj);
 
 		// ストーリーボタンイベント.
 		if(AppButtonEventManager.Instance().IsRegistGroupPri(152) == true){
@@ -355,8 +355,8 @@ public class AppMenuPvpPieceListComponent : AppMonoBehaviourBaseMenuExtend
 	/// </summary>
 	private void DeleteButtonEvent()
 	{
-		if(AppButtonEventManager.Instance().IsRegistGroupPri(204) == true){
-			AppButtonEventManager.Instance().DeleteGroup(204);
+		if(AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.PvpPieceList) == true){
+			AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.PvpPieceList);
 		}
 
 		if(AppButtonEventManager.Instance().IsRegistGroupPri(152) == true){
