@@ -243,14 +243,14 @@ public class AppMenuQuestChapterComponent : aeMonoBehaviourBase
     {
         // Group id 112 must match DeleteGroup and SetEnableGroup below. The list items' button
         // events route through OnButtonEvent under this id.
-        AppButtonEventManager.Instance().CreateGroup(112, OnButtonEvent, null, 0.6f);
+        AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.QuestSelChapter, OnButtonEvent, null, 0.6f);
         TAB_GROUP.InitializeButtonEventGroup();
     }
 
     //! イベント破棄.
     public void DeleteButtonEvent()
     {
-        AppButtonEventManager.Instance().DeleteGroup(112);
+        AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.QuestSelChapter);
         TAB_GROUP.DeleteButtonEventGroup();
     }
 
@@ -330,7 +330,7 @@ public class AppMenuQuestChapterComponent : aeMonoBehaviourBase
     public void     SetActiveObect(bool active)
     {
         SetActive(active);
-        AppButtonEventManager.Instance().SetEnableGroup(112, active);
+        AppButtonEventManager.Instance().SetEnableGroup((int)AppBtnEventGpPri.ePri.QuestSelChapter, active);
         TAB_GROUP.SetButtonEnableGroup(active);
     }
     //! 各ボタン有効判定を解除する.

@@ -37,7 +37,7 @@ public class AppMenuQuestDepartureComponent : aeMonoBehaviourBase
 		WaitResponse,
 		View,
 	}
-	private const int BUTTON_EVENT_GROUP = 115;
+	private const int BUTTON_EVENT_GROUP = (int)AppBtnEventGpPri.ePri.QuestDeparture;
 	[SerializeField] private GameObject				DECK_PARENT;		// デッキのデータが入る。未ロード中の表示が動的でないためオブジェクトごと隠す
 	[SerializeField] private GameObject				BTN_DEPARTURE;		// 出撃ボタン
 	[SerializeField] private GameObject				BTN_CONDITION;		// 出撃条件ボタン

@@ -126,7 +126,7 @@ public class AppMenuQuestSectionItemInterface : aeBase,aeTableViewDataInterface 
 	public void OnDeleteTableItemObject( int index, GameObject obj, aeUITableViewComponent table_view )
 	{
         // Button group 113 must match the group used when the row was registered in InitItem.
-        AppButtonEventManager.Instance().DeleteButton(113, obj);
+        AppButtonEventManager.Instance().DeleteButton((int)AppBtnEventGpPri.ePri.QuestSelSection, obj);
 	}
 
 	/// <summary>
@@ -147,7 +147,7 @@ public class AppMenuQuestSectionItemInterface : aeBase,aeTableViewDataInterface 
 		// The index suffix keeps each row's object name unique, e.g. "SectionList3".
 		aeGameObject.SetName(obj, OBJECT_NAME + index);
 		// Each row's button priority is the base priority plus its index, so rows keep list order.
-		AppButtonEventManager.Instance().RegistButton(113, m_prio + index, obj);
+		AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.QuestSelSection, m_prio + index, obj);
 		return true;
 	}
 
