@@ -126,7 +126,7 @@ public class AppMenuTutorialUserPolicyComponent : AppMonoBehaviourBaseMenuBaseEx
         //------------------------------------------------
         // グループ登録
         //------------------------------------------------
-        int group_pri = 196;
+        int group_pri = (int)AppBtnEventGpPri.ePri.TutorialUserPolicy;
         // Group 196 is created only once; a second Initialize reuses it and only re-registers the
         // OK button.
         if ( !AppButtonEventManager.Instance( ).IsRegistGroupPri( group_pri ) ) {
@@ -155,7 +155,7 @@ public class AppMenuTutorialUserPolicyComponent : AppMonoBehaviourBaseMenuBaseEx
     /// Must use the same priority as InitButtonEvent, or the group would outlive this screen.
     /// </summary>
     private void DeleteButtonEvent() {
-        int group_pri = 196;
+        int group_pri = (int)AppBtnEventGpPri.ePri.TutorialUserPolicy;
         if( AppButtonEventManager.Instance().IsRegistGroupPri( group_pri ) ) {
             AppButtonEventManager.Instance().DeleteGroup( group_pri );
         }

@@ -630,17 +630,17 @@ namespace AppMenuTutorial
         private void InitButtonEvent()
         {
             // ボタンイベントグループの生成
-            if(AppButtonEventManager.Instance().IsRegistGroupPri(197) == false)
+            if(AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.TutorialGasha) == false)
             {
                 // Button group 197 is shared with DeleteButtonEvent. Creating it only once keeps a
                 // second Initialize from duplicating the group.
-                AppButtonEventManager.Instance().CreateGroup(197, OnSelButton, null, 0.6f);
+                AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.TutorialGasha, OnSelButton, null, 0.6f);
             }
 
             // プレイボタンの登録
             if(GASHA_PLAY_BUTTON != null)
             {
-                AppButtonEventManager.Instance().RegistButton(197, (int)eButtonID.Play, GASHA_PLAY_BUTTON);
+                AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.TutorialGasha, (int)eButtonID.Play, GASHA_PLAY_BUTTON);
             }
         }
 
@@ -653,9 +653,9 @@ namespace AppMenuTutorial
         private void DeleteButtonEvent()
         {
             // ボタンイベントが登録されていれば削除しておく
-            if(AppButtonEventManager.Instance().IsRegistGroupPri(197) == true)
+            if(AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.TutorialGasha) == true)
             {
-                AppButtonEventManager.Instance().DeleteGroup(197);
+                AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.TutorialGasha);
             }
         }
 

@@ -290,27 +290,27 @@ namespace AppMenuTutorial
         private void InitButtonEvent()
         {
             // ボタンイベントグループの生成
-            if (AppButtonEventManager.Instance().IsRegistGroupPri(193) == false)
+            if (AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.TutorialSelectLeader) == false)
             {
-                AppButtonEventManager.Instance().CreateGroup(193, OnSelButton, null, 0.6f);
+                AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.TutorialSelectLeader, OnSelButton, null, 0.6f);
             }
 
             // 力キャラボタンの登録
-            if (AppButtonEventManager.Instance().IsRegistButton(193, POWER_CHARA) == false)
+            if (AppButtonEventManager.Instance().IsRegistButton((int)AppBtnEventGpPri.ePri.TutorialSelectLeader, POWER_CHARA) == false)
             {
-                AppButtonEventManager.Instance().RegistButton(193, (int)eType.Power, POWER_CHARA);
+                AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.TutorialSelectLeader, (int)eType.Power, POWER_CHARA);
             }
 
             // 技キャラボタンの登録
-            if (AppButtonEventManager.Instance().IsRegistButton(193, TECHNIQUE_CHARA) == false)
+            if (AppButtonEventManager.Instance().IsRegistButton((int)AppBtnEventGpPri.ePri.TutorialSelectLeader, TECHNIQUE_CHARA) == false)
             {
-                AppButtonEventManager.Instance().RegistButton(193, (int)eType.Technique, TECHNIQUE_CHARA);
+                AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.TutorialSelectLeader, (int)eType.Technique, TECHNIQUE_CHARA);
             }
 
             // 心キャラボタンの登録
-            if (AppButtonEventManager.Instance().IsRegistButton(193, MENTAL_CHARA) == false)
+            if (AppButtonEventManager.Instance().IsRegistButton((int)AppBtnEventGpPri.ePri.TutorialSelectLeader, MENTAL_CHARA) == false)
             {
-                AppButtonEventManager.Instance().RegistButton(193, (int)eType.Mental, MENTAL_CHARA);
+                AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.TutorialSelectLeader, (int)eType.Mental, MENTAL_CHARA);
             }
         }
 
@@ -323,7 +323,7 @@ namespace AppMenuTutorial
         private void DeleteButtonEvent()
         {
             // The group is deleted without a registration check, unlike in the gasha screen.
-            AppButtonEventManager.Instance().DeleteGroup(193);
+            AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.TutorialSelectLeader);
         }
 
         //===================================================

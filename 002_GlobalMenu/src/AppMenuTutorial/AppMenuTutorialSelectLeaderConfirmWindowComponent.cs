@@ -114,20 +114,20 @@ namespace AppMenuTutorial
         {
             // Group 194 is shared by both buttons. Priority 0 is Yes and 1 is No, matching the
             // order of eButtonType.
-            AppButtonEventManager.Instance().CreateGroup(194, new AppButtonEvent.OnSelect(this.OnSelButton), null, 0.6f);
+            AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.TutorialSelectLeaderConfirm, new AppButtonEvent.OnSelect(this.OnSelButton), null, 0.6f);
             if (this.YES_BUTTON != null)
             {
-                AppButtonEventManager.Instance().RegistButton(194, 0, this.YES_BUTTON.gameObject);
+                AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.TutorialSelectLeaderConfirm, 0, this.YES_BUTTON.gameObject);
             }
             if (this.NO_BUTTON != null)
             {
-                AppButtonEventManager.Instance().RegistButton(194, 1, this.NO_BUTTON.gameObject);
+                AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.TutorialSelectLeaderConfirm, 1, this.NO_BUTTON.gameObject);
             }
         }
 
         void DeleteButtonEvent()
         {
-            AppButtonEventManager.Instance().DeleteGroup(194);
+            AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.TutorialSelectLeaderConfirm);
         }
 
         public void Release()

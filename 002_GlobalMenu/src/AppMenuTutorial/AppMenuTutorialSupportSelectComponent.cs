@@ -170,17 +170,17 @@ namespace AppMenuTutorial
         public void InitializeButtonEvent()
         {
             // Checked first so a repeated Initialize does not create group 195 twice.
-            if (AppButtonEventManager.Instance().IsRegistGroupPri(195) == false)
+            if (AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.TutorialSelSupport) == false)
             {
-                AppButtonEventManager.Instance().CreateGroup(195, new AppButtonEvent.OnSelect(this.OnButtonEvent), null, 0.6f);
+                AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.TutorialSelSupport, new AppButtonEvent.OnSelect(this.OnButtonEvent), null, 0.6f);
             }
         }
 
         public void DeleteButtonEvent()
         {
-            if (AppButtonEventManager.Instance().IsRegistGroupPri(195))
+            if (AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.TutorialSelSupport))
             {
-                AppButtonEventManager.Instance().DeleteGroup(195);
+                AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.TutorialSelSupport);
             }
         }
 

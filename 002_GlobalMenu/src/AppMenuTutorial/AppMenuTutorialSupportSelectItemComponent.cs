@@ -187,7 +187,7 @@ namespace AppMenuTutorial
             AppMenuTutorialSupportSelectItemComponent item_component = aeGameObject.GetComponent<AppMenuTutorialSupportSelectItemComponent>(obj);
             // Rows are registered in group 195, the same group that
             // AppMenuTutorialSupportSelectComponent creates.
-            item_component.DeleteButton(195);
+            item_component.DeleteButton((int)AppBtnEventGpPri.ePri.TutorialSelSupport);
         }
 
         private bool InitItem(int index, UnityEngine.GameObject obj)
@@ -201,7 +201,7 @@ namespace AppMenuTutorial
             aeGameObject.SetName(obj, OBJECT_NAME + index);
             // Each row is given eButtonID.Max priority slots. For example, with prio 0, row 2 uses
             // slots 4 and 5 and registers its background at 5.
-            item_component.RegistButton(195, m_prio + index * (int)AppMenuTutorialSupportSelectItemComponent.eButtonID.Max);
+            item_component.RegistButton((int)AppBtnEventGpPri.ePri.TutorialSelSupport, m_prio + index * (int)AppMenuTutorialSupportSelectItemComponent.eButtonID.Max);
             return true;
         }
 
