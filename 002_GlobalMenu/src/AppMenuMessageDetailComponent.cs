@@ -371,16 +371,16 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 		// Group id 161 must match the one DeleteButtonEventGroup removes.
 		AppButtonEventManager.Instance().CreateGroup
 		(
-			161,
+			(int)AppBtnEventGpPri.ePri.MessageDetail,
 			this.OnBtnEvent, null, 0.6f
 		);
 
 		// The priorities come from eButtonPrio, so Receive has the highest priority and Close the
 		// lowest.
-		AppButtonEventManager.Instance().RegistButton( 161, (int)eButtonPrio.Achieve,		this.ACHIEVEMENT_BUTTON	);
-		AppButtonEventManager.Instance().RegistButton( 161, (int)eButtonPrio.Receive,		this.BTN_RECEIVE		);
-		AppButtonEventManager.Instance().RegistButton( 161, (int)eButtonPrio.Info,			this.BTN_INFO			);
-		AppButtonEventManager.Instance().RegistButton( 161, (int)eButtonPrio.Close,			this.BTN_CLOSE			);
+		AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.MessageDetail, (int)eButtonPrio.Achieve,		this.ACHIEVEMENT_BUTTON	);
+		AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.MessageDetail, (int)eButtonPrio.Receive,		this.BTN_RECEIVE		);
+		AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.MessageDetail, (int)eButtonPrio.Info,			this.BTN_INFO			);
+		AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.MessageDetail, (int)eButtonPrio.Close,			this.BTN_CLOSE			);
 	}
 
 	/**
@@ -388,7 +388,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 	 */
 	public void DeleteButtonEventGroup()
 	{
-		AppButtonEventManager.Instance().DeleteGroup( 161 );
+		AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.MessageDetail );
 	}
 
 	//-----------------------------------------------------//

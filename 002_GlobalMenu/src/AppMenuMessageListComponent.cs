@@ -58,8 +58,8 @@ public class AppMenuMessageListComponent : aeMonoBehaviourBase
 	}
 
 	// ボタングループ（AppBtnEventGpPri.ePri.MessageListTab / MessageList）.
-	private const int BUTTON_GROUP_TAB	= 159;
-	private const int BUTTON_GROUP_LIST	= 160;
+	private const int BUTTON_GROUP_TAB	= (int)AppBtnEventGpPri.ePri.MessageListTab;
+	private const int BUTTON_GROUP_LIST	= (int)AppBtnEventGpPri.ePri.MessageList;
 	// 一覧の行はまとめて受け取りボタンの後に登録する.
 	private const int LUMP_BUTTON_PRIO	= 0;
 	private const int ITEM_PRIO_OFFSET	= 1;

@@ -41,7 +41,7 @@ public class AppMenuMessageListInterface : aeBase, aeTableViewDataInterface
 		}
 
         // Priority is the offset from SetMessage plus the row index inside button group 160.
-        AppButtonEventManager.Instance().RegistButton(160, m_prio_offset + index, object_obj);
+        AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.MessageList, m_prio_offset + index, object_obj);
 
 		return object_obj;
 	}
@@ -82,12 +82,12 @@ public class AppMenuMessageListInterface : aeBase, aeTableViewDataInterface
 	{
 		this.InitItem(index, obj);
 
-        AppButtonEventManager.Instance().RegistButton(160, m_prio_offset + index, obj);
+        AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.MessageList, m_prio_offset + index, obj);
 	}
 
 	public void	OnDeleteTableItemObject(int index, GameObject obj, aeUITableViewComponent table_view)
 	{
-        AppButtonEventManager.Instance().DeleteButton(160, obj);
+        AppButtonEventManager.Instance().DeleteButton((int)AppBtnEventGpPri.ePri.MessageList, obj);
 	}
 
 	private bool	InitItem(int index, GameObject obj)

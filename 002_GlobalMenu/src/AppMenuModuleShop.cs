@@ -526,10 +526,10 @@ public class AppMenuModuleShop : AppMonoBehaviourBaseMenuExtend
 
 	private void DeleteButtonEventGroup()
 	{
-		AppButtonEventManager.Instance().DeleteGroup(120);
-		AppButtonEventManager.Instance().DeleteGroup(121);
-		AppButtonEventManager.Instance().DeleteGroup(122);
-		AppButtonEventManager.Instance().DeleteGroup(123);
+		AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.ShopBaseMost);
+		AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.ShopBase);
+		AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.BuyMenuMost);
+		AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.BuyMenu);
 	}
 
 	public void SetDefault()

@@ -41,7 +41,7 @@ public class AppMenuModuleShopBaseInterface : aeTableViewDataInterface
 			return null;
 		}
 		//ボタンイベント追加
-		AppButtonEventManager.Instance().RegistButton( 121, 3 + index, obj );
+		AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.ShopBase, 3 + index, obj );
 
 		return obj;
 	}
@@ -121,7 +121,7 @@ public class AppMenuModuleShopBaseInterface : aeTableViewDataInterface
 		InitItem( index, obj );
 
 		//ボタンイベント追加
-		AppButtonEventManager.Instance().RegistButton( 121, 3 + index, obj );
+		AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.ShopBase, 3 + index, obj );
 	}
 	
 	//------------------------------------------------------------------
@@ -135,7 +135,7 @@ public class AppMenuModuleShopBaseInterface : aeTableViewDataInterface
 		// このメソッドはオブジェクトが生成されなくなる時に呼ばれます。
 
 		//ボタンイベント取り消し
-		AppButtonEventManager.Instance().DeleteButton( 121, obj );
+		AppButtonEventManager.Instance().DeleteButton( (int)AppBtnEventGpPri.ePri.ShopBase, obj );
 	}
 
 	//------------------------------------------------------------------

@@ -35,7 +35,7 @@ public class AppMenuOptionComponent : AppMonoBehaviourBaseMenuBaseExtend
 		{
 			return;
 		}
-		int num = 170;
+		int num = (int)AppBtnEventGpPri.ePri.EtcOption;
 		if (AppButtonEventManager.Instance().IsRegistGroupPri(num))
 		{
 			AppButtonEventManager.Instance().DeleteGroup(num);
@@ -51,7 +51,7 @@ public class AppMenuOptionComponent : AppMonoBehaviourBaseMenuBaseExtend
 
 	private void DeleteButtonEvent()
 	{
-		int num = 170;
+		int num = (int)AppBtnEventGpPri.ePri.EtcOption;
 		if (AppButtonEventManager.Instance().IsRegistGroupPri(num))
 		{
 			AppButtonEventManager.Instance().DeleteGroup(num);

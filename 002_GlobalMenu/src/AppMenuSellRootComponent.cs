@@ -449,7 +449,7 @@ public class AppMenuSellRootComponent : AppMonoBehaviourBaseMenuExtend {
 	private bool InitFirstButtonEvent() {
 		// Group 137 holds the fixed buttons and has no long-press handler. Groups 129 and 128 hold
 		// the skill and character icons. DeleteButtonEventGroup must delete the same three ids.
-		int group_id = 137;
+		int group_id = (int)AppBtnEventGpPri.ePri.SellMenu;
 		
 		// Groups are created only if not already registered, so a second InitFirst does not
 		// duplicate them.
@@ -508,7 +508,7 @@ public class AppMenuSellRootComponent : AppMonoBehaviourBaseMenuExtend {
 	
 	//ボタングループの削除.
 	private void DeleteButtonEventGroup() {
-		int group_id = 137;
+		int group_id = (int)AppBtnEventGpPri.ePri.SellMenu;
 		AppButtonEventManager.Instance().DeleteGroup( group_id );
 		AppButtonEventManager.Instance().DeleteGroup( 129 ); 
 		AppButtonEventManager.Instance().DeleteGroup( 128 ); 

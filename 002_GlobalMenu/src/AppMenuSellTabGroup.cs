@@ -8,7 +8,7 @@ public class AppMenuSellTabGroup : AppModuleTabGroup
 {
     //-------------------------------------------
     // グローバル変数.
-    private const int BUTTON_EVENT_GPPRI = 138;
+    private const int BUTTON_EVENT_GPPRI = (int)AppBtnEventGpPri.ePri.SellMenuTab;
     //=====================================================================================================================
     // Public member method.
     //=====================================================================================================================
