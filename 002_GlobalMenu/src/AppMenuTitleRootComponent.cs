@@ -731,13 +731,13 @@ FAILED:
 		}
 
 		if(this.m_bannerItemObj != null) {
-			AppMenuTitleBannerComponent.sSettingInfo bann = new AppMenuTitleBannerComponent.sSettingInfo();
-			bann.bannerObj = this.m_bannerItemObj;
-			bann.btnGpPri = (int)AppBtnEventGpPri.ePri.Title;
-			bann.btnPri = (int)eButtonID.Banner;
-			bann.end_prg = OnEndNoLoginRequest;
+			AppMenuTitleBannerComponent.sSettingInfo bannerSetting = new AppMenuTitleBannerComponent.sSettingInfo();
+			bannerSetting.bannerObj = this.m_bannerItemObj;
+			bannerSetting.btnGpPri = (int)AppBtnEventGpPri.ePri.Title;
+			bannerSetting.btnPri = (int)eButtonID.Banner;
+			bannerSetting.end_prg = OnEndNoLoginRequest;
 
-			if(!this.m_bannerCom.Initialize(bann)) {
+			if(!this.m_bannerCom.Initialize(bannerSetting)) {
 				goto ErrorEnd;
 			}
 		}
