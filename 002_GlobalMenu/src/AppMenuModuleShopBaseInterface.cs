@@ -63,8 +63,7 @@ public class AppMenuModuleShopBaseInterface : aeTableViewDataInterface
 		aeUITableViewComponent	table_view	// コールバックを発生しているAeUITableView
 	)
 	{
-		Vector2 scale = new Vector2( 1.0f, 1.0f );
-		return scale;
+		return new Vector2( 1.0f, 1.0f );
 	}
 	
 	//------------------------------------------------------------------

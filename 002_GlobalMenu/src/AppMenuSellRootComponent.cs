@@ -584,12 +584,10 @@ public class AppMenuSellRootComponent : AppMonoBehaviourBaseMenuExtend {
 		// Tab 0 is characters and tab 1 is skills. Any other value builds no sort menu and returns
 		// false.
 		if( m_current_tab == 0 ) {
-			bool result = this.InitCharacterSortMenu();
-			return result;
+			return this.InitCharacterSortMenu();
 		}
 		else if( m_current_tab == 1 ) {
-			bool result=this.InitAbilitySortMenu();
-			return result;
+			return this.InitAbilitySortMenu();
 		}
 		return false;
 	}

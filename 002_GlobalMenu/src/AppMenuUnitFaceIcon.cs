@@ -1477,8 +1477,7 @@ public class AppMenuUnitFaceIcon : aeMonoBehaviourBaseExtend
 	//顔アイコンのコライダのサイズを算出
 	private Vector2 GetFaceIconSize()
 	{
-		Vector2 temp = GetColliderSize(m_iconObj);
-		return temp;
+		return GetColliderSize(m_iconObj);
 	}
 
 	//アイコンのコライダのサイズを算出

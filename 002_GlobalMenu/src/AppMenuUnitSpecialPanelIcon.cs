@@ -34,9 +34,7 @@ public class AppMenuUnitSpecialPanelIcon : aeMonoBehaviourBaseExtend {
 			return Vector2.zero;
 		}
 
-		Vector2 size = new Vector2( icon.width, icon.height );
-
-		return size;
+		return new Vector2( icon.width, icon.height );
 	}
 
 	/// <summary>

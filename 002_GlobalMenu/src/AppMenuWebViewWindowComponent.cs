@@ -424,7 +424,6 @@ public class AppMenuWebViewWindowComponent : aeMonoBehaviourBase
         targetTime = targetTime.ToUniversalTime();
  
         System.DateTime unixBaseTime = new System.DateTime(1970, 1, 1, 0, 0, 0, 0);
-        var unixTime = (long)(targetTime - unixBaseTime).TotalSeconds;
-        return unixTime;
+        return (long)(targetTime - unixBaseTime).TotalSeconds;
     }
 }
