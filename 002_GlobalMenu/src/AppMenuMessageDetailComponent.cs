@@ -1952,7 +1952,7 @@ public class AppMenuMessageDetailComponent : aeMonoBehaviourBase
 						this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == (int)AppDataConst.eItemKind.FriendPoint ||
 						this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == (int)AppDataConst.eItemKind.PoolExp ||
 						this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == (int)AppDataConst.eItemKind.Diamond ||
-						this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == 6 )
+						this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() == (int)AppDataConst.eItemKind.EventPoint )
 					{
 						//既存データがあるか.
 						if( item.ContainsKey( this.m_setting_info.lump_message_data[i].message.GetAttachItemKind() ) == true )
