@@ -1222,10 +1222,10 @@ public class AppMenuSellRootComponent : AppMonoBehaviourBaseMenuExtend {
 			bool do_func = false;
 			if( type == eAutoSellType.Normal ) {
 				// Normal takes only rarity value 101. Rare also takes rarity value 111.
-				do_func = (tmp[i].GetMasterData().GetRarity() == 101);
+				do_func = (tmp[i].GetMasterData().GetRarity() == (int)AppDataConst.eRarity.N);
 			}
 			else if( type == eAutoSellType.Rare ) {
-				do_func = (tmp[i].GetMasterData().GetRarity() == 101 || tmp[i].GetMasterData().GetRarity() == 111);
+				do_func = (tmp[i].GetMasterData().GetRarity() == (int)AppDataConst.eRarity.N || tmp[i].GetMasterData().GetRarity() == (int)AppDataConst.eRarity.R);
 			}
 			if( do_func ) {
 				if( m_unit_info.itemID.Contains( tmp[i].GetUserUnitId() ) ) {
@@ -1277,10 +1277,10 @@ public class AppMenuSellRootComponent : AppMonoBehaviourBaseMenuExtend {
 			if(m_unit_info.user_data.Count >= SELL_ICON_MAX){break;}
 			bool do_func = false;
 			if( type == eAutoSellType.Normal ) {
-				do_func = (tmp[i].GetMasterData().GetRarity() == 101);
+				do_func = (tmp[i].GetMasterData().GetRarity() == (int)AppDataConst.eRarity.N);
 			}
 			else if( type == eAutoSellType.Rare ) {
-				do_func = (tmp[i].GetMasterData().GetRarity() == 101 || tmp[i].GetMasterData().GetRarity() == 111);
+				do_func = (tmp[i].GetMasterData().GetRarity() == (int)AppDataConst.eRarity.N || tmp[i].GetMasterData().GetRarity() == (int)AppDataConst.eRarity.R);
 			}
 			if( do_func ) {
 				if( m_unit_info.itemID.Contains( tmp[i].GetUserAbilityId() ) ) {
