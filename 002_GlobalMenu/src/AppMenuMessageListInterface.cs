@@ -66,7 +66,7 @@ public class AppMenuMessageListInterface : aeBase, aeTableViewDataInterface
 
 	public int		GetTableItemCacheType(int index, aeUITableViewComponent table_view)
 	{
-		return 2;
+		return (int)Environment.eGameObjectCacheTag.UI;
 	}
 
 	public string	GetTableItemCacheName(int index, aeUITableViewComponent table_view)

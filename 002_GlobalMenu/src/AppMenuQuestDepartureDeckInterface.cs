@@ -73,7 +73,7 @@ public class AppMenuQuestDepartureDeckInterface : aeBase, aeTableViewDataInterfa
 	{
 		// Type and name used to cache rows for reuse. Reused rows are refilled through
 		// InitTableItemCacheObject instead of being loaded again.
-		return 2;
+		return (int)Environment.eGameObjectCacheTag.UI;
 	}
 
 	public string GetTableItemCacheName( int index, aeUITableViewComponent table_view )
