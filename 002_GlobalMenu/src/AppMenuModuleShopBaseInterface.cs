@@ -31,7 +31,7 @@ public class AppMenuModuleShopBaseInterface : aeTableViewDataInterface
 		aeUITableViewComponent	table_view	// コールバックを発生しているAeUITableView
 	)
 	{
-		GameObject obj = aeResource.Load <GameObject>( 8, "Prefabs/Menu/Shop/ShopBaseItem", true );
+		GameObject obj = aeResource.Load <GameObject>( (int)Environment.eResourceTag.UIList, "Prefabs/Menu/Shop/ShopBaseItem", true );
 		if ( obj == null ) {
 			return null;
 		}

@@ -227,12 +227,12 @@ public class AppMenuPieceListInterface : aeTableViewDataInterface
 		switch( this.m_setting_info.type)
 		{
 			case AppMenuPieceListComponent.eListTypeID.Pvp:
-				item = aeResource.Load<GameObject>(8,"Prefabs/Menu/PvpPieceList/PvpPieceItem", true);
+				item = aeResource.Load<GameObject>((int)Environment.eResourceTag.UIList,"Prefabs/Menu/PvpPieceList/PvpPieceItem", true);
 				break;
 
 			case AppMenuPieceListComponent.eListTypeID.Normal:
 			default:
-				item = aeResource.Load<GameObject>(8,"Prefabs/Menu/Piece/PieceItem", true);
+				item = aeResource.Load<GameObject>((int)Environment.eResourceTag.UIList,"Prefabs/Menu/Piece/PieceItem", true);
 				break;
 		}
 

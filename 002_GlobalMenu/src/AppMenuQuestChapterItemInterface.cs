@@ -143,7 +143,7 @@ public class AppMenuQuestChapterItemInterface : aeBase, aeTableViewDataInterface
 	private GameObject CreateItem( AppDataConst.eQuestType type )
 	{
 		// The quest type argument is not used, so every chapter row comes from the same prefab.
-		return aeResource.Load<GameObject>( 8,
+		return aeResource.Load<GameObject>( (int)Environment.eResourceTag.UIList,
 											"Prefabs/Menu/Quest/Item/Chapter",
 											true );
 	}

@@ -38,7 +38,7 @@ public class AppMenuQuestDepartureDeckInterface : aeBase, aeTableViewDataInterfa
 	public GameObject GetTableItemObject( int index, aeUITableViewComponent table_view )
 	{
 		GameObject cell = aeResource.Load<GameObject>(
-			8,
+			(int)Environment.eResourceTag.UIList,
 			"Prefabs/Menu/Quest/Item/DeckListItem",
 			true );
 		if( null == cell )

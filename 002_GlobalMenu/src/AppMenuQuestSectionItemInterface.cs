@@ -156,7 +156,7 @@ public class AppMenuQuestSectionItemInterface : aeBase,aeTableViewDataInterface 
 	/// </summary>
 	private GameObject CreateItem()
 	{
-		return aeResource.Load<GameObject>(8, "Prefabs/Menu/Quest/Item/Section", true);
+		return aeResource.Load<GameObject>((int)Environment.eResourceTag.UIList, "Prefabs/Menu/Quest/Item/Section", true);
 	}
 
 	/// <summary>

@@ -261,7 +261,7 @@ public class AppMenuUserPolicyComponent : AppMonoBehaviourBaseMenuBaseExtend
     /// <param name="path">Resources/Path/Resource</param>
     AppMonoBehaviourBaseMenuBaseExtend CreatePrefab(string path)
     {
-        GameObject instance = aeResource.Load<GameObject>(9, path, true);
+        GameObject instance = aeResource.Load<GameObject>((int)Environment.eResourceTag.UIMenu, path, true);
 
         AppMonoBehaviourBaseMenuBaseExtend com  = aeGameObject.GetComponent<AppMonoBehaviourBaseMenuBaseExtend>(instance);
         // Local position and scale are read before AddChild and set again after, so reparenting
