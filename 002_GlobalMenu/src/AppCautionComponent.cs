@@ -34,7 +34,7 @@ public class AppCautionComponent : aeMonoBehaviourBaseExtend
 
 	private const float	DISP_LOCK_TIME	= 2.0f;		//! 注意喚起表示のロック時間
 	private const float SERVER_WAIT_TIME = 1.0f;	//! サーバー更新確認開始までの待機時間
-	private const int	BUTTON_GROUP_PRI = 199;		//! ボタン押下グループの優先度
+	private const int	BUTTON_GROUP_PRI = (int)AppBtnEventGpPri.ePri.Caution;		//! ボタン押下グループの優先度
 
 	//ゲームオブジェクト
 	[SerializeField] private GameObject	m_cautionPanel = null;		//! 注意喚起用の画面全体を使うパネル

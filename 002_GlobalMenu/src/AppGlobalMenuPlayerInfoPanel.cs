@@ -140,13 +140,13 @@ public class AppGlobalMenuPlayerInfoPanel : aeMonoBehaviourBaseExtend
 	/// </summary>
 	private bool InitButtonEvent()
 	{
-		if (!AppButtonEventManager.Instance().IsRegistGroupPri(102))
+		if (!AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.GlobalMenuPlayerInfo))
 		{
-			AppButtonEventManager.Instance().CreateGroup(102, new AppButtonEvent.OnSelect(this.OnSelectButton), null, 0.6f);
+			AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.GlobalMenuPlayerInfo, new AppButtonEvent.OnSelect(this.OnSelectButton), null, 0.6f);
 		}
-		if (this.m_virtualMoneyHitObj != null && !AppButtonEventManager.Instance().IsRegistButton(102, this.m_virtualMoneyHitObj))
+		if (this.m_virtualMoneyHitObj != null && !AppButtonEventManager.Instance().IsRegistButton((int)AppBtnEventGpPri.ePri.GlobalMenuPlayerInfo, this.m_virtualMoneyHitObj))
 		{
-			AppButtonEventManager.Instance().RegistButton(102, 0, this.m_virtualMoneyHitObj);
+			AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.GlobalMenuPlayerInfo, 0, this.m_virtualMoneyHitObj);
 		}
 		return true;
 	}

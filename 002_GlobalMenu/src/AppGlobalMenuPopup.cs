@@ -151,7 +151,7 @@ public class AppGlobalMenuPopup : AppMonoBehaviourBaseMenuBaseExtend
 	/// </summary>
 	private void InitButtonEvent()
 	{
-		int num = 101;
+		int num = (int)AppBtnEventGpPri.ePri.GlobalMenuPopup;
 		if (AppButtonEventManager.Instance().IsRegistGroupPri(num))
 		{
 			AppButtonEventManager.Instance().DeleteGroup(num);
@@ -168,7 +168,7 @@ public class AppGlobalMenuPopup : AppMonoBehaviourBaseMenuBaseExtend
 
 	private void DeleteButtonEvent()
 	{
-		int num = 101;
+		int num = (int)AppBtnEventGpPri.ePri.GlobalMenuPopup;
 		if (AppButtonEventManager.Instance().IsRegistGroupPri(num))
 		{
 			AppButtonEventManager.Instance().DeleteGroup(num);
@@ -380,7 +380,7 @@ public class AppGlobalMenuPopup : AppMonoBehaviourBaseMenuBaseExtend
 								component3.SetButtonModeColor(AppButtonStyleComponent.eButtonMode.Normal, false);
 								component3.SetEnableButton(true);
 								// The back key is bound to Close only once the tutorial is over.
-								AppApplicationManager.RegistBackKeyCallbackButton(AppBackKey.eProcessPriId.GlobalMenuPopup, false, 101, this.BUTTON_OBJ[7]);
+								AppApplicationManager.RegistBackKeyCallbackButton(AppBackKey.eProcessPriId.GlobalMenuPopup, false, (int)AppBtnEventGpPri.ePri.GlobalMenuPopup, this.BUTTON_OBJ[7]);
 							}
 						}
 					}

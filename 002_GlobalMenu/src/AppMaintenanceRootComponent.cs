@@ -28,7 +28,7 @@ public class AppMaintenanceRootComponent : AppMonoBehaviourBaseMenuExtend
 	/// <summary>
 	/// This priority differs from the caution screen's 199, so the two tap groups stay separate.
 	/// </summary>
-	private const int BUTTON_GROUP_PRI = 198;	//! ボタン押下グループの優先度
+	private const int BUTTON_GROUP_PRI = (int)AppBtnEventGpPri.ePri.Maintenance;	//! ボタン押下グループの優先度
 
 	//! 初期化情報
 	public struct sSettingInfo

@@ -177,18 +177,18 @@ public class AppMessageBoxNomalComponent : AppModuleTextAdjustHelper
 			m_camera = camera;
 
 			m_buttons = new AppMessageBox.stButton[BUTTONS.Length];
-			AppButtonEventManager.Instance().CreateGroup(0,ButtonEvent,null,0.6f);
+			AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.MessageBox,ButtonEvent,null,0.6f);
 			for(int i=0; i<BUTTONS.Length; i++){
-				AppButtonEventManager.Instance ().RegistButton (0, i, BUTTONS [i]);
+				AppButtonEventManager.Instance ().RegistButton ((int)AppBtnEventGpPri.ePri.MessageBox, i, BUTTONS [i]);
 			}
 			// The business button is registered under id 100 so it doesn't collide with button
 			// indices 0..BUTTONS.Length-1.
-			AppButtonEventManager.Instance().RegistButton(0,100,BUSINESS_BUTTON);
-			AppButtonEventManager.Instance().SetEnableGroup(0,false);
+			AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.MessageBox,100,BUSINESS_BUTTON);
+			AppButtonEventManager.Instance().SetEnableGroup((int)AppBtnEventGpPri.ePri.MessageBox,false);
 		}
 		aeGameObject.SetActive(m_root_object, true);
 		SetActive(true);
-		AppButtonEventManager.Instance().SetEnableGroup(0, true);
+		AppButtonEventManager.Instance().SetEnableGroup((int)AppBtnEventGpPri.ePri.MessageBox, true);
 	}
 	private void ButtonEvent(GameObject obj)
 	{
@@ -260,7 +260,7 @@ public class AppMessageBoxNomalComponent : AppModuleTextAdjustHelper
 		if(AppMessageBox.IsShownIndicator() == false && AppMessageBox.IsShownTips() == false && AppMessageBox.IsShownPurposeTips() == false){
 			aeGameObject.SetActive(m_root_object, false);
 		}
-		AppButtonEventManager.Instance().SetEnableGroup(0, false);
+		AppButtonEventManager.Instance().SetEnableGroup((int)AppBtnEventGpPri.ePri.MessageBox, false);
 		//Backキーコールバックを解除.
 		AppApplicationManager.ReleaseBackKeyCallback( AppBackKey.eProcessPriId.MessageBox );
 
@@ -552,7 +552,7 @@ public class AppMessageBoxNomalComponent : AppModuleTextAdjustHelper
 					// The back key closes the box only once that tutorial step is finished.
 					if( AppModuleTutorialHelper.IsEnd_Tutorial("tutorial.renewal_st.afterIg") == true )
 					{
-						AppApplicationManager.RegistBackKeyCallbackButton( AppBackKey.eProcessPriId.MessageBox, false, 0, BUTTONS[i] );
+						AppApplicationManager.RegistBackKeyCallbackButton( AppBackKey.eProcessPriId.MessageBox, false, (int)AppBtnEventGpPri.ePri.MessageBox, BUTTONS[i] );
 					}
 					break;
 			}

@@ -117,22 +117,22 @@ public class AppMessageBoxVerticalButtonWindowComponent : aeMonoBehaviourBase	//
 			m_buttons = new AppMessageBox.stButton[ BUTTONS.Length ];
 
 			// ボタンイベントを登録
-			AppButtonEventManager.Instance().CreateGroup( 5, ButtonEvent, null, 0.6f );
+			AppButtonEventManager.Instance().CreateGroup( (int)AppBtnEventGpPri.ePri.MessageBoxVerticalButtonWindow, ButtonEvent, null, 0.6f );
 			// Each button is registered in group 5 with its array index as id, so ButtonEvent can
 			// map the tapped object back to the same index in m_buttons.
 			for( int i = 0; i < BUTTONS.Length; i++ ){
-				AppButtonEventManager.Instance().RegistButton( 5, i, BUTTONS[ i ] );
+				AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.MessageBoxVerticalButtonWindow, i, BUTTONS[ i ] );
 			}
 			// The group stays disabled until the end of this method so nothing is pressable while
 			// the first setup is still running.
-			AppButtonEventManager.Instance().SetEnableGroup( 5, false );
+			AppButtonEventManager.Instance().SetEnableGroup( (int)AppBtnEventGpPri.ePri.MessageBoxVerticalButtonWindow, false );
 
 		}
 		aeGameObject.SetActive( m_root_object, true );
 		SetActive( true );
 
 		// ボタンを押せるようにする
-		AppButtonEventManager.Instance().SetEnableGroup( 5, true );
+		AppButtonEventManager.Instance().SetEnableGroup( (int)AppBtnEventGpPri.ePri.MessageBoxVerticalButtonWindow, true );
 	}
 
 		// ボタンイベント
@@ -189,7 +189,7 @@ public class AppMessageBoxVerticalButtonWindowComponent : aeMonoBehaviourBase	//
 		}
 
 		// ボタンを押せないようにする
-		AppButtonEventManager.Instance().SetEnableGroup( 5, false );
+		AppButtonEventManager.Instance().SetEnableGroup( (int)AppBtnEventGpPri.ePri.MessageBoxVerticalButtonWindow, false );
 	}
 
 		// メッセージをセット
@@ -369,7 +369,7 @@ public class AppMessageBoxVerticalButtonWindowComponent : aeMonoBehaviourBase	//
 					// No and Close take the back key only after the given tutorial step is
 					// finished.
 					if( AppModuleTutorialHelper.IsEnd_Tutorial( "tutorial.renewal_st.afterIg" ) == true ){
-						AppApplicationManager.RegistBackKeyCallbackButton( AppBackKey.eProcessPriId.MessageBox, false, 5, BUTTONS[ i ] );
+						AppApplicationManager.RegistBackKeyCallbackButton( AppBackKey.eProcessPriId.MessageBox, false, (int)AppBtnEventGpPri.ePri.MessageBoxVerticalButtonWindow, BUTTONS[ i ] );
 					}
 					break;
 			}
@@ -380,7 +380,7 @@ public class AppMessageBoxVerticalButtonWindowComponent : aeMonoBehaviourBase	//
 		// 表示ボタンが１個の場合は、どのボタンでもバックキーで決定するように登録する
 		if( m_reserve_active_button_count.GetCount() == 1
 		 && buttons[ m_reserve_active_button_count[ 0 ] ].GetButtonType() != AppMessageBox.stButton.eType.None ){
-			AppApplicationManager.RegistBackKeyCallbackButton( AppBackKey.eProcessPriId.MessageBox, false, 5, BUTTONS[ m_reserve_active_button_count[ 0 ] ] );
+			AppApplicationManager.RegistBackKeyCallbackButton( AppBackKey.eProcessPriId.MessageBox, false, (int)AppBtnEventGpPri.ePri.MessageBoxVerticalButtonWindow, BUTTONS[ m_reserve_active_button_count[ 0 ] ] );
 		}
 	}
 

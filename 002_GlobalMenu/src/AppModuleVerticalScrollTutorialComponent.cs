@@ -90,7 +90,7 @@ public class AppModuleVerticalScrollTutorialComponent : aeMonoBehaviourBase
 
 			// The button group is created once with the close button registered. It starts
 			// disabled and is enabled on each CreateInstance.
-			AppButtonEventManager.Instance().CreateGroup(192,
+			AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.VerticalScrollTutorial,
 			                                             ButtonEvent,
 			                                             null,
 			                                             0.6f);
@@ -98,18 +98,18 @@ public class AppModuleVerticalScrollTutorialComponent : aeMonoBehaviourBase
 			if( CLOSE_BUTTON != null )
 			{
 				AppButtonEventManager.Instance().RegistButton(
-					192, 
+					(int)AppBtnEventGpPri.ePri.VerticalScrollTutorial, 
 					(int)eButtonID.Close, 
 					CLOSE_BUTTON);
 			}
 			
-			AppButtonEventManager.Instance().SetEnableGroup(192, false);
+			AppButtonEventManager.Instance().SetEnableGroup((int)AppBtnEventGpPri.ePri.VerticalScrollTutorial, false);
         }
 
         aeGameObject.SetActive(m_root_object, true);
         base.SetActive(true);
 
-		AppButtonEventManager.Instance().SetEnableGroup(192, true);
+		AppButtonEventManager.Instance().SetEnableGroup((int)AppBtnEventGpPri.ePri.VerticalScrollTutorial, true);
     }
 
 	//------------------------------------
@@ -137,7 +137,7 @@ public class AppModuleVerticalScrollTutorialComponent : aeMonoBehaviourBase
 		aeGameObject.SetActive(m_root_object, false);
 
         // The group is disabled again so a second close cannot fire.
-        AppButtonEventManager.Instance().SetEnableGroup(192, false);
+        AppButtonEventManager.Instance().SetEnableGroup((int)AppBtnEventGpPri.ePri.VerticalScrollTutorial, false);
 
         if (m_callback != null)
         {

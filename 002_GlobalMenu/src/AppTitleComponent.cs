@@ -169,14 +169,14 @@ public class AppTitleComponent : AppMonoBehaviourBaseMenuExtend
 				int[] except_id = new int[]{
 					(int)AppBtnEventGpPri.ePri.MessageBoxOverDiamond,
 					(int)AppBtnEventGpPri.ePri.MessageBox,
-					2,
-					3,
-					4,
-					5,
-					100,
-					101,
-					102,
-					103,
+					(int)AppBtnEventGpPri.ePri.MessageBoxOverGold,
+					(int)AppBtnEventGpPri.ePri.MessageBoxOverFriendPoint,
+					(int)AppBtnEventGpPri.ePri.MessageBoxOverExp,
+					(int)AppBtnEventGpPri.ePri.MessageBoxVerticalButtonWindow,
+					(int)AppBtnEventGpPri.ePri.GlobalMenu,
+					(int)AppBtnEventGpPri.ePri.GlobalMenuPopup,
+					(int)AppBtnEventGpPri.ePri.GlobalMenuPlayerInfo,
+					(int)AppBtnEventGpPri.ePri.GlobalMenuSubPopup,
 				};
 
 				// Clears every button event group except those listed in except_id, which stay

@@ -158,7 +158,7 @@ public class AppWindowAbilitySelectComponent : AppMonoBehaviourBaseMenuExtend
 
 		// Group priority 130 is used for the detail window's buttons and is fixed here rather than
 		// taken from the settings.
-		setting.gpPri				= 130;
+		setting.gpPri				= (int)AppBtnEventGpPri.ePri.AbilitySelect;
 		setting.standbyPrg			= m_setting_info.standbyPrg;				// スルー時コールバック
 		setting.initializedPrg		= m_setting_info.initializedPrg;			// 初期化終了時コールバック
 		setting.backEndPrg			= m_setting_info.backEndPrg;				// バック選択終了時コールバック

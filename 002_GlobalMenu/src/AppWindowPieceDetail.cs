@@ -114,10 +114,10 @@ public class AppWindowPieceDetail : aeMonoBehaviourBaseExtend
     {
         // Group id 155 is also used by DeleteButtonEvent and by the back-key registration, so all
         // three must keep the same value.
-        AppButtonEventManager.Instance().CreateGroup(155, OnSelButton, null, 0.6f);
+        AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.PieceWindow, OnSelButton, null, 0.6f);
         if (CLOSE_BUTTON != null)
         {
-            AppButtonEventManager.Instance().RegistButton(155, (int)eButtonType.Close, CLOSE_BUTTON.gameObject);
+            AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.PieceWindow, (int)eButtonType.Close, CLOSE_BUTTON.gameObject);
         }
     }
 
@@ -126,7 +126,7 @@ public class AppWindowPieceDetail : aeMonoBehaviourBaseExtend
     /// </summary>
     private void DeleteButtonEvent()
     {
-        AppButtonEventManager.Instance().DeleteGroup(155);
+        AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.PieceWindow);
     }
 
     /// <summary>
@@ -325,7 +325,7 @@ public class AppWindowPieceDetail : aeMonoBehaviourBaseExtend
 
         // The back key presses the close button in group 155, so it goes through the same checks
         // as a tap.
-        AppApplicationManager.RegistBackKeyCallbackButton( AppBackKey.eProcessPriId.Popup, false, 155, CLOSE_BUTTON.gameObject );
+        AppApplicationManager.RegistBackKeyCallbackButton( AppBackKey.eProcessPriId.Popup, false, (int)AppBtnEventGpPri.ePri.PieceWindow, CLOSE_BUTTON.gameObject );
 
         if( m_setting_info.pieceList != null )
         {

@@ -188,7 +188,7 @@ namespace GlobalMenu
 			m_backFilterInfo.typeInfo = new sFilterTypeInfo[(int)eBackFilterFlgID.Max];
 
 			// ボタンイベント管理グループ作成
-			AppButtonEventManager.Instance().CreateGroup(100, OnSelectButton, null, FILTER_ALPHA_VALUE);
+			AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.GlobalMenu, OnSelectButton, null, FILTER_ALPHA_VALUE);
 
 			//
 			// インプット作成
@@ -212,7 +212,7 @@ namespace GlobalMenu
 			m_isInitialized = false;
 
 			// ボタンイベント管理グループ破棄
-			AppButtonEventManager.Instance().DeleteGroup(100);
+			AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.GlobalMenu);
 			
 			// ファクトリー破棄
 			if(m_btnFactory != null)
@@ -443,7 +443,7 @@ namespace GlobalMenu
 		public override void OnDestroy()
 		{
 			// ボタンイベント管理グループ破棄
-			AppButtonEventManager.Instance().DeleteGroup(100);
+			AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.GlobalMenu);
 			
 			// インスタンス破棄
 			m_instance = null;
@@ -907,7 +907,7 @@ namespace GlobalMenu
 			return AppApplicationManager.RegistBackKeyCallbackButton(
 				AppBackKey.eProcessPriId.GlobalMenu, 
 				false, 
-				100, 
+				(int)AppBtnEventGpPri.ePri.GlobalMenu, 
 				backButton.obj);
 		}
 		

@@ -215,12 +215,12 @@ namespace GlobalMenu
         {
             // Group 103 is deleted and rebuilt so that initializing again does not register the
             // buttons twice.
-            if (AppButtonEventManager.Instance().IsRegistGroupPri((int)103) == true)
+            if (AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.GlobalMenuSubPopup) == true)
             {
-                AppButtonEventManager.Instance().DeleteGroup((int)103);
+                AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.GlobalMenuSubPopup);
             }
             
-            AppButtonEventManager.Instance().CreateGroup((int)103, OnSelectButton, null, 0.6f);
+            AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.GlobalMenuSubPopup, OnSelectButton, null, 0.6f);
             if (BUTTON_LIST == null)
             {
                 return;
@@ -231,11 +231,11 @@ namespace GlobalMenu
             // next index after the last one.
             for (; index < BUTTON_LIST.Length; index++)
             {
-                AppButtonEventManager.Instance().RegistButton((int)103, (int)index, BUTTON_LIST[index].gameObject);
+                AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.GlobalMenuSubPopup, (int)index, BUTTON_LIST[index].gameObject);
             }
             if (CLOSE_BUTTON != null)
             {
-                AppButtonEventManager.Instance().RegistButton((int)103, index, CLOSE_BUTTON.gameObject);
+                AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.GlobalMenuSubPopup, index, CLOSE_BUTTON.gameObject);
             }
         }
         
@@ -246,9 +246,9 @@ namespace GlobalMenu
                 return;
             }
             
-            if (AppButtonEventManager.Instance().IsRegistGroupPri((int)103) == true)
+            if (AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.GlobalMenuSubPopup) == true)
             {
-                AppButtonEventManager.Instance().DeleteGroup((int)103);
+                AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.GlobalMenuSubPopup);
             }
         }
 
@@ -543,7 +543,7 @@ namespace GlobalMenu
                             m_active_button_list[index].com.SetEnableButton(true);
                             // The close button becomes the back-key target for group 103 at the
                             // GlobalMenuPopup priority.
-                            AppApplicationManager.RegistBackKeyCallbackButton(AppBackKey.eProcessPriId.GlobalMenuPopup, false, 103, m_active_button_list[index].com.gameObject);
+                            AppApplicationManager.RegistBackKeyCallbackButton(AppBackKey.eProcessPriId.GlobalMenuPopup, false, (int)AppBtnEventGpPri.ePri.GlobalMenuSubPopup, m_active_button_list[index].com.gameObject);
                             break;
                         }
                 }
