@@ -141,16 +141,16 @@ public class AppRoomTitle : AppRoomBaseExtend
 		// Buttonのリセット
 		int[] ignore_button_id = 
 		{
-			0		,	// TOUCH_TITLE_START
-			1		,	// CTA_ON_PROGRESS
-			2		,	// SELECT_TITLE_START
-			3		,	// SELECT_TITLE_END
-			4		,	// MOVE_TOP
-			5		,	// CTA_SUPPORT
+			(int)AppBtnEventGpPri.ePri.MessageBox		,
+			(int)AppBtnEventGpPri.ePri.MessageBoxOverDiamond		,
+			(int)AppBtnEventGpPri.ePri.MessageBoxOverGold		,
+			(int)AppBtnEventGpPri.ePri.MessageBoxOverFriendPoint		,
+			(int)AppBtnEventGpPri.ePri.MessageBoxOverExp		,
+			(int)AppBtnEventGpPri.ePri.MessageBoxVerticalButtonWindow		,
 
-			100		,	// LINKS
-			101		,	// EXIT
-			102		,	// UPDATE_EXIT
+			(int)AppBtnEventGpPri.ePri.GlobalMenu		,
+			(int)AppBtnEventGpPri.ePri.GlobalMenuPopup		,
+			(int)AppBtnEventGpPri.ePri.GlobalMenuPlayerInfo		,
 		} ;
 		// Every button event is reset except the ids listed, which keep their state through the
 		// title screen.
