@@ -139,7 +139,7 @@ public class AppRoomTitle : AppRoomBaseExtend
 		m_titleObj.SetActive( true ) ;
 		
 		// Buttonのリセット
-		int[] ignore_button_id = 
+		int[] ignore_gp_pri = 
 		{
 			(int)AppBtnEventGpPri.ePri.MessageBox		,
 			(int)AppBtnEventGpPri.ePri.MessageBoxOverDiamond		,
@@ -154,7 +154,7 @@ public class AppRoomTitle : AppRoomBaseExtend
 		} ;
 		// Every button event is reset except the ids listed, which keep their state through the
 		// title screen.
-		AppButtonEventManager.Instance().Reset( null , ignore_button_id ) ;
+		AppButtonEventManager.Instance().Reset( null , ignore_gp_pri ) ;
 
 		// 戻るイベント無効化
 		AppApplicationManager.ResetBackKeyCallback() ;
