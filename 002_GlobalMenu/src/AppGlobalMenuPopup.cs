@@ -151,27 +151,27 @@ public class AppGlobalMenuPopup : AppMonoBehaviourBaseMenuBaseExtend
 	/// </summary>
 	private void InitButtonEvent()
 	{
-		int num = (int)AppBtnEventGpPri.ePri.GlobalMenuPopup;
-		if (AppButtonEventManager.Instance().IsRegistGroupPri(num))
+		int gpPri = (int)AppBtnEventGpPri.ePri.GlobalMenuPopup;
+		if (AppButtonEventManager.Instance().IsRegistGroupPri(gpPri))
 		{
-			AppButtonEventManager.Instance().DeleteGroup(num);
+			AppButtonEventManager.Instance().DeleteGroup(gpPri);
 		}
-		AppButtonEventManager.Instance().CreateGroup(num, new AppButtonEvent.OnSelect(this.OnSelButton), null, 0.6f);
+		AppButtonEventManager.Instance().CreateGroup(gpPri, new AppButtonEvent.OnSelect(this.OnSelButton), null, 0.6f);
 		for (int i = 0; i < this.BUTTON_OBJ.Length; i++)
 		{
 			if (!(this.BUTTON_OBJ[i] == null))
 			{
-				AppButtonEventManager.Instance().RegistButton(num, i, this.BUTTON_OBJ[i]);
+				AppButtonEventManager.Instance().RegistButton(gpPri, i, this.BUTTON_OBJ[i]);
 			}
 		}
 	}
 
 	private void DeleteButtonEvent()
 	{
-		int num = (int)AppBtnEventGpPri.ePri.GlobalMenuPopup;
-		if (AppButtonEventManager.Instance().IsRegistGroupPri(num))
+		int gpPri = (int)AppBtnEventGpPri.ePri.GlobalMenuPopup;
+		if (AppButtonEventManager.Instance().IsRegistGroupPri(gpPri))
 		{
-			AppButtonEventManager.Instance().DeleteGroup(num);
+			AppButtonEventManager.Instance().DeleteGroup(gpPri);
 		}
 	}
 
