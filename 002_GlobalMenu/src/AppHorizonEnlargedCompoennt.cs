@@ -21,17 +21,17 @@ public class AppHorizonEnlargedCompoennt : MonoBehaviour
                 //倍率が1以上なら計算
                 if (scr_rate.x > 1.0f)
                 {	//余り格納用
-                    float territory = scr_rate.x;
+                    float rate = scr_rate.x;
                     //余りの計算
                     float dec = 0;
                     // A fractional rate adds one extra unit, so the later int cast on the sprite
                     // width cannot fall short of the screen.
-                    if (aeMath.IsDecimal(territory) == true)
+                    if (aeMath.IsDecimal(rate) == true)
                     {
                         dec = 1;
                     }
                     float width = 0;
-                    width = (obj_spr.width * territory) + dec;
+                    width = (obj_spr.width * rate) + dec;
                     // The cast truncates; with rate 1.5 on a width of 101 the product is 151.5,
                     // plus 1 gives 152.5, stored as 152.
                     obj_spr.width = (int)(width);
@@ -50,16 +50,16 @@ public class AppHorizonEnlargedCompoennt : MonoBehaviour
                 //倍率が1以上なら計算
                 if (scr_rate.x > 1.0f)
                 {	//余り格納用
-                    float territory = scr_rate.x;
+                    float rate = scr_rate.x;
                     //余りの計算
                     float dec = 0;
-                    if (aeMath.IsDecimal(territory) == true)
+                    if (aeMath.IsDecimal(rate) == true)
                     {
                         dec = 1;
                     }
                     // Only x is scaled; the rate is the screen width over the collider's own x
                     // size, computed independently of the sprite.
-                    col2D.size = new Vector2(col2D.size.x * territory + dec, col2D.size.y);
+                    col2D.size = new Vector2(col2D.size.x * rate + dec, col2D.size.y);
                 }
             }
         }
@@ -75,15 +75,15 @@ public class AppHorizonEnlargedCompoennt : MonoBehaviour
                 //倍率が1以上なら計算
                 if (scr_rate.x > 1.0f)
                 {	//余り格納用
-                    float territory = scr_rate.x;
+                    float rate = scr_rate.x;
                     //余りの計算
                     float dec = 0;
-                    if (aeMath.IsDecimal(territory) == true)
+                    if (aeMath.IsDecimal(rate) == true)
                     {
                         dec = 1;
                     }
                     // The z size is carried over unchanged from the current collider.
-                    col.size = new Vector3(col.size.x * territory + dec, col.size.y, col.size.z);
+                    col.size = new Vector3(col.size.x * rate + dec, col.size.y, col.size.z);
                 }
             }
         }
