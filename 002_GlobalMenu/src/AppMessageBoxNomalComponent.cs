@@ -3,7 +3,7 @@ using UnityEngine;
 using aeAnimationEngine;
 /// <summary>
 /// Message-box body that lays out its parts top to bottom, accumulating a running depth
-/// (map_tip/last_line) that finally sizes WINDOW_MIDDLE.
+/// (last_line) that finally sizes WINDOW_MIDDLE.
 /// </summary>
 public class AppMessageBoxNomalComponent : AppModuleTextAdjustHelper
 {
@@ -333,21 +333,21 @@ public class AppMessageBoxNomalComponent : AppModuleTextAdjustHelper
 
 		// Running depth from the window top, growing downward; e.g. title only: 120 + title
 		// height, then bottom space.
-		float map_tip = 0.0f;
-		map_tip += TOP_SPACE;
-		InitTitle(title, ref map_tip);
+		float last_line = 0.0f;
+		last_line += TOP_SPACE;
+		InitTitle(title, ref last_line);
 		// This variant never shows a centre object. The message drops its top gap only when there
 		// is no title.
-		InitCenterObject(null, ref map_tip, title == string.Empty);
-		InitMessage(box_state, message, MESSAGE_AREA_MAX_HEIGHT, MESSAGE_AREA_MIN_HEIGHT, ref map_tip, title == string.Empty);
-		InitObject(objs, ref map_tip);
-		InitSubMessage(sub_message, ref map_tip);
-		InitButtons(buttons, ref map_tip);
-		InitBusiness(use_business, ref map_tip);
-		InitWindow(ref map_tip, use_business);
+		InitCenterObject(null, ref last_line, title == string.Empty);
+		InitMessage(box_state, message, MESSAGE_AREA_MAX_HEIGHT, MESSAGE_AREA_MIN_HEIGHT, ref last_line, title == string.Empty);
+		InitObject(objs, ref last_line);
+		InitSubMessage(sub_message, ref last_line);
+		InitButtons(buttons, ref last_line);
+		InitBusiness(use_business, ref last_line);
+		InitWindow(ref last_line, use_business);
 		// Offsets of ±half the total height recentre the content on the window's midpoint.
-		BUSINESS_PANEL.SetLocalPosition(new Vector3(0.0f, -(map_tip/2), 0.0f));
-		BASE.SetLocalPosition(new Vector3(0.0f, (map_tip/2), 0.0f));
+		BUSINESS_PANEL.SetLocalPosition(new Vector3(0.0f, -(last_line/2), 0.0f));
+		BASE.SetLocalPosition(new Vector3(0.0f, (last_line/2), 0.0f));
 
 		if(box_state.GetUseFilter()){
 			AppMessageBox.ShowFilter(AppMessageBox.eFilterFlag.MessageBox);
@@ -369,19 +369,19 @@ public class AppMessageBoxNomalComponent : AppModuleTextAdjustHelper
 		
 		m_state = eState.Wait;
 		
-		float map_tip = 0.0f;
-		map_tip += TOP_SPACE;
-		InitTitle(title, ref map_tip);
-		InitCenterObject(obj, ref map_tip, title == string.Empty);
+		float last_line = 0.0f;
+		last_line += TOP_SPACE;
+		InitTitle(title, ref last_line);
+		InitCenterObject(obj, ref last_line, title == string.Empty);
 		// The gap above the message is dropped only when neither a title nor a centre object
 		// precedes it.
-		InitMessage(box_state, message, WIDE_MESSAGE_AREA_MAX_HEIGHT, MESSAGE_AREA_MIN_HEIGHT, ref map_tip, title == string.Empty && obj == null);
-		InitObject(null, ref map_tip);
-		InitSubMessage(string.Empty, ref map_tip);
-		InitButtons(buttons, ref map_tip);
-		InitBusiness(false, ref map_tip);
-		InitWindow(ref map_tip, false);
-		BASE.SetLocalPosition(new Vector3(0.0f, (map_tip/2), 0.0f));
+		InitMessage(box_state, message, WIDE_MESSAGE_AREA_MAX_HEIGHT, MESSAGE_AREA_MIN_HEIGHT, ref last_line, title == string.Empty && obj == null);
+		InitObject(null, ref last_line);
+		InitSubMessage(string.Empty, ref last_line);
+		InitButtons(buttons, ref last_line);
+		InitBusiness(false, ref last_line);
+		InitWindow(ref last_line, false);
+		BASE.SetLocalPosition(new Vector3(0.0f, (last_line/2), 0.0f));
 
 		if(box_state.GetUseFilter()){
 			AppMessageBox.ShowFilter(AppMessageBox.eFilterFlag.MessageBox);
