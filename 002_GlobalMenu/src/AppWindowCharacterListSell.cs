@@ -336,7 +336,7 @@ public class AppWindowCharacterListSell : AppMonoBehaviourBaseMenuExtend {
 
 		// レア度 or 強化の警告
 		//星6以上
-		if(rarity >= 111 || reinforcement > 0){
+		if(rarity >= (int)AppDataConst.eRarity.R || reinforcement > 0){
 			isNeed++;
 		}
 
@@ -410,7 +410,7 @@ public class AppWindowCharacterListSell : AppMonoBehaviourBaseMenuExtend {
 
 		// レア度 or 強化の警告
 		//星6以上
-		if(rarity >= 111 || reinforcement > 0){
+		if(rarity >= (int)AppDataConst.eRarity.R || reinforcement > 0){
 			return true;
 		}
 
