@@ -478,7 +478,7 @@ public class AppModuleGimmickAutoEnhanceComponent : aeMonoBehaviourBase
 		}
 		else
 		{
-			MAIN_SKILL_NAME.text	= AppLocalize.GetInstance().GetMsg( 23 );
+			MAIN_SKILL_NAME.text	= AppLocalize.GetInstance().GetMsg( (int)eLocalizeID.NO_SETTING );
 			MAIN_SKILL_NAME.SetDimensions();
 
 

@@ -323,13 +323,13 @@ public class AppModuleGimmickNewItemComponent : aeMonoBehaviourBase
 			}
 			else
 			{
-				UNIT_ABILITY_NAME.text		= AppLocalize.GetInstance().GetMsg( 23 );
+				UNIT_ABILITY_NAME.text		= AppLocalize.GetInstance().GetMsg( (int)eLocalizeID.NO_SETTING );
 				UNIT_ABILITY_DETAIL.text	= string.Empty;
 			}
 		}
 		else
 		{
-			UNIT_ABILITY_NAME.text		= AppLocalize.GetInstance().GetMsg( 23 );
+			UNIT_ABILITY_NAME.text		= AppLocalize.GetInstance().GetMsg( (int)eLocalizeID.NO_SETTING );
 			UNIT_ABILITY_DETAIL.text	= string.Empty;
 		}
 

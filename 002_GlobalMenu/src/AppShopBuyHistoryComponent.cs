@@ -381,7 +381,7 @@ public class AppShopBuyHistoryComponent : AppMonoBehaviourBaseMenuExtend {
 			}else if(errcode == aeHttpResult.eCode.INNER_RES_TO_TITLE.ToString()){
 				UnkownError();
 			}else{
-				AppMessageBox.ShowOK(string.Empty, string.Format(AppLocalize.GetInstance().GetMsg(1900), errcode), new AppMessageBox.stButton(UnkownError, AppMessageBox.stButton.eType.OK, false), new AppMessageBox.stBoxState("ScaleStart",true));
+				AppMessageBox.ShowOK(string.Empty, string.Format(AppLocalize.GetInstance().GetMsg((int)eLocalizeID.ID_HTTP_INER_ERR_CODE), errcode), new AppMessageBox.stButton(UnkownError, AppMessageBox.stButton.eType.OK, false), new AppMessageBox.stBoxState("ScaleStart",true));
 			}
 		}else{
 			InitializeList(AppApplicationManager.GetPurchaseHistoryListInstance());

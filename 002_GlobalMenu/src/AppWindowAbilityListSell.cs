@@ -858,7 +858,7 @@ public class AppWindowAbilityListSell : AppMonoBehaviourBaseMenuExtend
 	}
 	void CommonErrorPopUp(AppMenuReqHttpSequencer.sReqInfo data){
 		AppMessageBox.ShowOK( string.Empty,
-				string.Format(AppLocalize.GetInstance().GetMsg( 1901 ), data.httpInfo.httpSeq.GetErrCode() ),
+				string.Format(AppLocalize.GetInstance().GetMsg( (int)eLocalizeID.MSG_ID_1901 ), data.httpInfo.httpSeq.GetErrCode() ),
 				new AppMessageBox.stButton( CommonErrorPopUpSelOK, AppMessageBox.stButton.eType.OK, false ),
 				new AppMessageBox.stBoxState( "ScaleStart", true ) );
 

@@ -723,7 +723,7 @@ public class AppWindowCharacterListSell : AppMonoBehaviourBaseMenuExtend {
 		// エラー一般ポップアップ(コード付き)
 		AppMessageBox.ShowOK(
 			string.Empty,
-			string.Format(AppLocalize.GetInstance().GetMsg(1901), data.httpInfo.httpSeq.GetErrCode()),
+			string.Format(AppLocalize.GetInstance().GetMsg((int)eLocalizeID.MSG_ID_1901), data.httpInfo.httpSeq.GetErrCode()),
 			new AppMessageBox.stButton(CommonErrorPopUpSelOK, AppMessageBox.stButton.eType.OK),
 			new AppMessageBox.stBoxState("ScaleStart", true));
 

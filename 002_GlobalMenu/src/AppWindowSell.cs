@@ -1064,7 +1064,7 @@ public class AppWindowSell : AppMonoBehaviourBaseMenuExtend
 	
 	private void CommonErrorPopUp( AppMenuReqHttpSequencer.sReqInfo data )
 	{
-		AppMessageBox.ShowOK(string.Empty,string.Format(AppLocalize.GetInstance().GetMsg(1901), data.httpInfo.httpSeq.GetErrCode()),new AppMessageBox.stButton(CommonErrorPopUpSelOK,AppMessageBox.stButton.eType.OK),new AppMessageBox.stBoxState("ScaleStart",true));
+		AppMessageBox.ShowOK(string.Empty,string.Format(AppLocalize.GetInstance().GetMsg((int)eLocalizeID.MSG_ID_1901), data.httpInfo.httpSeq.GetErrCode()),new AppMessageBox.stButton(CommonErrorPopUpSelOK,AppMessageBox.stButton.eType.OK),new AppMessageBox.stBoxState("ScaleStart",true));
 	}
 	
 	private void CommonErrorPopUpSelOK()
