@@ -280,7 +280,7 @@ public class AppRoomAbilityListDetail : AppRoomBaseExtend
 	private void OnSelEndFunction()
 	{
 		//	ルーム移動
-		GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( (int)AppRoomManager.CONNECTOR_ID_TO_MY_PAGE );
+		GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_MY_PAGE );
 	}
 
     //------	------	------	------	------	------	------

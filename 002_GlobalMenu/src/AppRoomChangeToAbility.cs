@@ -90,7 +90,7 @@ public class AppRoomChangeToAbility : AppRoomBaseExtend
 		AppMenuBackProgress.stProgInfo backProg = AppMenuBackProgress.Instance().Peek();
 		// When the back history's top entry points to PartyStorage it is dropped, so back does not
 		// return there from this screen.
-		if( backProg.connector.GetToRoomId() == (int)AppRoomManager.ROOM_ID_CHANGE_TO_ABILITY ){
+		if( backProg.connector.GetToRoomId() == AppRoomManager.ROOM_ID_CHANGE_TO_ABILITY ){
 			AppMenuBackProgress.Instance().Pop();
 		}
 
@@ -144,12 +144,12 @@ public class AppRoomChangeToAbility : AppRoomBaseExtend
 	private void	OnSelBackEndFunction()
 	{
 		// ルーム移行.
-		AppGlobalMenu.Instance().ChangeRoom( (int)AppRoomManager.CONNECTOR_ID_TO_MY_PAGE );
+		AppGlobalMenu.Instance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_MY_PAGE );
 	}
 	private void	OnSelEndFunction()
 	{
 		// ルーム移行.
-		AppGlobalMenu.Instance().ChangeRoom( (int)AppRoomManager.CONNECTOR_ID_TO_MY_PAGE );
+		AppGlobalMenu.Instance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_MY_PAGE );
 	}
 
 	//--------------------------------------------------------------------

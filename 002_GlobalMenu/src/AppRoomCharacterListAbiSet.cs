@@ -211,7 +211,7 @@ public class AppRoomCharacterListAbiSet : AppRoomBaseExtend
 	void OnSelEndFunction(object obj)
 	{
 		// ルーム遷移.
-		GlobalMenu.AppGlobalMenu.Instance().ChangeRoom((int)AppRoomManager.CONNECTOR_ID_TO_MY_PAGE);
+		GlobalMenu.AppGlobalMenu.Instance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_MY_PAGE);
 	}
 
 	/// <summary>

@@ -79,7 +79,7 @@ public class AppRoomCharacterUpgrade : AppRoomBaseExtend
 		AppMenuBackProgress.stProgInfo	prog_info = AppMenuBackProgress.Instance().Peek();
 		// If the back stack top already leads to ROOM_UPGRADE_2 it is popped, so that entry is not
 		// kept on the stack when this room is entered.
-		if(prog_info.connector.GetToRoomId() == (int)AppRoomManager.ROOM_ID_CHARACTER_UPGRADE) {
+		if(prog_info.connector.GetToRoomId() == AppRoomManager.ROOM_ID_CHARACTER_UPGRADE) {
 			AppMenuBackProgress.Instance().Pop();
 		}
 		
@@ -132,13 +132,13 @@ public class AppRoomCharacterUpgrade : AppRoomBaseExtend
 	private void OnSelBackEndFunction()
 	{
 		//戻る
-		GlobalMenu.AppGlobalMenu.Instance().ChangeRoom((int)AppRoomManager.CONNECTOR_ID_TO_MY_PAGE);
+		GlobalMenu.AppGlobalMenu.Instance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_MY_PAGE);
 	}
 		
 	//! 決定で閉じる
 	private void OnSelEndFunction()
 	{
-		GlobalMenu.AppGlobalMenu.Instance().ChangeRoom((int)AppRoomManager.CONNECTOR_ID_TO_MY_PAGE);
+		GlobalMenu.AppGlobalMenu.Instance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_MY_PAGE);
 	}
 		
 

@@ -167,7 +167,7 @@ public class AppRoomDeckEdit : AppRoomBaseExtend
 
 		// When the back-menu stack leads to the tutorial, that entry is popped so that pressing
 		// back does not return there.
-		if(AppMenuBackProgress.Instance().Peek().connector.GetToRoomId() == (int)AppRoomManager.ROOM_ID_TUTORIAL)
+		if(AppMenuBackProgress.Instance().Peek().connector.GetToRoomId() == AppRoomManager.ROOM_ID_TUTORIAL)
 		{
 			//バックメニュー解除.
 			AppMenuBackProgress.Instance().Pop();
@@ -229,7 +229,7 @@ public class AppRoomDeckEdit : AppRoomBaseExtend
 		GlobalMenu.AppGlobalMenu.Instance().HideHelp();
 		GlobalMenu.AppGlobalMenu.Instance().HidePhoneInfo();
 
-		GlobalMenu.AppGlobalMenu.Instance().ChangeRoom((int)AppRoomManager.CONNECTOR_ID_TO_MY_PAGE);
+		GlobalMenu.AppGlobalMenu.Instance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_MY_PAGE);
 	}
 	/// <summary>
 	/// 終了値が返ってきた.

@@ -71,7 +71,7 @@ public class AppRoomFriend : AppRoomBaseExtend
 		AppMenuBackProgress.stProgInfo prog_info = AppMenuBackProgress.Instance().Peek();
 		// When the back stack's top entry leads to the friend menu room it is popped here, so
 		// going back from this menu does not return to that room.
-		if (prog_info.connector.GetToRoomId() == (int)AppRoomManager.ROOM_ID_FRIEND_MENU)
+		if (prog_info.connector.GetToRoomId() == AppRoomManager.ROOM_ID_FRIEND_MENU)
 		{
 			AppMenuBackProgress.Instance().Pop();
 		}
@@ -132,7 +132,7 @@ public class AppRoomFriend : AppRoomBaseExtend
 	private void OnEndFunc(object obj)
 	{
 		// シーン移行
-		aeRoomManager.GetInstance().ChangeRoom((int)AppRoomManager.CONNECTOR_ID_TO_MY_PAGE);
+		aeRoomManager.GetInstance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_MY_PAGE);
 	}
 	//---------------------------------------
 	public override void OnFadeInStart(aeRoomConnector con, bool reverse)

@@ -88,7 +88,7 @@ public class AppRoomGasha : AppRoomBaseExtend
 		AppMenuBackProgress.stProgInfo prog = AppMenuBackProgress.Instance().Peek();
 		// Pop the back-progress entry that led here so returning to this room does not stack it
 		// again.
-		if( prog.connector.GetToRoomId() == (int)AppRoomManager.ROOM_ID_GASHA )
+		if( prog.connector.GetToRoomId() == AppRoomManager.ROOM_ID_GASHA )
 		{
 			AppMenuBackProgress.Instance().Pop();
 		}
@@ -157,7 +157,7 @@ public class AppRoomGasha : AppRoomBaseExtend
 	/// </summary>
 	private void OnSelBackEndFunction()
 	{
-		GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( (int)AppRoomManager.CONNECTOR_ID_TO_MY_PAGE );
+		GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_MY_PAGE );
 	}
 
 	/// <summary>
@@ -165,7 +165,7 @@ public class AppRoomGasha : AppRoomBaseExtend
 	/// </summary>
 	private void OnSelEndFunction()
 	{
-		GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( (int)AppRoomManager.CONNECTOR_ID_TO_MY_PAGE );
+		GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_MY_PAGE );
 	}
 
 

@@ -180,7 +180,7 @@ public class AppRoomMessage : AppRoomBaseExtend
     private void OnSelBackEndFunction( object obj = null )
     {
         // MyPageへ移行
-        GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( (int)AppRoomManager.CONNECTOR_ID_TO_MY_PAGE );
+        GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_MY_PAGE );
         // Release comes after ChangeRoom so the room change starts before this room's objects are
         // torn down.
         this.Release();
@@ -192,7 +192,7 @@ public class AppRoomMessage : AppRoomBaseExtend
     private void OnSelEndFunction( object obj = null )
     {
         // クエストメニューへ移行
-        GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( (int)AppRoomManager.CONNECTOR_ID_TO_QUEST );
+        GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_QUEST );
         this.Release();
     }
 

@@ -131,7 +131,7 @@ public class AppRoomPiece : AppRoomBaseExtend {
         GlobalMenu.AppGlobalMenu.Instance().HidePhoneInfo();
         // Both end callbacks do the same work: they clear the help and phone info and always go to
         // the main menu.
-        GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( (int)AppRoomManager.CONNECTOR_ID_TO_MY_PAGE );
+        GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_MY_PAGE );
     }
     
     // 終了を通知するのコールバック (戻れるバージョン).
@@ -139,7 +139,7 @@ public class AppRoomPiece : AppRoomBaseExtend {
     {
         GlobalMenu.AppGlobalMenu.Instance().HideHelp();
         GlobalMenu.AppGlobalMenu.Instance().HidePhoneInfo();
-        GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( (int)AppRoomManager.CONNECTOR_ID_TO_MY_PAGE );
+        GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_MY_PAGE );
     }
     
     // ------------------------

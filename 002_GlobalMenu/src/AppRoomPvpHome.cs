@@ -183,12 +183,12 @@ public class AppRoomPvpHome : AppRoomBaseExtend
 	
 	void OnSelEndFunction( object obj )
 	{
-		AppGlobalMenu.Instance().ChangeRoom( (int)AppRoomManager.CONNECTOR_ID_TO_MY_PAGE );
+		AppGlobalMenu.Instance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_MY_PAGE );
 	}
 	
 	void OnErrEndFunction( object obj )
 	{
-		aeRoomManager.GetInstance().ChangeRoom( (int)AppRoomManager.CONNECTOR_ID_TO_CHARACTER_LIST_DETAIL );
+		aeRoomManager.GetInstance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_CHARACTER_LIST_DETAIL );
 	}
 	
 	public override void OnFadeInStart( aeRoomConnector con, bool reverse )

@@ -50,7 +50,7 @@ public class AppRoomTransCaution : AppRoomBaseExtend
 		// only once after that.
 		if( !m_isTrans ){
 			// 表示可能ルームでのみ遷移可能.
-			if( aeRoomManager.GetInstance().IsActiveRoom( (int)AppRoomManager.ROOM_ID_TRANS_CAUTION ) ){
+			if( aeRoomManager.GetInstance().IsActiveRoom( AppRoomManager.ROOM_ID_TRANS_CAUTION ) ){
 				// 注意喚起遷移許可.
 				AppRoomManager.ChangeScene( AppApplicationManager.eRoom.Caution );
 				// Set only after ChangeScene is called, so an inactive Caution room leaves the

@@ -39,7 +39,7 @@ public class AppRoomTransMaintenance : AppRoomBaseExtend
 		// fade-in.
 		if( !m_isTrans ){
 			// 表示可能ルームでのみ遷移可能.
-			if( aeRoomManager.GetInstance().IsActiveRoom( (int)AppRoomManager.ROOM_ID_TRANS_MAINTENANCE ) ){
+			if( aeRoomManager.GetInstance().IsActiveRoom( AppRoomManager.ROOM_ID_TRANS_MAINTENANCE ) ){
 				// メンテナンス遷移許可.
 				AppRoomManager.ChangeScene( AppApplicationManager.eRoom.Maintenance );
 				// Stays false while the Maintenance room is inactive, so the check repeats on

@@ -79,7 +79,7 @@ public class AppRoomTutorial : AppRoomBaseExtend
         var stack_progress = AppMenuBackProgress.Instance().Peek();
         // A pending back task to the growing stage is dropped so that backing out of the tutorial
         // does not return there.
-        if(stack_progress.connector.GetToRoomId() == (int)AppRoomManager.ROOM_ID_TUTORIAL)
+        if(stack_progress.connector.GetToRoomId() == AppRoomManager.ROOM_ID_TUTORIAL)
         {
             AppMenuBackProgress.Instance().Pop();
         }
@@ -195,6 +195,6 @@ public class AppRoomTutorial : AppRoomBaseExtend
 
     private     void        SkipTutorial(int menu_id)
     {
-        GlobalMenu.AppGlobalMenu.Instance().ChangeRoom((int)AppRoomManager.CONNECTOR_ID_TO_MY_PAGE);
+        GlobalMenu.AppGlobalMenu.Instance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_MY_PAGE);
     }
 }
