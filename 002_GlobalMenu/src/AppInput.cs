@@ -156,7 +156,7 @@ public class AppInput : aeObjectTask {
 	public override void PreExecution() {
 		//----------
 		// 入力イベント生成.
-		for( int i = 0; i < (int)aeInput.aeTouch.GetCount(); i++ ) {
+		for( int i = 0; i < aeInput.aeTouch.GetCount(); i++ ) {
 			int		touch_id = aeInput.aeTouch.GetTouches()[ i ].fingerId;
 			TouchPhase	phase = aeInput.aeTouch.GetTouches()[ i ].phase;
 			Vector2		position = aeInput.aeTouch.GetTouches()[ i ].position;

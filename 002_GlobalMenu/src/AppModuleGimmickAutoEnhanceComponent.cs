@@ -251,7 +251,7 @@ public class AppModuleGimmickAutoEnhanceComponent : aeMonoBehaviourBase
 		{
 			m_record	= new aeList<stRecord>( 32 );
 
-			List<GameObject>	object_list	= aeGameObject.GetAllChildObjects( RECORD_OBJECT ) as List<GameObject>;
+			List<GameObject>	object_list	= aeGameObject.GetAllChildObjects( RECORD_OBJECT );
 
 			for( int i = 0; i < object_list.Count; i++ )
 			{

@@ -71,7 +71,7 @@ public class AppRoomPvpHome : AppRoomBaseExtend
 		}
 		aeSoundManager.GetBGM().ChangePlay( aeSoundFileName.eList.BGMQuestSel, 0.1f );
 		
-		m_pvpHomeObj = (GameObject)AppShareCacheObject.Instance().GetMenuObject("Prefabs/Menu/PvpHome/PvpHomeRoot");
+		m_pvpHomeObj = AppShareCacheObject.Instance().GetMenuObject("Prefabs/Menu/PvpHome/PvpHomeRoot");
 		if ( m_pvpHomeObj == null )
 		{
 			// If the prefab is missing, m_initialized stays false, so IsFadeInEnd never reports

@@ -1593,7 +1593,7 @@ public class AppSkillBehaviorBase : aeBase
 	private float GetEffectRate()
 	{
 		// The effect value is a percentage: 25 becomes a rate of 0.25.
-		float rate = (float)GetEffectVal() * 0.01f;
+		float rate = GetEffectVal() * 0.01f;
 		return rate;
 	}
 

@@ -411,12 +411,12 @@ public class AppTitleComponent : AppMonoBehaviourBaseMenuExtend
 		if (m_rootMenuCom.Equals(obj)) {
 			// Each menu sets its bit (RootMenu is bit 0). Standby is reported only when every bit
 			// below MaxMenu is set, e.g. with one menu the mask must equal 1.
-			m_isFirstInit |= (int)(1 << (int)eMenuID.RootMenu);
+			m_isFirstInit |= (1 << (int)eMenuID.RootMenu);
 		}
 		
 		int num = 0;
 		for (int i = 0; i < (int)eMenuID.MaxMenu; ++i) {
-			if ((m_isFirstInit & (int)(1 << i)) == 0) {
+			if ((m_isFirstInit & (1 << i)) == 0) {
 				break;
 			}
 			

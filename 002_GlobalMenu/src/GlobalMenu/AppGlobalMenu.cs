@@ -1172,7 +1172,7 @@ namespace GlobalMenu
 					AppGlobalMenu.sTextAnimTypeInfo topAnimInfo;
 					if(GetTopPriTextAnimShareType(m_frontFilterInfo, (int)eFrontFilterFlgID.Max, out topAnimInfo))
 					{
-						m_loading.ShowText((int)topAnimInfo.textType, m_frontFilterInfo.typeInfo[(int)topAnimInfo.filterId].str);
+						m_loading.ShowText((int)topAnimInfo.textType, m_frontFilterInfo.typeInfo[topAnimInfo.filterId].str);
 					}
 				}
 				else

@@ -231,7 +231,7 @@ namespace GlobalMenu
             // next index after the last one.
             for (; index < BUTTON_LIST.Length; index++)
             {
-                AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.GlobalMenuSubPopup, (int)index, BUTTON_LIST[index].gameObject);
+                AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.GlobalMenuSubPopup, index, BUTTON_LIST[index].gameObject);
             }
             if (CLOSE_BUTTON != null)
             {
