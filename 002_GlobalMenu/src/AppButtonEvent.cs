@@ -580,8 +580,7 @@ public class AppButtonEvent : aeBase
 			Collider[] components = aeGameObject.GetComponents<Collider>(button, true);
 			if (components != null && components.Length > 0)
 			{
-				Collider[] array = components;
-				foreach (Collider collider in array)
+				foreach (Collider collider in components)
 				{
 					aeButtonComponent = aeGameObject.GetComponent<aeButtonComponent>(collider.gameObject);
 					if (aeButtonComponent != null)
@@ -595,8 +594,7 @@ public class AppButtonEvent : aeBase
 				Collider2D[] components2 = aeGameObject.GetComponents<Collider2D>(button, true);
 				if (components2 != null && components2.Length > 0)
 				{
-					Collider2D[] array2 = components2;
-					foreach (Collider2D collider2D in array2)
+					foreach (Collider2D collider2D in components2)
 					{
 						aeButtonComponent = aeGameObject.GetComponent<aeButtonComponent>(collider2D.gameObject);
 						if (aeButtonComponent != null)
@@ -622,8 +620,7 @@ public class AppButtonEvent : aeBase
 			Collider[] components = aeGameObject.GetComponents<Collider>(button, true);
 			if (components != null && components.Length > 0)
 			{
-				Collider[] array = components;
-				foreach (Collider collider in array)
+				foreach (Collider collider in components)
 				{
 					aeNGUISpriteExtend = aeGameObject.GetComponent<aeNGUISpriteExtend>(collider.gameObject);
 					if (aeNGUISpriteExtend != null)
@@ -637,8 +634,7 @@ public class AppButtonEvent : aeBase
 				Collider2D[] components2 = aeGameObject.GetComponents<Collider2D>(button, true);
 				if (components2 != null && components2.Length > 0)
 				{
-					Collider2D[] array2 = components2;
-					foreach (Collider2D collider2D in array2)
+					foreach (Collider2D collider2D in components2)
 					{
 						aeNGUISpriteExtend = aeGameObject.GetComponent<aeNGUISpriteExtend>(collider2D.gameObject);
 						if (aeNGUISpriteExtend != null)

@@ -1010,8 +1010,7 @@ public class AppButtonEventManager {
 		if ( request_name == null || request_name == string.Empty ) {
 			request_name = REQUEST_NAME;
 		}
-		List<AppRequestInfoFactory.stRequestInfo> list = m_request.Peek( request_name, reqIdArray );
-		return list.ToArray();
+		return m_request.Peek( request_name, reqIdArray ).ToArray();
 	}
 
 	/// <summary>

@@ -75,16 +75,13 @@ public class AppCacheResources
 			}
 			if (!isInstance)
 			{
-				sDataInfo sDataInfo2 = m_list[dataIndex];
-				return (Type)(object)sDataInfo2.obj;
+				return (Type)(object)m_list[dataIndex].obj;
 			}
-			sDataInfo sDataInfo3 = m_list[dataIndex];
-			return (Type)(object)UnityEngine.Object.Instantiate(sDataInfo3.obj);
+			return (Type)(object)UnityEngine.Object.Instantiate(m_list[dataIndex].obj);
 		}
 		if (!isInstance)
 		{
-			sDataInfo sDataInfo4 = m_staticList[dataIndex];
-			return (Type)(object)sDataInfo4.obj;
+			return (Type)(object)m_staticList[dataIndex].obj;
 		}
 		return (Type)(object)UnityEngine.Object.Instantiate(m_staticList[dataIndex].obj);
 	}

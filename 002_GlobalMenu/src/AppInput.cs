@@ -219,8 +219,7 @@ public class AppInput : aeObjectTask {
 	/// 現在時間を取得.
 	/// </summary>
 	private float GetCurrentTime() {
-		float cur_time = aeUnityEngine.aeTime.GetTime();
-		return cur_time;
+		return aeUnityEngine.aeTime.GetTime();
 	}
 
 	/// <summary>

@@ -162,8 +162,7 @@ public class AppMessageBoxNomalComponent : AppModuleTextAdjustHelper
 	}
 	private GameObject GetRootObject()
 	{
-		GameObject result = aeGameObject.GetParentComponent<aeUIRootComponent>(GetGameObject()).gameObject;
-		return result;
+		return aeGameObject.GetParentComponent<aeUIRootComponent>(GetGameObject()).gameObject;
 	}
 	/// <summary>
 	/// Setup runs only on the first call; later calls just reactivate and re-enable the group.

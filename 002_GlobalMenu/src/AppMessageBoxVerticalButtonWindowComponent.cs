@@ -97,8 +97,7 @@ public class AppMessageBoxVerticalButtonWindowComponent : aeMonoBehaviourBase	//
 		// このコンポーネントの親UIルートオブジェクトを取得
 	private	UnityEngine.GameObject	GetRootObject			()
 	{
-		UnityEngine.GameObject ret = aeGameObject.GetParentComponent<aeUIRootComponent>( GetGameObject() ).gameObject;
-		return	ret;
+		return	aeGameObject.GetParentComponent<aeUIRootComponent>( GetGameObject() ).gameObject;
 	}
 
 		// 動的に作る

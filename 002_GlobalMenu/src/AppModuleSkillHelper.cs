@@ -51,13 +51,11 @@ public class AppModuleSkillHelper
 		if( user == null ){ return string.Empty; }
 		// Placeholders: {0} effect value, {1} turns, {2} probability, all as absolute values, and
 		// {3} eval param unrounded.
-		string description = string.Format( user.GetDescription() , Mathf.Abs( GetEffectParamVal( user ) ), Mathf.Abs( GetSustainLen( user ) ), Mathf.Abs( GetAffectProb( user ) ), user.GetEvalParamVal() );
-		return description;
+		return string.Format( user.GetDescription() , Mathf.Abs( GetEffectParamVal( user ) ), Mathf.Abs( GetSustainLen( user ) ), Mathf.Abs( GetAffectProb( user ) ), user.GetEvalParamVal() );
 	}
 	public static string GetDescription( AppSkillMasterData master )
 	{
 		if( master == null ){ return string.Empty; }
-		string description = string.Format( master.GetDescription() , Mathf.Abs( GetEffectParamVal( master ) ), Mathf.Abs( GetSustainLen( master ) ), Mathf.Abs( GetAffectProb( master ) ), master.GetEvalParamVal() );
-		return description;
+		return string.Format( master.GetDescription() , Mathf.Abs( GetEffectParamVal( master ) ), Mathf.Abs( GetSustainLen( master ) ), Mathf.Abs( GetAffectProb( master ) ), master.GetEvalParamVal() );
 	}
 }

@@ -517,15 +517,13 @@ public class AppSkillBehaviorBase : aeBase
 	/** メインスキルか判定 */
 	public bool IsMainSkill()
 	{
-		bool bMain = m_flag.Check((int)eFlag.MainSkill);
-		return bMain;
+		return m_flag.Check((int)eFlag.MainSkill);
 	}
 
 	/** サポートスキルか判定 */
 	public bool IsSupportSkill()
 	{
-		bool bSupport = !IsMainSkill();
-		return bSupport;
+		return !IsMainSkill();
 	}
 
 	public bool IsAnimationPlaySkill()
@@ -664,8 +662,7 @@ public class AppSkillBehaviorBase : aeBase
 	/** 効果対象取得 */
 	private int GetAffectTargetType()
 	{
-		int target_type = m_skill_user_data.GetAffectTargetType();
-		return target_type;
+		return m_skill_user_data.GetAffectTargetType();
 	}
 
 	/** 効果対象が適切か判定 */
@@ -733,15 +730,13 @@ public class AppSkillBehaviorBase : aeBase
 	/** 発動演出のリソースID取得 */
 	public string GetResourceID()
 	{
-		string dlr_idstr = m_skill_user_data.GetDlrIdstr();
-		return dlr_idstr;
+		return m_skill_user_data.GetDlrIdstr();
 	}
 
 	/** 持続時間のタイプ */
 	private int GetSustainType()
 	{
-		int sustain_type = m_skill_user_data.GetSustainType();
-		return sustain_type;
+		return m_skill_user_data.GetSustainType();
 	}
 
 	/** 持続時間を取得 */
@@ -1368,33 +1363,28 @@ public class AppSkillBehaviorBase : aeBase
 		int lhs = 0;
 		// The value compared is always 0, so the result depends only on the table value and the
 		// comparison function.
-		bool flag = ChkEvalFunc(lhs);
-		return flag;
+		return ChkEvalFunc(lhs);
 	}
 
 	private bool ChkEvalParamLineEnable(AppBattleRule rule)
 	{
 		// A line condition holds while the target side's phrase is not visible.
-		bool flag = (IsAffectTargetOwn() ? !rule.IsPhraseVisible() : !rule.IsOpponentPhraseVisible());
-		return flag;
+		return (IsAffectTargetOwn() ? !rule.IsPhraseVisible() : !rule.IsOpponentPhraseVisible());
 	}
 
 	private bool ChkEvalParamLineDisable(AppBattleRule rule)
 	{
-		bool flag = (IsAffectTargetOwn() ? !rule.IsPhraseVisible() : !rule.IsOpponentPhraseVisible());
-		return flag;
+		return (IsAffectTargetOwn() ? !rule.IsPhraseVisible() : !rule.IsOpponentPhraseVisible());
 	}
 
 	private bool ChkEvalParamFixTension(AppBattleRule rule)
 	{
-		bool flag = (IsAffectTargetOwn() ? rule.IsTensionConst() : rule.IsOpponentTensionConst());
-		return flag;
+		return (IsAffectTargetOwn() ? rule.IsTensionConst() : rule.IsOpponentTensionConst());
 	}
 
 	private bool ChkEvalParamAntiFixTension(AppBattleRule rule)
 	{
-		bool flag = (IsAffectTargetOwn() ? rule.IsTensionConst() : rule.IsOpponentTensionConst());
-		return flag;
+		return (IsAffectTargetOwn() ? rule.IsTensionConst() : rule.IsOpponentTensionConst());
 	}
 
 	/** スキルの起動チェック 相手スキル */
@@ -1593,15 +1583,13 @@ public class AppSkillBehaviorBase : aeBase
 	private float GetEffectRate()
 	{
 		// The effect value is a percentage: 25 becomes a rate of 0.25.
-		float rate = GetEffectVal() * 0.01f;
-		return rate;
+		return GetEffectVal() * 0.01f;
 	}
 
 	/** 効果値の取得 */
 	public float GetEffectVal()
 	{
-		float effect_val = AppModuleSkillHelper.GetEffectParamVal(m_skill_user_data);
-		return effect_val;
+		return AppModuleSkillHelper.GetEffectParamVal(m_skill_user_data);
 	}
 
 	private void AffectAtk(AppBattleRule rule)
@@ -2179,8 +2167,7 @@ public class AppSkillBehaviorBase : aeBase
 	/** 相手のスキル行使を禁止する状態か */
 	private bool IsDisableAttackSkill()
 	{
-		bool flag = m_flag.Check((int)eFlag.DisableAttackSkill);
-		return flag;
+		return m_flag.Check((int)eFlag.DisableAttackSkill);
 	}
 
 	/** 相手のスキル行使を禁止する状態の設定 */

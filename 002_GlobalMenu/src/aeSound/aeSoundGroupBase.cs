@@ -56,8 +56,7 @@ namespace aeSound {
 		/// サウンドデータ 初期化.
 		/// </summary>
 		protected aeSoundData GetInitializeSoundData() {
-			aeSoundData data		= new aeSoundData();
-			return data;
+			return new aeSoundData();
 		}
 
 		/// <summary>
