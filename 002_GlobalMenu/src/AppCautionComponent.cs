@@ -305,7 +305,7 @@ public class AppCautionComponent : aeMonoBehaviourBaseExtend
 					// A maintenance reply releases this screen and goes to the maintenance room.
 					if( req.httpInfo.httpSeq.GetReceiveMes().Equals( aeHttpResult.eCode.N0001.ToString() ) ){
 						Release();
-						aeRoomManager.GetInstance().ChangeRoom( 21 );	// メンテ画面へ
+						aeRoomManager.GetInstance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_TRANS_MAINTENANCE );	// メンテ画面へ
 
 					}else if( req.httpInfo.httpSeq.GetReceiveMes().Equals( aeHttpResult.eCode.INNER_RES_REGIST_DATA_FAILED.ToString() ) ){
 						// 無い時はあそこ以外メッセージ出ないので、Menu 遷移前に出す

@@ -388,16 +388,16 @@ public class AppGlobalMenuPlayerInfoPanel : aeMonoBehaviourBaseExtend
 			{
 				return;
 			}
-			if (aeRoomManager.GetInstance().IsActiveRoom(5))
+			if (aeRoomManager.GetInstance().IsActiveRoom(AppRoomManager.ROOM_ID_SHOP))
 			{
 				return;
 			}
 			// Outside room 10 the shop opens at once; inside it the change is handed to the menu's
 			// wait mode, which calls OnWaitChangeRoom with the outcome.
-			if (!aeRoomManager.GetInstance().IsActiveRoom(10))
+			if (!aeRoomManager.GetInstance().IsActiveRoom(AppRoomManager.ROOM_ID_DECK_EDIT))
 			{
 				AppRequestInfo.Instance().Add("AppGlobalMenu", "AppRoomShop", 0, null);
-				AppGlobalMenu.Instance().ChangeRoom(6);
+				AppGlobalMenu.Instance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_SHOP);
 			}
 			else if (this.m_setting.onEventPrg != null)
 			{
@@ -421,6 +421,6 @@ public class AppGlobalMenuPlayerInfoPanel : aeMonoBehaviourBaseExtend
 			return;
 		}
 		AppRequestInfo.Instance().Add("AppGlobalMenu", "AppRoomShop", 0, null);
-		aeRoomManager.GetInstance().ChangeRoom(6);
+		aeRoomManager.GetInstance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_SHOP);
 	}
 }

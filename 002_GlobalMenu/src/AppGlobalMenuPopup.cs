@@ -51,40 +51,40 @@ public class AppGlobalMenuPopup : AppMonoBehaviourBaseMenuBaseExtend
 	private readonly int[,] TransRoomInfo = new int[,]
 	{
 		{
-			7,
-			8
+			AppRoomManager.ROOM_ID_CHARACTER_LIST_DETAIL,
+			AppRoomManager.CONNECTOR_ID_TO_CHARACTER_LIST_DETAIL
 		},
 		{
-			9,
-			10
+			AppRoomManager.ROOM_ID_ABILITY_LIST_DETAIL,
+			AppRoomManager.CONNECTOR_ID_TO_ABILITY_LIST_DETAIL
 		},
 		{
-			10,
-			11
+			AppRoomManager.ROOM_ID_DECK_EDIT,
+			AppRoomManager.CONNECTOR_ID_TO_DECK_EDIT
 		},
 		{
-			11,
-			12
+			AppRoomManager.ROOM_ID_CHARACTER_UPGRADE,
+			AppRoomManager.CONNECTOR_ID_TO_CHARACTER_UPGRADE
 		},
 		{
-			13,
-			14
+			AppRoomManager.ROOM_ID_LIMIT_BREAK,
+			AppRoomManager.CONNECTOR_ID_TO_LIMIT_BREAK
 		},
 		{
-			12,
-			13
+			AppRoomManager.ROOM_ID_SELL_MENU,
+			AppRoomManager.CONNECTOR_ID_TO_SELL_MENU
 		},
 		{
-			15,
-			16
+			AppRoomManager.ROOM_ID_CHANGE_TO_ABILITY,
+			AppRoomManager.CONNECTOR_ID_TO_CHANGE_TO_ABILITY
 		},
 		{
-			21,
-			22
+			AppRoomManager.ROOM_ID_CHARACTER_LIST_ABISET,
+			AppRoomManager.CONNECTOR_ID_TO_CHARACTER_LIST_ABISET
 		},
 		{
-			21,
-			22
+			AppRoomManager.ROOM_ID_CHARACTER_LIST_ABISET,
+			AppRoomManager.CONNECTOR_ID_TO_CHARACTER_LIST_ABISET
 		}
 	};
 
@@ -207,7 +207,7 @@ public class AppGlobalMenuPopup : AppMonoBehaviourBaseMenuBaseExtend
 					}
 					// In room 10 the panel is hidden and leaving is deferred to wait mode; the
 					// button index travels as info and comes back in OnWaitChangeRoom.
-					if (!aeRoomManager.GetInstance().IsActiveRoom(10))
+					if (!aeRoomManager.GetInstance().IsActiveRoom(AppRoomManager.ROOM_ID_DECK_EDIT))
 					{
 						this.ChangeRoom((AppGlobalMenuPopup.eButtonID)i);
 					}

@@ -43,7 +43,7 @@ public class AppMaintenanceScene : aeSceneBase
 		base.Execution();
 
 		if( !m_isChangeRoom ){
-			aeRoomManager.GetInstance().ChangeRoom( 20 );	// メンテナンスルームへ
+			aeRoomManager.GetInstance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_MAINTENANCE );	// メンテナンスルームへ
 			m_isChangeRoom = true;
 		}
 

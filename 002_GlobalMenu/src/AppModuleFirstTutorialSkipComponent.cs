@@ -485,7 +485,7 @@ public class AppModuleFirstTutorialSkipComponent : aeMonoBehaviourBase
         // the caller leaves the state alone.
         if(data.httpInfo.httpSeq.GetErrCode() == aeHttpResult.eCode.INNER_RES_TO_TITLE.ToString())
         {
-            aeRoomManager.GetInstance().ChangeRoom(24);
+            aeRoomManager.GetInstance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_TRANS_CAUTION);
             return true;
         }
         return false;

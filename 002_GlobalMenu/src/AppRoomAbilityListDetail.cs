@@ -144,7 +144,7 @@ public class AppRoomAbilityListDetail : AppRoomBaseExtend
 			// Peek the top entry of the back-progress stack. If it targets room 9, pop it so the
 			// back history does not keep that entry after arriving here.
 			AppMenuBackProgress.stProgInfo info = AppMenuBackProgress.Instance().Peek();
-			if ( info.connector.GetToRoomId() == 9 ) {
+			if ( info.connector.GetToRoomId() == AppRoomManager.ROOM_ID_ABILITY_LIST_DETAIL ) {
 				AppMenuBackProgress.Instance().Pop();
 			}
 		} 

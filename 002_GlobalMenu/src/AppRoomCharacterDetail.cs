@@ -75,7 +75,7 @@ public class AppRoomCharacterDetail : AppRoomBaseExtend
 
 		// スタックに当画面がある場合は取り除く
 		AppMenuBackProgress.stProgInfo progInfo = AppMenuBackProgress.Instance().Peek();
-		if (progInfo.connector.GetToRoomId() == 8) {
+		if (progInfo.connector.GetToRoomId() == AppRoomManager.ROOM_ID_CHARACTER_DETAIL) {
 			AppMenuBackProgress.Instance().Pop();
 		}
 

@@ -99,7 +99,7 @@ public class AppRoomCharacterListDetail : AppRoomBaseExtend
 
 		// Room id 7 on top of the back stack is dropped so that going back does not return there;
 		// the comment below gives the reason.
-		if (AppMenuBackProgress.Instance().Peek().connector.GetToRoomId() == 7)
+		if (AppMenuBackProgress.Instance().Peek().connector.GetToRoomId() == AppRoomManager.ROOM_ID_CHARACTER_LIST_DETAIL)
 		{
 			// パーティ編成からのキャラ画面へは、プログレスから直にAbilitySet画面を表示したいので、省いて良い.
 			AppMenuBackProgress.Instance().Pop();

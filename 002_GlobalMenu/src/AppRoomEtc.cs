@@ -209,7 +209,7 @@ public class AppRoomEtc : AppRoomBaseExtend {
 	*/
 	//==============================================
 	private void OnSelBackEndFunction(object obj) {
-		GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( 2 );
+		GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_MY_PAGE );
 	}
 
 	//===============================================
@@ -218,7 +218,7 @@ public class AppRoomEtc : AppRoomBaseExtend {
 	*/
 	//==============================================
 	private void OnSelEndFunction(object obj) {
-		GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( 2 );
+		GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_MY_PAGE );
 	}
 
 	//====================================================================================

@@ -82,7 +82,7 @@ public class AppRoomFriendMenu : AppRoomBaseExtend
 			AppMenuBackProgress.stProgInfo prog_info = AppMenuBackProgress.Instance().Peek();
 			// If the back history's top entry leads to room 17 it is popped, so that entry is not
 			// kept on top while this menu is shown.
-			if( prog_info.connector.GetToRoomId() == 17 )
+			if( prog_info.connector.GetToRoomId() == AppRoomManager.ROOM_ID_FRIEND_MENU )
 			{
 				AppMenuBackProgress.Instance().Pop();
 			}
@@ -154,7 +154,7 @@ public class AppRoomFriendMenu : AppRoomBaseExtend
 	// メニュー終了
 	private void OnEndFunc( object obj )
 	{
-		GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( 2 );
+		GlobalMenu.AppGlobalMenu.Instance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_MY_PAGE );
 	}
 
 	// ==================================================

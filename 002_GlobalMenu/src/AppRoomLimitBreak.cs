@@ -61,7 +61,7 @@ public class AppRoomLimitBreak : AppRoomBaseExtend
 		// If the back stack's top entry leads to room 13 it is popped, so going back does not
 		// return there.
 		AppMenuBackProgress.stProgInfo stProgInfo = AppMenuBackProgress.Instance().Peek();
-		if (stProgInfo.connector.GetToRoomId() == 13)
+		if (stProgInfo.connector.GetToRoomId() == AppRoomManager.ROOM_ID_LIMIT_BREAK)
 		{
 			AppMenuBackProgress.Instance().Pop();
 		}
@@ -104,14 +104,14 @@ public class AppRoomLimitBreak : AppRoomBaseExtend
 	{
 		AppGlobalMenu.Instance().HideHelp();
 		AppGlobalMenu.Instance().HidePhoneInfo();
-		AppGlobalMenu.Instance().ChangeRoom(2);
+		AppGlobalMenu.Instance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_MY_PAGE);
 	}
 
 	private void OnSelEndFunction()
 	{
 		AppGlobalMenu.Instance().HideHelp();
 		AppGlobalMenu.Instance().HidePhoneInfo();
-		AppGlobalMenu.Instance().ChangeRoom(2);
+		AppGlobalMenu.Instance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_MY_PAGE);
 	}
 
 	public override void OnFadeInStart(aeRoomConnector con, bool reverse)

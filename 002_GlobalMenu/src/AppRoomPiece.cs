@@ -70,7 +70,7 @@ public class AppRoomPiece : AppRoomBaseExtend {
         AppMenuBackProgress.stProgInfo backProg = AppMenuBackProgress.Instance().Peek();
         // A leftover back-progress entry whose target room id is 14 is removed, so a later return
         // does not land back on that room.
-        if ( backProg.connector.GetToRoomId() == 14 ) {
+        if ( backProg.connector.GetToRoomId() == AppRoomManager.ROOM_ID_PIECE_MENU ) {
             AppMenuBackProgress.Instance().Pop();
         }
         

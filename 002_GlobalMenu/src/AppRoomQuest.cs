@@ -72,7 +72,7 @@ public class AppRoomQuest : AppRoomBaseExtend
 		AppMenuBackProgress.stProgInfo progInfo = AppMenuBackProgress.Instance().Peek();
 		// A back-progress entry that points into this room (room id 3) is popped so returning here
 		// does not stack a duplicate entry.
-		if (progInfo.connector.GetToRoomId() == 3)
+		if (progInfo.connector.GetToRoomId() == AppRoomManager.ROOM_ID_QUEST)
 		{
 			AppMenuBackProgress.Instance().Pop();
 		}

@@ -108,7 +108,7 @@ public class AppRoomSell : AppRoomBaseExtend
         // When the back history's top entry leads to room 12 it is dropped, so going back does not
         // return there.
         AppMenuBackProgress.stProgInfo pop_info = AppMenuBackProgress.Instance().Peek();
-        if (pop_info.connector.GetToRoomId() == 12)
+        if (pop_info.connector.GetToRoomId() == AppRoomManager.ROOM_ID_SELL_MENU)
         {
             AppMenuBackProgress.Instance().Pop();
         }
@@ -188,7 +188,7 @@ public class AppRoomSell : AppRoomBaseExtend
     private void OnEndFunc(System.Object obj)
     {
         // Ending the sell menu always moves to room 2.
-        GlobalMenu.AppGlobalMenu.Instance().ChangeRoom(2);
+        GlobalMenu.AppGlobalMenu.Instance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_MY_PAGE);
     }
     //=====================================================================================================================
     // Callback.

@@ -91,7 +91,7 @@ public class AppRoomShop : AppRoomBaseExtend
 
         // When the entry on top of the back history leads to room 5, it is removed so going back
         // does not land there again.
-        if (AppMenuBackProgress.Instance().Peek().connector.GetToRoomId() == 5)
+        if (AppMenuBackProgress.Instance().Peek().connector.GetToRoomId() == AppRoomManager.ROOM_ID_SHOP)
         {
             AppMenuBackProgress.Instance().Pop();
         }

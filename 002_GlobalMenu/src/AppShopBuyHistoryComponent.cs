@@ -392,6 +392,6 @@ public class AppShopBuyHistoryComponent : AppMonoBehaviourBaseMenuExtend {
 
 	private void UnkownError(){
 		// Room 24 is the destination for unrecoverable errors; the popup is not released here.
-		aeRoomManager.GetInstance().ChangeRoom(24);
+		aeRoomManager.GetInstance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_TRANS_CAUTION);
 	}
 }

@@ -850,7 +850,7 @@ public class AppWindowAbilityListSell : AppMonoBehaviourBaseMenuExtend
 		}
 		// INNER_RES_TO_TITLE changes room at once without a popup.
 		if( info.httpInfo.httpSeq.GetErrCode() == aeHttpResult.eCode.INNER_RES_TO_TITLE.ToString() ){
-			aeRoomManager.GetInstance().ChangeRoom( 24 );
+			aeRoomManager.GetInstance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_TRANS_CAUTION );
 			return ;
 		}
 		//エラーポップアップ表示
@@ -868,6 +868,6 @@ public class AppWindowAbilityListSell : AppMonoBehaviourBaseMenuExtend
 	/// </summary>
 	void CommonErrorPopUpSelOK(){
 		AppGlobalMenu.Instance().HideFrontFilter( eFrontFilterFlgID.Normal );
-		aeRoomManager.GetInstance().ChangeRoom( 24 );
+		aeRoomManager.GetInstance().ChangeRoom( AppRoomManager.CONNECTOR_ID_TO_TRANS_CAUTION );
 	}
 }

@@ -143,7 +143,7 @@ public class AppGlobalMenuQuestBtnComponent : AppGlobalMenuBtnBaseComponent
         // and while room 3 is not active.
         if(AppModuleTutorialHelper.IsEnd_Tutorial("tutorial.renewal_st") == true // チュートリアル完了後
                 && AppModuleTutorialHelper.IsEnd("tutorial.navi.storyQuest1_1") == false // クエスト起動ナビ完了前
-                && aeRoomManager.GetInstance().IsActiveRoom(3) == false // キャラ設定から戻ってきたとき
+                && aeRoomManager.GetInstance().IsActiveRoom(AppRoomManager.ROOM_ID_QUEST) == false // キャラ設定から戻ってきたとき
         ) {
             bool isExistQuest = false;
             foreach(var questUserData in AppApplicationManager.GetUserDataInstance().GetQuestList()) {

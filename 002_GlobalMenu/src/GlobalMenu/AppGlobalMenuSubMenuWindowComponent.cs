@@ -384,7 +384,7 @@ namespace GlobalMenu
                         
                     
                         //カード編集ルームがアクティブではない
-                        if (aeRoomManager.GetInstance().IsActiveRoom(10) == false)
+                        if (aeRoomManager.GetInstance().IsActiveRoom(AppRoomManager.ROOM_ID_DECK_EDIT) == false)
                         {
                             ChangeRoom(m_active_button_list[index].id);
                             break;
@@ -619,11 +619,11 @@ namespace GlobalMenu
         private void OnEndReqUserDiffDataSuccess(object obj)
         {
             // マイページの場合なら更新
-            if (aeRoomManager.GetInstance().IsActiveRoom(2) == true)
+            if (aeRoomManager.GetInstance().IsActiveRoom(AppRoomManager.ROOM_ID_MY_PAGE) == true)
             {
                 AppRequestInfo.Instance().Add("AppGlobalMenu", "AppMenuMyPageHomeComponent", 4, null);
             }
-            else if (aeRoomManager.GetInstance().IsActiveRoom(16) == true)
+            else if (aeRoomManager.GetInstance().IsActiveRoom(AppRoomManager.ROOM_ID_MESSAGE) == true)
             {
                 AppRequestInfo.Instance().Add("AppGlobalMenu", "AppMenuMesssageComponent", 5, null);
             }
@@ -636,7 +636,7 @@ namespace GlobalMenu
             // If the flow's own error handling returns false, the player is sent to room 24.
             if (m_req_user_diff_data_flow.ExeErrorAfter() == false)
             {
-                aeRoomManager.GetInstance().ChangeRoom(24);
+                aeRoomManager.GetInstance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_TRANS_CAUTION);
             }
         }
 
