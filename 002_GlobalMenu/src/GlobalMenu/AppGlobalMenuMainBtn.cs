@@ -98,18 +98,18 @@ namespace GlobalMenu {
 		/// </summary>
 		/// アタッチする部屋ID, 遷移する部屋ID.
 		private int[,] TransRoomInfo = new int[12, 2] {
-			{ 2, 2 },					// MyPage
-			{ 2, 2 },					// Deck
-			{ 3, 4 },					// Quest
-			{ 10, 11 },					// Gasha
-			{ 4, 5 },					// Information
-			{ 2, 2 },					// Sub
-			{ 16, 17 },					// Piece
-			{ 14, 15 },					// Shop
-			{ 5, 6 },					// Etc
-			{ 6, 7 },					// Friend
-			{ 17, 18 },					// Pvp
-			{ 22, 23 },					// 闘技場チャレンジ
+			{ AppRoomManager.ROOM_ID_MY_PAGE, AppRoomManager.CONNECTOR_ID_TO_MY_PAGE },	// Back
+			{ AppRoomManager.ROOM_ID_MY_PAGE, AppRoomManager.CONNECTOR_ID_TO_MY_PAGE },	// MyPage
+			{ AppRoomManager.ROOM_ID_QUEST, AppRoomManager.CONNECTOR_ID_TO_QUEST },	// Quest
+			{ AppRoomManager.ROOM_ID_DECK_EDIT, AppRoomManager.CONNECTOR_ID_TO_DECK_EDIT },	// Deck
+			{ AppRoomManager.ROOM_ID_GASHA, AppRoomManager.CONNECTOR_ID_TO_GASHA },	// Gasha
+			{ AppRoomManager.ROOM_ID_MY_PAGE, AppRoomManager.CONNECTOR_ID_TO_MY_PAGE },	// Sub
+			{ AppRoomManager.ROOM_ID_MESSAGE, AppRoomManager.CONNECTOR_ID_TO_MESSAGE },	// Information
+			{ AppRoomManager.ROOM_ID_PIECE_MENU, AppRoomManager.CONNECTOR_ID_TO_PIECE_MENU },	// Piece
+			{ AppRoomManager.ROOM_ID_SHOP, AppRoomManager.CONNECTOR_ID_TO_SHOP },	// Shop
+			{ AppRoomManager.ROOM_ID_ETC_MENU, AppRoomManager.CONNECTOR_ID_TO_ETC_MENU },	// Etc
+			{ AppRoomManager.ROOM_ID_FRIEND_MENU, AppRoomManager.CONNECTOR_ID_TO_FRIEND_MENU },	// Friend
+			{ AppRoomManager.ROOM_ID_PVP_HOME, AppRoomManager.CONNECTOR_ID_TO_PVP_HOME },	// 闘技場チャレンジ
 		};
 		/// <summary>
 		/// デフォルトでメニューリセットを実行するボタンリスト.
@@ -223,16 +223,16 @@ namespace GlobalMenu {
 					// Only room ids that appear as attach ids in TransRoomInfo are listed; an id
 					// not listed keeps the state in ChangeRoom until something else calls SetRno.
 					switch ( m_paramInfo.changeRoomId ) {
-						case 2:
-						case 3:
-						case 4:
-						case 5:
-						case 6:
-						case 10:
-						case 14:
-						case 16:
-						case 17:
-						case 22:
+						case AppRoomManager.ROOM_ID_MY_PAGE:
+						case AppRoomManager.ROOM_ID_QUEST:
+						case AppRoomManager.ROOM_ID_GASHA:
+						case AppRoomManager.ROOM_ID_SHOP:
+						case AppRoomManager.ROOM_ID_ETC_MENU:
+						case AppRoomManager.ROOM_ID_DECK_EDIT:
+						case AppRoomManager.ROOM_ID_PIECE_MENU:
+						case AppRoomManager.ROOM_ID_MESSAGE:
+						case AppRoomManager.ROOM_ID_FRIEND_MENU:
+						case AppRoomManager.ROOM_ID_PVP_HOME:
 						{
 							// 部屋遷移が終わったら
 							if ( aeRoomManager.GetInstance().IsActiveRoom( m_paramInfo.changeRoomId ) ) {
@@ -444,7 +444,7 @@ namespace GlobalMenu {
 		/// <returns>void</returns>
 		public void OnSelButton( eButtonTypeID id ) {
 			// 部屋遷移.
-			if ( !aeRoomManager.GetInstance().IsActiveRoom( 10 ) ) {
+			if ( !aeRoomManager.GetInstance().IsActiveRoom( AppRoomManager.ROOM_ID_DECK_EDIT ) ) {
 				OnSelButtonAction( id );
 			}
 			else
@@ -528,7 +528,7 @@ namespace GlobalMenu {
 
 				aeRoomManager.GetInstance().ChangeRoom( TransRoomInfo[ (int)id, 1 ] );
 				// The attach id, not the destination id, is stored because Update waits until this
-				// room reports active. For Gasha the code moves to room 11 and waits for room 10.
+				// room reports active. For Deck the code takes connector 11 and waits for room 10.
 				m_paramInfo.changeRoomId = TransRoomInfo[ (int)id, 0 ];
 				// ロード状態ステータスに遷移.
 				SetRno( (int)eStatusID.ChangeRoom );
@@ -590,7 +590,7 @@ namespace GlobalMenu {
 					
 					// 部屋遷移のシーケンスを開始する.
 					AppRequestInfo.Instance().Add("AppGlobalMenu", "AppRoomTransAnyRoom", 0, TransRoomInfo[ (int)id, 1 ]);	
-					aeRoomManager.GetInstance().ChangeRoom(25);
+					aeRoomManager.GetInstance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_TRANS_ANY_ROOM);
 					break;
 				}
 			}
