@@ -122,7 +122,7 @@ public class AppAnimatorComponent : aeMonoBehaviourBase {
                 // コンポーネントを追加する
                 var label = aeGameObject.AddComponent<aeNGUILabelExtend>(LABEL_OBJECTS[i].obj);
                 // 情報をセットする
-                label.bitmapFont = aeResource.Load<UIFont>( 6, "NGUI/Font/Default" );
+                label.bitmapFont = aeResource.Load<UIFont>( (int)aeResource.eTag.UIFont, "NGUI/Font/Default" );
                 label.width = (int)LABEL_OBJECTS[i].dimension.x;
                 label.height = (int)LABEL_OBJECTS[i].dimension.y;
                 label.depth = LABEL_OBJECTS[i].depth;

@@ -627,7 +627,7 @@ public class AppBGComponent : aeMonoBehaviourBase
         info.Clear();
 
         //	リソースから背景データを取得
-        GameObject obj = aeResource.Load<GameObject>(11, path, true);
+        GameObject obj = aeResource.Load<GameObject>((int)Environment.eResourceTag.BG, path, true);
         if (obj == null) {
             return -1;
         }

@@ -289,7 +289,7 @@ public class AppModuleGimmickAutoEnhanceComponent : aeMonoBehaviourBase
 			// The prefab is loaded and its component is kept as a single shared instance; it
 			// starts hidden until Prepare and Play.
 			m_instance	= aeGameObject.GetComponent<AppModuleGimmickAutoEnhanceComponent>
-							( aeResource.Load<GameObject>( 8, PREFAB_PATH, true ) );
+							( aeResource.Load<GameObject>( (int)Environment.eResourceTag.UIList, PREFAB_PATH, true ) );
 
 			m_instance.ActiveOff();
 		}

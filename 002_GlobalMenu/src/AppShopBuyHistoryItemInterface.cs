@@ -24,7 +24,7 @@ public class AppShopBuyHistoryItemInterface : aeBase, aeTableViewDataInterface {
 	public GameObject GetTableItemObject( int index, aeUITableViewComponent table_view ) {
 		// Loads a new prefab for each uncached row; if setup fails, the object is deleted so no
 		// unfilled row is left over.
-		GameObject object_item = aeResource.Load<GameObject>( 8, "Prefabs/Menu/Shop/BuyHistory/Item", true );
+		GameObject object_item = aeResource.Load<GameObject>( (int)Environment.eResourceTag.UIList, "Prefabs/Menu/Shop/BuyHistory/Item", true );
 		if( object_item == null ) return null;
 
 		if( InitItem(index, object_item) == false ){

@@ -296,7 +296,7 @@ public class AppSortMenu : aeMonoBehaviourBaseExtend{
 			m_settingInfo.Set( info );
 			
 			// スクロールパネルを登録
-			m_sortScrPanelObj = aeResource.Load<GameObject>(  9, "Prefabs/Menu/SortMenu/SortScrollPanel", true );
+			m_sortScrPanelObj = aeResource.Load<GameObject>(  (int)Environment.eResourceTag.UIMenu, "Prefabs/Menu/SortMenu/SortScrollPanel", true );
 			m_sortScrPanelObj.transform.parent = m_sortRootObj.transform;
 			m_sortScrPanelObj.transform.localPosition	= Vector3.zero;
 			m_sortScrPanelObj.transform.localScale		= Vector3.one;

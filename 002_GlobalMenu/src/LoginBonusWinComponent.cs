@@ -806,10 +806,10 @@ public class LoginBonusWinComponent : aeMonoBehaviourBaseExtend
 					switch (m_settingInfo.bonusType) 
 					{
 					case eBonusType.Basic:
-						dominoIconObj = aeResource.Load<GameObject>(9, "Prefabs/Menu/MyPageMenu/LoginBonusIcon", true);
+						dominoIconObj = aeResource.Load<GameObject>((int)Environment.eResourceTag.UIMenu, "Prefabs/Menu/MyPageMenu/LoginBonusIcon", true);
 						break;
 					case eBonusType.Event:
-						dominoIconObj = aeResource.Load<GameObject>(9, "Prefabs/Menu/MyPageMenu/EventBonusIcon", true);
+						dominoIconObj = aeResource.Load<GameObject>((int)Environment.eResourceTag.UIMenu, "Prefabs/Menu/MyPageMenu/EventBonusIcon", true);
 						break;
 					}
 					if (null == dominoIconObj) 
@@ -920,10 +920,10 @@ public class LoginBonusWinComponent : aeMonoBehaviourBaseExtend
 					switch (m_settingInfo.bonusType) 
 					{
 					case eBonusType.Basic:
-						dominoIconObj = aeResource.Load<GameObject>(9, "Prefabs/Menu/MyPageMenu/LoginBonusIcon", true);
+						dominoIconObj = aeResource.Load<GameObject>((int)Environment.eResourceTag.UIMenu, "Prefabs/Menu/MyPageMenu/LoginBonusIcon", true);
 						break;
 					case eBonusType.Event:
-						dominoIconObj = aeResource.Load<GameObject>(9, "Prefabs/Menu/MyPageMenu/EventBonusIcon", true);
+						dominoIconObj = aeResource.Load<GameObject>((int)Environment.eResourceTag.UIMenu, "Prefabs/Menu/MyPageMenu/EventBonusIcon", true);
 						break;
 					}
 					if (null == dominoIconObj) 
