@@ -396,12 +396,12 @@ public class AppGlobalMenuPlayerInfoPanel : aeMonoBehaviourBaseExtend
 			// wait mode, which calls OnWaitChangeRoom with the outcome.
 			if (!aeRoomManager.GetInstance().IsActiveRoom(AppRoomManager.ROOM_ID_DECK_EDIT))
 			{
-				AppRequestInfo.Instance().Add("AppGlobalMenu", "AppRoomShop", 0, null);
+				AppRequestInfo.Instance().Add("AppGlobalMenu", "AppRoomShop", (int)AppRoomShop.eRequestID.SellOnly, null);
 				AppGlobalMenu.Instance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_SHOP);
 			}
 			else if (this.m_setting.onEventPrg != null)
 			{
-				AppRequestInfo.Instance().Add("AppGlobalMenu", "AppMenuDeckEditRootComponent", 10, null);
+				AppRequestInfo.Instance().Add("AppGlobalMenu", "AppMenuDeckEditRootComponent", (int)AppMenuDeckEdit.AppMenuDeckEditRootComponent.eRequestID.EndMenu, null);
 				AppGlobalMenu.sWaitModeChangeRoomInfo value = default(AppGlobalMenu.sWaitModeChangeRoomInfo);
 				value.prg = new AppGlobalMenu.OnWaitChangeRoom(this.OnWaitChangeRoom);
 				this.m_setting.onEventPrg(AppGlobalMenu.eEventType.WaitChangeRoom, value);
@@ -420,7 +420,7 @@ public class AppGlobalMenuPlayerInfoPanel : aeMonoBehaviourBaseExtend
 		{
 			return;
 		}
-		AppRequestInfo.Instance().Add("AppGlobalMenu", "AppRoomShop", 0, null);
+		AppRequestInfo.Instance().Add("AppGlobalMenu", "AppRoomShop", (int)AppRoomShop.eRequestID.SellOnly, null);
 		aeRoomManager.GetInstance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_SHOP);
 	}
 }

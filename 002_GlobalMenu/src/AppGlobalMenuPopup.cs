@@ -214,7 +214,7 @@ public class AppGlobalMenuPopup : AppMonoBehaviourBaseMenuBaseExtend
 					else if (this.m_onEventPrg != null)
 					{
 						this.ROOT_PANEL_OBJ.SetActive(false);
-						AppRequestInfo.Instance().Add("AppGlobalMenu", "AppMenuDeckEditRootComponent", 10, null);
+						AppRequestInfo.Instance().Add("AppGlobalMenu", "AppMenuDeckEditRootComponent", (int)AppMenuDeckEdit.AppMenuDeckEditRootComponent.eRequestID.EndMenu, null);
 						AppGlobalMenu.sWaitModeChangeRoomInfo value = default(AppGlobalMenu.sWaitModeChangeRoomInfo);
 						value.info = (AppGlobalMenuPopup.eButtonID)i;
 						value.prg = new AppGlobalMenu.OnWaitChangeRoom(this.OnWaitChangeRoom);

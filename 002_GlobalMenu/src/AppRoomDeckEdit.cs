@@ -184,7 +184,7 @@ public class AppRoomDeckEdit : AppRoomBaseExtend
 
 		// Startup has two requests: step 0 passes the callbacks and waits for standby, and step 1
 		// is sent from OnStandbyFunction.
-		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuDeckEditComponent", 0, sInfo);
+		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuDeckEditComponent", (int)AppMenuDeckEdit.AppMenuDeckEditComponent.eRequestID.InitFirst, sInfo);
 		SetRno((int)eStatusID.WaitStandby);
 	}
 	private void Initialize()
@@ -193,7 +193,7 @@ public class AppRoomDeckEdit : AppRoomBaseExtend
 		{
 			return;
 		}
-		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuDeckEditComponent", 1, null);
+		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuDeckEditComponent", (int)AppMenuDeckEdit.AppMenuDeckEditComponent.eRequestID.Initialize, null);
 		SetRno((int)eStatusID.WaitInitialize);
 	}
 	/* メニュー初期 */

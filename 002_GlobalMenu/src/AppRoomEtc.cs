@@ -146,7 +146,7 @@ public class AppRoomEtc : AppRoomBaseExtend {
 		sInfo.startMenu		= AppMenuEtcComponent.eMenuID.Invalid;
 
 		//	■リクエスト.
-		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuEtcComponent", 0, sInfo );
+		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuEtcComponent", (int)AppMenuEtcComponent.eRequestID.InitFirst, sInfo );
 
 		// Step 1 lets OnStandbyFunction proceed to Initialize once the component reports standby.
 		this.SetRno( 1 );
@@ -167,7 +167,7 @@ public class AppRoomEtc : AppRoomBaseExtend {
 		info.onStandby		= this.OnStandbyFunction;			//	スタンバイ処理.
 		info.onSelBackEnd	= this.OnSelBackEndFunction;		//	規定の駆動時間が無い場合のバック終了処理.
 		info.onSelEnd		= this.OnSelEndFunction;			//	終了したときの処理.
-		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuEtcComponent", 1, info );
+		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuEtcComponent", (int)AppMenuEtcComponent.eRequestID.Initialize, info );
 
 		this.SetRno( 2 );
 	}

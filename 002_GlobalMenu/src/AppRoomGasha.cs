@@ -121,7 +121,7 @@ public class AppRoomGasha : AppRoomBaseExtend
 		info.end_prg = OnSelEndFunction;
 
 		// リクエスト.
-		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuGashaComponent", 0, info );
+		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuGashaComponent", (int)AppMenuGasha.AppMenuGashaComponent.eRequestID.InitFirst, info );
 		AppRequestInfo.Instance().Delete( REQUEST_NAME );
 	}
 

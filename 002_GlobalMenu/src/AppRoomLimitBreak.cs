@@ -73,7 +73,7 @@ public class AppRoomLimitBreak : AppRoomBaseExtend
 		info.standbyPrg = new AppMenuLimitBreak.AppMenuLimitBreakComponent.OnStandby(this.OnStandbyFunction);
 		info.backEndPrg = new AppMenuLimitBreak.AppMenuLimitBreakComponent.OnSelectBackEnd(this.OnSelBackEndFunction);
 		info.endPrg = new AppMenuLimitBreak.AppMenuLimitBreakComponent.OnSelectEnd(this.OnSelEndFunction);
-		AppRequestInfo.Instance().Add("AppRoomLimitBreak", "AppMenuLimitBreakComponent", 0, info);
+		AppRequestInfo.Instance().Add("AppRoomLimitBreak", "AppMenuLimitBreakComponent", (int)AppMenuLimitBreak.AppMenuLimitBreakComponent.eRequestID.InitFirst, info);
 	}
 
 	private void Initialize()

@@ -86,7 +86,7 @@ public class AppRoomPiece : AppRoomBaseExtend {
         }
         // The component picks its settings up through this request name, so REQUEST_NAME has to
         // match the name the component looks for.
-        AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuPieceComponent", 0, reqData );
+        AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuPieceComponent", (int)AppMenuPieceComponent.eRequestID.InitFirst, reqData );
     }
         
     // 初期化.

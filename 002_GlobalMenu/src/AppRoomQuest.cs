@@ -155,7 +155,7 @@ public class AppRoomQuest : AppRoomBaseExtend
 			AppRequestInfo.Instance().Delete("AppRoomQuest");
 		}
 		// The literal 1 stands where the restore path passes fromInfo.id.
-		AppRequestInfo.Instance().Add("AppRoomQuest", "AppMenuQuestComponent", 1, fromInfo);
+		AppRequestInfo.Instance().Add("AppRoomQuest", "AppMenuQuestComponent", (int)AppMenuQuestComponent.eRequestID.Initialize, fromInfo);
 	}
 	
 	private void InitGlobalMenu()

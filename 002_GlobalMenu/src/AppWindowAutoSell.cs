@@ -353,7 +353,7 @@ public class AppWindowAutoSell : AppMonoBehaviourBaseMenuExtend
     {
         GlobalMenu.AppGlobalMenu.Instance().ShowBackButton();
         GlobalMenu.AppGlobalMenu.Instance().SetRootActive(true);
-        AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuAbilityListDetailRootComponet", 3, null);
+        AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuAbilityListDetailRootComponet", (int)AppMenuAbilityListDetailRootComponet.eRequestID.CloseWindow, null);
         this.SetRno((int)AppWindowAutoSell.eStatusID.EndMenu);
     }
 

@@ -589,7 +589,7 @@ namespace GlobalMenu {
 					if(id != ResetMenuEnableBtnList[ idx ]) { continue; }
 					
 					// 部屋遷移のシーケンスを開始する.
-					AppRequestInfo.Instance().Add("AppGlobalMenu", "AppRoomTransAnyRoom", 0, TransRoomInfo[ (int)id, 1 ]);	
+					AppRequestInfo.Instance().Add("AppGlobalMenu", "AppRoomTransAnyRoom", (int)AppRoomTransAnyRoom.eRequestID.TransRoom, TransRoomInfo[ (int)id, 1 ]);	
 					aeRoomManager.GetInstance().ChangeRoom(AppRoomManager.CONNECTOR_ID_TO_TRANS_ANY_ROOM);
 					break;
 				}

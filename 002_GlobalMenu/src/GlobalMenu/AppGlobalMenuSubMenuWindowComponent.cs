@@ -397,7 +397,7 @@ namespace GlobalMenu
                             break;
                         }
                         //ルーム変更用のパラメータが非常に微妙。
-                        AppRequestInfo.Instance().Add("AppGlobalMenu", "AppMenuDeckEditRootComponent", 10, null);
+                        AppRequestInfo.Instance().Add("AppGlobalMenu", "AppMenuDeckEditRootComponent", (int)AppMenuDeckEdit.AppMenuDeckEditRootComponent.eRequestID.EndMenu, null);
                         AppGlobalMenu.sWaitModeChangeRoomInfo info = new AppGlobalMenu.sWaitModeChangeRoomInfo();
                         // The button id is boxed here, and OnWaitChangeRoom unboxes it to
                         // eButtonID.
