@@ -241,7 +241,7 @@ public class AppMenuAbilityDetailRootComponent : AppMonoBehaviourBaseMenuBaseExt
     {
         // Group 132 is also given to the card panel as btnGpPri in InitializePicture. Any existing
         // group is deleted first so handlers never stack.
-        int groupPri = 132;
+        int groupPri = (int)AppBtnEventGpPri.ePri.AbilityProfileDetail;
         if (AppButtonEventManager.Instance().IsRegistGroupPri(groupPri))
         {
             AppButtonEventManager.Instance().DeleteGroup(groupPri);
@@ -303,7 +303,7 @@ public class AppMenuAbilityDetailRootComponent : AppMonoBehaviourBaseMenuBaseExt
 
     private void DeleteButtonEvent()
     {
-        int groupPri = 132;
+        int groupPri = (int)AppBtnEventGpPri.ePri.AbilityProfileDetail;
         if (AppButtonEventManager.Instance().IsRegistGroupPri(groupPri))
         {
             AppButtonEventManager.Instance().DeleteGroup(groupPri);
@@ -435,7 +435,7 @@ public class AppMenuAbilityDetailRootComponent : AppMonoBehaviourBaseMenuBaseExt
         info.raritySize = new Vector2(300, 300);
         info.parameterType = AppMenuCardPanel.eParameterType.DetailAdd;
         info.isBtnEvent = true;
-        info.btnGpPri = 132;
+        info.btnGpPri = (int)AppBtnEventGpPri.ePri.AbilityProfileDetail;
         info.btnPri = 3;
 
         m_pictureCom.InitItem(info);

@@ -582,7 +582,7 @@ public class AppMenuAbilityListDetailComponent : AppMonoBehaviourBaseMenuExtend
     private void DeleteButtonEventGroup()
 	{
 			// Group 129 is the same group that InitFirst and Release clear.
-			AppButtonEventManager.Instance().DeleteGroup( 129 );
+			AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.AbilityListDetail );
 	}
 
 	//	---	---	---	---	---	---	---	---	---	---	---	---

@@ -89,7 +89,7 @@ public class AppMenuCautionChangeModelComponent : AppMonoBehaviourBaseMenuBaseEx
 	/// </summary>
 	public void InitializeButtonEvent() 
 	{
-		int BTN_GROUP = 176;
+		int BTN_GROUP = (int)AppBtnEventGpPri.ePri.EtcChangeModel;
 
 		//グループが削除されていない場合は強制的に削除
 		if (AppButtonEventManager.Instance().IsRegistGroupPri(BTN_GROUP)) {
@@ -108,7 +108,7 @@ public class AppMenuCautionChangeModelComponent : AppMonoBehaviourBaseMenuBaseEx
 	/// </summary>
 	public void DeleteButtonEvent()
 	{
-		AppButtonEventManager.Instance().DeleteGroup( 176 );
+		AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.EtcChangeModel );
 	}
 
 	/// <summary>

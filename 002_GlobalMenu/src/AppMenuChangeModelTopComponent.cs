@@ -52,7 +52,7 @@ public class AppMenuChangeModelTopComponent : AppMonoBehaviourBaseMenuBaseExtend
     {
         // Group 176 is also used by AppMenuDataTakeoverComponent, so whichever screen initializes
         // last owns the group.
-        int kGroupID = 176;
+        int kGroupID = (int)AppBtnEventGpPri.ePri.EtcChangeModel;
         if (AppButtonEventManager.Instance().IsRegistGroupPri(kGroupID) == true)
         {
             // Any existing group is deleted first so CreateGroup does not clash with earlier
@@ -84,7 +84,7 @@ public class AppMenuChangeModelTopComponent : AppMonoBehaviourBaseMenuBaseExtend
     public void DeleteButtonEvent()
     {
         // ボタンイベント削除
-        AppButtonEventManager.Instance().DeleteGroup(176);
+        AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.EtcChangeModel);
     }
 
     /// <summary>

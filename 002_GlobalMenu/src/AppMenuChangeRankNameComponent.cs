@@ -61,7 +61,7 @@ public class AppMenuChangeRankNameComponent : AppMonoBehaviourBaseMenuBaseExtend
         AppMenuRankNameListComponent.sSettingInfo setting = new AppMenuRankNameListComponent.sSettingInfo();
         // Group 180 must match the group created in InitializeButtonEvent, or taps on list items
         // never reach OnButtonEvent.
-        setting.btnGpPri = 180;
+        setting.btnGpPri = (int)AppBtnEventGpPri.ePri.EtcRankName;
         // List items register as btnPri + index, so item button IDs start at 1 and stay clear of
         // the set button's ID 0.
         setting.btnPri = 1;
@@ -159,7 +159,7 @@ public class AppMenuChangeRankNameComponent : AppMonoBehaviourBaseMenuBaseExtend
     public void InitializeButtonEvent()
     {
         // Must stay equal to the btnGpPri passed to the list in InitFirstRanknameList.
-        int group_id = 180;
+        int group_id = (int)AppBtnEventGpPri.ePri.EtcRankName;
 
         // グループ生成
         if (AppButtonEventManager.Instance().IsRegistGroupPri(group_id)) // 多重登録チェック
@@ -183,7 +183,7 @@ public class AppMenuChangeRankNameComponent : AppMonoBehaviourBaseMenuBaseExtend
     public void DeleteButtonEvent()
     {
         // ボタン登録解除.
-        int group_id = 180;
+        int group_id = (int)AppBtnEventGpPri.ePri.EtcRankName;
         if (AppButtonEventManager.Instance().IsRegistGroupPri(group_id))
         {
             AppButtonEventManager.Instance().DeleteGroup(group_id);

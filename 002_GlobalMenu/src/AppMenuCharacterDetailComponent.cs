@@ -473,8 +473,8 @@ public class AppMenuCharacterDetailComponent : AppMonoBehaviourBaseMenuExtend {
 	//ボタンイベント情報削除.
 	private void	DeleteButtonEventGroup() {
 		//削除.
-		AppButtonEventManager.Instance().DeleteGroup(134);
-		AppButtonEventManager.Instance().DeleteGroup(135);
+		AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.CharacterDetail);
+		AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.CharacterDetailTab);
 	}
 	//ユニット情報更新.
 	private void	UpdateUnitInfo(sUnitDetailInfo info) {

@@ -67,7 +67,7 @@ public class AppMenuCharacterDetailSpSkillPanelComponent : AppMonoBehaviourBaseM
 			AppShareCacheObject.Instance().DeleteObject(this.m_support_skill_list_panel_obj);
 			this.m_support_skill_list_panel_obj = null;
 		}
-		AppButtonEventManager.Instance().DeleteGroup(136);
+		AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.CharacterDetailAbiTab);
 	}
 
 	private void Update()
@@ -90,11 +90,11 @@ public class AppMenuCharacterDetailSpSkillPanelComponent : AppMonoBehaviourBaseM
 	{
 		// Group 136 is deleted here when IsRegistGroupPri reports it registered, before being created
 		// again with a 0.6 second long-press threshold.
-		if (AppButtonEventManager.Instance().IsRegistGroupPri(136))
+		if (AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.CharacterDetailAbiTab))
 		{
-			AppButtonEventManager.Instance().DeleteGroup(136);
+			AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.CharacterDetailAbiTab);
 		}
-		AppButtonEventManager.Instance().CreateGroup(136, new AppButtonEvent.OnSelect(this.OnSelectButton), new AppButtonEvent.OnLongPress(this.OnSelectLongTapButton), 0.6f);
+		AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.CharacterDetailAbiTab, new AppButtonEvent.OnSelect(this.OnSelectButton), new AppButtonEvent.OnLongPress(this.OnSelectLongTapButton), 0.6f);
 	}
 
 	private bool InitSkillList()
@@ -120,7 +120,7 @@ public class AppMenuCharacterDetailSpSkillPanelComponent : AppMonoBehaviourBaseM
 			this.m_support_skill_list_panel_obj.transform.localScale = Vector3.one;
 		}
 		AppMenuCharacterDetailSkillListPanelComponent.sSettingInfo setting_info = default(AppMenuCharacterDetailSkillListPanelComponent.sSettingInfo);
-		setting_info.gpPri = 136;
+		setting_info.gpPri = (int)AppBtnEventGpPri.ePri.CharacterDetailAbiTab;
 		setting_info.btnPri = 10;
 		setting_info.unitDetailInfo = this.m_setting_info.unitDetailInfo;
 		setting_info.supportSkillData = this.m_setting_info.supportSkillData;

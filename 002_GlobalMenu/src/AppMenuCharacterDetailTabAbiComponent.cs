@@ -41,7 +41,7 @@ public class AppMenuCharacterDetailTabAbiComponent : AppMonoBehaviourBaseMenuBas
 	#region Variable
 
 	// ボタンイベントのグループID.
-	private const int BUTTON_GROUP_ID = 136;
+	private const int BUTTON_GROUP_ID = (int)AppBtnEventGpPri.ePri.CharacterDetailAbiTab;
 
 	[SerializeField]
 	private GameObject m_messageObj = null;

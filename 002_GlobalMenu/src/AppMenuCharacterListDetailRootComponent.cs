@@ -397,7 +397,7 @@ public class AppMenuCharacterListDetailRootComponent : AppMonoBehaviourBaseMenuE
                 character_list_init_info.parent = m_menuListObj;
                 character_list_init_info.iconType = AppMenuUnitFaceIcon.eIconType.CharacterList;
                 character_list_init_info.panelDepth = 1;
-                character_list_init_info.btnGpPri = 128;
+                character_list_init_info.btnGpPri = (int)AppBtnEventGpPri.ePri.CharacterListDetail;
                 character_list_init_info.btnPri = (int)AppMenuCharacterListDetailRootComponent.eButtonID.MenuItem;
                 character_list_init_info.standbyPrg = OnStandbyMenu;
                 character_list_init_info.initializedPrg = OnInitializedMenu;
@@ -457,7 +457,7 @@ public class AppMenuCharacterListDetailRootComponent : AppMonoBehaviourBaseMenuE
         AppWindowCharacterListSell.sSettingInfo poppup_init_info = new AppWindowCharacterListSell.sSettingInfo();
         // The sell popup uses its own priority so its buttons stay separate from the list group at
         // 128.
-        poppup_init_info.gpPri = 133;                            // ゲージプライオリティ
+        poppup_init_info.gpPri = (int)AppBtnEventGpPri.ePri.CharacterSell;                            // ゲージプライオリティ
         poppup_init_info.endPrg = OnCloseSellWindow;        // 終了時のコールバック
 
         m_sellPopupCom.InitFirst((object)poppup_init_info);
@@ -624,10 +624,10 @@ public class AppMenuCharacterListDetailRootComponent : AppMonoBehaviourBaseMenuE
     void InitButtonEvent()
     {
         // ボタンイベントを登録していいなら.
-        if (!AppButtonEventManager.Instance().IsRegistGroupPri(128))
+        if (!AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.CharacterListDetail))
         {
             AppButtonEventManager.Instance().CreateGroup(
-                128,
+                (int)AppBtnEventGpPri.ePri.CharacterListDetail,
                 OnSelectButton,
                 OnLongPressButton,
                 0.6f
@@ -636,7 +636,7 @@ public class AppMenuCharacterListDetailRootComponent : AppMonoBehaviourBaseMenuE
         if (SORT_BUTTON != null)
         {
             AppButtonEventManager.Instance().RegistButton(
-                128,
+                (int)AppBtnEventGpPri.ePri.CharacterListDetail,
                 (int)eButtonID.SortBtn,
                 SORT_BUTTON.gameObject
             );
@@ -644,7 +644,7 @@ public class AppMenuCharacterListDetailRootComponent : AppMonoBehaviourBaseMenuE
         if (m_prevButton != null)
         {
             AppButtonEventManager.Instance().RegistButton(
-                128,
+                (int)AppBtnEventGpPri.ePri.CharacterListDetail,
                 (int)AppMenuCharacterListDetailRootComponent.eButtonID.PrevBtn,
                 m_prevButton
             );
@@ -652,7 +652,7 @@ public class AppMenuCharacterListDetailRootComponent : AppMonoBehaviourBaseMenuE
         if (m_nextButton != null)
         {
             AppButtonEventManager.Instance().RegistButton(
-                128,
+                (int)AppBtnEventGpPri.ePri.CharacterListDetail,
                 (int)AppMenuCharacterListDetailRootComponent.eButtonID.NextBtn,
                 m_nextButton
             );

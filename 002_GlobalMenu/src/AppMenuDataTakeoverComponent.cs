@@ -207,7 +207,7 @@ public class AppMenuDataTakeoverComponent : AppMonoBehaviourBaseMenuBaseExtend
     {
         // Group 176 is shared with the top screen; deleting it first replaces that screen's button
         // registrations.
-        int kGroupID = 176;
+        int kGroupID = (int)AppBtnEventGpPri.ePri.EtcChangeModel;
         if (AppButtonEventManager.Instance().IsRegistGroupPri(kGroupID) == true)
         {
             AppButtonEventManager.Instance().DeleteGroup(kGroupID);
@@ -229,7 +229,7 @@ public class AppMenuDataTakeoverComponent : AppMonoBehaviourBaseMenuBaseExtend
     public void DeleteButtonEvent()
     {
         // ボタンイベント削除
-        AppButtonEventManager.Instance().DeleteGroup(176);
+        AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.EtcChangeModel);
     }
 
     /// <summary>

@@ -463,7 +463,7 @@ public class AppMenuEtcBookListComponent : AppMonoBehaviourBaseMenuExtend
 	private void InitButtonEvent() {
 		// Group 181 is shared with the list item interface, which registers each cell in it; the
 		// id must match there and in DeleteButtonEventGroup.
-		int gid_etc_book = 181;
+		int gid_etc_book = (int)AppBtnEventGpPri.ePri.EtcBookList;
 		if(!AppButtonEventManager.Instance().IsRegistGroupPri(gid_etc_book))
 		{
 			AppButtonEventManager.Instance().CreateGroup( gid_etc_book, this.OnSelectButton );
@@ -479,7 +479,7 @@ public class AppMenuEtcBookListComponent : AppMonoBehaviourBaseMenuExtend
 	/// </summary>
 	private void DeleteButtonEventGroup()
 	{
-		AppButtonEventManager.Instance().DeleteGroup(181);
+		AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.EtcBookList);
 	}
 
 	/// <summary>

@@ -61,7 +61,7 @@ public class AppMenuEtcBookListItemInterface : aeBase, aeTableViewDataInterface
 
 		// Button ids are index plus the offset, which keeps cell ids apart from the sort button id
 		// 0 when the offset is 1.
-		AppButtonEventManager.Instance().RegistButton(181, this.m_prio_offset + index, obj);
+		AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.EtcBookList, this.m_prio_offset + index, obj);
 		return obj;
 	}
 
@@ -131,7 +131,7 @@ public class AppMenuEtcBookListItemInterface : aeBase, aeTableViewDataInterface
 	{
 		// Reused cached cells are re-bound to the new index and registered again under the new id.
 		InitItem(index, obj);
-		AppButtonEventManager.Instance().RegistButton( 181, this.m_prio_offset + index, obj );
+		AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.EtcBookList, this.m_prio_offset + index, obj );
 	}
 
 	/// <summary>
@@ -143,7 +143,7 @@ public class AppMenuEtcBookListItemInterface : aeBase, aeTableViewDataInterface
 	public void OnDeleteTableItemObject( int index, GameObject obj, aeUITableViewComponent table_view )
 	{
 		// Cells leaving the view are removed from group 181 so stale ids do not receive taps.
-		AppButtonEventManager.Instance().DeleteButton( 181, obj );
+		AppButtonEventManager.Instance().DeleteButton( (int)AppBtnEventGpPri.ePri.EtcBookList, obj );
 	}
 
 	/// <summary>

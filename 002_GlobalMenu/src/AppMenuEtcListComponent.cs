@@ -40,7 +40,7 @@ public partial class AppMenuEtcListComponent : AppMonoBehaviourBaseMenuBaseExten
 		{
 			// Registered under group 169 with priority i. The group must exist first, which is why
 			// InitializeButtonEventGroup runs before this loop.
-			AppButtonEventManager.Instance().RegistButton(169, 0 + i, this.BUTTON[i].gameObject);
+			AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.EtcList, 0 + i, this.BUTTON[i].gameObject);
 		}
 	}
 
@@ -99,7 +99,7 @@ public partial class AppMenuEtcListComponent : AppMonoBehaviourBaseMenuBaseExten
 
 	public void InitializeButtonEventGroup()
 	{
-		int num = 169;
+		int num = (int)AppBtnEventGpPri.ePri.EtcList;
 		// Drops any group left from an earlier open, so CreateGroup never meets a duplicate
 		// priority.
 		if (AppButtonEventManager.Instance().IsRegistGroupPri(num))
@@ -111,7 +111,7 @@ public partial class AppMenuEtcListComponent : AppMonoBehaviourBaseMenuBaseExten
 
 	public void DeleteButtonEventGroup()
 	{
-		int pri = 169;
+		int pri = (int)AppBtnEventGpPri.ePri.EtcList;
 		AppButtonEventManager.Instance().DeleteGroup(pri);
 	}
 

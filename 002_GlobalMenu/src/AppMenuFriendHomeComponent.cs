@@ -167,7 +167,7 @@ public class AppMenuFriendHomeComponent : AppMonoBehaviourBaseMenuExtend
 	private bool InitButtonEvent()
 	{
 		// Group 162 must match DeleteButtonEvent, otherwise Release leaves the group registered.
-		int eGpPri = 162;
+		int eGpPri = (int)AppBtnEventGpPri.ePri.FriendMenu;
 		
 		// ボタンイベント未登録チェック
 		if( AppButtonEventManager.Instance().IsRegistGroupPri( eGpPri ) == true )
@@ -199,7 +199,7 @@ public class AppMenuFriendHomeComponent : AppMonoBehaviourBaseMenuExtend
 
 	private void DeleteButtonEvent()
 	{
-		int eGpPri = 162;
+		int eGpPri = (int)AppBtnEventGpPri.ePri.FriendMenu;
 		
 		// グループ削除
 		AppButtonEventManager.Instance().DeleteGroup( eGpPri );

@@ -227,16 +227,16 @@ public class AppMenuFriendListMenuComponent : AppMonoBehaviourBaseMenuExtend
 
 		// Group priority 163 is shared with the list items and the popup (btnGpPri and gpPri), so
 		// one pair of handlers receives taps from both.
-		AppButtonEventManager.Instance().CreateGroup( 163, OnSelectButton, OnLongPressButton, 0.6f );
+		AppButtonEventManager.Instance().CreateGroup( (int)AppBtnEventGpPri.ePri.FriendList, OnSelectButton, OnLongPressButton, 0.6f );
 
 		return true;
 	}
 
 	private void DeleteButtonEvent()
 	{
-		if ( AppButtonEventManager.Instance().IsRegistGroupPri( 163 ) )
+		if ( AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppBtnEventGpPri.ePri.FriendList ) )
 		{
-			AppButtonEventManager.Instance().DeleteGroup( 163 );
+			AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.FriendList );
 		}
 	}
 
@@ -271,7 +271,7 @@ public class AppMenuFriendListMenuComponent : AppMonoBehaviourBaseMenuExtend
 		info.iconPath		= "Prefabs/Menu/FriendMenu/FriendListItem";
 		info.itemType		= AppMenuFriendListItem.eType.FriendList;
 		info.unitList		= m_friend_list;
-		info.btnGpPri		= 163;
+		info.btnGpPri		= (int)AppBtnEventGpPri.ePri.FriendList;
 		// Table items register with button priority 1, matching eButtonID.TableItem; popup buttons
 		// use 200.
 		info.btnPri			= 1;
@@ -374,7 +374,7 @@ public class AppMenuFriendListMenuComponent : AppMonoBehaviourBaseMenuExtend
 
 		AppMenuFriendPopupComponent.sSettingInfo setting_info = new AppMenuFriendPopupComponent.sSettingInfo();
 		setting_info.type = AppMenuFriendPopupComponent.eTypeID.FriendList;
-		setting_info.gpPri = 163;
+		setting_info.gpPri = (int)AppBtnEventGpPri.ePri.FriendList;
 		setting_info.btnPri = ( int )eButtonID.PopupBtn;
 
 		setting_info.userData = list[ 0 ];

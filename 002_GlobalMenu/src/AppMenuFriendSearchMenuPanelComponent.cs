@@ -229,7 +229,7 @@ public class AppMenuFriendSearchMenuPanelComponent : AppMonoBehaviourBaseMenuExt
 	private bool InitButtonEvent()
 	{
 		// The group priority must match DeleteButtonEvent, which removes the same group.
-		int pri_group = 165;
+		int pri_group = (int)AppBtnEventGpPri.ePri.FriendSearch;
 
 		// 優先度グループが既に登録されている場合、削除して再設定する
 		if(AppButtonEventManager.Instance().IsRegistGroupPri(pri_group))
@@ -250,7 +250,7 @@ public class AppMenuFriendSearchMenuPanelComponent : AppMonoBehaviourBaseMenuExt
 	/// </summary>
 	private void DeleteButtonEvent()
 	{
-		int pri_group = 165;
+		int pri_group = (int)AppBtnEventGpPri.ePri.FriendSearch;
 		// ボタングループ削除
 		AppButtonEventManager.Instance().DeleteGroup(pri_group);
 	}

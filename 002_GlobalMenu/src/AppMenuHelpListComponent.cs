@@ -55,7 +55,7 @@ public class AppMenuHelpListComponent : AppMonoBehaviourBaseMenuBaseExtend
 	public void InitializeButtonEventGroup()
 	{
 		int groupID;
-		groupID = 174;
+		groupID = (int)AppBtnEventGpPri.ePri.EtcHelp;
 
 		if (AppButtonEventManager.Instance().IsRegistGroupPri(groupID))
 		{
@@ -68,7 +68,7 @@ public class AppMenuHelpListComponent : AppMonoBehaviourBaseMenuBaseExtend
 	public void DeleteButtonEventGroup()
 	{
 		int groupID;
-		groupID = 174;
+		groupID = (int)AppBtnEventGpPri.ePri.EtcHelp;
 
 		AppButtonEventManager.Instance().DeleteGroup(groupID);
 	}
@@ -209,7 +209,7 @@ public class AppMenuHelpListComponent : AppMonoBehaviourBaseMenuBaseExtend
 			infoTable.btnPri = 0;
 			// Must match the group created in InitializeButtonEventGroup for the rows' clicks to
 			// reach OnListEvent.
-			infoTable.btnGpPri = 174;
+			infoTable.btnGpPri = (int)AppBtnEventGpPri.ePri.EtcHelp;
 			infoTable.strList = m_cur_hierarcy_category.ToArray();
 			infoTable.idList = m_cur_hierarcy_category_id.ToArray();
 			infoTable.type = AppMenuEtcListBtnItem.eBtnType.Text;

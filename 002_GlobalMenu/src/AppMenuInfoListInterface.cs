@@ -36,7 +36,7 @@ public class AppMenuInfoListInterface : aeBase, aeTableViewDataInterface
         
         // Button priority is the offset passed to SetInfo plus the row index, so each row gets its
         // own slot in group 160.
-        AppButtonEventManager.Instance().RegistButton(160, m_prio_offset + index, object_obj);
+        AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.MessageList, m_prio_offset + index, object_obj);
 
 		return object_obj;
 	}
@@ -78,12 +78,12 @@ public class AppMenuInfoListInterface : aeBase, aeTableViewDataInterface
 	{
 		this.InitItem(index, obj);
         
-        AppButtonEventManager.Instance().RegistButton(160, m_prio_offset + index, obj);
+        AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.MessageList, m_prio_offset + index, obj);
 	}
 
 	public void	OnDeleteTableItemObject(int index, GameObject obj, aeUITableViewComponent table_view)
 	{
-        AppButtonEventManager.Instance().DeleteButton(160, obj);
+        AppButtonEventManager.Instance().DeleteButton((int)AppBtnEventGpPri.ePri.MessageList, obj);
 	}
 
 	private bool	InitItem(int index, GameObject obj)

@@ -55,7 +55,7 @@ public class AppMenuIssuePasswordComponent : AppMonoBehaviourBaseMenuBaseExtend
 
 		// Group 176 is also used by the contact-us screen, so only one of the two screens can own
 		// its buttons at a time.
-		groupID = 176;
+		groupID = (int)AppBtnEventGpPri.ePri.EtcChangeModel;
 
 		// A group left registered under this ID is dropped first so the new handler replaces it
 		// rather than colliding with it.
@@ -81,7 +81,7 @@ public class AppMenuIssuePasswordComponent : AppMonoBehaviourBaseMenuBaseExtend
 	{
 		// Removes the whole group by ID, which also removes it if another screen registered 176
 		// later.
-		AppButtonEventManager.Instance().DeleteGroup(176);
+		AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.EtcChangeModel);
 	}
 
 	private void InitializeUserID()

@@ -10,10 +10,10 @@ public class AppMenuLimitBreakTabGroup : AppModuleTabGroup
 	/// </summary>
 	public void InitializeButtonEventGroup()
 	{
-		AppButtonEventManager.Instance().CreateGroup(148, new AppButtonEvent.OnSelect(this.TabButtonEvent), null, 0.6f);
+		AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.LimitBreakTab, new AppButtonEvent.OnSelect(this.TabButtonEvent), null, 0.6f);
 		for (int i = 0; i < this.TAB_GROUP.Length; i++)
 		{
-			AppButtonEventManager.Instance().RegistButton(148, i, this.TAB_GROUP[i].gameObject);
+			AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.LimitBreakTab, i, this.TAB_GROUP[i].gameObject);
 		}
 	}
 
@@ -23,7 +23,7 @@ public class AppMenuLimitBreakTabGroup : AppModuleTabGroup
 	/// </summary>
 	public void DeleteButtonEventGroup()
 	{
-		AppButtonEventManager.Instance().DeleteGroup(148);
+		AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.LimitBreakTab);
 	}
 
 	public override void Initialize(AppModuleTabGroup.stSettingInfo info)

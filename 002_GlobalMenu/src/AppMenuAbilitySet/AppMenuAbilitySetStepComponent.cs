@@ -1010,7 +1010,7 @@ namespace AppMenuAbilitySet
 			AppMenuAbilitySetUnitPanelComponent.sSettingInfo setInfo = new AppMenuAbilitySetUnitPanelComponent.sSettingInfo();
 				// Button group 146 is shared with the list and the fixed buttons; slots take
 				// priorities from AbilitySetList (50) upward.
-				setInfo.btnGpPri			= 146;
+				setInfo.btnGpPri			= (int)AppBtnEventGpPri.ePri.CharacterDetailAbilitySet;
 				setInfo.btnPriTop			= (int)eButtonID.AbilitySetList;
 				setInfo.unitDetailInfo.Set(m_unitDetailInfo);
 			
@@ -1060,7 +1060,7 @@ namespace AppMenuAbilitySet
 			//! 能力リストの設定.
 			var listInterfaceSettingInfo = new AppMenuAbilitySetListInterface.sSettingInfo();
 			{
-				listInterfaceSettingInfo.btnGpPri 		= 146;
+				listInterfaceSettingInfo.btnGpPri 		= (int)AppBtnEventGpPri.ePri.CharacterDetailAbilitySet;
 				listInterfaceSettingInfo.btnPri			= (int)eButtonID.AbilityList;
 				// The minimum and maximum priority are the same value; per-cell numbering is left
 				// to the list interface.
@@ -1408,38 +1408,38 @@ namespace AppMenuAbilitySet
 		private void RegistButtonEvent()
 		{
 			//! 念のため.
-			if( AppButtonEventManager.Instance().IsRegistGroupPri(146) )
+			if( AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.CharacterDetailAbilitySet) )
 			{
 				// Deletes any group 146 left from an earlier instance, so CreateGroup does not
 				// collide with it.
-				AppButtonEventManager.Instance().DeleteGroup( 146 );
+				AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.CharacterDetailAbilitySet );
 			}
 			
 			//! ボタングループの作成.
 			AppButtonEventManager.Instance().CreateGroup(
-					146,
+					(int)AppBtnEventGpPri.ePri.CharacterDetailAbilitySet,
 					OnSelButton,
 					OnLongPressButton,
 					0.6f );
 			if( m_sortBtnObj != null )
 			{
-				AppButtonEventManager.Instance().RegistButton(146, (int)eButtonID.SortButton, m_sortBtnObj.gameObject);
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.CharacterDetailAbilitySet, (int)eButtonID.SortButton, m_sortBtnObj.gameObject);
 			}
 
 			if( m_detachBtnObj != null )
 			{
-				AppButtonEventManager.Instance().RegistButton(146, (int)eButtonID.DetachButton, m_detachBtnObj.gameObject);
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.CharacterDetailAbilitySet, (int)eButtonID.DetachButton, m_detachBtnObj.gameObject);
 			}
 
 			if( m_setAbiBtnObj != null )
 			{
-				AppButtonEventManager.Instance().RegistButton(146, (int)eButtonID.SetAbiBtn, m_setAbiBtnObj.gameObject);
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.CharacterDetailAbilitySet, (int)eButtonID.SetAbiBtn, m_setAbiBtnObj.gameObject);
 			}
 			
 			// The pager buttons are registered without a null check; InitPager has already
 			// dereferenced them by this point.
-			AppButtonEventManager.Instance().RegistButton(146, (int)eButtonID.Recent, this.RECENT_BUTTON);
-			AppButtonEventManager.Instance().RegistButton(146, (int)eButtonID.Latest, this.LATEST_BUTTON);
+			AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.CharacterDetailAbilitySet, (int)eButtonID.Recent, this.RECENT_BUTTON);
+			AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.CharacterDetailAbilitySet, (int)eButtonID.Latest, this.LATEST_BUTTON);
 		}
 		
 		//--------------------------------------------------------------------
@@ -1447,7 +1447,7 @@ namespace AppMenuAbilitySet
 		//--------------------------------------------------------------------
 		private void DeleteButtonEvent()
 		{
-			AppButtonEventManager.Instance().DeleteGroup( 146 );
+			AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.CharacterDetailAbilitySet );
 			
 		}
 		

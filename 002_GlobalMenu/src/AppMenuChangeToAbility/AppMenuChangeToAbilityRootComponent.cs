@@ -456,9 +456,9 @@ namespace AppMenuChangeToAbility
 			// Button group 156 is created only once and is shared with the character list, which
 			// registers its face icons with the same group and priority 101. The 0.6 second value
 			// is passed with the press handler that opens the detail view.
-			if( !AppButtonEventManager.Instance().IsRegistGroupPri( 156 ) ){
+			if( !AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppBtnEventGpPri.ePri.ChangeToAbilityBase ) ){
 				AppButtonEventManager.Instance().CreateGroup(
-					156,
+					(int)AppBtnEventGpPri.ePri.ChangeToAbilityBase,
 					this.OnSelectButton,
 					this.OnPressButton,
 					0.6f
@@ -468,17 +468,17 @@ namespace AppMenuChangeToAbility
 			if( m_sortBtnObj != null ){
 				// The IDs registered here (100 sort, 1 previous, 2 next) are not read back;
 				// OnSelectButton tells buttons apart by comparing objects.
-				AppButtonEventManager.Instance().RegistButton( 156, 100, m_sortBtnObj.gameObject );
+				AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.ChangeToAbilityBase, 100, m_sortBtnObj.gameObject );
 			}
 			
 			if(m_prevButton != null)
 			{
-				AppButtonEventManager.Instance().RegistButton(156, 1, m_prevButton);
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.ChangeToAbilityBase, 1, m_prevButton);
 			}
 			
 			if(m_nextButton != null)
 			{
-				AppButtonEventManager.Instance().RegistButton(156, 2, m_nextButton);
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.ChangeToAbilityBase, 2, m_nextButton);
 			}
 		}
 		
@@ -503,7 +503,7 @@ namespace AppMenuChangeToAbility
 			settingInfo.cam				= m_settingInfo.cam;
 			settingInfo.parent			= m_menuListObj;
 			settingInfo.panelDepth      = 1;
-			settingInfo.btnGpPri        = 156;
+			settingInfo.btnGpPri        = (int)AppBtnEventGpPri.ePri.ChangeToAbilityBase;
 			settingInfo.btnPri          = 101;
 			settingInfo.standbyPrg		= this.OnStandbyMenu;
 			settingInfo.initializedPrg	= this.OnInitializedMenu;

@@ -577,33 +577,33 @@ namespace AppMenuCharacterUpgrade {
         private void InitButtonEventGroup() {
 
             //グループの新規
-            if( !AppButtonEventManager.Instance().IsRegistGroupPri( 144 ) ) {
-                AppButtonEventManager.Instance().CreateGroup( 144, OnSelectButton, OnLongPressButton, 0.6f );
+            if( !AppButtonEventManager.Instance().IsRegistGroupPri( (int)AppBtnEventGpPri.ePri.CharacterUpgradeMenu ) ) {
+                AppButtonEventManager.Instance().CreateGroup( (int)AppBtnEventGpPri.ePri.CharacterUpgradeMenu, OnSelectButton, OnLongPressButton, 0.6f );
             }
 
             //強化ボタン
             if( null != m_upgradeBtn ) {
-                AppButtonEventManager.Instance().RegistButton( 144, (int)eButtonID.Upgrade, m_upgradeBtn.GetGameObject() );
+                AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.CharacterUpgradeMenu, (int)eButtonID.Upgrade, m_upgradeBtn.GetGameObject() );
             }
 
             //プラスボタン
             if( null != m_plusBtn ) {
-                AppButtonEventManager.Instance().RegistButton( 144, (int)eButtonID.Plus1, m_plusBtn.GetGameObject() );
+                AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.CharacterUpgradeMenu, (int)eButtonID.Plus1, m_plusBtn.GetGameObject() );
             }
 
             //マイナスボタン
             if( null != m_minusBtn ) {
-                AppButtonEventManager.Instance().RegistButton( 144, (int)eButtonID.Plus5, m_minusBtn.GetGameObject() );
+                AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.CharacterUpgradeMenu, (int)eButtonID.Plus5, m_minusBtn.GetGameObject() );
             }
 
             //最大へボタン
             if (null != m_plusMaxBtn) {
-                AppButtonEventManager.Instance().RegistButton(144, (int)eButtonID.PlusMax, m_plusMaxBtn.GetGameObject());
+                AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.CharacterUpgradeMenu, (int)eButtonID.PlusMax, m_plusMaxBtn.GetGameObject());
             }
 
             //キャラクタボタン
             if( null != m_iconParentObj ) {
-                AppButtonEventManager.Instance().RegistButton( 144, (int)eButtonID.Character, m_iconParentObj );
+                AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.CharacterUpgradeMenu, (int)eButtonID.Character, m_iconParentObj );
             }          
         }
 
@@ -635,7 +635,7 @@ namespace AppMenuCharacterUpgrade {
         private void DeleteButtonEventGroup() {
 
             //グループの削除
-            AppButtonEventManager.Instance().DeleteGroup( 144 );
+            AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.CharacterUpgradeMenu );
         }
 
         /// <summary>

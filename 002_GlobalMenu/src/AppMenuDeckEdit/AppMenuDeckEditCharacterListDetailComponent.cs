@@ -256,7 +256,7 @@ namespace AppMenuDeckEdit
 		private void DeleteButtonEventGroup()
 		{
 			// Group id 142 must match the id under which the root component registers its buttons.
-			AppButtonEventManager.Instance().DeleteGroup(142);
+			AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.DeckEditCharacterList);
 		}
 
 		//============================================================================================

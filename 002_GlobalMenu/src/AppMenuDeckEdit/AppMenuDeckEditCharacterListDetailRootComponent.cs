@@ -382,7 +382,7 @@ namespace AppMenuDeckEdit
 				sSetInfo.cam = this.m_settingInfo.cam;
 				sSetInfo.parent = this.m_menuListObj;
 				sSetInfo.panelDepth = 1;
-				sSetInfo.btnGpPri = 142;
+				sSetInfo.btnGpPri = (int)AppBtnEventGpPri.ePri.DeckEditCharacterList;
 				sSetInfo.btnPri = 5;
 				sSetInfo.standbyPrg = new AppMonoBehaviourBaseMenuBaseExtend.OnStandby(this.OnStandbyMenu);
 				sSetInfo.initializedPrg = new AppMonoBehaviourBaseMenuBaseExtend.OnInitialized(this.OnInitializedMenu);
@@ -620,33 +620,33 @@ namespace AppMenuDeckEdit
 
 		private void InitButtonEvent()
 		{
-			if (!AppButtonEventManager.Instance().IsRegistGroupPri(142))
+			if (!AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.DeckEditCharacterList))
 			{
 				// The group is created only once. Priority 142 is also passed to the character
 				// list as btnGpPri, so taps and long presses on its face icons reach
 				// OnSelectButton and OnLongPressButton.
-				AppButtonEventManager.Instance().CreateGroup(142, new AppButtonEvent.OnSelect(this.OnSelectButton), new AppButtonEvent.OnLongPress(this.OnLongPressButton), 0.6f);
+				AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.DeckEditCharacterList, new AppButtonEvent.OnSelect(this.OnSelectButton), new AppButtonEvent.OnLongPress(this.OnLongPressButton), 0.6f);
 			}
 			if (this.m_sortBtnCom != null)
 			{
 				// Button ids 0 to 4 match the first five eButtonID values.
-				AppButtonEventManager.Instance().RegistButton(142, 0, this.m_sortBtnCom.gameObject);
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.DeckEditCharacterList, 0, this.m_sortBtnCom.gameObject);
 			}
 			if (this.m_decideBtnObj != null)
 			{
-				AppButtonEventManager.Instance().RegistButton(142, 1, this.m_decideBtnObj);
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.DeckEditCharacterList, 1, this.m_decideBtnObj);
 			}
 			if (this.m_clearBtnObj != null)
 			{
-				AppButtonEventManager.Instance().RegistButton(142, 2, this.m_clearBtnObj);
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.DeckEditCharacterList, 2, this.m_clearBtnObj);
 			}
 			if (this.m_prevButton != null)
 			{
-				AppButtonEventManager.Instance().RegistButton(142, 3, this.m_prevButton);
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.DeckEditCharacterList, 3, this.m_prevButton);
 			}
 			if (this.m_nextButton != null)
 			{
-				AppButtonEventManager.Instance().RegistButton(142, 4, this.m_nextButton);
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.DeckEditCharacterList, 4, this.m_nextButton);
 			}
 		}
 

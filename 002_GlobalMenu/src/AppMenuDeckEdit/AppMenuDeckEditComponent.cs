@@ -262,7 +262,7 @@ namespace AppMenuDeckEdit {
 		private void DeleteButtonEventGroup() {
 			// Group 139 is deleted before the back button is registered so no earlier buttons of
 			// that group stay active.
-			AppButtonEventManager.Instance().DeleteGroup(139);
+			AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.DeckEditBase);
 		}
 
 		/// <summary>

@@ -136,7 +136,7 @@ namespace AppMenuDeckEdit {
 
 			sInfo.unitData	= this.m_charaInfo.unitInfo.unitData;
 			sInfo.iconObj	= this.m_charaInfo.abilityIconObj;
-			sInfo.btnGpPrio	= 141;
+			sInfo.btnGpPrio	= (int)AppBtnEventGpPri.ePri.DeckEditUnit;
 			// The ability buttons start at offset 1 because offset 0 is taken by the unit's icon.
 			sInfo.btnPrio	= 1;		//	キャラクターを選択しているので、相対では[1]から開始.
 			sInfo.btnStateMax	= (int)eButtonID.Max;
@@ -190,7 +190,7 @@ namespace AppMenuDeckEdit {
 			if( AppButtonEventManager.Instance().IsRegistButton( 141, this.m_iconPanelObj ) == false ) {
 				// Id = (deck_index*unit_max_index + unit_index)*10, e.g. deck 2, 5 units, unit 3
 				// gives 130. The check avoids a second registration for the same icon.
-				AppButtonEventManager.Instance().RegistButton( 141, deck_index*unit_max_index*(int)eButtonID.Max+unit_index*(int)eButtonID.Max, this.m_iconPanelObj );
+				AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.DeckEditUnit, deck_index*unit_max_index*(int)eButtonID.Max+unit_index*(int)eButtonID.Max, this.m_iconPanelObj );
 			}
 
 			//	能力値表示ボタン.
@@ -211,7 +211,7 @@ namespace AppMenuDeckEdit {
 
 			//	ユーット選択ボタン.
 			if( AppButtonEventManager.Instance().IsRegistButton( 141, this.m_iconPanelObj ) == true ) {
-				AppButtonEventManager.Instance().DeleteButton( 141, this.m_iconPanelObj );
+				AppButtonEventManager.Instance().DeleteButton( (int)AppBtnEventGpPri.ePri.DeckEditUnit, this.m_iconPanelObj );
 			}
 
 			//	能力値表示ボタン.

@@ -98,32 +98,32 @@ namespace AppMenuDeckEdit {
 		private void RegistButtonEvent() {
 			// All buttons share group 140; Initialize registers the back key against that same
 			// group, so the two numbers must match.
-			AppButtonEventManager.Instance().CreateGroup( 140, this.OnSelButton, null, 0.6f );
+			AppButtonEventManager.Instance().CreateGroup( (int)AppBtnEventGpPri.ePri.DeckEditSuggestionWindow, this.OnSelButton, null, 0.6f );
 			if( this.ATK_BUTTON != null ) {
-				AppButtonEventManager.Instance().RegistButton( 140, (int)eButtonType.Atk, this.ATK_BUTTON.gameObject );
+				AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.DeckEditSuggestionWindow, (int)eButtonType.Atk, this.ATK_BUTTON.gameObject );
 			}
 			if( this.CHIKARA_BUTTON != null ) {
-				AppButtonEventManager.Instance().RegistButton( 140, (int)eButtonType.Attr_Chikara, this.CHIKARA_BUTTON.gameObject );
+				AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.DeckEditSuggestionWindow, (int)eButtonType.Attr_Chikara, this.CHIKARA_BUTTON.gameObject );
 			}
 			if( this.WAZA_BUTTON != null ) {
-				AppButtonEventManager.Instance().RegistButton( 140, (int)eButtonType.Attr_Waza, this.WAZA_BUTTON.gameObject );
+				AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.DeckEditSuggestionWindow, (int)eButtonType.Attr_Waza, this.WAZA_BUTTON.gameObject );
 			}
 			if( this.KOKORO_BUTTON != null ) {
-				AppButtonEventManager.Instance().RegistButton( 140, (int)eButtonType.Attr_Kokoro, this.KOKORO_BUTTON.gameObject );
+				AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.DeckEditSuggestionWindow, (int)eButtonType.Attr_Kokoro, this.KOKORO_BUTTON.gameObject );
 			}
 			if( this.SEITO_BUTTON != null ) {
-				AppButtonEventManager.Instance().RegistButton( 140, (int)eButtonType.Attr_Seito, this.SEITO_BUTTON.gameObject );
+				AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.DeckEditSuggestionWindow, (int)eButtonType.Attr_Seito, this.SEITO_BUTTON.gameObject );
 			}
 			if( this.DOKUSO_BUTTON != null ) {
-				AppButtonEventManager.Instance().RegistButton( 140, (int)eButtonType.Attr_Dokuso, this.DOKUSO_BUTTON.gameObject );
+				AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.DeckEditSuggestionWindow, (int)eButtonType.Attr_Dokuso, this.DOKUSO_BUTTON.gameObject );
 			}
 			if( this.CLOSE_BUTTON != null ) {
-				AppButtonEventManager.Instance().RegistButton( 140, (int)eButtonType.Close, this.CLOSE_BUTTON.gameObject );
+				AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.DeckEditSuggestionWindow, (int)eButtonType.Close, this.CLOSE_BUTTON.gameObject );
 			}
 		}
 
 		private void DeleteButtonEvent() {
-			AppButtonEventManager.Instance().DeleteGroup( 140 );
+			AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.DeckEditSuggestionWindow );
 		}
 
 		public void Release() {
@@ -153,7 +153,7 @@ namespace AppMenuDeckEdit {
 			(
 				AppBackKey.eProcessPriId.Popup,
 				false,
-				140,
+				(int)AppBtnEventGpPri.ePri.DeckEditSuggestionWindow,
 				this.CLOSE_BUTTON.gameObject
 			);
 		}

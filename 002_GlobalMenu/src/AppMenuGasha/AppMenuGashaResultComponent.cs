@@ -61,16 +61,16 @@ namespace AppMenuGasha
 		{
 			// Group 185 is created only once, so calling this again registers the OK button
 			// without a duplicate group.
-			if(!AppButtonEventManager.Instance().IsRegistGroupPri(185))
-			{ AppButtonEventManager.Instance().CreateGroup(185, (AppButtonEvent.OnSelect)this.OnSelectButton, null, 0.6f); }
+			if(!AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.GashaResult))
+			{ AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.GashaResult, (AppButtonEvent.OnSelect)this.OnSelectButton, null, 0.6f); }
 			if(OK_BUTTON != null)
-			{ AppButtonEventManager.Instance().RegistButton(185, 100, OK_BUTTON); }
+			{ AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.GashaResult, 100, OK_BUTTON); }
 		}
 		public void DeleteButtonEvent()
 		{
 			// ボタンイベント削除
-			if(AppButtonEventManager.Instance().IsRegistGroupPri(185))
-			{ AppButtonEventManager.Instance().DeleteGroup(185); }
+			if(AppButtonEventManager.Instance().IsRegistGroupPri((int)AppBtnEventGpPri.ePri.GashaResult))
+			{ AppButtonEventManager.Instance().DeleteGroup((int)AppBtnEventGpPri.ePri.GashaResult); }
 		}
 		/// <summary>
 		/// 初期化

@@ -14,7 +14,7 @@ namespace AppMenuLimitBreak
 		public const string REQUEST_NAME = "AppMenuLimitBreakRootComponent";
 
 		//! ボタンイベントグループ優先度
-		private const int BUTTON_GROUP_PRI = 147;
+		private const int BUTTON_GROUP_PRI = (int)AppBtnEventGpPri.ePri.LimitBreakBase;
 
 		/// <summary>
 		/// リクエストID
