@@ -547,7 +547,7 @@ public class AppMenuAbilityListDetailRootComponet : AppMonoBehaviourBaseMenuExte
 				setting_info.parent					= MENU_LIST_OBJ;
 				setting_info.panelDepth				= 1;
 				setting_info.btnGpPrio				= (int)AppBtnEventGpPri.ePri.AbilityListDetail;
-				setting_info.btnPrio				= 1;
+				setting_info.btnPrio				= (int)eButtonID.MenuItem;
 				setting_info.standbyPrg				= OnStandbyMenu;
 				setting_info.initializedPtg			= OnInitializedMenu;
 				setting_info.backEndPrg				= OnSelBackMenu;

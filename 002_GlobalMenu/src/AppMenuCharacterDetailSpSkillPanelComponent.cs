@@ -121,7 +121,7 @@ public class AppMenuCharacterDetailSpSkillPanelComponent : AppMonoBehaviourBaseM
 		}
 		AppMenuCharacterDetailSkillListPanelComponent.sSettingInfo setting_info = default(AppMenuCharacterDetailSkillListPanelComponent.sSettingInfo);
 		setting_info.gpPri = (int)AppBtnEventGpPri.ePri.CharacterDetailAbiTab;
-		setting_info.btnPri = 10;
+		setting_info.btnPri = (int)eButtonID.SkillPanel;
 		setting_info.unitDetailInfo = this.m_setting_info.unitDetailInfo;
 		setting_info.supportSkillData = this.m_setting_info.supportSkillData;
 		setting_info.abilityInfoList = this.m_setting_info.abilityInfoList;

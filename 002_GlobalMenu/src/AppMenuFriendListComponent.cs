@@ -442,11 +442,11 @@ public class AppMenuFriendListComponent : AppMonoBehaviourBaseMenuExtend {
 		switch( m_list_type ) {
 		case eListType.Friend:
 			listInfo.btnGpPri		= BTN_GP_PRI;
-			listInfo.btnPri			= 2;
+			listInfo.btnPri			= (int)eButtonID.TableItem;
 			break;
 		case eListType.FriendApplied:
 			listInfo.btnGpPri		= BTN_GP_PRI + 1;
-			listInfo.btnPri			= 2;
+			listInfo.btnPri			= (int)eButtonID.TableItem;
 			break;
 		}
 			

@@ -274,7 +274,7 @@ public class AppMenuFriendListMenuComponent : AppMonoBehaviourBaseMenuExtend
 		info.btnGpPri		= (int)AppBtnEventGpPri.ePri.FriendList;
 		// Table items register with button priority 1, matching eButtonID.TableItem; popup buttons
 		// use 200.
-		info.btnPri			= 1;
+		info.btnPri			= (int)eButtonID.TableItem;
 
 		FRIEND_LIST_COM.Initialize( info );
 

@@ -233,11 +233,11 @@ public class AppMenuFriendSearchPanelComponent : AppMonoBehaviourBaseMenuExtend
 		}
 		if (this.SEARCH_BTN_OBJ != null)
 		{
-			AppButtonEventManager.Instance().RegistButton(num, 0, this.SEARCH_BTN_OBJ);
+			AppButtonEventManager.Instance().RegistButton(num, (int)eButtonID.Search, this.SEARCH_BTN_OBJ);
 		}
 		if (this.BACK_BTN_OBJ != null)
 		{
-			AppButtonEventManager.Instance().RegistButton(num, 1, this.BACK_BTN_OBJ);
+			AppButtonEventManager.Instance().RegistButton(num, (int)eButtonID.Back, this.BACK_BTN_OBJ);
 		}
 		return true;
 	}

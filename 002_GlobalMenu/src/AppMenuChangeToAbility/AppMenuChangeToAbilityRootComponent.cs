@@ -468,7 +468,7 @@ namespace AppMenuChangeToAbility
 			if( m_sortBtnObj != null ){
 				// The IDs registered here (100 sort, 1 previous, 2 next) are not read back;
 				// OnSelectButton tells buttons apart by comparing objects.
-				AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.ChangeToAbilityBase, 100, m_sortBtnObj.gameObject );
+				AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.ChangeToAbilityBase, (int)eButtonID.SortBtn, m_sortBtnObj.gameObject );
 			}
 			
 			if(m_prevButton != null)
@@ -504,7 +504,7 @@ namespace AppMenuChangeToAbility
 			settingInfo.parent			= m_menuListObj;
 			settingInfo.panelDepth      = 1;
 			settingInfo.btnGpPri        = (int)AppBtnEventGpPri.ePri.ChangeToAbilityBase;
-			settingInfo.btnPri          = 101;
+			settingInfo.btnPri          = (int)eButtonID.MenuItem;
 			settingInfo.standbyPrg		= this.OnStandbyMenu;
 			settingInfo.initializedPrg	= this.OnInitializedMenu;
 			settingInfo.backEndPrg		= this.OnSelBackMenu;

@@ -383,7 +383,7 @@ namespace AppMenuDeckEdit
 				sSetInfo.parent = this.m_menuListObj;
 				sSetInfo.panelDepth = 1;
 				sSetInfo.btnGpPri = (int)AppBtnEventGpPri.ePri.DeckEditCharacterList;
-				sSetInfo.btnPri = 5;
+				sSetInfo.btnPri = (int)eButtonID.MenuItem;
 				sSetInfo.standbyPrg = new AppMonoBehaviourBaseMenuBaseExtend.OnStandby(this.OnStandbyMenu);
 				sSetInfo.initializedPrg = new AppMonoBehaviourBaseMenuBaseExtend.OnInitialized(this.OnInitializedMenu);
 				sSetInfo.backEndPrg = new AppMonoBehaviourBaseMenuBaseExtend.OnSelectBackEnd(this.OnSelBackMenu);
@@ -630,15 +630,15 @@ namespace AppMenuDeckEdit
 			if (this.m_sortBtnCom != null)
 			{
 				// Button ids 0 to 4 match the first five eButtonID values.
-				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.DeckEditCharacterList, 0, this.m_sortBtnCom.gameObject);
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.DeckEditCharacterList, (int)eButtonID.SortBtn, this.m_sortBtnCom.gameObject);
 			}
 			if (this.m_decideBtnObj != null)
 			{
-				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.DeckEditCharacterList, 1, this.m_decideBtnObj);
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.DeckEditCharacterList, (int)eButtonID.DecideBtn, this.m_decideBtnObj);
 			}
 			if (this.m_clearBtnObj != null)
 			{
-				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.DeckEditCharacterList, 2, this.m_clearBtnObj);
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.DeckEditCharacterList, (int)eButtonID.ClearBtn, this.m_clearBtnObj);
 			}
 			if (this.m_prevButton != null)
 			{

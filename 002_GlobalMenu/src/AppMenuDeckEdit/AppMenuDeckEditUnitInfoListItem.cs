@@ -138,7 +138,7 @@ namespace AppMenuDeckEdit {
 			sInfo.iconObj	= this.m_charaInfo.abilityIconObj;
 			sInfo.btnGpPrio	= (int)AppBtnEventGpPri.ePri.DeckEditUnit;
 			// The ability buttons start at offset 1 because offset 0 is taken by the unit's icon.
-			sInfo.btnPrio	= 1;		//	キャラクターを選択しているので、相対では[1]から開始.
+			sInfo.btnPrio	= (int)eButtonID.Ability;		//	キャラクターを選択しているので、相対では[1]から開始.
 			sInfo.btnStateMax	= (int)eButtonID.Max;
 			ability.InitItem( sInfo );
 
