@@ -65,7 +65,7 @@ public class AppMenuCacheClear : AppCacheClearCallback
 		aeCoroutine.Execution(
 			AppCacheClear.CacheClearWithCoroutine(
 					this ,
-					127
+					AppCacheClear.CDFLG_ALL
 					)
 				);
 
