@@ -496,15 +496,15 @@ public class AppMenuAbilityListDetailRootComponet : AppMonoBehaviourBaseMenuExte
 	{
 		// The previous button shows only past the first page, and the next button only before the
 		// last. So the ++ and -- in OnSelectButton cannot move outside 0..max_page.
-		var enables = m_page_index > 0;
-		var enableu = m_page_index < max_page;
-		RECENT_BUTTON.SetActive(enables);
-		if (enables)
+		var recent_button_enable = m_page_index > 0;
+		var latest_button_enable = m_page_index < max_page;
+		RECENT_BUTTON.SetActive(recent_button_enable);
+		if (recent_button_enable)
 		{
 			AppModuleSpriteHelper.SetActiveButtonStyle(RECENT_BUTTON, true);
 		}
-		LATEST_BUTTON.SetActive(enableu);
-		if (enableu)
+		LATEST_BUTTON.SetActive(latest_button_enable);
+		if (latest_button_enable)
 		{
 			AppModuleSpriteHelper.SetActiveButtonStyle(LATEST_BUTTON, true);
 		}
