@@ -143,7 +143,7 @@ public class AppMenuAbilityListDetailRootComponet : AppMonoBehaviourBaseMenuExte
 	 */
 	public AppMenuAbilityListDetailRootComponet() : base()
 	{
-		m_sort_type				= (int)0;
+		m_sort_type				= 0;
 		m_ability_data			= null;
 	}
 

@@ -376,7 +376,7 @@ public class AppMenuCardPanel : aeMonoBehaviourBaseExtend
 			return false;
 		}
 		
-		aeNGUISpriteExtend aeSprite = (aeNGUISpriteExtend)m_rarity.GetComponent<aeNGUISpriteExtend>();
+		aeNGUISpriteExtend aeSprite = m_rarity.GetComponent<aeNGUISpriteExtend>();
 		if(aeSprite == null)
 		{
 			return false;

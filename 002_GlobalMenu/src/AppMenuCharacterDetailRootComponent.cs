@@ -373,7 +373,7 @@ public class AppMenuCharacterDetailRootComponent : AppMonoBehaviourBaseMenuBaseE
 		if (m_pictureObj == null)
 		{
 			// Parented to the picture panel at zero offset and unit scale so it fills that panel.
-			m_pictureObj			= (GameObject)aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/Common/CardPanel", true);
+			m_pictureObj			= aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/Common/CardPanel", true);
 
 			if (m_pictureObj == null)				return false;
 

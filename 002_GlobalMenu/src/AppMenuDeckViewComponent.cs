@@ -420,7 +420,7 @@ public class AppMenuDeckViewComponent : aeMonoBehaviourBaseExtend
 		}
 		// The total here is GetDeckNumMax, but UpdateDeck formats the same message with the deck
 		// list count.
-		m_deckText.text = string.Format(AppLocalize.GetInstance().GetMsg(201), (int)(m_selDeckIndex + 1), AppApplicationManager.GetUserDataInstance().GetDeckNumMax());
+		m_deckText.text = string.Format(AppLocalize.GetInstance().GetMsg(201), m_selDeckIndex + 1, AppApplicationManager.GetUserDataInstance().GetDeckNumMax());
 		m_deckText.SetDimensions();
 		m_deckText.gameObject.SetActive(true);
 		return true;
@@ -476,7 +476,7 @@ public class AppMenuDeckViewComponent : aeMonoBehaviourBaseExtend
 		
 		// Wraps a negative result back into [0, length). Example: start 0, down 2, length 5 gives
 		// 3. If length is 0 and the result is negative, the loop never ends.
-		int ret = (int)(start - down);
+		int ret = start - down;
 		while (ret < 0)
 		{
 			ret = length + ret;
@@ -491,7 +491,7 @@ public class AppMenuDeckViewComponent : aeMonoBehaviourBaseExtend
 	{
 		// Wraps into [0, length). Example: start 4, up 2, length 5 gives 1. If length is 0 the
 		// loop never ends.
-		int ret = (int)(start + up);
+		int ret = start + up;
 		while (ret >= length)
 		{
 			ret -= length;

@@ -871,7 +871,7 @@ public class AppMenuFriendApproveMenuComponent : AppMonoBehaviourBaseMenuExtend 
       return;
     }
 
-    this.m_sort_type = (int)index;
+    this.m_sort_type = index;
 
     // The choice is saved so it is kept between sessions.
     AppLocalDataContainer.GetInstance().SetSortType(AppLocalDataContainer.eSortType.FriendList, index);

@@ -738,24 +738,24 @@ public class AppMenuFriendControlComponent : AppMonoBehaviourBaseMenuExtend
 		if(m_friend_list_com.Equals(obj))
 		{
 			// フレンドリスト.
-			m_is_first_init |= (int)(0x0001 << (int)AppMenuFriendControlComponent.eMenuID.FriendList);
+			m_is_first_init |= 0x0001 << (int)AppMenuFriendControlComponent.eMenuID.FriendList;
 		}
 		// 他のメニューの待機完了通知か.
 		else if(m_friend_approve_com.Equals(obj))
 		{
 			// 申請一覧.
-			m_is_first_init |= (int)(0x0001 << (int)AppMenuFriendControlComponent.eMenuID.FriendApprove);
+			m_is_first_init |= 0x0001 << (int)AppMenuFriendControlComponent.eMenuID.FriendApprove;
 		}
 		// 他のメニューの待機完了通知か.
 		else if(m_friend_search_com.Equals(obj))
 		{
 			// 友人検索.
-			m_is_first_init |= (int)(0x0001 << (int)AppMenuFriendControlComponent.eMenuID.FriendSearch);
+			m_is_first_init |= 0x0001 << (int)AppMenuFriendControlComponent.eMenuID.FriendSearch;
 		}
 		else if(m_character_detail_com.Equals(obj))
 		{
 			// キャラクター詳細.
-			m_is_first_init |= (int)(0x0001 << (int)AppMenuFriendControlComponent.eMenuID.CharacterDetail);
+			m_is_first_init |= 0x0001 << (int)AppMenuFriendControlComponent.eMenuID.CharacterDetail;
 		}
 
 		// Standby is reported only after all four sub-menus have notified. Bits 0 to 3 must all be
@@ -876,7 +876,7 @@ public class AppMenuFriendControlComponent : AppMonoBehaviourBaseMenuExtend
 				// フレンドリスト.
 				case eStatusID.FriendList:
 				{
-					SetRno((int)m_rno1);
+					SetRno(m_rno1);
 					req_info.req_id = 0;
 
 					m_friend_list_com.OnEvent(req_info);
@@ -886,7 +886,7 @@ public class AppMenuFriendControlComponent : AppMonoBehaviourBaseMenuExtend
 				// 申請一覧.
 				case eStatusID.FriendApproval:
 				{
-					SetRno((int)m_rno1);
+					SetRno(m_rno1);
 					req_info.req_id = 0;
 					
 					m_friend_approve_com.OnEvent(req_info);
@@ -896,7 +896,7 @@ public class AppMenuFriendControlComponent : AppMonoBehaviourBaseMenuExtend
 				// 友人検索.
 				case eStatusID.FriendSearch:
 				{
-					SetRno((int)m_rno1);
+					SetRno(m_rno1);
 					req_info.req_id = 2;
 					
 					m_friend_search_com.OnEvent(req_info);

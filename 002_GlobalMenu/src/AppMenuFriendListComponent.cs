@@ -588,7 +588,7 @@ public class AppMenuFriendListComponent : AppMonoBehaviourBaseMenuExtend {
 				if( tmpArray != null ) {
 					// The list built here is new, so sorting or clearing it later does not touch
 					// the user data's own list.
-					m_friend_list = (List<AppUserData>)tmpArray.ToList();
+					m_friend_list = tmpArray.ToList();
 				}
 			}
 		}		

@@ -394,7 +394,7 @@ namespace AppMenuAbilitySet
                 return true;
             }
 
-            m_unitPanelObj = (GameObject)aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/" + "CharacterDetail/AbilitySet/AbilitySetUnitPanel", true);
+            m_unitPanelObj = aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/" + "CharacterDetail/AbilitySet/AbilitySetUnitPanel", true);
 
             if (m_unitPanelObj == null)
             {
@@ -453,7 +453,7 @@ namespace AppMenuAbilitySet
                 return true;
             }
 
-            m_dragIconObj = (GameObject)aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/" + "CharacterDetail/AbilitySet/AbilitySetListItem", true);
+            m_dragIconObj = aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/" + "CharacterDetail/AbilitySet/AbilitySetListItem", true);
             if(m_dragIconObj == null)
             {
                 return false;
@@ -479,7 +479,7 @@ namespace AppMenuAbilitySet
                 return true;
             }
 
-            m_abilityDetailInfoPanelObj = (GameObject)aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/" + "CharacterDetail/AbilitySet/AbilityDetailPanel", true);
+            m_abilityDetailInfoPanelObj = aeResource.Load<GameObject>((int)aeResource.eTag.None, "Prefabs/Menu/" + "CharacterDetail/AbilitySet/AbilityDetailPanel", true);
 
             if(m_abilityDetailInfoPanelObj == null)
             {
@@ -974,7 +974,7 @@ namespace AppMenuAbilitySet
         {
             // Back is accepted only in Action (4), so a request during a drag or an open window is
             // ignored.
-            if ((int)m_rno0 != 4)
+            if (m_rno0 != 4)
             {
                 return;   // リクエストを受け付けないステータス
             }

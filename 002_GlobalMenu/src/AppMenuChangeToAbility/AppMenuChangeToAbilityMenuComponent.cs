@@ -905,7 +905,7 @@ namespace AppMenuChangeToAbility
 			{
 				// Each tier's share is its weight over the total, rounded. For example, weights
 				// 70, 25 and 5 show 70, 25 and 5. Rounded shares need not add up to 100.
-				int rate = (int)UnityEngine.Mathf.RoundToInt((list[0].GetWeight() / sum) * 100.0f);
+				int rate = UnityEngine.Mathf.RoundToInt((list[0].GetWeight() / sum) * 100.0f);
 				m_successObj.text = rate + AppLocalize.GetInstance().GetMsg(131);
 				// A 100% share uses the OVER colour, marking a guaranteed result.
 				if(rate >= 100)
@@ -926,7 +926,7 @@ namespace AppMenuChangeToAbility
 			
 			if(list.Count > 1)
 			{
-				int rate = (int)UnityEngine.Mathf.RoundToInt((list[1].GetWeight() / sum) * 100.0f);
+				int rate = UnityEngine.Mathf.RoundToInt((list[1].GetWeight() / sum) * 100.0f);
 				m_greatSuccessObj.text = rate + AppLocalize.GetInstance().GetMsg(131);
 				if(rate >= 100)
 				{
@@ -946,7 +946,7 @@ namespace AppMenuChangeToAbility
 			
 			if(list.Count > 2)
 			{
-				int rate = (int)UnityEngine.Mathf.RoundToInt((list[2].GetWeight() / sum) * 100.0f);
+				int rate = UnityEngine.Mathf.RoundToInt((list[2].GetWeight() / sum) * 100.0f);
 				m_superGreatSuccessObj.text = rate + AppLocalize.GetInstance().GetMsg(131);
 				if(rate >= 100)
 				{

@@ -347,13 +347,13 @@ namespace AppMenuCharacterUpgrade
 			}
 
 			if( m_sortBtnObj != null ) {
-				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.CharacterUpgradeBase, (int)(((eButtonID)eButtonID.SortBtn)), m_sortBtnObj.gameObject );
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.CharacterUpgradeBase, (int)eButtonID.SortBtn, m_sortBtnObj.gameObject );
 			}
 			if( m_prevButton != null ) {
-				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.CharacterUpgradeBase, (int)(((eButtonID)eButtonID.NextBtn)), m_prevButton );
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.CharacterUpgradeBase, (int)eButtonID.NextBtn, m_prevButton );
 			}
 			if( m_nextButton != null ) {
-				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.CharacterUpgradeBase, (int)(((eButtonID)eButtonID.PrevBtn)), m_nextButton );
+				AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.CharacterUpgradeBase, (int)eButtonID.PrevBtn, m_nextButton );
 			}
 		}
 

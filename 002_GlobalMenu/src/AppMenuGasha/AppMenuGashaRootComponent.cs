@@ -693,7 +693,7 @@ namespace AppMenuGasha
 			GASHA_MENU_PANEL.SetActive(true);
 
 			AppModuleTabGroup.stSettingInfo setting = new AppModuleTabGroup.stSettingInfo ();
-			setting.first_select_index = (int)m_gasha_tab_index;
+			setting.first_select_index = m_gasha_tab_index;
 			setting.call_back_select = null;
 			setting.call_back_change = this.ChangeTab;
 			setting.call_back_error = null;
@@ -831,7 +831,7 @@ namespace AppMenuGasha
 		//ガシャタブの処理
 		private void ChangeTab(int tab_index)
 		{
-			m_gasha_tab_index = (int)tab_index;
+			m_gasha_tab_index = tab_index;
 
 			switch(tab_index){
 			case (int)eTabMode.Character: // キャラクタータブ.
