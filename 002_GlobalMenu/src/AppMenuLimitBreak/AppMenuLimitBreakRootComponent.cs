@@ -638,7 +638,7 @@ namespace AppMenuLimitBreak
 			//! ユニット限界突破の状態をアイコンに渡す。
 			info.iconType = AppMenuUnitFaceIcon.eIconType.LimitBreak;
 
-			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuCharacterListComponent", (int)0, info);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuCharacterListComponent", (int)AppMenuCharacterListComponent.eRequestID.InitFirst, info);
 		}
 
 		/// <summary>
@@ -696,7 +696,7 @@ namespace AppMenuLimitBreak
 				info.endPrg = new AppMonoBehaviourBaseMenuBaseExtend.OnSelectEnd(OnSelEndMenu);
 
 				//! 設定構造体を渡すリクエスト登録
-				AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuCharacterDetailComponent", (int)0, info);
+				AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuCharacterDetailComponent", (int)AppMenuCharacterDetailComponent.eRequestID.InitFirst, info);
 			}
 			return true;
 		}
@@ -727,7 +727,7 @@ namespace AppMenuLimitBreak
 				Info.endPrg = new AppMonoBehaviourBaseMenuBaseExtend.OnSelectEnd(OnSelEndMenu);
 
 				//! 設定構造体を渡すリクエスト登録
-				AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuLimitBreakMenuComponent", (int)0, Info);
+				AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuLimitBreakMenuComponent", (int)AppMenuLimitBreakMenuComponent.eRequestID.InitFirst, Info);
 			}
 
 			return true;
