@@ -52,8 +52,7 @@ public class AppMenuEtcListInterface : aeTableViewDataInterface
 
 	public string GetTableItemCacheName(int index, aeUITableViewComponent table_view)
 	{
-		string fileName = Path.GetFileName(this.m_setting_info.path);
-		return fileName;
+		return Path.GetFileName(this.m_setting_info.path);
 	}
 
 	public void InitTableItemCacheObject(int index, GameObject obj, aeUITableViewComponent table_view)

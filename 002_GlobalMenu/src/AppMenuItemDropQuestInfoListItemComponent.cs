@@ -66,8 +66,7 @@ public class AppMenuItemDropQuestInfoListItemComponent : aeMonoBehaviourBaseExte
 
 	public UnityEngine.Vector2 GetIconSize()
 	{
-		UnityEngine.Vector2 result = GetColSize(COLLIDER);
-		return result;
+		return GetColSize(COLLIDER);
 	}
 
 	/// <summary>
