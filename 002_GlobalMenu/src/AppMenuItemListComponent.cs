@@ -166,7 +166,7 @@ public class AppMenuItemListComponent : AppMonoBehaviourBaseMenuBaseExtend
 		// Drains every queued request for this component in one frame.
 		while (AppRequestInfo.Instance().Get("AppMenuItemListComponent", ref info))
 		{
-			eRequestID eRequestID2 = (eRequestID)info.detail.req_id;
+			eRequestID reqID = (eRequestID)info.detail.req_id;
 			eRequestID eRequestID3;
 			// Before setup has finished, state 0 accepts any request as InitFirst, and state 1
 			// accepts only Initialize.
@@ -178,7 +178,7 @@ public class AppMenuItemListComponent : AppMonoBehaviourBaseMenuBaseExtend
 					InitFirst(info.detail.data);
 					break;
 				case 1:
-					eRequestID3 = eRequestID2;
+					eRequestID3 = reqID;
 					if (eRequestID3 == eRequestID.Initialize)
 					{
 						Initialize(info.detail.data);
@@ -187,7 +187,7 @@ public class AppMenuItemListComponent : AppMonoBehaviourBaseMenuBaseExtend
 				}
 				continue;
 			}
-			eRequestID3 = eRequestID2;
+			eRequestID3 = reqID;
 			if (eRequestID3 == eRequestID.Initialize)
 			{
 				Initialize(info.detail.data);

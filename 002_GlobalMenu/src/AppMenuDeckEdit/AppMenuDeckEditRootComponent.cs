@@ -1740,7 +1740,7 @@ namespace AppMenuDeckEdit
                 m_isSave = null;
             }
             m_isSave = new bool[deckUserData.Count];
-            bool isAssert = false;
+            bool isChanged = false;
 
             // A deck counts as changed if any of its first three slots holds a different user unit
             // id than the user data does. Only decks marked in m_isSave are sent.
@@ -1750,7 +1750,7 @@ namespace AppMenuDeckEdit
                 {
                     if(m_deckEditData[i][j].GetUserUnitId() != deckUserData[i].GetSetUnitList()[j].GetUserUnitId())
                     {
-                        isAssert = true;
+                        isChanged = true;
                         m_isSave[i] = true;
                     }
                 }
@@ -1758,7 +1758,7 @@ namespace AppMenuDeckEdit
 
             // Changed decks are sent first. OnDataTransmissionComp then sends the current deck
             // index if it changed. If nothing changed, the screen ends without any request.
-            if (isAssert)
+            if (isChanged)
             {
                 RequestDataTransmission();
             }

@@ -151,8 +151,8 @@ namespace AppMenuLimitBreak
 			AppRequestInfoFactory.stRequestInfo	data = new AppRequestInfoFactory.stRequestInfo();
 			while( AppRequestInfo.Instance().Get( REQUEST_NAME, ref data ) )
 			{
-				eRequestID	hash = (eRequestID)data.detail.req_id;
-				switch( hash )
+				eRequestID	req_id = (eRequestID)data.detail.req_id;
+				switch( req_id )
 				{
 				case eRequestID.InitFirst:
 					InitFirst( data.detail.data );
