@@ -167,7 +167,6 @@ public class AppMenuItemListComponent : AppMonoBehaviourBaseMenuBaseExtend
 		while (AppRequestInfo.Instance().Get("AppMenuItemListComponent", ref info))
 		{
 			eRequestID reqID = (eRequestID)info.detail.req_id;
-			eRequestID eRequestID3;
 			// Before setup has finished, state 0 accepts any request as InitFirst, and state 1
 			// accepts only Initialize.
 			if (!m_isInitialized)
@@ -178,8 +177,7 @@ public class AppMenuItemListComponent : AppMonoBehaviourBaseMenuBaseExtend
 					InitFirst(info.detail.data);
 					break;
 				case 1:
-					eRequestID3 = reqID;
-					if (eRequestID3 == eRequestID.Initialize)
+					if (reqID == eRequestID.Initialize)
 					{
 						Initialize(info.detail.data);
 					}
@@ -187,8 +185,7 @@ public class AppMenuItemListComponent : AppMonoBehaviourBaseMenuBaseExtend
 				}
 				continue;
 			}
-			eRequestID3 = reqID;
-			if (eRequestID3 == eRequestID.Initialize)
+			if (reqID == eRequestID.Initialize)
 			{
 				Initialize(info.detail.data);
 			}
