@@ -46,24 +46,24 @@ public class AppMenuInfoMessageComponent : aeMonoBehaviourBase
         // sprite and a localized format with the amount.
         switch (data.message.GetAttachItemKind())
         {
-            case 1:
+            case (int)AppDataConst.eItemKind.Diamond:
                 ITEM_TEXT.text = string.Format(AppLocalize.GetInstance().GetMsg(943), data.message.GetAttachItemNum());
                 ITEM.spriteName = "Dummy_dish";
                 break;
-            case 2:
+            case (int)AppDataConst.eItemKind.Gold:
                 ITEM_TEXT.text = string.Format(AppLocalize.GetInstance().GetMsg(944), data.message.GetAttachItemNum());
                 ITEM.spriteName = "Dummy_coin";
                 break;
-            case 3:	//熟練度
+            case (int)AppDataConst.eItemKind.PoolExp:	//熟練度
                 ITEM_TEXT.text = string.Format(AppLocalize.GetInstance().GetMsg(945), data.message.GetAttachItemNum());
                 ITEM.spriteName = "Dummy_Exp";
                 break;
-            case 5:	//FP
+            case (int)AppDataConst.eItemKind.FriendPoint:	//FP
                 ITEM_TEXT.text = string.Format(AppLocalize.GetInstance().GetMsg(946), data.message.GetAttachItemNum());
                 ITEM_TEXT.SetDimensions();
                 ITEM.spriteName = "Dummy_FP";
                 break;
-            case 31:
+            case (int)AppDataConst.eItemKind.Unit:
                 {
                     // Master data looked up by attached id is disposed right after its name and
                     // icon are read, so nothing holds it past this call.
@@ -75,7 +75,7 @@ public class AppMenuInfoMessageComponent : aeMonoBehaviourBase
                     AppDataUtil.DisposeData(param);
                     break;
                 }
-            case 32:
+            case (int)AppDataConst.eItemKind.Ability:
                 {
                     AppAbilityMasterData param = AppDataUtil.QueryAbilityMasterData(data.message.GetAttachItemId());
                     ITEM_TEXT.text = param.GetName() + AppLocalize.GetInstance().GetMsg(206) + data.message.GetAttachItemNum();
@@ -83,7 +83,7 @@ public class AppMenuInfoMessageComponent : aeMonoBehaviourBase
                     AppDataUtil.DisposeData(param);
                     break;
                 }
-            case 11:
+            case (int)AppDataConst.eItemKind.CapItem:
                 {
                     AppItemMasterData param = AppDataUtil.QueryItemMasterData(data.message.GetAttachItemId());
                     ITEM_TEXT.text = param.GetName() + AppLocalize.GetInstance().GetMsg(206) + data.message.GetAttachItemNum();
@@ -91,7 +91,7 @@ public class AppMenuInfoMessageComponent : aeMonoBehaviourBase
                     AppDataUtil.DisposeData(param);
                 }
                 break;
-            case 41:
+            case (int)AppDataConst.eItemKind.Piece:
                 {
                     AppPieceMasterData param = AppDataUtil.QueryPieceMasterData(data.message.GetAttachItemId());
                     ITEM_TEXT.text = param.GetName() + AppLocalize.GetInstance().GetMsg(206) + data.message.GetAttachItemNum();
@@ -101,7 +101,7 @@ public class AppMenuInfoMessageComponent : aeMonoBehaviourBase
                 break;
             // A title reward has a text only and no icon, so the icon is hidden after the text is
             // set.
-            case 101: // 称号
+            case (int)AppDataConst.eItemKind.Rankname: // 称号
                 {
                     AppRanknameMasterData param = AppDataUtil.QueryRanknameMasterData(data.message.GetAttachItemId());
                     ITEM_TEXT.text = string.Format(AppLocalize.GetInstance().GetMsg(957), param.GetName());
