@@ -447,7 +447,7 @@ public class AppMenuAbilityIcon : aeMonoBehaviourBaseExtend
 		{
 			// Favourited abilities clear their "new" state on display, so the badge never
 			// reappears for them.
-			if( m_settingInfo.abilityData.GetFavFlg() == 1 )
+			if( m_settingInfo.abilityData.GetFavFlg() == (int)AppDataConst.eFavFlg.Favorite )
 			{
 				m_newObj.SetActive(false);
 				m_settingInfo.abilityData.DropAbilityNew();

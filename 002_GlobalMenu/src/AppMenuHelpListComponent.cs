@@ -94,7 +94,7 @@ public class AppMenuHelpListComponent : AppMonoBehaviourBaseMenuBaseExtend
 		}
 		// Node type 1 is a category that is listed again in place; type 2 is a leaf sent to the
 		// detail screen.
-		if(masterData.GetNodeType() == 1)
+		if(masterData.GetNodeType() == (int)AppDataConst.eNodeType.Category)
 		{
 
 			this.m_help_detail_text_info.title = masterData.GetName();
@@ -102,7 +102,7 @@ public class AppMenuHelpListComponent : AppMonoBehaviourBaseMenuBaseExtend
 			Initialize();
 
         }
-		else if(masterData.GetNodeType() == 2)
+		else if(masterData.GetNodeType() == (int)AppDataConst.eNodeType.Attainment)
 		{
 			m_help_detail_text_info.title = masterData.GetName();
 			m_help_detail_text_info.text = masterData.GetDescription();

@@ -607,7 +607,7 @@ public class AppMenuGashaItem : aeMonoBehaviourBaseExtend
 		}
 
 		// Category class 1 marks a step-up draw; other classes hide the step counter.
-		if (m_settingInfo.gashaInfo.gashaData[0].GetGashaCatClass() == 1) 
+		if (m_settingInfo.gashaInfo.gashaData[0].GetGashaCatClass() == (int)AppDataConst.eGashaCatClass.Stepup) 
 		{
 			m_stepUpBaseObj.SetActive(true);
 				
@@ -844,7 +844,7 @@ namespace AppMenuGasha
 						// ステップアップガシャだったら
 						bool is_step				= false;
 						// ユーザー調整
-						if(button_num <= 1 && m_master_data.GetGashaCatClass() == 1){
+						if(button_num <= 1 && m_master_data.GetGashaCatClass() == (int)AppDataConst.eGashaCatClass.Stepup){
 							is_step					= true;
 						}
 						else if(nFriendPoint < data.GetConsumptionAmount() * PLURAL_MIN || button_num <= 1){
@@ -913,7 +913,7 @@ namespace AppMenuGasha
 						bool is_single				= false;
 						bool is_step				= false;
 	
-						if(button_num <= 1 && m_master_data.GetGashaCatClass() == 1){
+						if(button_num <= 1 && m_master_data.GetGashaCatClass() == (int)AppDataConst.eGashaCatClass.Stepup){
 							is_step					= true;
 						}
 						else if(button_num <= 1){

@@ -320,48 +320,48 @@ namespace AppMenuGasha
 				// other type add nothing.
 				for (int bonus_num = 0; bonus_num < item[0].Count; bonus_num++)
 				{
-					if (item[0][bonus_num].GetAdditionalItemType() == 1)
+					if (item[0][bonus_num].GetAdditionalItemType() == (int)AppDataConst.eItemKind.Diamond)
 					{
 						text += "\n";
 						text += string.Format(AppLocalize.GetInstance().GetMsg(943), item[0][bonus_num].GetAdditionalItemAmount());
 					}
-					else if (item[0][bonus_num].GetAdditionalItemType() == 11)
+					else if (item[0][bonus_num].GetAdditionalItemType() == (int)AppDataConst.eItemKind.CapItem)
 					{
 						text += "\n";
 						AppItemMasterData itemItemData = AppDataUtil.QueryItemMasterData(item[0][bonus_num].GetAddTargetId());
 						text += string.Format(AppLocalize.GetInstance().GetMsg(955), itemItemData.GetName(), item[0][bonus_num].GetAdditionalItemAmount());
 						AppDataUtil.DisposeData(itemItemData);
 					}
-					else if (item[0][bonus_num].GetAdditionalItemType() == 5)
+					else if (item[0][bonus_num].GetAdditionalItemType() == (int)AppDataConst.eItemKind.FriendPoint)
 					{
 						text += "\n";
 						text += string.Format(AppLocalize.GetInstance().GetMsg(946), item[0][bonus_num].GetAdditionalItemAmount());
 					}
-					else if (item[0][bonus_num].GetAdditionalItemType() == 3)
+					else if (item[0][bonus_num].GetAdditionalItemType() == (int)AppDataConst.eItemKind.PoolExp)
 					{
 						text += "\n";
 						text += string.Format(AppLocalize.GetInstance().GetMsg(945), item[0][bonus_num].GetAdditionalItemAmount());
 					}
-					else if (item[0][bonus_num].GetAdditionalItemType() == 2)
+					else if (item[0][bonus_num].GetAdditionalItemType() == (int)AppDataConst.eItemKind.Gold)
 					{
 						text += "\n";
 						text += string.Format(AppLocalize.GetInstance().GetMsg(944), item[0][bonus_num].GetAdditionalItemAmount());
 					}
-					else if (item[0][bonus_num].GetAdditionalItemType() == 31)
+					else if (item[0][bonus_num].GetAdditionalItemType() == (int)AppDataConst.eItemKind.Unit)
 					{
 						text += "\n";
 						AppUnitMasterData itemUnitData = AppDataUtil.QueryUnitMasterData(item[0][bonus_num].GetAddTargetId());
 						text += string.Format(AppLocalize.GetInstance().GetMsg(953), itemUnitData.GetName(), item[0][bonus_num].GetAdditionalItemAmount());
 						AppDataUtil.DisposeData(itemUnitData);
 					}
-					else if (item[0][bonus_num].GetAdditionalItemType() == 32)
+					else if (item[0][bonus_num].GetAdditionalItemType() == (int)AppDataConst.eItemKind.Ability)
 					{
 						text += "\n";
 						AppAbilityMasterData itemAbilityData = AppDataUtil.QueryAbilityMasterData(item[0][bonus_num].GetAddTargetId());
 						text += string.Format(AppLocalize.GetInstance().GetMsg(954), itemAbilityData.GetName(), item[0][bonus_num].GetAdditionalItemAmount());
 						AppDataUtil.DisposeData(itemAbilityData);
 					}
-					else if (item[0][bonus_num].GetAdditionalItemType() == 41)
+					else if (item[0][bonus_num].GetAdditionalItemType() == (int)AppDataConst.eItemKind.Piece)
 					{
 						text += "\n";
 						AppPieceMasterData itemPieceData = AppDataUtil.QueryPieceMasterData(item[0][bonus_num].GetAddTargetId());
