@@ -186,7 +186,7 @@ public class AppMenuAbilityIcon : aeMonoBehaviourBaseExtend
 			}else
 			if((AppModuleTutorialHelper.IsEnd_Tutorial("tutorial.renewal_st.afterIg") ||
 				 AppMenuTutorialStateHelper.IsAbilitySetTutorialPhaseEnd()) ||
-				m_settingInfo.abilityData.GetAbilityId() == 4215){
+				m_settingInfo.abilityData.GetAbilityId() == AppApplicationManager.TUTORIAL_SET_ABILITY_ID){
 
 				// Unlocked icons stay greyed until the tutorial step ends, except ability 4215,
 				// which stays usable during it.

@@ -2024,7 +2024,7 @@ namespace AppMenuAbilitySet
 								}
 
 								AppMenuAbilityIcon.sSettingInfo setInAbiInfo = abilityIconCom.GetSettingInfo();
-								if (setInAbiInfo.abilityData.GetAbilityId() != 4215)
+								if (setInAbiInfo.abilityData.GetAbilityId() != AppApplicationManager.TUTORIAL_SET_ABILITY_ID)
 								{
 									return;
 								}

@@ -624,7 +624,7 @@ namespace AppMenuGasha
 			if(batch_setting != null)
 			{
 				//無料ガシャのデフォルト回転数の設定
-				AppGashaMasterData gashaMasterData = AppDataUtil.QueryGashaMasterData(104);
+				AppGashaMasterData gashaMasterData = AppDataUtil.QueryGashaMasterData(AppApplicationManager.DEFAULT_FRIEND_GASHA_ID);
 				// Sets the default count of free draws to friend points divided by the cost of
 				// master record 104, using integer division. Example: 250 points at a cost of 100
 				// gives 2. A cost of 0 would throw.
@@ -1726,7 +1726,7 @@ namespace AppMenuGasha
 				for(int cnt = 0; cnt < m_gashaList_req.GetResult().Count; cnt++)
 				{
 					//チュートリアルガシャは一旦除外
-					if(m_gashaList_req.GetResult()[cnt].GetMasterData().GetId() == 105)
+					if(m_gashaList_req.GetResult()[cnt].GetMasterData().GetId() == AppApplicationManager.TUTORIAL_GASHA_ID)
 					{
 						continue;
 					}
@@ -1789,7 +1789,7 @@ namespace AppMenuGasha
 				for(int cnt = 0; cnt < m_gashaList_req.GetResult().Count; cnt++)
 				{
 					//チュートリアルガシャは一旦除外
-					if(m_gashaList_req.GetResult()[cnt].GetMasterData().GetId() == 105)
+					if(m_gashaList_req.GetResult()[cnt].GetMasterData().GetId() == AppApplicationManager.TUTORIAL_GASHA_ID)
 					{
 						continue;
 					}
