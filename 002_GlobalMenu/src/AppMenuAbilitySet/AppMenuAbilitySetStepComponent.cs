@@ -1288,7 +1288,7 @@ namespace AppMenuAbilitySet
 						// Assumes every visible cell has an AppMenuAbilityIcon with ability data;
 						// a missing one throws here.
 						index = m_abilityListCom.GetItemObject(i).gameObject.GetComponent<AppMenuAbilityIcon>().GetSettingInfo().abilityData.GetAbilityId();
-						if (index == 4215)
+						if (index == AppApplicationManager.TUTORIAL_SET_ABILITY_ID)
 						{
 							index = i;
 							break;
