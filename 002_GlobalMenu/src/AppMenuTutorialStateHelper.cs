@@ -59,7 +59,7 @@ public class AppMenuTutorialStateHelper
 	//----------------------------------------------------------
 	public static bool IsAbilitySetTutorialPhaseEnd()
 	{
-		int		set_ability_id	= 4215;
+		int		set_ability_id	= AppApplicationManager.TUTORIAL_SET_ABILITY_ID;
 		// Finished once no independent ability has this id.
 		return !(AppApplicationManager.GetUserDataInstance().GetIndepAbilityList().Exists(x => x.GetAbilityId() == set_ability_id));
 	}
