@@ -273,10 +273,10 @@ public class AppBattleRackInputPoint : aeBase
 		float allow_post = this.GetInputAllowPostTime();
 		
 		// Release window mirrors the press window around the long-tap end time.
-		float post_just = m_long_tap_end_time - allow;
-		float joleft = m_long_tap_end_time + allow_post;
+		float pre_just = m_long_tap_end_time - allow;
+		float post_just = m_long_tap_end_time + allow_post;
 		
-		if( input_time >= post_just && input_time <= joleft)
+		if( input_time >= pre_just && input_time <= post_just)
 		{
 			bstat = true;
 		}
@@ -576,7 +576,7 @@ public class AppBattleRackInputPoint : aeBase
 		// The event time is subtracted to rebuild when the gesture actually began.
 		float input = m_owner.GetCurrentPlayTime() - tap_time;
 		// A tap on a non-tap marker inside the window is a miss.
-		bool bbelow = (m_owner.GetGestureType() != AppBattleRackPoint.eGesture.Tap);
+		bool bnot_tap = (m_owner.GetGestureType() != AppBattleRackPoint.eGesture.Tap);
 		m_miss_input = AppBattleRackPoint.eGesture.Tap;
 		
 		m_input_segment = input - m_input_just_time;
@@ -594,7 +594,7 @@ public class AppBattleRackInputPoint : aeBase
 		}
 		else
 		{
-			if( bbelow == false)
+			if( bnot_tap == false)
 			{
 				float value = CalcValue( m_input_just_time, input, GetInputAllowTime(), GetInputAllowPostTime());
 				iret = (value >= 0.0f) ? 1 : -1;
