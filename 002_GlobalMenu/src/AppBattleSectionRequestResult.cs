@@ -475,25 +475,25 @@ public class AppBattleSectionRequestResult : AppBattleSectionBase
 			switch(AppBattleData.GetQuestMasterData().GetAddcondTypes()[i]){
 				// excellent 一定以上 = excellent取得率一定以上
 				case 1:			// value1: excellent率(%)以上
-					int wave_num_richinput = AppBattleData.GetWaveMasterData().Count;
-					float highestan_richpoint = 0f;					
-					for(int wavei_inputrate=0;wavei_inputrate<wave_num_richinput;wavei_inputrate++)
+					int wave_num_excellent = AppBattleData.GetWaveMasterData().Count;
+					float highestan_excellent = 0f;					
+					for(int wavei_excellent=0;wavei_excellent<wave_num_excellent;wavei_excellent++)
 					{
-						AppBattleData.stInputInfo inputinfo_wavenow = AppBattleData.GetWaveTotalInputCountInGame(wavei_inputrate);
-						int dinoulpit_inputnum = inputinfo_wavenow.excellent+inputinfo_wavenow.good+inputinfo_wavenow.miss;
+						AppBattleData.stInputInfo inputinfo_wavenow = AppBattleData.GetWaveTotalInputCountInGame(wavei_excellent);
+						int inputnum_wavenow = inputinfo_wavenow.excellent+inputinfo_wavenow.good+inputinfo_wavenow.miss;
 						// The rate is a percentage of all inputs in the wave: 8 excellent out of
 						// 8+1+1 gives 80 before MathfInputRate. A wave with no inputs divides by
 						// zero here.
-						float excellentpoint_wavenow = AppBattleRule.MathfInputRate((float)inputinfo_wavenow.excellent / (float)dinoulpit_inputnum*100f);
+						float excellentpoint_wavenow = AppBattleRule.MathfInputRate((float)inputinfo_wavenow.excellent / (float)inputnum_wavenow*100f);
 						// Only the best single wave counts, not an average over waves; for waves
 						// at 60 and 85 the value sent is 85.
-						if(excellentpoint_wavenow>highestan_richpoint)
+						if(excellentpoint_wavenow>highestan_excellent)
 						{
-							highestan_richpoint = excellentpoint_wavenow;
+							highestan_excellent = excellentpoint_wavenow;
 						}
 
 					}
-					cond_val = highestan_richpoint;
+					cond_val = highestan_excellent;
 					break;
 				// combo数
 				case 2: {		// value1: 回数以上 value2:不要
