@@ -1035,7 +1035,7 @@ public class AppBattleRackPhraseController : aeObjectTaskExtend
     {
     }
 
-    private void BeginAggressiveeMode()
+    private void BeginAggressiveMode()
     {
         if (this.IsEnemyMode())
         {
@@ -1068,7 +1068,7 @@ public class AppBattleRackPhraseController : aeObjectTaskExtend
         }
     }
 
-    private void BeginConfidenceiveeMode()
+    private void BeginConfidenceMode()
     {
         if (this.IsEnemyMode())
         {
@@ -1304,10 +1304,10 @@ public class AppBattleRackPhraseController : aeObjectTaskExtend
             switch (condition)
             {
                 case AppBattleUnitCondition.eCondition.Aggressive:
-                    BeginAggressiveeMode();
+                    BeginAggressiveMode();
                     break;
                 case AppBattleUnitCondition.eCondition.Confidence:
-                    BeginConfidenceiveeMode();
+                    BeginConfidenceMode();
                     break;
                 case AppBattleUnitCondition.eCondition.FeverReady:
                 case AppBattleUnitCondition.eCondition.FeverMode:
