@@ -305,8 +305,8 @@ public class AppBattleUnit : AppBattleUnitBase
     {
         // The level is scaled by the bonus rate and then rounded by the battle rule. Level 10 at
         // rate 1.5 gives 15 before rounding.
-        float mula = m_unit_user_data.GetLevel() * AppBattleObject.GetUnitLevelBonusRate();
-        int rule_value = AppBattleRule.MathfScore(mula);
+        float level_bonus = m_unit_user_data.GetLevel() * AppBattleObject.GetUnitLevelBonusRate();
+        int rule_value = AppBattleRule.MathfScore(level_bonus);
         return rule_value;
     }
 	//-----------------------------------------------------
