@@ -279,7 +279,7 @@ public class AppBattleDemoLocalComponent : aeMonoBehaviourBase {
 
 
 			//タイマーを進める
-			playdata.Value.timer += (float)aeSpeedRate.GetDeltaTime( aeSpeedRate.eType.Demo );
+			playdata.Value.timer += aeSpeedRate.GetDeltaTime( aeSpeedRate.eType.Demo );
 
 
 			//改ページ

@@ -261,7 +261,7 @@ public class AppBattleRackPhraseController : aeObjectTaskExtend
             m_input_timing_effect = new AppBattleInputTimingEffectComponent[INPUT_TIMING_EFFECT_NUM];
             for (int i = 0; i < m_input_timing_effect.Length; i++)
             {
-                GameObject obj = aeGameObject.Copy<GameObject>((GameObject)AppBattleObject.GetBattleResource().GetResource<GameObject>("Prefabs/Battle/EffectAnim"));
+                GameObject obj = aeGameObject.Copy<GameObject>(AppBattleObject.GetBattleResource().GetResource<GameObject>("Prefabs/Battle/EffectAnim"));
                 aeGameObject.AddChild(AppBattleObject.GetRackObject(), obj);
                 aeGameObject.SetLocalScale(obj, Vector3.one);
                 m_input_timing_effect[i] = aeGameObject.GetComponent<AppBattleInputTimingEffectComponent>(obj);

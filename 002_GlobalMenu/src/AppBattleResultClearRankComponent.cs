@@ -113,7 +113,7 @@ public class AppBattleResultClearRankComponent : aeMonoBehaviourBase
     /// オブジェクトを作る.
     public void SetObject()
     {
-        ((UISprite)MARK).spriteName = "uan_br" + (int)(GetClearRank()+1) + "0";
+        ((UISprite)MARK).spriteName = "uan_br" + (GetClearRank()+1) + "0";
     }
 
     /// ランク毎の値取得.

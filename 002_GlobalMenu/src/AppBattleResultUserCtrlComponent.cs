@@ -260,7 +260,7 @@ public class AppBattleResultUserCtrlComponent : aeMonoBehaviourBase
 		RANK_VALUE.text = m_user_data.GetLevel().ToString();
 		
 		// プレイヤーランクを設定.
-		if((int)m_user_data.GetLevel() >= m_user_data.GetLevelMax())
+		if(m_user_data.GetLevel() >= m_user_data.GetLevelMax())
 		{
 			AppModuleSpriteHelper.SetGauge(NEXT_EXP_SPRITE, 0, 0, 832f);
 			
@@ -290,7 +290,7 @@ public class AppBattleResultUserCtrlComponent : aeMonoBehaviourBase
 	{
 		while (add_exp > 0)
 		{
-			if ((int)m_user_data.GetLevel() >= m_user_data.GetLevelMax())
+			if (m_user_data.GetLevel() >= m_user_data.GetLevelMax())
 			{
 				m_add_exp = m_exp;
 				break;

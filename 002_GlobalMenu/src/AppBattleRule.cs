@@ -904,9 +904,9 @@ public class AppBattleRule : aeBase
 		// The success rate is the share of inputs processed so far in this phrase; with no inputs
 		// it is 0, avoiding a division by zero.
 		float	success_rate	= phrase_ctrl.GetTotalInputCount() == 0 ? 0.0f : (float)phrase_ctrl.GetProcessInputCount( AppBattleData.GetProcessIndex() ) / (float)phrase_ctrl.GetTotalInputCount();
-		float	add_tension		= (float)AppBattleData.GetQuestMasterData().GetTensionAddVals()[0] * success_rate;
+		float	add_tension		= AppBattleData.GetQuestMasterData().GetTensionAddVals()[0] * success_rate;
 		// 加算
-		m_current_tension	+= (float)AppModuleMath.Ceiling( add_tension * GetAddRateTension(), 7 );
+		m_current_tension	+= AppModuleMath.Ceiling( add_tension * GetAddRateTension(), 7 );
 
 		float	tdam_rate		= GetTensionRateDamage();
 		float	dam_tension		= add_tension * tdam_rate;
@@ -1055,17 +1055,17 @@ public class AppBattleRule : aeBase
 		switch( result )
 		{
 		case InputResult.Excellent:
-			value = (float)AppBattleData.GetQuestMasterData().GetTensionAddVals()[0];
+			value = AppBattleData.GetQuestMasterData().GetTensionAddVals()[0];
 			// Excellent and Good gains are split per input so a full phrase adds the whole master
 			// value; total_input_count must be non-zero.
 			return value / (float)total_input_count;
 		case InputResult.Good:
-			value = (float)AppBattleData.GetQuestMasterData().GetTensionAddVals()[1];
+			value = AppBattleData.GetQuestMasterData().GetTensionAddVals()[1];
 			return value / (float)total_input_count;
 		case InputResult.None:
 		default:
 			// ここは無いように思える
-			value = (float)AppBattleData.GetQuestMasterData().GetTensionAddVals()[2];
+			value = AppBattleData.GetQuestMasterData().GetTensionAddVals()[2];
 			return value;
 		}
 	}
@@ -1211,7 +1211,7 @@ public class AppBattleRule : aeBase
 		}
 
 		// float到の丸め方
-		rAffectTensionValue	= (float)AppModuleMath.Ceiling( rAffectTensionValue, 7 );
+		rAffectTensionValue	= AppModuleMath.Ceiling( rAffectTensionValue, 7 );
 
 		unit.AddTension( rule, rAffectTensionValue );
 		if (bTensionUp)
@@ -1378,7 +1378,7 @@ public class AppBattleRule : aeBase
 	public static int MathfClearRank( float rank )
 	{
 		// Clear rank rounds to the nearest integer, unlike scores, which always round up.
-		return Mathf.RoundToInt( (float)rank );
+		return Mathf.RoundToInt( rank );
 	}
 
 	//満足度プラスの計算

@@ -395,7 +395,7 @@ public class AppBattleSSViewComponent : aeMonoBehaviourBase {
 
 		if( m_parent_objs != null )
 		{
-			for( int i = 0; i < ( int )m_parent_objs.GetCount(); ++ i )
+			for( int i = 0; i < m_parent_objs.GetCount(); ++ i )
 			{
 				aeGameObject.Delete( m_parent_objs[ i ] );
 				m_parent_objs[ i ] = null;
@@ -412,7 +412,7 @@ public class AppBattleSSViewComponent : aeMonoBehaviourBase {
 
 		if( m_controllers != null )
 		{
-			for( int i = 0; i < ( int )m_controllers.GetCount(); ++ i )
+			for( int i = 0; i < m_controllers.GetCount(); ++ i )
 			{
 				m_controllers[ i ].Dispose();
 				m_controllers[ i ] = null;
@@ -2141,9 +2141,9 @@ public class AppBattleSSViewComponent : aeMonoBehaviourBase {
 		{
 			if( AppBattleObject.IsPauseMenu() )
 			{
-				for( int i = 0; i < ( int )m_controllers.GetCount(); ++ i )
+				for( int i = 0; i < m_controllers.GetCount(); ++ i )
 				{
-					for( int k = 0; k < ( int )m_regist_list.GetCount(); ++ k )
+					for( int k = 0; k < m_regist_list.GetCount(); ++ k )
 					{
 						if( m_controllers[ i ].IsExist( m_regist_list[ k ] ) == false )
 						{
@@ -2160,9 +2160,9 @@ public class AppBattleSSViewComponent : aeMonoBehaviourBase {
 				}
 
 			}else{
-				for( int i = 0; i < ( int )m_controllers.GetCount(); ++ i )
+				for( int i = 0; i < m_controllers.GetCount(); ++ i )
 				{
-					for( int k = 0; k < ( int )m_regist_list.GetCount(); ++ k )
+					for( int k = 0; k < m_regist_list.GetCount(); ++ k )
 					{
 						if( m_controllers[ i ].IsExist( m_regist_list[ k ] ) == false )
 						{
