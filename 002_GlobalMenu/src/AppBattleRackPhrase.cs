@@ -55,7 +55,7 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
     this.m_bEnemyMode = bEnemyMode;
     this.m_controller = controller;
     aeObjectTaskManager.GetInstance().RegistTask((aeObjectTask) this, (byte) 16, true, "RackPhrase");
-    this.m_points = (aeList<AppBattleRackPoint>) null;
+    this.m_points = null;
     this.m_flag = new aeFlag();
     this.m_bHideMode = false;
     this.m_bHasDraw = true;
@@ -93,7 +93,7 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
     if (!((UnityEngine.Object) this.m_init_coroutine != (UnityEngine.Object) null) || !this.m_init_coroutine.IsEnd() && !this.m_init_coroutine.IsAbort())
       return;
     this.m_init_coroutine.Delete();
-    this.m_init_coroutine = (aeCoroutine) null;
+    this.m_init_coroutine = null;
     this.LoadCompleted();
   }
 
@@ -113,7 +113,7 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
       this.CreatePoint();
       if ((double) Time.realtimeSinceStartup - (double) _time > (double) limit_time)
       {
-        yield return (object) null;
+        yield return null;
         _time = Time.realtimeSinceStartup;
       }
     }
@@ -124,7 +124,7 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
       this.m_guides[index].Create(this, this.IsEnemyMode(), this.HasDraw());
       if ((double) Time.realtimeSinceStartup - (double) _time > (double) limit_time)
       {
-        yield return (object) null;
+        yield return null;
         _time = Time.realtimeSinceStartup;
       }
     }
@@ -137,7 +137,7 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
         this.m_mesh_path[index].Create(false);
         if ((double) Time.realtimeSinceStartup - (double) _time > (double) limit_time)
         {
-          yield return (object) null;
+          yield return null;
           _time = Time.realtimeSinceStartup;
         }
       }
@@ -148,7 +148,7 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
         this.m_long_tap_tails[index].Create();
         if ((double) Time.realtimeSinceStartup - (double) _time > (double) limit_time)
         {
-          yield return (object) null;
+          yield return null;
           _time = Time.realtimeSinceStartup;
         }
       }
@@ -200,68 +200,68 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
       for (int index = 0; index < this.m_guides.Length; ++index)
       {
         this.m_guides[index].Dispose();
-        this.m_guides[index] = (AppBattleRackGuide) null;
+        this.m_guides[index] = null;
       }
-      this.m_guides = (AppBattleRackGuide[]) null;
+      this.m_guides = null;
     }
     if (this.m_long_tap_tails != null)
     {
       for (int index = 0; index < this.m_long_tap_tails.Length; ++index)
       {
         this.m_long_tap_tails[index].Dispose();
-        this.m_long_tap_tails[index] = (AppBattleRackLongTapTail) null;
+        this.m_long_tap_tails[index] = null;
       }
-      this.m_long_tap_tails = (AppBattleRackLongTapTail[]) null;
+      this.m_long_tap_tails = null;
     }
     if (this.m_mesh_path != null)
     {
       for (int index = 0; index < this.m_mesh_path.Length; ++index)
       {
         this.m_mesh_path[index].Dispose();
-        this.m_mesh_path[index] = (AppBattleRackMeshPath) null;
+        this.m_mesh_path[index] = null;
       }
-      this.m_mesh_path = (AppBattleRackMeshPath[]) null;
+      this.m_mesh_path = null;
     }
     if (this.m_free_point_stack != null)
     {
       this.m_free_point_stack.Clear();
-      this.m_free_point_stack = (Stack<AppBattleRackPoint>) null;
+      this.m_free_point_stack = null;
     }
     if (this.m_point_create_list != null)
     {
       this.m_point_create_list.Clear();
-      this.m_point_create_list = (List<AppBattleRackPhrase.stCreatePointPosition>) null;
+      this.m_point_create_list = null;
     }
     if (this.m_play_point_list != null)
     {
       this.m_play_point_list.Clear();
-      this.m_play_point_list = (List<AppBattleRackPoint>) null;
+      this.m_play_point_list = null;
     }
     if (this.m_appear_list != null)
     {
       this.m_appear_list.Clear();
-      this.m_appear_list = (List<AppBattleRackPhrase.stAppearInfo>) null;
+      this.m_appear_list = null;
     }
     if (this.m_success_list != null)
     {
       this.m_success_list.Clear();
-      this.m_success_list = (List<AppBattleRackPoint>) null;
+      this.m_success_list = null;
     }
     if (this.m_failed_list != null)
     {
       this.m_failed_list.Clear();
-      this.m_failed_list = (List<AppBattleRackPoint>) null;
+      this.m_failed_list = null;
     }
     if (this.m_ghost_input_data != null)
     {
       this.m_ghost_input_data.Clear();
       this.m_ghost_input_data.Dispose();
-      this.m_ghost_input_data = (aeList<AppBattleRackPhrase.stGhostInputData>) null;
+      this.m_ghost_input_data = null;
     }
     if (this.m_tmp_suspend == null)
       return;
     this.m_tmp_suspend.Dispose();
-    this.m_tmp_suspend = (AppBattleRackPhrase.SuspendData) null;
+    this.m_tmp_suspend = null;
   }
 
   public bool IsSetup()
@@ -315,7 +315,7 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
   {
     if (array == null || array.Length == 0)
     {
-      this.m_enemy_point_array = (int[]) null;
+      this.m_enemy_point_array = null;
     }
     else
     {
@@ -429,7 +429,7 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
       if (!this.m_coroutine.IsEnd() && !this.m_coroutine.IsAbort())
         return;
       this.m_coroutine.Delete();
-      this.m_coroutine = (aeCoroutine) null;
+      this.m_coroutine = null;
     }
     if (this.m_flag.Check(1) && !this.m_flag.Check(3))
     {
@@ -507,7 +507,7 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
 
   protected override void SetFunc(int state)
   {
-    aeObjectTaskExtend.StateFunc stateFunc = (aeObjectTaskExtend.StateFunc) null;
+    aeObjectTaskExtend.StateFunc stateFunc = null;
     if (state == 0)
       stateFunc = new aeObjectTaskExtend.StateFunc(this.StateWait);
     this.m_state = (AppBattleRackPhrase.eState) state;
@@ -589,7 +589,7 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
         // numbered on from earlier markers. Example: two markers with three inputs each get
         // offsets 0 and 3.
         stAppearInfo.marker_input_ofs = num1;
-        stAppearInfo.guide = (AppBattleRackGuide) null;
+        stAppearInfo.guide = null;
         stAppearInfo.guide_ofs = 0;
         stAppearInfo.uid = num2;
         stAppearInfo.goal_id = 0;
@@ -680,7 +680,7 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
         }
       }
       markerSortInfoList.Clear();
-      markerSortInfoList = (List<AppBattleRackPhrase.stMarkerSortInfo>) null;
+      markerSortInfoList = null;
     }
     this.m_marker_create_counter = 0;
     this.ResetTutorialSuccessCount();
@@ -701,7 +701,7 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
       for (int index = 0; index < stGuideOverlapList.Count; ++index)
         stGuideOverlapList[index].lines.Clear();
       stGuideOverlapList.Clear();
-      stGuideOverlapList = (List<AppBattleRackPhrase.stGuideOverlap>) null;
+      stGuideOverlapList = null;
     }
     // Must run after goal ids are assigned, because the fever range is expressed in goal ids.
     this.SetupFeverRange(false);
@@ -740,9 +740,9 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
     for (int index = 0; index < this.m_points.GetCount(); ++index)
     {
       this.m_points[index].Dispose();
-      this.m_points[index] = (AppBattleRackPoint) null;
+      this.m_points[index] = null;
     }
-    this.m_points = (aeList<AppBattleRackPoint>) null;
+    this.m_points = null;
   }
 
   /// <summary>
@@ -1264,8 +1264,8 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
     data.play_time = this.m_play_timer;
     data.ghost_data_ofs = this.m_ghost_data_ofs;
     data.marker_create_counter = this.m_marker_create_counter;
-    data.appear_uid_list = (aeList<int>) null;
-    data.play_uid_list = (aeList<AppBattleRackPoint.stSuspend>) null;
+    data.appear_uid_list = null;
+    data.play_uid_list = null;
     if (this.m_appear_list.Count > 0)
     {
       if (data.appear_uid_list == null)
@@ -1446,7 +1446,7 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
   /// </summary>
   public AppBattleRackLongTapTail GetLongTapTail()
   {
-    AppBattleRackLongTapTail battleRackLongTapTail = (AppBattleRackLongTapTail) null;
+    AppBattleRackLongTapTail battleRackLongTapTail = null;
     for (int index = 0; index < this.m_long_tap_tails.Length; ++index)
     {
       if (!this.m_long_tap_tails[index].IsUsed())
@@ -1571,17 +1571,17 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
       if (this.appear_uid_list != null)
       {
         this.appear_uid_list.Clear();
-        this.appear_uid_list = (aeList<int>) null;
+        this.appear_uid_list = null;
       }
       if (this.play_uid_list != null)
       {
         this.play_uid_list.Clear();
-        this.play_uid_list = (aeList<AppBattleRackPoint.stSuspend>) null;
+        this.play_uid_list = null;
       }
       if (this.combo_log == null)
         return;
       this.combo_log.Clear();
-      this.combo_log = (aeList<int>) null;
+      this.combo_log = null;
     }
   }
 
