@@ -1609,8 +1609,7 @@ public class AppBattleData : aeBase
     public static int GetContinuePreviousScore(int wave_index)
     {
       // Waves past the stored list count as 0, so callers need no bounds check.
-      int val = (m_continue_previous_scores.GetCount() <= wave_index) ? 0 : m_continue_previous_scores[wave_index];
-      return val;
+      return (m_continue_previous_scores.GetCount() <= wave_index) ? 0 : m_continue_previous_scores[wave_index];
     }
 
     /// <summary>
@@ -3165,8 +3164,7 @@ public class AppBattleData : aeBase
     /// <returns>ウェーブの試験官ボーナス</returns>
     public static int GetWaveExaminerBonusScoreInGame(int wave_index, int score)
     {
-        int total_score = 0;
-        return total_score;
+        return 0;
     }
 
     /// <summary>
@@ -3218,8 +3216,7 @@ public class AppBattleData : aeBase
                 count++;
             }
         }
-        int score = AppBattleRule.MathfScore(total_score);
-        return score;
+        return AppBattleRule.MathfScore(total_score);
     }
 
     /// <summary>
@@ -6180,8 +6177,7 @@ public class AppBattleData : aeBase
     {
         // Coop processes run the units in reverse: with 3 processes, process 0 maps to unit 2 and
         // process 2 to unit 0. This matches GetCoopBattleUnitIndexList.
-        int ret = (GetLastProcessIndex() - 1) - process_index;
-        return ret;
+        return (GetLastProcessIndex() - 1) - process_index;
     }
 
     // 選択キャラクターの変更演出
@@ -6232,8 +6228,7 @@ public class AppBattleData : aeBase
     public static bool IsPVP()
     {
         // Type 1 marks PVP.
-        bool result = ( m_quest_response.type == 1 );
-        return result;
+        return ( m_quest_response.type == 1 );
     }
 
     public static AppUnitUserData[] GetPvPEnemyUnitData()

@@ -582,8 +582,7 @@ public class AppBattleExaminerReactionComponent : aeMonoBehaviourBase
 
 	private bool IsTutorialShowPage()
 	{
-		bool is_show = false;
-		return is_show;
+		return false;
 	}
 
 	/// <summary>
@@ -689,8 +688,7 @@ public class AppBattleExaminerReactionComponent : aeMonoBehaviourBase
 	private long RegistEffect()
 	{
 		DeleteEffect();
-		long eff_id = aeEffectManager.Regist("ResultParticle", EFFECT_PARENT);
-		return eff_id;
+		return aeEffectManager.Regist("ResultParticle", EFFECT_PARENT);
 	}
 
 	private void DeleteEffect()
@@ -752,8 +750,7 @@ public class AppBattleExaminerReactionComponent : aeMonoBehaviourBase
 		float player_value = AppBattleObject.GetRackPhraseController().GetExaminerValue();
 		float enemy_value = AppBattleObject.GetRackPhraseControllerForEnemy().GetExaminerValue();
 		// A tie counts as a player win, both for the reaction clip and for the bonus.
-		bool is_win = player_value >= enemy_value;
-		return is_win;
+		return player_value >= enemy_value;
 	}
 
 	/// <summary>

@@ -179,9 +179,7 @@ public class AppBattleRackGuide : aeObjectTaskExtend
 	 **/
 	public bool IsActive()
 	{
-		bool bstat = m_flag.Check( (int)eFlag.Active);
-		
-		return bstat;
+		return m_flag.Check( (int)eFlag.Active);
 	}
 	/**
 	 * 動作状態を設定する
@@ -221,9 +219,7 @@ public class AppBattleRackGuide : aeObjectTaskExtend
 	 **/
 	public bool IsInvalid()
 	{
-		bool bstat = m_flag.Check( (int)eFlag.Invalid);
-
-		return bstat;
+		return m_flag.Check( (int)eFlag.Invalid);
 	}
 	/**
 	 * 初期状態で無効化する
@@ -239,9 +235,7 @@ public class AppBattleRackGuide : aeObjectTaskExtend
 	 **/
 	public bool IsIdling()
 	{
-		bool bstat = (m_state == eState.Idling);
-		
-		return bstat;
+		return (m_state == eState.Idling);
 	}
 	/**
 	 * デルタタイムを取得

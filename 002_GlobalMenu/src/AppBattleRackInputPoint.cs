@@ -209,9 +209,7 @@ public class AppBattleRackInputPoint : aeBase
 	 **/
 	private bool IsValidTouchId(int touch_id)
 	{
-		bool bstat = m_touch_id_list.Contains( touch_id);
-		
-		return bstat;
+		return m_touch_id_list.Contains( touch_id);
 	}
 	/**
 	 * タイミング許容前時間を取得
@@ -259,8 +257,7 @@ public class AppBattleRackInputPoint : aeBase
 		float just = m_input_just_time;
 		
 		float value = CalcValue( just, input_time, allow, GetInputAllowPostTime());
-		bool bRet = (value >= AppBattleObject.GetExcellentValue());
-		return bRet;
+		return (value >= AppBattleObject.GetExcellentValue());
 	}
 	/**
 	 * リリースのタイミングか
@@ -292,8 +289,7 @@ public class AppBattleRackInputPoint : aeBase
 		float just = m_long_tap_end_time;
 		
 		float value = CalcValue( just, input_time, allow_pre, GetInputAllowPostTime());
-		bool bRet = (value >= AppBattleObject.GetExcellentValue());
-		return bRet;
+		return (value >= AppBattleObject.GetExcellentValue());
 	}
 	/**
 	 * 飛翔しているタイミングか

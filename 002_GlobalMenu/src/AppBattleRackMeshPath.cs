@@ -221,9 +221,7 @@ public class AppBattleRackMeshPath : aeBase
     //! アピア完了判断
     public bool IsAppearComplete()
     {
-        bool flg = (m_appear_timer < 0);
-
-        return flg;
+        return (m_appear_timer < 0);
     }
 
     //! アピアエフェクト

@@ -1608,8 +1608,7 @@ public class AppBattleRackPhraseController : aeObjectTaskExtend
     {
         // While paused or halted every touch is dropped. Checking for pause also starts the pause
         // if the menu object is active.
-        bool ret = this.IsSystemPause() || this.IsHalt();
-        return ret;
+        return this.IsSystemPause() || this.IsHalt();
     }
 
     private bool IsSystemPause()

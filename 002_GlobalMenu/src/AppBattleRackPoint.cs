@@ -276,8 +276,7 @@ public class AppBattleRackPoint : aeObjectTaskExtend
 
 	public bool IsFeverMarker()
 	{
-		bool r = m_flag.Check((int)eFlag.FeverMarker);
-		return r;
+		return m_flag.Check((int)eFlag.FeverMarker);
 	}
 	
 	public bool IsPlayAndPreJudge()
@@ -710,8 +709,7 @@ public class AppBattleRackPoint : aeObjectTaskExtend
 
 	public eGesture GetGestureType()
 		{
-		eGesture gesture = m_gesture;
-		return gesture;
+		return m_gesture;
 	}
 
 	public int GetCurrentMarkerInputOfs()
@@ -726,8 +724,7 @@ public class AppBattleRackPoint : aeObjectTaskExtend
 
 	private float GetLongTapTime()
 	{
-		float tm = m_gesture_long_tap_time;
-		return tm;
+		return m_gesture_long_tap_time;
 	}
 	
 	public int GetTriggerIndex()
@@ -1176,8 +1173,7 @@ public class AppBattleRackPoint : aeObjectTaskExtend
 
 	private bool IsHalt()
 	{
-		bool r = m_flag.Check((int)eFlag.Halt);
-		return r;
+		return m_flag.Check((int)eFlag.Halt);
 	}
 
 	private bool IsInputTiming(int ofs = -1)
@@ -1328,8 +1324,7 @@ public class AppBattleRackPoint : aeObjectTaskExtend
 	private Vector3 CalcPathPosition(float time)
 	{
 		float rate = Mathf.Clamp01(time / m_curve_end_time);
-		Vector3 point = m_spline.GetPositionInterpolate(rate * m_spline.GetLength(), ref m_cache);
-		return point;
+		return m_spline.GetPositionInterpolate(rate * m_spline.GetLength(), ref m_cache);
 	}
 	
 	///< ロングタップの尻尾作成処理。
@@ -1499,8 +1494,7 @@ public class AppBattleRackPoint : aeObjectTaskExtend
 
 	private bool IsLastInput(int input_ofs)
 	{
-		bool r = input_ofs >= m_input_point.Length-1;
-		return r;
+		return input_ofs >= m_input_point.Length-1;
 	}
 	
 	private void SetAlpha(float alpha)

@@ -408,9 +408,7 @@ public class AppBattleResource : aeBase
 	{
 		// Requires a load to have started. The dictionary is null both before the first load and
 		// after Cleanup.
-		bool result = m_resource_list.ContainsKey( key );
-
-		return result;
+		return m_resource_list.ContainsKey( key );
 	}
 
 	/**
@@ -418,9 +416,7 @@ public class AppBattleResource : aeBase
 	 */
 	private bool HasAudio( string key )
 	{
-		bool result = m_audio_list.ContainsKey( key );
-
-		return result;
+		return m_audio_list.ContainsKey( key );
 	}
 	//! @}
 

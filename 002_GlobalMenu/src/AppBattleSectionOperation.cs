@@ -145,8 +145,7 @@ public class AppBattleSectionOperation : AppBattleSectionBase
 	}
 	private bool IsTutorial()
 	{
-		bool ret = false;
-		return ret;
+		return false;
 	}
 	private static bool IsBossBattle()
 	{
@@ -154,8 +153,7 @@ public class AppBattleSectionOperation : AppBattleSectionBase
 	}
 	private static bool IsRaidBossBattle()
 	{
-		bool ret = false;
-		return ret;
+		return false;
 	}
 	/// <summary>
 	/// Picks the BGM from the battle type (boss, then raid) and the main unit's condition. With no
@@ -498,8 +496,7 @@ public class AppBattleSectionOperation : AppBattleSectionBase
 	}
 	private bool IsCompleteCutIn()
 	{
-		bool flag = true;
-		return flag;
+		return true;
 	}
 	/// <summary>
 	/// Sets the CutIn flag only if halting the player's controller succeeds. Returns false if a

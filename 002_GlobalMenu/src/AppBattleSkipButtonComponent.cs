@@ -87,9 +87,7 @@ public class AppBattleSkipButtonComponent : aeMonoBehaviourBase
     {
         aeNGUISpriteExtend sprite = this.GetSpriteComponent();
 
-        bool is_trigger = ((sprite != null) && sprite.IsClickTrigger());
-
-        return  is_trigger;
+        return  ((sprite != null) && sprite.IsClickTrigger());
     }
 
     void ResetTriggerSkipButton()

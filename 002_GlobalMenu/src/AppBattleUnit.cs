@@ -306,8 +306,7 @@ public class AppBattleUnit : AppBattleUnitBase
         // The level is scaled by the bonus rate and then rounded by the battle rule. Level 10 at
         // rate 1.5 gives 15 before rounding.
         float level_bonus = m_unit_user_data.GetLevel() * AppBattleObject.GetUnitLevelBonusRate();
-        int rule_value = AppBattleRule.MathfScore(level_bonus);
-        return rule_value;
+        return AppBattleRule.MathfScore(level_bonus);
     }
 	//-----------------------------------------------------
 	/*!
@@ -445,8 +444,7 @@ public class AppBattleUnit : AppBattleUnitBase
     //-----------------------------------------------------
     public bool IsFriendUnit()
     {
-        bool judg = m_flag.Check((int)eFlag.FriendUnit);
-        return judg;
+        return m_flag.Check((int)eFlag.FriendUnit);
     }
     //-----------------------------------------------------
     /*!
@@ -466,8 +464,7 @@ public class AppBattleUnit : AppBattleUnitBase
     //-----------------------------------------------------
     public bool IsHelpUnit()
     {
-        bool judg = m_flag.Check((int)eFlag.HelpUnit);
-        return judg;
+        return m_flag.Check((int)eFlag.HelpUnit);
     }
 
     public bool IsUsableMainSkill()
@@ -915,8 +912,7 @@ public class AppBattleUnit : AppBattleUnitBase
     //-----------------------------------------------------
     public string GetUnitName()
     {
-        string name = m_unit_user_data.GetMasterData().GetName();
-        return name;
+        return m_unit_user_data.GetMasterData().GetName();
     }
     //-----------------------------------------------------
     /*!
@@ -926,8 +922,7 @@ public class AppBattleUnit : AppBattleUnitBase
     //-----------------------------------------------------
     public int GetUnitID()
     {
-        int unit_id = m_unit_user_data.GetMasterData().GetId();
-        return unit_id;
+        return m_unit_user_data.GetMasterData().GetId();
     }
     //-----------------------------------------------------
     /*!
@@ -937,8 +932,7 @@ public class AppBattleUnit : AppBattleUnitBase
     //-----------------------------------------------------
     public int GetActorID()
     {
-        int actor_id = m_unit_user_data.GetMasterData().GetActorId();
-        return actor_id;
+        return m_unit_user_data.GetMasterData().GetActorId();
     }
     //-----------------------------------------------------
 	/*! 
@@ -1040,8 +1034,7 @@ public class AppBattleUnit : AppBattleUnitBase
 	//-----------------------------------------------------
 	public AppDataConst.ePersonAttr GetPersonal()
 	{
-        AppDataConst.ePersonAttr result = (AppDataConst.ePersonAttr) m_unit_user_data.GetMasterData().GetPersonal();
-		return result;
+		return (AppDataConst.ePersonAttr) m_unit_user_data.GetMasterData().GetPersonal();
 	}
     //-----------------------------------------------------
 	/*! 
@@ -1675,8 +1668,7 @@ public class AppBattleUnit : AppBattleUnitBase
     public AppBattleUnit GetLeaderPlayerUnit()
     {
         // The leader is always the unit at index 0 of the controller.
-        AppBattleUnit unit_data = AppBattleObject.GetUnitController().GetUnit(0);
-        return unit_data;
+        return AppBattleObject.GetUnitController().GetUnit(0);
     }
     /*!
      * リーダユニットの料理情報取得.
