@@ -2602,8 +2602,7 @@ public class AppBattleData : aeBase
         float good_rate = (float)(input.good + input.excellent) / (float)(input.miss + input.good + input.excellent);
         float add_coin = AppBattleData.GetDropCoin() * good_rate;
         add_coin += AppBattleObject.GetUnitController().GetBattleRule().GetCoinAdd(add_coin);
-        float add_result = (add_coin);
-        return AppBattleRule.MathfCoin(add_result);
+        return AppBattleRule.MathfCoin(add_coin);
     }
 
     /// <summary>

@@ -671,8 +671,7 @@ public class AppBattleSectionRequestResult : AppBattleSectionBase
 				// excellentチェイン数
 				case 21:
 				{
-					AppBattleData.stChainInfo tempchaininfo_blazing = AppBattleData.GetTotalChainCountInGame();
-					cond_val = tempchaininfo_blazing.excellent_chain;
+					cond_val = AppBattleData.GetTotalChainCountInGame().excellent_chain;
 					break;
 				}
 				// goodチェイン数
