@@ -98,9 +98,9 @@ public class AppBattleMenu : aeObjectTaskExtend
 
 		// Removes the three button groups created in RegistButtonEvent, so a later instance can
 		// create them again under the same ids.
-		AppButtonEventManager.Instance().DeleteGroup( 6 );
-		AppButtonEventManager.Instance().DeleteGroup( 7 );
-		AppButtonEventManager.Instance().DeleteGroup( 8 );
+		AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.BattleMenuButton );
+		AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.BattleMenuList );
+		AppButtonEventManager.Instance().DeleteGroup( (int)AppBtnEventGpPri.ePri.BattleMenuSetting );
     }
     
     public void SetOnMenu( OnMenu func )
@@ -174,11 +174,11 @@ public class AppBattleMenu : aeObjectTaskExtend
 	{
 		// Group 6 holds only the menu button and stays enabled; groups 7 and 8 start disabled and
 		// are enabled by the List and Setting states.
-		AppButtonEventManager.Instance().CreateGroup( 6, this.MenuButtonEvent, null, 0.6f );
-        AppButtonEventManager.Instance().RegistButton( 6, 0, AppBattleObject.GetMenuButtonObject() );
+		AppButtonEventManager.Instance().CreateGroup( (int)AppBtnEventGpPri.ePri.BattleMenuButton, this.MenuButtonEvent, null, 0.6f );
+        AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.BattleMenuButton, 0, AppBattleObject.GetMenuButtonObject() );
 
-        AppButtonEventManager.Instance().CreateGroup( 7, this.ListButtonEvent, null, 0.6f );
-        AppButtonEventManager.Instance().SetEnableGroup( 7, false );
+        AppButtonEventManager.Instance().CreateGroup( (int)AppBtnEventGpPri.ePri.BattleMenuList, this.ListButtonEvent, null, 0.6f );
+        AppButtonEventManager.Instance().SetEnableGroup( (int)AppBtnEventGpPri.ePri.BattleMenuList, false );
 		bool bTutorial = AppBattleData.IsTutorial();
         for( int i = 0; i < AppBattleObject.GetMenuComponent().GetList().GetButtonObjects().Length; ++i ) 
         {
@@ -188,14 +188,14 @@ public class AppBattleMenu : aeObjectTaskExtend
 				continue;
 			}
 
-            AppButtonEventManager.Instance().RegistButton( 7, i, AppBattleObject.GetMenuComponent().GetList().GetButtonObjects()[i] );
+            AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.BattleMenuList, i, AppBattleObject.GetMenuComponent().GetList().GetButtonObjects()[i] );
         }
 
-		AppButtonEventManager.Instance().CreateGroup( 8, this.SettingButtonEvent, null, 0.6f );
-		AppButtonEventManager.Instance().SetEnableGroup( 8, false );
+		AppButtonEventManager.Instance().CreateGroup( (int)AppBtnEventGpPri.ePri.BattleMenuSetting, this.SettingButtonEvent, null, 0.6f );
+		AppButtonEventManager.Instance().SetEnableGroup( (int)AppBtnEventGpPri.ePri.BattleMenuSetting, false );
 		for( int i = 0; i < AppBattleObject.GetMenuComponent().GetSetting().GetButtonObjects().Length; ++i ) 
 		{
-			AppButtonEventManager.Instance().RegistButton( 8, i, AppBattleObject.GetMenuComponent().GetSetting().GetButtonObjects()[i] );
+			AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.BattleMenuSetting, i, AppBattleObject.GetMenuComponent().GetSetting().GetButtonObjects()[i] );
 		}
 
 		//チュートリアルならMenuButtonを全部押せなくする
@@ -473,14 +473,14 @@ public class AppBattleMenu : aeObjectTaskExtend
 		{
 		case eStateMsg.Initialize:											// ポーズ開始.
 			aeGameObject.SetActive( AppBattleObject.GetMenuComponent().GetListObject(), true );
-			AppButtonEventManager.Instance().SetEnableGroup( 7, true );
+			AppButtonEventManager.Instance().SetEnableGroup( (int)AppBtnEventGpPri.ePri.BattleMenuList, true );
 			break;
 
 		case eStateMsg.Execution:										// ポーズ中.
 			break;
 
 		case eStateMsg.Terminate:											// ポーズ終了.
-			AppButtonEventManager.Instance().SetEnableGroup( 7, false );
+			AppButtonEventManager.Instance().SetEnableGroup( (int)AppBtnEventGpPri.ePri.BattleMenuList, false );
 			break;
 		}
 	}
@@ -497,7 +497,7 @@ public class AppBattleMenu : aeObjectTaskExtend
 		case eStateMsg.Initialize:
 			aeGameObject.SetActive( AppBattleObject.GetMenuComponent().GetSettingObject(), true );
 			aeGameObject.SetActive( AppBattleObject.GetMenuComponent().GetListObject(), false );
-			AppButtonEventManager.Instance().SetEnableGroup( 8, true );
+			AppButtonEventManager.Instance().SetEnableGroup( (int)AppBtnEventGpPri.ePri.BattleMenuSetting, true );
 			break;
 
 		// ポーズ中.
@@ -507,7 +507,7 @@ public class AppBattleMenu : aeObjectTaskExtend
 		// ポーズ終了.
 		case eStateMsg.Terminate:
 			aeGameObject.SetActive( AppBattleObject.GetMenuComponent().GetSettingObject(), false );
-			AppButtonEventManager.Instance().SetEnableGroup( 8, false );
+			AppButtonEventManager.Instance().SetEnableGroup( (int)AppBtnEventGpPri.ePri.BattleMenuSetting, false );
 			break;
 		};
 	}

@@ -9,7 +9,7 @@ public class AppBattleResultSupportComponent : aeMonoBehaviourBase
 	/// Group created in Setup and deleted in OnDestroy, so this ID must not clash with another
 	/// button group active at the same time.
 	/// </summary>
-	private const int BUTTON_GROUP_ID = 9;	// ボタングループID
+	private const int BUTTON_GROUP_ID = (int)AppBtnEventGpPri.ePri.BattleSupport;	// ボタングループID
 
 	enum eButtonPrio
 	{
