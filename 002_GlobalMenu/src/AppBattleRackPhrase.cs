@@ -107,8 +107,8 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
     float _time = Time.realtimeSinceStartup;
     float limit_time = 0.01f;
     this.Cleanup();
-    this.m_points = new aeList<AppBattleRackPoint>(14);
-    for (int index = 0; index < 14; ++index)
+    this.m_points = new aeList<AppBattleRackPoint>(MAX_MARKER);
+    for (int index = 0; index < MAX_MARKER; ++index)
     {
       this.CreatePoint();
       if ((double) Time.realtimeSinceStartup - (double) _time > (double) limit_time)
@@ -117,7 +117,7 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
         _time = Time.realtimeSinceStartup;
       }
     }
-    this.m_guides = new AppBattleRackGuide[3];
+    this.m_guides = new AppBattleRackGuide[MAX_GUIDE];
     for (int index = 0; index < this.m_guides.Length; ++index)
     {
       this.m_guides[index] = new AppBattleRackGuide();
@@ -130,7 +130,7 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
     }
     if (this.HasDraw())
     {
-      this.m_mesh_path = new AppBattleRackMeshPath[3];
+      this.m_mesh_path = new AppBattleRackMeshPath[MAX_MESH_PATH];
       for (int index = 0; index < this.m_mesh_path.Length; ++index)
       {
         this.m_mesh_path[index] = new AppBattleRackMeshPath();
@@ -141,7 +141,7 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
           _time = Time.realtimeSinceStartup;
         }
       }
-      this.m_long_tap_tails = new AppBattleRackLongTapTail[6];
+      this.m_long_tap_tails = new AppBattleRackLongTapTail[MAX_LONG_TAP_TAIL];
       for (int index = 0; index < this.m_long_tap_tails.Length; ++index)
       {
         this.m_long_tap_tails[index] = new AppBattleRackLongTapTail();
@@ -153,7 +153,7 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
         }
       }
     }
-    this.SetState(0);
+    this.SetState((int)eState.Wait);
   }
 
   private void CreatePoint()
@@ -266,7 +266,7 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
 
   public bool IsSetup()
   {
-    return this.m_flag.Check(0);
+    return this.m_flag.Check((int)eFlag.Setup);
   }
 
   private bool HasDraw()
@@ -276,12 +276,12 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
 
   private bool IsPlaying()
   {
-    return this.m_flag.Check(1);
+    return this.m_flag.Check((int)eFlag.Play);
   }
 
   public bool IsTutorial()
   {
-    return this.m_flag.Check(5);
+    return this.m_flag.Check((int)eFlag.Tutorial);
   }
 
   public bool IsEnemyMode()
@@ -337,7 +337,7 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
       return;
     this.m_point_create_list.Clear();
     this.m_ghost_data_ofs = 0;
-    this.m_flag.On(1);
+    this.m_flag.On((int)eFlag.Play);
   }
 
   /// <summary>
@@ -358,10 +358,10 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
       }
     }
     this.m_appear_list.Clear();
-    this.m_flag.Off(1);
+    this.m_flag.Off((int)eFlag.Play);
     if (bNotComplete)
       return;
-    this.m_flag.On(2);
+    this.m_flag.On((int)eFlag.Complete);
   }
 
   /// <summary>
@@ -369,9 +369,9 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
   /// </summary>
   public void SetHalt(bool bHalt)
   {
-    if (!this.m_flag.Check(1))
+    if (!this.m_flag.Check((int)eFlag.Play))
       return;
-    this.m_flag.Set(3, bHalt);
+    this.m_flag.Set((int)eFlag.Halt, bHalt);
     if (this.m_play_point_list == null || this.m_play_point_list.Count <= 0)
       return;
     for (int index = 0; index < this.m_play_point_list.Count; ++index)
@@ -385,7 +385,7 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
   {
     if (!this.IsSetup())
       return true;
-    return this.m_flag.Check(2);
+    return this.m_flag.Check((int)eFlag.Complete);
   }
 
   public bool GetAdvantage()
@@ -400,7 +400,7 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
 
   private bool IsGhostMode()
   {
-    return this.m_flag.Check(4);
+    return this.m_flag.Check((int)eFlag.GhostMode);
   }
 
   /// <summary>
@@ -431,7 +431,7 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
       this.m_coroutine.Delete();
       this.m_coroutine = null;
     }
-    if (this.m_flag.Check(1) && !this.m_flag.Check(3))
+    if (this.m_flag.Check((int)eFlag.Play) && !this.m_flag.Check((int)eFlag.Halt))
     {
       this.UpdateCondition();
       this.ExecPlay();
@@ -508,7 +508,7 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
   protected override void SetFunc(int state)
   {
     aeObjectTaskExtend.StateFunc stateFunc = null;
-    if (state == 0)
+    if (state == (int)eState.Wait)
       stateFunc = new aeObjectTaskExtend.StateFunc(this.StateWait);
     this.m_state = (AppBattleRackPhrase.eState) state;
     this.m_func = stateFunc;
@@ -687,7 +687,7 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
     // Clearing the flags also drops Play, Complete, Halt and GhostMode from any earlier phrase
     // before Setup is raised again.
     this.m_flag.Clear();
-    this.m_flag.On(0);
+    this.m_flag.On((int)eFlag.Setup);
     this.m_bHideMode = false;
     if (this.IsEnemyMode())
     {
@@ -695,7 +695,7 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
         this.SetHide();
     }
     else if (data.tutorials != null && data.tutorials.Length > 0)
-      this.m_flag.On(5);
+      this.m_flag.On((int)eFlag.Tutorial);
     if (stGuideOverlapList != null)
     {
       for (int index = 0; index < stGuideOverlapList.Count; ++index)
@@ -839,7 +839,7 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
       // finishes.
       if (this.m_play_point_list.Count != 0)
         return;
-      this.m_flag.On(2);
+      this.m_flag.On((int)eFlag.Complete);
     }
   }
 

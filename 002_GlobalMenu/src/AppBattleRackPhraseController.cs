@@ -1345,7 +1345,7 @@ public class AppBattleRackPhraseController : aeObjectTaskExtend
         aeObjectTaskExtend.StateFunc func = null;
         switch (state)
         {
-            case 0: func = new aeObjectTaskExtend.StateFunc(StateWait); break;
+            case (int)eState.Wait: func = new aeObjectTaskExtend.StateFunc(StateWait); break;
         }
 
         m_state = (AppBattleRackPhraseController.eState)state;
