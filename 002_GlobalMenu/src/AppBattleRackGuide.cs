@@ -74,7 +74,7 @@ public class AppBattleRackGuide : aeObjectTaskExtend
 				aeLayerManager.SetGameObjectToPanel( nid, m_sprite[ii].GetGameObject());
 				m_sprite[ii].SetPanelLayer( nid);
 				aeGameObject.AddChild( AppBattleObject.GetRackObject(), m_sprite[ii].GetGameObject());
-				m_sprite[ii].SetDepth( (ii == 0 ? 21: 22));
+				m_sprite[ii].SetDepth( (ii == 0 ? (int)AppBattleRackPhrase.eSpriteDepth.GuideBG: (int)AppBattleRackPhrase.eSpriteDepth.GuideInput));
 				m_sprite[ii].SetActive( false);
 				aeGameObject.SetLocalScale( m_sprite[ii].GetGameObject(), new Vector3(DRAW_SCALE, DRAW_SCALE, DRAW_SCALE));
 			}

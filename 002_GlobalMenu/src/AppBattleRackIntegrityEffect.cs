@@ -63,12 +63,12 @@ public class AppBattleRackIntegrityEffect : aeObjectTaskExtend
         m_sprite.SetFillAmount(1.0f);
         m_sprite.SetPanelLayer(msk);
         aeGameObject.AddChild(AppBattleObject.GetRackObject(), m_sprite.GetGameObject());
-        m_sprite.SetDepth(205);
+        m_sprite.SetDepth((int)AppBattleRackPhrase.eSpriteDepth.EffLight);
         aeGameObject.SetLocalScale(m_sprite.GetGameObject(), new Vector3(1.0f * DRAW_SCALE, 1.0f * DRAW_SCALE, 1f));
         m_sprite.SetActive(true);
 
         m_trail = new AppBattleRackTrail();
-        m_trail.Create(m_sprite.GetGameObject(), 1f, 204);
+        m_trail.Create(m_sprite.GetGameObject(), 1f, (int)AppBattleRackPhrase.eSpriteDepth.EffLightTrail);
         m_trail.SetLifeTime(TRAIL_TIME);
         m_trail.SetStorePeriodLen(5f);
         m_trail.SetWidth(0.040f, 0.020f);
@@ -435,12 +435,12 @@ public class AppBattleRackExcellentIntegrityEffect : AppBattleRackIntegrityEffec
         m_sprite.SetPanelLayer(msk);
         m_sprite.SetColor(new Color(1f, 0.61960787f, 0.043137256f));
         aeGameObject.AddChild(AppBattleObject.GetRackObject(), m_sprite.GetGameObject());
-        m_sprite.SetDepth(205);
+        m_sprite.SetDepth((int)AppBattleRackPhrase.eSpriteDepth.EffLight);
         aeGameObject.SetLocalScale(m_sprite.GetGameObject(), new Vector3(1.0f * DRAW_SCALE, 1.0f * DRAW_SCALE, 1f));
         m_sprite.SetActive(true);
 
         m_trail = new AppBattleRackTrail();
-        m_trail.Create(m_sprite.GetGameObject(), 1f, 204);
+        m_trail.Create(m_sprite.GetGameObject(), 1f, (int)AppBattleRackPhrase.eSpriteDepth.EffLightTrail);
         m_trail.SetLifeTime(TRAIL_TIME);
         m_trail.SetStorePeriodLen(5f);
         m_trail.SetWidth(0.040f, 0.020f);

@@ -70,7 +70,7 @@ public class AppBattleRackMeshPath : aeBase
 
         aeUIRendererComponent renderer = aeGameObject.AddComponent<aeUIRendererComponent>(m_object);
         renderer.ALLOW_SHARED_MATERIAL = true;
-        renderer.depth = (!bBg) ? 20 : 19;
+        renderer.depth = (!bBg) ? (int)AppBattleRackPhrase.eSpriteDepth.Line : (int)AppBattleRackPhrase.eSpriteDepth.LineBg;
         Material material = AppBattleObject.GetBattleResource().GetResource<Material>((!bBg) ? "Material/Line" : "Material/LineBG");
         SetMaterial(material);
         material = null;

@@ -165,14 +165,14 @@ public class AppBattleRackPoint : aeObjectTaskExtend
 			m_sprite_bg.Create("point_bg", "NGUI/Battle/Console/Mark", "ubt_cot1");
 			m_sprite_bg.SetPanelLayer(tex_layer);
 			aeGameObject.AddChild(AppBattleObject.GetRackObject(), m_sprite_bg.GetGameObject());
-			m_sprite_bg.SetDepth(25);
+			m_sprite_bg.SetDepth((int)AppBattleRackPhrase.eSpriteDepth.PointBg);
 			m_sprite_bg.SetColor(Color.white);
 			
 			m_sprite = new aeNGUISprite();
 			m_sprite.Create("point", "NGUI/Battle/Console/Mark", "ubt_cot1");
 			m_sprite.SetPanelLayer(tex_layer);
 			aeGameObject.AddChild(AppBattleObject.GetRackObject(), m_sprite.GetGameObject());
-			m_sprite.SetDepth(26);
+			m_sprite.SetDepth((int)AppBattleRackPhrase.eSpriteDepth.Point);
 			SetActiveSprite(false);
 			aeGameObject.SetLocalScale(m_sprite.GetGameObject(), new Vector3(NORMAL_SCALE, NORMAL_SCALE, NORMAL_SCALE));
 			
@@ -180,7 +180,7 @@ public class AppBattleRackPoint : aeObjectTaskExtend
 			m_sprite_decoration.Create("mark_deco", "NGUI/Battle/Console/Mark", "ubt_fvr1");
 			m_sprite_decoration.SetPanelLayer(tex_layer);
 			aeGameObject.AddChild(AppBattleObject.GetRackObject(), m_sprite_decoration.GetGameObject());
-			m_sprite_decoration.SetDepth(27);
+			m_sprite_decoration.SetDepth((int)AppBattleRackPhrase.eSpriteDepth.PointEfc);
 			m_sprite_deco_active = true;
 			SetActiveDecoSprite(false);
 			
@@ -189,7 +189,7 @@ public class AppBattleRackPoint : aeObjectTaskExtend
 			m_sprite_decoration.SetActive(true);
 			
 			m_rack_trail = new AppBattleRackTrail();
-			m_rack_trail.Create(m_sprite.GetGameObject(), 1.0f, 24);
+			m_rack_trail.Create(m_sprite.GetGameObject(), 1.0f, (int)AppBattleRackPhrase.eSpriteDepth.Trail);
 			m_rack_trail.SetLifeTime(1.0f);
 			m_rack_trail.SetStorePeriodLen(8.0f);
 			m_rack_trail.SetWidth(0.07f, 0.07f);

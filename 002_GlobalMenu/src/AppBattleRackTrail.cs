@@ -41,7 +41,7 @@ public class AppBattleRackTrail : aeBase
 		m_speed_rate_type = aeSpeedRate.eType.eGameSpeed;
 	}
 
-	public void Create( GameObject owner, float remain_time=1.0f, int depth=24 )
+	public void Create( GameObject owner, float remain_time=1.0f, int depth=(int)AppBattleRackPhrase.eSpriteDepth.Trail )
 	{
 		m_life_time = remain_time;
 		m_alpha = 1.0f;
