@@ -73,7 +73,7 @@ public class AppBattleSectionContinue : AppBattleSectionBase {
 		
 		// Resetting to 0 on every entry makes the continue dialog appear again each time this
 		// section is entered.
-		m_rno = 0;
+		m_rno = (int)eState.ContinueStart;
 	}
 	
 	/**
@@ -108,32 +108,32 @@ public class AppBattleSectionContinue : AppBattleSectionBase {
 		switch( m_rno ) {
 		// The step moves to 1 before the window is built, so the dialog is created only once. Its
 		// button callbacks pick the next step.
-		case 0:
-			m_rno = 1;
+		case (int)eState.ContinueStart:
+			m_rno = (int)eState.ContinueYN;
 			CreateContinueWindow();
 			break;
-		case 1:
+		case (int)eState.ContinueYN:
 			break;
-		case 9:
+		case (int)eState.DisableVirtualMoney:
 			break;
-		case 3:
+		case (int)eState.ShopStart:
 			// InitShop runs once and the step parks at 4. Only the shop's end, maintenance or
 			// disk-full callbacks move it on.
 			InitShop();
-			m_rno = 4;
+			m_rno = (int)eState.ShopBusy;
 			
 			break;
-		case 4:
+		case (int)eState.ShopBusy:
 			break;
-		case 5:
+		case (int)eState.StartCom211:
 			// The step moves to 6 before sending, so one Yes press issues exactly one request.
-			m_rno = 6;
+			m_rno = (int)eState.BusyCom211;
 			OnContinueRequest();
 			break;
-		case 6:
+		case (int)eState.BusyCom211:
 			// リクエスト終了待ち
 			break;
-		case 7:
+		case (int)eState.EndCom211:
 			// ここでダイヤ減算データ時刻をプレイヤーデータに入れる。
 			AppBattleData.OnContinue();
 			AppBattleRule.OnContinue();
@@ -149,9 +149,9 @@ public class AppBattleSectionContinue : AppBattleSectionBase {
 			AppBattleData.CreateResumeData( AppBattleResumeDataContainer.eResumeLocation.Continue );
 			RequestChangeSection( (int)AppBattleSectionController.eSection.VS );
 			break;
-		case 8:
+		case (int)eState.GiveUpYN:
 			break;
-		case 10:
+		case (int)eState.GiveUp:
 			RequestChangeSection( (int)AppBattleSectionController.eSection.Retire );
 			break;
 		}
@@ -211,13 +211,13 @@ public class AppBattleSectionContinue : AppBattleSectionBase {
 
 			if( isUseVirtualMoney == true )
 			{
-				m_rno = 5;
+				m_rno = (int)eState.StartCom211;
 			}
 			else
 			{
 				// When virtual money is not permitted, step 9 waits for OK, and OK reopens the
 				// continue dialog.
-				m_rno = 9;
+				m_rno = (int)eState.DisableVirtualMoney;
 				int msgId = 1243;
 				// 仮想通貨使用なし
 				AppMessageBox.ShowOK( string.Empty, AppLocalize.GetInstance().GetMsg(msgId),
@@ -229,7 +229,7 @@ public class AppBattleSectionContinue : AppBattleSectionBase {
 		{
 			// Too few diamonds: step 2 waits on the shop guide. Yes opens the shop and No returns
 			// to the continue dialog.
-			m_rno = 2;
+			m_rno = (int)eState.ShopGuide;
 			CreateShopGuideWindow();
 		}
 	}
@@ -237,7 +237,7 @@ public class AppBattleSectionContinue : AppBattleSectionBase {
 	{
 		// Declining asks for confirmation first. No on that dialog returns to step 0 and the
 		// continue dialog.
-		m_rno = 8;
+		m_rno = (int)eState.GiveUpYN;
 		CreateGiveUpWindow();
 	}
 	
@@ -256,11 +256,11 @@ public class AppBattleSectionContinue : AppBattleSectionBase {
 	}
 	private void OnSelGiveUpYes() 
 	{
-		m_rno = 10;
+		m_rno = (int)eState.GiveUp;
 	}
 	private void OnSelGiveUpNo()
 	{
-		m_rno = 0;
+		m_rno = (int)eState.ContinueStart;
 	}
 	
 	/**
@@ -279,11 +279,11 @@ public class AppBattleSectionContinue : AppBattleSectionBase {
 	}
 	private void OnSelGoShopYes()
 	{
-		m_rno = 3;
+		m_rno = (int)eState.ShopStart;
 	}
 	private void OnSelGoShopNo()
 	{
-		m_rno = 0;
+		m_rno = (int)eState.ContinueStart;
 	}
 	
 	
@@ -350,7 +350,7 @@ public class AppBattleSectionContinue : AppBattleSectionBase {
 		{
 			// The continue itself is applied on the next Execution at step 7. Player info is
 			// refreshed so the new diamond count is shown.
-			m_rno = 7;
+			m_rno = (int)eState.EndCom211;
 			// プレイヤー情報のアップデート
 			AppGlobalMenu.Instance().UpdatePlayerInfo();
 		}
@@ -369,7 +369,7 @@ public class AppBattleSectionContinue : AppBattleSectionBase {
 	 */
 	public void OnDisableVirtualMoneyCallback()
 	{
-		m_rno = 1;
+		m_rno = (int)eState.ContinueYN;
 		CreateContinueWindow();
 	}
 	
@@ -467,7 +467,7 @@ public class AppBattleSectionContinue : AppBattleSectionBase {
 
 		AppGlobalMenu.Instance().Hide();
 
-		m_rno = 0;
+		m_rno = (int)eState.ContinueStart;
 	}
 	/**
 	 *	メンテナンスで呼び出されるコールバック
