@@ -43,7 +43,7 @@ public class AppBattleSectionResult : AppBattleSectionBase
 		base.Execution();
 		if (AppBattleObject.GetResultComponent().IsMaintenance())
 		{
-			this.RequestChangeSection(21);
+			this.RequestChangeSection((int)AppBattleSectionController.eSection.ExitMaintenance);
 		}
 		else if (AppBattleObject.GetResultComponent().IsEnd())
 		{
@@ -51,11 +51,11 @@ public class AppBattleSectionResult : AppBattleSectionBase
 			// it off.
 			UnityEngine.GameObject resultObject = AppBattleObject.GetResultObject();
 			aeGameObject.SetActive(resultObject, false);
-			this.RequestChangeSection(19);
+			this.RequestChangeSection((int)AppBattleSectionController.eSection.Exit);
 		}
 		else if (AppBattleObject.GetResultComponent().IsDiskFull())
 		{
-			this.RequestChangeSection(22);
+			this.RequestChangeSection((int)AppBattleSectionController.eSection.ExitDiskFull);
 		}
 	}
 }

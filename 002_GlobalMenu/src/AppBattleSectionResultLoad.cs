@@ -90,11 +90,11 @@ public class AppBattleSectionResultLoad : AppBattleSectionBase
 			instance.HideFrontFilter(eFrontFilterFlgID);
 			if (AppBattleObject.IsExistEndDemo())
 			{
-				this.RequestChangeSection(12);
+				this.RequestChangeSection((int)AppBattleSectionController.eSection.DemoEnd);
 			}
 			else
 			{
-				this.RequestChangeSection(13);
+				this.RequestChangeSection((int)AppBattleSectionController.eSection.Result);
 			}
 		}
 	}

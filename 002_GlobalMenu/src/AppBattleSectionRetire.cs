@@ -110,7 +110,7 @@ public class AppBattleSectionRetire : AppBattleSectionBase
 			// Maintenance error: the section change waits until the intro animation is done.
 			if (this.m_idling)
 			{
-				this.RequestChangeSection(21);
+				this.RequestChangeSection((int)AppBattleSectionController.eSection.ExitMaintenance);
 			}
 			break;
 		}
@@ -154,13 +154,13 @@ public class AppBattleSectionRetire : AppBattleSectionBase
 
 	private void PlayEndOut()
 	{
-		this.RequestChangeSection(15);
+		this.RequestChangeSection((int)AppBattleSectionController.eSection.GameOver);
 		GlobalMenu.AppGlobalMenu.Instance().ShowLoading(GlobalMenu.eFilterType.Alpha, AppGlobalMenuLoadingComponent.eAnimID.Loading);
 	}
 
 	private void UnkownError()
 	{
-		this.RequestChangeSection(20);
+		this.RequestChangeSection((int)AppBattleSectionController.eSection.ExitError);
 	}
 
 	/// <summary>
@@ -206,7 +206,7 @@ public class AppBattleSectionRetire : AppBattleSectionBase
 				string str1 = aeHttpResult.eCode.INNER_RES_REGIST_DATA_FAILED.ToString();
 				if (errCode == str1)
 				{
-					this.RequestChangeSection(22);
+					this.RequestChangeSection((int)AppBattleSectionController.eSection.ExitDiskFull);
 				}
 				else
 				{

@@ -340,7 +340,7 @@ public class AppBattleSectionSkill : AppBattleSectionBase
 				// Passes the current music to the operation section, so that section can avoid
 				// restarting the same track.
 				AppRequestInfo.Instance().Add(str1, str2, mBgm, oName);
-				this.RequestChangeSection(6);
+				this.RequestChangeSection((int)AppBattleSectionController.eSection.OperationStart);
 				long num2 = aeLayerManager.Regist("__aeUIRoot", "__aeCamera2D", AppBattleObject.CUTIN_PANEL_NAME);
 				aeLayerManager.SetPanelActiveFlag(num2, false);
 				break;

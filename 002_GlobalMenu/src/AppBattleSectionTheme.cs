@@ -138,7 +138,7 @@ public class AppBattleSectionTheme : AppBattleSectionBase
 			AppBattleData.SetWaveGetItems();
 			AppBattleData.PrepareVS();
 			AppBattleObject.GetThemeComponent().SetExaminerInOperation();
-			this.RequestChangeSection(3);
+			this.RequestChangeSection((int)AppBattleSectionController.eSection.VS);
 			break;
 		}
 		}

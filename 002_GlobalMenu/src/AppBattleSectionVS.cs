@@ -202,7 +202,7 @@ public class AppBattleSectionVS : AppBattleSectionBase
                 break;
             case eState.End:
                 // Section 4 is requested every frame while in End; base handles the switch.
-                base.RequestChangeSection(4);
+                base.RequestChangeSection((int)AppBattleSectionController.eSection.ProcessStart);
                 break;
         }
     }

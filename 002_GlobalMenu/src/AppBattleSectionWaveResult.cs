@@ -450,7 +450,7 @@ public class AppBattleSectionWaveResult : AppBattleSectionBase
                 }
 
                 // Section 8 is requested every frame while in End.
-                base.RequestChangeSection(8);
+                base.RequestChangeSection((int)AppBattleSectionController.eSection.ProcessEnd);
                 break;
         }
     }
