@@ -42,7 +42,7 @@ public class AppBattleSectionRetire : AppBattleSectionBase
 		this.m_timer = 0f;
 		this.m_idling = false;
 		this.m_is_played = false;
-		this.m_rno = 0;
+		this.m_rno = (int)eState.CreateGameOverIn;
 		UnityEngine.GameObject menuButtonObject = AppBattleObject.GetMenuButtonObject();
 		aeGameObject.SetActive(menuButtonObject, false);
 		if (!AppBattleData.IsTutorial())
@@ -69,7 +69,7 @@ public class AppBattleSectionRetire : AppBattleSectionBase
 		}
 		switch (this.m_rno)
 		{
-		case 0:
+		case (int)eState.CreateGameOverIn:
 		{
 			if (AppBattleObject.GetPanelSSComponent() != null)
 			{
@@ -81,31 +81,31 @@ public class AppBattleSectionRetire : AppBattleSectionBase
 			}
 			this.m_idling = AppBattleObject.GetPanelSSComponent() == null;
 			this.m_is_played = false;
-			this.m_rno = 1;
+			this.m_rno = (int)eState.StartCom212;
 			break;
 		}
-		case 1:
+		case (int)eState.StartCom212:
 		{
 			this.OnGiveupRequest();
-			this.m_rno = 2;
+			this.m_rno = (int)eState.BusyCom212;
 			break;
 		}
-		case 2:
+		case (int)eState.BusyCom212:
 		{
 			// Waits here until OnGiveupResponse moves m_rno to 3 or 4, or changes the section.
 			break;
 		}
-		case 3:
+		case (int)eState.EndCom212:
 		{
 			// Tips appear only after the game-over intro has finished playing.
 			if (this.m_idling)
 			{
-				this.m_rno = 5;
+				this.m_rno = (int)eState.ShowTips;
 				AppMessageBox.ShowTips(false);
 			}
 			break;
 		}
-		case 4:
+		case (int)eState.Maintenance:
 		{
 			// Maintenance error: the section change waits until the intro animation is done.
 			if (this.m_idling)
@@ -118,7 +118,7 @@ public class AppBattleSectionRetire : AppBattleSectionBase
 		{
 			switch (this.m_rno)
 			{
-			case 5:
+			case (int)eState.ShowTips:
 			{
 				this.m_timer += aeSpeedRate.GetDeltaTime(aeSpeedRate.eType.Fix);
 				// A tap or more than 2 seconds of fixed-rate time moves on. Without the panel
@@ -128,7 +128,7 @@ public class AppBattleSectionRetire : AppBattleSectionBase
 					if (AppBattleObject.GetPanelSSComponent() != null)
 					{
 						AppBattleObject.GetPanelSSComponent().PlayGameOverOut(new AppModuleSSComponent.OnEnd(this.PlayEndOut));
-						this.m_rno = 6;
+						this.m_rno = (int)eState.PlayGameOverOut;
 					}
 					else
 					{
@@ -137,7 +137,7 @@ public class AppBattleSectionRetire : AppBattleSectionBase
 				}
 				break;
 			}
-			case 6:
+			case (int)eState.PlayGameOverOut:
 			{
 				break;
 			}
@@ -199,7 +199,7 @@ public class AppBattleSectionRetire : AppBattleSectionBase
 			string str = aeHttpResult.eCode.N0001.ToString();
 			if (errCode == str)
 			{
-				this.m_rno = 4;
+				this.m_rno = (int)eState.Maintenance;
 			}
 			else
 			{
@@ -223,7 +223,7 @@ public class AppBattleSectionRetire : AppBattleSectionBase
 							// E1208 is handled like success: resume data is deleted so the retired
 							// battle cannot be resumed.
 							AppBattleData.CreateResumeData(AppBattleResumeDataContainer.eResumeLocation.Delete);
-							this.m_rno = 3;
+							this.m_rno = (int)eState.EndCom212;
 						}
 						else
 						{
@@ -241,7 +241,7 @@ public class AppBattleSectionRetire : AppBattleSectionBase
 		else
 		{
 			AppBattleData.CreateResumeData(AppBattleResumeDataContainer.eResumeLocation.Delete);
-			this.m_rno = 3;
+			this.m_rno = (int)eState.EndCom212;
 		}
 	}
 }
