@@ -38,7 +38,7 @@ public class AppBattleSectionOperationStart : AppBattleSectionBase
 
 		m_phrase_controller = AppBattleObject.GetRackPhraseController();
 		// Starts at 1, so state 0 is skipped on entry.
-		m_rno = 1;
+		m_rno = (int)eState.PlayReadyGo;
 		AppBattleUnit unit = AppBattleObject.GetUnitController().GetMainUnit();
 		if (unit != null)
         {
@@ -82,26 +82,26 @@ public class AppBattleSectionOperationStart : AppBattleSectionBase
 
 		switch (m_rno)
 		{
-			case 0:
-				m_rno = 1;
+			case (int)eState.PhraseView:
+				m_rno = (int)eState.PlayReadyGo;
 				break;
-			case 1:
+			case (int)eState.PlayReadyGo:
 				// The ready-go cue plays only before the first round and only when the panel
 				// exists. In every other case the section goes straight to Operation.
 				if (AppBattleData.GetProcessIndex() == 0 && AppBattleObject.GetPanelSSComponent() != null)
 				{
 					AppBattleObject.GetPanelSSComponent().CreateReadyGo();
 					AppBattleObject.GetPanelSSComponent().PlayReadyGo(this.PlayEnd);
-					m_rno = 2;
+					m_rno = (int)eState.PlayingReadyGo;
 				}
 				else
-					m_rno = 3;
+					m_rno = (int)eState.NextSection;
 				break;
 			// Stays here until PlayEnd is called back, which moves on to state 3.
-			case 2:
+			case (int)eState.PlayingReadyGo:
 				// 再生待ち
 				break;
-			case 3:
+			case (int)eState.NextSection:
 				RequestChangeSection((int)AppBattleSectionController.eSection.Operation);
 				break;
 			default:
@@ -115,7 +115,7 @@ public class AppBattleSectionOperationStart : AppBattleSectionBase
         {
 			AppBattleObject.GetPanelSSComponent().ReleaseReadyGo();
         }
-		m_rno = 3;
+		m_rno = (int)eState.NextSection;
 	}
 	//------------------------------------------------------------
 	//	スキップ
