@@ -171,7 +171,7 @@ public class AppBattleSectionSkill : AppBattleSectionBase
 						}
 					}
 				}
-				this.m_rno = 112;
+				this.m_rno = (int)eProc.EnemyUnitCutIn;
 				// On resume, skills were already applied before the save, so only the start
 				// tensions are re-based.
 				if (AppBattleSectionSkill.m_bResume)
@@ -214,14 +214,14 @@ public class AppBattleSectionSkill : AppBattleSectionBase
 				}
 				break;
 			}
-			case 112:
+			case (int)eProc.EnemyUnitCutIn:
 			{
 				AppBattleUnit skillInvokeUnit = this.GetSkillInvokeUnit(AppBattleObject.GetEnemyUnitController());
 				if (skillInvokeUnit == null)
 				{
 					// Enemy units are done. The cursor is reset before the player units are
 					// scanned.
-					this.m_rno = 128;
+					this.m_rno = (int)eProc.PlayerUnitCutIn;
 					this.m_unit_skill_no = 0;
 				}
 				else
@@ -238,16 +238,16 @@ public class AppBattleSectionSkill : AppBattleSectionBase
 				// which has already ended, lets the loop advance.
 				if (this.m_skill_animation != null && this.m_skill_animation.IsPlayEnd() || this.m_skill_animation == null)
 				{
-					this.m_rno = 112;
+					this.m_rno = (int)eProc.EnemyUnitCutIn;
 				}
 				break;
 			}
-			case 128:
+			case (int)eProc.PlayerUnitCutIn:
 			{
 				AppBattleUnit unitSkillCutIn = this.GetSkillInvokeUnit(AppBattleObject.GetUnitController());
 				if (unitSkillCutIn == null)
 				{
-					this.m_rno = 144;
+					this.m_rno = (int)eProc.AffectSkill;
 				}
 				else
 				{
@@ -260,11 +260,11 @@ public class AppBattleSectionSkill : AppBattleSectionBase
 			{
 				if (this.m_skill_animation != null && this.m_skill_animation.IsPlayEnd() || this.m_skill_animation == null)
 				{
-					this.m_rno = 128;
+					this.m_rno = (int)eProc.PlayerUnitCutIn;
 				}
 				break;
 			}
-			case 144:
+			case (int)eProc.AffectSkill:
 			{
 				this.m_rno++;
 				this.m_timer = 0f;
@@ -302,7 +302,7 @@ public class AppBattleSectionSkill : AppBattleSectionBase
 				}
 				else
 				{
-					this.m_rno = 1280;
+					this.m_rno = (int)eProc.SectionEnd;
 					// Tutorial wave 0 process 1 merges page sets 9 and 10. If both are empty, it
 					// goes straight to 1280.
 					if (AppBattleData.IsTutorial() && AppBattleData.GetWaveIndex() == 0 && AppBattleData.GetProcessIndex() == 1)
@@ -320,18 +320,18 @@ public class AppBattleSectionSkill : AppBattleSectionBase
 						}
 						if (dataArray != null && dataArray.Length > 0)
 						{
-							this.m_rno = 256;
+							this.m_rno = (int)eProc.ShowTensionAndFever;
 							this.StartShowPage(dataArray, new AppModuleTutorial.OnEndCallBack(this.TensionShowEndCallback), "ScaleStart", true);
 						}
 					}
 					break;
 				}
 			}
-			case 256:
+			case (int)eProc.ShowTensionAndFever:
 			{
 				break;
 			}
-			case 1280:
+			case (int)eProc.SectionEnd:
 			{
 				string str1 = AppBattleSectionSkill.REQUEST_NAME;
 				string str2 = "AppBattleSectionOperationBGM";
@@ -393,7 +393,7 @@ public class AppBattleSectionSkill : AppBattleSectionBase
 
 	private void TensionShowEndCallback()
 	{
-		this.m_rno = 1280;
+		this.m_rno = (int)eProc.SectionEnd;
 	}
 
 	private enum eProc
