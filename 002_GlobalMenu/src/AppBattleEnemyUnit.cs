@@ -23,7 +23,7 @@ public class AppBattleEnemyUnit : AppBattleUnit
 		m_controller = controller;
 		InitializeFromUserData(user_data);
         m_condition.SetDisableFeverMode(true);
-		SetState(0);
+		SetState((int)eState.Wait);
 	}
 
     override public UIAtlas GetAtlas()
@@ -63,7 +63,7 @@ public class AppBattleEnemyUnit : AppBattleUnit
                     if (m_atlas != null)
                     {
                         LoadCompleted();
-                        SetState(0);
+                        SetState((int)eState.Wait);
                     }
                 }
                 break;

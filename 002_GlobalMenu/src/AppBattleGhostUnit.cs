@@ -23,7 +23,7 @@ public class AppBattleGhostUnit : AppBattleEnemyUnit
 	{
 		InitializeFromUserData(user_data);
 		m_controller = controller;
-		SetState(0);
+		SetState((int)eState.Wait);
 	}
 
 	override public UIAtlas GetAtlas()
@@ -51,6 +51,6 @@ public class AppBattleGhostUnit : AppBattleEnemyUnit
         // null atlas.
         m_atlas = aeGameObject.GetComponent<UIAtlas>(main);
         LoadCompleted();
-        SetState(0);
+        SetState((int)eState.Wait);
     }
 }

@@ -161,7 +161,7 @@ public class AppBattleUnit : AppBattleUnitBase
 			m_sprite.Create(AppBattleObject.GetUnitObjects()[index]);
 		}
 
-		SetState(0);
+		SetState((int)eState.Wait);
 	}
 	//-----------------------------------------------------
 	/*!
@@ -764,12 +764,12 @@ public class AppBattleUnit : AppBattleUnitBase
                     m_icon_atlas = AppBattleObject.GetIconAtlas(m_unit_user_data.GetMasterData());
                     if (m_atlas != null && m_icon_atlas != null) {
                         LoadCompleted();
-                        SetState(0);
+                        SetState((int)eState.Wait);
                     }
                 } else {
                     if (m_atlas != null) {
                         LoadCompleted();
-                        SetState(0);
+                        SetState((int)eState.Wait);
                     }
                 }
 			}

@@ -70,7 +70,7 @@ public class AppBattleUnitBase : aeObjectTaskExtend
     protected override void SetFunc(int state)
     {
         aeObjectTaskExtend.StateFunc func = null;
-        if (state == 0)
+        if (state == (int)eState.Wait)
         {
             func = new aeObjectTaskExtend.StateFunc(this.StateWait);
         }
