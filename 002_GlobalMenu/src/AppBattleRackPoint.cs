@@ -682,10 +682,10 @@ public class AppBattleRackPoint : aeObjectTaskExtend
 			if (m_gesture == eGesture.LongTap) {
 				if (m_curve_time > 0.0f) {
 					//リッチにロングタップ始点の座標を登録しておく。
-					float sand_time = m_curve_time - GetLongTapTime();
-					float under_time = m_curve_time;
-					if (sand_time < 0.0f) {
-						sand_time = 0.0f;
+					float start_time = m_curve_time - GetLongTapTime();
+					float end_time = m_curve_time;
+					if (start_time < 0.0f) {
+						start_time = 0.0f;
 					}
 					
 					if (m_phrase != null) {
@@ -695,7 +695,7 @@ public class AppBattleRackPoint : aeObjectTaskExtend
 							m_rack_trail.SetLifeTime(GetLongTapTime());
 						}
 						
-						m_phrase.RegistCreatePointPosiion(this, sand_time, under_time);
+						m_phrase.RegistCreatePointPosiion(this, start_time, end_time);
 					}
 				}
 			}
