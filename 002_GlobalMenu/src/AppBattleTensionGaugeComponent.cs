@@ -297,7 +297,7 @@ public class AppBattleTensionGaugeComponent : AppBattleGaugeComponent {
 	//状態を遷移させる
 	public void ChangeCondition( AppBattleUnitCondition.eCondition condition, AppBattleUnitCondition.eConditionChange change, string resourceId )
 	{
-		bool bind = false;
+		bool down = false;
 		bool fever = false;
 		bool special = false;
 		bool feverButton = false;
@@ -308,28 +308,28 @@ public class AppBattleTensionGaugeComponent : AppBattleGaugeComponent {
 
 		switch( change )
 		{
-		// Down transitions set bind and play the down animation; up transitions play the up
+		// Down transitions set down and play the down animation; up transitions play the up
 		// animation.
 		case AppBattleUnitCondition.eConditionChange.DownConfuse:				//から混乱になった
-			bind = true;
+			down = true;
 			break;
 		case AppBattleUnitCondition.eConditionChange.DownDefensive:				//から臆病になった
-			bind = true;
+			down = true;
 			break;
 		case AppBattleUnitCondition.eConditionChange.UpDefensive:				//から臆病になった
 			break;
 		case AppBattleUnitCondition.eConditionChange.DownNormal:				//から通常になった
-			bind = true;
+			down = true;
 			break;
 		case AppBattleUnitCondition.eConditionChange.UpNormal:					//から通常になった
 			break;
 		case AppBattleUnitCondition.eConditionChange.DownAggressive:				//から強気になった
-			bind = true;
+			down = true;
 			break;
 		case AppBattleUnitCondition.eConditionChange.UpAggressive:				//から強気になった
 			break;
 		case AppBattleUnitCondition.eConditionChange.DownConfidence:				//から自信になった
-			bind = true;
+			down = true;
 			break;
 		case AppBattleUnitCondition.eConditionChange.UpConfidence:				//から自信になった
 			break;
@@ -359,7 +359,7 @@ public class AppBattleTensionGaugeComponent : AppBattleGaugeComponent {
 			// Fever and special changes play no tension animation, only the image change below.
 			if( !fever && !special )
 			{
-				string anim_name = (bind==true)? "TensionTypeDown" : "TensionTypeUp";
+				string anim_name = (down==true)? "TensionTypeDown" : "TensionTypeUp";
 
 				if( CONDITION != null )
 				{
