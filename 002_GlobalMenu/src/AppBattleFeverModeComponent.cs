@@ -8,7 +8,7 @@ public class AppBattleFeverModeComponent : aeMonoBehaviourBase {
 	[SerializeField] private ae2DAnimatorComponent ANIMATOR;
 	[SerializeField] private ae2DAnimationComponent ANIMATION;
 
-	private bool m_bFlag0;
+	private bool m_bDepthShifted;
 	private int	m_add_bg_depth = 0;
 
 	/** ディアクティブフラグ */
@@ -24,7 +24,7 @@ public class AppBattleFeverModeComponent : aeMonoBehaviourBase {
 		this.ChangePanel(true);
 
 		// Marks the depth shift as applied so PlayStart does not add the offset a second time.
-		this.m_bFlag0 = true;
+		this.m_bDepthShifted = true;
 
 		this.ANIMATOR.SetSpeedType(aeSpeedRate.eType.APP);
 	}
@@ -38,11 +38,11 @@ public class AppBattleFeverModeComponent : aeMonoBehaviourBase {
 
 	public void PlayStart() {
 
-		if(this.m_bFlag0 == false) {
+		if(this.m_bDepthShifted == false) {
 			this.ChangePanel(true);
 		}
 
-		this.m_bFlag0 = true;
+		this.m_bDepthShifted = true;
 
 		this.GetTransform().localPosition = Vector3.zero;
 
