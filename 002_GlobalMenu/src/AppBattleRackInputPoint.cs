@@ -714,7 +714,7 @@ public class AppBattleRackInputPoint : aeBase
 		}
 		
 		float input = m_owner.GetCurrentPlayTime() - long_tap_time;
-		bool bflick = (m_owner.GetGestureType() != AppBattleRackPoint.eGesture.LongTap);
+		bool bnot_long_tap = (m_owner.GetGestureType() != AppBattleRackPoint.eGesture.LongTap);
 		m_miss_input = AppBattleRackPoint.eGesture.LongTap;
 		m_input_segment = input - m_input_just_time;
 		
@@ -734,7 +734,7 @@ public class AppBattleRackInputPoint : aeBase
 		}
 		else
 		{
-			if( bflick == false)
+			if( bnot_long_tap == false)
 			{
 				if( IsLongTapBegin() == false)
 				{
