@@ -414,7 +414,7 @@ public class AppBattleMenu : aeObjectTaskExtend
 		m_rno0 = 0;		// レトロー用カウンタ初期化.
 		// Both counters go back to zero each time pausing starts, so the retire and reward steps
 		// begin again from step 0.
-		m_rno1 = 0;		// リタイア用フラグ初期化.
+		m_rno1 = (int)eRetire.None;		// リタイア用フラグ初期化.
 	}
 
 
@@ -546,10 +546,10 @@ public class AppBattleMenu : aeObjectTaskExtend
 				// choosing Yes leaves the state as it is for IsRetire to report.
 				switch( m_rno1 )
 				{
-				case 1:			// リタイアする.
+				case (int)eRetire.Yes:			// リタイアする.
 					break;
 
-				case 2:			// リタイアしない.
+				case (int)eRetire.No:			// リタイアしない.
 					this.SetPauseState( (int)eState.List );
 					break;
 				}
