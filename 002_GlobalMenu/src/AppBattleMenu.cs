@@ -228,7 +228,7 @@ public class AppBattleMenu : aeObjectTaskExtend
 		m_box.enabled = false;
 
         aeObjectTaskManager.GetInstance().SetPause( 2 );
-        this.SetPauseState( 0 );
+        this.SetPauseState( (int)eState.List );
 
 		aeGameObject.SetActive( AppBattleObject.GetMenuObject(), true );
 
