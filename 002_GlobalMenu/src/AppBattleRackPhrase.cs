@@ -408,9 +408,9 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
   /// </summary>
   public void UpdateCondition()
   {
-    int num1 = this.IsEnemyMode() ? AppBattleObject.GetEnemyUnitController().GetScore() : AppBattleObject.GetUnitController().GetScore();
-    int num2 = this.IsEnemyMode() ? AppBattleObject.GetUnitController().GetScore() : AppBattleObject.GetEnemyUnitController().GetScore();
-    this.m_advantage_cache = num1 >= num2;
+    int ownScore = this.IsEnemyMode() ? AppBattleObject.GetEnemyUnitController().GetScore() : AppBattleObject.GetUnitController().GetScore();
+    int otherScore = this.IsEnemyMode() ? AppBattleObject.GetUnitController().GetScore() : AppBattleObject.GetEnemyUnitController().GetScore();
+    this.m_advantage_cache = ownScore >= otherScore;
     this.m_fever_cache = false;
     AppBattleUnit mainUnit = this.GetMainUnit();
     if (mainUnit == null)
@@ -534,16 +534,16 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
     List<AppBattleRackPhrase.stMarkerSortInfo> sortInfoList = new List<AppBattleRackPhrase.stMarkerSortInfo>();
     AppBattleRackPhrase.stMarkerSortInfo markerSortInfo;
     double lineBaseSpeed = (double) this.GetBaseLineSpeed();
-    int num1 = 1;
+    int nextUid = 1;
     for (int index1 = 0; index1 < work.lines.Length; ++index1)
     {
       for (int index2 = 0; index2 < work.lines[index1].markers.Length; ++index2)
       {
         AppBattleRackPhraseGenerator.LineData line = work.lines[index1];
-        markerSortInfo.uid = num1;
+        markerSortInfo.uid = nextUid;
         markerSortInfo.goal_time = work.lines[index1].markers[index2].start_time + line.spline.GetLength() / (line.speed * (float) lineBaseSpeed);
         sortInfoList.Add(markerSortInfo);
-        ++num1;
+        ++nextUid;
       }
     }
     sortInfoList.Sort(new Comparison<AppBattleRackPhrase.stMarkerSortInfo>(this.CompareByGoalTime));
@@ -575,8 +575,8 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
     this.m_ghost_input_data.Clear();
     List<AppBattleRackPhrase.stGuideOverlap> stGuideOverlapList = new List<AppBattleRackPhrase.stGuideOverlap>();
     AppBattleRackPhrase.stGuideOverlap stGuideOverlap = new AppBattleRackPhrase.stGuideOverlap();
-    int num1 = 0;
-    int num2 = 1;
+    int markerInputOfs = 0;
+    int nextUid = 1;
     this.m_total_input_count = 0;
     for (int index1 = 0; index1 < this.m_work.lines.Length; ++index1)
     {
@@ -588,14 +588,14 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
         // Each marker of a line owns a block of input slots the size of the line's input count,
         // numbered on from earlier markers. Example: two markers with three inputs each get
         // offsets 0 and 3.
-        stAppearInfo.marker_input_ofs = num1;
+        stAppearInfo.marker_input_ofs = markerInputOfs;
         stAppearInfo.guide = null;
         stAppearInfo.guide_ofs = 0;
-        stAppearInfo.uid = num2;
+        stAppearInfo.uid = nextUid;
         stAppearInfo.goal_id = 0;
         this.m_appear_list.Add(stAppearInfo);
-        ++num2;
-        num1 += this.m_work.lines[index1].inputs.Length;
+        ++nextUid;
+        markerInputOfs += this.m_work.lines[index1].inputs.Length;
       }
       for (int index2 = 0; index2 < this.m_work.lines[index1].inputs.Length; ++index2)
       {
@@ -605,13 +605,13 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
         bool flag = false;
         // Positions are compared after truncation to whole units, so inputs within the same
         // integer cell share one guide.
-        int num3 = (int) position.x;
-        int num4 = (int) position.y;
+        int inputX = (int) position.x;
+        int inputY = (int) position.y;
         for (int index3 = 0; index3 < stGuideOverlapList.Count; ++index3)
         {
           int x = (int) stGuideOverlapList[index3].pos.x;
           int y = (int) stGuideOverlapList[index3].pos.y;
-          if (num3 == x && num4 == y)
+          if (inputX == x && inputY == y)
           {
             flag = true;
             stGuideOverlapList[index3].lines.Add(this.m_work.lines[index1]);
@@ -779,12 +779,12 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
     float deltaTime = aeSpeedRate.GetDeltaTime(aeSpeedRate.eType.BATTLE);
     this.m_play_timer += deltaTime;
     // Walks backwards so RemoveAt does not skip the next entry.
-    for (int index1 = this.m_play_point_list.Count - 1; index1 >= 0; --index1)
+    for (int index = this.m_play_point_list.Count - 1; index >= 0; --index)
     {
-      if (this.m_play_point_list[index1].IsPlayComplete())
+      if (this.m_play_point_list[index].IsPlayComplete())
       {
-        this.m_free_point_stack.Push(this.m_play_point_list[index1]);
-        this.m_play_point_list.RemoveAt(index1);
+        this.m_free_point_stack.Push(this.m_play_point_list[index]);
+        this.m_play_point_list.RemoveAt(index);
       }
     }
     // Ghost inputs are consumed in stored order from m_ghost_data_ofs. An input whose marker is
@@ -1124,29 +1124,29 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
   /// </summary>
   private int SearchGoalID()
   {
-    int num1 = -1;
+    int minGoalId = -1;
     for (int index = 0; index < this.m_play_point_list.Count; ++index)
     {
       AppBattleRackPoint point = this.m_play_point_list[index];
       if (!point.IsCompleteInput())
       {
         int goalId = point.GetGoalID();
-        if (num1 < 0 || goalId < num1)
-          num1 = goalId;
+        if (minGoalId < 0 || goalId < minGoalId)
+          minGoalId = goalId;
       }
     }
-    if (num1 < 0)
+    if (minGoalId < 0)
     {
       for (int index = 0; index < this.m_appear_list.Count; ++index)
       {
         int goalId = this.m_appear_list[index].goal_id;
-        if (num1 < 0 || goalId < num1)
-          num1 = goalId;
+        if (minGoalId < 0 || goalId < minGoalId)
+          minGoalId = goalId;
       }
     }
-    if (num1 < 0)
-      num1 = int.MaxValue - AppBattleObject.GetFeverDurationCount();
-    return num1;
+    if (minGoalId < 0)
+      minGoalId = int.MaxValue - AppBattleObject.GetFeverDurationCount();
+    return minGoalId;
   }
 
   /// <summary>
@@ -1469,19 +1469,19 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
   /// </summary>
   public float GetLongPathTime()
   {
-    float num1 = -1f;
+    float longPathTime = -1f;
     float lineBaseSpeed = this.GetBaseLineSpeed();
     for (int index = 0; index < this.m_work.lines.Length; ++index)
     {
       int length = this.m_work.lines[index].markers.Length;
       if (length > 0)
       {
-        float num2 = this.m_work.lines[index].spline.GetLength() / lineBaseSpeed + this.m_work.lines[index].markers[length - 1].start_time;
-        if ((double) num2 > (double) num1)
-          num1 = num2;
+        float pathTime = this.m_work.lines[index].spline.GetLength() / lineBaseSpeed + this.m_work.lines[index].markers[length - 1].start_time;
+        if ((double) pathTime > (double) longPathTime)
+          longPathTime = pathTime;
       }
     }
-    return num1;
+    return longPathTime;
   }
 
   /// <summary>
