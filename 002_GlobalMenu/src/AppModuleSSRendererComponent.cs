@@ -200,24 +200,24 @@ public class AppModuleSSRendererComponent : aeUIRendererComponent
 						if (uIPanel.hasClipping)
 						{
 							float angle = 0f;
-							Vector4 vector3 = uIPanel.drawCallClipRange;
+							Vector4 clipRange = uIPanel.drawCallClipRange;
 							// A parent's clip range is moved into this panel's space, and only the
 							// difference in the Z rotation is kept for the shader.
 							if (uIPanel != m_panel)
 							{
-								Vector3 vector5 = uIPanel.cachedTransform.InverseTransformPoint (m_panel.cachedTransform.position);
-								vector3.x -= vector5.x;
-								vector3.y -= vector5.y;
+								Vector3 panelPos = uIPanel.cachedTransform.InverseTransformPoint (m_panel.cachedTransform.position);
+								clipRange.x -= panelPos.x;
+								clipRange.y -= panelPos.y;
 								Quaternion rotation = m_panel.cachedTransform.rotation;
 								Vector3 eulerAngles = rotation.eulerAngles;
-								Vector3 eulerAngles2 = uIPanel.cachedTransform.rotation.eulerAngles;
-								Vector3 eulerAngles3 = eulerAngles2 - eulerAngles;
-								eulerAngles3.x = NGUIMath.WrapAngle (eulerAngles3.x);
-								eulerAngles3.y = NGUIMath.WrapAngle (eulerAngles3.y);
-								eulerAngles3.z = NGUIMath.WrapAngle (eulerAngles3.z);
-								angle = eulerAngles3.z;
+								Vector3 parentEulerAngles = uIPanel.cachedTransform.rotation.eulerAngles;
+								Vector3 eulerDiff = parentEulerAngles - eulerAngles;
+								eulerDiff.x = NGUIMath.WrapAngle (eulerDiff.x);
+								eulerDiff.y = NGUIMath.WrapAngle (eulerDiff.y);
+								eulerDiff.z = NGUIMath.WrapAngle (eulerDiff.z);
+								angle = eulerDiff.z;
 							}
-							SetClipping (num++, vector3, uIPanel.clipSoftness, angle);
+							SetClipping (num++, clipRange, uIPanel.clipSoftness, angle);
 						}
 						uIPanel = uIPanel.parentPanel;
 					}
@@ -229,20 +229,20 @@ public class AppModuleSSRendererComponent : aeUIRendererComponent
 					// A legacy soft-clip shader takes the range through the texture offset and
 					// scale: a rect centred at (100, 50) of half-size (200, 100) gives offset
 					// (-0.5, -0.5) and scale (0.005, 0.01).
-					Vector2 vector2 = new Vector2 (-drawCallClipRange.x / drawCallClipRange.z, -drawCallClipRange.y / drawCallClipRange.w);
-					Vector2 vector3 = new Vector2 (1f / drawCallClipRange.z, 1f / drawCallClipRange.w);
-					Vector2 vector4 = new Vector2 (1000f, 1000f);
+					Vector2 clipOffset = new Vector2 (-drawCallClipRange.x / drawCallClipRange.z, -drawCallClipRange.y / drawCallClipRange.w);
+					Vector2 clipScale = new Vector2 (1f / drawCallClipRange.z, 1f / drawCallClipRange.w);
+					Vector2 sharpness = new Vector2 (1000f, 1000f);
 					if (clipSoftness.x > 0f)
 					{
-						vector4.x = drawCallClipRange.z / clipSoftness.x;
+						sharpness.x = drawCallClipRange.z / clipSoftness.x;
 					}
 					if (clipSoftness.y > 0f)
 					{
-						vector4.y = drawCallClipRange.w / clipSoftness.y;
+						sharpness.y = drawCallClipRange.w / clipSoftness.y;
 					}
-					m_material [i].mainTextureOffset = vector2;
-					m_material [i].mainTextureScale = vector3;
-					m_material [i].SetVector ("_ClipSharpness", vector4);
+					m_material [i].mainTextureOffset = clipOffset;
+					m_material [i].mainTextureScale = clipScale;
+					m_material [i].SetVector ("_ClipSharpness", sharpness);
 				}
 			}
 		}
@@ -265,13 +265,13 @@ public class AppModuleSSRendererComponent : aeUIRendererComponent
 		// Only the four clip levels whose property IDs are cached can be set.
 		if (index < m_clipRange.Length)
 		{
-			Vector3 vector2 = m_panel.transform.InverseTransformPoint(transform.position);
-			Vector2 vector3 = new Vector2 (transform.lossyScale.x / m_panel.transform.lossyScale.x, transform.lossyScale.y / m_panel.transform.lossyScale.y);
+			Vector3 localPos = m_panel.transform.InverseTransformPoint(transform.position);
+			Vector2 relativeScale = new Vector2 (transform.lossyScale.x / m_panel.transform.lossyScale.x, transform.lossyScale.y / m_panel.transform.lossyScale.y);
 
-			m_material [m_clip_material].SetVector(m_clipRange [index], new Vector4((-cr.x + vector2.x) / cr.z, (-cr.y + vector2.y) / cr.w, 1f / (cr.z / vector3.x), 1f / (cr.w / vector3.y)));
+			m_material [m_clip_material].SetVector(m_clipRange [index], new Vector4((-cr.x + localPos.x) / cr.z, (-cr.y + localPos.y) / cr.w, 1f / (cr.z / relativeScale.x), 1f / (cr.w / relativeScale.y)));
 			// This second write overwrites the previous one, so the scale-corrected values never
 			// reach the material.
-			m_material [m_clip_material].SetVector(m_clipRange [index], new Vector4((-cr.x + vector2.x) / cr.z, (-cr.y + vector2.y) / cr.w, 1f / cr.z, 1f / cr.w));
+			m_material [m_clip_material].SetVector(m_clipRange [index], new Vector4((-cr.x + localPos.x) / cr.z, (-cr.y + localPos.y) / cr.w, 1f / cr.z, 1f / cr.w));
 
 			m_material [m_clip_material].SetVector (m_clipArgs [index], new Vector4(vector.x, vector.y, Mathf.Sin(angle), Mathf.Cos(angle)));
 		}
