@@ -174,14 +174,14 @@ public class AppModuleSSRendererComponent : aeUIRendererComponent
 				Vector2 clipSoftness = m_panel.clipSoftness;
 				// A softness of 0 leaves the sharpness at 1000, so the edge is nearly hard; a 200
 				// wide range with softness 10 gives 20.
-				Vector2 vector = new Vector2(1000f, 1000f);
+				Vector2 sharpness = new Vector2(1000f, 1000f);
 				if (clipSoftness.x > 0f)
 				{
-					vector.x = drawCallClipRange.z / clipSoftness.x;
+					sharpness.x = drawCallClipRange.z / clipSoftness.x;
 				}
 				if (clipSoftness.y > 0f)
 				{
-					vector.y = drawCallClipRange.w / clipSoftness.y;
+					sharpness.y = drawCallClipRange.w / clipSoftness.y;
 				}
 				m_material [i].SetVector (m_clipRange [0], new Vector4 (-drawCallClipRange.x / drawCallClipRange.z, -drawCallClipRange.y / drawCallClipRange.w, 1f / drawCallClipRange.z, 1f / drawCallClipRange.w));
 				m_material [i].SetTexture ("_ClipTex", m_panel.clipTexture);
@@ -192,7 +192,7 @@ public class AppModuleSSRendererComponent : aeUIRendererComponent
 				{
 					m_clip_material = i;
 					UIPanel uIPanel = m_panel;
-					int num = 0;
+					int clipIndex = 0;
 					// The walk goes from this panel up through its parents, giving one clip slot
 					// per clipping panel; SetClipping ignores slots past the fourth.
 					while (uIPanel != null)
@@ -217,7 +217,7 @@ public class AppModuleSSRendererComponent : aeUIRendererComponent
 								eulerDiff.z = NGUIMath.WrapAngle (eulerDiff.z);
 								angle = eulerDiff.z;
 							}
-							SetClipping (num++, clipRange, uIPanel.clipSoftness, angle);
+							SetClipping (clipIndex++, clipRange, uIPanel.clipSoftness, angle);
 						}
 						uIPanel = uIPanel.parentPanel;
 					}
@@ -253,14 +253,14 @@ public class AppModuleSSRendererComponent : aeUIRendererComponent
 		// This converts degrees to radians with a negative sign, so the shader receives the sine
 		// and cosine of the inverse rotation.
 		angle *= -0.017453292f;
-		Vector2 vector = new Vector2 (1000f, 1000f);
+		Vector2 sharpness = new Vector2 (1000f, 1000f);
 		if (soft.x > 0f)
 		{
-			vector.x = cr.z / soft.x;
+			sharpness.x = cr.z / soft.x;
 		}
 		if (soft.y > 0f)
 		{
-			vector.y = cr.w / soft.y;
+			sharpness.y = cr.w / soft.y;
 		}
 		// Only the four clip levels whose property IDs are cached can be set.
 		if (index < m_clipRange.Length)
@@ -273,7 +273,7 @@ public class AppModuleSSRendererComponent : aeUIRendererComponent
 			// reach the material.
 			m_material [m_clip_material].SetVector(m_clipRange [index], new Vector4((-cr.x + localPos.x) / cr.z, (-cr.y + localPos.y) / cr.w, 1f / cr.z, 1f / cr.w));
 
-			m_material [m_clip_material].SetVector (m_clipArgs [index], new Vector4(vector.x, vector.y, Mathf.Sin(angle), Mathf.Cos(angle)));
+			m_material [m_clip_material].SetVector (m_clipArgs [index], new Vector4(sharpness.x, sharpness.y, Mathf.Sin(angle), Mathf.Cos(angle)));
 		}
 	}
 
