@@ -196,29 +196,29 @@ public class AppBattleSectionRetire : AppBattleSectionBase
 			AppMenuReqHttpSequencer.sReqInfo requestInfo = default(AppMenuReqHttpSequencer.sReqInfo);
 			AppMenuReqHttpSequencer.Instance().GetRequestInfo(this.m_request_handle, out requestInfo);
 			string errCode = requestInfo.httpInfo.httpSeq.GetErrCode();
-			string str = aeHttpResult.eCode.N0001.ToString();
-			if (errCode == str)
+			string maintenanceCode = aeHttpResult.eCode.N0001.ToString();
+			if (errCode == maintenanceCode)
 			{
 				this.m_rno = (int)eState.Maintenance;
 			}
 			else
 			{
-				string str1 = aeHttpResult.eCode.INNER_RES_REGIST_DATA_FAILED.ToString();
-				if (errCode == str1)
+				string registFailedCode = aeHttpResult.eCode.INNER_RES_REGIST_DATA_FAILED.ToString();
+				if (errCode == registFailedCode)
 				{
 					this.RequestChangeSection((int)AppBattleSectionController.eSection.ExitDiskFull);
 				}
 				else
 				{
-					string str2 = aeHttpResult.eCode.INNER_RES_TO_TITLE.ToString();
-					if (errCode == str2)
+					string toTitleCode = aeHttpResult.eCode.INNER_RES_TO_TITLE.ToString();
+					if (errCode == toTitleCode)
 					{
 						this.UnkownError();
 					}
 					else
 					{
-						string str3 = aeHttpResult.eCode.E1208.ToString();
-						if (errCode == str3)
+						string e1208Code = aeHttpResult.eCode.E1208.ToString();
+						if (errCode == e1208Code)
 						{
 							// E1208 is handled like success: resume data is deleted so the retired
 							// battle cannot be resumed.
@@ -227,12 +227,12 @@ public class AppBattleSectionRetire : AppBattleSectionBase
 						}
 						else
 						{
-							string str4 = string.Empty;
+							string title = string.Empty;
 							string msg = AppLocalize.GetInstance().GetMsg(1900);
-							string str5 = string.Format(msg, errCode);
+							string message = string.Format(msg, errCode);
 							AppMessageBox.stButton sButton = new AppMessageBox.stButton(new AppMessageBox.stButton.ButtonCallback(this.UnkownError), AppMessageBox.stButton.eType.OK, false);
 							AppMessageBox.stBoxState sBoxState = new AppMessageBox.stBoxState("ScaleStart", false);
-							AppMessageBox.ShowOK(str4, str5, sButton, sBoxState);
+							AppMessageBox.ShowOK(title, message, sButton, sBoxState);
 						}
 					}
 				}
