@@ -191,10 +191,10 @@ public class AppBattleSectionSkill : AppBattleSectionBase
 					AppBattleObject.GetEnemyUnitController().StopAllSkill();
 					AppBattleObject.GetUnitController().StartPassiveSkill();
 					AppBattleObject.GetEnemyUnitController().StartPassiveSkill();
-					AppBattleUnit mainUnit1 = AppBattleObject.GetUnitController().GetMainUnit();
-					AppBattleUnit mainUnit2 = AppBattleObject.GetEnemyUnitController().GetMainUnit();
-					mainUnit1.SetStartTension(mainUnit1.GetTension());
-					mainUnit2.SetStartTension(mainUnit2.GetTension());
+					AppBattleUnit playerMainUnit = AppBattleObject.GetUnitController().GetMainUnit();
+					AppBattleUnit enemyMainUnit = AppBattleObject.GetEnemyUnitController().GetMainUnit();
+					playerMainUnit.SetStartTension(playerMainUnit.GetTension());
+					enemyMainUnit.SetStartTension(enemyMainUnit.GetTension());
 					// Skill invocation checks are skipped only in the very first tutorial process
 					// (wave 0, process 0). The enemy is checked before the player in both passes.
 					if (!AppBattleData.IsTutorial() || AppBattleData.GetWaveIndex() != 0 || AppBattleData.GetProcessIndex() != 0)
@@ -269,15 +269,15 @@ public class AppBattleSectionSkill : AppBattleSectionBase
 				this.m_rno++;
 				this.m_timer = 0f;
 				AppBattleRule.AffectSkillAtStart();
-				AppBattleUnit mainUnit3 = AppBattleObject.GetUnitController().GetMainUnit();
-				float startTension = mainUnit3.GetStartTension();
-				float tension = mainUnit3.GetTension();
+				AppBattleUnit playerMainUnit = AppBattleObject.GetUnitController().GetMainUnit();
+				float startTension = playerMainUnit.GetStartTension();
+				float tension = playerMainUnit.GetTension();
 				if (startTension != tension)
 				{
 					// Direction: 1 when tension fell below the start value, -1 when it rose. The
 					// wait in step 145 equals the gauge fill time.
-					int num1 = (startTension <= tension ? -1 : 1);
-					AppBattleObject.GetPlayerTensionGaugeController().SetFillAmount(mainUnit3.GetTensionRate(), num1, false, false);
+					int direction = (startTension <= tension ? -1 : 1);
+					AppBattleObject.GetPlayerTensionGaugeController().SetFillAmount(playerMainUnit.GetTensionRate(), direction, false, false);
 					this.m_timer = AppBattleObject.GetPlayerTensionGaugeController().GetFillAmountTime();
 				}
 				aeSoundFileName.eList bgmFromCondition = AppBattleSectionOperation.GetBgmFromCondition();
@@ -308,15 +308,15 @@ public class AppBattleSectionSkill : AppBattleSectionBase
 					if (AppBattleData.IsTutorial() && AppBattleData.GetWaveIndex() == 0 && AppBattleData.GetProcessIndex() == 1)
 					{
 						AppModuleTutorialAtlasLocation.Data[] dataArray = new AppModuleTutorialAtlasLocation.Data[0];
-						AppModuleTutorialAtlasLocation.Data[] dataArray1 = AppBattleObject.GetTutorialImageDataArray(9, 0);
-						AppModuleTutorialAtlasLocation.Data[] tutorialImageDataArray1 = AppBattleObject.GetTutorialImageDataArray(10, 0);
-						if (dataArray1 != null && dataArray1.Length > 0)
+						AppModuleTutorialAtlasLocation.Data[] pageSet9 = AppBattleObject.GetTutorialImageDataArray(9, 0);
+						AppModuleTutorialAtlasLocation.Data[] pageSet10 = AppBattleObject.GetTutorialImageDataArray(10, 0);
+						if (pageSet9 != null && pageSet9.Length > 0)
 						{
-							dataArray = aeUtillity.ArrayMerge<AppModuleTutorialAtlasLocation.Data>(dataArray, dataArray1);
+							dataArray = aeUtillity.ArrayMerge<AppModuleTutorialAtlasLocation.Data>(dataArray, pageSet9);
 						}
-						if (tutorialImageDataArray1 != null && tutorialImageDataArray1.Length > 0)
+						if (pageSet10 != null && pageSet10.Length > 0)
 						{
-							dataArray = aeUtillity.ArrayMerge<AppModuleTutorialAtlasLocation.Data>(dataArray, tutorialImageDataArray1);
+							dataArray = aeUtillity.ArrayMerge<AppModuleTutorialAtlasLocation.Data>(dataArray, pageSet10);
 						}
 						if (dataArray != null && dataArray.Length > 0)
 						{
@@ -333,16 +333,16 @@ public class AppBattleSectionSkill : AppBattleSectionBase
 			}
 			case (int)eProc.SectionEnd:
 			{
-				string str1 = AppBattleSectionSkill.REQUEST_NAME;
-				string str2 = "AppBattleSectionOperationBGM";
+				string sender = AppBattleSectionSkill.REQUEST_NAME;
+				string receiver = "AppBattleSectionOperationBGM";
 				int mBgm = (int)this.m_bgm;
 				object oName = null;
 				// Passes the current music to the operation section, so that section can avoid
 				// restarting the same track.
-				AppRequestInfo.Instance().Add(str1, str2, mBgm, oName);
+				AppRequestInfo.Instance().Add(sender, receiver, mBgm, oName);
 				this.RequestChangeSection((int)AppBattleSectionController.eSection.OperationStart);
-				long num2 = aeLayerManager.Regist("__aeUIRoot", "__aeCamera2D", AppBattleObject.CUTIN_PANEL_NAME);
-				aeLayerManager.SetPanelActiveFlag(num2, false);
+				long layerId = aeLayerManager.Regist("__aeUIRoot", "__aeCamera2D", AppBattleObject.CUTIN_PANEL_NAME);
+				aeLayerManager.SetPanelActiveFlag(layerId, false);
 				break;
 			}
 			}
