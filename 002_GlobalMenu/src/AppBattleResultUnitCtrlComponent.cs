@@ -36,18 +36,18 @@ public class AppBattleResultUnitCtrlComponent : aeMonoBehaviourBase
 			}
 		}
 		
-		int i2 = 0;
+		int unit_idx = 0;
 		// ユニット.
-		for(; i2 < AppBattleObject.GetUnitController().GetUnitCount();++i2 )
+		for(; unit_idx < AppBattleObject.GetUnitController().GetUnitCount();++unit_idx )
 		{
 			// UNITS needs at least as many entries as the unit controller has units.
-			UNITS[i2].SetUnit(i2);
+			UNITS[unit_idx].SetUnit(unit_idx);
 			
 			// PvPだったら、ユニットの詳細位置を調整する
 			if( AppBattleData.IsPVP() ){
 				// In PvP each panel moves 130 right, and 400 more vertically after a loss.
-				UNITS[i2].SetLocalPosition(
-					UNITS[i2].GetLocalPosition() +
+				UNITS[unit_idx].SetLocalPosition(
+					UNITS[unit_idx].GetLocalPosition() +
 					new Vector3( 130.0f, (!pvp_lose) ? 0.0f : 400.0f, 0.0f )
 				);
 			}
@@ -55,9 +55,9 @@ public class AppBattleResultUnitCtrlComponent : aeMonoBehaviourBase
 		}
 		
 		// ユニット数が2体以下だった場合、のこりのゲームオブジェクトを非アクティブにする
-		for(; i2 < UNITS.Length;++i2 )
+		for(; unit_idx < UNITS.Length;++unit_idx )
 		{
-			UNITS[i2].SetActive(false);
+			UNITS[unit_idx].SetActive(false);
 		}
 		
 	}
