@@ -414,24 +414,24 @@ public class AppBattleUnitController : aeObjectTask
 		}
 		for (int l = 0; l < appBattleUnitController.GetUnitCount(); l++)
 		{
-			aeList<AppSkillBehaviorBase> sieveSkillList2 = appBattleUnitController.GetUnit(l).GetSieveSkillList();
-			if (sieveSkillList2 != null)
+			aeList<AppSkillBehaviorBase> sieveSkillList = appBattleUnitController.GetUnit(l).GetSieveSkillList();
+			if (sieveSkillList != null)
 			{
-				for (int m = 0; m < sieveSkillList2.GetCount(); m++)
+				for (int m = 0; m < sieveSkillList.GetCount(); m++)
 				{
-					if (!(sieveSkillList2[m] == null))
+					if (!(sieveSkillList[m] == null))
 					{
-						AppSkillBehaviorBase.eAbnormalState abnormalStateType2 = sieveSkillList2[m].GetAbnormalStateType();
-						if (abnormalStateType2 == AppSkillBehaviorBase.eAbnormalState.None)
+						AppSkillBehaviorBase.eAbnormalState abnormalStateType = sieveSkillList[m].GetAbnormalStateType();
+						if (abnormalStateType == AppSkillBehaviorBase.eAbnormalState.None)
 						{
-							sieveSkillList2[m].ChkInvoke(sieveSkillList2[m].GetAffectProb());
+							sieveSkillList[m].ChkInvoke(sieveSkillList[m].GetAffectProb());
 						}
 						else
 						{
 							// The pooled chance is consumed by the first skill of that state
 							// reached, and reset so later skills of the same state roll at zero.
-							sieveSkillList2[m].ChkInvoke(array[(int)abnormalStateType2]);
-							array[(int)abnormalStateType2] = 0f;
+							sieveSkillList[m].ChkInvoke(array[(int)abnormalStateType]);
+							array[(int)abnormalStateType] = 0f;
 						}
 					}
 				}
@@ -502,21 +502,21 @@ public class AppBattleUnitController : aeObjectTask
 		}
 		for (int l = 0; l < appBattleUnitController.GetUnitCount(); l++)
 		{
-			aeList<AppSkillBehaviorBase> counterSieveSkillList2 = appBattleUnitController.GetUnit(l).GetCounterSieveSkillList();
-			if (counterSieveSkillList2 != null)
+			aeList<AppSkillBehaviorBase> counterSieveSkillList = appBattleUnitController.GetUnit(l).GetCounterSieveSkillList();
+			if (counterSieveSkillList != null)
 			{
-				for (int m = 0; m < counterSieveSkillList2.GetCount(); m++)
+				for (int m = 0; m < counterSieveSkillList.GetCount(); m++)
 				{
-					if (!(counterSieveSkillList2[m] == null))
+					if (!(counterSieveSkillList[m] == null))
 					{
-						AppSkillBehaviorBase.eAbnormalState abnormalStateType2 = counterSieveSkillList2[m].GetAbnormalStateType();
-						if (abnormalStateType2 == AppSkillBehaviorBase.eAbnormalState.None)
+						AppSkillBehaviorBase.eAbnormalState abnormalStateType = counterSieveSkillList[m].GetAbnormalStateType();
+						if (abnormalStateType == AppSkillBehaviorBase.eAbnormalState.None)
 						{
-							counterSieveSkillList2[m].ChkCounterInvoke(counterSieveSkillList2[m].GetAffectProb());
+							counterSieveSkillList[m].ChkCounterInvoke(counterSieveSkillList[m].GetAffectProb());
 						}
 						else
 						{
-							counterSieveSkillList2[m].ChkCounterInvoke(array[(int)abnormalStateType2]);
+							counterSieveSkillList[m].ChkCounterInvoke(array[(int)abnormalStateType]);
 						}
 					}
 				}
