@@ -240,7 +240,7 @@ public class AppBattleUnitCondition : aeBase
 	{
 		// The previous condition is read before the overwrite so the effect decision can compare
 		// old and new.
-		AppBattleUnitCondition.eCondition condition2 = this.GetCondition();
+		AppBattleUnitCondition.eCondition prevCondition = this.GetCondition();
 		this.m_condition = condition;
 		// The condition is stored for every unit, but only main units update the gauge and
 		// effects.
@@ -256,7 +256,7 @@ public class AppBattleUnitCondition : aeBase
 				{
 				case AppBattleUnitCondition.eCondition.Confuse:
 				case AppBattleUnitCondition.eCondition.Defensive:
-					switch (condition2)
+					switch (prevCondition)
 					{
 					case AppBattleUnitCondition.eCondition.Normal:
 					case AppBattleUnitCondition.eCondition.Aggressive:
@@ -267,11 +267,11 @@ public class AppBattleUnitCondition : aeBase
 					}
 					break;
 				case AppBattleUnitCondition.eCondition.Normal:
-					flag = (condition2 != AppBattleUnitCondition.eCondition.Normal);
+					flag = (prevCondition != AppBattleUnitCondition.eCondition.Normal);
 					break;
 				case AppBattleUnitCondition.eCondition.Aggressive:
 				case AppBattleUnitCondition.eCondition.Confidence:
-					switch (condition2)
+					switch (prevCondition)
 					{
 					case AppBattleUnitCondition.eCondition.Confuse:
 					case AppBattleUnitCondition.eCondition.Defensive:
@@ -282,14 +282,14 @@ public class AppBattleUnitCondition : aeBase
 					}
 					break;
 				case AppBattleUnitCondition.eCondition.FeverReady:
-					flag = (condition2 != AppBattleUnitCondition.eCondition.FeverReady);
+					flag = (prevCondition != AppBattleUnitCondition.eCondition.FeverReady);
 					break;
 				case AppBattleUnitCondition.eCondition.FeverMode:
-					flag = (condition2 != AppBattleUnitCondition.eCondition.FeverMode);
+					flag = (prevCondition != AppBattleUnitCondition.eCondition.FeverMode);
 					break;
 				case AppBattleUnitCondition.eCondition.SpecialCondition:
 				case AppBattleUnitCondition.eCondition.SpecialConditionDown:
-					flag = (condition2 != condition);
+					flag = (prevCondition != condition);
 					break;
 				}
 			}
