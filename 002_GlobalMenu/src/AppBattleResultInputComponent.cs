@@ -265,9 +265,9 @@ public class AppBattleResultInputComponent : aeMonoBehaviourBase
                         
                         // http://unity3d.com/jp/support/documentation/ScriptReference/Mathf.Lerp.html
                         float chain_x = AppModuleMath.EasingCubicOut( m_timers[i], 0.0f, -MOVE_X , ANIMATION_TIME );
-                        float alpha2 = Mathf.Lerp( 0.0f, 1.0f, m_timers[i] / ANIMATION_TIME );
+                        float chain_alpha = Mathf.Lerp( 0.0f, 1.0f, m_timers[i] / ANIMATION_TIME );
 
-                        CHAIN[chain_type].SetScoreComponent( alpha2, chain_x );
+                        CHAIN[chain_type].SetScoreComponent( chain_alpha, chain_x );
                         break;
                 }
             }
