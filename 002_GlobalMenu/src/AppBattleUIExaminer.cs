@@ -310,12 +310,12 @@ public class AppBattleUIExaminer : aeObjectTaskExtend
             {
                 float rate = m_inter_sin.GetRate();
                 Vector3 pos = m_examiner_transform.localPosition;
-                Vector3 pos2 = pos;
+                Vector3 hidden_pos = pos;
                 //移動値決定
-                pos2.x += MOVE_X;
+                hidden_pos.x += MOVE_X;
                 //移動方向考慮
                 //貼り付け時間決定
-                Vector3 paste_pos = Vector3.Lerp( pos, pos2, rate );
+                Vector3 paste_pos = Vector3.Lerp( pos, hidden_pos, rate );
                 if ( m_theme_component != null )
                 {
                     m_theme_component.SetExaminerIconPosition( paste_pos );
