@@ -98,9 +98,9 @@ public class AppGlobalMenuPopup : AppMonoBehaviourBaseMenuBaseExtend
 	{
 		switch (this.m_rno0)
 		{
-		case 1:
+		case (int)AppGlobalMenuPopup.eStatusID.Action:
 			break;
-		case 2:
+		case (int)AppGlobalMenuPopup.eStatusID.ChangeRoom:
 			// Only these destination rooms end the wait here; any other m_change_room_id keeps the
 			// popup in state 2.
 			if (this.m_change_room_id == 7 || this.m_change_room_id == 13 || this.m_change_room_id == 9 || this.m_change_room_id == 10 || this.m_change_room_id == 11 || this.m_change_room_id == 12 || this.m_change_room_id == 15 || this.m_change_room_id == 21)
@@ -116,7 +116,7 @@ public class AppGlobalMenuPopup : AppMonoBehaviourBaseMenuBaseExtend
 					// Cleared before returning to state 1 so GetChangeRoomId reports -1 once the
 					// change completes.
 					this.m_change_room_id = -1;
-					base.SetRno(1, 0, 0);
+					base.SetRno((int)AppGlobalMenuPopup.eStatusID.Action, 0, 0);
 				}
 			}
 			break;
@@ -177,7 +177,7 @@ public class AppGlobalMenuPopup : AppMonoBehaviourBaseMenuBaseExtend
 
 	private void OnSelButton(GameObject button)
 	{
-		if (base.m_rno0 != 1)
+		if (base.m_rno0 != (int)AppGlobalMenuPopup.eStatusID.Action)
 		{
 			return;
 		}
@@ -239,7 +239,7 @@ public class AppGlobalMenuPopup : AppMonoBehaviourBaseMenuBaseExtend
 		AppGlobalMenu.Instance().ShowFrontFilter(eFrontFilterFlgID.GlobalMenu);
 		aeRoomManager.GetInstance().ChangeRoom(this.TransRoomInfo[(int)id, 1]);
 		this.m_change_room_id = this.TransRoomInfo[(int)id, 0];
-		base.SetRno(2, 0, 0);
+		base.SetRno((int)AppGlobalMenuPopup.eStatusID.ChangeRoom, 0, 0);
 		this.ROOT_PANEL_OBJ.SetActive(false);
 		if (!AppModuleTutorialHelper.IsEnd_Tutorial("tutorial.renewal_st"))
 		{
@@ -253,7 +253,7 @@ public class AppGlobalMenuPopup : AppMonoBehaviourBaseMenuBaseExtend
 		{
 			this.m_callbackInfo.onSelBackEnd(this);
 		}
-		base.SetRno(3, 0, 0);
+		base.SetRno((int)AppGlobalMenuPopup.eStatusID.EndMenu, 0, 0);
 	}
 
 	public void Show()
@@ -389,7 +389,7 @@ public class AppGlobalMenuPopup : AppMonoBehaviourBaseMenuBaseExtend
 			}
 		}
 		this.m_change_room_id = -1;
-		base.SetRno(1, 0, 0);
+		base.SetRno((int)AppGlobalMenuPopup.eStatusID.Action, 0, 0);
 	}
 
 	public void Hide()
@@ -400,7 +400,7 @@ public class AppGlobalMenuPopup : AppMonoBehaviourBaseMenuBaseExtend
 		}
 		this.ROOT_PANEL_OBJ.SetActive(false);
 		AppApplicationManager.ReleaseBackKeyCallback(AppBackKey.eProcessPriId.GlobalMenuPopup);
-		base.SetRno(3, 0, 0);
+		base.SetRno((int)AppGlobalMenuPopup.eStatusID.EndMenu, 0, 0);
 	}
 
 	public void Close()
