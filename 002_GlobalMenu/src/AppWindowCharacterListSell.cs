@@ -138,7 +138,7 @@ public class AppWindowCharacterListSell : AppMonoBehaviourBaseMenuExtend {
 		switch((eStatusID)m_rno0) {
 		// SetRno(1) must follow OpenWindow, or the same message box would be opened again on every
 		// frame.
-		case eStatusID.OpenWindow:	OpenWindow();	SetRno(1); break;
+		case eStatusID.OpenWindow:	OpenWindow();	SetRno((int)eStatusID.Standby); break;
 		case eStatusID.WaitConnection:break;
 		case eStatusID.DispPopupWindow:break;
 		}
@@ -207,7 +207,7 @@ public class AppWindowCharacterListSell : AppMonoBehaviourBaseMenuExtend {
 
 		InitButtonEvent();
 
-		SetRno(2);
+		SetRno((int)eStatusID.OpenWindow);
 		SetMenuStatusID(eMenuStatusID.Active);
 
 		// ウィンドウ開始のステップをセットする
@@ -383,12 +383,12 @@ public class AppWindowCharacterListSell : AppMonoBehaviourBaseMenuExtend {
 		}
 		else if(NO_BTN_OBJ.Equals(button)) {
 			EndMenu();
-			SetRno(5);
+			SetRno((int)eStatusID.EndMenu);
 		}
 		else if(OK_BTN_OBJ.Equals(button)) {
 			// ここには来ない
 			EndMenu();
-			SetRno(5);
+			SetRno((int)eStatusID.EndMenu);
 		}
 	}
 
@@ -426,7 +426,7 @@ public class AppWindowCharacterListSell : AppMonoBehaviourBaseMenuExtend {
 		if(m_window_step == eWindowStep.RareConfirm){
 			// 売却窓へ
 			m_window_step = eWindowStep.Sell;
-			SetRno(2);
+			SetRno((int)eStatusID.OpenWindow);
 		}else if(m_window_step == eWindowStep.Sell){
 			// 売却チェック
 			if(CanSellCharacter()){
@@ -434,11 +434,11 @@ public class AppWindowCharacterListSell : AppMonoBehaviourBaseMenuExtend {
 				RequestCharacter();
 				// State 3 waits without opening anything until OnCompleteRequest sets the result
 				// step and returns to state 2.
-				SetRno(3);
+				SetRno((int)eStatusID.WaitConnection);
 			}else{
 				// データが無い
 				m_window_step = eWindowStep.NoData;
-				SetRno(2);
+				SetRno((int)eStatusID.OpenWindow);
 			}
 		}
 	}
@@ -466,13 +466,13 @@ public class AppWindowCharacterListSell : AppMonoBehaviourBaseMenuExtend {
 		if(AppMenuReqHttpSequencer.Instance().IsError(m_Com101_handle)) {
 			// 失敗ウィンドウを開くようにする
 			m_window_step = eWindowStep.SellFailed;
-			SetRno(2);
+			SetRno((int)eStatusID.OpenWindow);
 
 		}else{
 
 			// 売却
 			m_window_step = eWindowStep.Sold;
-			SetRno(2);
+			SetRno((int)eStatusID.OpenWindow);
 
 			// キャラの情報をリロード＆ローカルで削除
 			SoldCharacter();
@@ -545,7 +545,7 @@ public class AppWindowCharacterListSell : AppMonoBehaviourBaseMenuExtend {
 			new AppMessageBox.stButton(OnPushedOkButton, AppMessageBox.stButton.eType.OK),
 			new AppMessageBox.stBoxState("ScaleStart", true));
 		// State 4 leaves the popup up until its OK button ends the menu.
-		SetRno(4);
+		SetRno((int)eStatusID.DispPopupWindow);
 	}
 
 	/// <summary>
@@ -559,7 +559,7 @@ public class AppWindowCharacterListSell : AppMonoBehaviourBaseMenuExtend {
 			text,
 			new AppMessageBox.stButton(OnPushedOkButton, AppMessageBox.stButton.eType.OK),
 			new AppMessageBox.stBoxState("ScaleStart", true));
-		SetRno(4);
+		SetRno((int)eStatusID.DispPopupWindow);
 	}
 
 	/// <summary>
@@ -574,7 +574,7 @@ public class AppWindowCharacterListSell : AppMonoBehaviourBaseMenuExtend {
 	/// </summary>
 	private void OnPushedNoButton() {
 		EndMenu();
-		SetRno(5);
+		SetRno((int)eStatusID.EndMenu);
 	}
 	
 	/// <summary>
@@ -582,7 +582,7 @@ public class AppWindowCharacterListSell : AppMonoBehaviourBaseMenuExtend {
 	/// </summary>
 	private void OnPushedOkButton() {
 		EndMenu();
-		SetRno(5);
+		SetRno((int)eStatusID.EndMenu);
 	}
 
 	/// <summary>
