@@ -69,7 +69,7 @@ public class AppTitleComponent : AppMonoBehaviourBaseMenuExtend
 	{
 		m_isFirstInit = 0;
 		m_isInitialized = false;
-		SetRno(0);
+		SetRno((int)eStatusID.Invalid);
 		SetMenuStatusID(AppMonoBehaviourBaseMenuBaseExtend.eMenuStatusID.Invalid);
 	}
 
@@ -97,7 +97,7 @@ public class AppTitleComponent : AppMonoBehaviourBaseMenuExtend
 	
 	public void Release()
 	{
-		SetRno(0);
+		SetRno((int)eStatusID.Invalid);
 		SetMenuStatusID(AppMonoBehaviourBaseMenuBaseExtend.eMenuStatusID.Invalid);
 
 		if (m_rootMenuCom != null) {
@@ -269,7 +269,7 @@ public class AppTitleComponent : AppMonoBehaviourBaseMenuExtend
 		m_settingInfo.Set((sSettingInfo)data);
 
 		m_isFirstInit = 0;
-		SetRno(1);
+		SetRno((int)eStatusID.WaitStandby);
 
 		if (!InitFirstRootMenu()) {
 			throw new System.ApplicationException();
@@ -325,7 +325,7 @@ public class AppTitleComponent : AppMonoBehaviourBaseMenuExtend
 			m_settingInfo.callback.Set(callback);
 		}
 		
-		SetRno(3);
+		SetRno((int)eStatusID.WaitInitialized);
 
 		AppApplicationManager.ResetBackKeyCallback();
 
@@ -429,7 +429,7 @@ public class AppTitleComponent : AppMonoBehaviourBaseMenuExtend
 			return;
 		}
 		
-		SetRno(2);
+		SetRno((int)eStatusID.Standby);
 		
 		if (m_settingInfo.callback.onStandby != null) {
 			m_settingInfo.callback.onStandby(this);
@@ -446,7 +446,7 @@ public class AppTitleComponent : AppMonoBehaviourBaseMenuExtend
 		// Initialized is honoured only in WaitInitialized; a repeat or early call does nothing.
 		switch ((eStatusID)m_rno0) {
 			case eStatusID.WaitInitialized:
-				SetRno(4);
+				SetRno((int)eStatusID.ActionRoot);
 				SetMenuStatusID(AppMonoBehaviourBaseMenuBaseExtend.eMenuStatusID.Active);
 				m_isInitialized = true;
 				
@@ -491,7 +491,7 @@ public class AppTitleComponent : AppMonoBehaviourBaseMenuExtend
 				}
 				else {
 					GlobalMenu.AppGlobalMenu.Instance().ShowLoading(GlobalMenu.eFilterType.Alpha, AppGlobalMenuLoadingComponent.eAnimID.Loading);
-					SetRno(5);
+					SetRno((int)eStatusID.WaitMenuResLoad);
 				}
 
 				break;
