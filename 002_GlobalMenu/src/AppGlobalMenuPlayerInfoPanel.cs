@@ -130,7 +130,7 @@ public class AppGlobalMenuPlayerInfoPanel : aeMonoBehaviourBaseExtend
 			this.m_staminaInfoObj.SetActive(false);
 		}
 		// State 1 is the only state in which OnSelectButton reacts.
-		base.SetRno(1, 0, 0);
+		base.SetRno((int)AppGlobalMenuPlayerInfoPanel.eStatusID.Active, 0, 0);
 		return true;
 	}
 
@@ -372,7 +372,7 @@ public class AppGlobalMenuPlayerInfoPanel : aeMonoBehaviourBaseExtend
 
 	private void OnSelectButton(GameObject button)
 	{
-		if (base.m_rno0 != 1)
+		if (base.m_rno0 != (int)AppGlobalMenuPlayerInfoPanel.eStatusID.Active)
 		{
 			return;
 		}
@@ -415,7 +415,7 @@ public class AppGlobalMenuPlayerInfoPanel : aeMonoBehaviourBaseExtend
 	/// </summary>
 	private void OnWaitChangeRoom(bool isAction, object info)
 	{
-		base.SetRno(1, 0, 0);
+		base.SetRno((int)AppGlobalMenuPlayerInfoPanel.eStatusID.Active, 0, 0);
 		if (!isAction)
 		{
 			return;
