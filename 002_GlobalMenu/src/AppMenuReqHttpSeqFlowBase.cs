@@ -52,7 +52,7 @@ public class AppMenuReqHttpSeqFlowBase : BehaviourAppBase
 	}
 
 	protected void InitStatus() {
-		SetRno(0);
+		SetRno((int)eStatusID.Invalid);
 	}
 
 	// 正常終了

@@ -162,7 +162,7 @@ public class AppMenuTitleLoginFlow : AppMenuReqHttpSeqFlowBase
                     string msg_1 = AppLocalize.GetInstance().GetMsg(1812);
 
 					// Each server prompt calls SetRno(1,0,0) before its dialog is shown.
-					SetRno(1,0,0);
+					SetRno((int)eStatusID.WaitRequest,0,0);
 					
 					AppMessageBox.ShowConfirm(string.Empty,
                                             msg_1,
@@ -175,7 +175,7 @@ public class AppMenuTitleLoginFlow : AppMenuReqHttpSeqFlowBase
                 {
                     string msg_1 = AppLocalize.GetInstance().GetMsg(1813); 
 
-					SetRno(1,0,0);
+					SetRno((int)eStatusID.WaitRequest,0,0);
 					
 					AppMessageBox.ShowConfirm(string.Empty,
 					                            msg_1,
@@ -188,7 +188,7 @@ public class AppMenuTitleLoginFlow : AppMenuReqHttpSeqFlowBase
                 {
                     string msg_1 = AppLocalize.GetInstance().GetMsg(1814);
 
-					SetRno(1,0,0);
+					SetRno((int)eStatusID.WaitRequest,0,0);
 					
 					AppMessageBox.ShowConfirm(string.Empty,
 					                                    msg_1,
@@ -199,7 +199,7 @@ public class AppMenuTitleLoginFlow : AppMenuReqHttpSeqFlowBase
 				}
                 else if (aeHttpResult.eCode.N9111.ToString().Equals(GetResultCode()))
                 {
-					SetRno(1,0,0);
+					SetRno((int)eStatusID.WaitRequest,0,0);
 
 					CreateFirstConfirmOldNewWin();
 				}
@@ -264,7 +264,7 @@ public class AppMenuTitleLoginFlow : AppMenuReqHttpSeqFlowBase
     {
         string msg_1 = AppLocalize.GetInstance().GetMsg(1815);
 
-		SetRno(1,0,0);
+		SetRno((int)eStatusID.WaitRequest,0,0);
 		
 		AppMessageBox.ShowConfirm(string.Empty,
 		                                    msg_1,
@@ -282,7 +282,7 @@ public class AppMenuTitleLoginFlow : AppMenuReqHttpSeqFlowBase
     /// </summary>
     private void OnSelReLoginAndUpdateYes()
     {
-		SetRno(1,0,0);
+		SetRno((int)eStatusID.WaitRequest,0,0);
 		
 		var record = this.GetRequestData();
 		record.SetUpdateDeviceKey(true);

@@ -51,7 +51,7 @@ public class AppReleaseCharacterAbiFlow : AppMenuReqHttpSeqFlowBase
         }
 
         // The flow is moved to state 4 before the error window is shown.
-        SetRno(4, 0, 0);
+        SetRno((int)eStatusID.Error, 0, 0);
 
         string errCode = info.httpInfo.httpSeq.GetErrCode();
 

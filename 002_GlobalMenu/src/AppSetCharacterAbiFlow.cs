@@ -55,7 +55,7 @@ public class AppSetCharacterAbiFlow : AppMenuReqHttpSeqFlowBase
 		}
 
         // The flow is moved to state 4 before any error window is shown.
-        SetRno(4, 0, 0);
+        SetRno((int)eStatusID.Error, 0, 0);
 
         string errCode = info.httpInfo.httpSeq.GetErrCode();
 
