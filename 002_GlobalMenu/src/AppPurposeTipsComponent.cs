@@ -373,7 +373,7 @@ public class AppPurposeTipsComponent : aeMonoBehaviourBaseExtend
 			m_iconCom.atlas = null;
 			m_iconCom.spriteName = string.Empty;
 		}
-		SetRno( 0 );
+		SetRno( (int)eStatus.Invalid );
 		SetActive( false );
 	}
 
