@@ -112,7 +112,7 @@ public class AppRoomAbilityListDetail : AppRoomBaseExtend
 	void InitFirst()	
 	{
 		//	0限定
-		if( m_rno0 != 0 )		return;
+		if( m_rno0 != (int)eStatusID.Invalid )		return;
 		
 		//	ＢＧＭ変更
 		aeSoundManager.GetBGM().ChangePlay( aeSoundFileName.eList.BGMListScene, 0.33f );
@@ -157,7 +157,7 @@ public class AppRoomAbilityListDetail : AppRoomBaseExtend
 		//	------	------	------	------	------	------
 		
 		//	RNO移行
-		SetRno(1,0,0);
+		SetRno((int)eStatusID.WaitStanby,0,0);
 		
 		//	------	------	------	------	------	------
 		
@@ -201,7 +201,7 @@ public class AppRoomAbilityListDetail : AppRoomBaseExtend
 		
 		//	------	------	------	------	------	------
 		
-		SetRno(2,0,0);
+		SetRno((int)eStatusID.WaitInitialize,0,0);
 	}
 	
 	//========	========	========	========	========	========
@@ -338,7 +338,7 @@ public class AppRoomAbilityListDetail : AppRoomBaseExtend
 		Release();
 		// Release runs first so m_ability_list_com is already null. IsFadeOutEnd then returns true
 		// at once. State 4 is EndMenu.
-		SetRno(4,0,0);
+		SetRno((int)eStatusID.EndMenu,0,0);
 		base.OnFadeOutStart( con, reverse );
 	}
 	
