@@ -76,7 +76,7 @@ public class AppRoomCharacterListDetail : AppRoomBaseExtend
 	void InitFirst()
 	{
 		// Runs only from the first state, so a second fade-in does not create a second list.
-		if (m_rno0 != 0)
+		if (m_rno0 != (int)eStatusID.Invalid)
 		{
 			return;
 		}
@@ -126,7 +126,7 @@ public class AppRoomCharacterListDetail : AppRoomBaseExtend
 
 		InitGlobalMenu();
 		// 処理中.
-		SetRno(1);
+		SetRno((int)eStatusID.WaitStandby);
 	}
 
 	/// <summary>
@@ -145,7 +145,7 @@ public class AppRoomCharacterListDetail : AppRoomBaseExtend
 		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuCharacterListDetailComponent", (int)AppMenuCharacterListDetailComponent.eRequestID.Initialize);
 
 		// アルファ制御待ち.
-		SetRno(2);
+		SetRno((int)eStatusID.WaitInitialize);
 	}
 
 	/// <summary>
@@ -174,7 +174,7 @@ public class AppRoomCharacterListDetail : AppRoomBaseExtend
 	{
 		// Standby callbacks are acted on only while waiting in state 1; Initialize also guards
 		// against a second run by its own flag.
-		if (m_rno0 != 1)
+		if (m_rno0 != (int)eStatusID.WaitStandby)
 		{
 			return;
 		}
@@ -193,7 +193,7 @@ public class AppRoomCharacterListDetail : AppRoomBaseExtend
 	/// <param name="obj"></param>
 	void OnInitializedFunction(object obj)
 	{
-		SetRno(3);
+		SetRno((int)eStatusID.Action);
 	}
 
 	/// <summary>
@@ -257,7 +257,7 @@ public class AppRoomCharacterListDetail : AppRoomBaseExtend
 		this.Release();
 
 		// フェードアウト待ち.
-		SetRno(4);
+		SetRno((int)eStatusID.EndMenu);
 
 		// 親クラスのイベント呼び出し.
 		base.OnFadeOutStart(con, reverse);
