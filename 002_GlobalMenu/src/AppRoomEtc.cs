@@ -98,7 +98,7 @@ public class AppRoomEtc : AppRoomBaseExtend {
 	//===============================================
 	private void InitFirst() {
 		// Only runs while the room step is 0, so repeated fade-in starts do not rebuild the menu.
-		if(this.m_rno0 != 0) {
+		if(this.m_rno0 != (int)eStatusID.Invalid) {
 			return;
 		}
 
@@ -149,7 +149,7 @@ public class AppRoomEtc : AppRoomBaseExtend {
 		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuEtcComponent", (int)AppMenuEtcComponent.eRequestID.InitFirst, sInfo );
 
 		// Step 1 lets OnStandbyFunction proceed to Initialize once the component reports standby.
-		this.SetRno( 1 );
+		this.SetRno( (int)eStatusID.WaitStanby );
 	}
 
 	//===============================================
@@ -169,7 +169,7 @@ public class AppRoomEtc : AppRoomBaseExtend {
 		info.onSelEnd		= this.OnSelEndFunction;			//	終了したときの処理.
 		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuEtcComponent", (int)AppMenuEtcComponent.eRequestID.Initialize, info );
 
-		this.SetRno( 2 );
+		this.SetRno( (int)eStatusID.WaitInitialize );
 	}
 
 	//===============================================
@@ -194,7 +194,7 @@ public class AppRoomEtc : AppRoomBaseExtend {
 	//==============================================
 	private void OnStandbyFunction(object obj) {
 		// Standby callbacks arriving before InitFirst finishes, or after Initialize, are ignored.
-		if(this.m_rno0 != 1) {
+		if(this.m_rno0 != (int)eStatusID.WaitStanby) {
 			return;
 		}
 

@@ -49,7 +49,7 @@ public class AppRoomFriend : AppRoomBaseExtend
 	{
 		// Only the first status (0) builds the menu, so repeated fade-in starts do not load the
 		// prefab or queue requests twice.
-		if (m_rno0 != 0)
+		if (m_rno0 != (int)eStatusID.Invalid)
 		{
 			return;
 		}

@@ -55,7 +55,7 @@ public class AppRoomFriendMenu : AppRoomBaseExtend
 	private void InitFirst()
 	{
 		// Runs only from route 0, so a second fade-in does not load the menu again.
-		if( m_rno0 != 0 ) { return; }
+		if( m_rno0 != (int)eStatusID.Invalid ) { return; }
 
 		// BGM変更
 		aeSoundManager.GetBGM().ChangePlay( aeSoundFileName.eList.BGMListScene , 0.33f );
@@ -92,7 +92,7 @@ public class AppRoomFriendMenu : AppRoomBaseExtend
 
 		// Route must be 1 before InitFirst, because InitFirst may call onStandby at once and
 		// OnStandbyFunc only acts in WaitStanby.
-		SetRno( 1 );
+		SetRno( (int)eStatusID.WaitStanby );
 
 		m_friend_com.SetDefault();
 
@@ -111,7 +111,7 @@ public class AppRoomFriendMenu : AppRoomBaseExtend
 		if( m_initialized ) { return; }
 
 		// ルート情報更新
-		SetRno( 2 );
+		SetRno( (int)eStatusID.WaitInitialize );
 
 		m_friend_com.Initialize();
 	}
@@ -142,7 +142,7 @@ public class AppRoomFriendMenu : AppRoomBaseExtend
 	private void OnInitializedFunc( object obj )
 	{
 		// Moves to Action after the control component reports it finished initialising.
-		SetRno( 3 );
+		SetRno( (int)eStatusID.Action );
 	}
 
 	// メニューコントロールからのバック先意思決定
@@ -187,7 +187,7 @@ public class AppRoomFriendMenu : AppRoomBaseExtend
 		GlobalMenu.AppGlobalMenu.Instance().SetSubBtnFilter( GlobalMenu.eButtonTypeID.Friend, false, true );
 
 		//念の為強制設定
-		SetRno( 4 );
+		SetRno( (int)eStatusID.EndMenu );
 
 		base.OnFadeOutStart( con, reverse );
 		return;

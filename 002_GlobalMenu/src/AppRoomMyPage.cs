@@ -82,7 +82,7 @@ public class AppRoomMyPage : AppRoomBaseExtend
 	private void Release()
 		{
 		m_isInitialized = false ;
-		SetRno( 0 , 0 , 0 ) ;
+		SetRno( (int)eStatusID.Invalid , 0 , 0 ) ;
 
 		// UIを破棄
 		if( m_myPageCom != null )

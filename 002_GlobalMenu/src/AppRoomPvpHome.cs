@@ -46,7 +46,7 @@ public class AppRoomPvpHome : AppRoomBaseExtend
 	{
 		m_initialized = false;
 		// Resetting the state to 0 lets InitFirst run again the next time the room is entered.
-		SetRno( 0, 0, 0 );
+		SetRno( (int)eStatus.Invalid, 0, 0 );
 		
 		if( m_pvpHomeCom != null )
 		{
@@ -65,7 +65,7 @@ public class AppRoomPvpHome : AppRoomBaseExtend
 	{
 		// Acts only while the state is 0 or EndMenu, which stops a second fade-in start from
 		// loading the prefab twice.
-		if( m_rno0 != 0 && m_rno0 != (int)eStatus.EndMenu )
+		if( m_rno0 != (int)eStatus.Invalid && m_rno0 != (int)eStatus.EndMenu )
 		{
 			return;
 		}
@@ -101,7 +101,7 @@ public class AppRoomPvpHome : AppRoomBaseExtend
 
 		// State 1 is WaitStandby. It must be set before the component's InitFirst, because the
 		// component may call OnStandbyFunction, which checks for that state.
-		SetRno( 1, 0, 0 );
+		SetRno( (int)eStatus.WaitStandby, 0, 0 );
 		m_initialized = true;
 		m_pvpHomeCom.InitFirst( sInfo );
 	}
@@ -113,7 +113,7 @@ public class AppRoomPvpHome : AppRoomBaseExtend
 			return;
 		}
 		
-		SetRno( 2, 0, 0 );
+		SetRno( (int)eStatus.WaitInitialize, 0, 0 );
 		
 		AppMonoBehaviourBaseMenuBaseExtend.cCallbackInfo callbackInfo = new AppMonoBehaviourBaseMenuBaseExtend.cCallbackInfo();
 		callbackInfo.onStandby			= OnStandbyFunction;

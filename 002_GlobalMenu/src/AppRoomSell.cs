@@ -87,7 +87,7 @@ public class AppRoomSell : AppRoomBaseExtend
     {
         // Runs only while the state is still zero, so repeated fade-in starts do not reload the
         // menu or restart the music.
-        if (this.m_rno0 != 0)
+        if (this.m_rno0 != (int)AppRoomSell.eStatusID.Invalid)
         {
             return;
         }

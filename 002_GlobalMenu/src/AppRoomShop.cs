@@ -79,7 +79,7 @@ public class AppRoomShop : AppRoomBaseExtend
     {
         // Only runs from the first step, so a repeated fade-in start does not load the shop prefab
         // or send the requests twice.
-        if (m_rno0 != 0) { return; }
+        if (m_rno0 != (int)eStatusID.Invalid) { return; }
 
         aeSoundManager.GetBGM().ChangePlay(aeSoundFileName.eList.BGMListScene,0.33f);
 
@@ -136,7 +136,7 @@ public class AppRoomShop : AppRoomBaseExtend
 
             // Step 1 matches WaitStandby, the only step in which the standby callback runs
             // Initialize.
-            SetRno(1);
+            SetRno((int)eStatusID.WaitStandby);
         }
 
     }
@@ -161,7 +161,7 @@ public class AppRoomShop : AppRoomBaseExtend
                 (int)AppMenuModuleShop.eRequestID.Initialize,
                 m_settingInfo);
 
-        SetRno(2);
+        SetRno((int)eStatusID.WaitInitialize);
     }
 
     //--------------------------------------------
@@ -197,7 +197,7 @@ public class AppRoomShop : AppRoomBaseExtend
         GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Normal);
 
         // Step 3 is Action: the shop is showing and can be used.
-        SetRno(3);
+        SetRno((int)eStatusID.Action);
     }
 
     private void OnSelBackEndFunction(object obj)
