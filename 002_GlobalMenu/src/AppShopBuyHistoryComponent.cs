@@ -199,7 +199,7 @@ public class AppShopBuyHistoryComponent : AppMonoBehaviourBaseMenuExtend {
 	public void Release(){
 		// Resets to state 0 so InitFirst can run again after a release.
 		m_isInitialized = false;
-		SetRno(0);
+		SetRno((int)eStatusID.Invalid);
 		SetMenuStatusID(eMenuStatusID.Invalid);
 
 		DeleteButtonEventGroup();
@@ -239,14 +239,14 @@ public class AppShopBuyHistoryComponent : AppMonoBehaviourBaseMenuExtend {
 	public override void InitFirst( object data = null ) {
 		// Runs only once, and only from state 0.
 		if( m_isInitialized == true ) { return; }
-		if( m_rno0 != 0 ) { return; }
+		if( m_rno0 != (int)eStatusID.Invalid ) { return; }
 		m_isInitialized = true;
 
 		DeleteButtonEventGroup();
 		InitFirstRootMenu( data );
 
 		// ロード完了を示す 副ルーチン 0 番に
-		SetRno(1);
+		SetRno((int)eStatusID.Standby);
 		SetMenuStatusID(eMenuStatusID.Standby);
 	}
 	
@@ -267,7 +267,7 @@ public class AppShopBuyHistoryComponent : AppMonoBehaviourBaseMenuExtend {
 	/// </summary>
 	public override void Initialize( object data = null, AppMonoBehaviourBaseMenuBaseExtend.cCallbackInfo callback = null ) {
 		// Only accepted from Standby; calls made in any other state are ignored.
-		if( m_rno0 != 1 ) { return; }
+		if( m_rno0 != (int)eStatusID.Standby ) { return; }
 		
 		// The camera comes in as the data argument and is needed later for the touch hit test.
 		if( data != null ){ m_cam = (Camera)data; }
@@ -280,7 +280,7 @@ public class AppShopBuyHistoryComponent : AppMonoBehaviourBaseMenuExtend {
 		PAY_LBL.text = string.Empty;
 		FREE_LBL.text = string.Empty;
 
-		SetRno(2);
+		SetRno((int)eStatusID.WaitInitialize);
 
 		Request();
 	}
@@ -325,7 +325,7 @@ public class AppShopBuyHistoryComponent : AppMonoBehaviourBaseMenuExtend {
 		// it appears.
 		m_win_close = false;
 
-		SetRno(3);
+		SetRno((int)eStatusID.ActionBase);
 		SetMenuStatusID(eMenuStatusID.Active);
 	}
 	
@@ -342,7 +342,7 @@ public class AppShopBuyHistoryComponent : AppMonoBehaviourBaseMenuExtend {
 		}
 		
 		// Back to Standby, so the same instance can be initialized and shown again.
-		SetRno(1);
+		SetRno((int)eStatusID.Standby);
 		SetMenuStatusID(eMenuStatusID.Standby);
 	}
 
