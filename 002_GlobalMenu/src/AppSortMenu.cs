@@ -344,7 +344,7 @@ public class AppSortMenu : aeMonoBehaviourBaseExtend{
 			m_selIndex			= -1;
 			m_isScroll			= false;
 			m_reqHide			= false;
-			SetRno(0,0,0);
+			SetRno((int)eStatusID.WaitTap,0,0);
 
 			return	true;
 		}
