@@ -106,7 +106,7 @@ OnDestroy(
 {
     base.OnDestroy();
 
-    SetRno( 0 );
+    SetRno( (int)eStampState.Idling );
 
     m_call_back = null;
 }
@@ -122,7 +122,7 @@ Initialize(
 {
     m_call_back = null;
     aeGameObject.SetActive( STAMP, false );
-    SetRno( 0 );
+    SetRno( (int)eStampState.Idling );
 
     // The rest pose must be recorded before the start offset is applied; swapping these steps
     // would make the offset pose the target.
