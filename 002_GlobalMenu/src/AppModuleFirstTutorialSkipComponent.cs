@@ -122,7 +122,7 @@ public class AppModuleFirstTutorialSkipComponent : aeMonoBehaviourBase
         m_camera = camera;
 
         m_state = eState.None;
-        m_send_state = 0;
+        m_send_state = (int)eSendState.None;
 
         m_skip_sprite = new aeNGUISprite();
         m_skip_sprite.Create("skip", "NGUI/UI/Common/ComButton1", "ubt_desk", parent);
