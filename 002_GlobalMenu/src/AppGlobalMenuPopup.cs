@@ -300,8 +300,8 @@ public class AppGlobalMenuPopup : AppMonoBehaviourBaseMenuBaseExtend
 				{
 					if (i == 3)
 					{
-						AppModuleNavi.stArrowInfo stArrowInfo2 = new AppModuleNavi.stArrowInfo(true, AppModuleNavi.eArrowIconType.Default, aeGameObject.GetLocalPosition(this.BUTTON_OBJ[i]) + new Vector3(0f, 130f, 0f), new Vector3(0f, 0f, -90f));
-						AppModuleNavi.ShowStayArrow(new AppModuleNavi.stFilterInfo(false), stArrowInfo2);
+						AppModuleNavi.stArrowInfo upgradeArrowInfo = new AppModuleNavi.stArrowInfo(true, AppModuleNavi.eArrowIconType.Default, aeGameObject.GetLocalPosition(this.BUTTON_OBJ[i]) + new Vector3(0f, 130f, 0f), new Vector3(0f, 0f, -90f));
+						AppModuleNavi.ShowStayArrow(new AppModuleNavi.stFilterInfo(false), upgradeArrowInfo);
 						component.SetButtonModeColor(AppButtonStyleComponent.eButtonMode.Normal, false);
 						component.SetEnableButton(true);
 					}
@@ -315,8 +315,8 @@ public class AppGlobalMenuPopup : AppMonoBehaviourBaseMenuBaseExtend
 				{
 					if (i == 8)
 					{
-						AppModuleNavi.stArrowInfo stArrowInfo3 = new AppModuleNavi.stArrowInfo(true, AppModuleNavi.eArrowIconType.Default, aeGameObject.GetLocalPosition(this.BUTTON_OBJ[i]) - new Vector3(0f, 130f, 0f), new Vector3(0f, 0f, 90f));
-						AppModuleNavi.ShowStayArrow(new AppModuleNavi.stFilterInfo(false), stArrowInfo3);
+						AppModuleNavi.stArrowInfo abilitySetArrowInfo = new AppModuleNavi.stArrowInfo(true, AppModuleNavi.eArrowIconType.Default, aeGameObject.GetLocalPosition(this.BUTTON_OBJ[i]) - new Vector3(0f, 130f, 0f), new Vector3(0f, 0f, 90f));
+						AppModuleNavi.ShowStayArrow(new AppModuleNavi.stFilterInfo(false), abilitySetArrowInfo);
 						component.SetButtonModeColor(AppButtonStyleComponent.eButtonMode.Normal, false);
 						component.SetEnableButton(true);
 					}
@@ -351,20 +351,20 @@ public class AppGlobalMenuPopup : AppMonoBehaviourBaseMenuBaseExtend
 				case 8:
 					if (!(this.BUTTON_OBJ[i] == null))
 					{
-						AppButtonStyleComponent component2 = this.BUTTON_OBJ[i].GetComponent<AppButtonStyleComponent>();
-						if (!(component2 == null))
+						AppButtonStyleComponent roomButtonStyle = this.BUTTON_OBJ[i].GetComponent<AppButtonStyleComponent>();
+						if (!(roomButtonStyle == null))
 						{
 							// After the tutorial a button is disabled only while its target room
 							// is already active.
 							if (!aeRoomManager.GetInstance().IsActiveRoom(this.TransRoomInfo[i, 0]))
 							{
-								component2.SetButtonModeColor(AppButtonStyleComponent.eButtonMode.Normal, false);
-								component2.SetEnableButton(true);
+								roomButtonStyle.SetButtonModeColor(AppButtonStyleComponent.eButtonMode.Normal, false);
+								roomButtonStyle.SetEnableButton(true);
 							}
 							else
 							{
-								component2.SetButtonModeColor(AppButtonStyleComponent.eButtonMode.Negative, false);
-								component2.SetEnableButton(false);
+								roomButtonStyle.SetButtonModeColor(AppButtonStyleComponent.eButtonMode.Negative, false);
+								roomButtonStyle.SetEnableButton(false);
 							}
 						}
 					}
@@ -374,11 +374,11 @@ public class AppGlobalMenuPopup : AppMonoBehaviourBaseMenuBaseExtend
 					{
 						if (!(this.BUTTON_OBJ[i] == null))
 						{
-							AppButtonStyleComponent component3 = this.BUTTON_OBJ[i].GetComponent<AppButtonStyleComponent>();
-							if (!(component3 == null))
+							AppButtonStyleComponent closeButtonStyle = this.BUTTON_OBJ[i].GetComponent<AppButtonStyleComponent>();
+							if (!(closeButtonStyle == null))
 							{
-								component3.SetButtonModeColor(AppButtonStyleComponent.eButtonMode.Normal, false);
-								component3.SetEnableButton(true);
+								closeButtonStyle.SetButtonModeColor(AppButtonStyleComponent.eButtonMode.Normal, false);
+								closeButtonStyle.SetEnableButton(true);
 								// The back key is bound to Close only once the tutorial is over.
 								AppApplicationManager.RegistBackKeyCallbackButton(AppBackKey.eProcessPriId.GlobalMenuPopup, false, (int)AppBtnEventGpPri.ePri.GlobalMenuPopup, this.BUTTON_OBJ[7]);
 							}
