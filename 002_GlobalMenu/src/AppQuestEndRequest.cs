@@ -53,8 +53,8 @@ public class AppQuestEndRequest : AppHttpRequestBase {
 		request_params.Add("event_point", argument.event_point);
 		request_params.Add("drop_result", argument.drop_result);
 		request_params.Add("res_peace_result", argument.res_peace_result);
-		Dictionary<string, object> dictionary2 = new Dictionary<string, object>();
-		List<Dictionary<string, string>> list2 = new List<Dictionary<string, string>>();
+		Dictionary<string, object> drop_list_params = new Dictionary<string, object>();
+		List<Dictionary<string, string>> unit_drops = new List<Dictionary<string, string>>();
 		// Each drop becomes a one-entry map from id to count, both as strings; for example
 		// unit_ids {101, 205} with unit_counts {1, 3} become [{"101":"1"}, {"205":"3"}]. Each
 		// counts array must be at least as long as its ids array or indexing throws. DropList is a
@@ -69,168 +69,168 @@ public class AppQuestEndRequest : AppHttpRequestBase {
 					argument.drop_list.unit_counts[i].ToString()
 				}
 			};
-			list2.Add(item);
+			unit_drops.Add(item);
 		}
-		dictionary2.Add("unit", list2);
-		List<Dictionary<string, string>> list3 = new List<Dictionary<string, string>>();
+		drop_list_params.Add("unit", unit_drops);
+		List<Dictionary<string, string>> ability_drops = new List<Dictionary<string, string>>();
 		for (int j = 0; j < argument.drop_list.ability_ids.Length; j++)
 		{
-			Dictionary<string, string> item2 = new Dictionary<string, string>
+			Dictionary<string, string> ability_drop = new Dictionary<string, string>
 			{
 				{
 					argument.drop_list.ability_ids[j].ToString(),
 					argument.drop_list.ability_counts[j].ToString()
 				}
 			};
-			list3.Add(item2);
+			ability_drops.Add(ability_drop);
 		}
-		dictionary2.Add("ability", list3);
-		List<Dictionary<string, string>> list4 = new List<Dictionary<string, string>>();
+		drop_list_params.Add("ability", ability_drops);
+		List<Dictionary<string, string>> item_drops = new List<Dictionary<string, string>>();
 		for (int k = 0; k < argument.drop_list.item_ids.Length; k++)
 		{
-			Dictionary<string, string> item3 = new Dictionary<string, string>
+			Dictionary<string, string> item_drop = new Dictionary<string, string>
 			{
 				{
 					argument.drop_list.item_ids[k].ToString(),
 					argument.drop_list.item_counts[k].ToString()
 				}
 			};
-			list4.Add(item3);
+			item_drops.Add(item_drop);
 		}
-		dictionary2.Add("item", list4);
-		List<Dictionary<string, string>> list5 = new List<Dictionary<string, string>>();
+		drop_list_params.Add("item", item_drops);
+		List<Dictionary<string, string>> piece_drops = new List<Dictionary<string, string>>();
 		for (int l = 0; l < argument.drop_list.piece_ids.Length; l++)
 		{
-			Dictionary<string, string> item4 = new Dictionary<string, string>
+			Dictionary<string, string> piece_drop = new Dictionary<string, string>
 			{
 				{
 					argument.drop_list.piece_ids[l].ToString(),
 					argument.drop_list.piece_counts[l].ToString()
 				}
 			};
-			list5.Add(item4);
+			piece_drops.Add(piece_drop);
 		}
-		dictionary2.Add("piece", list5);
-		request_params.Add("drop_list", dictionary2);
+		drop_list_params.Add("piece", piece_drops);
+		request_params.Add("drop_list", drop_list_params);
 		request_params.Add("clear_rank", argument.clear_rank);
 		// Entries are sent in list order; an empty list still sends "addcond_list" as an empty
 		// array.
-		List<object> list6 = new List<object>();
-		using (List<AppQuestEndRequest.Argument.AddCondList>.Enumerator enumerator2 = argument.add_cond_list.GetEnumerator())
+		List<object> addcond_list = new List<object>();
+		using (List<AppQuestEndRequest.Argument.AddCondList>.Enumerator addcond_enumerator = argument.add_cond_list.GetEnumerator())
 		{
-			while (enumerator2.MoveNext())
+			while (addcond_enumerator.MoveNext())
 			{
-				AppQuestEndRequest.Argument.AddCondList current2 = enumerator2.Current;
-				Dictionary<string, int> dictionary3 = new Dictionary<string, int>();
-				dictionary3.Add("addcond_type", current2.addcond_type);
-				dictionary3.Add("addcond_val", current2.addcond_val);
-				list6.Add(dictionary3);
+				AppQuestEndRequest.Argument.AddCondList addcond = addcond_enumerator.Current;
+				Dictionary<string, int> addcond_params = new Dictionary<string, int>();
+				addcond_params.Add("addcond_type", addcond.addcond_type);
+				addcond_params.Add("addcond_val", addcond.addcond_val);
+				addcond_list.Add(addcond_params);
 			}
 		}
-		request_params.Add("addcond_list", list6);
-		List<object> list7 = new List<object>();
-		using (List<AppQuestEndRequest.Argument.UnitList>.Enumerator enumerator3 = argument.unit_list.GetEnumerator())
+		request_params.Add("addcond_list", addcond_list);
+		List<object> unit_list = new List<object>();
+		using (List<AppQuestEndRequest.Argument.UnitList>.Enumerator unit_enumerator = argument.unit_list.GetEnumerator())
 		{
-			while (enumerator3.MoveNext())
+			while (unit_enumerator.MoveNext())
 			{
-				AppQuestEndRequest.Argument.UnitList current3 = enumerator3.Current;
-				Dictionary<string, object> dictionary4 = new Dictionary<string, object>();
-				dictionary4.Add("unit_id", current3.unit_id.ToString());
-				dictionary4.Add("mvp_flg", current3.mvp_flg);
-				dictionary4.Add("exp", current3.exp);
-				list7.Add(dictionary4);
+				AppQuestEndRequest.Argument.UnitList unit = unit_enumerator.Current;
+				Dictionary<string, object> unit_params = new Dictionary<string, object>();
+				unit_params.Add("unit_id", unit.unit_id.ToString());
+				unit_params.Add("mvp_flg", unit.mvp_flg);
+				unit_params.Add("exp", unit.exp);
+				unit_list.Add(unit_params);
 			}
 		}
-		request_params.Add("unit_list", list7);
-		List<object> list8 = new List<object>();
-		using (List<AppQuestEndRequest.Argument.WaveTryUnitList>.Enumerator enumerator4 = argument.wave_try_unit_list.GetEnumerator())
+		request_params.Add("unit_list", unit_list);
+		List<object> wave_try_unit_list = new List<object>();
+		using (List<AppQuestEndRequest.Argument.WaveTryUnitList>.Enumerator wave_try_unit_enumerator = argument.wave_try_unit_list.GetEnumerator())
 		{
-			while (enumerator4.MoveNext())
+			while (wave_try_unit_enumerator.MoveNext())
 			{
-				AppQuestEndRequest.Argument.WaveTryUnitList current4 = enumerator4.Current;
-				Dictionary<string, object> dictionary5 = new Dictionary<string, object>();
-				dictionary5.Add("unit_id", current4.unit_id.ToString());
-				dictionary5.Add("continue_score", current4.continue_score);
-				dictionary5.Add("dish_release_flg", current4.dish_release_flg);
-				dictionary5.Add("win_flg", current4.win_flg);
-				dictionary5.Add("atk", current4.atk);
-				dictionary5.Add("enemy_evaluation_points", current4.enemy_evaluation_points);
-				dictionary5.Add("evaluation_points", current4.evaluation_points);
-				dictionary5.Add("good_chain_num", current4.good_chain_num);
-				dictionary5.Add("excel_chain_num", current4.excel_chain_num);
+				AppQuestEndRequest.Argument.WaveTryUnitList wave_try_unit = wave_try_unit_enumerator.Current;
+				Dictionary<string, object> wave_try_unit_params = new Dictionary<string, object>();
+				wave_try_unit_params.Add("unit_id", wave_try_unit.unit_id.ToString());
+				wave_try_unit_params.Add("continue_score", wave_try_unit.continue_score);
+				wave_try_unit_params.Add("dish_release_flg", wave_try_unit.dish_release_flg);
+				wave_try_unit_params.Add("win_flg", wave_try_unit.win_flg);
+				wave_try_unit_params.Add("atk", wave_try_unit.atk);
+				wave_try_unit_params.Add("enemy_evaluation_points", wave_try_unit.enemy_evaluation_points);
+				wave_try_unit_params.Add("evaluation_points", wave_try_unit.evaluation_points);
+				wave_try_unit_params.Add("good_chain_num", wave_try_unit.good_chain_num);
+				wave_try_unit_params.Add("excel_chain_num", wave_try_unit.excel_chain_num);
 				// Main and support skills go as lists of {id, level} under one "skill" object,
 				// keeping list order.
-				Dictionary<string, object> dictionary6 = new Dictionary<string, object>();
-				List<object> list9 = new List<object>();
-				for (int m = 0; m < current4.main_skill_list.Count; m++)
+				Dictionary<string, object> skill_params = new Dictionary<string, object>();
+				List<object> main_skill_list = new List<object>();
+				for (int m = 0; m < wave_try_unit.main_skill_list.Count; m++)
 				{
-					Dictionary<string, object> dictionary7 = new Dictionary<string, object>();
-					dictionary7.Add("id", current4.main_skill_list[m].id);
-					dictionary7.Add("level", current4.main_skill_list[m].level);
-					list9.Add(dictionary7);
+					Dictionary<string, object> main_skill_params = new Dictionary<string, object>();
+					main_skill_params.Add("id", wave_try_unit.main_skill_list[m].id);
+					main_skill_params.Add("level", wave_try_unit.main_skill_list[m].level);
+					main_skill_list.Add(main_skill_params);
 				}
-				List<object> list10 = new List<object>();
-				for (int n = 0; n < current4.support_skill_list.Count; n++)
+				List<object> support_skill_list = new List<object>();
+				for (int n = 0; n < wave_try_unit.support_skill_list.Count; n++)
 				{
-					Dictionary<string, object> dictionary8 = new Dictionary<string, object>();
-					dictionary8.Add("id", current4.support_skill_list[n].id);
-					dictionary8.Add("level", current4.support_skill_list[n].level);
-					list10.Add(dictionary8);
+					Dictionary<string, object> support_skill_params = new Dictionary<string, object>();
+					support_skill_params.Add("id", wave_try_unit.support_skill_list[n].id);
+					support_skill_params.Add("level", wave_try_unit.support_skill_list[n].level);
+					support_skill_list.Add(support_skill_params);
 				}
-				dictionary6.Add("main_skill", list9);
-				dictionary6.Add("support_skill", list10);
-				dictionary5.Add("skill", dictionary6);
+				skill_params.Add("main_skill", main_skill_list);
+				skill_params.Add("support_skill", support_skill_list);
+				wave_try_unit_params.Add("skill", skill_params);
 				// The input_info lists of all ProcessInfo entries are joined into one flat list in
 				// order. For example [[1,2],[3]] becomes [1,2,3], so the server cannot see where
 				// one entry ends and the next begins.
-				Dictionary<string, object> dictionary9 = new Dictionary<string, object>();
-				List<int> list11 = new List<int>();
-				using (List<AppQuestEndRequest.Argument.WaveTryUnitList.ProcessInfo>.Enumerator enumerator5 = current4.process_info.GetEnumerator())
+				Dictionary<string, object> process_info_params = new Dictionary<string, object>();
+				List<int> input_info = new List<int>();
+				using (List<AppQuestEndRequest.Argument.WaveTryUnitList.ProcessInfo>.Enumerator process_info_enumerator = wave_try_unit.process_info.GetEnumerator())
 				{
-					while (enumerator5.MoveNext())
+					while (process_info_enumerator.MoveNext())
 					{
-						AppQuestEndRequest.Argument.WaveTryUnitList.ProcessInfo current5 = enumerator5.Current;
-						using (List<int>.Enumerator enumerator6 = current5.input_info.GetEnumerator())
+						AppQuestEndRequest.Argument.WaveTryUnitList.ProcessInfo process_info = process_info_enumerator.Current;
+						using (List<int>.Enumerator input_info_enumerator = process_info.input_info.GetEnumerator())
 						{
-							while (enumerator6.MoveNext())
+							while (input_info_enumerator.MoveNext())
 							{
-								int current6 = enumerator6.Current;
-								list11.Add(current6);
+								int input = input_info_enumerator.Current;
+								input_info.Add(input);
 							}
 						}
 					}
 				}
-				dictionary9.Add("input_info", list11);
-				dictionary5.Add("process_info", dictionary9);
-				list8.Add(dictionary5);
+				process_info_params.Add("input_info", input_info);
+				wave_try_unit_params.Add("process_info", process_info_params);
+				wave_try_unit_list.Add(wave_try_unit_params);
 			}
 		}
-		request_params.Add("wave_try_unit_list", list8);
+		request_params.Add("wave_try_unit_list", wave_try_unit_list);
 		// The "ghost" key is only present when ghost_data is set; Argument never creates it, so it
 		// is null unless the caller assigns it. When set, its ability list must not be null.
 		if (argument.ghost_data != null)
 		{
-			Dictionary<string, object> dictionary10 = new Dictionary<string, object>();
-			dictionary10.Add("user_id", argument.ghost_data.user_id);
-			dictionary10.Add("unit_id", argument.ghost_data.unit_id);
-			dictionary10.Add("theme_id", argument.ghost_data.theme_id);
-			dictionary10.Add("phrase_id", argument.ghost_data.phrase_id);
-			dictionary10.Add("level", argument.ghost_data.level);
-			dictionary10.Add("add_num", argument.ghost_data.add_num);
-			List<object> list12 = new List<object>();
+			Dictionary<string, object> ghost_params = new Dictionary<string, object>();
+			ghost_params.Add("user_id", argument.ghost_data.user_id);
+			ghost_params.Add("unit_id", argument.ghost_data.unit_id);
+			ghost_params.Add("theme_id", argument.ghost_data.theme_id);
+			ghost_params.Add("phrase_id", argument.ghost_data.phrase_id);
+			ghost_params.Add("level", argument.ghost_data.level);
+			ghost_params.Add("add_num", argument.ghost_data.add_num);
+			List<object> set_ability_section = new List<object>();
 			for (int num = 0; num < argument.ghost_data.ability.Count; num++)
 			{
-				Dictionary<string, object> dictionary11 = new Dictionary<string, object>();
+				Dictionary<string, object> ability_params = new Dictionary<string, object>();
 				// The struct field id is sent under the key "ability_id".
-				dictionary11.Add("ability_id", argument.ghost_data.ability[num].id);
-				dictionary11.Add("add_num", argument.ghost_data.ability[num].add_num);
-				list12.Add(dictionary11);
+				ability_params.Add("ability_id", argument.ghost_data.ability[num].id);
+				ability_params.Add("add_num", argument.ghost_data.ability[num].add_num);
+				set_ability_section.Add(ability_params);
 			}
-			dictionary10.Add("set_ability_section", list12);
-			dictionary10.Add("data", argument.ghost_data.data);
-			dictionary10.Add("min_point", argument.ghost_data.min_point);
-			dictionary10.Add("max_point", argument.ghost_data.max_point);
-			request_params.Add("ghost", dictionary10);
+			ghost_params.Add("set_ability_section", set_ability_section);
+			ghost_params.Add("data", argument.ghost_data.data);
+			ghost_params.Add("min_point", argument.ghost_data.min_point);
+			ghost_params.Add("max_point", argument.ghost_data.max_point);
+			request_params.Add("ghost", ghost_params);
 		}
 	}
 
@@ -259,58 +259,58 @@ public class AppQuestEndRequest : AppHttpRequestBase {
 			if (data != null && aeJsonData.IsExistProperty("result"))
 			{
 				this.m_result = new AppQuestEndRequest.Result();
-				aeJson.aeJsonData aeJsonData2 = aeJsonData["result"];
-				this.m_result.get_exp = AppDataUtil.GetIntValue(aeJsonData2, "get_exp", mustExists);
-				this.m_result.get_coin = AppDataUtil.GetIntValue(aeJsonData2, "get_coin", mustExists);
-				this.m_result.get_friend_point = AppDataUtil.GetIntValue(aeJsonData2, "get_friend_point", mustExists);
-				if (aeJsonData2.IsExistProperty("get_item"))
+				aeJson.aeJsonData resultJson = aeJsonData["result"];
+				this.m_result.get_exp = AppDataUtil.GetIntValue(resultJson, "get_exp", mustExists);
+				this.m_result.get_coin = AppDataUtil.GetIntValue(resultJson, "get_coin", mustExists);
+				this.m_result.get_friend_point = AppDataUtil.GetIntValue(resultJson, "get_friend_point", mustExists);
+				if (resultJson.IsExistProperty("get_item"))
 				{
-					aeJson.aeJsonData aeJsonData3 = aeJsonData2["get_item"];
+					aeJson.aeJsonData getItemJson = resultJson["get_item"];
 					// get_item is only built when "get_item" is present. Otherwise this struct
 					// keeps its default value and its lists stay null. Each list is created empty
 					// first, so a missing or non-array sub-key leaves an empty list.
 					this.m_result.get_item = new AppQuestEndRequest.Result.GetItem(new List<AppQuestEndRequest.Result.GetItem.ClearRankItem>(), new List<AppQuestEndRequest.Result.GetItem.AddCondItem>(), new List<AppQuestEndRequest.Result.GetItem.DropItem>(), new List<AppQuestEndRequest.Result.GetItem.BonusItem>());
-					if (aeJsonData3.IsExistProperty("clear_rank_item"))
+					if (getItemJson.IsExistProperty("clear_rank_item"))
 					{
-						aeJson.aeJsonData aeJsonData4 = aeJsonData3["clear_rank_item"];
-						if (aeJsonData4.IsArray())
+						aeJson.aeJsonData clearRankItemJson = getItemJson["clear_rank_item"];
+						if (clearRankItemJson.IsArray())
 						{
-							foreach (aeJson.aeJsonData current in (System.Collections.IEnumerable)aeJsonData4)
+							foreach (aeJson.aeJsonData current in (System.Collections.IEnumerable)clearRankItemJson)
 							{
 								this.m_result.get_item.clear_rank_item.Add(new AppQuestEndRequest.Result.GetItem.ClearRankItem(AppDataUtil.GetIntValue(current, "item_kind", mustExists), AppDataUtil.GetIntValue(current, "item_id", mustExists), AppDataUtil.GetIntValue(current, "count", mustExists)));
 							}
 						}
 					}
-					if (aeJsonData3.IsExistProperty("add_cond_item"))
+					if (getItemJson.IsExistProperty("add_cond_item"))
 					{
-						aeJson.aeJsonData aeJsonData5 = aeJsonData3["add_cond_item"];
-						if (aeJsonData5.IsArray())
+						aeJson.aeJsonData addCondItemJson = getItemJson["add_cond_item"];
+						if (addCondItemJson.IsArray())
 						{
-							foreach (aeJson.aeJsonData current2 in (System.Collections.IEnumerable)aeJsonData5)
+							foreach (aeJson.aeJsonData addCondItem in (System.Collections.IEnumerable)addCondItemJson)
 							{
-								this.m_result.get_item.add_cond_item.Add(new AppQuestEndRequest.Result.GetItem.AddCondItem(AppDataUtil.GetIntValue(current2, "addcond_id", mustExists), AppDataUtil.GetIntValue(current2, "item_kind", mustExists), AppDataUtil.GetIntValue(current2, "item_id", mustExists), AppDataUtil.GetIntValue(current2, "count", mustExists)));
+								this.m_result.get_item.add_cond_item.Add(new AppQuestEndRequest.Result.GetItem.AddCondItem(AppDataUtil.GetIntValue(addCondItem, "addcond_id", mustExists), AppDataUtil.GetIntValue(addCondItem, "item_kind", mustExists), AppDataUtil.GetIntValue(addCondItem, "item_id", mustExists), AppDataUtil.GetIntValue(addCondItem, "count", mustExists)));
 							}
 						}
 					}
-					if (aeJsonData3.IsExistProperty("bonus_item"))
+					if (getItemJson.IsExistProperty("bonus_item"))
 					{
-						aeJson.aeJsonData aeJsonData6 = aeJsonData3["bonus_item"];
-						if (aeJsonData6.IsArray())
+						aeJson.aeJsonData bonusItemJson = getItemJson["bonus_item"];
+						if (bonusItemJson.IsArray())
 						{
-							foreach (aeJson.aeJsonData current3 in (System.Collections.IEnumerable)aeJsonData6)
+							foreach (aeJson.aeJsonData bonusItem in (System.Collections.IEnumerable)bonusItemJson)
 							{
-								this.m_result.get_item.bonus_item.Add(new AppQuestEndRequest.Result.GetItem.BonusItem(AppDataUtil.GetIntValue(current3, "item_kind", mustExists), AppDataUtil.GetIntValue(current3, "item_id", mustExists), AppDataUtil.GetIntValue(current3, "count", mustExists)));
+								this.m_result.get_item.bonus_item.Add(new AppQuestEndRequest.Result.GetItem.BonusItem(AppDataUtil.GetIntValue(bonusItem, "item_kind", mustExists), AppDataUtil.GetIntValue(bonusItem, "item_id", mustExists), AppDataUtil.GetIntValue(bonusItem, "count", mustExists)));
 							}
 						}
 					}
-					if (aeJsonData3.IsExistProperty("drop_item"))
+					if (getItemJson.IsExistProperty("drop_item"))
 					{
-						aeJson.aeJsonData aeJsonData7 = aeJsonData3["drop_item"];
-						if (aeJsonData7.IsArray())
+						aeJson.aeJsonData dropItemJson = getItemJson["drop_item"];
+						if (dropItemJson.IsArray())
 						{
-							foreach (aeJson.aeJsonData current4 in (System.Collections.IEnumerable)aeJsonData7)
+							foreach (aeJson.aeJsonData dropItem in (System.Collections.IEnumerable)dropItemJson)
 							{
-								this.m_result.get_item.drop_item.Add(new AppQuestEndRequest.Result.GetItem.DropItem(AppDataUtil.GetIntValue(current4, "item_kind", mustExists), AppDataUtil.GetIntValue(current4, "item_id", mustExists), AppDataUtil.GetIntValue(current4, "count", mustExists)));
+								this.m_result.get_item.drop_item.Add(new AppQuestEndRequest.Result.GetItem.DropItem(AppDataUtil.GetIntValue(dropItem, "item_kind", mustExists), AppDataUtil.GetIntValue(dropItem, "item_id", mustExists), AppDataUtil.GetIntValue(dropItem, "count", mustExists)));
 							}
 						}
 					}
@@ -318,25 +318,25 @@ public class AppQuestEndRequest : AppHttpRequestBase {
 				// piece_list is always created, even when "rel_piece_list" is absent, so callers
 				// get an empty list and not null.
 				this.m_result.piece_list = new List<AppQuestEndRequest.Result.PieceList>();
-				if (aeJsonData2.IsExistProperty("rel_piece_list"))
+				if (resultJson.IsExistProperty("rel_piece_list"))
 				{
 					// Keys in "rel_piece_list" are expected to carry a "pid" prefix that is
 					// stripped before parsing; for example "pid1203": 4 gives item_id 1203, count
 					// 4. A key without the prefix is parsed whole. int.Parse throws on any key or
 					// value that is not a plain integer.
 					string text = "pid";
-					aeJson.aeJsonData aeJsonData8 = aeJsonData2["rel_piece_list"];
-					if (aeJsonData8.IsObject())
+					aeJson.aeJsonData relPieceListJson = resultJson["rel_piece_list"];
+					if (relPieceListJson.IsObject())
 					{
-						foreach (System.Collections.DictionaryEntry dictionaryEntry in (System.Collections.IDictionary)aeJsonData8)
+						foreach (System.Collections.DictionaryEntry dictionaryEntry in (System.Collections.IDictionary)relPieceListJson)
 						{
-							string text2 = (string)dictionaryEntry.Key;
+							string pieceKey = (string)dictionaryEntry.Key;
 							object value = dictionaryEntry.Value;
-							if (text2.IndexOf(text) != -1)
+							if (pieceKey.IndexOf(text) != -1)
 							{
-								text2 = text2.Substring(text2.IndexOf(text) + text.Length);
+								pieceKey = pieceKey.Substring(pieceKey.IndexOf(text) + text.Length);
 							}
-							this.m_result.piece_list.Add(new AppQuestEndRequest.Result.PieceList(int.Parse(text2), int.Parse(value.ToString())));
+							this.m_result.piece_list.Add(new AppQuestEndRequest.Result.PieceList(int.Parse(pieceKey), int.Parse(value.ToString())));
 						}
 					}
 				}
