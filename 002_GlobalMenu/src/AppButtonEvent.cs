@@ -107,28 +107,28 @@ public class AppButtonEvent : aeBase
 			}
 			Vector2 vector = AppMenuInput.Instance().GetStartPosition(touchId);
 			Vector2 b = ScreenToDispPosition(vector);
-			Vector2 vector2 = new Vector2(AppMenuInput.Instance().GetTouchStartLongestPositionX(touchId), AppMenuInput.Instance().GetTouchStartLongestPositionY(touchId));
+			Vector2 longestPos = new Vector2(AppMenuInput.Instance().GetTouchStartLongestPositionX(touchId), AppMenuInput.Instance().GetTouchStartLongestPositionY(touchId));
 			// If the farthest point equals the start point, the finger never moved, so the drift
 			// is zero and no conversion is needed.
-			if (vector2 == vector)
+			if (longestPos == vector)
 			{
 				blurred = Vector2.zero;
 				return;
 			}
-			Vector2 vector3 = ScreenToDispPosition(vector2);
+			Vector2 longestDispPos = ScreenToDispPosition(longestPos);
 			// The farthest point is clamped at zero on each axis, so drift off the left or top
 			// edge only counts up to the edge.
-			if (vector3.x < 0f)
+			if (longestDispPos.x < 0f)
 			{
-				vector3.x = 0f;
+				longestDispPos.x = 0f;
 			}
-			if (vector3.y < 0f)
+			if (longestDispPos.y < 0f)
 			{
-				vector3.y = 0f;
+				longestDispPos.y = 0f;
 			}
-			Vector2 vector4 = b - vector3;
-			float x = Mathf.Abs(vector4.x);
-			float y = Mathf.Abs(vector4.y);
+			Vector2 drift = b - longestDispPos;
+			float x = Mathf.Abs(drift.x);
+			float y = Mathf.Abs(drift.y);
 			blurred = new Vector2(x, y);
 		}
 
@@ -147,10 +147,10 @@ public class AppButtonEvent : aeBase
 			{
 				vector = new Vector2(aeViewPort.GetScreenWidth(), aeViewPort.GetScreenHeight());
 			}
-			Vector3 vector2 = cam.ScreenToViewportPoint(pos);
+			Vector3 viewportPos = cam.ScreenToViewportPoint(pos);
 			// Y is flipped because screen coordinates grow upward while display coordinates grow
 			// downward. Example: on a 1080-high display, viewport y 0.25 gives 810.
-			return new Vector2(vector2.x * vector.x, vector.y - vector2.y * vector.y);
+			return new Vector2(viewportPos.x * vector.x, vector.y - viewportPos.y * vector.y);
 		}
 	}
 
@@ -396,10 +396,10 @@ public class AppButtonEvent : aeBase
 		aeUIPlaySoundComponent aeUIPlaySoundComponent = aeGameObject.GetComponent<aeUIPlaySoundComponent>(info.button);
 		if (aeUIPlaySoundComponent == null)
 		{
-			aeUIPlaySoundComponent[] components2 = aeGameObject.GetComponents<aeUIPlaySoundComponent>(info.button);
-			if (components2 != null && components2.Length > 0)
+			aeUIPlaySoundComponent[] soundComponents = aeGameObject.GetComponents<aeUIPlaySoundComponent>(info.button);
+			if (soundComponents != null && soundComponents.Length > 0)
 			{
-				components2[0].Play();
+				soundComponents[0].Play();
 			}
 		}
 		else
@@ -591,10 +591,10 @@ public class AppButtonEvent : aeBase
 			}
 			if (aeButtonComponent == null)
 			{
-				Collider2D[] components2 = aeGameObject.GetComponents<Collider2D>(button, true);
-				if (components2 != null && components2.Length > 0)
+				Collider2D[] colliders2D = aeGameObject.GetComponents<Collider2D>(button, true);
+				if (colliders2D != null && colliders2D.Length > 0)
 				{
-					foreach (Collider2D collider2D in components2)
+					foreach (Collider2D collider2D in colliders2D)
 					{
 						aeButtonComponent = aeGameObject.GetComponent<aeButtonComponent>(collider2D.gameObject);
 						if (aeButtonComponent != null)
@@ -631,10 +631,10 @@ public class AppButtonEvent : aeBase
 			}
 			if (aeNGUISpriteExtend == null)
 			{
-				Collider2D[] components2 = aeGameObject.GetComponents<Collider2D>(button, true);
-				if (components2 != null && components2.Length > 0)
+				Collider2D[] colliders2D = aeGameObject.GetComponents<Collider2D>(button, true);
+				if (colliders2D != null && colliders2D.Length > 0)
 				{
-					foreach (Collider2D collider2D in components2)
+					foreach (Collider2D collider2D in colliders2D)
 					{
 						aeNGUISpriteExtend = aeGameObject.GetComponent<aeNGUISpriteExtend>(collider2D.gameObject);
 						if (aeNGUISpriteExtend != null)
@@ -688,8 +688,8 @@ public class AppButtonEvent : aeBase
 		}
 		for (int i = 0; i < m_list.Count; i++)
 		{
-			stButtonInfo stButtonInfo2 = m_list[i];
-			if (stButtonInfo2.button.Equals(obj))
+			stButtonInfo buttonInfo = m_list[i];
+			if (buttonInfo.button.Equals(obj))
 			{
 				return m_list[i].priority;
 			}
@@ -879,15 +879,15 @@ public class AppButtonEvent : aeBase
 		{
 			while (num < tapIdList.Length)
 			{
-				Vector2 position2 = AppMenuInput.Instance().GetPosition(tapIdList[num]);
-				Vector3 point = info.cam.ScreenToWorldPoint(position2);
-				int num2 = Physics2D.OverlapPointNonAlloc(point, m_hit_list_2d);
+				Vector2 tapPosition = AppMenuInput.Instance().GetPosition(tapIdList[num]);
+				Vector3 point = info.cam.ScreenToWorldPoint(tapPosition);
+				int hitCount = Physics2D.OverlapPointNonAlloc(point, m_hit_list_2d);
 				// This is a guard only. The call never reports more than the buffer size.
-				if (num2 > m_hit_list_2d.Length)
+				if (hitCount > m_hit_list_2d.Length)
 				{
-					num2 = m_hit_list_2d.Length;
+					hitCount = m_hit_list_2d.Length;
 				}
-				for (int j = 0; j < num2; j++)
+				for (int j = 0; j < hitCount; j++)
 				{
 					if (!m_hit_list_2d[j].gameObject.Equals(info.button))
 					{
