@@ -740,16 +740,16 @@ public class AppMasterDataCache
 		int num = index;
 		// The end is capped at the list size. For index 1, count 10 and 4 items, the walk covers
 		// positions 1 to 3.
-		int num2 = index + count;
-		if (info.cache_info.data.Count < num2)
+		int end_index = index + count;
+		if (info.cache_info.data.Count < end_index)
 		{
-			num2 = info.cache_info.data.Count;
+			end_index = info.cache_info.data.Count;
 		}
 		if (info.stock_info.data == null)
 		{
 			info.stock_info.data = new List<AppMasterInfoBase>();
 		}
-		for (int i = index; i < num2; i++)
+		for (int i = index; i < end_index; i++)
 		{
 			AppMasterInfoBase appMasterInfoBase = info.cache_info.data[num];
 			if ((appMasterInfoBase.counter -= 1) <= 0)

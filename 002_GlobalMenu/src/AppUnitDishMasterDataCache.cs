@@ -81,13 +81,13 @@ public class AppUnitDishMasterDataCache : AppMasterDataCacheBase
 		}
 		// All three ids must match; for example (5, 12, 3) does not hit an entry stored as (5, 12,
 		// 4).
-		int num = (int)param_info.param[0];
-		int num2 = (int)param_info.param[1];
-		int num3 = (int)param_info.param[2];
+		int unit_dish_id = (int)param_info.param[0];
+		int unit_id = (int)param_info.param[1];
+		int cooktheme_id = (int)param_info.param[2];
 		for (int i = 0; i < list.Count; i++)
 		{
 			AppUnitDishMasterDataCache.UnitDishMasterInfo unitDishMasterInfo = (AppUnitDishMasterDataCache.UnitDishMasterInfo)list[i];
-			if (unitDishMasterInfo.unit_dish_id == num && unitDishMasterInfo.unit_id == num2 && unitDishMasterInfo.cooktheme_id == num3)
+			if (unitDishMasterInfo.unit_dish_id == unit_dish_id && unitDishMasterInfo.unit_id == unit_id && unitDishMasterInfo.cooktheme_id == cooktheme_id)
 			{
 				return i;
 			}

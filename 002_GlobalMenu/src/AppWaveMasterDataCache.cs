@@ -128,8 +128,8 @@ public class AppWaveMasterDataCache : AppMasterDataCacheBase
 			{
 				if (eType == AppWaveMasterDataCache.eType.Examiner)
 				{
-					int num = (int)param_info.param[1];
-					int num2 = (int)param_info.param[2];
+					int examiner_id = (int)param_info.param[1];
+					int cooktheme_id = (int)param_info.param[2];
 					for (int i = 0; i < list.Count; i++)
 					{
 						AppWaveMasterDataCache.WaveMasterInfo waveMasterInfo = (AppWaveMasterDataCache.WaveMasterInfo)list[i];
@@ -137,9 +137,9 @@ public class AppWaveMasterDataCache : AppMasterDataCacheBase
 						// quest_id from being compared.
 						if (waveMasterInfo.type == eType)
 						{
-							if (waveMasterInfo.examiner_id == num)
+							if (waveMasterInfo.examiner_id == examiner_id)
 							{
-								if (waveMasterInfo.cooktheme_id == num2)
+								if (waveMasterInfo.cooktheme_id == cooktheme_id)
 								{
 									return i;
 								}
@@ -150,16 +150,16 @@ public class AppWaveMasterDataCache : AppMasterDataCacheBase
 			}
 			else
 			{
-				int num3 = (int)param_info.param[1];
-				int num4 = (int)param_info.param[2];
+				int wave_id = (int)param_info.param[1];
+				int quest_id = (int)param_info.param[2];
 				for (int j = 0; j < list.Count; j++)
 				{
-					AppWaveMasterDataCache.WaveMasterInfo waveMasterInfo2 = (AppWaveMasterDataCache.WaveMasterInfo)list[j];
-					if (waveMasterInfo2.type == eType)
+					AppWaveMasterDataCache.WaveMasterInfo waveMasterInfo = (AppWaveMasterDataCache.WaveMasterInfo)list[j];
+					if (waveMasterInfo.type == eType)
 					{
-						if (waveMasterInfo2.wave_id == num3)
+						if (waveMasterInfo.wave_id == wave_id)
 						{
-							if (waveMasterInfo2.quest_id == num4)
+							if (waveMasterInfo.quest_id == quest_id)
 							{
 								return j;
 							}
@@ -170,13 +170,13 @@ public class AppWaveMasterDataCache : AppMasterDataCacheBase
 		}
 		else
 		{
-			int num5 = (int)param_info.param[1];
+			int wave_id = (int)param_info.param[1];
 			for (int k = 0; k < list.Count; k++)
 			{
-				AppWaveMasterDataCache.WaveMasterInfo waveMasterInfo3 = (AppWaveMasterDataCache.WaveMasterInfo)list[k];
-				if (waveMasterInfo3.type == eType)
+				AppWaveMasterDataCache.WaveMasterInfo waveMasterInfo = (AppWaveMasterDataCache.WaveMasterInfo)list[k];
+				if (waveMasterInfo.type == eType)
 				{
-					if (waveMasterInfo3.wave_id == num5)
+					if (waveMasterInfo.wave_id == wave_id)
 					{
 						return k;
 					}
