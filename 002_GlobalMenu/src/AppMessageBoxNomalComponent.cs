@@ -281,7 +281,7 @@ public class AppMessageBoxNomalComponent : AppModuleTextAdjustHelper
 		int max = text.Length;
 		int character;
 		int count = 0;
-		int i2 = 0;
+		int symbol_start = 0;
 		
 		string result_text = string.Empty;
 		
@@ -295,11 +295,11 @@ public class AppMessageBoxNomalComponent : AppModuleTextAdjustHelper
 				count = 0;
 			}
 			else if (character >= 32){					
-				i2 = i;
+				symbol_start = i;
 				
 				if (NGUIText.encoding && NGUIText.ParseSymbol(text, ref i))
 				{
-					for(int ii = i2+1; ii < i; ii++){
+					for(int ii = symbol_start+1; ii < i; ii++){
 						result_text += text[ii];
 					}
 					// ParseSymbol leaves i past the symbol; stepping back cancels the loop's ++i.
