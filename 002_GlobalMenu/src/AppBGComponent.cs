@@ -571,10 +571,10 @@ public class AppBGComponent : aeMonoBehaviourBase
                 return null;
             }
         }
-        stBgInfo info2 = m_bg_list[get_bg_index];
+        stBgInfo bg_info = m_bg_list[get_bg_index];
         // The cached prefab was destroyed somewhere else. The stale entry is dropped and the
         // prefab reloaded, so it is never copied as null.
-        if (info2.bg == null) {
+        if (bg_info.bg == null) {
             DeleteBgList(get_bg_index);
 
             // After RemoveAt, AddBg appends the new entry, so the index changes and must be read
@@ -583,10 +583,10 @@ public class AppBGComponent : aeMonoBehaviourBase
             if (get_bg_index == -1) {
                 return null;
             }
-            info2 = m_bg_list[get_bg_index];
+            bg_info = m_bg_list[get_bg_index];
         }
 
-        return aeGameObject.Copy<GameObject>(info2.bg);
+        return aeGameObject.Copy<GameObject>(bg_info.bg);
     }
 
     /// <summary>
