@@ -50,10 +50,10 @@ public class AppSort : aeBase
         // Reference equality short-circuits so an element compared with itself returns 0, as
         // List.Sort requires.
         if( x == y ) return 0;
-        int temp1 = x.GetAtk();
-        int temp2 = y.GetAtk();
-        if( temp1 > temp2 ) return -1;
-        if( temp1 < temp2 ) return 1;
+        int atkX = x.GetAtk();
+        int atkY = y.GetAtk();
+        if( atkX > atkY ) return -1;
+        if( atkX < atkY ) return 1;
         return UnitObtainSort( x, y );
     }
     
@@ -278,14 +278,14 @@ public class AppSort : aeBase
         var yData = AppDataUtil.QueryAbilityMasterData( y.GetMasterData().GetRelItemId() );
         // Neither query result is null-checked before GetRarity, so every piece's related item id
         // must resolve.
-        int temp1 = xData.GetRarity();
-        int temp2 = yData.GetRarity();
+        int rarityX = xData.GetRarity();
+        int rarityY = yData.GetRarity();
         // Rarities are copied out first so both objects can be disposed before the comparison
         // returns.
         AppDataUtil.DisposeData( xData );
         AppDataUtil.DisposeData( yData );
-        if( temp1 > temp2 ) return -1;
-        if( temp1 < temp2 ) return 1;
+        if( rarityX > rarityY ) return -1;
+        if( rarityX < rarityY ) return 1;
         return PieceObtainSort( x, y );
     }
     static private int PieceObtainSort( AppPieceUserData x, AppPieceUserData y )
