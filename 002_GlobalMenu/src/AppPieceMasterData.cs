@@ -86,14 +86,14 @@ public class AppPieceMasterData : AppAbstractItemMasterData, AppIMasterData
         Type src_type = src.GetType();
         if (src_type.Equals(typeof(AppPieceMasterData)) || src_type.IsSubclassOf(typeof(AppPieceMasterData)))
         {
-            AppPieceMasterData src2 = (AppPieceMasterData)src;
-            m_rel_item_id = src2.GetRelItemId();
-            m_rel_item_kind = src2.GetRelItemKind();
-            m_rel_item_seq = src2.GetRelItemSeq();
-            m_piece_type = src2.GetPieceType();
-            m_piece_source = src2.GetPieceSource();
-            m_favmem_piece_flg = src2.GetFavmemPieceFlg();
-            m_examiner_id = src2.GetExaminerId();
+            AppPieceMasterData src_piece = (AppPieceMasterData)src;
+            m_rel_item_id = src_piece.GetRelItemId();
+            m_rel_item_kind = src_piece.GetRelItemKind();
+            m_rel_item_seq = src_piece.GetRelItemSeq();
+            m_piece_type = src_piece.GetPieceType();
+            m_piece_source = src_piece.GetPieceSource();
+            m_favmem_piece_flg = src_piece.GetFavmemPieceFlg();
+            m_examiner_id = src_piece.GetExaminerId();
         }
     }
 

@@ -74,14 +74,14 @@ public class AppPolicyMasterData : aeBase, AppIMasterData
         Type src_type = src.GetType();
         if (src_type.Equals(typeof(AppPolicyMasterData)) || src_type.IsSubclassOf(typeof(AppPolicyMasterData)))
         {
-            AppPolicyMasterData src2 = (AppPolicyMasterData)src;
+            AppPolicyMasterData src_policy = (AppPolicyMasterData)src;
             // The strings are copied by reference. This is safe to share only because strings are
             // immutable.
-            m_id = src2.GetId();
-            m_device_type = src2.GetDeviceType();
-            m_policy_text = src2.GetPolicyText();
-            m_publish_date = src2.GetPublishDate();
-            m_close_date = src2.GetCloseDate();
+            m_id = src_policy.GetId();
+            m_device_type = src_policy.GetDeviceType();
+            m_policy_text = src_policy.GetPolicyText();
+            m_publish_date = src_policy.GetPublishDate();
+            m_close_date = src_policy.GetCloseDate();
         }
     }
 

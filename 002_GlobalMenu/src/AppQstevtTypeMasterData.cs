@@ -69,11 +69,11 @@ public class AppQstevtTypeMasterData : aeBase, AppIMasterData
         Type src_type = src.GetType();
         if (src_type.Equals(typeof(AppQstevtTypeMasterData)) || src_type.IsSubclassOf(typeof(AppQstevtTypeMasterData)))
         {
-            AppQstevtTypeMasterData src2 = (AppQstevtTypeMasterData)src;
-            m_id = src2.GetId();
-            m_name = src2.GetName();
-            m_description = src2.GetDescription();
-            m_dlr_idstr = src2.GetDlrIdstr();
+            AppQstevtTypeMasterData src_qstevt_type = (AppQstevtTypeMasterData)src;
+            m_id = src_qstevt_type.GetId();
+            m_name = src_qstevt_type.GetName();
+            m_description = src_qstevt_type.GetDescription();
+            m_dlr_idstr = src_qstevt_type.GetDlrIdstr();
         }
     }
 

@@ -73,17 +73,17 @@ public class AppQuestChMasterBargainData : aeBase
         // A null src throws at GetType. A source of another type leaves every field untouched.
         if (src_type.Equals(typeof(AppQuestChMasterBargainData)) || src_type.IsSubclassOf(typeof(AppQuestChMasterBargainData)))
         {
-            AppQuestChMasterBargainData src2 = (AppQuestChMasterBargainData)src;
-            m_bargain_date_start = src2.GetBargainDateStart();
-            m_bargain_date_end = src2.GetBargainDateEnd();
-            m_bargain_description = src2.GetBargainDescription();
-            m_bargain_scale_exp_userself = src2.GetBargainScaleExpUserself();
-            m_bargain_scale_exp_unit = src2.GetBargainScaleExpUnit();
-            m_bargain_scale_gold = src2.GetBargainScaleGold();
-            m_bargain_scale_item = src2.GetBargainScaleItem();
-            m_bargain_scale_unit = src2.GetBargainScaleUnit();
-            m_bargain_scale_ability = src2.GetBargainScaleAbility();
-            m_bargain_scale_piece = src2.GetBargainScalePiece();
+            AppQuestChMasterBargainData src_bargain = (AppQuestChMasterBargainData)src;
+            m_bargain_date_start = src_bargain.GetBargainDateStart();
+            m_bargain_date_end = src_bargain.GetBargainDateEnd();
+            m_bargain_description = src_bargain.GetBargainDescription();
+            m_bargain_scale_exp_userself = src_bargain.GetBargainScaleExpUserself();
+            m_bargain_scale_exp_unit = src_bargain.GetBargainScaleExpUnit();
+            m_bargain_scale_gold = src_bargain.GetBargainScaleGold();
+            m_bargain_scale_item = src_bargain.GetBargainScaleItem();
+            m_bargain_scale_unit = src_bargain.GetBargainScaleUnit();
+            m_bargain_scale_ability = src_bargain.GetBargainScaleAbility();
+            m_bargain_scale_piece = src_bargain.GetBargainScalePiece();
         }
     }
 
