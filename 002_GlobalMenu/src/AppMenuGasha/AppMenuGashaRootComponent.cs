@@ -251,7 +251,7 @@ namespace AppMenuGasha
 					if(m_gashaResult_req != null && m_gashaResult_req.GetBonusResult() != null && m_gashaResult_req.GetBonusResult().Count > 0
 					   && m_gashaResult_req.GetBonusResult()[0].Count > 0)
 					{
-						SetRno(7);
+						SetRno((int)eStatusID.ActionPopUp);
 						string msg = AppLocalize.GetInstance().GetMsg(5101);
 						msg += CreateBonusText(m_gashaResult_req.GetBonusResult());
 						AppMessageBox.ShowOK(string.Empty, msg, new AppMessageBox.stButton(OnBonusCheckEnd, AppMessageBox.stButton.eType.OK), new AppMessageBox.stBoxState("ScaleStart", true));
@@ -387,7 +387,7 @@ namespace AppMenuGasha
 			// Returns the screen to Invalid so that InitFirst can run again.
 			m_isFirstInit = 0;
 			m_isInitialized = false;
-			SetRno(0);
+			SetRno((int)eStatusID.Invalid);
 			SetMenuStatusID(AppMonoBehaviourBaseMenuBaseExtend.eMenuStatusID.Invalid);
 
 			//ビジネスパネル
@@ -576,7 +576,7 @@ namespace AppMenuGasha
 			AppCounterReport.Instance().CreateGroup(REQUEST_NAME, OnEndAssetsLoad, 0);
 			AppCounterReport.Instance().CreateGroup(REQUEST_GET_GASHA, OnEndGashaItemAssetsLoad, 0);
 
-			SetRno(1);
+			SetRno((int)eStatusID.Standby);
 			SetMenuStatusID(AppMonoBehaviourBaseMenuBaseExtend.eMenuStatusID.Standby);
 
 			GASHA_MENU_PANEL.SetActive(false);
@@ -708,7 +708,7 @@ namespace AppMenuGasha
 			GlobalMenu.AppGlobalMenu.Instance().HideAllForce();
 			// Status 8 is ActionDirection. The reveal's end callback moves the screen to the
 			// result view.
-			SetRno(8);
+			SetRno((int)eStatusID.ActionDirection);
 			GASHA_MENU_PANEL.SetActive(false);
 
 			if (m_setting_info.transPrg != null)
@@ -811,7 +811,7 @@ namespace AppMenuGasha
 				m_setting_info.transPrg(null);
 			}
 			// Status 11 is ActionWebview. Closing or cancelling returns to ActionBase (6).
-			SetRno(11);
+			SetRno((int)eStatusID.ActionWebview);
 			AppMenuWebViewWindowComponent.GetInstance().Show(setInfo);
 
 			return true;
@@ -825,7 +825,7 @@ namespace AppMenuGasha
 				m_setting_info.backEndPrg(null);
 			}
 
-			SetRno(6);
+			SetRno((int)eStatusID.ActionBase);
 		}
 
 		//ガシャタブの処理
@@ -1044,7 +1044,7 @@ namespace AppMenuGasha
 						}
 						else
 						{
-							SetRno(7);
+							SetRno((int)eStatusID.ActionPopUp);
 							AppMessageBox.ShowConfirm(string.Empty, string.Format(AppLocalize.GetInstance().GetMsg(1700), button_component.GetGashaMasterData().GetConsumptionAmount()*(m_selGashaButton.GetExecValue()/m_selGashaButton.GetGashaMasterData().GetExecNum()), button_component.GetGashaShiftRateData().GetShiftRateName(), m_selGashaButton.GetExecValue()),
 							                          new AppMessageBox.stButton(OnSelPlayGashaYes, AppMessageBox.stButton.eType.Yes),
 							                          new AppMessageBox.stButton(OnSelPlayGashaNo, AppMessageBox.stButton.eType.No), new AppMessageBox.stBoxState("ScaleStart", true));
@@ -1053,7 +1053,7 @@ namespace AppMenuGasha
 					case (int)AppDataConst.eGashaCatFamily.FriendGasha:
 						if(!CheckConsumeCost(m_selGashaButton.GetExecValue()/m_selGashaButton.GetGashaMasterData().GetExecNum()))
 						{
-							SetRno(7);
+							SetRno((int)eStatusID.ActionPopUp);
 							// A friend point shortfall only informs the player, showing current
 							// points against the maximum.
 							AppMessageBox.ShowOK(string.Empty, string.Format(AppLocalize.GetInstance().GetMsg(1705), button_component.GetGashaShiftRateData().GetShiftRateName(), button_component.GetGashaMasterData().GetConsumptionAmount()*(m_selGashaButton.GetExecValue()/m_selGashaButton.GetGashaMasterData().GetExecNum()),AppApplicationManager.GetUserDataInstance().GetFriendPoint(),AppModuleConstHelper.GetFriendPointMax()),
@@ -1082,7 +1082,7 @@ namespace AppMenuGasha
 						}
 						else
 						{
-							SetRno(7);
+							SetRno((int)eStatusID.ActionPopUp);
 							AppMessageBox.ShowConfirm(string.Empty, string.Format(AppLocalize.GetInstance().GetMsg(1700), button_component.GetGashaMasterData().GetConsumptionAmount()*(m_selGashaButton.GetExecValue()/m_selGashaButton.GetGashaMasterData().GetExecNum()), button_component.GetGashaShiftRateData().GetShiftRateName(), m_selGashaButton.GetExecValue()),
 							                          new AppMessageBox.stButton(OnSelPlayGashaYes, AppMessageBox.stButton.eType.Yes),
 							                          new AppMessageBox.stButton(OnSelPlayGashaNo, AppMessageBox.stButton.eType.No), new AppMessageBox.stBoxState("ScaleStart", true));
@@ -1091,7 +1091,7 @@ namespace AppMenuGasha
 					case (int)AppDataConst.eGashaCatFamily.FriendGasha:
 						if(!CheckConsumeCost(m_selGashaButton.GetExecValue()/m_selGashaButton.GetGashaMasterData().GetExecNum()))
 						{
-							SetRno(7);
+							SetRno((int)eStatusID.ActionPopUp);
 							AppMessageBox.ShowOK(string.Empty, string.Format(AppLocalize.GetInstance().GetMsg(1705), button_component.GetGashaShiftRateData().GetShiftRateName(), button_component.GetGashaMasterData().GetConsumptionAmount()*(m_selGashaButton.GetExecValue()/m_selGashaButton.GetGashaMasterData().GetExecNum()),AppApplicationManager.GetUserDataInstance().GetFriendPoint(),AppModuleConstHelper.GetFriendPointMax()),
 							                     new AppMessageBox.stButton(OnCheckConsumeSelOk, AppMessageBox.stButton.eType.OK),
 							                     new AppMessageBox.stBoxState("ScaleStart", true));
@@ -1325,7 +1325,7 @@ namespace AppMenuGasha
 					if(m_gashaResult_req != null && m_gashaResult_req.GetBonusResult() != null && m_gashaResult_req.GetBonusResult().Count > 0
 					   && m_gashaResult_req.GetBonusResult()[0].Count > 0)
 					{
-						SetRno(7);
+						SetRno((int)eStatusID.ActionPopUp);
 						string msg = AppLocalize.GetInstance().GetMsg(5101);
 						msg += CreateBonusText(m_gashaResult_req.GetBonusResult());
 						AppMessageBox.ShowOK(string.Empty, msg, new AppMessageBox.stButton(OnBonusCheckEnd, AppMessageBox.stButton.eType.OK), new AppMessageBox.stBoxState("ScaleStart", true));
@@ -1371,7 +1371,7 @@ namespace AppMenuGasha
 		//ガシャ回すかどうかのRnoチェックの後のOKボタン
 		private void OnCheckConsumeSelOk()
 		{
-			SetRno(6);
+			SetRno((int)eStatusID.ActionBase);
 		}
 
 		//ガシャ回すかどうかのRnoチェックの後の回すボタン
@@ -1383,7 +1383,7 @@ namespace AppMenuGasha
 		//ガシャ回すかどうかのRnoチェックの後の回さないボタン
 		private void OnCheckConsumeSelNo()
 		{
-			SetRno(6);
+			SetRno((int)eStatusID.ActionBase);
 		}
 
 		/// <summary>
@@ -1582,7 +1582,7 @@ namespace AppMenuGasha
 			// refreshes the header info.
 			Resources.UnloadUnusedAssets();
 			
-			SetRno(1);
+			SetRno((int)eStatusID.Standby);
 			this.Initialize();
 			if(m_setting_info.backEndPrg != null)
 			{
@@ -2285,7 +2285,7 @@ namespace AppMenuGasha
 			// count of 30.
 			AppCounterReport.Instance().SetNotReport(REQUEST_GET_GASHA, true);
 			// Status 4 is WaitAssetsLoad.
-			SetRno(4);
+			SetRno((int)eStatusID.WaitAssetsLoad);
 
 			switch((AppDataConst.eGashaCatGainitem)m_gashaItemInfo.catItem)
 			{
@@ -2524,7 +2524,7 @@ namespace AppMenuGasha
 
 		private void OnSelPlayGashaNo()
 		{
-			SetRno(6);
+			SetRno((int)eStatusID.ActionBase);
 		}
 
 		//ビジネスで買った額等を変更する必要があるので.
