@@ -425,7 +425,7 @@ namespace AppMenuDeckEdit
             m_isInitialized = false;
 
             // 他リソース解放.
-            SetRno(0, 0, 0);
+            SetRno((int)eStatusID.Invalid, 0, 0);
             SetMenuStatusID(eMenuStatusID.Invalid);
             m_endType = eEndType.BackButton;
             DECK_SEL_ICON.Release();
@@ -692,7 +692,7 @@ namespace AppMenuDeckEdit
 
                             // The state becomes WaitEnd. The list component is asked to end, and
                             // it calls OnEndDeckMenu back with the end type given here.
-                            SetRno(8, 0, 0);
+                            SetRno((int)eStatusID.WaitEnd, 0, 0);
                             AppRequestInfo.Instance().Add(REQUEST_NAME, typeof(AppMenuDeckEditCharacterListDetailComponent).Name, 
                                 (int)AppMenuDeckEditCharacterListDetailComponent.eRequestID.EndMenu, eEndType.BackButton);
                         } break;
@@ -742,7 +742,7 @@ namespace AppMenuDeckEdit
                             }
                             // This follows the same path as BackMenu, but passes GlobalMenu as the
                             // end type, so end_prg can tell the two apart.
-                            SetRno(8, 0, 0);
+                            SetRno((int)eStatusID.WaitEnd, 0, 0);
                             AppRequestInfo.Instance().Add(REQUEST_NAME, typeof(AppMenuDeckEditCharacterListDetailComponent).Name, 
                                 (int)AppMenuDeckEditCharacterListDetailComponent.eRequestID.EndMenu, eEndType.GlobalMenu);
                         } break;
@@ -900,7 +900,7 @@ namespace AppMenuDeckEdit
                 // here are 2 = WaitAssetsLoad, 4 = ActionSelUnit, 5 = ActionUnitDetail, 6 =
                 // ActionAbilityDetail, 7 = ActionSuggestionWindow, 8 = WaitEnd, 9 =
                 // WaitSendTransmission and 11 = EndMenu.
-                SetRno(3, 0, 0);
+                SetRno((int)eStatusID.Action, 0, 0);
                 if (m_settingInfo.init_prg != null) { m_settingInfo.init_prg(null); }
             }
         }
@@ -1337,7 +1337,7 @@ namespace AppMenuDeckEdit
             if (ALL_SEL_BUTTON.Equals(button) == true)
             {
                 // The state becomes ActionSelUnit (4), and all units are selected in the list.
-                SetRno(4, 0, 0);
+                SetRno((int)eStatusID.ActionSelUnit, 0, 0);
                 AppMenuDeckEditCharacterListDetailRootComponent.sDeckEditInfo data = new AppMenuDeckEditCharacterListDetailRootComponent.sDeckEditInfo();
                 data.Clear();
                 data.isAllSel = true;
@@ -1422,7 +1422,7 @@ namespace AppMenuDeckEdit
             AppMenuUnitFaceIcon unitIcon = button.GetComponent<AppMenuUnitFaceIcon>();
             if (unitIcon != null)
             {
-                SetRno(5, 0, 0);
+                SetRno((int)eStatusID.ActionUnitDetail, 0, 0);
                 AppMenuCharacterDetailComponent.sDetailInfo cInfo = new AppMenuCharacterDetailComponent.sDetailInfo();
                 cInfo.mode = AppMenuCharacterDetailComponent.eMode.OtherMenu;
                 cInfo.unitDetailInfo.unitInfo = unitIcon.GetUnitInfo();
@@ -1444,7 +1444,7 @@ namespace AppMenuDeckEdit
                 // Ability icons with no ability data do nothing on a long press.
                 if (ainfo.abilityData != null)
                 {
-                    SetRno(6, 0, 0);
+                    SetRno((int)eStatusID.ActionAbilityDetail, 0, 0);
                     AppMenuAbilityDetailComponent.sDetailInfo para = new AppMenuAbilityDetailComponent.sDetailInfo();
                     para.abilityInfo.abilityUserData = abilityIcon.GetSettingInfo().abilityData;
                     para.abilityInfo.iconAtlas = abilityIcon.GetSettingInfo().iconObj;
@@ -1478,7 +1478,7 @@ namespace AppMenuDeckEdit
             AppMenuUnitFaceIcon unitIcon = button.GetComponent<AppMenuUnitFaceIcon>();
             if (unitIcon != null)
             {
-                SetRno(4, 0, 0);
+                SetRno((int)eStatusID.ActionSelUnit, 0, 0);
                 AppMenuDeckEditCharacterListDetailRootComponent.sDeckEditInfo data = new AppMenuDeckEditCharacterListDetailRootComponent.sDeckEditInfo();
                 data.isAllSel = false;
                 data.deckUnitList = new long[m_deckEditData[m_deckIndex].Count];
@@ -1626,7 +1626,7 @@ namespace AppMenuDeckEdit
                     }
             }
             // The screen returns to Action whatever the state was when this ran.
-            SetRno(3, 0, 0);
+            SetRno((int)eStatusID.Action, 0, 0);
         }
 
         /// <summary>
@@ -1655,7 +1655,7 @@ namespace AppMenuDeckEdit
                         }
                 }
             }
-            SetRno(3, 0, 0);
+            SetRno((int)eStatusID.Action, 0, 0);
         }
 
         /// <summary>
@@ -1722,7 +1722,7 @@ namespace AppMenuDeckEdit
             // A cancelled selection leaves the decks unchanged and only brings this screen back in
             // the Action state.
             m_isInitialized = true;
-            SetRno(3, 0, 0);
+            SetRno((int)eStatusID.Action, 0, 0);
         }
 
         /// <summary>
@@ -1770,7 +1770,7 @@ namespace AppMenuDeckEdit
             else
             {
                 // データ送信しない場合は、この手順.
-                SetRno(11, 0, 0);
+                SetRno((int)eStatusID.EndMenu, 0, 0);
                 ROOT.SetActive(false);
                 if (m_settingInfo.end_prg != null) { m_settingInfo.end_prg(m_endType); }
             }
@@ -1782,7 +1782,7 @@ namespace AppMenuDeckEdit
         /// </summary>
         void OnTutorialEnd()
         {
-            SetRno(3, 0, 0);
+            SetRno((int)eStatusID.Action, 0, 0);
             // The tutorial is marked as read so it is not shown on the next visit. The tutorial
             // front filter shown in LoadTutorialAsset is hidden here.
             AppModuleTutorialHelper.SetEndStatusDone("tutorial.ftt.deck");
@@ -1806,7 +1806,7 @@ namespace AppMenuDeckEdit
             }
             if (m_settingInfo.trans_prg != null) { m_settingInfo.trans_prg(null); }
             // The state becomes ActionSuggestionWindow (7) until the window closes.
-            SetRno(7, 0, 0);
+            SetRno((int)eStatusID.ActionSuggestionWindow, 0, 0);
 
             AppMenuDeckSuggestionWindowComponent.sSettingInfo info = new AppMenuDeckSuggestionWindowComponent.sSettingInfo();
             info.close_callback = OnCloseDetailWindow;
@@ -1823,7 +1823,7 @@ namespace AppMenuDeckEdit
             // Every close returns the screen to Action, including Close, which returns before any
             // deck changes.
             if (m_settingInfo.back_end_prg != null) { m_settingInfo.back_end_prg(this); }
-            SetRno(3, 0, 0);
+            SetRno((int)eStatusID.Action, 0, 0);
 
             List<AppUnitUserData> data = AppApplicationManager.GetUserDataInstance().GetUnitList();
 
@@ -1942,7 +1942,7 @@ namespace AppMenuDeckEdit
         {
             AppGlobalMenu.Instance().ShowFrontFilter(eFrontFilterFlgID.Tutorial);
             // The state is WaitAssetsLoad (2) while the tutorial bundle downloads.
-            SetRno(2, 0, 0);
+            SetRno((int)eStatusID.WaitAssetsLoad, 0, 0);
             AppAssetBundleManager.RequestTutorial<GameObject>(
                 (int)AppAssetBundleConstHelper.eAssetBundleListType.GAME_MENU_DECK_EDIT,
                 OnLoadTutorialAssetEnd<GameObject>,
@@ -1959,7 +1959,7 @@ namespace AppMenuDeckEdit
             // shown and stays unread; the screen goes to Action as it does without the tutorial.
             if (state != aeAssetBundleManager.eDownLoadState.Success)
             {
-                SetRno(3, 0, 0);
+                SetRno((int)eStatusID.Action, 0, 0);
                 AppGlobalMenu.Instance().HideFrontFilter(eFrontFilterFlgID.Tutorial);
                 if (m_settingInfo.init_prg != null) { m_settingInfo.init_prg(this); }
                 return;
@@ -1984,7 +1984,7 @@ namespace AppMenuDeckEdit
 
             // フロントフィルター起動.
             AppGlobalMenu.Instance().ShowFrontFilter(eFrontFilterFlgID.Normal);
-            SetRno(2, 0, 0);
+            SetRno((int)eStatusID.WaitAssetsLoad, 0, 0);
 
             // Reporting is held off while requests are added, so a load that ends early cannot
             // complete the group before every request is counted. It is turned back on after the
@@ -2119,7 +2119,7 @@ namespace AppMenuDeckEdit
             AppCounterReport.Instance().SetNotReport(REQUEST_NAME, true);
             // The state goes to WaitAssetsLoad (2). InitializeAssetsComp puts it back to Action,
             // or starts the tutorial if it has not been read.
-            SetRno(2, 0, 0);
+            SetRno((int)eStatusID.WaitAssetsLoad, 0, 0);
 
             // デッキ編成数だけ.
             for (int i = 0; i < m_deckInfoList[m_deckIndex].deckList.Length; i++)
@@ -2223,7 +2223,7 @@ namespace AppMenuDeckEdit
             if (m_isSave == null) { return; }
 
             // シーケンス初期化.
-            SetRno(9, 0, 0);
+            SetRno((int)eStatusID.WaitSendTransmission, 0, 0);
 
             // 通信ランプ起動.
             AppGlobalMenu.Instance().ShowFrontFilter(eFrontFilterFlgID.Http);
@@ -2281,7 +2281,7 @@ namespace AppMenuDeckEdit
             {
 
                 // シーケンス.
-                SetRno(11, 0, 0);
+                SetRno((int)eStatusID.EndMenu, 0, 0);
                 ROOT.SetActive(false);
                 // 通信ランプ終了.
                 AppGlobalMenu.Instance().HideFrontFilter(eFrontFilterFlgID.Http);
@@ -2296,7 +2296,7 @@ namespace AppMenuDeckEdit
         void RequestCurrentDeck()
         {
             // シーケンス初期化.
-            SetRno(9, 0, 0);
+            SetRno((int)eStatusID.WaitSendTransmission, 0, 0);
 
             // 通信ランプ起動.
             AppGlobalMenu.Instance().ShowFrontFilter(eFrontFilterFlgID.Http);
@@ -2328,7 +2328,7 @@ namespace AppMenuDeckEdit
             else
             {
                 // シーケンス.
-                SetRno(11, 0, 0);
+                SetRno((int)eStatusID.EndMenu, 0, 0);
 
                 // 通信ランプ終了.
                 AppGlobalMenu.Instance().HideFrontFilter(eFrontFilterFlgID.Http);
