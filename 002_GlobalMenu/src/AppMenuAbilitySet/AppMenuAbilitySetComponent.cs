@@ -255,7 +255,7 @@ namespace AppMenuAbilitySet
         {
             m_isInitialized = false;
 
-            SetRno(0, 0, 0);
+            SetRno((int)eStatusID.Invalid, 0, 0);
             SetMenuStatusID(eMenuStatusID.Invalid);
 
             DeleteButtonEvent();
@@ -347,7 +347,7 @@ namespace AppMenuAbilitySet
             RegistButtonEvent();
 
             // Status 2 is Standby. Action (4) is set only by Initialize.
-            SetRno(2, 0, 0);
+            SetRno((int)eStatusID.Standby, 0, 0);
             SetMenuStatusID(eMenuStatusID.Standby);
 
             if (InitFirstUnitPanel() == false)
@@ -573,7 +573,7 @@ namespace AppMenuAbilitySet
             m_isInitialized = true;
 
             // Input is accepted only after this point. The initialized callback runs last.
-            SetRno(4, 0, 0);
+            SetRno((int)eStatusID.Action, 0, 0);
 
             if (m_settingInfo.initializedPrg != null)
             {
@@ -904,7 +904,7 @@ namespace AppMenuAbilitySet
             // Hides the front filter and returns to Action.
             AppGlobalMenu.Instance().HideFrontFilter(eFrontFilterFlgID.Normal);
 
-            SetRno(4, 0, 0);
+            SetRno((int)eStatusID.Action, 0, 0);
         }
 
         // アビリティリストの矢印表示制御
@@ -974,14 +974,14 @@ namespace AppMenuAbilitySet
         {
             // Back is accepted only in Action (4), so a request during a drag or an open window is
             // ignored.
-            if (m_rno0 != 4)
+            if (m_rno0 != (int)eStatusID.Action)
             {
                 return;   // リクエストを受け付けないステータス
             }
 
             // The status goes to Standby (2). Initialize must run again before the screen
             // responds.
-            SetRno(2, 0, 0);
+            SetRno((int)eStatusID.Standby, 0, 0);
 
             if(m_unitPanelCom != null)
             {
@@ -1011,7 +1011,7 @@ namespace AppMenuAbilitySet
         {
             m_abilityListCom.enabled = true;
             m_abilityListCom.RestrictWithinBounds(false);
-            SetRno(4, 0, 0);
+            SetRno((int)eStatusID.Action, 0, 0);
         }
 
         // ボタン選択時
@@ -1070,7 +1070,7 @@ namespace AppMenuAbilitySet
 
                         // Status 5 is ActionFlick. From now on, Update and LateUpdate drive
                         // m_flickTarget.
-                        SetRno(5, 0, 0);
+                        SetRno((int)eStatusID.ActionFlick, 0, 0);
                     }
                     break;
                 default:
@@ -1134,7 +1134,7 @@ namespace AppMenuAbilitySet
                         new AppMessageBox.stBoxState("ScaleStart", true)
                 );
 
-                SetRno(8, 0, 0);
+                SetRno((int)eStatusID.ActionLvUpAbilityWin, 0, 0);
                 return;
             }
 
@@ -1155,7 +1155,7 @@ namespace AppMenuAbilitySet
                         new AppMessageBox.stBoxState("ScaleStart", true)
                 );
 
-                SetRno(6, 0, 0);
+                SetRno((int)eStatusID.ActionAddAbilityWin, 0, 0);
                 return;
             }
 
@@ -1171,7 +1171,7 @@ namespace AppMenuAbilitySet
             {
                 // 選択肢を変える処理に行く
                 CreateOverWriteWin(targetInfo.sprite.gameObject, attachInfo.sprite.gameObject, false);
-                SetRno(10, 0, 0);
+                SetRno((int)eStatusID.ActionOverWriteWin, 0, 0);
                 return;
             }
         }
@@ -1210,7 +1210,7 @@ namespace AppMenuAbilitySet
                             // While the not-enough-gold OK box is open, the status stays
                             // ActionOverWriteWin. OnOverWriteNoMoneyWin then returns the screen to
                             // Action.
-                            SetRno(11, 0, 0);
+                            SetRno((int)eStatusID.ActionOverWriteWinRepeat, 0, 0);
                             return;
                         }
                         else
@@ -1228,7 +1228,7 @@ namespace AppMenuAbilitySet
                         // 終了
                         m_abilityListCom.enabled = true;
                         m_abilityListCom.RestrictWithinBounds(false);
-                        SetRno(4, 0, 0);
+                        SetRno((int)eStatusID.Action, 0, 0);
                     }
                     break;
 
@@ -1248,7 +1248,7 @@ namespace AppMenuAbilitySet
                     {
                         m_abilityListCom.enabled = true;
                         m_abilityListCom.RestrictWithinBounds(false);
-                        SetRno(4, 0, 0);
+                        SetRno((int)eStatusID.Action, 0, 0);
                     }
                     break;
             }
@@ -1259,7 +1259,7 @@ namespace AppMenuAbilitySet
         {
             SetDispAbilitySetCompWindow();
 
-            SetRno(12, 0, 0);
+            SetRno((int)eStatusID.ActionOverWriteCmpWin, 0, 0);
         }
 
         // 忘却エラー終了
@@ -1286,7 +1286,7 @@ namespace AppMenuAbilitySet
         {
             m_abilityListCom.enabled = true;
             m_abilityListCom.RestrictWithinBounds(false);
-            SetRno(4, 0, 0);
+            SetRno((int)eStatusID.Action, 0, 0);
         }
 
         // 付ける時はいウィンドウ
@@ -1313,7 +1313,7 @@ namespace AppMenuAbilitySet
         {
             SetDispAbilitySetCompWindow();
 
-            SetRno(7, 0, 0);
+            SetRno((int)eStatusID.ActionAddAbilityCmpWin, 0, 0);
         }
 
         // アビリティ付け替え時エラー終了
@@ -1360,7 +1360,7 @@ namespace AppMenuAbilitySet
         void OnEndLvUpAbilityReq(object obj)
         {
             CreateAbilityLvUpCompWin();
-            SetRno(9, 0, 0);
+            SetRno((int)eStatusID.ActionLvUpAbilityCmpWin, 0, 0);
         }
 
         // アビリティ強化エラー終了
@@ -1383,7 +1383,7 @@ namespace AppMenuAbilitySet
         // アビリティ強化完了時
         void OnLvUpAbilityCompWin()
         {
-            SetRno(14, 0, 0);
+            SetRno((int)eStatusID.UpdateAbilityInfo, 0, 0);
         }
 
         // アビリティ付け替え時空きスロットロックウィンドウ
@@ -1394,7 +1394,7 @@ namespace AppMenuAbilitySet
         // アビリティセット完了時
         void OnAbilitySetCompWin()
         {
-            SetRno(14, 0, 0);
+            SetRno((int)eStatusID.UpdateAbilityInfo, 0, 0);
         }
 
 
@@ -1436,7 +1436,7 @@ namespace AppMenuAbilitySet
             m_rootMenuPanelObj.SetActive(true);
             m_abilityListCom.enabled = true;
             m_abilityListCom.RestrictWithinBounds(false);
-            SetRno(4, 0, 0);
+            SetRno((int)eStatusID.Action, 0, 0);
         }
 
         // アビリティ詳細情報表示
