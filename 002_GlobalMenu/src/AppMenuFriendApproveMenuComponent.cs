@@ -161,7 +161,7 @@ public class AppMenuFriendApproveMenuComponent : AppMonoBehaviourBaseMenuExtend 
   /// </summary>
   public void Release()
   {
-    this.SetRno(0, 0, 0);
+    this.SetRno((int)eStatusID.Invalid, 0, 0);
     this.SetMenuStatusID(AppMonoBehaviourBaseMenuBaseExtend.eMenuStatusID.Invalid);
 
     this.DeleteButtonEvent();
@@ -223,7 +223,7 @@ public class AppMenuFriendApproveMenuComponent : AppMonoBehaviourBaseMenuExtend 
     this.SetVisiblePanel(false);
     this.InitButtonEvent();
 
-    this.SetRno(1, 0, 0);
+    this.SetRno((int)eStatusID.Standby, 0, 0);
     this.SetMenuStatusID(AppMonoBehaviourBaseMenuBaseExtend.eMenuStatusID.Standby);
 
     if (null != this.m_setting_info.callback)
@@ -420,7 +420,7 @@ public class AppMenuFriendApproveMenuComponent : AppMonoBehaviourBaseMenuExtend 
   private void OpenFriendAPIResultInvalid()
   {
     AppMessageBox.ShowOK(string.Empty, AppLocalize.GetInstance().GetMsg(1033), new AppMessageBox.stButton(OnSelFriendDataOldOk, AppMessageBox.stButton.eType.OK), new AppMessageBox.stBoxState("ScaleStart") );
-    this.SetRno(10, 0, 0);
+    this.SetRno((int)eStatusID.FriendDataOld, 0, 0);
   }
 
   //!< キャラクター詳細情報ウインドウ
@@ -522,7 +522,7 @@ public class AppMenuFriendApproveMenuComponent : AppMonoBehaviourBaseMenuExtend 
     detail.req_id   = 3;
     detail.data     = data;
     this.m_setting_info.callback.onEvent(detail);
-    this.SetRno(3, 0, 0);
+    this.SetRno((int)eStatusID.FriendCharDetail, 0, 0);
   }
 
   //!< 申請者の一覧要求リクエスト
@@ -533,28 +533,28 @@ public class AppMenuFriendApproveMenuComponent : AppMonoBehaviourBaseMenuExtend 
     this.LIST_PANEL.SetActive(false);
     this.InitializeFriendNum(false);
     this.m_setting_info.friendHttpApi.GetAppliedRequestListFlow().Request(this.OnReqGetAppliedRequestListSuccess, this.OnReqGetAppliedRequestListError);
-    this.SetRno(6, 0, 0);
+    this.SetRno((int)eStatusID.WaitGetAppliedReqList, 0, 0);
   }
 
   //!< フレンド申請のリクエスト
   private void RequestCommitFriendFormRequest(long userId)
   {
     this.m_setting_info.friendHttpApi.CommitFriendFormReqFlow().Request(userId, this.OnReqCommitFriendFormReqSuccess, this.OnReqCommitFriendFormReqError);
-    this.SetRno(7, 0, 0);
+    this.SetRno((int)eStatusID.WaitCommitFriendFormReq, 0, 0);
   }
 
   //!< フレンド申請却下のリクエスト
   private void RequestRejectFriendFormRequest(long userId)
   {
     this.m_setting_info.friendHttpApi.RejectFriendFormReqFlow().Request(userId, this.OnReqRejectFriendFormReqSuccess, this.OnReqRejectFriendFormReqError);
-    this.SetRno(8, 0, 0);
+    this.SetRno((int)eStatusID.WaitRejectFriendFormReq, 0, 0);
   }
 
   //!< フレンド情報要求リクエスト
   private void RequestGetFriendInfo(long userId, AppMonoBehaviourBaseMenuBaseExtend.OnSelectEnd onSucc, AppMonoBehaviourBaseMenuBaseExtend.OnSelectEnd onErr)
   {
     this.m_setting_info.friendHttpApi.GetFriendInfoReqFlow().Request(userId, onSucc, onErr);
-    this.SetRno(9, 0, 0);
+    this.SetRno((int)eStatusID.WaitGetFriendInfoReq, 0, 0);
   }
 
   //!< ボタンの通知
@@ -649,7 +649,7 @@ public class AppMenuFriendApproveMenuComponent : AppMonoBehaviourBaseMenuExtend 
       this.FRIEND_LIST_COM.OnBackMenu();
     }
     this.SetVisiblePanel(false);
-    this.SetRno(11, 0, 0);
+    this.SetRno((int)eStatusID.EndMenu, 0, 0);
 
     if (AppUIHelper.IsActiveDelegate(this.m_setting_info.callback.onSelBackEnd))
     {
@@ -674,7 +674,7 @@ public class AppMenuFriendApproveMenuComponent : AppMonoBehaviourBaseMenuExtend 
       if (this.m_rno0 == (int)eStatusID.FriendCharDetail)
       {
         this.PANEL_OBJ.SetActive(true);
-        this.SetRno(2, 0, 0);
+        this.SetRno((int)eStatusID.Action, 0, 0);
         GlobalMenu.AppGlobalMenu.Instance().Show();
         GlobalMenu.AppGlobalMenu.Instance().ShowHelp(AppLocalize.GetInstance().GetMsg(2015));
         GlobalMenu.AppGlobalMenu.Instance().ShowPhoneInfo();
@@ -685,7 +685,7 @@ public class AppMenuFriendApproveMenuComponent : AppMonoBehaviourBaseMenuExtend 
       if (this.m_rno0 == (int)eStatusID.Action)
       {
         this.SetVisiblePanel(false);
-        this.SetRno(11, 0, 0);
+        this.SetRno((int)eStatusID.EndMenu, 0, 0);
       }
       break;
     }
@@ -694,7 +694,7 @@ public class AppMenuFriendApproveMenuComponent : AppMonoBehaviourBaseMenuExtend 
   //!< 詳細表示時の詳細内部ウインドウ閉じる
   private void OnSelPopupDetailClose()
   {
-    this.SetRno(2, 0, 0);
+    this.SetRno((int)eStatusID.Action, 0, 0);
   }
 
   //!< 詳細表示時の詳細内部ウインドウ拒否
@@ -703,7 +703,7 @@ public class AppMenuFriendApproveMenuComponent : AppMonoBehaviourBaseMenuExtend 
     // The confirm box is queued and opened by UpdateRequest on a later frame, after the popup has
     // closed.
     AppRequestInfo.Instance().Add(REQUEST_NAME , REQUEST_NAME , this.GetRootObject() , new AppRequestInfoFactory.stRequestDetail((int)eRequestID.ShowFriendDenyConfirmWin , null)  );
-    this.SetRno(5, 0, 0);
+    this.SetRno((int)eStatusID.FriendDenyConfirm, 0, 0);
   }
 
   //!< 詳細表示時の詳細内部ウインドウ承認
@@ -729,7 +729,7 @@ public class AppMenuFriendApproveMenuComponent : AppMonoBehaviourBaseMenuExtend 
   //!< ポップアップ拒否・いいえ
   private void OnSelPopupYesNo_No()
   {
-    this.SetRno(2 , 0, 0);
+    this.SetRno((int)eStatusID.Action , 0, 0);
   }
 
 
@@ -764,7 +764,7 @@ public class AppMenuFriendApproveMenuComponent : AppMonoBehaviourBaseMenuExtend 
 
     this.InitializeFriendNum(true);
 
-    this.SetRno(2, 0, 0);
+    this.SetRno((int)eStatusID.Action, 0, 0);
   }
 
   //!< リクエスト時エラー
@@ -779,7 +779,7 @@ public class AppMenuFriendApproveMenuComponent : AppMonoBehaviourBaseMenuExtend 
 
     this.InitializeFriendNum(true);
 
-    this.SetRno(2, 0, 0);
+    this.SetRno((int)eStatusID.Action, 0, 0);
   }
 
   //!< 申請処理成功
@@ -794,7 +794,7 @@ public class AppMenuFriendApproveMenuComponent : AppMonoBehaviourBaseMenuExtend 
     switch (this.m_setting_info.friendHttpApi.CommitFriendFormReqFlow().GetErrorType())
     {
     case AppMenuReqHttpSeqFlowBase.eErrTypeID.ProcessMove:
-      this.SetRno(2, 0, 0);
+      this.SetRno((int)eStatusID.Action, 0, 0);
       break;
 
     case AppMenuReqHttpSeqFlowBase.eErrTypeID.ChangeTitleRoom:
@@ -831,7 +831,7 @@ public class AppMenuFriendApproveMenuComponent : AppMonoBehaviourBaseMenuExtend 
       return;
     }
 
-    this.SetRno(4, 0, 0);
+    this.SetRno((int)eStatusID.FriendAppliedDetail, 0, 0);
 
   }
   //!< フレンド情報取得成功
@@ -853,7 +853,7 @@ public class AppMenuFriendApproveMenuComponent : AppMonoBehaviourBaseMenuExtend 
     AppMenuReqHttpSeqFlowBase.eErrTypeID errTypeID = this.m_setting_info.friendHttpApi.GetFriendInfoReqFlow().GetErrorType();
     if (AppMenuReqHttpSeqFlowBase.eErrTypeID.ProcessMove == errTypeID)
     {
-      this.SetRno(2, 0, 0);
+      this.SetRno((int)eStatusID.Action, 0, 0);
     }
     else
     {
