@@ -177,7 +177,7 @@ namespace AppMenuLimitBreak
 				return ;
 			}
 			
-			if( m_rno0 != 0 )
+			if( m_rno0 != (int)eStatusID.Invalid )
 			{
 				return ;
 			}
@@ -201,7 +201,7 @@ namespace AppMenuLimitBreak
 				m_settingInfo.standbyPrg.Invoke( this );
 			}
 			
-			SetRno( 1 );
+			SetRno( (int)eStatusID.Standby );
 			SetMenuStatusID( eMenuStatusID.Standby );
 		}
 		
@@ -221,7 +221,7 @@ namespace AppMenuLimitBreak
 		{
 			// Accepted only in state 1 (Standby). InitFirst or a back or end transition must have
 			// set that state first.
-			if( m_rno0 != 1 )
+			if( m_rno0 != (int)eStatusID.Standby )
 			{
 				return ;
 			}
@@ -269,7 +269,7 @@ namespace AppMenuLimitBreak
 			
 			m_rootPanelObj.SetActive( true );
 			
-			SetRno( 3 );
+			SetRno( (int)eStatusID.Action );
 		}
 		
 		private bool InitItemPanel()
@@ -455,7 +455,7 @@ namespace AppMenuLimitBreak
 		{
 			// Clicks count only in state 3 (Action). This blocks input while loading, while a
 			// popup is open, during transmission and during the animation.
-			if( m_rno0 != 3 )
+			if( m_rno0 != (int)eStatusID.Action )
 			{
 				return ;
 			}
@@ -474,7 +474,7 @@ namespace AppMenuLimitBreak
 			{
 				// Moves to state 4 before any popup is shown. OnSelPopUpYes and OnSelPopUpNo act
 				// only in state 4, so every popup opened below can be answered.
-				SetRno( 4 );
+				SetRno( (int)eStatusID.PopUpAction );
 				
 				// Item shortage is checked before gold. The first insufficient item shows its
 				// message and returns, so only one message appears.
@@ -511,7 +511,7 @@ namespace AppMenuLimitBreak
 		
 		private void OnLongPressButton( GameObject button )
 		{
-			if( m_rno0 != 3 )
+			if( m_rno0 != (int)eStatusID.Action )
 			{
 				return ;
 			}
@@ -534,7 +534,7 @@ namespace AppMenuLimitBreak
 				if( com != null )
 				{
 					SetActive( false );
-					SetRno( 7, 0, 0 );
+					SetRno( (int)eStatusID.ActionDetail, 0, 0 );
 					
 					AppMenuLimitBreakRootComponent.sCharacterDetailInfo	info	= new AppMenuLimitBreakRootComponent.sCharacterDetailInfo();
 					info.unit	= com.GetUnitInfo();
@@ -574,7 +574,7 @@ namespace AppMenuLimitBreak
 			}
 			
 			// Returns to state 1 (Standby), so a later Initialize call is accepted again.
-			SetRno( 1, 0, 0 );
+			SetRno( (int)eStatusID.Standby, 0, 0 );
 			SetMenuStatusID( eMenuStatusID.Standby );
 			SetDefault();
 			
@@ -610,7 +610,7 @@ namespace AppMenuLimitBreak
 			
 			SetActive( true );
 			
-			SetRno( 3 );
+			SetRno( (int)eStatusID.Action );
 		}
 		
 		/// <summary>
@@ -619,7 +619,7 @@ namespace AppMenuLimitBreak
 		/// </summary>
 		private void OnDirectionEnd()
 		{
-			SetRno( 1, 0, 0 );
+			SetRno( (int)eStatusID.Standby, 0, 0 );
 			SetMenuStatusID( eMenuStatusID.Standby );
 			SetDefault();
 			
@@ -632,7 +632,7 @@ namespace AppMenuLimitBreak
 		private void OnSelPopUpYes()
 		{
 			// Ignored unless the confirmation was opened from state 4.
-			if( m_rno0 != 4 )
+			if( m_rno0 != (int)eStatusID.PopUpAction )
 			{
 				return ;
 			}
@@ -641,12 +641,12 @@ namespace AppMenuLimitBreak
 		}
 		private void OnSelPopUpNo()
 		{
-			if( m_rno0 != 4 )
+			if( m_rno0 != (int)eStatusID.PopUpAction )
 			{
 				return ;
 			}
 			
-			SetRno( 3 );
+			SetRno( (int)eStatusID.Action );
 			SetMenuStatusID( eMenuStatusID.Active );
 		}
 		
@@ -657,7 +657,7 @@ namespace AppMenuLimitBreak
 		private void RequestDataTransmission()
 		{
 			GlobalMenu.AppGlobalMenu.Instance().ShowFrontFilter( GlobalMenu.eFrontFilterFlgID.Http );
-			SetRno( 5 );
+			SetRno( (int)eStatusID.WaitSendTransmission );
 		
 			AppLimitBreakRequest	request	= new AppLimitBreakRequest();
 			request.SetUserUnitId( m_unitInfo.unitInfo.unitData.GetUserUnitId() );
@@ -716,7 +716,7 @@ namespace AppMenuLimitBreak
 			GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter( GlobalMenu.eFrontFilterFlgID.Normal );
 			
 			// ユニットの限界突破演出ステートに
-			SetRno( 6 );
+			SetRno( (int)eStatusID.WaitDirection );
 			
 			m_rootPanelObj.SetActive( false );
 			
@@ -799,7 +799,7 @@ namespace AppMenuLimitBreak
 			}
 			// State 2 (WaitAssetsLoad) is set before reporting resumes, so a load that finishes
 			// early still sees this state.
-			SetRno( 2 );
+			SetRno( (int)eStatusID.WaitAssetsLoad );
 			AppCounterReport.Instance().SetNotReport( REQUEST_NAME, false );
 			
 			AppAssetBundleManager.GetInstance().RunningLocalCache();
