@@ -173,7 +173,7 @@ public class AppMenuAbilityListDetailRootComponet : AppMonoBehaviourBaseMenuExte
 		// again.
 		m_isInitialized = false;
 		
-		this.SetRno(0);
+		this.SetRno((int)eStatusID.Invalid);
 		
 		if(m_ability_list_com != null)
 		{
@@ -270,7 +270,7 @@ public class AppMenuAbilityListDetailRootComponet : AppMonoBehaviourBaseMenuExte
 							}
 							// State 2 is eStatusID.Standby. It is set after endPrg runs, so the
 							// owner's callback sees the screen still in its previous state.
-							this.SetRno(2);
+							this.SetRno((int)eStatusID.Standby);
 						}
 					}	break;
 				}
@@ -351,7 +351,7 @@ public class AppMenuAbilityListDetailRootComponet : AppMonoBehaviourBaseMenuExte
 
 			// State 1 is eStatusID.WaitStandby. The child list reports back through OnStandbyMenu,
 			// which moves this screen to Standby.
-			this.SetRno(1);
+			this.SetRno((int)eStatusID.WaitStandby);
 			
 			this.SetMenuStatusID(eMenuStatusID.Standby);
 		}
@@ -429,7 +429,7 @@ public class AppMenuAbilityListDetailRootComponet : AppMonoBehaviourBaseMenuExte
 
 			// State 3 is eStatusID.WaitInitializeTable. It lasts until the list component calls
 			// back.
-			this.SetRno(3);
+			this.SetRno((int)eStatusID.WaitInitializeTable);
 			
 			this.SetMenuStatusID(eMenuStatusID.Active);
 
@@ -678,7 +678,7 @@ public class AppMenuAbilityListDetailRootComponet : AppMonoBehaviourBaseMenuExte
 	private void		OpenAbilitySelectWindow()
 	{
 		ShowAbilitySelectWindow();
-		this.SetRno(6);
+		this.SetRno((int)eStatusID.WndAbilitySelected);
 	}
 	
 	private void		OpenAbilitySellWindow()
@@ -692,7 +692,7 @@ public class AppMenuAbilityListDetailRootComponet : AppMonoBehaviourBaseMenuExte
 		unitinfo.iconObj			= iconList;
 		
 		m_ability_sell_window_control.Initialize(unitinfo);
-		this.SetRno(7);
+		this.SetRno((int)eStatusID.WndAbilitySell);
 	}
 	
 	private void		CloseWindow()
@@ -715,7 +715,7 @@ public class AppMenuAbilityListDetailRootComponet : AppMonoBehaviourBaseMenuExte
 
 		// State 4 is eStatusID.Action. It is set last, so the screen ends in Action even when the
 		// Initialize call above set another state.
-		this.SetRno(4);
+		this.SetRno((int)eStatusID.Action);
 	}
 
 	/*
@@ -787,7 +787,7 @@ public class AppMenuAbilityListDetailRootComponet : AppMonoBehaviourBaseMenuExte
 			m_setting_info.standbyPrg(this);
 		}
 		// State 2 is eStatusID.Standby. This is where InitFirst's WaitStandby ends.
-		this.SetRno(2);
+		this.SetRno((int)eStatusID.Standby);
 	}
 	
 	/*
@@ -804,7 +804,7 @@ public class AppMenuAbilityListDetailRootComponet : AppMonoBehaviourBaseMenuExte
 		// The sort panel appears only once the child list has finished initializing.
 		this.SORT_PANEL_OBJ.SetActive(true);
 
-		this.SetRno(4);
+		this.SetRno((int)eStatusID.Action);
 	}
 	
 	/*
@@ -813,7 +813,7 @@ public class AppMenuAbilityListDetailRootComponet : AppMonoBehaviourBaseMenuExte
 	 */
 	private void	OnSelBackMenu(object obj)
 	{
-		this.SetRno(4);
+		this.SetRno((int)eStatusID.Action);
 	}
 	
 	/*
@@ -935,7 +935,7 @@ public class AppMenuAbilityListDetailRootComponet : AppMonoBehaviourBaseMenuExte
 	 */
 	public void		SetStateAction()
 	{
-		this.SetRno(4);
+		this.SetRno((int)eStatusID.Action);
 	}
 	
 	// 古い物を新しい物に更新
@@ -974,7 +974,7 @@ public class AppMenuAbilityListDetailRootComponet : AppMonoBehaviourBaseMenuExte
 		{
 			this.ShowFavoriteRegistWindow();
 		}
-		this.SetRno(6);
+		this.SetRno((int)eStatusID.WndAbilitySelected);
 	}
 
 	/*
@@ -1031,7 +1031,7 @@ public class AppMenuAbilityListDetailRootComponet : AppMonoBehaviourBaseMenuExte
 		AppRequestInfo.Instance().Add(AppMenuAbilityListDetailRootComponet.REQUEST_NAME, "AppMenuAbilityListDetailComponent",
             (int)AppMenuAbilityListDetailComponent.eRequestID.Initialize, info);
 
-		this.SetRno(5);
+		this.SetRno((int)eStatusID.AbilityDetail);
 
 	}
 
@@ -1063,7 +1063,7 @@ public class AppMenuAbilityListDetailRootComponet : AppMonoBehaviourBaseMenuExte
 		}
 		// State 8 is eStatusID.WaitReqFavoriteFlg. It is set before the request so button presses
 		// are ignored until a success or error callback returns to Action.
-		this.SetRno(8);
+		this.SetRno((int)eStatusID.WaitReqFavoriteFlg);
 		m_reqFavoriteFlg.Request(reqAbilityInfo, OnReqSuccessEndFavoriteFlg, OnReqErrorEndFavoriteFlg);
 	}
 
@@ -1081,7 +1081,7 @@ public class AppMenuAbilityListDetailRootComponet : AppMonoBehaviourBaseMenuExte
 	 */
 	private void OnPushClose()
 	{
-		this.SetRno(4);
+		this.SetRno((int)eStatusID.Action);
 	}
 
 	/*
@@ -1093,7 +1093,7 @@ public class AppMenuAbilityListDetailRootComponet : AppMonoBehaviourBaseMenuExte
 		// item is redrawn from it.
 		this.m_ability_data = AppModuleAbilityHelper.GetAbilityUserData(this.m_ability_data.GetMasterData());
 		m_ability_list_com.UpdateItem(m_sel_ability_obj, m_ability_data);
-		this.SetRno(4);
+		this.SetRno((int)eStatusID.Action);
 	}
 
 	/*
@@ -1108,7 +1108,7 @@ public class AppMenuAbilityListDetailRootComponet : AppMonoBehaviourBaseMenuExte
 		case AppMenuReqHttpSeqFlowBase.eErrTypeID.Before:
 		{
 			// メニューに戻る。。
-			this.SetRno(4);
+			this.SetRno((int)eStatusID.Action);
 		}	break;
 		case AppMenuReqHttpSeqFlowBase.eErrTypeID.ChangeTitleRoom:
 		default:
