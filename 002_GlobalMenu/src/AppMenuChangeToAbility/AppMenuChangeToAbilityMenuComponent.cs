@@ -256,7 +256,7 @@ namespace AppMenuChangeToAbility
 					// panel and report the end to the owner.
 					if(m_auto_enhance.IsPlayEnd())
 					{
-						SetRno(1);
+						SetRno((int)eStatusID.Standby);
 						SetMenuStatusID(eMenuStatusID.Standby);
 						
 						SetDefault();
@@ -286,7 +286,7 @@ namespace AppMenuChangeToAbility
 			// 初期化フラグ
 			m_isInitialized = false;
 			
-			SetRno(0);
+			SetRno((int)eStatusID.Invalid);
 			SetMenuStatusID(eMenuStatusID.Invalid);
 			
 			m_prevUnit = null;
@@ -401,7 +401,7 @@ namespace AppMenuChangeToAbility
 				m_settingInfo.standbyPrg(this);
 			}
 			
-			SetRno(1);
+			SetRno((int)eStatusID.Standby);
 			SetMenuStatusID(eMenuStatusID.Standby);
 		}
 		
@@ -538,7 +538,7 @@ namespace AppMenuChangeToAbility
 			// (Action).
 			m_rootPanelObj.SetActive(true);
 			
-			SetRno(3);
+			SetRno((int)eStatusID.Action);
 		}
 		
 		bool InitBottomPanel(bool is_need_gauge)
@@ -1183,7 +1183,7 @@ namespace AppMenuChangeToAbility
 			{
 				// Enter PopUpAction before any dialog opens. Every dialog callback checks this
 				// state, and OnSelPopUpNo returns to Action.
-				SetRno(5);
+				SetRno((int)eStatusID.PopUpAction);
 				
 				// Units flagged as favourite, or attached to a deck, only get an OK message and
 				// are never converted.
@@ -1240,7 +1240,7 @@ namespace AppMenuChangeToAbility
 				if(icon != null)
 				{
 					SetActive(false);
-					SetRno(4);
+					SetRno((int)eStatusID.ActionDetail);
 					
 					AppMenuChangeToAbilityRootComponent.sCharacterDetailInfo info = new AppMenuChangeToAbilityRootComponent.sCharacterDetailInfo();
 					info.unit = icon.GetUnitInfo();
@@ -1275,7 +1275,7 @@ namespace AppMenuChangeToAbility
 				return;
 			}
 
-			SetRno(1);
+			SetRno((int)eStatusID.Standby);
 			SetMenuStatusID(eMenuStatusID.Standby);
 			
 			this.SetDefault();
@@ -1303,7 +1303,7 @@ namespace AppMenuChangeToAbility
 			GlobalMenu.AppGlobalMenu.Instance().HideMainButton();
 			
 			SetActive(true);
-			SetRno(3);
+			SetRno((int)eStatusID.Action);
 		}
 
 		void OnSelPopUpYes()
@@ -1345,7 +1345,7 @@ namespace AppMenuChangeToAbility
 				return;
 			}
 			
-			SetRno(3);
+			SetRno((int)eStatusID.Action);
 			SetMenuStatusID(eMenuStatusID.Active);
 		}
 		
@@ -1368,9 +1368,9 @@ namespace AppMenuChangeToAbility
 			if(m_auto_enhance.Prepare(list, null)){
 				m_auto_enhance.Play();
 				
-				SetRno(6);
+				SetRno((int)eStatusID.AutoEnhanceAction);
 			} else {
-				SetRno(1);
+				SetRno((int)eStatusID.Standby);
 				SetMenuStatusID(eMenuStatusID.Standby);
 						
 				SetDefault();
@@ -1384,7 +1384,7 @@ namespace AppMenuChangeToAbility
 		
 		void OnAutoEnhanceEnd()
 		{
-			SetRno(1);
+			SetRno((int)eStatusID.Standby);
 			SetMenuStatusID(eMenuStatusID.Standby);
 						
 			SetDefault();
@@ -1399,7 +1399,7 @@ namespace AppMenuChangeToAbility
 		{
 			GlobalMenu.AppGlobalMenu.Instance().ShowFrontFilter(GlobalMenu.eFrontFilterFlgID.Http);
 			
-			SetRno(7);
+			SetRno((int)eStatusID.WaitSendTransmission);
 			
 			m_request = new AppConvertToAbilityRequest();
 			
@@ -1462,7 +1462,7 @@ namespace AppMenuChangeToAbility
 			{
 				GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Normal);
 				
-				SetRno(8);
+				SetRno((int)eStatusID.WaitDirection);
 				
 				m_rootPanelObj.SetActive(false);
 				
@@ -1534,7 +1534,7 @@ namespace AppMenuChangeToAbility
 		{
 			GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Http);
 			
-			SetRno(3);
+			SetRno((int)eStatusID.Action);
 		}
 
 		void RequestAssets()
@@ -1558,7 +1558,7 @@ namespace AppMenuChangeToAbility
 				m_abilityInfo[ii].assetInfo.handle = AppAssetBundleManager.RequestAbilityIcon<UnityEngine.GameObject>(m_abilityInfo[ii].abilityInfo, OnFaceIconLoadEnd<UnityEngine.GameObject>, false);
 			}
 			
-			SetRno(2);
+			SetRno((int)eStatusID.WaitAssetsLoad);
 			
 			// Reporting is re-enabled only after all 2 + m_abilityInfo.Length requests are
 			// counted. OnEndAssetsLoad fires once each load has called Sub.
