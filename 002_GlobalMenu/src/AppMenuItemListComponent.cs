@@ -111,22 +111,22 @@ public class AppMenuItemListComponent : AppMonoBehaviourBaseMenuBaseExtend
 	private void Update()
 	{
 		UpdateRequest();
-		switch (m_rno0)
+		switch ((eStatusID)m_rno0)
 		{
-		case 2:
+		case eStatusID.WaitAssetsLoad:
 			break;
 		// Reached from OnEndAssets once the asset counter group reports that every load has
 		// finished.
-		case 3:
+		case eStatusID.WaitSetList:
 			InitializeAssetsComp();
 			break;
-		case 4:
+		case eStatusID.Action:
 			break;
-		case 0:
+		case eStatusID.Invalid:
 			break;
-		case 1:
+		case eStatusID.Standby:
 			break;
-		case 5:
+		case eStatusID.EndMenu:
 			break;
 		}
 	}
@@ -143,7 +143,7 @@ public class AppMenuItemListComponent : AppMonoBehaviourBaseMenuBaseExtend
 	public void Release()
 	{
 		m_isInitialized = false;
-		SetRno(0, 0, 0);
+		SetRno((int)eStatusID.Invalid, 0, 0);
 		if (m_interface != null)
 		{
 			m_interface.Reset();
@@ -171,12 +171,12 @@ public class AppMenuItemListComponent : AppMonoBehaviourBaseMenuBaseExtend
 			// accepts only Initialize.
 			if (!m_isInitialized)
 			{
-				switch (m_rno0)
+				switch ((eStatusID)m_rno0)
 				{
-				case 0:
+				case eStatusID.Invalid:
 					InitFirst(info.detail.data);
 					break;
-				case 1:
+				case eStatusID.Standby:
 					if (reqID == eRequestID.Initialize)
 					{
 						Initialize(info.detail.data);
@@ -213,7 +213,7 @@ public class AppMenuItemListComponent : AppMonoBehaviourBaseMenuBaseExtend
 		}
 		// OnEndAssets runs when the counter for this group drops back to zero.
 		AppCounterReport.Instance().CreateGroup("AppMenuItemListComponent", OnEndAssets, 0);
-		SetRno(1, 0, 0);
+		SetRno((int)eStatusID.Standby, 0, 0);
 		SetMenuStatusID(eMenuStatusID.Standby);
 		if (m_settingInfo.standbyPrg != null)
 		{
@@ -289,7 +289,7 @@ public class AppMenuItemListComponent : AppMonoBehaviourBaseMenuBaseExtend
 			aeUITableViewComponent.stSetting sSetting2 = default(aeUITableViewComponent.stSetting);
 			sSetting2.target = m_interface;
 			m_tableViewCom.Initialize(sSetting2, true);
-			SetRno(4, 0, 0);
+			SetRno((int)eStatusID.Action, 0, 0);
 			if (m_settingInfo.initializedPrg != null)
 			{
 				m_settingInfo.initializedPrg(this);
@@ -332,7 +332,7 @@ public class AppMenuItemListComponent : AppMonoBehaviourBaseMenuBaseExtend
 			// load without fetching anything.
 			OnIconLoadEnd<GameObject>(null, 0L, aeAssetBundleManager.eDownLoadState.Success, string.Empty);
 		}
-		SetRno(2, 0, 0);
+		SetRno((int)eStatusID.WaitAssetsLoad, 0, 0);
 		AppCounterReport.Instance().SetNotReport("AppMenuItemListComponent", false);
 		return true;
 	}
@@ -357,12 +357,12 @@ public class AppMenuItemListComponent : AppMonoBehaviourBaseMenuBaseExtend
 
 	public override void OnEndMenu()
 	{
-		SetRno(5, 0, 0);
+		SetRno((int)eStatusID.EndMenu, 0, 0);
 	}
 
 	private void OnEndAssets()
 	{
 		AppGlobalMenu.Instance().HideFrontFilter(eFrontFilterFlgID.Normal);
-		SetRno(3, 0, 0);
+		SetRno((int)eStatusID.WaitSetList, 0, 0);
 	}
 }
