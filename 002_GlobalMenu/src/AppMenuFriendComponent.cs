@@ -211,7 +211,7 @@ public class AppMenuFriendComponent : AppMonoBehaviourBaseMenuExtend
 		m_isInitialized = false;
 		// Resetting the step number to 0 puts the menu back to eStatusID.Invalid, so Update and
 		// the back button do nothing until InitFirst runs again.
-		SetRno(0);
+		SetRno((int)eStatusID.Invalid);
 		SetMenuStatusID(eMenuStatusID.Invalid);
 	}
 
@@ -242,7 +242,7 @@ public class AppMenuFriendComponent : AppMonoBehaviourBaseMenuExtend
 					if(m_setting_info.endPrg != null){
 						m_setting_info.endPrg(this);
 					}
-					SetRno(1);
+					SetRno((int)eStatusID.Standby);
 					SetMenuStatusID(eMenuStatusID.Standby);
 				}
 				break;
@@ -302,7 +302,7 @@ public class AppMenuFriendComponent : AppMonoBehaviourBaseMenuExtend
 		m_isInitialized = true;
 
 		//---- メニュー状態設定
-		SetRno(1);
+		SetRno((int)eStatusID.Standby);
 		SetMenuStatusID(eMenuStatusID.Standby);
 	}
 	
@@ -535,7 +535,7 @@ public class AppMenuFriendComponent : AppMonoBehaviourBaseMenuExtend
 		GlobalMenu.AppGlobalMenu.Instance().ShowPhoneInfo();
 
 		//---- メニュー状態設定
-		SetRno(2);
+		SetRno((int)eStatusID.Action);
 		SetMenuStatusID(eMenuStatusID.Active);
 	}
 
@@ -578,11 +578,11 @@ public class AppMenuFriendComponent : AppMonoBehaviourBaseMenuExtend
 			// Step numbers follow the eStatusID order: 0 Invalid, 1 Standby, 2 Action, 3
 			// FriendList, 4 FriendApproval, 5 FriendSearch, 6 RanknameChange, 7 CharacterDetail, 8
 			// MenuEnd. Reordering that enum changes the meaning of every SetRno call.
-			SetRno(7);
+			SetRno((int)eStatusID.CharacterDetail);
 			break;
 		case eDetailMode.FriendSearch:
 			m_friend_search_com.SetActive(false);
-			SetRno(7);
+			SetRno((int)eStatusID.CharacterDetail);
 			break;
 		}
 
@@ -661,7 +661,7 @@ public class AppMenuFriendComponent : AppMonoBehaviourBaseMenuExtend
 			m_friend_list_com.SetActive(true);
 			FRIEND_MENU_OBJ.SetActive(false);
 
-			SetRno(3);
+			SetRno((int)eStatusID.FriendList);
 		}
 		else if(FRIEND_REQUEST_BTN_OBJ.Equals(button)){
 			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuFriendListComponent", 
@@ -670,7 +670,7 @@ public class AppMenuFriendComponent : AppMonoBehaviourBaseMenuExtend
 			m_friend_list_com.SetActive(true);
 			FRIEND_MENU_OBJ.SetActive(false);
 
-			SetRno(4);
+			SetRno((int)eStatusID.FriendApproval);
 		}
 		else if(FRIEND_SEARCH_BTN_OBJ.Equals(button)){
 			// The search component is reset through a request, which is handled on its own update
@@ -680,7 +680,7 @@ public class AppMenuFriendComponent : AppMonoBehaviourBaseMenuExtend
 			m_friend_search_com.Show();
 			FRIEND_MENU_OBJ.SetActive(false);
 
-			SetRno(5);
+			SetRno((int)eStatusID.FriendSearch);
         }
 		else if(TITLE_CHANGE_BTN_OBJ.Equals(button)){
 			InitRanknameChange();
@@ -701,7 +701,7 @@ public class AppMenuFriendComponent : AppMonoBehaviourBaseMenuExtend
 			m_rankname_change_com.SetActive(true);
 			FRIEND_MENU_OBJ.SetActive(false);
 
-			SetRno(6);
+			SetRno((int)eStatusID.RanknameChange);
 		}
 	}
 	
@@ -741,7 +741,7 @@ public class AppMenuFriendComponent : AppMonoBehaviourBaseMenuExtend
 				m_friend_list_com.SetAction();
 				// Both list modes go back to step 3 (FriendList), but each one shows its own help
 				// message.
-				SetRno(3);
+				SetRno((int)eStatusID.FriendList);
 
 				//---- ヘルプを表示
 				GlobalMenu.AppGlobalMenu.Instance().Show();
@@ -754,7 +754,7 @@ public class AppMenuFriendComponent : AppMonoBehaviourBaseMenuExtend
 				}
 				m_friend_list_com.SetActive(true);
 				m_friend_list_com.SetAction();
-				SetRno(3);
+				SetRno((int)eStatusID.FriendList);
 
 				//---- ヘルプを表示
 				GlobalMenu.AppGlobalMenu.Instance().Show();
@@ -767,7 +767,7 @@ public class AppMenuFriendComponent : AppMonoBehaviourBaseMenuExtend
 				}
 				m_friend_search_com.SetActive(true);
 				m_friend_search_com.SetFriendSearchResultStateAction();
-				SetRno(5);
+				SetRno((int)eStatusID.FriendSearch);
 
 				//---- ヘルプを表示
 				GlobalMenu.AppGlobalMenu.Instance().Show();
@@ -790,7 +790,7 @@ public class AppMenuFriendComponent : AppMonoBehaviourBaseMenuExtend
 			}
 			FRIEND_MENU_OBJ.SetActive(true);
 			// Any non-detail return ends on the top button menu in Action (2).
-			SetRno(2);
+			SetRno((int)eStatusID.Action);
 		}
 	}
 
@@ -818,7 +818,7 @@ public class AppMenuFriendComponent : AppMonoBehaviourBaseMenuExtend
 		}
 
 		//---- 動作中善処
-		SetRno(8);
+		SetRno((int)eStatusID.MenuEnd);
 	}
 
 	//----------------------------------------------------------------
