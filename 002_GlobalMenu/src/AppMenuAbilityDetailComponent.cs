@@ -168,7 +168,7 @@ public class AppMenuAbilityDetailComponent : AppMonoBehaviourBaseMenuExtend
 
         m_setting_info.Clear();
 
-        SetRno(0);
+        SetRno((int)eStatusID.Invalid);
 
         SetMenuStatusID(eMenuStatusID.Invalid);
     }
@@ -247,7 +247,7 @@ public class AppMenuAbilityDetailComponent : AppMonoBehaviourBaseMenuExtend
             return;
 
         // Rno 2 matches eStatusID.Stanby.
-        SetRno(2);
+        SetRno((int)eStatusID.Stanby);
 
         SetMenuStatusID(eMenuStatusID.Standby);
 
@@ -305,7 +305,7 @@ public class AppMenuAbilityDetailComponent : AppMonoBehaviourBaseMenuExtend
         InitializeAbilityDetail();
 
         // Rno 4 matches eStatusID.Action. OnSelEndMenu acts only in that state.
-        SetRno(4);
+        SetRno((int)eStatusID.Action);
 
         SetMenuStatusID(eMenuStatusID.Active);
 
@@ -380,7 +380,7 @@ public class AppMenuAbilityDetailComponent : AppMonoBehaviourBaseMenuExtend
             m_setting_info.back_end_prg(null);
         }
 
-        SetRno(5);
+        SetRno((int)eStatusID.EndMenu);
     }
 
     /// <summary>

@@ -153,7 +153,7 @@ public class AppMenuAbilityDetailRootComponent : AppMonoBehaviourBaseMenuBaseExt
         GlobalMenu.AppGlobalMenu.ReleaseBackButtonEvent(OnSelectBackButton);
         DeleteButtonEvent();
 
-        SetRno(0);
+        SetRno((int)eStatusID.Invalid);
 
         SetMenuStatusID(eMenuStatusID.Invalid);
     }
@@ -183,7 +183,7 @@ public class AppMenuAbilityDetailRootComponent : AppMonoBehaviourBaseMenuBaseExt
             m_reqFavoriteFlg = new AppMenuSetAbiFavoriteFlagFlow();
         }
 
-        SetRno(2);
+        SetRno((int)eStatusID.Stanby);
 
         SetMenuStatusID(eMenuStatusID.Standby);
     }
@@ -232,7 +232,7 @@ public class AppMenuAbilityDetailRootComponent : AppMonoBehaviourBaseMenuBaseExt
 
         BASE_OBJ.SetActive(true);
 
-        SetRno(5);
+        SetRno((int)eStatusID.Action);
 
         SetMenuStatusID(eMenuStatusID.Active);
     }
@@ -567,7 +567,7 @@ public class AppMenuAbilityDetailRootComponent : AppMonoBehaviourBaseMenuBaseExt
             }
 
             // Rno 7 blocks further back presses until the screen is initialized again.
-            SetRno(7);
+            SetRno((int)eStatusID.MenuEnd);
         }
         else
         {
@@ -591,7 +591,7 @@ public class AppMenuAbilityDetailRootComponent : AppMonoBehaviourBaseMenuBaseExt
         }
 
         // Rno 6 blocks the back button while the request is in progress.
-        SetRno(6);
+        SetRno((int)eStatusID.WaitReqFavoriteFlg);
 
         m_reqFavoriteFlg.Request(info, OnReqSuccessEndFavoriteFlg, OnReqErrorEndFavoriteFlg);
     }
@@ -604,7 +604,7 @@ public class AppMenuAbilityDetailRootComponent : AppMonoBehaviourBaseMenuBaseExt
         //ボタンに情報を反映
         InitFavoriteButton();
 
-        SetRno(5);
+        SetRno((int)eStatusID.Action);
     }
 
     private void OnReqErrorEndFavoriteFlg(object obj = null)
@@ -615,7 +615,7 @@ public class AppMenuAbilityDetailRootComponent : AppMonoBehaviourBaseMenuBaseExt
             // flow's own after-error handling, and rno stays at 6.
             case AppMenuReqHttpSeqFlowBase.eErrTypeID.Before:
                 {
-                    SetRno(5);
+                    SetRno((int)eStatusID.Action);
                 }
                 break;
             default:
@@ -635,7 +635,7 @@ public class AppMenuAbilityDetailRootComponent : AppMonoBehaviourBaseMenuBaseExt
     {
         GlobalMenu.AppGlobalMenu.Instance().ShowFrontFilter(GlobalMenu.eFrontFilterFlgID.Normal);
 
-        SetRno(4);
+        SetRno((int)eStatusID.WaitRequestAssets);
 
         // The icon is cleared first so a failed load does not leave the previous ability's atlas
         // in place.
