@@ -179,7 +179,7 @@ public class AppMenuAbilityListComponent : AppMonoBehaviourBaseMenuExtend
 		}
 
 		// rno初期化.
-		this.SetRno( 0 );
+		this.SetRno( (int)eStatusID.Invalid );
 		this.SetMenuStatusID( eMenuStatusID.Invalid );
 
 		if( m_unit_list != null )

@@ -175,7 +175,7 @@ public class AppMenuAbilityListDetailComponent : AppMonoBehaviourBaseMenuExtend
 		m_first_init = 0;
 		
 		//	RNO移行
-		SetRno(0,0,0);
+		SetRno((int)eStatusID.Invalid,0,0);
 		
 		//	状態遷移
 		SetMenuStatusID( eMenuStatusID.Invalid );
@@ -298,7 +298,7 @@ public class AppMenuAbilityListDetailComponent : AppMonoBehaviourBaseMenuExtend
 		if( m_isInitialized )		return;
 
 		//	0限定
-		if( m_rno0 != 0 )		    return;
+		if( m_rno0 != (int)eStatusID.Invalid )		    return;
 		
 		//	----	----	----	----	----
 		
@@ -328,7 +328,7 @@ public class AppMenuAbilityListDetailComponent : AppMonoBehaviourBaseMenuExtend
 		//	RNO
 		{
 			//	RNOを設定
-			SetRno(1,0,0);
+			SetRno((int)eStatusID.WaitStanby,0,0);
 		}
 		
 		//	状態遷移
@@ -465,11 +465,11 @@ public class AppMenuAbilityListDetailComponent : AppMonoBehaviourBaseMenuExtend
 	{
 		// Accepted only in state 2 (Stanby), 5 (ActionAbilityDetail) or 6 (MenuEnd). Any other
 		// state ignores the request.
-		switch( m_rno0 )
+		switch( (eStatusID)m_rno0 )
 		{
-		case 2:
-		case 5:
-		case 6:
+		case eStatusID.Stanby:
+		case eStatusID.ActionAbilityDetail:
+		case eStatusID.MenuEnd:
 			break;
 			
 		default:
@@ -489,7 +489,7 @@ public class AppMenuAbilityListDetailComponent : AppMonoBehaviourBaseMenuExtend
 		//	----	----	----	----	----
 		
 		//	RNO更新
-		SetRno(3,0,0);
+		SetRno((int)eStatusID.WaitInitialized,0,0);
 		
 		//	状態遷移
 		SetMenuStatusID( eMenuStatusID.Active );
@@ -529,7 +529,7 @@ public class AppMenuAbilityListDetailComponent : AppMonoBehaviourBaseMenuExtend
 		GlobalMenu.AppGlobalMenu.Instance().HideAllNotSubjectBackBtn();
 		
 		//	RNО更新
-        SetRno(5, 0, 0);
+        SetRno((int)eStatusID.ActionAbilityDetail, 0, 0);
 	}
 	
 	//========	========	========	========	========	========
@@ -600,7 +600,7 @@ public class AppMenuAbilityListDetailComponent : AppMonoBehaviourBaseMenuExtend
 		if( !m_isInitialized )		return;
 		
 		//	RNO移行
-		SetRno(2,0,0);
+		SetRno((int)eStatusID.Stanby,0,0);
 		
 		//	----	----	----	----	----
 		
@@ -708,7 +708,7 @@ public class AppMenuAbilityListDetailComponent : AppMonoBehaviourBaseMenuExtend
         if (chk_num != 2)		return;		//	ルート二つが初回初期化が終わるまでとめる
 		
 		//	RNO移行
-		SetRno(2,0,0);
+		SetRno((int)eStatusID.Stanby,0,0);
 
 		//	スタンバイ終了を外部設定に伝える
 		if( m_setting_info.stanby_prg != null )
@@ -739,7 +739,7 @@ public class AppMenuAbilityListDetailComponent : AppMonoBehaviourBaseMenuExtend
 			if( m_rno0 != (int)eStatusID.WaitInitialized )		return;
 			
 			//	RNO移行
-			SetRno(4,0,0);
+			SetRno((int)eStatusID.Action,0,0);
 			
 			//	初期化フラグ設定
 			m_isInitialized = true;

@@ -201,7 +201,7 @@ public class AppMenuAbilityListSellComponent : AppMonoBehaviourBaseMenuExtend
 
 		//初期化
 		m_isInitialized		= false;
-		SetRno( 0, 0 );
+		SetRno( (int)eStatusID.Invalid, 0 );
 		SetMenuStatusID( eMenuStatusID.Invalid );
 
 		//ユニット情報
@@ -283,7 +283,7 @@ public class AppMenuAbilityListSellComponent : AppMonoBehaviourBaseMenuExtend
 
 		// The state moves to Standby only after the standby callback has run.
 		m_isInitialized		= true;
-		SetRno( 1, 0 );
+		SetRno( (int)eStatusID.Standby, 0 );
 		SetMenuStatusID( eMenuStatusID.Standby );
 	}
 
@@ -357,7 +357,7 @@ public class AppMenuAbilityListSellComponent : AppMonoBehaviourBaseMenuExtend
 		}
 		else
 		{
-			SetRno( 3, 0 );
+			SetRno( (int)eStatusID.WaitUpdateList, 0 );
 		}
 	}
 
@@ -501,7 +501,7 @@ public class AppMenuAbilityListSellComponent : AppMonoBehaviourBaseMenuExtend
 		}
 
 		// Action, which the switch leaves idle until the next Initialize.
-		SetRno( 4, 0 );
+		SetRno( (int)eStatusID.Action, 0 );
 		SetMenuStatusID( eMenuStatusID.Active );
 	}
 
@@ -617,7 +617,7 @@ public class AppMenuAbilityListSellComponent : AppMonoBehaviourBaseMenuExtend
 
 		// This enters WaitAssetsLoad, where Update does nothing; progress then depends on
 		// OnEndAssets.
-		SetRno( 2, 0 );
+		SetRno( (int)eStatusID.WaitAssetsLoad, 0 );
 
 		return true;
 	}
@@ -659,7 +659,7 @@ public class AppMenuAbilityListSellComponent : AppMonoBehaviourBaseMenuExtend
 	public override void OnBackMenu()
 	{
 		// This returns to Standby.
-		SetRno( 1, 0 );
+		SetRno( (int)eStatusID.Standby, 0 );
 	}
 
 	//---------------------------------------------
@@ -668,7 +668,7 @@ public class AppMenuAbilityListSellComponent : AppMonoBehaviourBaseMenuExtend
 	public override void OnEndMenu()
 	{
 		// This enters EndMenu.
-		SetRno( 5, 0 );
+		SetRno( (int)eStatusID.EndMenu, 0 );
 	}
 
 	//---------------------------------------------
