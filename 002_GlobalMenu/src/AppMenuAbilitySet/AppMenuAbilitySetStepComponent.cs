@@ -474,12 +474,12 @@ namespace AppMenuAbilitySet
 				if (m_setAbiInfo.setSlotIndex != -1)
 				{
 					UpdateAbilityInfoWithoutSetSelectSlotMode();
-					SetRno(6);
+					SetRno((int)eStatusID.ActionSelAbility);
 				}
 				else
 				{
 					UpdateAbilityInfo();
-					SetRno(5);
+					SetRno((int)eStatusID.ActionSelSlot);
 				}
 				break;
 			case eStatusID.UpdateAbilityInfo:	//! 能力情報の作成処理中.
@@ -2846,7 +2846,7 @@ namespace AppMenuAbilitySet
 			// フィルターを表示
 			AppGlobalMenu.Instance().ShowFrontFilter(eFrontFilterFlgID.Tutorial);
 			// 4 is WaitTutorial, so no selection is handled until OnTutorialEnd.
-			SetRno(4);
+			SetRno((int)eStatusID.WaitTutorial);
 			
 			// アセットの読み込みリクエスト
 			AppAssetBundleManager.RequestTutorial<GameObject>(31, OnLoadTutorialAssetEnd, false);
