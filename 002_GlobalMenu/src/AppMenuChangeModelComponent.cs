@@ -81,7 +81,7 @@ public class AppMenuChangeModelComponent : AppMonoBehaviourBaseMenuExtend
 
 	public override void InitFirst(object data = null)
 	{
-		base.SetRno(1, 0, 0);
+		base.SetRno((int)eStatusID.Standby, 0, 0);
 		base.SetMenuStatusID(AppMonoBehaviourBaseMenuBaseExtend.eMenuStatusID.Standby);
 	}
 
@@ -94,7 +94,7 @@ public class AppMenuChangeModelComponent : AppMonoBehaviourBaseMenuExtend
 		this.m_next_menu_id = 0;
 		this.ChangeMenu(null);
 
-		base.SetRno(3, 0, 0);
+		base.SetRno((int)eStatusID.ActionBase, 0, 0);
 		base.SetMenuStatusID(AppMonoBehaviourBaseMenuBaseExtend.eMenuStatusID.Active);
 	}
 

@@ -142,7 +142,7 @@ public class AppMenuCharacterDetailComponent : AppMonoBehaviourBaseMenuExtend {
 		m_isInitialized	= false;
 
 		//共通のRNOを書き換える.
-		SetRno(0);												//共通ステータス無効.
+		SetRno((int)eStatusID.Invalid);												//共通ステータス無効.
 		// Release can run again safely; each reference is checked and cleared after it is
 		// released.
 		SetMenuStatusID(eMenuStatusID.Invalid);					//標準状態更新.
