@@ -169,7 +169,7 @@ public class AppMenuCharacterListComponent : AppMonoBehaviourBaseMenuExtend
 			{
 				// Moves straight on to the execution state, so the list is rebuilt on the frame
 				// after the asset-load callback and not inside it.
-				SetRno(4);
+				SetRno((int)eStatusID.WaitUpdateListExec);
 			}
 			break;
 
@@ -251,7 +251,7 @@ public class AppMenuCharacterListComponent : AppMonoBehaviourBaseMenuExtend
 	{
 		m_isInitialized = false;
 
-		this.SetRno(0);
+		this.SetRno((int)eStatusID.Invalid);
 		this.SetMenuStatusID(AppMonoBehaviourBaseMenuBaseExtend.eMenuStatusID.Invalid);
 
 		// 時間.
@@ -416,7 +416,7 @@ public class AppMenuCharacterListComponent : AppMonoBehaviourBaseMenuExtend
 		);
 
 		// ステータス設定.
-		SetRno(1);
+		SetRno((int)eStatusID.Standby);
 		SetMenuStatusID(eMenuStatusID.Standby);
 
 		if (m_settingInfo.standbyPrg != null)
@@ -636,7 +636,7 @@ public class AppMenuCharacterListComponent : AppMonoBehaviourBaseMenuExtend
 		m_tableViewCom.Initialize(setting, true);
 
 		// State 5 is Action; the list stays there until OnEndMenu or Release.
-		SetRno(5);	// ※プロセッサをリセットします.
+		SetRno((int)eStatusID.Action);	// ※プロセッサをリセットします.
 
 		// 時間.
 		m_time = 0.0f;
@@ -719,7 +719,7 @@ public class AppMenuCharacterListComponent : AppMonoBehaviourBaseMenuExtend
 
 		// Sets the asset wait state before reporting is turned back on, because turning it back on
 		// can call OnEndAssets, which moves to state 3.
-		SetRno(2);
+		SetRno((int)eStatusID.WaitAssetsLoad);
 
 		// ローカルキャッシュ実行.
 		AppAssetBundleManager.GetInstance().RunningLocalCache();
@@ -776,7 +776,7 @@ public class AppMenuCharacterListComponent : AppMonoBehaviourBaseMenuExtend
 	public override void OnEndMenu()
 	{
 		// 戻る.
-		this.SetRno(6);
+		this.SetRno((int)eStatusID.EndMenu);
 	}
 
 	/// <summary>
@@ -788,7 +788,7 @@ public class AppMenuCharacterListComponent : AppMonoBehaviourBaseMenuExtend
 		GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Normal);
 
 		// アセットロード完了.
-		SetRno(3);
+		SetRno((int)eStatusID.WaitUpdateList);
 	}
 
 	/// <summary>

@@ -91,7 +91,7 @@ public class AppMenuCharacterListDetailComponent : AppMonoBehaviourBaseMenuExten
 	public void Release()
 	{
 		m_isInitialized = false;
-		this.SetRno(0);					// 処理番号
+		this.SetRno((int)eStatusID.Invalid);					// 処理番号
 		this.SetMenuStatusID(eMenuStatusID.Invalid);	// ステータスID
 
 		if(m_rootComponent != null)
@@ -243,7 +243,7 @@ public class AppMenuCharacterListDetailComponent : AppMonoBehaviourBaseMenuExten
 		}
 		// 1 equals eStatusID.WaitStandby, so from here OnStandbyMenu accepts submenu reports. It
 		// must be set after the submenu InitFirst requests are queued but before they answer.
-		this.SetRno(1);		// 処理番号更新
+		this.SetRno((int)eStatusID.WaitStandby);		// 処理番号更新
 
 		return;
 

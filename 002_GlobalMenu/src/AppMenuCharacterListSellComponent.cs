@@ -171,7 +171,7 @@ public class AppMenuCharacterListSellComponent : AppMonoBehaviourBaseMenuExtend
 	public void Release()
 	{
 		m_isInitialized = false;
-		SetRno(0);
+		SetRno((int)eStatusID.Invalid);
 		SetMenuStatusID(eMenuStatusID.Invalid);
 		m_time = 0f;
 		if (m_interface != null)
@@ -238,7 +238,7 @@ public class AppMenuCharacterListSellComponent : AppMonoBehaviourBaseMenuExtend
 			// have finished.
 			AppCounterReport.Instance().CreateGroup("AppMenuCharacterListSellComponent", OnEndAssets);
 			m_isInitialized = true;
-			SetRno(1);
+			SetRno((int)eStatusID.Standby);
 			SetMenuStatusID(eMenuStatusID.Standby);
 			if (m_settingInfo.standbyPrg != null)
 			{
@@ -289,7 +289,7 @@ public class AppMenuCharacterListSellComponent : AppMonoBehaviourBaseMenuExtend
 					}
 					else
 					{
-						SetRno(3);
+						SetRno((int)eStatusID.WaitUpdateList);
 					}
 				}
 			}
@@ -412,7 +412,7 @@ public class AppMenuCharacterListSellComponent : AppMonoBehaviourBaseMenuExtend
 				// This callback always receives null.
 				m_tableInfo.callback(null);
 			}
-			SetRno(4);
+			SetRno((int)eStatusID.Action);
 			SetMenuStatusID(eMenuStatusID.Active);
 		}
 	}
@@ -472,7 +472,7 @@ public class AppMenuCharacterListSellComponent : AppMonoBehaviourBaseMenuExtend
 				}
 			}
 		}
-		SetRno(2);
+		SetRno((int)eStatusID.WaitAssetsLoad);
 		AppCounterReport.Instance().SetNotReport("AppMenuCharacterListSellComponent", false);
 		// The front filter is shown only when there are units; OnEndAssets hides it again.
 		if (m_unitList.Length > 0)
@@ -513,12 +513,12 @@ public class AppMenuCharacterListSellComponent : AppMonoBehaviourBaseMenuExtend
 
 	public override void OnBackMenu()
 	{
-		SetRno(1);
+		SetRno((int)eStatusID.Standby);
 	}
 
 	public override void OnEndMenu()
 	{
-		SetRno(5);
+		SetRno((int)eStatusID.EndMenu);
 	}
 
 	private void OnEndAssets()
