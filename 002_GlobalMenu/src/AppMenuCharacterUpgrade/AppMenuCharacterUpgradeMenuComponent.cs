@@ -196,7 +196,7 @@ namespace AppMenuCharacterUpgrade {
             m_isInitialized = false;
 
             //実行パラメータの初期化
-            SetRno( 0 );
+            SetRno( (int)eStatusID.Invalid );
 
             //ステートを破棄状態にする
             SetMenuStatusID( eMenuStatusID.Invalid );
@@ -281,7 +281,7 @@ namespace AppMenuCharacterUpgrade {
             }
 
             //ステートが無効状態
-            if( 0 != m_rno0 ) {
+            if( (int)eStatusID.Invalid != m_rno0 ) {
                 return;
             }
 
@@ -311,7 +311,7 @@ namespace AppMenuCharacterUpgrade {
             }
 
             //待機状態にする
-            SetRno( 1 );
+            SetRno( (int)eStatusID.Standby );
 
             //メニューの状態をStandbyへ
             SetMenuStatusID( eMenuStatusID.Standby );
@@ -339,7 +339,7 @@ namespace AppMenuCharacterUpgrade {
         public override void Initialize( object data = null, cCallbackInfo callback = null ) {
 
             // 自分の管理外
-            if( 1 != m_rno0 ) {
+            if( (int)eStatusID.Standby != m_rno0 ) {
                 return;
             }
             //メニューの表示
@@ -412,7 +412,7 @@ namespace AppMenuCharacterUpgrade {
             m_rootPanelObj.SetActive( true );
 
             //更新状態にする
-            SetRno( 3 );
+            SetRno( (int)eStatusID.Action );
         }
 
         /// <summary>
@@ -643,7 +643,7 @@ namespace AppMenuCharacterUpgrade {
         /// </summary>
         private void OnSliderChangeValue() {
 
-            if( 3 != m_rno0 || ( null == m_parameterParentObj ) ) {
+            if( (int)eStatusID.Action != m_rno0 || ( null == m_parameterParentObj ) ) {
                 return;
             }
 
@@ -679,7 +679,7 @@ namespace AppMenuCharacterUpgrade {
         private void OnSelectButton(GameObject button) {
 
             //更新状態ではない
-            if( 3 != m_rno0 ) {
+            if( (int)eStatusID.Action != m_rno0 ) {
                 return;
             }
 
@@ -817,7 +817,7 @@ namespace AppMenuCharacterUpgrade {
         /// <param name="button"></param>
         private void OnLongPressButton(GameObject button) {
             //更新状態ではない
-            if (3 != m_rno0) {
+            if ((int)eStatusID.Action != m_rno0) {
                 return;
             }
 
@@ -885,7 +885,7 @@ namespace AppMenuCharacterUpgrade {
             }
 
             // Back moves to Standby (1), so a later Initialize request is accepted again.
-            SetRno(1);
+            SetRno((int)eStatusID.Standby);
 
             //ステートを待機状態にする
             SetMenuStatusID(eMenuStatusID.Standby);
@@ -949,7 +949,7 @@ namespace AppMenuCharacterUpgrade {
         private void RequestDataTransmission() {
 
             //サーバへの接続待ち
-            SetRno( 6 );
+            SetRno( (int)eStatusID.WaitSendTransmission );
 
             //フロントフィルターのON
             GlobalMenu.AppGlobalMenu.Instance().ShowFrontFilter(GlobalMenu.eFrontFilterFlgID.Http);
@@ -1011,7 +1011,7 @@ namespace AppMenuCharacterUpgrade {
             }
 
             //演出待ち
-            SetRno(7);
+            SetRno((int)eStatusID.WaitDirection);
 
             //ルートメニュー
             (m_rootPanelObj).SetActive(false);
@@ -1111,7 +1111,7 @@ namespace AppMenuCharacterUpgrade {
             m_unitInfo.assetInfo.handle = AppAssetBundleManager.RequestUnit< GameObject >( m_unitInfo.unitInfo.unitData.GetMasterData(), OnFaceIconLoadEnd< GameObject >, false, false );
 
             //アセットロード待ちにする
-            SetRno(2);
+            SetRno((int)eStatusID.WaitAssetsLoad);
 
             //カウンタのスタート
             AppCounterReport.Instance().SetNotReport(REQUEST_NAME, false);

@@ -163,7 +163,7 @@ namespace AppMenuCharacterUpgrade
 			// The state is reset first, then sub components are released before their objects are
 			// deleted or returned to the shared cache.
 			this.m_isInitialized	= false;
-			this.SetRno( 0,0,0 );
+			this.SetRno( (int)eStatusID.Invalid,0,0 );
 			SetMenuStatusID( eMenuStatusID.Invalid );
 
 			if( this.m_characterListCom != null ){
