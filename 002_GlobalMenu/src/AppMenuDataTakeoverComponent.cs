@@ -134,7 +134,7 @@ public class AppMenuDataTakeoverComponent : AppMonoBehaviourBaseMenuBaseExtend
         }
 
         // 1 is eStatus.Stay, the state that accepts the send button.
-        base.SetRno(1, 0, 0);
+        base.SetRno((int)eStatus.Stay, 0, 0);
 
         m_user_id = string.Empty;
         m_password = string.Empty;
@@ -279,7 +279,7 @@ public class AppMenuDataTakeoverComponent : AppMonoBehaviourBaseMenuBaseExtend
     /// </summary>
     private void FuncOK_CompleteDataSend()
     {
-        base.SetRno(1, 0, 0);
+        base.SetRno((int)eStatus.Stay, 0, 0);
 
         if (m_settingInfo.onHttpComp == null)
         {
@@ -306,7 +306,7 @@ public class AppMenuDataTakeoverComponent : AppMonoBehaviourBaseMenuBaseExtend
         AppGlobalMenu.Instance().ShowFrontFilter(eFilterType.Alpha, eFrontFilterFlgID.Http, null);
 
         // 2 is eStatus.WaitPassCheck.
-        base.SetRno(2, 0, 0);
+        base.SetRno((int)eStatus.WaitPassCheck, 0, 0);
      
         // The credentials are stored so Com033 can send the same values after the confirmation
         // popups.
@@ -325,7 +325,7 @@ public class AppMenuDataTakeoverComponent : AppMonoBehaviourBaseMenuBaseExtend
     private void RequestCom033()
     {
         // 4 is eStatus.WaitDataTakeover.
-        base.SetRno(4, 0, 0);
+        base.SetRno((int)eStatus.WaitDataTakeover, 0, 0);
 
         // ② 移行リクエスト
         AppTransitUserRequest request = new AppTransitUserRequest();
