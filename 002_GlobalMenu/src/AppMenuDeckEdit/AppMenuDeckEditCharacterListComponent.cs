@@ -168,7 +168,7 @@ namespace AppMenuDeckEdit
 			case eStatusID.WaitUpdateList:
 				// Moves to state 4 (WaitUpdateListExec), so the list is built one frame after the
 				// assets finish loading, not inside the counter callback.
-				SetRno( 4, 0, 0 );
+				SetRno( (int)eStatusID.WaitUpdateListExec, 0, 0 );
 				break;
 			// リスト更新待ち
 			case eStatusID.WaitUpdateListExec:
@@ -218,7 +218,7 @@ namespace AppMenuDeckEdit
 		public void Release()
 		{
 			m_isInitialized = false;
-			SetRno( 0, 0, 0 );
+			SetRno( (int)eStatusID.Invalid, 0, 0 );
 			SetMenuStatusID( eMenuStatusID.Invalid );
 
 			if( m_interface != null ){

@@ -108,7 +108,7 @@ namespace AppMenuDeckEdit
 		{
 			m_isInitialized = false;
 
-			SetRno( 0, 0, 0 );
+			SetRno( (int)eStatusID.Invalid, 0, 0 );
 			SetMenuStatusID( eMenuStatusID.Invalid );
 
 			if( m_rootComponent != null ){
@@ -163,7 +163,7 @@ namespace AppMenuDeckEdit
 			if( m_isInitialized == true ){ return; }
 			// InitFirst only runs from the Invalid state, so a second call before Release is
 			// ignored.
-			if( m_rno0 != 0 ){ return; }
+			if( m_rno0 != (int)eStatusID.Invalid ){ return; }
 
 			// The back handler is registered before the button group is cleared; Release removes
 			// both.

@@ -204,7 +204,7 @@ namespace AppMenuDeckEdit
 		public void Release()
 		{
 			this.m_isInitialized = false;
-			this.SetRno(0, 0, 0);
+			this.SetRno((int)eStatusID.Invalid, 0, 0);
 			this.SetMenuStatusID(AppMonoBehaviourBaseMenuBaseExtend.eMenuStatusID.Invalid);
 			if (this.m_characterListCom != null)
 			{
@@ -275,7 +275,7 @@ namespace AppMenuDeckEdit
 						}
 						// Rno values follow eStatusID order: 1 WaitStandby, 2 Standby, 3
 						// WaitInitializeTable, 4 Action, 5 ActionDetail, 6 EndMenu.
-						this.SetRno(6, 0, 0);
+						this.SetRno((int)eStatusID.EndMenu, 0, 0);
 						if (this.m_settingInfo.endPrg != null)
 						{
 							this.m_settingInfo.endPrg(stRequestInfo.detail.data);
@@ -310,7 +310,7 @@ namespace AppMenuDeckEdit
 							}
 							this.m_markerInfo = null;
 						}
-						this.SetRno(6, 0, 0);
+						this.SetRno((int)eStatusID.EndMenu, 0, 0);
 						if (this.m_settingInfo.endPrg != null)
 						{
 							this.m_settingInfo.endPrg(stRequestInfo.detail.data);
@@ -355,7 +355,7 @@ namespace AppMenuDeckEdit
 			}
 			this.m_pagerObj.SetActive(false);
 			AppBGComponent.SetInActiveBg(AppBGComponent.eBgId.CharacterList, null);
-			this.SetRno(1, 0, 0);
+			this.SetRno((int)eStatusID.WaitStandby, 0, 0);
 			this.SetMenuStatusID(AppMonoBehaviourBaseMenuBaseExtend.eMenuStatusID.Standby);
 		}
 
@@ -454,7 +454,7 @@ namespace AppMenuDeckEdit
 			{
 				this.m_settingInfo.initializedPrg(this);
 			}
-			this.SetRno(3, 0, 0);
+			this.SetRno((int)eStatusID.WaitInitializeTable, 0, 0);
 		}
 
 		private void SetPageIndexAndButtonActive(int index, out int page_max)
@@ -686,7 +686,7 @@ namespace AppMenuDeckEdit
 			{
 				// Entering ActionDetail is what lets OnSelBackMenu restore this screen when the
 				// detail menu returns.
-				this.SetRno(5, 0, 0);
+				this.SetRno((int)eStatusID.ActionDetail, 0, 0);
 				if (this.m_settingInfo.transPrg != null)
 				{
 					this.m_settingInfo.transPrg(null);
@@ -853,13 +853,13 @@ namespace AppMenuDeckEdit
 			{
 				this.m_settingInfo.standbyPrg(this);
 			}
-			this.SetRno(2, 0, 0);
+			this.SetRno((int)eStatusID.Standby, 0, 0);
 		}
 
 		private void OnInitializedMenu(object obj)
 		{
 			this.m_sortPanelObj.SetActive(true);
-			this.SetRno(4, 0, 0);
+			this.SetRno((int)eStatusID.Action, 0, 0);
 		}
 
 		private void OnSelBackMenu(object obj)
@@ -886,7 +886,7 @@ namespace AppMenuDeckEdit
 					GlobalMenu.AppGlobalMenu.Instance().ShowPhoneInfo();
 					this.m_settingInfo.cam.enabled = true;
 					this.m_rootPanelObj.SetActive(true);
-					this.SetRno(4, 0, 0);
+					this.SetRno((int)eStatusID.Action, 0, 0);
 				}
 			}
 		}
@@ -940,7 +940,7 @@ namespace AppMenuDeckEdit
 				}
 				this.m_markerInfo = null;
 			}
-			this.SetRno(2, 0, 0);
+			this.SetRno((int)eStatusID.Standby, 0, 0);
 			// The flag decides which request is sent to the deck edit root: 3 when true, 4 when
 			// false. Both carry the edited team.
 			if ((bool)info)

@@ -136,7 +136,7 @@ namespace AppMenuDeckEdit {
 			this.m_isInitialized = false;
 
 			// Resetting to state 0 (Invalid) lets InitFirst run again after release.
-			this.SetRno(0);
+			this.SetRno((int)eStatusID.Invalid);
 			this.SetMenuStatusID(eMenuStatusID.Invalid);
 
 			if(this.m_rootComponent != null) {
