@@ -84,7 +84,7 @@ public class AppMenuDeckViewComponent : aeMonoBehaviourBaseExtend
 	{
 		// Returns the state machine to Invalid (0) so Update does nothing until Initialize sets a
 		// new state.
-		this.SetRno(0, 0, 0);
+		this.SetRno((int)eStatus.Invalid, 0, 0);
 		// Panel 1 is treated as the centre panel; CountDown/CountUp place the previous and next
 		// decks on either side of it.
 		m_selDeckItemIndex = 1;
