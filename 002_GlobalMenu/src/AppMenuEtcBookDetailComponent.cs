@@ -121,7 +121,7 @@ public class AppMenuEtcBookDetailComponent : AppMonoBehaviourBaseMenuExtend
     /// </summary>
     public void Release()
     {
-        this.SetRno(0);
+        this.SetRno((int)eStatusID.Invalid);
         this.SetMenuStatusID(eMenuStatusID.Invalid);
         this.DeleteButtonEventGroup();
     }
@@ -154,7 +154,7 @@ public class AppMenuEtcBookDetailComponent : AppMonoBehaviourBaseMenuExtend
         AppBGComponent.SetInActiveBg(AppBGComponent.eBgId.Etc);
         AppBGComponent.ChangeActiveBg();
         this.InitFirstRootMenu(data);
-        this.SetRno(1);
+        this.SetRno((int)eStatusID.Standby);
         this.SetMenuStatusID(eMenuStatusID.Standby);
     }
 
@@ -176,7 +176,7 @@ public class AppMenuEtcBookDetailComponent : AppMonoBehaviourBaseMenuExtend
         // is queued the null cast to the struct throws.
         AppMenuEtcBookDetailComponent.stSettingInfo setting_info = (AppMenuEtcBookDetailComponent.stSettingInfo)GetRequest(AppMenuEtcBookDetailComponent.eRequestID.Initialize);
 
-        this.SetRno(3);
+        this.SetRno((int)eStatusID.ActionBase);
         this.SetMenuStatusID(eMenuStatusID.Active);
 		
         // The displayed number is one more than the dish sequence, e.g. sequence 0 shows as 1;
@@ -261,7 +261,7 @@ public class AppMenuEtcBookDetailComponent : AppMonoBehaviourBaseMenuExtend
     /// <summary> 初期化終了 </summary>
     public void OnInitializeEnd( object obj = null )
     {
-        this.SetRno(3);
+        this.SetRno((int)eStatusID.ActionBase);
     }
 
     /// <summary>
@@ -301,7 +301,7 @@ public class AppMenuEtcBookDetailComponent : AppMonoBehaviourBaseMenuExtend
             );
 
         // Returning to Standby lets the next visit run Initialize again with new dish data.
-        this.SetRno(1);
+        this.SetRno((int)eStatusID.Standby);
         this.SetMenuStatusID(eMenuStatusID.Standby);
     }
 }

@@ -147,7 +147,7 @@ public class AppMenuEtcBookListComponent : AppMonoBehaviourBaseMenuExtend
 	public void Release()
 	{
 		// RnO設定.
-		base.SetRno( 0, 0, 0 );
+		base.SetRno( (int)eStatusID.Invalid, 0, 0 );
 		
 		// 画面ステータスIDを設定.
 		this.SetMenuStatusID( eMenuStatusID.Invalid );
@@ -220,7 +220,7 @@ public class AppMenuEtcBookListComponent : AppMonoBehaviourBaseMenuExtend
 		this.InitFirstRootMenu( data );
 
 		// RnO設定.
-		base.SetRno( 1, 0, 0 );
+		base.SetRno( (int)eStatusID.Standby, 0, 0 );
 		
 		// 画面ステータスIDを設定.
 		this.SetMenuStatusID( eMenuStatusID.Standby );
@@ -249,7 +249,7 @@ public class AppMenuEtcBookListComponent : AppMonoBehaviourBaseMenuExtend
 	public override void Initialize(object data = null, cCallbackInfo callback = null)
 	{
 		// RnO設定.
-		base.SetRno( 3, 0, 0 );
+		base.SetRno( (int)eStatusID.ActionBase, 0, 0 );
 
 		// 画面ステータスIDを設定.
 		this.SetMenuStatusID( eMenuStatusID.Active );
@@ -492,7 +492,7 @@ public class AppMenuEtcBookListComponent : AppMonoBehaviourBaseMenuExtend
 		this.ListSort();
 
 		// RnO設定.
-		base.SetRno( 3, 0, 0 );
+		base.SetRno( (int)eStatusID.ActionBase, 0, 0 );
 	}
 
 	/// <summary>
@@ -504,7 +504,7 @@ public class AppMenuEtcBookListComponent : AppMonoBehaviourBaseMenuExtend
 		AppMenuEtcComponent.RequestChangeMenu(AppMenuEtcComponent.eMenuID.List, false, AppMenuEtcComponent.REQUEST_NAME);
 
 		// RnO設定.
-		base.SetRno( 1, 0, 0 );
+		base.SetRno( (int)eStatusID.Standby, 0, 0 );
 
 		// 画面ステータスIDを設定.
 		this.SetMenuStatusID( eMenuStatusID.Standby );
@@ -553,7 +553,7 @@ public class AppMenuEtcBookListComponent : AppMonoBehaviourBaseMenuExtend
 				AppMenuEtcComponent.RequestChangeMenu(AppMenuEtcComponent.eMenuID.PictureBookDetail, true, AppMenuEtcComponent.REQUEST_NAME);
 
 				// RnO設定.
-				base.SetRno( 1, 0, 0 );
+				base.SetRno( (int)eStatusID.Standby, 0, 0 );
 
 				// 画面ステータスIDを設定.
 				this.SetMenuStatusID( eMenuStatusID.Standby );

@@ -239,7 +239,7 @@ public class AppMenuEtcComponent : AppMonoBehaviourBaseMenuExtend
         // Resetting rno to 0 and m_isInitialized to false is what lets InitFirst run again after a
         // close.
         this.m_isInitialized = false;
-        this.SetRno(0);
+        this.SetRno((int)eStatusID.Invalid);
         this.SetMenuStatusID(eMenuStatusID.Standby);
 
         this.m_setting_info.Clear();
@@ -309,7 +309,7 @@ public class AppMenuEtcComponent : AppMonoBehaviourBaseMenuExtend
     public override void InitFirst(object data = null)
     {
         // Runs only from rno 0 and uninitialized, so repeated InitFirst requests are ignored.
-        if (this.m_isInitialized || m_rno0 != 0)
+        if (this.m_isInitialized || m_rno0 != (int)eStatusID.Invalid)
         {
             return;
         }
@@ -336,7 +336,7 @@ public class AppMenuEtcComponent : AppMonoBehaviourBaseMenuExtend
         this.InitFirstRootMenu(data);
         // InitFirstRootMenu sets rno 2, but this immediately overrides it to 1, which is the state
         // Initialize requires.
-        this.SetRno(1);
+        this.SetRno((int)eStatusID.Standby);
         this.SetMenuStatusID(eMenuStatusID.Standby);
     }
 
@@ -347,7 +347,7 @@ public class AppMenuEtcComponent : AppMonoBehaviourBaseMenuExtend
     {
         OnStandbyMenu();
 		
-        this.SetRno(2);
+        this.SetRno((int)eStatusID.WaitInitialize);
         return true;
     }
 
@@ -358,7 +358,7 @@ public class AppMenuEtcComponent : AppMonoBehaviourBaseMenuExtend
     {
         // Initialize only proceeds after InitFirst (rno 1), so an Initialize request arriving
         // first is dropped.
-        if (m_rno0 != 1)
+        if (m_rno0 != (int)eStatusID.Standby)
         {
             return;
         }
@@ -377,7 +377,7 @@ public class AppMenuEtcComponent : AppMonoBehaviourBaseMenuExtend
         // flag of the last stored menu info.
         this.ChangeMenu();
 
-        this.SetRno(3);
+        this.SetRno((int)eStatusID.ActionBase);
         this.SetMenuStatusID(eMenuStatusID.Active);
 		
         this.OnInitializeEnd();
@@ -463,7 +463,7 @@ public class AppMenuEtcComponent : AppMonoBehaviourBaseMenuExtend
     /// <summary> 初期化終了 </summary>
 	public void OnInitializeEnd( object obj = null )
     {
-        this.SetRno(3);
+        this.SetRno((int)eStatusID.ActionBase);
     }
 
     /// <summary>
