@@ -27,7 +27,7 @@ public class AppMenuFlickIconAnimComponent : aeMonoBehaviourBaseExtend
 	private void Awake()
 	{
         m_icon.SetActive(false);
-        SetRno(0, 0, 0);
+        SetRno((int)eStatus.Standby, 0, 0);
 	}
 
     /// <summary>
@@ -42,7 +42,7 @@ public class AppMenuFlickIconAnimComponent : aeMonoBehaviourBaseExtend
         m_animLoopCounter = 0;
 
         m_icon.SetActive(false);
-        SetRno(1, 0, 0);
+        SetRno((int)eStatus.Wait, 0, 0);
     }
 
     /// <summary>
@@ -56,7 +56,7 @@ public class AppMenuFlickIconAnimComponent : aeMonoBehaviourBaseExtend
             case eStatus.Standby:
                 break;
             case eStatus.Wait:
-                SetRno(0, 0, 0);
+                SetRno((int)eStatus.Standby, 0, 0);
                 break;
             case eStatus.Play:
                 PlayAnimEnd();
@@ -110,7 +110,7 @@ public class AppMenuFlickIconAnimComponent : aeMonoBehaviourBaseExtend
                     {
                         // 指定回数を超えたので終わり
                         m_icon.SetActive(false);
-                        SetRno(0, 0, 0);
+                        SetRno((int)eStatus.Standby, 0, 0);
                     }
                     else
                     {
@@ -131,7 +131,7 @@ public class AppMenuFlickIconAnimComponent : aeMonoBehaviourBaseExtend
 
         m_icon.SetActive(true);
         m_animatorCom.RePlay("Flick");
-        SetRno(2, 0, 0);
+        SetRno((int)eStatus.Play, 0, 0);
     }
 
     private void PlayAnimEnd()
@@ -144,6 +144,6 @@ public class AppMenuFlickIconAnimComponent : aeMonoBehaviourBaseExtend
         // アニメーションを強制終了させて非表示。
         m_animatorCom.Skip();
         m_icon.SetActive(false);
-        SetRno(0, 0, 0);
+        SetRno((int)eStatus.Standby, 0, 0);
     }
 }

@@ -47,7 +47,7 @@ public class AppMenuFlickLoopMove : BehaviourAppBase
 		// With no items the carousel stays in Invalid and still reports success, so the
 		// Get*ItemIndex methods return -1.
 		if( info.maxItem <= 0 ) {
-			SetRno( 0, 0, 0 );
+			SetRno( (int)eStatusID.Invalid, 0, 0 );
 			return true;
 		}
 		m_settingInfo = info;
@@ -84,7 +84,7 @@ public class AppMenuFlickLoopMove : BehaviourAppBase
 			return false;
 		}
 		m_moveInfo.waitTime= 0.0f;
-		SetRno( 1, 0, 0 );
+		SetRno( (int)eStatusID.Active, 0, 0 );
 		return true;
 	}
 	private bool InitMovePos()
@@ -197,7 +197,7 @@ public class AppMenuFlickLoopMove : BehaviourAppBase
 			m_settingInfo.onFinishMovePrg();
 		}
 
-		SetRno( 1, 0, 0 );
+		SetRno( (int)eStatusID.Active, 0, 0 );
 	}
 
 	private void UpdateMoveMaxToMin()
@@ -230,7 +230,7 @@ public class AppMenuFlickLoopMove : BehaviourAppBase
 			m_settingInfo.onFinishMovePrg();
 		}
 
-		SetRno( 1, 0, 0 );
+		SetRno( (int)eStatusID.Active, 0, 0 );
 	}
 
 	private GameObject GetBannerItem( int index, ePosType posType, int posIndex )
@@ -325,21 +325,21 @@ public class AppMenuFlickLoopMove : BehaviourAppBase
 	public void ClearItem()
 	{
 		DeleteItem();
-		SetRno( 0, 0, 0 );
+		SetRno( (int)eStatusID.Invalid, 0, 0 );
 	}
 	
 	public int GetNowMinItemIndex()
 	{
 		// Until Initialize succeeds itemList may be empty, so -1 is returned while the status is
 		// Invalid.
-		if( m_rno0 == 0 ) {
+		if( m_rno0 == (int)eStatusID.Invalid ) {
 			return -1;
 		}
 		return m_moveInfo.itemList[ 0 ].itemIndex;
 	}
 	public int GetNowMaxItemIndex()
 	{
-		if( m_rno0 == 0 ) {
+		if( m_rno0 == (int)eStatusID.Invalid ) {
 			return -1;
 		}
 		return m_moveInfo.itemList[ m_moveInfo.itemList.Count - 1 ].itemIndex;
@@ -431,7 +431,7 @@ public class AppMenuFlickLoopMove : BehaviourAppBase
 		}
 		
 		m_moveInfo.waitTime = 0.0f;
-		SetRno( 3, 0, 0 );
+		SetRno( (int)eStatusID.MoveMaxToMin, 0, 0 );
 		
 		if( m_settingInfo.onMoveStartPrg != null ) {
 			m_settingInfo.onMoveStartPrg();
@@ -459,7 +459,7 @@ public class AppMenuFlickLoopMove : BehaviourAppBase
 		m_moveInfo.itemList[ m_moveInfo.itemList.Count -1 ] = work;
 		
 		m_moveInfo.waitTime = 0.0f;
-		SetRno( 2, 0, 0 );
+		SetRno( (int)eStatusID.MoveMinToMax, 0, 0 );
 
 		if( m_settingInfo.onMoveStartPrg != null ) {
 			m_settingInfo.onMoveStartPrg();
