@@ -236,7 +236,7 @@ public class AppMenuFriendControlComponent : AppMonoBehaviourBaseMenuExtend
 		m_isInitialized = false;
 		// Together with the reset of m_isInitialized, this lets a later InitFirst run again from
 		// the start.
-		SetRno(0);
+		SetRno((int)eStatusID.Invalid);
 		SetMenuStatusID(eMenuStatusID.Invalid);
 	}
 	
@@ -771,7 +771,7 @@ public class AppMenuFriendControlComponent : AppMonoBehaviourBaseMenuExtend
 		}
 		
 		// 各種ステータス変化.
-		SetRno(1);
+		SetRno((int)eStatusID.Standby);
 		SetMenuStatusID(eMenuStatusID.Standby);
 
 		// コールバックが設定されているなら、コールバック通知.

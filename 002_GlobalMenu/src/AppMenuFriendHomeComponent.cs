@@ -84,7 +84,7 @@ public class AppMenuFriendHomeComponent : AppMonoBehaviourBaseMenuExtend
 		AppRequestInfo.Instance().Delete( REQUEST_NAME, GetRootObject(), false );
 		m_isInitialized = false;
 
-		SetRno( 0 );
+		SetRno( (int)eStatusID.Invalid );
 		SetMenuStatusID( eMenuStatusID.Invalid );
 	}
 
@@ -122,7 +122,7 @@ public class AppMenuFriendHomeComponent : AppMonoBehaviourBaseMenuExtend
 			return;
 		}
 
-		SetRno( 1 );
+		SetRno( (int)eStatusID.Standby );
 		SetMenuStatusID( eMenuStatusID.Standby );
 
 		if( ( m_setting_info.callback != null ) && ( m_setting_info.callback.onStandby != null ) )
@@ -155,7 +155,7 @@ public class AppMenuFriendHomeComponent : AppMonoBehaviourBaseMenuExtend
 		GlobalMenu.AppGlobalMenu.Instance().ShowPhoneInfo();
 
 		// ルート情報更新
-		SetRno( 2 );
+		SetRno( (int)eStatusID.Action );
 		SetMenuStatusID( eMenuStatusID.Active );
 
 		if( ( m_setting_info.callback != null ) && ( AppUIHelper.IsActiveDelegate( m_setting_info.callback.onInitialized ) ) )
@@ -236,7 +236,7 @@ public class AppMenuFriendHomeComponent : AppMonoBehaviourBaseMenuExtend
 
 				SetVisible( false );
 
-				SetRno( 3 );
+				SetRno( (int)eStatusID.TransFriendList );
 			}
 		}
 		// 承認申請リスト
@@ -249,7 +249,7 @@ public class AppMenuFriendHomeComponent : AppMonoBehaviourBaseMenuExtend
 
 				SetVisible( false );
 
-				SetRno( 4 );
+				SetRno( (int)eStatusID.TransApproveList );
 			}
 		}
 		// フレンド検索
@@ -262,7 +262,7 @@ public class AppMenuFriendHomeComponent : AppMonoBehaviourBaseMenuExtend
 
 				SetVisible( false );
 
-				SetRno( 5 );
+				SetRno( (int)eStatusID.TransFriendSearch );
 			}
 		}
 	}
@@ -308,7 +308,7 @@ public class AppMenuFriendHomeComponent : AppMonoBehaviourBaseMenuExtend
 
 				SetVisible( true );
 
-				SetRno( 2 );
+				SetRno( (int)eStatusID.Action );
 			break;
 			}
 		break;

@@ -239,7 +239,7 @@ public class AppMenuFriendListComponent : AppMonoBehaviourBaseMenuExtend {
 		m_sort_type				= -1;
 
 		// メニュー情報の設定.
-		SetRno( 0, 0, 0 );
+		SetRno( (int)eStatusID.Invalid, 0, 0 );
 		SetMenuStatusID( eMenuStatusID.Invalid );
 	}
 

@@ -130,7 +130,7 @@ public class AppMenuFriendListMenuComponent : AppMonoBehaviourBaseMenuExtend
 
 	public void Release()
 	{
-		SetRno( 0 );
+		SetRno( ( int )eStatusID.Invalid );
 		SetMenuStatusID( eMenuStatusID.Invalid );
 
 		DeleteButtonEvent();

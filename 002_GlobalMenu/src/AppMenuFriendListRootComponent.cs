@@ -207,7 +207,7 @@ public class AppMenuFriendListRootComponent : AppMonoBehaviourBaseMenuExtend
 		// Clearing the initialized flag and the state sends the next request back through
 		// InitFirst.
 		m_isInitialized = false;
-		SetRno( 0 );
+		SetRno( (int)eStatusID.Invalid );
 
 		//リストリセット
 		if( m_interface != null )

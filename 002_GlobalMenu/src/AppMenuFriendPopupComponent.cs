@@ -92,7 +92,7 @@ public class AppMenuFriendPopupComponent : AppMonoBehaviourBaseMenuBaseExtend
 
 	public void Release()
 	{
-		SetRno( 0 );
+		SetRno( (int)eStatusID.Hide );
 
 		if( m_face_icon_obj != null )
 		{
@@ -178,7 +178,7 @@ public class AppMenuFriendPopupComponent : AppMonoBehaviourBaseMenuBaseExtend
 		gameObject.SetActive( false );
 		m_isInitialized = true;
 
-		SetRno( 0 );
+		SetRno( (int)eStatusID.Hide );
 
 		return true;
 	}
@@ -476,7 +476,7 @@ public class AppMenuFriendPopupComponent : AppMonoBehaviourBaseMenuBaseExtend
 		gameObject.SetActive( true );
 		ShowButton();
 
-		SetRno( 1 );
+		SetRno( (int)eStatusID.Show );
 	}
 
 	public override void OnHide()
@@ -486,6 +486,6 @@ public class AppMenuFriendPopupComponent : AppMonoBehaviourBaseMenuBaseExtend
 		gameObject.SetActive( false );
 		DeleteButtonEvent();
 
-		SetRno( 0 );
+		SetRno( (int)eStatusID.Hide );
 	}
 }
