@@ -121,7 +121,7 @@ public class AppMenuFriendSearchMenuComponent : AppMonoBehaviourBaseMenuExtend
 	public void Release()
 	{
 		// RNOの初期化
-		this.SetRno(0,0,0);
+		this.SetRno((int)eStatusID.Invalid,0,0);
 		// メニューステータスを通常に戻す
 		this.SetMenuStatusID(eMenuStatusID.Invalid);
 		// フレンド検索パネル解放
@@ -266,7 +266,7 @@ public class AppMenuFriendSearchMenuComponent : AppMonoBehaviourBaseMenuExtend
 		request_info.data = info;
 
 		// ステータス切り替え
-		this.SetRno(4, m_rno0);
+		this.SetRno((int)eStatusID.CharacterDetail, m_rno0);
 		// コールバック
 		if(AppUIHelper.IsActiveDelegate(m_setting_info.callback.onEvent))
 		{	// イベントコールバック登録

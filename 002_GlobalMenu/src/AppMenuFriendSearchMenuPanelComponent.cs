@@ -117,7 +117,7 @@ public class AppMenuFriendSearchMenuPanelComponent : AppMonoBehaviourBaseMenuExt
 	public void Release()
 	{
 		// RNOの初期化
-		this.SetRno(0,0,0);
+		this.SetRno((int)eStatusID.Invalid,0,0);
 		// メニューステータスを通常に戻す
 		this.SetMenuStatusID(eMenuStatusID.Invalid);
 

@@ -175,7 +175,7 @@ public class AppMenuFriendSearchPanelComponent : AppMonoBehaviourBaseMenuExtend
 		AppModuleSpriteHelper.SetButtonColor(this.SEARCH_BTN_OBJ, AppModuleSpriteHelper.eButtonColor.HalfColor);
 		AppModuleSpriteHelper.SetButtonActive(this.SEARCH_BTN_OBJ, false);
 		// Rno 1 is the idle state. Initialize moves to 2 and a pending search moves to 3.
-		base.SetRno(1, 0, 0);
+		base.SetRno((int)eStatusID.Standby, 0, 0);
 		this.SetMenuStatusID(AppMonoBehaviourBaseMenuBaseExtend.eMenuStatusID.Standby);
 	}
 
@@ -262,7 +262,7 @@ public class AppMenuFriendSearchPanelComponent : AppMonoBehaviourBaseMenuExtend
 			return;
 		}
 		component.text = AppNetDataContainer.GetInstance().GetPlayerId();
-		base.SetRno(2, 0, 0);
+		base.SetRno((int)eStatusID.Action, 0, 0);
 		this.SetMenuStatusID(AppMonoBehaviourBaseMenuBaseExtend.eMenuStatusID.Active);
 	}
 
@@ -293,7 +293,7 @@ public class AppMenuFriendSearchPanelComponent : AppMonoBehaviourBaseMenuExtend
 		// The Http filter covers the screen while the request is pending. Both completion paths
 		// hide it first.
 		GlobalMenu.AppGlobalMenu.Instance().ShowFrontFilter(GlobalMenu.eFilterType.Alpha, GlobalMenu.eFrontFilterFlgID.Http, null);
-		base.SetRno(3, 0, 0);
+		base.SetRno((int)eStatusID.WaitRequest, 0, 0);
 	}
 
 	/// <summary>
@@ -310,7 +310,7 @@ public class AppMenuFriendSearchPanelComponent : AppMonoBehaviourBaseMenuExtend
 			this.OpenRequestErrorWindow(sReqInfo);
 			// After an error the panel returns to rno 2 (active), so the player can fix the ID and
 			// try again.
-			base.SetRno(2, 0, 0);
+			base.SetRno((int)eStatusID.Action, 0, 0);
 		}
 		else
 		{
@@ -320,7 +320,7 @@ public class AppMenuFriendSearchPanelComponent : AppMonoBehaviourBaseMenuExtend
 				this.m_menu_info.callback(null);
 			}
 			this.InitFirstInputLabel();
-			base.SetRno(1, 0, 0);
+			base.SetRno((int)eStatusID.Standby, 0, 0);
 		}
 	}
 
@@ -333,7 +333,7 @@ public class AppMenuFriendSearchPanelComponent : AppMonoBehaviourBaseMenuExtend
 		else if (this.BACK_BTN_OBJ.Equals(button))
 		{
 			this.BackMenu();
-			base.SetRno(1, 0, 0);
+			base.SetRno((int)eStatusID.Standby, 0, 0);
 		}
 	}
 

@@ -157,7 +157,7 @@ public class AppMenuFriendSearchResultPanelComponent : AppMonoBehaviourBaseMenuE
 		{
 			throw new ApplicationException();
 		}
-		base.SetRno(1, 0, 0);
+		base.SetRno((int)eStatusID.Standby, 0, 0);
 		this.SetMenuStatusID(AppMonoBehaviourBaseMenuBaseExtend.eMenuStatusID.Standby);
 	}
 
@@ -225,7 +225,7 @@ public class AppMenuFriendSearchResultPanelComponent : AppMonoBehaviourBaseMenuE
 		{
 			this.m_setting_info.initializePrg(this);
 		}
-		base.SetRno(2, 0, 0);
+		base.SetRno((int)eStatusID.Action, 0, 0);
 		this.SetMenuStatusID(AppMonoBehaviourBaseMenuBaseExtend.eMenuStatusID.Active);
 	}
 
@@ -240,7 +240,7 @@ public class AppMenuFriendSearchResultPanelComponent : AppMonoBehaviourBaseMenuE
 			this.m_setting_info.backEndPrg(null);
 		}
 		this.FRIEND_LIST_ROOT_COM.ResetFriendList();
-		base.SetRno(1, 0, 0);
+		base.SetRno((int)eStatusID.Standby, 0, 0);
 	}
 
 	/// <summary>
@@ -258,7 +258,7 @@ public class AppMenuFriendSearchResultPanelComponent : AppMonoBehaviourBaseMenuE
 			appPublishFriendFormRequest.SetApplyUserId(this.m_friend_list[0].GetUserId());
 			this.m_http_handle = AppMenuReqHttpSequencer.Instance().Request(appPublishFriendFormRequest, AppHttpSequencer.eSequenceType.Default, new AppMenuNetRequestBase.OnRequestEnd(this.OnCompleteRequestCom451), true);
 			AppGlobalMenu.Instance().ShowFrontFilter(GlobalMenu.eFilterType.Alpha, GlobalMenu.eFrontFilterFlgID.Http, null);
-			base.SetRno(3, 0, 0);
+			base.SetRno((int)eStatusID.WaitRequest, 0, 0);
 		}
 	}
 
@@ -273,12 +273,12 @@ public class AppMenuFriendSearchResultPanelComponent : AppMonoBehaviourBaseMenuE
 			AppMenuReqHttpSequencer.sReqInfo sReqInfo = default(AppMenuReqHttpSequencer.sReqInfo);
 			AppMenuReqHttpSequencer.Instance().GetRequestInfo(this.m_http_handle, out sReqInfo);
 			this.OpenRequestErrorWindowCom451(sReqInfo);
-			base.SetRno(2, 0, 0);
+			base.SetRno((int)eStatusID.Action, 0, 0);
 		}
 		else
 		{
 			this.BackMenu();
-			base.SetRno(1, 0, 0);
+			base.SetRno((int)eStatusID.Standby, 0, 0);
 			AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Http);
 		}
 	}
@@ -314,13 +314,13 @@ public class AppMenuFriendSearchResultPanelComponent : AppMonoBehaviourBaseMenuE
 			// Request ID 2 to AppMenuFriendComponent opens the detail view in FriendSearch mode
 			// for the pressed item.
 			AppRequestInfo.Instance().Add(AppMenuFriendSearchResultPanelComponent.REQUEST_NAME, "AppMenuFriendComponent", 2, value);
-			base.SetRno(1, 0, 0);
+			base.SetRno((int)eStatusID.Standby, 0, 0);
 		}
 	}
 
 	public void SetAction()
 	{
-		base.SetRno(2, 0, 0);
+		base.SetRno((int)eStatusID.Action, 0, 0);
 	}
 
 	/// <summary>
@@ -434,7 +434,7 @@ public class AppMenuFriendSearchResultPanelComponent : AppMonoBehaviourBaseMenuE
 	/// </summary>
 	private void OnSelBackButton()
 	{
-		if (this.m_rno0 != 2)
+		if (this.m_rno0 != (int)eStatusID.Action)
 		{
 			return;
 		}
@@ -443,7 +443,7 @@ public class AppMenuFriendSearchResultPanelComponent : AppMonoBehaviourBaseMenuE
 			this.m_menu_info.callback(null);
 		}
 		this.FRIEND_LIST_ROOT_COM.ResetFriendList();
-		base.SetRno(1, 0, 0);
+		base.SetRno((int)eStatusID.Standby, 0, 0);
 	}
 
 	private void BackTitleCom(int handle)
@@ -484,24 +484,24 @@ public class AppMenuFriendSearchResultPanelComponent : AppMonoBehaviourBaseMenuE
 		// success and goes back to the menu.
 		AppMenuReqHttpSequencer.Instance().Request(appCommitFriendFormRequest, AppHttpSequencer.eSequenceType.Default, new AppMenuNetRequestBase.OnRequestEnd(this.OnCompleteReqestCom452), true);
 		AppGlobalMenu.Instance().ShowFrontFilter(GlobalMenu.eFilterType.Alpha, GlobalMenu.eFrontFilterFlgID.Http, null);
-		base.SetRno(3, 0, 0);
+		base.SetRno((int)eStatusID.WaitRequest, 0, 0);
 	}
 
 	private void OnCompleteReqestCom452()
 	{
 		this.BackMenu();
 		AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Http);
-		base.SetRno(1, 0, 0);
+		base.SetRno((int)eStatusID.Standby, 0, 0);
 	}
 
 	private void ErrOkBtn()
 	{
 		this.BackMenu();
-		base.SetRno(1, 0, 0);
+		base.SetRno((int)eStatusID.Standby, 0, 0);
 	}
 
 	private void SetDefault()
 	{
-		base.SetRno(2, 0, 0);
+		base.SetRno((int)eStatusID.Action, 0, 0);
 	}
 }
