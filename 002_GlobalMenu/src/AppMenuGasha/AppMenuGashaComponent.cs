@@ -101,7 +101,7 @@ namespace AppMenuGasha
 		public void Release()
 		{
 			m_isInitialized = false;
-			SetRno(0);
+			SetRno((int)eStatusID.Invalid);
 			SetMenuStatusID(eMenuStatusID.Invalid);
 			if(m_root_com != null)
 			{
@@ -148,7 +148,7 @@ namespace AppMenuGasha
 			if(m_isInitialized)
 			{ return; }
 			
-			if(m_rno0 != 0)
+			if(m_rno0 != (int)eStatusID.Invalid)
 			{ return; }
 
 			AppGlobalMenu.Instance().RegistBackButtonEvent(OnSelGlobalMenuBack);
@@ -160,7 +160,7 @@ namespace AppMenuGasha
 
 			// Rno 1 must be set before the root menu loads, because its standby callback calls
 			// Initialize, and Initialize only proceeds from rno 1.
-			SetRno(1);
+			SetRno((int)eStatusID.Standby);
 			SetMenuStatusID(eMenuStatusID.Standby);
 
 			// 初回ロード
@@ -196,9 +196,9 @@ namespace AppMenuGasha
 		public override void Initialize(System.Object data = null, AppMonoBehaviourBaseMenuBaseExtend.cCallbackInfo callback = null)
 		{
 			// Accepts only rno 1, so a second Initialize request or standby callback is ignored.
-			if(m_rno0 != 1)	
+			if(m_rno0 != (int)eStatusID.Standby)	
 			{ return; }
-			SetRno(2);
+			SetRno((int)eStatusID.WaitInitialize);
 
 			SetMenuStatusID(eMenuStatusID.Active);
 			m_isInitialized = true;
@@ -220,7 +220,7 @@ namespace AppMenuGasha
 		/// </summary>
 		public void OnInitializeEnd(System.Object obj = null)
 		{
-			SetRno(3);
+			SetRno((int)eStatusID.ActionBase);
 		}
 		/// <summary>
 		/// 戻る選択時
@@ -232,7 +232,7 @@ namespace AppMenuGasha
 			{
 			case eStatusID.ActionMenu:
 				// メニューのバック確認
-				SetRno(3);
+				SetRno((int)eStatusID.ActionBase);
 				break;
 			}
 		}
@@ -277,9 +277,9 @@ namespace AppMenuGasha
 		{
 			// A transition only starts from the base screen. Rno 4 is what lets the back handlers
 			// treat the next back press as closing the sub menu.
-			if(m_rno0 != 3)
+			if(m_rno0 != (int)eStatusID.ActionBase)
 			{ return; }
-			SetRno(4);
+			SetRno((int)eStatusID.ActionMenu);
 
 			return;
 		}
