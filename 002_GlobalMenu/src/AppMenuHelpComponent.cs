@@ -97,7 +97,7 @@ public class AppMenuHelpComponent : AppMonoBehaviourBaseMenuBaseExtend
 
 	public override void InitFirst( object data = null )
 	{
-		base.SetRno(1, 0, 0);
+		base.SetRno((int)eStatusID.Standby, 0, 0);
 
 		SetMenuStatusID( eMenuStatusID.Standby );
 	}
@@ -110,7 +110,7 @@ public class AppMenuHelpComponent : AppMonoBehaviourBaseMenuBaseExtend
 		m_next_menu_id = (int)eMenuID.Top;
 		ChangeMenu();
 
-		base.SetRno(3, 0, 0);
+		base.SetRno((int)eStatusID.ActionBase, 0, 0);
 		SetMenuStatusID( eMenuStatusID.Active );
 	}
 

@@ -117,7 +117,7 @@ namespace AppMenuLimitBreak
 			m_isInitialized = false;
 
 			// Back to Invalid so InitFirst passes its status check again after release.
-			this.SetRno(0,0,0);
+			this.SetRno((int)eStatusID.Invalid,0,0);
 			this.SetMenuStatusID( eMenuStatusID.Invalid );
 
 			if( m_rootComponent != null )
@@ -186,7 +186,7 @@ namespace AppMenuLimitBreak
 			this.InitFirstRootMenu( );
 			
 			// 処理を進める.
-			this.SetRno(1,0,0);
+			this.SetRno((int)eStatusID.Standby,0,0);
 			// Initialize proceeds only in Standby, so the root's standby callback is acted on only
 			// after this point.
 			this.SetMenuStatusID( eMenuStatusID.Standby );
@@ -248,7 +248,7 @@ namespace AppMenuLimitBreak
 			);
 			
 			// 処理を進める.
-			this.SetRno(2,0,0);
+			this.SetRno((int)eStatusID.WaitInitialize,0,0);
 			this.SetMenuStatusID( eMenuStatusID.Active );
 		}
 
@@ -275,7 +275,7 @@ namespace AppMenuLimitBreak
 		/// </summary>
 		public void OnInitializeEnd( object obj=null )
 		{
-			this.SetRno(3,0,0);
+			this.SetRno((int)eStatusID.ActionBase,0,0);
 		}
 
 		//-----------------------------------------------------------
@@ -313,7 +313,7 @@ namespace AppMenuLimitBreak
 				case eStatusID.ActionTransMenu:
 					// Returns from a transition to ActionBase; in any other state this
 					// notification does nothing.
-					this.SetRno(3,0,0);
+					this.SetRno((int)eStatusID.ActionBase,0,0);
 					this.SetMenuStatusID( eMenuStatusID.Active );
 					break;
 			}
@@ -344,7 +344,7 @@ namespace AppMenuLimitBreak
 		/// </summary>
 		private void OnTransMenu( object obj=null )
 		{
-			this.SetRno(4,0,0);
+			this.SetRno((int)eStatusID.ActionTransMenu,0,0);
 		}
 
 		/// <summary>
@@ -356,7 +356,7 @@ namespace AppMenuLimitBreak
 			switch( rno0 )
 			{
 				case eStatusID.ActionTransMenu:
-					this.SetRno(3,0,0);
+					this.SetRno((int)eStatusID.ActionBase,0,0);
 					this.SetMenuStatusID( eMenuStatusID.Active );
 				break;
 			}
