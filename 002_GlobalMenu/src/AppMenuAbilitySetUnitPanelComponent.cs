@@ -193,9 +193,9 @@ public class AppMenuAbilitySetUnitPanelComponent : AppMonoBehaviourBaseMenuBaseE
         // 表示するスロット数を取得.
         int setNum = m_settingInfo.unitDetailInfo.unitInfo.unitInfo.unitData.GetAbilityNumMaxBy(int.MaxValue);
 
-        // i2 is declared outside the loops so the last loop can hide the remaining icons starting
+        // idx is declared outside the loops so the last loop can hide the remaining icons starting
         // where the slot loop stopped.
-        int i2;
+        int idx;
 
         // 装備してるアビリティアイコン生成.
         AppMenuAbilityIcon.sSettingInfo abilityIconInfo = new AppMenuAbilityIcon.sSettingInfo();
@@ -204,9 +204,9 @@ public class AppMenuAbilitySetUnitPanelComponent : AppMonoBehaviourBaseMenuBaseE
         AppSetAbilityUserData[] setAbilityList = new AppSetAbilityUserData[setNum];
         // Each equipped ability is placed by its slot index, so the array is ordered by slot, not
         // by list order.
-        for (i2 = 0; i2 < abilitList.Count; ++i2)
+        for (idx = 0; idx < abilitList.Count; ++idx)
         {
-            AppAbilityUserData data = abilitList[i2].GetRefAbility();
+            AppAbilityUserData data = abilitList[idx].GetRefAbility();
             int seq = data.GetUnitSeq();
             // A slot index outside the shown slot count makes the whole build fail, before any
             // icon is changed.
@@ -214,14 +214,14 @@ public class AppMenuAbilitySetUnitPanelComponent : AppMonoBehaviourBaseMenuBaseE
             {
                 return false;
             }
-            setAbilityList[seq] = abilitList[i2];
+            setAbilityList[seq] = abilitList[idx];
         }
 
         // スキルスロットの解放数.
         int[] SlotLimitBreakNum = AppModuleUnitHelper.GetAbilitySlotLimitBreakNum(m_settingInfo.unitDetailInfo.unitInfo.unitInfo.unitData);
 
         // セットしてる分.
-        for (i2 = 0; i2 < setNum; ++i2)
+        for (idx = 0; idx < setNum; ++idx)
         {
             // Icons are taken from the serialized m_abilityIcons array in order; setNum must not
             // exceed its length.
@@ -229,22 +229,22 @@ public class AppMenuAbilitySetUnitPanelComponent : AppMonoBehaviourBaseMenuBaseE
 
             // Only slots not yet in the list are registered with the button manager, so a second
             // Initialize does not register a button twice.
-            if (m_abilityIconList.GetCount() <= i2)
+            if (m_abilityIconList.GetCount() <= idx)
             {
-                abilityIcon = m_abilityIcons[i2];
+                abilityIcon = m_abilityIcons[idx];
                 abilityIcon.SetActive(true);
                 m_abilityIconList.Add(abilityIcon);
                 // Each slot gets its own priority: btnPriTop plus the slot index, e.g. top 100
                 // gives slots 100, 101, 102.
                 AppButtonEventManager.Instance().RegistButton(
                     m_settingInfo.btnGpPri,
-                    m_settingInfo.btnPriTop + i2,
-                    this.m_abilityIconList[i2]);
+                    m_settingInfo.btnPriTop + idx,
+                    this.m_abilityIconList[idx]);
             }
 
-            if (m_abilityIconList[i2] == null) { return false; }
+            if (m_abilityIconList[idx] == null) { return false; }
 
-            AppMenuAbilityIcon abilityIconItem = m_abilityIconList[i2].GetComponent<AppMenuAbilityIcon>();
+            AppMenuAbilityIcon abilityIconItem = m_abilityIconList[idx].GetComponent<AppMenuAbilityIcon>();
             // An icon without the component is skipped, not treated as a failure, and stays as it
             // was.
             if (abilityIconItem == null) { continue; }
@@ -252,21 +252,21 @@ public class AppMenuAbilitySetUnitPanelComponent : AppMonoBehaviourBaseMenuBaseE
             // The shared info struct is cleared for every slot so data from the previous slot does
             // not carry over.
             abilityIconInfo.Clear();
-            if (setAbilityList[i2] != null) // 装備中
+            if (setAbilityList[idx] != null) // 装備中
             {
-                abilityIconInfo.abilityData = setAbilityList[i2].GetRefAbility();
+                abilityIconInfo.abilityData = setAbilityList[idx].GetRefAbility();
                 abilityIconInfo.iconObj = GetAbilityIconAsset(abilityIconInfo.abilityData);
             }
-            else if (i2 < abilityNum) // 装備可能だけど装備してない。つまり空いてる.
+            else if (idx < abilityNum) // 装備可能だけど装備してない。つまり空いてる.
             {
                 // While the tutorial is not over, every empty slot except the first is greyed out
                 // and made unclickable, leaving only slot 0 usable.
                 if (!AppModuleTutorialHelper.IsEnd_Tutorial(TUTORIAL_AFTER_FLAG))
                 {
-                    if (i2 > 0)
+                    if (idx > 0)
                     {
-                        AppModuleSpriteHelper.SetButtonActive(m_abilityIconList[i2], false);
-                        AppModuleSpriteHelper.SetButtonColor(m_abilityIconList[i2], AppModuleSpriteHelper.eButtonColor.HalfColor);
+                        AppModuleSpriteHelper.SetButtonActive(m_abilityIconList[idx], false);
+                        AppModuleSpriteHelper.SetButtonColor(m_abilityIconList[idx], AppModuleSpriteHelper.eButtonColor.HalfColor);
                     }
                 }
             }
@@ -275,13 +275,13 @@ public class AppMenuAbilitySetUnitPanelComponent : AppMonoBehaviourBaseMenuBaseE
                 // Slots past abilityNum are locked; limitNum is how many more limit breaks unlock
                 // them, e.g. slot needs 3 and unit has 1, so 2.
                 abilityIconInfo.isLock = true;
-                abilityIconInfo.limitNum = SlotLimitBreakNum[i2] - m_settingInfo.unitDetailInfo.unitInfo.unitInfo.unitData.GetLimitBreakNum();
+                abilityIconInfo.limitNum = SlotLimitBreakNum[idx] - m_settingInfo.unitDetailInfo.unitInfo.unitInfo.unitData.GetLimitBreakNum();
                 // Locked slots are also greyed out and made unclickable while the tutorial is
                 // unfinished.
                 if (!AppModuleTutorialHelper.IsEnd_Tutorial(TUTORIAL_AFTER_FLAG))
                 {
-                    AppModuleSpriteHelper.SetButtonActive(m_abilityIconList[i2], false);
-                    AppModuleSpriteHelper.SetButtonColor(m_abilityIconList[i2], AppModuleSpriteHelper.eButtonColor.HalfColor);
+                    AppModuleSpriteHelper.SetButtonActive(m_abilityIconList[idx], false);
+                    AppModuleSpriteHelper.SetButtonColor(m_abilityIconList[idx], AppModuleSpriteHelper.eButtonColor.HalfColor);
                 }
             }
 
@@ -289,14 +289,14 @@ public class AppMenuAbilitySetUnitPanelComponent : AppMonoBehaviourBaseMenuBaseE
             // The select frame is hidden on every rebuild, so no slot stays selected from an
             // earlier state.
             abilityIconItem.HideSelectFrameObj();
-            m_abilityIconList[i2].SetActive(true);
+            m_abilityIconList[idx].SetActive(true);
         }
 
         // Icons beyond the shown slot count are hidden, so a unit with fewer slots than the
         // previous one shows no stale icons.
-        for (; i2 < m_abilityIcons.Length; ++i2)
+        for (; idx < m_abilityIcons.Length; ++idx)
         {
-            GameObject notAbility = m_abilityIcons[i2];
+            GameObject notAbility = m_abilityIcons[idx];
             notAbility.SetActive(false);
         }
 
