@@ -153,7 +153,7 @@ public class AppMenuCharacterDetailSpSkillPanelComponent : AppMonoBehaviourBaseM
 		// Total slots including ones not yet unlocked; indexes at or above abilityNumMax are
 		// locked.
 		int num = this.m_setting_info.unitDetailInfo.unitInfo.unitData.GetAbilityNumMaxBy(2147483647);
-		int num2 = 0;
+		int slotIndex = 0;
 		AppMenuAbilityIcon.sSettingInfo settingInfo = default(AppMenuAbilityIcon.sSettingInfo);
 		settingInfo.depth = 1;
 		AppSetAbilityUserData[] array = new AppSetAbilityUserData[num];
@@ -169,38 +169,38 @@ public class AppMenuCharacterDetailSpSkillPanelComponent : AppMonoBehaviourBaseM
 			}
 			array[unitSeq] = setAbilityList[i];
 		}
-		while (num2 < num)
+		while (slotIndex < num)
 		{
 			settingInfo.Clear();
-			if (array[num2] != null)
+			if (array[slotIndex] != null)
 			{
-				settingInfo.abilityData = array[num2].GetAbilityFromRefOrRetain();
+				settingInfo.abilityData = array[slotIndex].GetAbilityFromRefOrRetain();
 			}
-			else if (num2 >= abilityNumMax)
+			else if (slotIndex >= abilityNumMax)
 			{
 				settingInfo.isLock = true;
 			}
 			if (settingInfo.abilityData != null)
 			{
 				// Filled slots use one sprite, empty and locked slots share the other.
-				this.SKILL_ICON_LIST[num2].spriteName = "uic_abi1";
+				this.SKILL_ICON_LIST[slotIndex].spriteName = "uic_abi1";
 			}
 			else
 			{
-				this.SKILL_ICON_LIST[num2].spriteName = "uic_abi0";
+				this.SKILL_ICON_LIST[slotIndex].spriteName = "uic_abi0";
 			}
-			this.SKILL_ICON_LIST[num2].gameObject.SetActive(true);
-			num2++;
+			this.SKILL_ICON_LIST[slotIndex].gameObject.SetActive(true);
+			slotIndex++;
 		}
 		// Icons beyond the slot count are hidden so a unit with fewer slots does not show stale
 		// icons.
-		while (num2 < this.SKILL_ICON_LIST.Length)
+		while (slotIndex < this.SKILL_ICON_LIST.Length)
 		{
-			if (!(this.SKILL_ICON_LIST[num2] == null))
+			if (!(this.SKILL_ICON_LIST[slotIndex] == null))
 			{
-				this.SKILL_ICON_LIST[num2].gameObject.SetActive(false);
+				this.SKILL_ICON_LIST[slotIndex].gameObject.SetActive(false);
 			}
-			num2++;
+			slotIndex++;
 		}
 		return true;
 	}
