@@ -34,15 +34,15 @@ public class AppMenuEtcListBtnItem : aeMonoBehaviourBase
 		{
 			return component.size;
 		}
-		BoxCollider2D component2 = this.BUTTON.GetSprite(0).GetComponent<BoxCollider2D>();
-		if (component2 != null)
+		BoxCollider2D boxCollider2D = this.BUTTON.GetSprite(0).GetComponent<BoxCollider2D>();
+		if (boxCollider2D != null)
 		{
-			return component2.size;
+			return boxCollider2D.size;
 		}
-		aeNGUISpriteExtend component3 = this.BUTTON.GetSprite(0).GetComponent<aeNGUISpriteExtend>();
-		if (component3 != null)
+		aeNGUISpriteExtend sprite = this.BUTTON.GetSprite(0).GetComponent<aeNGUISpriteExtend>();
+		if (sprite != null)
 		{
-			return new Vector2((float)component3.width, (float)component3.height);
+			return new Vector2((float)sprite.width, (float)sprite.height);
 		}
 		return Vector2.zero;
 	}

@@ -84,15 +84,15 @@ public class AppMenuItemDropQuestInfoListItemComponent : aeMonoBehaviourBaseExte
 		{
 			return (UnityEngine.Vector2)component.size;
 		}
-		UnityEngine.BoxCollider2D component2 = obj.GetComponent<UnityEngine.BoxCollider2D>();
-		if (component2 != null)
+		UnityEngine.BoxCollider2D boxCollider2D = obj.GetComponent<UnityEngine.BoxCollider2D>();
+		if (boxCollider2D != null)
 		{
-			return component2.size;
+			return boxCollider2D.size;
 		}
-		aeNGUISpriteExtend component3 = obj.GetComponent<aeNGUISpriteExtend>();
-		if (component3 != null)
+		aeNGUISpriteExtend sprite = obj.GetComponent<aeNGUISpriteExtend>();
+		if (sprite != null)
 		{
-			return new UnityEngine.Vector2((float)((UIWidget)component3).width, (float)((UIWidget)component3).height);
+			return new UnityEngine.Vector2((float)((UIWidget)sprite).width, (float)((UIWidget)sprite).height);
 		}
 		return UnityEngine.Vector2.zero;
 	}

@@ -160,15 +160,15 @@ public class AppMenuItemIcon : aeMonoBehaviourBaseExtend
 		{
 			return component.size;
 		}
-		BoxCollider2D component2 = obj.GetComponent<BoxCollider2D>();
-		if (component2 != null)
+		BoxCollider2D boxCollider2D = obj.GetComponent<BoxCollider2D>();
+		if (boxCollider2D != null)
 		{
-			return component2.size;
+			return boxCollider2D.size;
 		}
-		aeNGUISpriteExtend component3 = obj.GetComponent<aeNGUISpriteExtend>();
-		if (component3 != null)
+		aeNGUISpriteExtend sprite = obj.GetComponent<aeNGUISpriteExtend>();
+		if (sprite != null)
 		{
-			return new Vector2((float)component3.width, (float)component3.height);
+			return new Vector2((float)sprite.width, (float)sprite.height);
 		}
 		return Vector2.zero;
 	}
