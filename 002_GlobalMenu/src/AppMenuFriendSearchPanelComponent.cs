@@ -204,18 +204,18 @@ public class AppMenuFriendSearchPanelComponent : AppMonoBehaviourBaseMenuExtend
 			return false;
 		}
 		component.value = string.Empty;
-		aeNGUILabelExtend component2 = this.INPUT_TEXT_OBJ.GetComponent<aeNGUILabelExtend>();
-		if (component2 == null)
+		aeNGUILabelExtend textLabel = this.INPUT_TEXT_OBJ.GetComponent<aeNGUILabelExtend>();
+		if (textLabel == null)
 		{
 			return false;
 		}
-		component2.text = string.Empty;
-		component2.color = new Color(0.5f, 0.5f, 0.5f);
+		textLabel.text = string.Empty;
+		textLabel.color = new Color(0.5f, 0.5f, 0.5f);
 		AppModuleSpriteHelper.SetButtonColor(this.SEARCH_BTN_OBJ, AppModuleSpriteHelper.eButtonColor.HalfColor);
 		// This runs without a null check on SEARCH_BTN_OBJ or its BoxCollider. It is also called
 		// again from Initialize and after every successful search.
-		UnityEngine.BoxCollider component3 = aeGameObject.GetComponent<BoxCollider>(this.SEARCH_BTN_OBJ);
-		component3.enabled = false;
+		UnityEngine.BoxCollider searchCollider = aeGameObject.GetComponent<BoxCollider>(this.SEARCH_BTN_OBJ);
+		searchCollider.enabled = false;
 		return true;
 	}
 
@@ -364,13 +364,13 @@ public class AppMenuFriendSearchPanelComponent : AppMonoBehaviourBaseMenuExtend
 		}
 		else if (errCode == aeHttpResult.eCode.E0321.ToString())
 		{
-			aeNGUILabelExtend component2 = this.INPUT_TEXT_OBJ.GetComponent<aeNGUILabelExtend>();
-			string message2 = string.Empty;
-			if (component2 != null)
+			aeNGUILabelExtend textLabel = this.INPUT_TEXT_OBJ.GetComponent<aeNGUILabelExtend>();
+			string message = string.Empty;
+			if (textLabel != null)
 			{
-				message2 = string.Format(AppLocalize.GetInstance().GetMsg(1025), errCode);
+				message = string.Format(AppLocalize.GetInstance().GetMsg(1025), errCode);
 			}
-			this.ShowOKWindow(message2);
+			this.ShowOKWindow(message);
 		}
 		else
 		{
