@@ -244,13 +244,13 @@ public class AppMenuCharacterDetailSkillPanelComponent : AppMonoBehaviourBaseMen
 		component.height = (int)this.m_skill_label_size.y;
 		if (this.m_settingInfo.data != null)
 		{
-			AppModuleTextAdjustHelper component2 = this.m_detailTextObj.GetComponent<AppModuleTextAdjustHelper>();
-			if (component2 == null)
+			AppModuleTextAdjustHelper textAdjust = this.m_detailTextObj.GetComponent<AppModuleTextAdjustHelper>();
+			if (textAdjust == null)
 			{
 				return false;
 			}
 			// Description is passed through the adjust helper so it fits the restored label size.
-			component.text = component2.TextAdjust(component, AppModuleSkillHelper.GetDescription(this.m_settingInfo.data));
+			component.text = textAdjust.TextAdjust(component, AppModuleSkillHelper.GetDescription(this.m_settingInfo.data));
 		}
 		else
 		{

@@ -277,10 +277,10 @@ public class AppMenuCharacterListSellComponent : AppMonoBehaviourBaseMenuExtend
 			}
 			aeGameObject.GetComponent<UIPanel>(m_listObj).clipOffset = Vector2.zero;
 			aeGameObject.SetLocalPosition(m_listObj, new Vector3(0f, 20f, 0f));
-			UIPanel component2 = m_listObj.GetComponent<UIPanel>();
-			if (!(component2 == null))
+			UIPanel listPanel = m_listObj.GetComponent<UIPanel>();
+			if (!(listPanel == null))
 			{
-				component2.depth = m_settingInfo.panelDepth;
+				listPanel.depth = m_settingInfo.panelDepth;
 				if (CreateUnitList())
 				{
 					if (ShouldRequestIconAssets())

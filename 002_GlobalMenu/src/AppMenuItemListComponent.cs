@@ -239,11 +239,11 @@ public class AppMenuItemListComponent : AppMonoBehaviourBaseMenuBaseExtend
 				m_interface.Reset();
 				// Stops any spring scroll that is still running and resets the clip offset and
 				// position, so a reused list starts at the top.
-				SpringPanel component2 = aeGameObject.GetComponent<SpringPanel>(m_listObj.gameObject);
-				if (component2 != null)
+				SpringPanel springPanel = aeGameObject.GetComponent<SpringPanel>(m_listObj.gameObject);
+				if (springPanel != null)
 				{
-					((Behaviour)component2).enabled = false;
-					component2.target = Vector3.zero;
+					((Behaviour)springPanel).enabled = false;
+					springPanel.target = Vector3.zero;
 				}
 				aeGameObject.GetComponent<UIPanel>(m_listObj).clipOffset = new Vector2(0f, 0f);
 				aeGameObject.SetLocalPosition(m_listObj, new Vector3(0f, 0f, 0f));
@@ -286,9 +286,9 @@ public class AppMenuItemListComponent : AppMonoBehaviourBaseMenuBaseExtend
 			{
 				throw new ApplicationException();
 			}
-			aeUITableViewComponent.stSetting sSetting2 = default(aeUITableViewComponent.stSetting);
-			sSetting2.target = m_interface;
-			m_tableViewCom.Initialize(sSetting2, true);
+			aeUITableViewComponent.stSetting tableSetting = default(aeUITableViewComponent.stSetting);
+			tableSetting.target = m_interface;
+			m_tableViewCom.Initialize(tableSetting, true);
 			SetRno((int)eStatusID.Action, 0, 0);
 			if (m_settingInfo.initializedPrg != null)
 			{
