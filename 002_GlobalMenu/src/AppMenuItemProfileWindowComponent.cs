@@ -228,7 +228,7 @@ public class AppMenuItemProfileWindowComponent : aeMonoBehaviourBase
 				}
 			}
 			List<int> list = new List<int>();
-			List<AppQuestMasterData> list2 = new List<AppQuestMasterData>();
+			List<AppQuestMasterData> questList = new List<AppQuestMasterData>();
 			for (int j = 0; j < m_wave_list.Count; j++)
 			{
 				for (int k = 0; k < m_wave_list[j].GetDropItemIds().Length; k++)
@@ -239,17 +239,17 @@ public class AppMenuItemProfileWindowComponent : aeMonoBehaviourBase
 					if (num == item.GetItemId() && !list.Contains(m_wave_list[j].GetQuestId()))
 					{
 						list.Add(m_wave_list[j].GetQuestId());
-						list2.Add(AppDataUtil.QueryQuestMasterData(m_wave_list[j].GetQuestId()));
+						questList.Add(AppDataUtil.QueryQuestMasterData(m_wave_list[j].GetQuestId()));
 					}
 				}
 			}
 			aeGameObject.GetComponent<UIScrollView>(LIST.gameObject).verticalScrollBar.alpha = 0f;
 			AppMenuItemDropQuestInfoListInterface.sSettingInfo sSetting = default(AppMenuItemDropQuestInfoListInterface.sSettingInfo);
-			sSetting.quest_list = list2.ToArray();
+			sSetting.quest_list = questList.ToArray();
 			m_interface.Initialize(sSetting);
-			aeUITableViewComponent.stSetting sSetting2 = default(aeUITableViewComponent.stSetting);
-			sSetting2.target = m_interface;
-			LIST.Initialize(sSetting2, true);
+			aeUITableViewComponent.stSetting tableSetting = default(aeUITableViewComponent.stSetting);
+			tableSetting.target = m_interface;
+			LIST.Initialize(tableSetting, true);
 			// Kept hidden until the opening animation has played; Update turns it back on.
 			aeGameObject.SetActive(LIST.gameObject, false);
 		}
