@@ -496,11 +496,11 @@ namespace AppMenuDeckEdit
 				return;
 			}
 			List<AppUnitUserData> list = new List<AppUnitUserData>();
-			List<AppUnitUserData> list2 = AppSort.Unit(this.RestrictUnit(), this.sortIdList[this.m_sortType]);
+			List<AppUnitUserData> sortedList = AppSort.Unit(this.RestrictUnit(), this.sortIdList[this.m_sortType]);
 			// Takes one page of the sorted list: a full page while enough units remain, otherwise
 			// the remainder. With 25 units, 10 per page and page 3, the start is 20 and 25 < 30,
 			// so the count is 25 % 10 = 5.
-			list.AddRange(list2.GetRange(AppModuleConstHelper.GetUnitAbilityListItems() * (this.m_pageIndex - 1), (list2.Count >= AppModuleConstHelper.GetUnitAbilityListItems() * this.m_pageIndex) ? AppModuleConstHelper.GetUnitAbilityListItems() : (list2.Count % AppModuleConstHelper.GetUnitAbilityListItems())));
+			list.AddRange(sortedList.GetRange(AppModuleConstHelper.GetUnitAbilityListItems() * (this.m_pageIndex - 1), (sortedList.Count >= AppModuleConstHelper.GetUnitAbilityListItems() * this.m_pageIndex) ? AppModuleConstHelper.GetUnitAbilityListItems() : (sortedList.Count % AppModuleConstHelper.GetUnitAbilityListItems())));
 			AppMenuDeckEditCharacterListComponent.sSelDeckInfo sSelDeckInfo = default(AppMenuDeckEditCharacterListComponent.sSelDeckInfo);
 			sSelDeckInfo.sortType = this.sortIdList[this.m_sortType];
 			sSelDeckInfo.unitList = list;
@@ -745,9 +745,9 @@ namespace AppMenuDeckEdit
 			}
 			else if (this.m_nextButton.Equals(button))
 			{
-				int page_max2;
-				this.SetPageIndexAndButtonActive(this.m_pageIndex + 1, out page_max2);
-				this.m_pageIndexLabel.text = this.m_pageIndex + AppLocalize.GetInstance().GetMsg(213) + page_max2;
+				int page_max;
+				this.SetPageIndexAndButtonActive(this.m_pageIndex + 1, out page_max);
+				this.m_pageIndexLabel.text = this.m_pageIndex + AppLocalize.GetInstance().GetMsg(213) + page_max;
 				this.m_pageIndexLabel.SetDimensions();
 				this.CharacterListComInitialize();
 				return;

@@ -1697,14 +1697,14 @@ namespace AppMenuDeckEdit
             m_deckInfoList[m_deckIndex].deckList = new sUnitInfo[editData.Count];
             for (int i = 0; i < editData.Count; i++)
             {
-                sUnitDetailInfo info2 = new sUnitDetailInfo();
+                sUnitDetailInfo unitDetail = new sUnitDetailInfo();
             
-                info2.isLeader = (i == UNIT_TOP_ID);
+                unitDetail.isLeader = (i == UNIT_TOP_ID);
                
-                info2.unitInfo.playerData = AppApplicationManager.GetUserDataInstance();
-                info2.unitInfo.unitData = editData[i];
+                unitDetail.unitInfo.playerData = AppApplicationManager.GetUserDataInstance();
+                unitDetail.unitInfo.unitData = editData[i];
 
-                m_deckInfoList[m_deckIndex].deckList[i].detail.Set(info2);
+                m_deckInfoList[m_deckIndex].deckList[i].detail.Set(unitDetail);
             }
 
             RequestAssetsDeck();
@@ -1901,14 +1901,14 @@ namespace AppMenuDeckEdit
             m_deckInfoList[m_deckIndex].deckList = new sUnitInfo[editData.Count];
             for (int i = 0; i < editData.Count; i++)
             {
-                sUnitDetailInfo info2 = new sUnitDetailInfo();
+                sUnitDetailInfo unitDetail = new sUnitDetailInfo();
 
-                info2.isLeader = (i == UNIT_TOP_ID);
+                unitDetail.isLeader = (i == UNIT_TOP_ID);
 
-                info2.unitInfo.playerData = AppApplicationManager.GetUserDataInstance();
-                info2.unitInfo.unitData = editData[i];
+                unitDetail.unitInfo.playerData = AppApplicationManager.GetUserDataInstance();
+                unitDetail.unitInfo.unitData = editData[i];
 
-                m_deckInfoList[m_deckIndex].deckList[i].detail.Set(info2);
+                m_deckInfoList[m_deckIndex].deckList[i].detail.Set(unitDetail);
             }
             RequestAssetsDeck();
         }
