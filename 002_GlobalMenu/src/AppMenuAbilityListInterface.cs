@@ -216,13 +216,13 @@ public class AppMenuAbilityListInterface : aeTableViewDataInterface
 				return false;
 			}
 
-			AppMenuAbilityIcon comp2 = last_buttonObject.GetComponent<AppMenuAbilityIcon>();
-			if( comp2 == null )
+			AppMenuAbilityIcon ability_icon = last_buttonObject.GetComponent<AppMenuAbilityIcon>();
+			if( ability_icon == null )
 			{
 				return false;
 			}
 
-			m_panel_size = comp2.GetSize();
+			m_panel_size = ability_icon.GetSize();
 
 			// The prefab instance exists only to read its size and is destroyed right after.
 			GameObject.Destroy( last_buttonObject );

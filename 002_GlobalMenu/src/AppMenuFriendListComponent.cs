@@ -921,10 +921,10 @@ public class AppMenuFriendListComponent : AppMonoBehaviourBaseMenuExtend {
 			return;
 		}
 		CloseWindow();
-		string		msg2	= AppLocalize.GetInstance().GetMsg( 1011 );
+		string		approval_msg	= AppLocalize.GetInstance().GetMsg( 1011 );
 		AppMessageBox.ShowOK(
 			string.Empty,
-			msg2,
+			approval_msg,
 			new AppMessageBox.stButton(
    				new AppMessageBox.stButton.ButtonCallback( OnPushedOkButton ),
 				AppMessageBox.stButton.eType.OK,

@@ -41,12 +41,12 @@ public class AppMenuGashaResultItemOpenComponent : aeMonoBehaviourBase
     public void SetUnit(AppUnitUserData item, bool is_new, AppMenuAssets.sAssetsLoadInfo assetInfo)
     {
         AppMenuUnitFaceIcon.sSettingInfo info = new AppMenuUnitFaceIcon.sSettingInfo();
-        AppStateInfo.stUnitInfo info2 = new AppStateInfo.stUnitInfo();
+        AppStateInfo.stUnitInfo unitInfo = new AppStateInfo.stUnitInfo();
         {
-            info2.playerData = AppApplicationManager.GetUserDataInstance();
-            info2.unitData = item;
+            unitInfo.playerData = AppApplicationManager.GetUserDataInstance();
+            unitInfo.unitData = item;
 
-            info.unitInfo = info2;
+            info.unitInfo = unitInfo;
         }
         // The icon prefab comes from the loaded asset; if assetInfo.data is not a GameObject,
         // iconObj is null.
@@ -55,7 +55,7 @@ public class AppMenuGashaResultItemOpenComponent : aeMonoBehaviourBase
         UNIT.InitItem(info);
         // Only N, R, SR and SSR are mapped; any other rarity leaves the sprite as it was, so a
         // reused component can show the previous card's cover.
-        switch((AppDataConst.eRarity)info2.unitData.GetMasterData().GetRarity())
+        switch((AppDataConst.eRarity)unitInfo.unitData.GetMasterData().GetRarity())
         {
         case AppDataConst.eRarity.N:    HIDE_OBJECT.spriteName = "uic_gtc1";    break;
         case AppDataConst.eRarity.R:    HIDE_OBJECT.spriteName = "uic_gtc2";    break;

@@ -159,14 +159,14 @@ public class AppMenuIssuePasswordComponent : AppMonoBehaviourBaseMenuBaseExtend
 			}
 
 			string head;
-			string head2;
+			string passwordHead;
 
 			head = AppLocalize.GetInstance().GetMsg(1309);
-			head2 = AppLocalize.GetInstance().GetMsg(1306);
+			passwordHead = AppLocalize.GetInstance().GetMsg(1306);
 
 			// Copied text is four lines, each ending in a newline: ID heading, ID, password
 			// heading, password.
-			AppClipboardHelper.SetClipBoard(head + "\n" + userIdLabel.text + "\n" + head2 + "\n" + passwordLabel.text + "\n");
+			AppClipboardHelper.SetClipBoard(head + "\n" + userIdLabel.text + "\n" + passwordHead + "\n" + passwordLabel.text + "\n");
 
 			AppMessageBox.ShowOK(
 					string.Empty,
