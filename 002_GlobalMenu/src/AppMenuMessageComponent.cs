@@ -105,7 +105,7 @@ public class AppMenuMessageComponent : AppMonoBehaviourBaseMenuExtend {
         // Resets the state to zero so that InitFirst, which requires m_rno0 == 0 and not
         // initialized, can run again.
         m_isInitialized = false;
-        base.SetRno(0,0,0);
+        base.SetRno((int)eStatusID.Invalid,0,0);
         base.SetMenuStatusID(AppMonoBehaviourBaseMenuBaseExtend.eMenuStatusID.Invalid);
 
         LIST.Release();
@@ -151,7 +151,7 @@ public class AppMenuMessageComponent : AppMonoBehaviourBaseMenuExtend {
         // Runs only from the zero state after construction or Release.
         if( m_isInitialized )
             return;
-        if( m_rno0 != 0 )
+        if( m_rno0 != (int)eStatusID.Invalid )
             return;
 
         // Old button groups are deleted before new ones are made in InitFirstRootMenu, so no
@@ -172,7 +172,7 @@ public class AppMenuMessageComponent : AppMonoBehaviourBaseMenuExtend {
         // Initialize, which requires Standby (1), runs.
         InitFirstRootMenu( data );
 
-        this.SetRno( 1, 0, 0 );
+        this.SetRno( (int)eStatusID.Standby, 0, 0 );
         this.SetMenuStatusID( eMenuStatusID.Standby );
 
         this.Initialize( data );
@@ -195,7 +195,7 @@ public class AppMenuMessageComponent : AppMonoBehaviourBaseMenuExtend {
 
         this.DETAIL.SetActiveObject(false);
 
-        this.SetRno( 2, 0, 0 );
+        this.SetRno( (int)eStatusID.WaitInitialize, 0, 0 );
 
         // スタンバイ開始
         this.OnStandbyMenu();
@@ -227,7 +227,7 @@ public class AppMenuMessageComponent : AppMonoBehaviourBaseMenuExtend {
         // The data is cast again, so callers must pass the same stSettingInfo given to InitFirst.
         LIST.Initialize( info, (int)((AppMenuMessageComponent.stSettingInfo)data).selected_tab_index );
 
-        this.SetRno( 3, 0, 0 );
+        this.SetRno( (int)eStatusID.ActionBase, 0, 0 );
         this.SetMenuStatusID( eMenuStatusID.Active );
 
 		// Insert tutorial Navi.
@@ -254,7 +254,7 @@ public class AppMenuMessageComponent : AppMonoBehaviourBaseMenuExtend {
 
     public void OnInitializeEnd( object obj = null )
     {
-        this.SetRno( 3, 0, 0 );
+        this.SetRno( (int)eStatusID.ActionBase, 0, 0 );
     }
 
     /**
