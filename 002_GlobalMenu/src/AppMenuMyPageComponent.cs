@@ -102,7 +102,7 @@ public class AppMenuMyPageComponent : AppMonoBehaviourBaseMenuExtend
 	{
 		// 初期化情報を破棄
 		m_isInitialized = false;
-		this.SetRno(0, 0, 0);
+		this.SetRno((int)eStatusID.Invalid, 0, 0);
 		this.SetMenuStatusID(eMenuStatusID.Invalid);
 
 		if (m_rootMenuCom != null)
@@ -189,7 +189,7 @@ public class AppMenuMyPageComponent : AppMonoBehaviourBaseMenuExtend
 		// Standby bits start empty; CheckStandby moves on only when all menus have reported.
 		this.m_isFirstInit = 0;
 
-		this.SetRno(1, 0, 0);
+		this.SetRno((int)eStatusID.WaitStandby, 0, 0);
 
 		this.InitFirstBackKey();
 
@@ -296,7 +296,7 @@ public class AppMenuMyPageComponent : AppMonoBehaviourBaseMenuExtend
 		if (callback != null)
 			this.m_settingInfo.callback.Set(callback);
 
-		this.SetRno(3, 0, 0);
+		this.SetRno((int)eStatusID.WaitInitialized, 0, 0);
 
 		AppGlobalMenu.Instance().ShowLoading(eFilterType.Alpha, AppGlobalMenuLoadingComponent.eAnimID.Loading);
 
@@ -363,7 +363,7 @@ public class AppMenuMyPageComponent : AppMonoBehaviourBaseMenuExtend
 	private void RequestTransCharacterDetail(AppUnitUserData data)
 	{
 		// Moves to ActionCharDetail so that OnSelBackMenu accepts the back notice.
-		this.SetRno(5, 0, 0);
+		this.SetRno((int)eStatusID.ActionCharDetail, 0, 0);
 
 		AppStateInfo.stUnitInfo	unitInfo;
 		unitInfo = new AppStateInfo.stUnitInfo();
@@ -437,7 +437,7 @@ public class AppMenuMyPageComponent : AppMonoBehaviourBaseMenuExtend
         // Only when every menu has reported does the screen move to Standby and tell its owner.
         if (count != (int)eMenuID.MaxMenu) return;
 
-		this.SetRno(2, 0, 0);
+		this.SetRno((int)eStatusID.Standby, 0, 0);
 
 		if (this.m_settingInfo.callback.onStandby != null)
 		{
@@ -474,7 +474,7 @@ public class AppMenuMyPageComponent : AppMonoBehaviourBaseMenuExtend
 		// dropped.
 		if (statusID != eStatusID.WaitInitialized) return;
 
-		this.SetRno(4, 0, 0);
+		this.SetRno((int)eStatusID.ActionRoot, 0, 0);
 
 		if (this.m_settingInfo.callback.onInitialized != null)
 		{
@@ -494,7 +494,7 @@ public class AppMenuMyPageComponent : AppMonoBehaviourBaseMenuExtend
 		if (this.m_characterDetailMenuCom.Equals(obj))
 		{
 			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageRootComponent", 0, null);
-			this.SetRno(4, 0, 0);
+			this.SetRno((int)eStatusID.ActionRoot, 0, 0);
 			this.m_rootMenuPanelObj.SetActive(true);
 
 			AppGlobalMenu.Instance().HideBackButton();
@@ -509,7 +509,7 @@ public class AppMenuMyPageComponent : AppMonoBehaviourBaseMenuExtend
 		// Unlike the detail back, this does not check the state and does not show the global menu
 		// again.
 		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageRootComponent", 0, null);
-		this.SetRno(4, 0, 0);
+		this.SetRno((int)eStatusID.ActionRoot, 0, 0);
 		this.m_rootMenuPanelObj.SetActive(true);
 	}
 
