@@ -94,7 +94,7 @@ public class AppMenuPvpDepartureComponent : AppMonoBehaviourBaseMenuExtend
 		m_isInitialized = false;
 		// Resetting rno0 to 0 makes OnBackMenu and OnMoveEndDeck ignore input until the menu is
 		// initialized again.
-		SetRno(0,0,0);
+		SetRno((int)eStatus.Invalid,0,0);
 		SetMenuStatusID( eMenuStatusID.Invalid);
 
 		if( m_deckViewCom != null ){
@@ -154,7 +154,7 @@ public class AppMenuPvpDepartureComponent : AppMonoBehaviourBaseMenuExtend
 			goto ERR;
 		}
 		
-		SetRno(1,0,0);
+		SetRno((int)eStatus.Standby,0,0);
 		SetMenuStatusID( eMenuStatusID.Standby);
 
 		if( AppUIHelper.IsActiveDelegate( m_settingInfo.callback.onStandby) == true){
@@ -240,7 +240,7 @@ public class AppMenuPvpDepartureComponent : AppMonoBehaviourBaseMenuExtend
 
 		ShowHelp();
 
-		SetRno(2,0,0);
+		SetRno((int)eStatus.Action,0,0);
 		SetMenuStatusID( eMenuStatusID.Active);
 		
 		if( AppUIHelper.IsActiveDelegate( m_settingInfo.callback.onInitialized ) == true){
@@ -436,14 +436,14 @@ public class AppMenuPvpDepartureComponent : AppMonoBehaviourBaseMenuExtend
 		// that m_menuPanel exists.
 		m_menuPanel.SetActive(true);
 
-		SetRno(2,0,0);
+		SetRno((int)eStatus.Action,0,0);
 	}
 
 	public override void OnBackMenu()
 	{
 		// Back is accepted only in the active state (rno0 2), not while a move to battle or to
 		// character detail is pending.
-		if( m_rno0 != 2 ){
+		if( m_rno0 != (int)eStatus.Action ){
 			return;
 		}
 		if( m_menuPanel == null ){
@@ -472,7 +472,7 @@ public class AppMenuPvpDepartureComponent : AppMonoBehaviourBaseMenuExtend
 				break;
 			case AppMenuPvpDepartureComponent.eStatus.TransBattle:
 				m_deckViewCom.SetActiveFlick( true );
-				SetRno(2,0,0);
+				SetRno((int)eStatus.Action,0,0);
 				break;
 			}
 
@@ -495,7 +495,7 @@ public class AppMenuPvpDepartureComponent : AppMonoBehaviourBaseMenuExtend
 			AppStateInfo.Instance().m_pvpInfo.tmpCurrentDeckNum = m_deckViewCom.GetNowSelDeckIndex();
 			m_deckViewCom.SetActiveFlick( false );
 			
-			SetRno(4,0,0);
+			SetRno((int)eStatus.TransBattle,0,0);
 			AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eRequestID.TransBattle, null);
 
 		}else if( m_dispTypeBtnObj.Equals( button ) == true ){
@@ -524,7 +524,7 @@ public class AppMenuPvpDepartureComponent : AppMonoBehaviourBaseMenuExtend
 		
 		// Marks TransCharDetail so that a later Revers event restores the menu through
 		// ReversCharDetailMenu.
-		SetRno(3,0,0);
+		SetRno((int)eStatus.TransCharDetail,0,0);
 	}
 
 	void OnMoveEndDeck( object obj = null)
@@ -534,7 +534,7 @@ public class AppMenuPvpDepartureComponent : AppMonoBehaviourBaseMenuExtend
 		}
 		// Deck flick events are ignored unless the menu is active, for example while moving to
 		// battle.
-		if( m_rno0 != 2){
+		if( m_rno0 != (int)eStatus.Action){
 			return;
 		}
 
