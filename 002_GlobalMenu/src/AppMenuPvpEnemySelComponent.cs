@@ -43,7 +43,7 @@ public class AppMenuPvpEnemySelComponent : AppMonoBehaviourBaseMenuExtend
 	public void Release()
 	{
 		this.m_isInitialized = false;
-		base.SetRno(0, 0, 0);
+		base.SetRno((int)AppMenuPvpEnemySelComponent.eStatus.Invalid, 0, 0);
 		base.SetMenuStatusID(AppMonoBehaviourBaseMenuBaseExtend.eMenuStatusID.Invalid);
 		this.DeleteButtonEvent();
 		this.ReleaseList(true);
@@ -110,7 +110,7 @@ public class AppMenuPvpEnemySelComponent : AppMonoBehaviourBaseMenuExtend
 		}
 		GlobalMenu.AppGlobalMenu.Instance().HideLoading(AppGlobalMenuLoadingComponent.eAnimID.Loading);
 		this.Setup();
-		base.SetRno(3, 0, 0);
+		base.SetRno((int)AppMenuPvpEnemySelComponent.eStatus.Action, 0, 0);
 	}
 
 	public override void InitFirst(object data = null)
@@ -122,7 +122,7 @@ public class AppMenuPvpEnemySelComponent : AppMonoBehaviourBaseMenuExtend
 			this.m_settingInfo.Set((AppMenuPvpEnemySelComponent.sSettingInfo)data);
 			this.InitButtonEvent();
 			this.m_isAutoBackMode = false;
-			base.SetRno(1, 0, 0);
+			base.SetRno((int)AppMenuPvpEnemySelComponent.eStatus.Standby, 0, 0);
 			base.SetMenuStatusID(AppMonoBehaviourBaseMenuBaseExtend.eMenuStatusID.Standby);
 			if (AppUIHelper.IsActiveDelegate(this.m_settingInfo.callback.onStandby))
 			{
@@ -177,7 +177,7 @@ public class AppMenuPvpEnemySelComponent : AppMonoBehaviourBaseMenuExtend
 		else if (!AppMenuAssetBundleRequest.Instance().IsEnd("AppMenuPvpEnemySelComponent"))
 		{
 			GlobalMenu.AppGlobalMenu.Instance().ShowLoading(GlobalMenu.eFilterType.Alpha, AppGlobalMenuLoadingComponent.eAnimID.Loading);
-			base.SetRno(2, 0, 0);
+			base.SetRno((int)AppMenuPvpEnemySelComponent.eStatus.WaitAsset, 0, 0);
 		}
 		else
 		{
@@ -187,7 +187,7 @@ public class AppMenuPvpEnemySelComponent : AppMonoBehaviourBaseMenuExtend
 		// This runs on every path, so the state becomes Action (3) even when the branch above set
 		// WaitAsset (2) or a refresh is still in flight; OnBackMenu therefore accepts back presses
 		// during loading.
-		base.SetRno(3, 0, 0);
+		base.SetRno((int)AppMenuPvpEnemySelComponent.eStatus.Action, 0, 0);
 		base.SetMenuStatusID(AppMonoBehaviourBaseMenuBaseExtend.eMenuStatusID.Active);
 		if (AppUIHelper.IsActiveDelegate(this.m_settingInfo.callback.onInitialized))
 		{
@@ -280,7 +280,7 @@ public class AppMenuPvpEnemySelComponent : AppMonoBehaviourBaseMenuExtend
 		this.ReleaseList(false);
 		this.m_updateBtnObj.SetActive(true);
 		this.m_isAutoBackMode = false;
-		base.SetRno(3, 0, 0);
+		base.SetRno((int)AppMenuPvpEnemySelComponent.eStatus.Action, 0, 0);
 		GlobalMenu.AppGlobalMenu.Instance().HideLoading(AppGlobalMenuLoadingComponent.eAnimID.Loading);
 	}
 
@@ -472,7 +472,7 @@ public class AppMenuPvpEnemySelComponent : AppMonoBehaviourBaseMenuExtend
 		}
 		this.RedrawTablePanel();
 		GlobalMenu.AppGlobalMenu.Instance().ShowHelp(AppLocalize.GetInstance().GetMsg(3103));
-		base.SetRno(3, 0, 0);
+		base.SetRno((int)AppMenuPvpEnemySelComponent.eStatus.Action, 0, 0);
 	}
 
 	private bool RedrawTablePanel()
@@ -517,7 +517,7 @@ public class AppMenuPvpEnemySelComponent : AppMonoBehaviourBaseMenuExtend
 	{
 		// Back is accepted only in the Action state, so it is ignored while the character detail
 		// or departure transition is open.
-		if (this.m_rno0 != 3)
+		if (this.m_rno0 != (int)AppMenuPvpEnemySelComponent.eStatus.Action)
 		{
 			return;
 		}
@@ -547,11 +547,11 @@ public class AppMenuPvpEnemySelComponent : AppMonoBehaviourBaseMenuExtend
 				GlobalMenu.AppGlobalMenu.Instance().ShowPlayerInfo();
 				GlobalMenu.AppGlobalMenu.Instance().ShowHelp(AppLocalize.GetInstance().GetMsg(3103));
 				this.m_menuPanel.SetActive(true);
-				base.SetRno(3, 0, 0);
+				base.SetRno((int)AppMenuPvpEnemySelComponent.eStatus.Action, 0, 0);
 				break;
 			case AppMenuPvpEnemySelComponent.eStatus.TransDeparture:
 				this.m_menuPanel.SetActive(true);
-				base.SetRno(3, 0, 0);
+				base.SetRno((int)AppMenuPvpEnemySelComponent.eStatus.Action, 0, 0);
 				break;
 			}
 			break;
@@ -576,7 +576,7 @@ public class AppMenuPvpEnemySelComponent : AppMonoBehaviourBaseMenuExtend
 			GlobalMenu.AppGlobalMenu.Instance().HideHelp();
 			this.ReleaseList(false);
 			this.RequestUpdate();
-			base.SetRno(3, 0, 0);
+			base.SetRno((int)AppMenuPvpEnemySelComponent.eStatus.Action, 0, 0);
 			break;
 		}
 	}
@@ -608,15 +608,15 @@ public class AppMenuPvpEnemySelComponent : AppMonoBehaviourBaseMenuExtend
 		{
 		case AppMenuPvpHomeComponent.eModeID.RankingBtl:
 			AppRequestInfo.Instance().Add("AppMenuPvpEnemySelComponent", "AppMenuPvpHomeComponent", 15, null);
-			base.SetRno(5, 0, 0);
+			base.SetRno((int)AppMenuPvpEnemySelComponent.eStatus.TransDeparture, 0, 0);
 			break;
 		case AppMenuPvpHomeComponent.eModeID.PieceBtl:
 			AppRequestInfo.Instance().Add("AppMenuPvpEnemySelComponent", "AppMenuPvpHomeComponent", 15, null);
-			base.SetRno(5, 0, 0);
+			base.SetRno((int)AppMenuPvpEnemySelComponent.eStatus.TransDeparture, 0, 0);
 			break;
 		case AppMenuPvpHomeComponent.eModeID.FreeBtl:
 			AppRequestInfo.Instance().Add("AppMenuPvpEnemySelComponent", "AppMenuPvpHomeComponent", 15, null);
-			base.SetRno(5, 0, 0);
+			base.SetRno((int)AppMenuPvpEnemySelComponent.eStatus.TransDeparture, 0, 0);
 			break;
 		}
 	}
@@ -643,7 +643,7 @@ public class AppMenuPvpEnemySelComponent : AppMonoBehaviourBaseMenuExtend
 		sDetailInfo.unitDetailInfo.abilityList = AppApplicationManager.GetUserDataInstance().GetIndepAbilityList();
 		sDetailInfo.mode = AppMenuCharacterDetailComponent.eMode.OtherMenu;
 		AppRequestInfo.Instance().Add("AppMenuPvpEnemySelComponent", "AppMenuPvpHomeComponent", 6, sDetailInfo);
-		base.SetRno(4, 0, 0);
+		base.SetRno((int)AppMenuPvpEnemySelComponent.eStatus.TransCharDetail, 0, 0);
 		this.m_menuPanel.SetActive(false);
 	}
 
