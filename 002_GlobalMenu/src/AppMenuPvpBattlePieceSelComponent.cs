@@ -165,7 +165,7 @@ public class AppMenuPvpBattlePieceSelComponent : AppMonoBehaviourBaseMenuExtend
 	public void Release()
 	{
 		this.m_isInitialized = false;
-		base.SetRno(0, 0, 0);
+		base.SetRno((int)AppMenuPvpBattlePieceSelComponent.eStatus.Invalid, 0, 0);
 		base.SetMenuStatusID(AppMonoBehaviourBaseMenuBaseExtend.eMenuStatusID.Invalid);
 		this.DeleteButtonEvent();
 		// The request name must match the one used in RequestPieceAssets, or pending loads stay
@@ -206,7 +206,7 @@ public class AppMenuPvpBattlePieceSelComponent : AppMonoBehaviourBaseMenuExtend
 		{
 			this.m_settingInfo.Set((AppMenuPvpBattlePieceSelComponent.sSettingInfo)data);
 			this.InitButtonEvent();
-			base.SetRno(2, 0, 0);
+			base.SetRno((int)AppMenuPvpBattlePieceSelComponent.eStatus.Standby, 0, 0);
 			base.SetMenuStatusID(AppMonoBehaviourBaseMenuBaseExtend.eMenuStatusID.Standby);
 			if (AppUIHelper.IsActiveDelegate(this.m_settingInfo.callback.onStandby))
 			{
@@ -245,7 +245,7 @@ public class AppMenuPvpBattlePieceSelComponent : AppMonoBehaviourBaseMenuExtend
 		this.m_menuPanel.SetActive(false);
 		if (this.InitPieceInfo())
 		{
-			base.SetRno(3, 0, 0);
+			base.SetRno((int)AppMenuPvpBattlePieceSelComponent.eStatus.WaitAssets, 0, 0);
 			base.SetMenuStatusID(AppMonoBehaviourBaseMenuBaseExtend.eMenuStatusID.Active);
 			if (AppUIHelper.IsActiveDelegate(this.m_settingInfo.callback.onInitialized))
 			{
@@ -270,7 +270,7 @@ public class AppMenuPvpBattlePieceSelComponent : AppMonoBehaviourBaseMenuExtend
 		this.m_menuPanel.SetActive(true);
 		if (this.InitPieceWindow())
 		{
-			base.SetRno(4, 0, 0);
+			base.SetRno((int)AppMenuPvpBattlePieceSelComponent.eStatus.Action, 0, 0);
 		}
 		else
 		{
@@ -488,7 +488,7 @@ public class AppMenuPvpBattlePieceSelComponent : AppMonoBehaviourBaseMenuExtend
 			this.m_menuPanel.SetActive(true);
 		}
 		AppGlobalMenu.Instance().ShowHelp(AppLocalize.GetInstance().GetMsg(3115));
-		base.SetRno(4, 0, 0);
+		base.SetRno((int)AppMenuPvpBattlePieceSelComponent.eStatus.Action, 0, 0);
 	}
 
 	private void Hide()
@@ -497,7 +497,7 @@ public class AppMenuPvpBattlePieceSelComponent : AppMonoBehaviourBaseMenuExtend
 		{
 			this.m_menuPanel.SetActive(false);
 		}
-		base.SetRno(5, 0, 0);
+		base.SetRno((int)AppMenuPvpBattlePieceSelComponent.eStatus.Hide, 0, 0);
 	}
 
 	public void SetDefault()
@@ -540,7 +540,7 @@ public class AppMenuPvpBattlePieceSelComponent : AppMonoBehaviourBaseMenuExtend
 	public override void OnBackMenu()
 	{
 		// Back only works while the list is shown (rno 4); in other states it does nothing.
-		if (this.m_rno0 != 4)
+		if (this.m_rno0 != (int)AppMenuPvpBattlePieceSelComponent.eStatus.Action)
 		{
 			return;
 		}
