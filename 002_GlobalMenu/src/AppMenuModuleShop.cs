@@ -252,7 +252,7 @@ public class AppMenuModuleShop : AppMonoBehaviourBaseMenuExtend
 				return;
 			}
 			SetMenuStatusID(eMenuStatusID.Standby);
-			SetRno(2);
+			SetRno((int)eStatus.Standby);
 			Initialize();
 		}
 		else
@@ -264,7 +264,7 @@ public class AppMenuModuleShop : AppMonoBehaviourBaseMenuExtend
 			// fails.
 			if (InitCamera() && InitFirstBaseMenu() && InitFirstBuyMenu())
 			{
-				SetRno(1);
+				SetRno((int)eStatus.WaitStandby);
 				return;
 			}
 			Release();
@@ -304,7 +304,7 @@ public class AppMenuModuleShop : AppMonoBehaviourBaseMenuExtend
 			}
 			// Step 3 waits until the overview reports through OnInitializedMenu, which then moves
 			// to step 4.
-			SetRno(3);
+			SetRno((int)eStatus.WaitInitialize);
 			break;
 		}
 		// The currency button is turned off while the shop is open and back on by every exit path.
@@ -424,12 +424,12 @@ public class AppMenuModuleShop : AppMonoBehaviourBaseMenuExtend
 			return false;
 		}
 		// Already on the overview, so a second request would restart it.
-		if (m_rno0 == 4)
+		if (m_rno0 == (int)eStatus.ActionBase)
 		{
 			return false;
 		}
 		AppRequestInfo.Instance().Add("AppMenuModuleShop", "AppMenuModuleShopBase", 2);
-		SetRno(4);
+		SetRno((int)eStatus.ActionBase);
 		return true;
 	}
 
@@ -454,7 +454,7 @@ public class AppMenuModuleShop : AppMonoBehaviourBaseMenuExtend
 		// Returning to step 2 lets a later Initialize or TransitionBuy reopen the shop without
 		// building the sub-menus again.
 		SetStandbyMode();
-		SetRno(2);
+		SetRno((int)eStatus.Standby);
 		AppShopInBusinessFlow.Instance().Close();
 		AppGlobalMenu.Instance().SetActivePlInfoVirtualMoneyBtnEvent(true);
 		AppGlobalMenu.Instance().HideHelp();
@@ -560,7 +560,7 @@ public class AppMenuModuleShop : AppMonoBehaviourBaseMenuExtend
 
 	private void OnStandbyMenu(object obj)
 	{
-		if (m_rno0 != 1)
+		if (m_rno0 != (int)eStatus.WaitStandby)
 		{
 			return;
 		}
@@ -577,7 +577,7 @@ public class AppMenuModuleShop : AppMonoBehaviourBaseMenuExtend
 		}
 		if (m_menuStatusInfo.baseMenuInfo.status == eStatus.Standby && m_menuStatusInfo.buyMenuInfo.status == eStatus.Standby)
 		{
-			SetRno(2);
+			SetRno((int)eStatus.Standby);
 			SetMenuStatusID(eMenuStatusID.Standby);
 			if (m_settingInfo.standbyPrg != null)
 			{
@@ -603,7 +603,7 @@ public class AppMenuModuleShop : AppMonoBehaviourBaseMenuExtend
 			if (m_menuStatusInfo.baseMenuInfo.com.Equals(obj))
 			{
 				SetMenuStatusID(eMenuStatusID.Active);
-				SetRno(4);
+				SetRno((int)eStatus.ActionBase);
 				if (m_settingInfo.initializedPrg != null)
 				{
 					m_settingInfo.initializedPrg(null);
