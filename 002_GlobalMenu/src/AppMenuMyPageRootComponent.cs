@@ -149,7 +149,7 @@ public class AppMenuMyPageRootComponent : AppMonoBehaviourBaseMenuExtend
 	{
 		// Resets to the uninitialized state so InitFirst can run again.
 		m_isInitialized = false;
-		SetRno(0);
+		SetRno((int)eStatusID.Invalid);
 
 		SetMenuStatusID(AppMonoBehaviourBaseMenuBaseExtend.eMenuStatusID.Invalid);
 
@@ -271,7 +271,7 @@ public class AppMenuMyPageRootComponent : AppMonoBehaviourBaseMenuExtend
 					//状態更新させとく.
 					m_deckRootCom.UpdateDeckInfo();
 					// Returns to the normal action state after updating the deck.
-					SetRno(6);
+					SetRno((int)eStatusID.Action);
 				}
 				break;
 
@@ -379,7 +379,7 @@ public class AppMenuMyPageRootComponent : AppMonoBehaviourBaseMenuExtend
 
 
 		//インスタンス生成が完了したので.
-		SetRno(1);
+		SetRno((int)eStatusID.Standby);
 
 		//スタンバイ通知.
 		if(m_settingInfo.callback.onStandby != null)
@@ -724,7 +724,7 @@ ERROR_END:;
 
 			m_reqMyPageFlow.Request(OnReqMyPageSuccess, OnReqMyPageError);
 
-			SetRno(2);
+			SetRno((int)eStatusID.WaitUpdateMyPageInfo);
 		}
 	}
 
@@ -885,7 +885,7 @@ ERROR_END:;
 			return false;
 		}
 
-		SetRno(3);
+		SetRno((int)eStatusID.WaitUpdateBannerInfo);
 
 		// When the banner is not flagged for reload, the end callback is invoked directly so the
 		// banner, then deck, then bonus chain still advances.
@@ -917,7 +917,7 @@ ERROR_END:;
 			return false;
 		}
 
-		SetRno(4);
+		SetRno((int)eStatusID.WaitUpdateDeckInfo);
 
 		// Same as the banner step: an unflagged deck still calls its end callback so the flow
 		// continues to the bonus check.
@@ -1010,7 +1010,7 @@ ERROR_END:;
 										m_deckRootCom.SetActiveFlickInput(false);
 
 										//実績WebView表示の状態に変更.
-										SetRno(12);
+										SetRno((int)eStatusID.ActionAchieveWebView);
 									}
 								}
 								break;
@@ -1160,7 +1160,7 @@ ERROR_END:;
 		GlobalMenu.AppGlobalMenu.Instance().HideFrontFilterAll();
 
 		//処理を先へ進める.
-		SetRno(10);
+		SetRno((int)eStatusID.ActionLoginBonus);
 	}
 
 	//キャラクター詳細へ遷移させる.
@@ -1170,7 +1170,7 @@ ERROR_END:;
 		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageComponent",  (int)eRequestID.ReversCharacterDetail, data);
 
 		//アクションステータスへ移行.
-		SetRno(8);
+		SetRno((int)eStatusID.ActionCharacterDetail);
 	}
 
 	//ポップアップを表示する.
@@ -1254,7 +1254,7 @@ ERROR_END:;
 		m_popupFaceIconObj.SetActive(false);
 
 		//アクションステータスへ移行.
-		SetRno(9);
+		SetRno((int)eStatusID.ActionSelPopup);
 	}
 	//ポップアップの選択終了.
 	void OnEndPopupCharDetail()
@@ -1276,7 +1276,7 @@ ERROR_END:;
 		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageDeckMenuComponent", (int)eRequestID.ReversCharacterDetail, null);
 
 		//通常ステータスへ.
-		SetRno(6);
+		SetRno((int)eStatusID.Action);
 	}
 
 	//リクエスト通知：成功.
@@ -1308,7 +1308,7 @@ ERROR_END:;
 	//tutorial用アセットバンドルのロード
 	public void LoadTutorialAsset()
 	{
-		SetRno(5);
+		SetRno((int)eStatusID.WaitLoadTutorial);
 
 		GlobalMenu.AppGlobalMenu.Instance().ShowFrontFilter(GlobalMenu.eFrontFilterFlgID.Tutorial);
 
@@ -1416,7 +1416,7 @@ ERROR_END:;
 		//マイページ情報更新リクエストを入れます.
 		m_reqMyPageFlow.Request(OnReqMyPageSuccess, OnReqMyPageError);
 
-		SetRno(2);
+		SetRno((int)eStatusID.WaitUpdateMyPageInfo);
 	}
 
 	//EVENT演出　チュートリアル終了で呼び出される.
@@ -1552,7 +1552,7 @@ ERROR_END:;
 		}
 
 		//トップに戻す処理.
-		SetRno(6);
+		SetRno((int)eStatusID.Action);
 
 		// Both popups are detached together because either one may be attached at this point.
 		RequestLoginBonusPopupDetach();
@@ -1614,7 +1614,7 @@ ERROR_END:;
 	{
 		// The back key acts only in the normal action state; it goes to the title and resets the
 		// state, so further presses do nothing.
-		if(m_rno0 == 6)
+		if(m_rno0 == (int)eStatusID.Action)
 		{
 			//キャラパネルのフリック入力を無効に.
 			m_deckRootCom.SetActiveFlickInput(false);
@@ -1625,7 +1625,7 @@ ERROR_END:;
 			AppApplicationManager.ReleaseBackKeyCallback(AppBackKey.eProcessPriId.Menu);
 
 			//ステータスを戻しておく.
-			SetRno(0);
+			SetRno((int)eStatusID.Invalid);
 		}
 	}
 
@@ -1644,7 +1644,7 @@ ERROR_END:;
 		//ユーザーデータが更新されているので更新を掛ける.
 		m_reqMyPageFlow.Request(OnReqMyPageSuccess, OnReqMyPageError);
 
-		SetRno(2);
+		SetRno((int)eStatusID.WaitUpdateMyPageInfo);
 	}
 	//プレイヤー情報の差分取得失敗
 	void OnEndReqUserDiffDataError(object obj)
@@ -1666,7 +1666,7 @@ ERROR_END:;
 	void OnCancelAchieveWebView()
 	{
 		//通常ステータスへ.
-		SetRno(6);
+		SetRno((int)eStatusID.Action);
 	}
 
 	//ログインボーナスの確認.
@@ -1792,7 +1792,7 @@ ERROR_END:;
 		GlobalMenu.AppGlobalMenu.Instance().SetMainBtnFilterAll( false );
 
 		//通常処理へ.
-		SetRno(6);
+		SetRno((int)eStatusID.Action);
 	}
 
 	//チュートリアル表示.
@@ -1813,7 +1813,7 @@ ERROR_END:;
 		//ローディング非表示
 		GlobalMenu.AppGlobalMenu.Instance().HideLoading(AppGlobalMenuLoadingComponent.eAnimID.Loading);
 
-		SetRno(7);
+		SetRno((int)eStatusID.ActionTutorial);
 
 
 		//チュートリアル確認.
@@ -1917,7 +1917,7 @@ ERROR_END:;
 			AppModuleTutorialHelper.SetEndStatusDone("tutorial.renewal_st.afterIg");
 
 			//通常ステータスへ.
-			SetRno(6);
+			SetRno((int)eStatusID.Action);
 
 			AppApplicationManager.SetActiveBackKey(true);
 		}
