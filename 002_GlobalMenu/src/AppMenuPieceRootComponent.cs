@@ -179,7 +179,7 @@ public class AppMenuPieceRootComponent : AppMonoBehaviourBaseMenuExtend
 				{
 					m_setting_info.endPrg(this);
 				}
-				SetRno(2);
+				SetRno((int)eStatusID.Standby);
 
 				break;
 			}
@@ -291,7 +291,7 @@ public class AppMenuPieceRootComponent : AppMonoBehaviourBaseMenuExtend
 		m_isInitialized		= false;
 
 		// 0番をデフォルト値に設定
-		SetRno(0);
+		SetRno((int)eStatusID.Invalid);
 
 		SetMenuStatusID(eMenuStatusID.Invalid);
 	}
@@ -308,7 +308,7 @@ public class AppMenuPieceRootComponent : AppMonoBehaviourBaseMenuExtend
 		m_stanby_flag = 0;
 		m_init_list_flag = 0;
 
-		SetRno(1);
+		SetRno((int)eStatusID.WaitStandby);
 
 		BASE.SetActive(false);
 
@@ -452,7 +452,7 @@ public class AppMenuPieceRootComponent : AppMonoBehaviourBaseMenuExtend
 	/// <param name="data"></param>
 	public override void Initialize(object data = null, AppMonoBehaviourBaseMenuBaseExtend.cCallbackInfo callback = null)
 	{
-		SetRno(4);
+		SetRno((int)eStatusID.WaitInitializeTable);
 		SetMenuStatusID(eMenuStatusID.Active);
 
 		BASE.SetActive(true);
@@ -724,7 +724,7 @@ public class AppMenuPieceRootComponent : AppMonoBehaviourBaseMenuExtend
 			// through this branch.
 			SetMenuStatusID(eMenuStatusID.Standby);
 			// Standby完了
-			SetRno(2);
+			SetRno((int)eStatusID.Standby);
 			if (m_setting_info.standbyPrg != null)
 			{
 				m_setting_info.standbyPrg(this);
@@ -772,7 +772,7 @@ public class AppMenuPieceRootComponent : AppMonoBehaviourBaseMenuExtend
 		GlobalMenu.AppGlobalMenu.Instance().HideLoading(AppGlobalMenuLoadingComponent.eAnimID.Loading);
 
 		// Input is enabled only here, after both lists are ready.
-		SetRno(5);
+		SetRno((int)eStatusID.Action);
 
 		m_story_list_com.OnEvent(AppMenuPieceListComponent.eEventCallbackID.SetVisibleListAlpha);
 		m_event_list_com.OnEvent(AppMenuPieceListComponent.eEventCallbackID.SetVisibleListAlpha);
@@ -880,7 +880,7 @@ public class AppMenuPieceRootComponent : AppMonoBehaviourBaseMenuExtend
 
 		// The menu stays in ActionPieceDetail (8), and item input stays blocked, until the
 		// window's close callback returns it to Action.
-		SetRno(8);
+		SetRno((int)eStatusID.ActionPieceDetail);
 
 		if (m_setting_info.transPrg != null)
 		{
@@ -896,7 +896,7 @@ public class AppMenuPieceRootComponent : AppMonoBehaviourBaseMenuExtend
 
 	private void OnCloseDetailWindow()
 	{
-		SetRno(5);
+		SetRno((int)eStatusID.Action);
 
 		if (m_setting_info.backEndPrg != null)
 		{
@@ -911,7 +911,7 @@ public class AppMenuPieceRootComponent : AppMonoBehaviourBaseMenuExtend
 	private void OnAbilityDetailBackEnd(object data = null)
 	{
 		InitGlobalMenuInfo();
-		SetRno(5);
+		SetRno((int)eStatusID.Action);
 
 		// ２Ｄカメラ有効に
 		if (m_setting_info.cam != null)
@@ -934,7 +934,7 @@ public class AppMenuPieceRootComponent : AppMonoBehaviourBaseMenuExtend
 		}
 
 		// Update polls in WaitAbilityDetail (6) until the modal's standby bit is set.
-		SetRno(6);
+		SetRno((int)eStatusID.WaitAbilityDetail);
 		GlobalMenu.AppGlobalMenu.Instance().HideAllNotSubjectBackBtn();
 
 		InitAbilityDetail();
@@ -949,7 +949,7 @@ public class AppMenuPieceRootComponent : AppMonoBehaviourBaseMenuExtend
 		// WaitAbilityDetail.
 		if ((m_stanby_flag & (1 << (int)eMenuID.AbilityDetail)) != 0)
 		{
-			SetRno(7);
+			SetRno((int)eStatusID.ActionAbilityDetail);
 			// The list and its 2D camera are hidden while the modal is shown, and restored in
 			// OnAbilityDetailBackEnd.
 			BASE.SetActive(false);
@@ -974,7 +974,7 @@ public class AppMenuPieceRootComponent : AppMonoBehaviourBaseMenuExtend
 	private void RequestGetPieceList()
 	{
 		GlobalMenu.AppGlobalMenu.Instance().ShowFrontFilter(GlobalMenu.eFrontFilterFlgID.Http);
-		SetRno(3);
+		SetRno((int)eStatusID.WaitRequest);
 
 		if (m_piece_request == null)
 		{
@@ -1054,6 +1054,6 @@ public class AppMenuPieceRootComponent : AppMonoBehaviourBaseMenuExtend
 	private void NormalProcessing()
 	{
 		GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Http);
-		SetRno(5);
+		SetRno((int)eStatusID.Action);
 	}
 }
