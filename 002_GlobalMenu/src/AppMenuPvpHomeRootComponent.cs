@@ -133,7 +133,7 @@ public class AppMenuPvpHomeRootComponent : AppMonoBehaviourBaseMenuExtend {
 	// Deleget Call
 	public void Release() {
 		m_isInitialized = false;
-		SetRno(0);
+		SetRno((int)eStatus.Invalid);
 		SetMenuStatusID(eMenuStatusID.Invalid);
 		DeleteButtonEvent();
 		
@@ -211,7 +211,7 @@ public class AppMenuPvpHomeRootComponent : AppMonoBehaviourBaseMenuExtend {
 		
 		// Status becomes WaitStandby before the list flow is requested, so its success callback
 		// can forward standby.
-		SetRno(1);
+		SetRno((int)eStatus.WaitStandby);
 		
 		if (InitFirstRobbedPieceList() == false) {
 			return;
@@ -284,10 +284,10 @@ public class AppMenuPvpHomeRootComponent : AppMonoBehaviourBaseMenuExtend {
 		// With no battle mode offered, the parent is asked to show the no-service screen and the
 		// status becomes TransNoService instead of Action.
 		if (IsFreeBattleVisible() || IsPieceBattleVisible()) {
-			SetRno(4);
+			SetRno((int)eStatus.Action);
 		} else {
 			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eRequestID.TransNoService);
-			SetRno(12);
+			SetRno((int)eStatus.TransNoService);
 		}
 		
 		// Marked Active last, after the status and any no-service request are set.
@@ -541,7 +541,7 @@ public class AppMenuPvpHomeRootComponent : AppMonoBehaviourBaseMenuExtend {
 		m_robbedPieceListCom.Initialize(null, null);
 		
 		// Status becomes ActionRobbedPiece, so back and list events go to the list menu.
-		SetRno(5);
+		SetRno((int)eStatus.ActionRobbedPiece);
 
 		return true;
 	}
@@ -563,10 +563,10 @@ public class AppMenuPvpHomeRootComponent : AppMonoBehaviourBaseMenuExtend {
 		m_robbedPieceMenuPanelObj.SetActive(false);
 		
 		if (IsFreeBattleVisible() || IsPieceBattleVisible()) {
-			SetRno(4);
+			SetRno((int)eStatus.Action);
 		} else {
 			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eRequestID.TransNoService);
-			SetRno(12);
+			SetRno((int)eStatus.TransNoService);
 		}
 	}
 	
@@ -577,7 +577,7 @@ public class AppMenuPvpHomeRootComponent : AppMonoBehaviourBaseMenuExtend {
 		switch (cur_status) {
 			case eStatus.TransRankingMenu: {
 				m_menuPanelObj.SetActive(true);
-				SetRno(4);
+				SetRno((int)eStatus.Action);
 				ShowRootMenuHelpMessage();
 
 				break;
@@ -585,7 +585,7 @@ public class AppMenuPvpHomeRootComponent : AppMonoBehaviourBaseMenuExtend {
 			
 			case eStatus.TransRankingBtlMenu: {
 				m_menuPanelObj.SetActive(true);
-				SetRno(4);
+				SetRno((int)eStatus.Action);
 				ShowRootMenuHelpMessage();
 
 				break;
@@ -601,10 +601,10 @@ public class AppMenuPvpHomeRootComponent : AppMonoBehaviourBaseMenuExtend {
 				m_menuPanelObj.SetActive(true);
 				
 				if (IsFreeBattleVisible() || IsPieceBattleVisible()) {
-					SetRno(4);
+					SetRno((int)eStatus.Action);
 				} else {
 					AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eRequestID.TransNoService);
-					SetRno(12);
+					SetRno((int)eStatus.TransNoService);
 				}
 
 				ShowRootMenuHelpMessage();
@@ -622,7 +622,7 @@ public class AppMenuPvpHomeRootComponent : AppMonoBehaviourBaseMenuExtend {
 	            AppGlobalMenu.Instance().ShowMainButton();
                 AppGlobalMenu.Instance().ShowHelp( AppLocalize.GetInstance().GetMsg( 3114 ) );
 
-				SetRno(5);
+				SetRno((int)eStatus.ActionRobbedPiece);
 
 				break;
 			}
@@ -686,7 +686,7 @@ public class AppMenuPvpHomeRootComponent : AppMonoBehaviourBaseMenuExtend {
 			return;
 		}
 		
-		SetRno(2);
+		SetRno((int)eStatus.Standby);
 		SetMenuStatusID(eMenuStatusID.Standby);
 
 		if (AppUIHelper.IsActiveDelegate(m_settingInfo.callback.onStandby)) {
@@ -712,14 +712,14 @@ public class AppMenuPvpHomeRootComponent : AppMonoBehaviourBaseMenuExtend {
 		if (m_rankingBtnObj.Equals(button)) {				// ランキングボタンイベント
 			mode_id = AppMenuPvpHomeComponent.eModeID.Ranking;
 			
-			SetRno(6);
+			SetRno((int)eStatus.TransRankingMenu);
 
 			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eRequestID.TransModeRootMenu, mode_id);
 			m_menuPanelObj.SetActive(false);
 		} else if (m_rankingBtlBtnObj.Equals(button)) {		// ランキング戦ボタンイベント
 			mode_id = AppMenuPvpHomeComponent.eModeID.RankingBtl;
 			
-			SetRno(7);
+			SetRno((int)eStatus.TransRankingBtlMenu);
 
 			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eRequestID.TransModeRootMenu, mode_id);
 			m_menuPanelObj.SetActive(false);
@@ -727,14 +727,14 @@ public class AppMenuPvpHomeRootComponent : AppMonoBehaviourBaseMenuExtend {
 		} else if (m_pieceBtlBtnObj.Equals(button)) {		// ゲージ戦ボタンイベント
 			mode_id = AppMenuPvpHomeComponent.eModeID.PieceBtl;
 
-			SetRno(8);
+			SetRno((int)eStatus.TransPieceBtlMenu);
 
 			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eRequestID.TransModeRootMenu, mode_id);
 			m_menuPanelObj.SetActive(false);
 		} else if (m_freeBtlBtnObj.Equals(button) || m_freeBtlOnlyBtnObj.Equals(button)) {		// フリー戦ボタンイベント
 			mode_id = AppMenuPvpHomeComponent.eModeID.FreeBtl;
 			
-			SetRno(9);
+			SetRno((int)eStatus.TransFreeBtlMenu);
 
 			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eRequestID.TransModeRootMenu, mode_id);
 			m_menuPanelObj.SetActive(false);
@@ -748,7 +748,7 @@ public class AppMenuPvpHomeRootComponent : AppMonoBehaviourBaseMenuExtend {
 
 			// The status stays TransAchieveMenu until the web view closes or is cancelled, which
 			// both return to Action.
-			SetRno(10);
+			SetRno((int)eStatus.TransAchieveMenu);
 
 		} else if (m_btlDataViewBtnObj.Equals(button)) {	// 戦歴閲覧ボタンイベント
 			TransRobbedPieceListMenu();
@@ -816,7 +816,7 @@ public class AppMenuPvpHomeRootComponent : AppMonoBehaviourBaseMenuExtend {
 
 						AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eRequestID.TransAbilityDetailMenu, abi_detail);
 						
-						SetRno(11);
+						SetRno((int)eStatus.TransRobbedPieceAbi);
 
 						break;
 					}
@@ -871,18 +871,18 @@ public class AppMenuPvpHomeRootComponent : AppMonoBehaviourBaseMenuExtend {
 		// so InitFirst can run again.
 		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eRequestID.TransErrReset);
 		
-		SetRno(0);
+		SetRno((int)eStatus.Invalid);
 		SetMenuStatusID(eMenuStatusID.Invalid);
 	}
 	
 	// ボーナスリスト終了イベント
 	private void OnEndAchieveWebView() {
-		SetRno(4);
+		SetRno((int)eStatus.Action);
 	}
 	
 	// 戦歴閲覧終了イベント
 	private void OnEndBattleDataWebView() {
-		SetRno(4);
+		SetRno((int)eStatus.Action);
 	}
 	
 }
