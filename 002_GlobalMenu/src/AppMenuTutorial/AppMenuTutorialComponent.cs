@@ -145,7 +145,7 @@ namespace AppMenuTutorial
 					AppMessageBox.CreateInstance();
 					// 4 is WaitFirstDownload. The state has to change before OnSelOK so this
 					// branch cannot fire again on a later tap.
-					SetRno(4);
+					SetRno((int)eStatus.WaitFirstDownload);
 					aeSoundManager.GetSE().Play(aeSoundFileName.eList.SeOk);
 					m_first_download_com.OnSelOK();
 					DOWNLOAD.SetActive(false);
@@ -182,7 +182,7 @@ namespace AppMenuTutorial
 		public void Release()
 		{
 			m_isInitialized = false;
-			SetRno(0);
+			SetRno((int)eStatus.Invalid);
 			SetMenuStatusID(eMenuStatusID.Invalid);
 			if (m_user_name_com != null)
 			{
@@ -291,7 +291,7 @@ namespace AppMenuTutorial
 		{
 			// Only a component in state 0 (fresh or released) initializes. A repeated call while
 			// the tutorial is running returns without doing anything.
-			if (m_rno0 != 0)
+			if (m_rno0 != (int)eStatus.Invalid)
 			{
 				return;
 			}
@@ -424,7 +424,7 @@ namespace AppMenuTutorial
 		{
 			// State 3 enables the tap handling in Update. SetObjectActive reads this state, so
 			// SetRno must come first.
-			SetRno(3);
+			SetRno((int)eStatus.ActionFirstDownload);
 			SetObjectActive();
 			// テキストの差し替え
 			if (AppModuleTutorialHelper.BasicTutorialIsDone())
@@ -465,7 +465,7 @@ namespace AppMenuTutorial
 
 		private void InitUserPolicy()
 		{
-			SetRno(5);
+			SetRno((int)eStatus.ActionUserPolicy);
 			SetObjectActive();
 			AppGlobalMenu.Instance().HideFrontFilterAll();
 
@@ -495,7 +495,7 @@ namespace AppMenuTutorial
 
 		private void InitUserName()
 		{
-			SetRno(6);
+			SetRno((int)eStatus.ActionSettingUserName);
 			SetObjectActive();
 
 			if (m_user_name_obj == null)
@@ -521,7 +521,7 @@ namespace AppMenuTutorial
 
 		private void InitStartDemo()
 		{
-			SetRno(7);
+			SetRno((int)eStatus.ActionStartDemo);
 			SetObjectActive();
 
 			AppGlobalMenu.Instance().ShowLoading(eFilterType.Board, AppGlobalMenuLoadingComponent.eAnimID.Loading);
@@ -544,7 +544,7 @@ namespace AppMenuTutorial
 
 		private void InitSelectLeader()
 		{
-			SetRno(8);
+			SetRno((int)eStatus.ActionSelectLeader);
 			SetObjectActive();
 			// Owning two or more of the units counted by GetFavMemList skips the leader pick and
 			// goes straight to the gasha.
@@ -575,7 +575,7 @@ namespace AppMenuTutorial
 
 		private void OnSelectLeaderEnd(System.Object data = null)
 		{
-			SetRno(9);
+			SetRno((int)eStatus.WaitGasha);
 		}
 
 		private void InitSkip()
@@ -585,7 +585,7 @@ namespace AppMenuTutorial
 		private void InitGasha()
 		{
 			InitSkip();
-			SetRno(10);
+			SetRno((int)eStatus.ActionGasha);
 			// Progress 3 is saved when the gasha opens, so a restart comes back to the gasha.
 			AppModuleTutorialHelper.SetProgress("tutorial.renewal_st.beforeIg", 3);
 			SetObjectActive();
@@ -627,13 +627,13 @@ namespace AppMenuTutorial
 
 		private void InitStartBattle()
 		{
-			SetRno(12);
+			SetRno((int)eStatus.ActionStartBattle);
 			RequestDeckEdit();
 		}
 
 		private void RequestDeckEdit()
 		{
-			SetRno(13);
+			SetRno((int)eStatus.WaitRequestDeckEdit);
 			AppGlobalMenu.Instance().ShowFrontFilter(eFrontFilterFlgID.Http);
 			AppCustomDeckRequest reqData = new AppCustomDeckRequest();
 			// 全デッキに同じ編成データを突っ込む
@@ -672,7 +672,7 @@ namespace AppMenuTutorial
 
 		private void RequestCurrentDeck()
 		{
-			SetRno(14);
+			SetRno((int)eStatus.WaitRequestCurrentDeck);
 			AppGlobalMenu.Instance().ShowFrontFilter(eFrontFilterFlgID.Http);
 			AppSetCurrentDeckIdxRequest reqData = new AppSetCurrentDeckIdxRequest();
 			// Deck 0 is made current, which matches current_deck_index given to the battle.
@@ -702,7 +702,7 @@ namespace AppMenuTutorial
 		private void RequestSupportList()
 		{
 			AppGlobalMenu.Instance().ShowFrontFilter(eFrontFilterFlgID.Http);
-			SetRno(15);
+			SetRno((int)eStatus.WaitSupportList);
 			AppGetSupportListRequest reqData = new AppGetSupportListRequest();
 			m_rno1 = AppMenuReqHttpSequencer.Instance().Request(reqData, AppHttpSequencer.eSequenceType.Default, OnRequestSupportListEnd, true);
 		}
@@ -729,7 +729,7 @@ namespace AppMenuTutorial
 		private void RequestReceiveQuest()
 		{
 			AppGlobalMenu.Instance().ShowFrontFilter(eFrontFilterFlgID.Http);
-			SetRno(16);
+			SetRno((int)eStatus.WaitRequestReceiveQuest);
 			if (m_quest_start_req == null)
 			{
 				m_quest_start_req = new AppQuestStartRequest();
@@ -761,7 +761,7 @@ namespace AppMenuTutorial
 			{
 				// The state changes to 17 only on success, and Update then runs StartBattle. The
 				// loading board stays up across the scene change.
-				SetRno(17);
+				SetRno((int)eStatus.ChangeScene);
 				AppGlobalMenu.Instance().UpdatePlayerInfo();
 				AppGlobalMenu.Instance().HideAll();
 				AppGlobalMenu.Instance().ShowLoading(eFilterType.Board, AppGlobalMenuLoadingComponent.eAnimID.Loading);
@@ -801,7 +801,7 @@ namespace AppMenuTutorial
 			// The tutorial is marked done only after the resume data exists. An error earlier
 			// leaves the progress value in place so the tutorial resumes.
 			AppModuleTutorialHelper.SetEndStatusDone("tutorial.renewal_st.beforeIg");
-			SetRno(18);
+			SetRno((int)eStatus.End);
 			AppBGComponent.Hide();
 			AppMessageBox.ShowPurposeTips(true);
 		}
