@@ -155,7 +155,7 @@ namespace AppMenuTutorial
             m_isInitialized = false;
 
             // 処理番号初期化
-            SetRno(0, 0, 0);
+            SetRno((int)eStatus.Invalid, 0, 0);
 
             // メニューステータスIDを初期化
             SetMenuStatusID(AppMonoBehaviourBaseMenuBaseExtend.eMenuStatusID.Invalid);
@@ -252,13 +252,13 @@ namespace AppMenuTutorial
         public override void Initialize(object data = null, cCallbackInfo callback = null)
         {
             // 処理番号が0以外ならリターン
-            if (m_rno0 != 0 && m_rno0 != 6)
+            if (m_rno0 != (int)eStatus.Invalid && m_rno0 != (int)eStatus.End)
             {
                 return;
             }
 
             // 処理番号更新
-            SetRno(2, 0, 0);
+            SetRno((int)eStatus.WaitTutorialEnd, 0, 0);
 
 
             // フロントフィルタを非表示にする(ナビ表示中にフィルタがかからないようにする)
@@ -341,7 +341,7 @@ namespace AppMenuTutorial
             }
 
             // ボタン選択可能状態以外の場合は、スルー
-            if (m_rno0 != 3)
+            if (m_rno0 != (int)eStatus.ActionRoot)
             {
                 return;
             }
@@ -376,7 +376,7 @@ namespace AppMenuTutorial
             {
                 // The rno is set to 4 before the window opens, so further character taps are
                 // ignored until the window closes.
-                SetRno(4, 0, 0);
+                SetRno((int)eStatus.PopUp, 0, 0);
 
                 // 確認ウィンドウの表示
                 ShowWindow();
@@ -400,7 +400,7 @@ namespace AppMenuTutorial
         //===================================================
         private void OnSelNo()
         {
-            SetRno(3, 0, 0);
+            SetRno((int)eStatus.ActionRoot, 0, 0);
         }
 
         //===================================================
@@ -412,7 +412,7 @@ namespace AppMenuTutorial
         private void OnTutorialEnd()
         {
             // ボタンを押せるように
-            SetRno(3, 0, 0);
+            SetRno((int)eStatus.ActionRoot, 0, 0);
         }
 
         //===================================================
@@ -444,7 +444,7 @@ namespace AppMenuTutorial
             }
 
             // 終了時のコールバックを受け付ける
-            SetRno(4, 0, 0);
+            SetRno((int)eStatus.PopUp, 0, 0);
 
             // 初期化設定
             AppMenuTutorialSelectLeaderConfirmWindowComponent.sSettingInfo setting = new AppMenuTutorialSelectLeaderConfirmWindowComponent.sSettingInfo();
@@ -488,7 +488,7 @@ namespace AppMenuTutorial
             GlobalMenu.AppGlobalMenu.Instance().ShowFrontFilter(GlobalMenu.eFrontFilterFlgID.Http);
 
             // 通信開始
-            SetRno(5, 0, 0);
+            SetRno((int)eStatus.WaitTransmission, 0, 0);
 
             AppSetFavmemType req = new AppSetFavmemType();
 
@@ -550,7 +550,7 @@ namespace AppMenuTutorial
             }
 
             // リーダー選択完了
-            SetRno(6, 0, 0);
+            SetRno((int)eStatus.End, 0, 0);
             if (m_callbackInfo != null && m_callbackInfo.onSelEnd != null)
             {
                 m_callbackInfo.onSelEnd(null);
