@@ -419,7 +419,7 @@ namespace AppMenuTutorial
             m_isInitialized = false;
 
             // 処理番号初期化
-            SetRno(0, 0, 0);
+            SetRno((int)eStatus.Invalid, 0, 0);
 
             // メニューステータスIDを初期化
             SetMenuStatusID(AppMonoBehaviourBaseMenuBaseExtend.eMenuStatusID.Invalid);
@@ -598,7 +598,7 @@ namespace AppMenuTutorial
         public override void Initialize(object data = null, cCallbackInfo callback = null)
         {
             // 処理番号が0以外ならリターン
-            if (m_rno0 != 0)
+            if (m_rno0 != (int)eStatus.Invalid)
             {
                 return;
             }
@@ -668,7 +668,7 @@ namespace AppMenuTutorial
         private void InitializeAssetsComp()
         {
             // 処理番号更新
-            SetRno(2, 0, 0);
+            SetRno((int)eStatus.WaitTutorial, 0, 0);
 
             // ガシャのアイテムを初期化
             InitGashaItem();
@@ -719,7 +719,7 @@ namespace AppMenuTutorial
             GlobalMenu.AppGlobalMenu.Instance().Hide();
 
             // 処理番号更新
-            SetRno(4, 0, 0);
+            SetRno((int)eStatus.ActionDirection, 0, 0);
 
             // ガシャメニューを非アクティブにしておく
             GASHA_MENU_PANEL.SetActive(false);
@@ -836,7 +836,7 @@ namespace AppMenuTutorial
         private void OnTutorialEnd()
         {
             // ガシャを回せるようにする
-            SetRno(3, 0, 0);
+            SetRno((int)eStatus.Action, 0, 0);
 
             // フロントフィルタを非表示にする
             GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Tutorial);
@@ -866,7 +866,7 @@ namespace AppMenuTutorial
             }
 
             // Only state 3, set by OnTutorialEnd, accepts the play button.
-            if (m_rno0 != 3)
+            if (m_rno0 != (int)eStatus.Action)
             {
                 return;
             }
@@ -899,7 +899,7 @@ namespace AppMenuTutorial
             GlobalMenu.AppGlobalMenu.Instance().HideBackButton();
 
             // 処理終了
-            SetRno(8, 0, 0);
+            SetRno((int)eStatus.End, 0, 0);
             // 終了コールバック
             if(m_callbackInfo.onSelEnd != null)
             {
@@ -929,7 +929,7 @@ namespace AppMenuTutorial
         private void OnFlick(int touch_id, float flick_time, Vector2 position, Vector2 dir, float length)
         {
             // メニューが更新中じゃない場合はスルー
-            if (m_rno0 != 3)
+            if (m_rno0 != (int)eStatus.Action)
             {
                 return;
             }
