@@ -296,7 +296,7 @@ public class AppMenuSellRootComponent : AppMonoBehaviourBaseMenuExtend {
 		m_isInitialized = false;
 		
 		
-		SetRno( 0, 0, 0 );
+		SetRno( (int)eStatusID.Invalid, 0, 0 );
 		SetMenuStatusID( eMenuStatusID.Invalid );
 	}
 	
@@ -322,7 +322,7 @@ public class AppMenuSellRootComponent : AppMonoBehaviourBaseMenuExtend {
 				// A BackMenu request that arrives before Initialize has finished is dropped.
 				if( !m_isInitialized ) break;
 				if( m_setting_info.endPrg != null ) m_setting_info.endPrg( this );
-				SetRno( 2, 0, 0 );
+				SetRno( (int)eStatusID.Stanby, 0, 0 );
 				break;
 			}
 		}
@@ -336,7 +336,7 @@ public class AppMenuSellRootComponent : AppMonoBehaviourBaseMenuExtend {
 			return;
 		}
 
-		if( m_rno0 != 0 ) {
+		if( m_rno0 != (int)eStatusID.Invalid ) {
 			return;
 		}
 
@@ -442,7 +442,7 @@ public class AppMenuSellRootComponent : AppMonoBehaviourBaseMenuExtend {
 		{
 			m_character_sort_type = AppLocalDataContainer.GetInstance().GetSortType( AppLocalDataContainer.eSortType.SellChar );
 		}
-		SetRno( 1, 0, 0 );
+		SetRno( (int)eStatusID.WaitStanby, 0, 0 );
 	}
 
 	//ボタンイベント初回初期化.
@@ -683,7 +683,7 @@ public class AppMenuSellRootComponent : AppMonoBehaviourBaseMenuExtend {
 		}
 
 		m_isInitialized = true;
-		SetRno( 3, 0, 0 );
+		SetRno( (int)eStatusID.WaitInitialized, 0, 0 );
 		SetMenuStatusID( eMenuStatusID.Active );
 	}
 	
