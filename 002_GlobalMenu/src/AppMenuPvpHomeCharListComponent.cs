@@ -76,7 +76,7 @@ public class AppMenuPvpHomeCharListComponent : AppMonoBehaviourBaseMenuExtend
 	public void Release()
 	{
 		m_isInitialized = false;
-		SetRno( 0, 0, 0 );
+		SetRno( (int)eStatus.Invalid, 0, 0 );
 		SetMenuStatusID ( eMenuStatusID.Invalid );
 
 		if ( m_charListCom != null )

@@ -225,7 +225,7 @@ public class AppMenuPvpHomeComponent : AppMonoBehaviourBaseMenuExtend
 	{
 		m_isInitialized	= false;
 
-		SetRno(0);
+		SetRno((int)eStatus.Invalid);
 		SetMenuStatusID(eMenuStatusID.Invalid);
 
 		m_modeInfo.Clear();

@@ -196,7 +196,7 @@ public class AppMenuPvpPieceListComponent : AppMonoBehaviourBaseMenuExtend
 		// 初期化情報をクリア.
 		m_isInitialized = false;
 		// 状態を設定.
-		SetRno(0);
+		SetRno((int)eStatus.Invalid);
 		// メニュー状態を設定.
 		SetMenuStatusID(AppMonoBehaviourBaseMenuBaseExtend.eMenuStatusID.Invalid);
 

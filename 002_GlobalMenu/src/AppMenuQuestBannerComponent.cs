@@ -68,7 +68,7 @@ public class AppMenuQuestBannerComponent : aeMonoBehaviourBaseExtend
 			m_flickMove.Release();
 		}
 		// Returning to state 0 (Invalid) makes Show do nothing until Initialize runs again.
-		SetRno( 0, 0, 0 );
+		SetRno( (int)eStatusID.Invalid, 0, 0 );
 	}
 
 	//==========================================================================

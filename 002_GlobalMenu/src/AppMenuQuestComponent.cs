@@ -171,7 +171,7 @@ public class AppMenuQuestComponent : AppMonoBehaviourBaseMenuExtend
         m_isInitialized = false;
         // The state machine is reset before the children are released, so no Update state acts on
         // freed parts.
-        SetRno(0, 0, 0);
+        SetRno((int)eStatus.Invalid, 0, 0);
         SetMenuStatusID(eMenuStatusID.Invalid);
         m_chapter_panel = null;
         m_section_panel = null;

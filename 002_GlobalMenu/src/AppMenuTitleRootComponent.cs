@@ -321,7 +321,7 @@ public class AppMenuTitleRootComponent : AppMonoBehaviourBaseMenuExtend
 		m_isInitialized = false;
 
 		// 内部処理状態初期化.
-		this.SetRno(0);
+		this.SetRno((int)eStatusID.Invalid);
 		// メニューステータスIDを初期状態.
 		this.SetMenuStatusID(eMenuStatusID.Invalid);
 

@@ -92,7 +92,7 @@ namespace AppMenuTutorial
         public void Release()
         {
             m_isInitialized = false;
-            this.SetRno(0, 0, 0);
+            this.SetRno((int)eStatus.Invalid, 0, 0);
             this.SetMenuStatusID(AppMonoBehaviourBaseMenuBaseExtend.eMenuStatusID.Invalid);
             this.LIST.Reset(true);
             if (m_interface != null)
