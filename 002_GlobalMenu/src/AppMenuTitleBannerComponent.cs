@@ -105,7 +105,7 @@ public class AppMenuTitleBannerComponent : aeMonoBehaviourBaseExtend
 	{
 		// Read the state before resetting it, since SetRno(0) overwrites m_rno0.
 		int rno = this.m_rno0;
-		SetRno(0);
+		SetRno( ( int )eStatus.Invalid );
 
 		switch( ( eStatus )rno ){
             case eStatus.WaitBannerReq:
@@ -188,7 +188,7 @@ public class AppMenuTitleBannerComponent : aeMonoBehaviourBaseExtend
 	public bool Request()
 	{
 		// 1 is Stay; a request may start only from the state set by Initialize or after an error.
-		if ( m_rno0 != 1 )
+		if ( m_rno0 != ( int )eStatus.Stay )
 		{
 			return	false;
 		}
