@@ -720,9 +720,9 @@ public class AppMenuPvpEnemySelComponent : AppMonoBehaviourBaseMenuExtend
 				AppStateInfo.stUnitDispInfo value = this.m_enemyList[i];
 				if (value.assetInfo.handle == list[j].handle)
 				{
-					AppStateInfo.stUnitDispInfo value2 = this.m_enemyList[i];
-					value2.assetInfo.data = (list[j].data as GameObject);
-					this.m_enemyList[i] = value2;
+					AppStateInfo.stUnitDispInfo loadedEnemy = this.m_enemyList[i];
+					loadedEnemy.assetInfo.data = (list[j].data as GameObject);
+					this.m_enemyList[i] = loadedEnemy;
 					list.RemoveAt(j);
 					break;
 				}
