@@ -599,17 +599,17 @@ public class AppMenuTitleBannerComponent : aeMonoBehaviourBaseExtend
 		{
 			for ( int j = 0 ; j < m_bannerInfoList.GetCount() ; j ++ )
 			{
-                AppMenuTitleBannerComponent.sBannerInfo bannerInfo0;
-				AppMenuTitleBannerComponent.sBannerInfo bannerInfo1 = m_bannerInfoList[ j ];
+                AppMenuTitleBannerComponent.sBannerInfo loadedBanner;
+				AppMenuTitleBannerComponent.sBannerInfo bannerInfo = m_bannerInfoList[ j ];
 				// Results are matched to banners by handle, since result order is not relied on.
-				if ( bannerInfo1.assetInfo.handle != list[ i ].handle )
+				if ( bannerInfo.assetInfo.handle != list[ i ].handle )
 				{
 					continue;
 				}
-				bannerInfo0 = m_bannerInfoList[ j ];
-				bannerInfo0.assetInfo.data = list[ i ].data as GameObject;
+				loadedBanner = m_bannerInfoList[ j ];
+				loadedBanner.assetInfo.data = list[ i ].data as GameObject;
                 // Written back because the indexer returns a copy of the struct.
-                m_bannerInfoList[ j ] = bannerInfo0; //構造体のコピー対策.
+                m_bannerInfoList[ j ] = loadedBanner; //構造体のコピー対策.
 				break;
 			}
 		}
