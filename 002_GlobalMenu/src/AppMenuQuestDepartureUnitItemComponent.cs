@@ -93,11 +93,11 @@ public class AppMenuQuestDepartureUnitItemComponent : aeMonoBehaviourBase
 			MAIN_SKILL_DETAIL_LABEL.text = string.Empty;
 		}
 
-		AppMenuUnitFaceIcon.sSettingInfo info2 = new AppMenuUnitFaceIcon.sSettingInfo();
-		info2.unitInfo.playerData = info.user_data;
-		info2.unitInfo.unitData = info.unit_data;
-		info2.iconObj = info.atlas;
-		CHARACTER_ICON.InitItem( info2 );
+		AppMenuUnitFaceIcon.sSettingInfo icon_info = new AppMenuUnitFaceIcon.sSettingInfo();
+		icon_info.unitInfo.playerData = info.user_data;
+		icon_info.unitInfo.unitData = info.unit_data;
+		icon_info.iconObj = info.atlas;
+		CHARACTER_ICON.InitItem( icon_info );
 		AppModuleUnitHelper.SetFoodIcon(FAVORITE, info.unit_data.GetMasterData(), null, null);
 		LEVEL.text = info.unit_data.GetLevel().ToString();
 		LEVEL.SetDimensions();
