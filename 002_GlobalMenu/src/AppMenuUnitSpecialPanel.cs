@@ -176,8 +176,8 @@ public class AppMenuUnitSpecialPanel : AppMenuIconRect {
 		AppModuleUnitHelper.SetFoodIcon( spList, info.unitData.GetMasterData(), null, null );
 		// Reads the size back from the first icon, so a prefab's own size is used when no size was
 		// given.
-		AppMenuUnitSpecialPanelIcon icon2 = this.m_spIconList[0].GetComponent<AppMenuUnitSpecialPanelIcon>();
-		iconSize = icon2.GetIconSize();
+		AppMenuUnitSpecialPanelIcon firstIcon = this.m_spIconList[0].GetComponent<AppMenuUnitSpecialPanelIcon>();
+		iconSize = firstIcon.GetIconSize();
 		bool result = false;
 		if( this.m_type == eType.Rect ) {
 			result = this.SetIconRectPosition( this.m_spIconList.ToArray(), this.transform, Vector2.one, Vector2.zero );
