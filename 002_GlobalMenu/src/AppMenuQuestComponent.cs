@@ -384,8 +384,8 @@ public class AppMenuQuestComponent : AppMonoBehaviourBaseMenuExtend
             return false;
         }
 
-        stSectionInfo sec1 = next.sectionList[next.sectionList.GetCount() - 1];
-        List<int> questIds = sec1.userInfo.quest_section_master.GetOpenCondQuestIds();
+        stSectionInfo last_sec = next.sectionList[next.sectionList.GetCount() - 1];
+        List<int> questIds = last_sec.userInfo.quest_section_master.GetOpenCondQuestIds();
         for (int i = 0; i < questIds.Count; ++i)
         {
             bool is_found = false;
