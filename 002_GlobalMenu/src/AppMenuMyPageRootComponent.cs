@@ -997,7 +997,6 @@ ERROR_END:;
 								//実績ボタン.
 
 								//★実績はチュートリアル終わってないと飛ばないようにする処理
-								//対策 003.
 								case AppMenuMyPageSubMenuItemComponent.eMenuID.Achieve:
 								{
 									// The achievement screen opens only after the afterIg tutorial
