@@ -219,6 +219,6 @@ public class AppMenuChangeModelComponent : AppMonoBehaviourBaseMenuExtend
 		sMenuInfo.data = data;
 		// Request id 2 is eRequestID.ChangeMenu; the sMenuInfo is boxed and unboxed again in
 		// ChangeMenu.
-		AppRequestInfo.Instance().Add(request_name, "AppMenuChangeModelComponent", 2, sMenuInfo);
+		AppRequestInfo.Instance().Add(request_name, "AppMenuChangeModelComponent", (int)AppMenuChangeModelComponent.eRequestID.ChangeMenu, sMenuInfo);
 	}
 }
