@@ -605,8 +605,7 @@ public class AppMenuCharacterDetailComponent : AppMonoBehaviourBaseMenuExtend {
 		//自身のステータスをチェック.
 		switch((eStatusID)m_rno0) {
 		case eStatusID.ActionRoot:
-			// 2 is a root menu request id given as a raw number.
-			AppRequestInfo.Instance().Add(REQUEST_NAME, typeof(AppMenuCharacterDetailRootComponent).Name, 2, null);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, typeof(AppMenuCharacterDetailRootComponent).Name, (int)AppMenuCharacterDetailRootComponent.eRequestID.BackMenu, null);
 			break;
 		case eStatusID.ActionAbility:
 			break;
@@ -706,7 +705,7 @@ public class AppMenuCharacterDetailComponent : AppMonoBehaviourBaseMenuExtend {
 		switch((eStatusID)m_rno0) {
 		case eStatusID.ActionAbility:
 			//アビリティセットのデータを渡す.
-			AppRequestInfo.Instance().Add(REQUEST_NAME, typeof(AppMenuCharacterDetailRootComponent).Name, 3, m_abilitySetMenuCom.GetAbilityInfoList());
+			AppRequestInfo.Instance().Add(REQUEST_NAME, typeof(AppMenuCharacterDetailRootComponent).Name, (int)AppMenuCharacterDetailRootComponent.eRequestID.ReversMenu, m_abilitySetMenuCom.GetAbilityInfoList());
 
 			//ステータスを戻してあげる.
 			AppRequestInfo.Instance().Add(REQUEST_NAME, REQUEST_NAME, (int)eRequestID.SetStatusActionRoot, null);
@@ -718,7 +717,7 @@ public class AppMenuCharacterDetailComponent : AppMonoBehaviourBaseMenuExtend {
 			}
 
 			//更新してあげる.
-			AppRequestInfo.Instance().Add(REQUEST_NAME, typeof(AppMenuCharacterDetailRootComponent).Name, 3, null);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, typeof(AppMenuCharacterDetailRootComponent).Name, (int)AppMenuCharacterDetailRootComponent.eRequestID.ReversMenu, null);
 
 			//ステータスを戻してあげる.
 			AppRequestInfo.Instance().Add(REQUEST_NAME, REQUEST_NAME, (int)eRequestID.SetStatusActionRoot, null);
