@@ -405,7 +405,7 @@ public class AppMenuCharacterListDetailRootComponent : AppMonoBehaviourBaseMenuE
                 character_list_init_info.endPrg = OnSelEndMenu;
                 // The list component gets its settings through the request queue, not by a direct
                 // call, so it starts itself on a later frame.
-                AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuCharacterListComponent", 0, character_list_init_info);
+                AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuCharacterListComponent", (int)AppMenuCharacterListComponent.eRequestID.InitFirst, character_list_init_info);
             }
             else
             {
@@ -1129,7 +1129,7 @@ public class AppMenuCharacterListDetailRootComponent : AppMonoBehaviourBaseMenuE
     void OnSelPopupCharDetail()
     {
         // キャラクター詳細に遷移
-        AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuCharacterListDetailComponent", 2, m_selUnitInfo.unitInfo);
+        AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuCharacterListDetailComponent", (int)AppMenuCharacterListDetailComponent.eRequestID.TransCharacterDetail, m_selUnitInfo.unitInfo);
         // The list panel and global menu are hidden while the sub screen is open.
         // UpdateUnitAndShow shows them again.
         m_rootPanelObj.SetActive(false);
@@ -1146,7 +1146,7 @@ public class AppMenuCharacterListDetailRootComponent : AppMonoBehaviourBaseMenuE
     void OnSelAbilitySetMenu()
     {
         // アビリティセットに遷移
-        AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuCharacterListDetailComponent", 3, m_selUnitInfo.unitInfo);
+        AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuCharacterListDetailComponent", (int)AppMenuCharacterListDetailComponent.eRequestID.TransAbilitySet, m_selUnitInfo.unitInfo);
         m_rootPanelObj.SetActive(false);
 
         GlobalMenu.AppGlobalMenu.Instance().HideAll();
