@@ -222,7 +222,7 @@ namespace AppMenuCharacterUpgrade
 						m_rootPanelObj.SetActive( false );
 						// Hides this panel and passes request id 2 on to the owning upgrade
 						// component, which handles the actual back transition.
-						AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuCharacterUpgradeComponent", 2 );
+						AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuCharacterUpgradeComponent", (int)AppMenuCharacterUpgradeComponent.eRequestID.BackMenu );
 						break;
 					case eRequestID.TransCharacterDetail:
 					{
@@ -381,7 +381,7 @@ namespace AppMenuCharacterUpgrade
 			setting.endPrg			= this.OnSelEndMenu;
 			setting.iconType		= AppMenuUnitFaceIcon.eIconType.CharacterUpgrade;
 
-			AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuCharacterListComponent", 0, setting );
+			AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuCharacterListComponent", (int)AppMenuCharacterListComponent.eRequestID.InitFirst, setting );
 		}
 
 		/// <summary> 初回キャラ詳細メニュー. </summary>
@@ -402,7 +402,7 @@ namespace AppMenuCharacterUpgrade
 				setting.backEndPrg		= this.OnSelBackMenu;
 				setting.endPrg			= this.OnSelEndMenu;
 
-				AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuCharacterDetailComponent", 0, setting );
+				AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuCharacterDetailComponent", (int)AppMenuCharacterDetailComponent.eRequestID.InitFirst, setting );
 			}
 
 			return true;
@@ -430,7 +430,7 @@ namespace AppMenuCharacterUpgrade
 				setting.backEndPrg		= this.OnSelBackMenu;
 				setting.endPrg			= this.OnSelEndMenu;
 
-				AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuCharacterUpgradeMenuComponent", 0, setting );
+				AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuCharacterUpgradeMenuComponent", (int)AppMenuCharacterUpgradeMenuComponent.eRequestID.InitFirst, setting );
 			}
 
 			return true;
@@ -509,7 +509,7 @@ namespace AppMenuCharacterUpgrade
 
 			AppMenuCharacterUpgradeMenuComponent.sUnitDetailInfo	unitInfo = new AppMenuCharacterUpgradeMenuComponent.sUnitDetailInfo();
 			unitInfo.unitInfo		= data;
-			AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuCharacterUpgradeMenuComponent", 1, unitInfo );
+			AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuCharacterUpgradeMenuComponent", (int)AppMenuCharacterUpgradeMenuComponent.eRequestID.Initialize, unitInfo );
 
 			this.SetRno( (int)eStatusID.ActionUpgradeMenu );
 		}
