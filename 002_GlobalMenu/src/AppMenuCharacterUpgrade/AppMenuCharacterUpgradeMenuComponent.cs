@@ -854,7 +854,7 @@ namespace AppMenuCharacterUpgrade {
                     AppRequestInfo.Instance().Add(
                         REQUEST_NAME,
                         "AppMenuCharacterUpgradeRootComponent",
-                        2,
+                        (int)AppMenuCharacterUpgradeRootComponent.eRequestID.TransCharacterDetail,
                         detailInfo);
                 }
             }
