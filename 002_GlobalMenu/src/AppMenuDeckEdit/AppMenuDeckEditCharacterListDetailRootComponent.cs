@@ -390,7 +390,7 @@ namespace AppMenuDeckEdit
 				sSetInfo.endPrg = new AppMonoBehaviourBaseMenuBaseExtend.OnSelectEnd(this.OnSelEndMenu);
 				// Request 0 hands the list component its setup. Its callbacks advance this screen:
 				// OnStandbyMenu sets Standby, and OnInitializedMenu sets Action.
-				AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditCharacterListComponent", 0, sSetInfo);
+				AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditCharacterListComponent", (int)AppMenuDeckEditCharacterListComponent.eRequestID.InitFirst, sSetInfo);
 			}
 			return true;
 		}
@@ -514,7 +514,7 @@ namespace AppMenuDeckEdit
 				sSelDeckInfo.SelDeckIndex = this.m_deckEditInfo.selDeckIndex;
 				sSelDeckInfo.SelDeckSeq = this.m_deckEditInfo.selDeckSeq;
 			}
-			AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditCharacterListComponent", 1, sSelDeckInfo);
+			AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditCharacterListComponent", (int)AppMenuDeckEditCharacterListComponent.eRequestID.Initialize, sSelDeckInfo);
 		}
 
 		private void SetDeckMemberFilter(int deck_seq, bool flag)
@@ -704,7 +704,7 @@ namespace AppMenuDeckEdit
 				cCallbackInfo.onSelBackEnd = new AppMonoBehaviourBaseMenuBaseExtend.OnSelectBackEnd(this.OnSelBackMenu);
 				sSetInfo.detailInfo = sDetailInfo;
 				sSetInfo.callbackInfo = cCallbackInfo;
-				AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditRootComponent", 5, sSetInfo);
+				AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditRootComponent", (int)AppMenuDeckEditRootComponent.eRequestID.TransUnitDetail, sSetInfo);
 			}
 		}
 
@@ -729,7 +729,7 @@ namespace AppMenuDeckEdit
 							return;
 						}
 					}
-					AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditCharacterListDetailComponent", 2, true);
+					AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditCharacterListDetailComponent", (int)AppMenuDeckEditCharacterListDetailComponent.eRequestID.EndCharacterList, true);
 					return;
 				}
 				return;
@@ -827,7 +827,7 @@ namespace AppMenuDeckEdit
 							aeSoundManager.GetSE().Play(aeSoundFileName.eList.SeOk);
 							this.m_deckEditInfo.deckUnitList[num] = this.m_deckEditInfo.deckUnitList[this.m_deckEditInfo.selDeckSeq];
 							this.m_deckEditInfo.deckUnitList[this.m_deckEditInfo.selDeckSeq] = component.GetUnitInfo().unitData.GetUserUnitId();
-							AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditCharacterListDetailComponent", 2, true);
+							AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditCharacterListDetailComponent", (int)AppMenuDeckEditCharacterListDetailComponent.eRequestID.EndCharacterList, true);
 						}
 						else
 						{
@@ -840,7 +840,7 @@ namespace AppMenuDeckEdit
 					{
 						aeSoundManager.GetSE().Play(aeSoundFileName.eList.SeOk);
 						this.m_deckEditInfo.deckUnitList[this.m_deckEditInfo.selDeckSeq] = component.GetUnitInfo().unitData.GetUserUnitId();
-						AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditCharacterListDetailComponent", 2, true);
+						AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditCharacterListDetailComponent", (int)AppMenuDeckEditCharacterListDetailComponent.eRequestID.EndCharacterList, true);
 					}
 				}
 				return;
@@ -946,11 +946,11 @@ namespace AppMenuDeckEdit
 			if ((bool)info)
 			{
 				// The struct is copied, but deckUnitList inside it still refers to the same array.
-				AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditRootComponent", 3, this.m_deckEditInfo);
+				AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditRootComponent", (int)AppMenuDeckEditRootComponent.eRequestID.EndUnitList, this.m_deckEditInfo);
 			}
 			else
 			{
-				AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditRootComponent", 4, this.m_deckEditInfo);
+				AppRequestInfo.Instance().Add("AppMenuDeckEditCharacterListDetailRootComponent", "AppMenuDeckEditRootComponent", (int)AppMenuDeckEditRootComponent.eRequestID.CancelEndUnitList, this.m_deckEditInfo);
 			}
 		}
 
