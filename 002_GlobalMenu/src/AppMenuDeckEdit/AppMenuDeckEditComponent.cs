@@ -229,7 +229,7 @@ namespace AppMenuDeckEdit {
 
 			// Request 0 to the root component carries the callbacks; it later answers through
 			// OnStanbyFunc with itself as data.
-			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuDeckEditRootComponent", 0, info);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuDeckEditRootComponent", (int)AppMenuDeckEditRootComponent.eRequestID.InitFirst, info);
 
 			return true;
 		}
@@ -250,7 +250,7 @@ namespace AppMenuDeckEdit {
 
 			// Request 1 starts the root component's initialization; completion arrives through
 			// OnInitializedEndFunc.
-			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuDeckEditRootComponent", 1, null);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuDeckEditRootComponent", (int)AppMenuDeckEditRootComponent.eRequestID.Initialize, null);
 
 			this.SetRno((byte)eStatusID.WaitInitialize);
 			this.SetMenuStatusID(eMenuStatusID.Active);
@@ -368,7 +368,7 @@ namespace AppMenuDeckEdit {
 					// ActionBase, so presses during transitions or other menus are ignored.
 					AppRequestInfo.Instance().Add(
 						REQUEST_NAME, "AppMenuDeckEditRootComponent",
-						9, 2);
+						(int)AppMenuDeckEditRootComponent.eRequestID.BackMenu, 2);
 				}
 				break;
 				default:
