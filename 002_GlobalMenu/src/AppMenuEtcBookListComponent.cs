@@ -548,7 +548,7 @@ public class AppMenuEtcBookListComponent : AppMonoBehaviourBaseMenuExtend
 					AppLocalDataContainer.GetInstance().SaveData();
 				}
 
-				AppRequestInfo.Instance().Add( REQUEST_NAME, AppMenuEtcBookDetailComponent.REQUEST_NAME, 1, stInfo );
+				AppRequestInfo.Instance().Add( REQUEST_NAME, AppMenuEtcBookDetailComponent.REQUEST_NAME, (int)AppMenuEtcBookDetailComponent.eRequestID.Initialize, stInfo );
 				stInfo.item.is_new = false;
 				AppMenuEtcComponent.RequestChangeMenu(AppMenuEtcComponent.eMenuID.PictureBookDetail, true, AppMenuEtcComponent.REQUEST_NAME);
 
