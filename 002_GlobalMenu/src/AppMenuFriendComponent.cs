@@ -692,7 +692,7 @@ public class AppMenuFriendComponent : AppMonoBehaviourBaseMenuExtend
 
 			// Request id 1 is sent to the Etc menu together with the callbacks that bring control
 			// back to this menu.
-			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuEtcComponent", 1, callback);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuEtcComponent", (int)AppMenuEtcComponent.eRequestID.Initialize, callback);
 		
 			//---- ヘルプを表示
 			GlobalMenu.AppGlobalMenu.Instance().ShowHelp(AppLocalize.GetInstance().GetMsg( 2004 ));
