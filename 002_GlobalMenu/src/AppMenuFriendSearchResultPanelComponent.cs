@@ -203,7 +203,7 @@ public class AppMenuFriendSearchResultPanelComponent : AppMonoBehaviourBaseMenuE
 		value.endPrg = new AppMonoBehaviourBaseMenuBaseExtend.OnSelectEnd(this.OnSelEndMenu);
 		// Queues request 0 to the list root, which sets it up with this item prefab and these
 		// callbacks. The list handles it on its own Update.
-		AppRequestInfo.Instance().Add(AppMenuFriendSearchResultPanelComponent.REQUEST_NAME, this.FRIEND_LIST_ROOT_COM.REQUEST_NAME, 0, value);
+		AppRequestInfo.Instance().Add(AppMenuFriendSearchResultPanelComponent.REQUEST_NAME, this.FRIEND_LIST_ROOT_COM.REQUEST_NAME, (int)AppMenuFriendListRootComponent.eRequestID.InitFirst, value);
 		return true;
 	}
 
@@ -220,7 +220,7 @@ public class AppMenuFriendSearchResultPanelComponent : AppMonoBehaviourBaseMenuE
 		value.unitList = this.m_friend_list;
 		value.itemType = 0;
 		value.btnGpPri = 165;
-		AppRequestInfo.Instance().Add(AppMenuFriendSearchResultPanelComponent.REQUEST_NAME, this.FRIEND_LIST_ROOT_COM.REQUEST_NAME, 1, value);
+		AppRequestInfo.Instance().Add(AppMenuFriendSearchResultPanelComponent.REQUEST_NAME, this.FRIEND_LIST_ROOT_COM.REQUEST_NAME, (int)AppMenuFriendListRootComponent.eRequestID.Initialize, value);
 		if (this.m_setting_info.initializePrg != null)
 		{
 			this.m_setting_info.initializePrg(this);
@@ -313,7 +313,7 @@ public class AppMenuFriendSearchResultPanelComponent : AppMonoBehaviourBaseMenuE
 			value.detailMode = AppMenuFriendComponent.eDetailMode.FriendSearch;
 			// Request ID 2 to AppMenuFriendComponent opens the detail view in FriendSearch mode
 			// for the pressed item.
-			AppRequestInfo.Instance().Add(AppMenuFriendSearchResultPanelComponent.REQUEST_NAME, "AppMenuFriendComponent", 2, value);
+			AppRequestInfo.Instance().Add(AppMenuFriendSearchResultPanelComponent.REQUEST_NAME, "AppMenuFriendComponent", (int)AppMenuFriendComponent.eRequestID.TransCharacterDetail, value);
 			base.SetRno((int)eStatusID.Standby, 0, 0);
 		}
 	}
