@@ -287,7 +287,7 @@ public class AppMenuFriendListComponent : AppMonoBehaviourBaseMenuExtend {
 			AppRequestInfo.Instance().Add( 
 				REQUEST_NAME,
 				FRIEND_LIST_COM.REQUEST_NAME,
-				0,
+				(int)AppMenuFriendListRootComponent.eRequestID.InitFirst,
 				setting
 			);
 		} else {
