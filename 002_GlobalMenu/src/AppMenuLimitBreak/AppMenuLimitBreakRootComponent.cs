@@ -387,7 +387,7 @@ namespace AppMenuLimitBreak
 							m_rootPanelObj.SetActive(false);
 							// Going back hides this panel and hands control to the parent screen
 							// with request id 2.
-							AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuLimitBreakComponent", 2, null);
+							AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuLimitBreakComponent", (int)AppMenuLimitBreakComponent.eRequestID.BackMenu, null);
 							break;
 						}
 					case eRequestID.TransCharacterDetail:		//! キャラクター詳細画面へ遷移
@@ -671,7 +671,7 @@ namespace AppMenuLimitBreak
 
 			info.iconPath = "Prefabs/Menu/LimitBreak/ItemListItem";
 
-			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuItemListComponent", 0, info);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuItemListComponent", (int)AppMenuItemListComponent.eRequestID.InitFirst, info);
 		}
 
 		private bool InitFirstCharacterDetailMenu()
