@@ -64,7 +64,7 @@ public class AppMenuChangeRankNameComponent : AppMonoBehaviourBaseMenuBaseExtend
         setting.btnGpPri = (int)AppBtnEventGpPri.ePri.EtcRankName;
         // List items register as btnPri + index, so item button IDs start at 1 and stay clear of
         // the set button's ID 0.
-        setting.btnPri = 1;
+        setting.btnPri = (int)eButtonID.RankNameItem;
         setting.panelDepth = 1;
         setting.iconPath = "Prefabs/Menu/Etc/Profile/RankNameItem";
         // Queued rather than called directly; the list component picks it up from its own Update,
