@@ -106,7 +106,7 @@ public class AppMenuCharacterDetailSkillListPanelComponent : AppMonoBehaviourBas
 		AppMenuCharacterDetailSkillPanelComponent.sSettingInfo item = default(AppMenuCharacterDetailSkillPanelComponent.sSettingInfo);
 		int abilityNumMax = this.m_setting_info.unitDetailInfo.unitInfo.unitData.GetAbilityNumMax();
 		// One row per possible slot, including slots still locked behind limit breaks.
-		int abilityNumMaxBy = this.m_setting_info.unitDetailInfo.unitInfo.unitData.GetAbilityNumMaxBy(2147483647);
+		int abilityNumMaxBy = this.m_setting_info.unitDetailInfo.unitInfo.unitData.GetAbilityNumMaxBy(int.MaxValue);
 		int[] abilitySlotLimitBreakNum = AppModuleUnitHelper.GetAbilitySlotLimitBreakNum(this.m_setting_info.unitDetailInfo.unitInfo.unitData);
 		int num;
 		for (int i = 0; i < abilityNumMaxBy; i++)

@@ -152,7 +152,7 @@ public class AppMenuCharacterDetailSpSkillPanelComponent : AppMonoBehaviourBaseM
 		}
 		// Total slots including ones not yet unlocked; indexes at or above abilityNumMax are
 		// locked.
-		int num = this.m_setting_info.unitDetailInfo.unitInfo.unitData.GetAbilityNumMaxBy(2147483647);
+		int num = this.m_setting_info.unitDetailInfo.unitInfo.unitData.GetAbilityNumMaxBy(int.MaxValue);
 		int slotIndex = 0;
 		AppMenuAbilityIcon.sSettingInfo settingInfo = default(AppMenuAbilityIcon.sSettingInfo);
 		settingInfo.depth = 1;
