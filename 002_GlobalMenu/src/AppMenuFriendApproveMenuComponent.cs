@@ -519,7 +519,7 @@ public class AppMenuFriendApproveMenuComponent : AppMonoBehaviourBaseMenuExtend 
 
     AppRequestInfoFactory.stRequestDetail detail = new AppRequestInfoFactory.stRequestDetail();
     // Request id 3 goes to the owner's onEvent handler, which opens the character detail screen.
-    detail.req_id   = 3;
+    detail.req_id   = (int)AppMenuFriendControlComponent.eEventID.TransCharacterDetail;
     detail.data     = data;
     this.m_setting_info.callback.onEvent(detail);
     this.SetRno((int)eStatusID.FriendCharDetail, 0, 0);

@@ -877,7 +877,7 @@ public class AppMenuFriendControlComponent : AppMonoBehaviourBaseMenuExtend
 				case eStatusID.FriendList:
 				{
 					SetRno(m_rno1);
-					req_info.req_id = 0;
+					req_info.req_id = (int)AppMenuFriendListMenuComponent.eEventID.ReversCharacterDetail;
 
 					m_friend_list_com.OnEvent(req_info);
 
@@ -887,7 +887,7 @@ public class AppMenuFriendControlComponent : AppMonoBehaviourBaseMenuExtend
 				case eStatusID.FriendApproval:
 				{
 					SetRno(m_rno1);
-					req_info.req_id = 0;
+					req_info.req_id = (int)AppMenuFriendApproveMenuComponent.eEventID.ReversCharacterDetail;
 					
 					m_friend_approve_com.OnEvent(req_info);
 
@@ -897,7 +897,7 @@ public class AppMenuFriendControlComponent : AppMonoBehaviourBaseMenuExtend
 				case eStatusID.FriendSearch:
 				{
 					SetRno(m_rno1);
-					req_info.req_id = 2;
+					req_info.req_id = (int)AppMenuFriendSearchMenuComponent.eEventID.ReversCharacterDetail;
 					
 					m_friend_search_com.OnEvent(req_info);
 
@@ -1003,7 +1003,7 @@ public class AppMenuFriendControlComponent : AppMonoBehaviourBaseMenuExtend
 			{
 				if(m_friend_list_com == null) goto ERROR;
 
-				req_info.req_id = 1;
+				req_info.req_id = (int)AppMenuFriendListMenuComponent.eEventID.TabChangeHide;
 
 				m_friend_list_com.OnEvent(req_info);
 
@@ -1015,7 +1015,7 @@ public class AppMenuFriendControlComponent : AppMonoBehaviourBaseMenuExtend
 			{
 				if(m_friend_approve_com == null) goto ERROR;
 				
-				req_info.req_id = 1;
+				req_info.req_id = (int)AppMenuFriendApproveMenuComponent.eEventID.TabChangeHide;
 				
 				m_friend_approve_com.OnEvent(req_info);
 				
@@ -1029,7 +1029,7 @@ public class AppMenuFriendControlComponent : AppMonoBehaviourBaseMenuExtend
 				
 				// The search screen is sent a different req_id from the two list screens for the
 				// same step, and each value is interpreted by the receiving component.
-				req_info.req_id = 3;
+				req_info.req_id = (int)AppMenuFriendSearchMenuComponent.eEventID.TabChangeHide;
 				
 				m_friend_search_com.OnEvent(req_info);
 				

@@ -573,7 +573,7 @@ public class AppMenuFriendListMenuComponent : AppMonoBehaviourBaseMenuExtend
 		AppRequestInfoFactory.stRequestDetail info = new AppRequestInfoFactory.stRequestDetail();
 		// Request id 3 is passed through onEvent to the owner of this menu, which opens the
 		// character detail.
-		info.req_id = 3;
+		info.req_id = (int)AppMenuFriendControlComponent.eEventID.TransCharacterDetail;
 		info.data = detail;
 
 		m_setting_info.callback.onEvent( info );

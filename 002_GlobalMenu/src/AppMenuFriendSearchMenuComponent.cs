@@ -262,7 +262,7 @@ public class AppMenuFriendSearchMenuComponent : AppMonoBehaviourBaseMenuExtend
 
 		AppRequestInfoFactory.stRequestDetail request_info = new AppRequestInfoFactory.stRequestDetail();
 		// The request ID 3 is forwarded through the parent callback as is.
-		request_info.req_id	= 3;	//! 戻るとき用のリクエストID
+		request_info.req_id	= (int)AppMenuFriendControlComponent.eEventID.TransCharacterDetail;	//! 戻るとき用のリクエストID
 		request_info.data = info;
 
 		// ステータス切り替え
@@ -357,7 +357,7 @@ public class AppMenuFriendSearchMenuComponent : AppMonoBehaviourBaseMenuExtend
 				this.SetRno(m_rno1);	SEARCH_RESULT_PANEL_COM.SetActive(true);
 				AppRequestInfoFactory.stRequestDetail result_info = new AppRequestInfoFactory.stRequestDetail();
 				// Request ID 0 is forwarded to the result panel unchanged.
-				result_info.req_id = 0;
+				result_info.req_id = (int)AppMenuFriendSearchMenuResultPanelComponent.eEventID.ReversCharacterDetail;
 				SEARCH_RESULT_PANEL_COM.OnEvent(result_info);
 			}
 			break;
