@@ -345,7 +345,7 @@ public class AppMenuModuleShop : AppMonoBehaviourBaseMenuExtend
 				data.initializedPrg = OnInitializedMenu;
 				data.backEndPrg = OnSelBackMenu;
 				data.endPrg = OnSelEndMenu;
-				AppRequestInfo.Instance().Add("AppMenuModuleShop", "AppMenuModuleShopBase", 0, data);
+				AppRequestInfo.Instance().Add("AppMenuModuleShop", "AppMenuModuleShopBase", (int)AppMenuModuleShopBase.eRequestID.InitFirst, data);
 				return true;
 			}
 		}
@@ -390,7 +390,7 @@ public class AppMenuModuleShop : AppMonoBehaviourBaseMenuExtend
 
 	private bool InitBaseMenu()
 	{
-		AppRequestInfo.Instance().Add("AppMenuModuleShop", "AppMenuModuleShopBase", 1);
+		AppRequestInfo.Instance().Add("AppMenuModuleShop", "AppMenuModuleShopBase", (int)AppMenuModuleShopBase.eRequestID.Initialize);
 		return true;
 	}
 
@@ -428,7 +428,7 @@ public class AppMenuModuleShop : AppMonoBehaviourBaseMenuExtend
 		{
 			return false;
 		}
-		AppRequestInfo.Instance().Add("AppMenuModuleShop", "AppMenuModuleShopBase", 2);
+		AppRequestInfo.Instance().Add("AppMenuModuleShop", "AppMenuModuleShopBase", (int)AppMenuModuleShopBase.eRequestID.ReversMenu);
 		SetRno((int)eStatus.ActionBase);
 		return true;
 	}
@@ -547,7 +547,7 @@ public class AppMenuModuleShop : AppMonoBehaviourBaseMenuExtend
 		case 4:
 			// On the overview, back is passed on as request 3 to the base menu. In other steps the
 			// button does nothing.
-			AppRequestInfo.Instance().Add("AppMenuModuleShop", "AppMenuModuleShopBase", 3);
+			AppRequestInfo.Instance().Add("AppMenuModuleShop", "AppMenuModuleShopBase", (int)AppMenuModuleShopBase.eRequestID.BackMenu);
 			break;
 		case 5:
 			if (!(m_menuStatusInfo.buyMenuInfo.com == null))

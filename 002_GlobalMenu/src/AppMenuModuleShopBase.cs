@@ -151,7 +151,7 @@ public class AppMenuModuleShopBase : AppMonoBehaviourBaseMenuExtend
 				// Action or ActiveBusiness ignore input from here on.
 				SetRno((int)eStatus.EndMenu, 0, 0);
 
-				AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuModuleShop", 8,  null);
+				AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuModuleShop", (int)AppMenuModuleShop.eRequestID.BackMenu,  null);
 				break;
 			default:
 				break;
@@ -606,7 +606,7 @@ public class AppMenuModuleShopBase : AppMonoBehaviourBaseMenuExtend
 		// ルートパネルを非アクティブに
 		m_rootPanelObj.SetActive(false);
 		
-		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuModuleShop", 3,  null);
+		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuModuleShop", (int)AppMenuModuleShop.eRequestID.TransitionBuy,  null);
 
 	}
 
@@ -767,7 +767,7 @@ public class AppMenuModuleShopBase : AppMonoBehaviourBaseMenuExtend
 				{
 					// Error codes 6, 7 and 5 are request numbers of AppMenuModuleShop for
 					// maintenance, disk full and general errors.
-					AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuModuleShop", 6,  null);
+					AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuModuleShop", (int)AppMenuModuleShop.eRequestID.TransitionMaintenance,  null);
 
 					// ステータス更新.
 					SetRno((int)eStatus.EndMenu, 0, 0);
@@ -775,7 +775,7 @@ public class AppMenuModuleShopBase : AppMonoBehaviourBaseMenuExtend
 				break;
 			case AppMenuReqHttpSeqFlowBase.eErrTypeID.DiskFull:
 				{
-					AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuModuleShop", 7,  null);
+					AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuModuleShop", (int)AppMenuModuleShop.eRequestID.TransitionDiskFull,  null);
 
 					// ステータス更新.
 					SetRno((int)eStatus.EndMenu, 0, 0);
@@ -783,7 +783,7 @@ public class AppMenuModuleShopBase : AppMonoBehaviourBaseMenuExtend
 				break;
 			default:
 				{
-					AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuModuleShop", 5,  null);
+					AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuModuleShop", (int)AppMenuModuleShop.eRequestID.TransitionTitle,  null);
 
 					// ステータス更新.
 					SetRno((int)eStatus.EndMenu, 0, 0);
@@ -860,24 +860,24 @@ public class AppMenuModuleShopBase : AppMonoBehaviourBaseMenuExtend
 					{
 						aeDebug.Warning("不明なエラー");
 
-						AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuModuleShop", 5,  null);
+						AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuModuleShop", (int)AppMenuModuleShop.eRequestID.TransitionTitle,  null);
 					}
 						
 				}
 				break;
 			case AppMenuReqHttpSeqFlowBase.eErrTypeID.Maintenance:
 				{
-					AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuModuleShop", 6,  null);
+					AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuModuleShop", (int)AppMenuModuleShop.eRequestID.TransitionMaintenance,  null);
 				}
 				break;
 			case AppMenuReqHttpSeqFlowBase.eErrTypeID.DiskFull:
 				{
-					AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuModuleShop", 7,  null);
+					AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuModuleShop", (int)AppMenuModuleShop.eRequestID.TransitionDiskFull,  null);
 				}
 				break;
 			default:
 				{
-					AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuModuleShop", 5,  null);
+					AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuModuleShop", (int)AppMenuModuleShop.eRequestID.TransitionTitle,  null);
 				}
 				break;
 		}
