@@ -244,7 +244,7 @@ public class AppMenuMyPageComponent : AppMonoBehaviourBaseMenuExtend
 			m_characterDetailMenuObj.SetActive(true);
 
 			// The settings reach the detail menu through the request queue, not a direct call.
-			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuCharacterDetailComponent", 0, info);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuCharacterDetailComponent", (int)AppMenuCharacterDetailComponent.eRequestID.InitFirst, info);
 		}
 
 		return true;
@@ -272,7 +272,7 @@ public class AppMenuMyPageComponent : AppMonoBehaviourBaseMenuExtend
 		info.backEndPrg = OnSelBackMenuDeckEdit;
 		info.endPrg = OnSelEndMenu;
 
-		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuDeckEditComponent", 0, info);
+		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuDeckEditComponent", (int)AppMenuDeckEdit.AppMenuDeckEditComponent.eRequestID.InitFirst, info);
 
 		return true;
 	}
@@ -380,7 +380,7 @@ public class AppMenuMyPageComponent : AppMonoBehaviourBaseMenuExtend
 		// The detail root is shown before its request is queued, and the root panel and main
 		// buttons are hidden after.
 		m_characterDetailMenuCom.GetRootObject().SetActive(true);
-		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuCharacterDetailComponent", 1, detail);
+		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuCharacterDetailComponent", (int)AppMenuCharacterDetailComponent.eRequestID.Initialize, detail);
 
 		m_rootMenuPanelObj.SetActive(false);
 
@@ -493,7 +493,7 @@ public class AppMenuMyPageComponent : AppMonoBehaviourBaseMenuExtend
 		// queue and the global menu is shown again.
 		if (this.m_characterDetailMenuCom.Equals(obj))
 		{
-			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageRootComponent", 0, null);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageRootComponent", (int)AppMenuMyPageRootComponent.eRequestID.ReversCharacterDetail, null);
 			this.SetRno((int)eStatusID.ActionRoot, 0, 0);
 			this.m_rootMenuPanelObj.SetActive(true);
 

@@ -1299,7 +1299,7 @@ ERROR_END:;
 			default:
 			{
 				//タイトルに遷移する.
-				AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageComponent",  2, null);
+				AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageComponent",  (int)AppMenuMyPageComponent.eRequestID.TransTitle, null);
 			}
 			break;
 		}
@@ -1600,7 +1600,7 @@ ERROR_END:;
 				}
 			}
 
-			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageComponent", 3, null);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageComponent", (int)AppMenuMyPageComponent.eRequestID.TransMessage, null);
 		}
 		else
 		{
@@ -1619,7 +1619,7 @@ ERROR_END:;
 			m_deckRootCom.SetActiveFlickInput(false);
 
 			//タイトルに遷移する.
-			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageComponent",  2, null);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageComponent",  (int)AppMenuMyPageComponent.eRequestID.TransTitle, null);
 
 			AppApplicationManager.ReleaseBackKeyCallback(AppBackKey.eProcessPriId.Menu);
 
@@ -1655,7 +1655,7 @@ ERROR_END:;
 			default:
 			{
 				//タイトルに遷移する.
-				AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageComponent",  2, null);
+				AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageComponent",  (int)AppMenuMyPageComponent.eRequestID.TransTitle, null);
 			}
 			break;
 		}
@@ -1759,7 +1759,7 @@ ERROR_END:;
 		{
 			//ローディング非表示
 			GlobalMenu.AppGlobalMenu.Instance().HideLoading(AppGlobalMenuLoadingComponent.eAnimID.Loading);
-			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageComponent",  3, null);
+			AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageComponent",  (int)AppMenuMyPageComponent.eRequestID.TransMessage, null);
 		}
 		else
 		{

@@ -547,11 +547,11 @@ public class AppMenuMyPageSubMenuItemComponent : aeMonoBehaviourBaseExtend
 	private void OnEndAchieveWebView()
 	{
 		// Request ids 2 (web view ended) and 3 (cancelled) are sent to the home component by name.
-		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageHomeComponent", 2, null);
+		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageHomeComponent", (int)AppMenuMyPageHomeComponent.eRequestID.EndAchieveWebView, null);
 	}
 
 	private void OnCancelAchieveWebView()
 	{
-		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageHomeComponent", 3, null);
+		AppRequestInfo.Instance().Add(REQUEST_NAME, "AppMenuMyPageHomeComponent", (int)AppMenuMyPageHomeComponent.eRequestID.CancelAchieveWebView, null);
 	}
 }

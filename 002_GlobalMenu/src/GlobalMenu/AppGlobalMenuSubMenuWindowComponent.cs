@@ -621,11 +621,11 @@ namespace GlobalMenu
             // マイページの場合なら更新
             if (aeRoomManager.GetInstance().IsActiveRoom(AppRoomManager.ROOM_ID_MY_PAGE) == true)
             {
-                AppRequestInfo.Instance().Add("AppGlobalMenu", "AppMenuMyPageHomeComponent", 4, null);
+                AppRequestInfo.Instance().Add("AppGlobalMenu", "AppMenuMyPageHomeComponent", (int)AppMenuMyPageHomeComponent.eRequestID.UpdateSubMenuBatch, null);
             }
             else if (aeRoomManager.GetInstance().IsActiveRoom(AppRoomManager.ROOM_ID_MESSAGE) == true)
             {
-                AppRequestInfo.Instance().Add("AppGlobalMenu", "AppMenuMesssageComponent", 5, null);
+                AppRequestInfo.Instance().Add("AppGlobalMenu", "AppMenuMesssageComponent", (int)AppMenuMessageComponent.eRequestID.UpdateTab, null);
             }
             BackMenu();
         }
