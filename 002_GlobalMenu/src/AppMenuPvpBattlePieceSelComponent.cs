@@ -612,7 +612,7 @@ public class AppMenuPvpBattlePieceSelComponent : AppMonoBehaviourBaseMenuExtend
 		if (this.GetPiecePartsInfo(num, ref AppStateInfo.Instance().m_pvpInfo.pieceParts))
 		{
 			this.Hide();
-			AppRequestInfo.Instance().Add("AppMenuPvpBattlePieceSelComponent", "AppMenuPvePieceSelComponent", 1, null);
+			AppRequestInfo.Instance().Add("AppMenuPvpBattlePieceSelComponent", "AppMenuPvePieceSelComponent", (int)AppMenuPvpPieceSelComponent.eRequestID.TransEnemySelMenu, null);
 		}
 	}
 

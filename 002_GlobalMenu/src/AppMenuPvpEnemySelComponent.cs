@@ -607,15 +607,15 @@ public class AppMenuPvpEnemySelComponent : AppMonoBehaviourBaseMenuExtend
 		switch (this.m_settingInfo.mode)
 		{
 		case AppMenuPvpHomeComponent.eModeID.RankingBtl:
-			AppRequestInfo.Instance().Add("AppMenuPvpEnemySelComponent", "AppMenuPvpHomeComponent", 15, null);
+			AppRequestInfo.Instance().Add("AppMenuPvpEnemySelComponent", "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eRequestID.CheckBattleTransDepartureMenu, null);
 			base.SetRno((int)AppMenuPvpEnemySelComponent.eStatus.TransDeparture, 0, 0);
 			break;
 		case AppMenuPvpHomeComponent.eModeID.PieceBtl:
-			AppRequestInfo.Instance().Add("AppMenuPvpEnemySelComponent", "AppMenuPvpHomeComponent", 15, null);
+			AppRequestInfo.Instance().Add("AppMenuPvpEnemySelComponent", "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eRequestID.CheckBattleTransDepartureMenu, null);
 			base.SetRno((int)AppMenuPvpEnemySelComponent.eStatus.TransDeparture, 0, 0);
 			break;
 		case AppMenuPvpHomeComponent.eModeID.FreeBtl:
-			AppRequestInfo.Instance().Add("AppMenuPvpEnemySelComponent", "AppMenuPvpHomeComponent", 15, null);
+			AppRequestInfo.Instance().Add("AppMenuPvpEnemySelComponent", "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eRequestID.CheckBattleTransDepartureMenu, null);
 			base.SetRno((int)AppMenuPvpEnemySelComponent.eStatus.TransDeparture, 0, 0);
 			break;
 		}
@@ -642,7 +642,7 @@ public class AppMenuPvpEnemySelComponent : AppMonoBehaviourBaseMenuExtend
 		// list.
 		sDetailInfo.unitDetailInfo.abilityList = AppApplicationManager.GetUserDataInstance().GetIndepAbilityList();
 		sDetailInfo.mode = AppMenuCharacterDetailComponent.eMode.OtherMenu;
-		AppRequestInfo.Instance().Add("AppMenuPvpEnemySelComponent", "AppMenuPvpHomeComponent", 6, sDetailInfo);
+		AppRequestInfo.Instance().Add("AppMenuPvpEnemySelComponent", "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eRequestID.TransCharacterDetailMenu, sDetailInfo);
 		base.SetRno((int)AppMenuPvpEnemySelComponent.eStatus.TransCharDetail, 0, 0);
 		this.m_menuPanel.SetActive(false);
 	}
@@ -694,13 +694,13 @@ public class AppMenuPvpEnemySelComponent : AppMonoBehaviourBaseMenuExtend
 			{
 				aeDebug.Warning("不明なエラー");
 				GlobalMenu.AppGlobalMenu.Instance().ShowFrontFilter(GlobalMenu.eFrontFilterFlgID.Normal);
-				AppRequestInfo.Instance().Add("AppMenuPvpEnemySelComponent", "AppMenuPvpHomeComponent", 5, null);
+				AppRequestInfo.Instance().Add("AppMenuPvpEnemySelComponent", "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eRequestID.TransErrReset, null);
 			}
 		}
 		else
 		{
 			GlobalMenu.AppGlobalMenu.Instance().ShowFrontFilter(GlobalMenu.eFrontFilterFlgID.Normal);
-			AppRequestInfo.Instance().Add("AppMenuPvpEnemySelComponent", "AppMenuPvpHomeComponent", 5, null);
+			AppRequestInfo.Instance().Add("AppMenuPvpEnemySelComponent", "AppMenuPvpHomeComponent", (int)AppMenuPvpHomeComponent.eRequestID.TransErrReset, null);
 		}
 	}
 
