@@ -375,7 +375,7 @@ public class AppMenuSellRootComponent : AppMonoBehaviourBaseMenuExtend {
 		ability_list_com_info.backEndPrg = this.OnBackEndMenu;
 		ability_list_com_info.endPrg = this.OnEndMenu;
 		ability_list_com_info.iconType = AppMenuAbilityIcon.eType.abilitySell;
-		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuAbilityListSellComponent", 0, ability_list_com_info );
+		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuAbilityListSellComponent", (int)AppMenuAbilityListSellComponent.eRequestID.InitFirst, ability_list_com_info );
 		
 		
 		m_character_list_obj = aeResource.Load<UnityEngine.GameObject>( (int)aeResource.eTag.None, "Prefabs/Menu/Sell/SellCharacterListRoot", true );
@@ -400,7 +400,7 @@ public class AppMenuSellRootComponent : AppMonoBehaviourBaseMenuExtend {
 		character_list_com_info.backEndPrg = this.OnBackEndMenu;
 		character_list_com_info.endPrg = this.OnEndMenu;
 		character_list_com_info.iconPath = "Prefabs/Menu/Sell/SellCharacterListItem";
-		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuCharacterListSellComponent", 0, character_list_com_info );
+		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuCharacterListSellComponent", (int)AppMenuCharacterListSellComponent.eRequestID.InitFirst, character_list_com_info );
 		SORT_PANEL_OBJ.SetActive(false);
 		if( !this.InitFirstAutoWindow() ) {
 			return;
@@ -551,7 +551,7 @@ public class AppMenuSellRootComponent : AppMonoBehaviourBaseMenuExtend {
 		AppWindowSell.sSettingInfo window_info = new AppWindowSell.sSettingInfo();
 		window_info.gpPri = 131;
 		window_info.endPrg = this.OnEndMenu;
-		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppWindowSell", 0, window_info );
+		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppWindowSell", (int)AppWindowSell.eRequestID.InitFirst, window_info );
 		
 		return true;
 	}
@@ -774,7 +774,7 @@ public class AppMenuSellRootComponent : AppMonoBehaviourBaseMenuExtend {
 		detail_info.abilityInfo.abilityUserData = null;
 		detail_info.abilityInfo.iconAtlas = null;
 		
-		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuAbilityDetailComponent", 1, detail_info );
+		AppRequestInfo.Instance().Add( REQUEST_NAME, "AppMenuAbilityDetailComponent", (int)AppMenuAbilityDetailComponent.eRequestID.Initialize, detail_info );
 	}
 	
 	//武将詳細の初期化.
@@ -791,7 +791,7 @@ public class AppMenuSellRootComponent : AppMonoBehaviourBaseMenuExtend {
 			// A null data value means a normal sale. Otherwise the value is converted to an int
 			// and then to eSellType.
 			sell_info.sellType = ( data == null ) ? AppMenuSellRootComponent.eSellType.Normal : (AppMenuSellRootComponent.eSellType)System.Convert.ToInt32( data );
-			AppRequestInfo.Instance().Add( REQUEST_NAME, "AppWindowSell", 1, sell_info );
+			AppRequestInfo.Instance().Add( REQUEST_NAME, "AppWindowSell", (int)AppWindowSell.eRequestID.Initialize, sell_info );
 		}
 		else if( m_rno0 == (int)eStatusID.AutoSellWindow ) {
 			AppWindowAutoSell.sCallbackInfo info = new AppWindowAutoSell.sCallbackInfo();

@@ -518,7 +518,7 @@ public class AppWindowAbilityListSell : AppMonoBehaviourBaseMenuExtend
 		AppRequestInfo.Instance().Add(
 			REQUEST_NAME,	// 要求元
 			"AppMenuAbilityListDetailRootComponet", 		// 要求先
-			3,	// リクエストID
+			(int)AppMenuAbilityListDetailRootComponet.eRequestID.CloseWindow,	// リクエストID
 			null );
 
 		SetRno((int)eStatusID.EndMenu,0,0);

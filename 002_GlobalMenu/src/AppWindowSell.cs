@@ -638,7 +638,7 @@ public class AppWindowSell : AppMonoBehaviourBaseMenuExtend
 		AppRequestInfo.Instance().Add(
 		                              REQUEST_NAME,
 		                              "AppMenuAbilityListDetailRootComponet",
-		                              3 );
+		                              (int)AppMenuAbilityListDetailRootComponet.eRequestID.CloseWindow );
 		SetRno((int)eStatusID.EndMenu);
 	}
 
