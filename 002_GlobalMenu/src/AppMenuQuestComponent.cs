@@ -920,7 +920,7 @@ public class AppMenuQuestComponent : AppMonoBehaviourBaseMenuExtend
                 set.initializedPrg = OnInitializedShop;
                 set.backEndPrg = OnBackShop;
                 set.endPrg = OnEndShop;
-                AppRequestInfo.Instance().Add(REQUEST_NAME, AppMenuModuleShop.REQUEST_NAME, 0, set);
+                AppRequestInfo.Instance().Add(REQUEST_NAME, AppMenuModuleShop.REQUEST_NAME, (int)AppMenuModuleShop.eRequestID.InitFirst, set);
             }
         }
         return true;
@@ -1011,7 +1011,7 @@ public class AppMenuQuestComponent : AppMonoBehaviourBaseMenuExtend
                 AppRequestInfo.Instance().Add(
                     REQUEST_NAME,
                     AppMenuCharacterDetailComponent.REQUEST_NAME,
-                    0,
+                    (int)AppMenuCharacterDetailComponent.eRequestID.InitFirst,
                     set
                     );
             }

@@ -89,7 +89,7 @@ public class AppMenuScene : aeSceneBase
 						quest_info.rno2 = ((AppMenuScene.sSettingInfo)req.detail.data).rno2;
 						// QuestRestore passes its rno values on to the quest room as a new request
 						// under this scene's name.
-						AppRequestInfo.Instance().Add( REQUEST_NAME, "AppRoomQuest", 0, quest_info );
+						AppRequestInfo.Instance().Add( REQUEST_NAME, "AppRoomQuest", (int)AppRoomQuest.eRequestID.Restore, quest_info );
 						m_connectorId = AppRoomManager.CONNECTOR_ID_TO_QUEST;
 					}
 					break;
@@ -122,7 +122,7 @@ public class AppMenuScene : aeSceneBase
 					{
 						AppRoomPvpHome.sRestoreInfo pvp_info = new AppRoomPvpHome.sRestoreInfo();
 						pvp_info.id = (AppMenuPvpHomeComponent.eModeID)((AppMenuScene.sSettingInfo)req.detail.data).rno1;
-						AppRequestInfo.Instance().Add( REQUEST_NAME, "AppRoomPvpHome", 0, pvp_info );
+						AppRequestInfo.Instance().Add( REQUEST_NAME, "AppRoomPvpHome", (int)AppRoomPvpHome.eRequestID.Restore, pvp_info );
 						m_connectorId = AppRoomManager.CONNECTOR_ID_TO_PVP_HOME;
 					}
 					else

@@ -471,7 +471,7 @@ namespace GlobalMenu {
 						AppRequestInfo.Instance().Add(
 							"AppGlobalMenu",
 							"AppMenuDeckEditRootComponent",
-							10,
+							(int)AppMenuDeckEdit.AppMenuDeckEditRootComponent.eRequestID.EndMenu,
 							null );
 						
 						// The button id is boxed into info and unboxed back to eButtonTypeID in
