@@ -206,7 +206,7 @@ public class AppMenuPvpEnemySelComponent : AppMonoBehaviourBaseMenuExtend
 		AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.PvpEnemySel, new AppButtonEvent.OnSelect(this.OnSelButtonEvent), new AppButtonEvent.OnLongPress(this.OnSelLongButtonEvent), 0.6f);
 		if (this.m_updateBtnObj != null)
 		{
-			AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.PvpEnemySel, 0, this.m_updateBtnObj);
+			AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.PvpEnemySel, (int)AppMenuPvpEnemySelComponent.eButtonID.Update, this.m_updateBtnObj);
 		}
 	}
 
@@ -292,7 +292,7 @@ public class AppMenuPvpEnemySelComponent : AppMonoBehaviourBaseMenuExtend
 		}
 		AppMenuPvpEnemyListInterface.sSettingInfo sSettingInfo = default(AppMenuPvpEnemyListInterface.sSettingInfo);
 		sSettingInfo.btnGpPri = (int)AppBtnEventGpPri.ePri.PvpEnemySel;
-		sSettingInfo.btnPri = 100;
+		sSettingInfo.btnPri = (int)AppMenuPvpEnemySelComponent.eButtonID.EnemyListTop;
 		sSettingInfo.panelPath = "Prefabs/Menu/PvpEnemySel/Enemy";
 		sSettingInfo.list = this.m_enemyList;
 		this.m_interface.Initialize(sSettingInfo);
