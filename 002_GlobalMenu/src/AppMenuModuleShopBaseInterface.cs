@@ -41,7 +41,7 @@ public class AppMenuModuleShopBaseInterface : aeTableViewDataInterface
 			return null;
 		}
 		//ボタンイベント追加
-		AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.ShopBase, 3 + index, obj );
+		AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.ShopBase, (int)AppMenuModuleShopBase.eButtonID.MenuItem + index, obj );
 
 		return obj;
 	}
@@ -120,7 +120,7 @@ public class AppMenuModuleShopBaseInterface : aeTableViewDataInterface
 		InitItem( index, obj );
 
 		//ボタンイベント追加
-		AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.ShopBase, 3 + index, obj );
+		AppButtonEventManager.Instance().RegistButton( (int)AppBtnEventGpPri.ePri.ShopBase, (int)AppMenuModuleShopBase.eButtonID.MenuItem + index, obj );
 	}
 	
 	//------------------------------------------------------------------

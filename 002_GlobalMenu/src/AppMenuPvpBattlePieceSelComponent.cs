@@ -346,7 +346,7 @@ public class AppMenuPvpBattlePieceSelComponent : AppMonoBehaviourBaseMenuExtend
 			sSettingInfo.isFilter = false;
 			this.m_pieceWinItemList[i].InitItem(sSettingInfo);
 			// Button id equals the slot index, 0 to 5.
-			AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.PvpBattlePieceSel, 0 + i, this.m_pieceWinItemList[i].GetButtonObject());
+			AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.PvpBattlePieceSel, (int)AppMenuPvpBattlePieceSelComponent.eButtonID.PartsItemTop + i, this.m_pieceWinItemList[i].GetButtonObject());
 		}
 		return true;
 	}

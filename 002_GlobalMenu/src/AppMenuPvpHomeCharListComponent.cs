@@ -154,7 +154,7 @@ public class AppMenuPvpHomeCharListComponent : AppMonoBehaviourBaseMenuExtend
 		// must match so that taps on the icons reach OnSelButton.
 		sInfo.panelDepth		= 1;
 		sInfo.btnGpPri			= (int)AppBtnEventGpPri.ePri.PvpCharacterList;
-		sInfo.btnPri			= 0;
+		sInfo.btnPri			= (int)eButtonID.CharIconTop;
 		sInfo.isNotParentDetach	= true;
 		
 		sInfo.standbyPrg		= OnStandbyMenu;

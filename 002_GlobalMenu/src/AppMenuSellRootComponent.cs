@@ -365,7 +365,7 @@ public class AppMenuSellRootComponent : AppMonoBehaviourBaseMenuExtend {
 		ability_list_com_info.cam = m_setting_info.cam;
 		ability_list_com_info.parent = this.ABILITY_LIST_OBJ;
 		ability_list_com_info.panelDepth = 1;
-		ability_list_com_info.btnPrio = 7;
+		ability_list_com_info.btnPrio = (int)AppMenuSellRootComponent.eButtonID.AbilityIcon;
 		// 129 and 128 must match the button groups that InitFirstButtonEvent creates. Taps and
 		// long presses on list icons reach OnSelectButton and OnLongPressButton through those
 		// groups.
@@ -393,7 +393,7 @@ public class AppMenuSellRootComponent : AppMonoBehaviourBaseMenuExtend {
 		character_list_com_info.cam = m_setting_info.cam;
 		character_list_com_info.parent = this.CHARACTER_LIST_OBJ;
 		character_list_com_info.panelDepth = 1;
-		character_list_com_info.btnPri = 6;
+		character_list_com_info.btnPri = (int)AppMenuSellRootComponent.eButtonID.CharacterIcon;
 		character_list_com_info.btnGpPri = 128;
 		character_list_com_info.standbyPrg = this.OnStandbyMenu;
 		character_list_com_info.initializedPrg = this.OnInitializedMenu;
