@@ -146,7 +146,7 @@ public class AppGlobalMenuPlayerInfoPanel : aeMonoBehaviourBaseExtend
 		}
 		if (this.m_virtualMoneyHitObj != null && !AppButtonEventManager.Instance().IsRegistButton((int)AppBtnEventGpPri.ePri.GlobalMenuPlayerInfo, this.m_virtualMoneyHitObj))
 		{
-			AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.GlobalMenuPlayerInfo, 0, this.m_virtualMoneyHitObj);
+			AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.GlobalMenuPlayerInfo, (int)AppGlobalMenuPlayerInfoPanel.eButtonID.NonVirtualMoney, this.m_virtualMoneyHitObj);
 		}
 		return true;
 	}

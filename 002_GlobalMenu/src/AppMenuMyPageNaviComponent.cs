@@ -200,7 +200,7 @@ public class AppMenuMyPageNaviComponent : AppMonoBehaviourBaseMenuBaseExtend
 		{
 			// The message window is registered one priority step after the character, so the two
 			// buttons never share a priority.
-			AppButtonEventManager.Instance().RegistButton(m_setting_info.gpPri, m_setting_info.btnPri + 1, MES_WINDOW);
+			AppButtonEventManager.Instance().RegistButton(m_setting_info.gpPri, m_setting_info.btnPri + (int)eButtonID.mesWindow, MES_WINDOW);
 		}
 	}
 

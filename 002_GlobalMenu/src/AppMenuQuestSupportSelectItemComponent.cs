@@ -82,7 +82,7 @@ public class AppMenuQuestSupportSelectItemComponent : aeMonoBehaviourBase {
         // 受けタッチ
         AppButtonEventManager.Instance().RegistButton(
             gpPrio,
-            prio + 1,
+            prio + (int)eButtonID.BG,
             BG_SPRITE.gameObject
         );
         // アイコンのタッチ

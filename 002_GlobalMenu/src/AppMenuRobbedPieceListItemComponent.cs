@@ -329,7 +329,7 @@ public class AppMenuRobbedPieceListItemComponent : aeMonoBehaviourBaseExtend
         // Takes two consecutive priorities, pri and pri + 1. Callers must leave a gap of
         // GetButtonMax between items.
         AppButtonEventManager.Instance().RegistButton(gpPri, pri, m_iconObj);
-        AppButtonEventManager.Instance().RegistButton(gpPri, pri + 1, m_bgObj);
+        AppButtonEventManager.Instance().RegistButton(gpPri, pri + (int)eButtonID.Panel, m_bgObj);
     }
     /// <summary>
     /// ボタンを削除

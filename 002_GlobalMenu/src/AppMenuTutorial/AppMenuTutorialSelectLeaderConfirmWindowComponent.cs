@@ -117,11 +117,11 @@ namespace AppMenuTutorial
             AppButtonEventManager.Instance().CreateGroup((int)AppBtnEventGpPri.ePri.TutorialSelectLeaderConfirm, new AppButtonEvent.OnSelect(this.OnSelButton), null, 0.6f);
             if (this.YES_BUTTON != null)
             {
-                AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.TutorialSelectLeaderConfirm, 0, this.YES_BUTTON.gameObject);
+                AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.TutorialSelectLeaderConfirm, (int)eButtonType.Yes, this.YES_BUTTON.gameObject);
             }
             if (this.NO_BUTTON != null)
             {
-                AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.TutorialSelectLeaderConfirm, 1, this.NO_BUTTON.gameObject);
+                AppButtonEventManager.Instance().RegistButton((int)AppBtnEventGpPri.ePri.TutorialSelectLeaderConfirm, (int)eButtonType.No, this.NO_BUTTON.gameObject);
             }
         }
 
