@@ -134,7 +134,7 @@ public class AppMenuAbilitySetListInterface : aeTableViewDataInterface
     /// <param name="table_view">テーブルビュー.</param>
 	public int GetTableItemCacheType(int index, aeUITableViewComponent table_view)
 	{
-		return 2;
+		return (int)aeGameObjectCache.eTag.Max;
 	}
 
     /// <summary>

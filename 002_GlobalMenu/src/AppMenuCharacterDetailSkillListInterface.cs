@@ -82,7 +82,7 @@ public class AppMenuCharacterDetailSkillListInterface : aeTableViewDataInterface
 	{
 		// Rows are cached under a single shared name, so reused objects go through
 		// InitTableItemCacheObject and must be fully re-set.
-		return 2;
+		return (int)aeGameObjectCache.eTag.Max;
 	}
 
 	public string GetTableItemCacheName(int index, aeUITableViewComponent table_view)

@@ -87,7 +87,7 @@ public class AppMenuCharacterListSellInterface : aeTableViewDataInterface
 	{
 		// Items are cached under one name and reused through InitTableItemCacheObject, which
 		// reinitializes them for their new index.
-		return 2;
+		return (int)aeGameObjectCache.eTag.Max;
 	}
 
 	public string GetTableItemCacheName(int index, aeUITableViewComponent table_view)

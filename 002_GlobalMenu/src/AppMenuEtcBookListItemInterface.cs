@@ -107,7 +107,7 @@ public class AppMenuEtcBookListItemInterface : aeBase, aeTableViewDataInterface
 	public int GetTableItemCacheType( int index, aeUITableViewComponent table_view )
 	{
 		//キャッシングして、表示サイズによって使いまわせる数を制御
-		return 2;
+		return (int)aeGameObjectCache.eTag.Max;
 	}
 	
 	/// <summary>

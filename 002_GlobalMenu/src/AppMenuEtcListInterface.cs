@@ -47,7 +47,7 @@ public class AppMenuEtcListInterface : aeTableViewDataInterface
 
 	public int GetTableItemCacheType(int index, aeUITableViewComponent table_view)
 	{
-		return 2;
+		return (int)aeGameObjectCache.eTag.Max;
 	}
 
 	public string GetTableItemCacheName(int index, aeUITableViewComponent table_view)

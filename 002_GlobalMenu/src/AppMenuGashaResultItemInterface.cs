@@ -52,7 +52,7 @@ public class AppMenuGashaResultItemInterface : aeBase, aeTableViewDataInterface 
 	// テーブルビューのキャッシュタイプを決める
 	public int GetTableItemCacheType(int index, aeUITableViewComponent table_view)
 	{
-		return 2;
+		return (int)aeGameObjectCache.eTag.Max;
 	}
 
 	// テーブルビューのキャッシュ名を決める

@@ -115,7 +115,7 @@ public class AppMenuItemDropQuestInfoListInterface :  aeTableViewDataInterface
     {
         // Rows are cached under the name below, so InitTableItemCacheObject must fully rebind a
         // reused object to its new index.
-        return 2;
+        return (int)aeGameObjectCache.eTag.Max;
     }
 
     /**

@@ -117,7 +117,7 @@ public class AppMenuItemListInterface :  aeTableViewDataInterface
     */
     public int GetTableItemCacheType( int index, aeUITableViewComponent table_view )
     {
-        return 2;
+        return (int)aeGameObjectCache.eTag.Max;
     }
 
     /**

@@ -66,7 +66,7 @@ public class AppMenuMessageListInterface : aeBase, aeTableViewDataInterface
 
 	public int		GetTableItemCacheType(int index, aeUITableViewComponent table_view)
 	{
-		return (int)Environment.eGameObjectCacheTag.UI;
+		return (int)aeGameObjectCache.eTag.Max;
 	}
 
 	public string	GetTableItemCacheName(int index, aeUITableViewComponent table_view)

@@ -86,7 +86,7 @@ public class AppMenuModuleShopBaseInterface : aeTableViewDataInterface
 		// 生成オブジェクトをキャッシングするタイプから選択できます
 		// ・キャッシング無し = aeUITableViewCachingBehaviour.eCACHE_NONE
 		// ・キャッシング有り = aeUITableViewCachingBehaviour.eCACHE_ON
-		return (int)Environment.eGameObjectCacheTag.UI;
+		return (int)aeGameObjectCache.eTag.Max;
 	}
 
 	//------------------------------------------------------------------

@@ -107,7 +107,7 @@ public class AppMenuPieceListInterface : aeTableViewDataInterface
 	{
 		// Every row uses the same cache type and name, so all rows share one reuse pool. Reused
 		// rows are refilled through InitItem.
-		return (int)Environment.eGameObjectCacheTag.UI;
+		return (int)aeGameObjectCache.eTag.Max;
 	}
 	
 	public string GetTableItemCacheName( int index,aeUITableViewComponent table_view)

@@ -73,7 +73,7 @@ public class AppMenuQuestDepartureDeckInterface : aeBase, aeTableViewDataInterfa
 	{
 		// Type and name used to cache rows for reuse. Reused rows are refilled through
 		// InitTableItemCacheObject instead of being loaded again.
-		return (int)Environment.eGameObjectCacheTag.UI;
+		return (int)aeGameObjectCache.eTag.Max;
 	}
 
 	public string GetTableItemCacheName( int index, aeUITableViewComponent table_view )

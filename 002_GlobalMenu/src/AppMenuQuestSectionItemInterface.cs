@@ -92,7 +92,7 @@ public class AppMenuQuestSectionItemInterface : aeBase,aeTableViewDataInterface 
 	/// <param name="table_view">Table view.</param>
 	public int GetTableItemCacheType( int index, aeUITableViewComponent table_view )
 	{
-		return (int)Environment.eGameObjectCacheTag.UI;
+		return (int)aeGameObjectCache.eTag.Max;
 	}
 	
 	/// <summary>

@@ -89,7 +89,7 @@ public class AppMenuRobbedPieceListInterface : aeTableViewDataInterface
 	public int GetTableItemCacheType( int index, aeUITableViewComponent table_view )
 	{
 		// Cache type and name are constants because every row uses the same prefab.
-		return (int)Environment.eGameObjectCacheTag.UI;
+		return (int)aeGameObjectCache.eTag.Max;
 	}
 
 	public string GetTableItemCacheName( int index, aeUITableViewComponent table_view )

@@ -50,7 +50,7 @@ public class AppModuleVerticalScrollTutorialInterface : aeBase, aeTableViewDataI
 	public int GetTableItemCacheType( int index, aeUITableViewComponent table_view )
 	{
 		// Every item uses cache type 2 under one cache name.
-		return (int)Environment.eGameObjectCacheTag.UI;
+		return (int)aeGameObjectCache.eTag.Max;
 	}
 
 	public string GetTableItemCacheName( int index, aeUITableViewComponent table_view )

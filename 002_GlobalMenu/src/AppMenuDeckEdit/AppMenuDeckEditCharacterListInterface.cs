@@ -81,7 +81,7 @@ namespace AppMenuDeckEdit {
 		public int GetTableItemCacheType( int index, aeUITableViewComponent table_view ) {
 			// Cached rows are reused through InitTableItemCacheObject, which reinitialises and
 			// re-registers them for their new index.
-			return 2;
+			return (int)aeGameObjectCache.eTag.Max;
 		}
 		public string GetTableItemCacheName( int index, aeUITableViewComponent table_view ) {
 			return "CharacterListItem";
