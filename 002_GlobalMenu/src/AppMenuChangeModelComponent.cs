@@ -200,7 +200,7 @@ public class AppMenuChangeModelComponent : AppMonoBehaviourBaseMenuExtend
 
 	private AppMonoBehaviourBaseMenuBaseExtend CreatePrefab(string path)
 	{
-		GameObject original = aeResource.Load<GameObject>(9, path, true);
+		GameObject original = aeResource.Load<GameObject>((int)Environment.eResourceTag.UIMenu, path, true);
 		AppMonoBehaviourBaseMenuBaseExtend componentT = aeGameObject.GetComponent<AppMonoBehaviourBaseMenuBaseExtend>(original);
 		// The prefab's own position and scale are read before AddChild and restored after it, so
 		// parenting does not change them.

@@ -46,7 +46,7 @@ public class AppMenuCharacterDetailSkillListInterface : aeTableViewDataInterface
 		}
 		// New rows are loaded from iconPath; a row that fails to initialise is destroyed and not
 		// handed to the table.
-		GameObject gameObject = aeResource.Load<GameObject>(8, this.m_settingInfo.iconPath, true);
+		GameObject gameObject = aeResource.Load<GameObject>((int)Environment.eResourceTag.UIList, this.m_settingInfo.iconPath, true);
 		if (gameObject == null)
 		{
 			return null;
@@ -141,7 +141,7 @@ public class AppMenuCharacterDetailSkillListInterface : aeTableViewDataInterface
 		// Initialize calls.
 		if (this.m_panelSize == Vector2.zero)
 		{
-			GameObject gameObject = aeResource.Load<GameObject>(8, this.m_settingInfo.iconPath, true);
+			GameObject gameObject = aeResource.Load<GameObject>((int)Environment.eResourceTag.UIList, this.m_settingInfo.iconPath, true);
 			if (gameObject == null)
 			{
 				return false;

@@ -49,7 +49,7 @@ public class AppMenuCharacterListSellInterface : aeTableViewDataInterface
 		{
 			return null;
 		}
-		GameObject gameObject = aeResource.Load<GameObject>(8, "Prefabs/Menu/Common/CharacterListItem");
+		GameObject gameObject = aeResource.Load<GameObject>((int)Environment.eResourceTag.UIList, "Prefabs/Menu/Common/CharacterListItem");
 		if (gameObject == null)
 		{
 			return null;
@@ -165,7 +165,7 @@ public class AppMenuCharacterListSellInterface : aeTableViewDataInterface
 		// size is used until Reset is called.
 		if (m_panelSize == Vector2.zero)
 		{
-			GameObject gameObject = aeResource.Load<GameObject>(8, "Prefabs/Menu/Common/CharacterListItem");
+			GameObject gameObject = aeResource.Load<GameObject>((int)Environment.eResourceTag.UIList, "Prefabs/Menu/Common/CharacterListItem");
 			if (gameObject == null)
 			{
 				return false;

@@ -49,7 +49,7 @@ public class AppMenuEtcBookListItemInterface : aeBase, aeTableViewDataInterface
 	{
 		// A fresh cell is created per call; a failed init deletes it so no half-set object stays
 		// in the view.
-		GameObject obj = aeResource.Load<GameObject>( 8, "Prefabs/Menu/Etc/Book/BookListItem", true );
+		GameObject obj = aeResource.Load<GameObject>( (int)Environment.eResourceTag.UIList, "Prefabs/Menu/Etc/Book/BookListItem", true );
 		if (obj == null) {
 			return null;
 		}

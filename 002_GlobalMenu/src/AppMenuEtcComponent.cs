@@ -445,7 +445,7 @@ public class AppMenuEtcComponent : AppMonoBehaviourBaseMenuExtend
     /// </summary>
     private AppMonoBehaviourBaseMenuBaseExtend CreatePrefab(string path)
     {
-        GameObject prefab = aeResource.Load<GameObject>(9, path);
+        GameObject prefab = aeResource.Load<GameObject>((int)Environment.eResourceTag.UIMenu, path);
         AppMonoBehaviourBaseMenuBaseExtend component = aeGameObject.GetComponent<AppMonoBehaviourBaseMenuBaseExtend>(prefab);
 
         // Position and scale are read before reparenting and reapplied after, so AddChild under

@@ -14,7 +14,7 @@ public class AppMenuEtcListInterface : aeTableViewDataInterface
 	{
 		// Each call loads a new instance. If that instance cannot be set up, it is destroyed so it
 		// does not leak.
-		GameObject gameObject = aeResource.Load<GameObject>(8, this.m_setting_info.path, true);
+		GameObject gameObject = aeResource.Load<GameObject>((int)Environment.eResourceTag.UIList, this.m_setting_info.path, true);
 		if (gameObject == null)
 		{
 			return null;
@@ -101,7 +101,7 @@ public class AppMenuEtcListInterface : aeTableViewDataInterface
 		// Reset clears it so it is measured again.
 		if (this.m_panel_size == Vector2.zero)
 		{
-			GameObject gameObject = aeResource.Load<GameObject>(8, this.m_setting_info.path, true);
+			GameObject gameObject = aeResource.Load<GameObject>((int)Environment.eResourceTag.UIList, this.m_setting_info.path, true);
 			if (gameObject == null)
 			{
 				return false;

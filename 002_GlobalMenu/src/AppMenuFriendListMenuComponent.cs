@@ -304,7 +304,7 @@ public class AppMenuFriendListMenuComponent : AppMonoBehaviourBaseMenuExtend
 
 		if( icon == null )
 		{
-			icon = aeResource.Load<GameObject>( 8, "Prefabs/Menu/FriendMenu/FriendListIcon", true );
+			icon = aeResource.Load<GameObject>( (int)Environment.eResourceTag.UIList, "Prefabs/Menu/FriendMenu/FriendListIcon", true );
 			if( icon == null ) return null;
 
 			face_icon = icon.GetComponent<AppMenuUnitFaceIcon>();

@@ -687,7 +687,7 @@ namespace AppMenuAbilitySet
 			if( m_unitPanelObj != null ) goto SUCCEEDED;
 						
 			//! ユニットパネルのオブジェクトを生成
-			m_unitPanelObj = aeResource.Load<GameObject>( 9, "Prefabs/Menu/CharacterDetail/AbilitySet/AbilitySetUnitPanel", true );
+			m_unitPanelObj = aeResource.Load<GameObject>( (int)Environment.eResourceTag.UIMenu, "Prefabs/Menu/CharacterDetail/AbilitySet/AbilitySetUnitPanel", true );
 			// The instance is loaded once and reused across opens, since Release is the only place
 			// that destroys it.
 			if( m_unitPanelObj == null ) goto FAILED;
@@ -748,7 +748,7 @@ namespace AppMenuAbilitySet
 			if( m_abilityDetailInfoPanelObj != null ) goto SUCCEEDED;
 						
 			//! 能力情報パネルのオブジェクトを生成
-			m_abilityDetailInfoPanelObj = aeResource.Load<GameObject>( 9, "Prefabs/Menu/CharacterDetail/AbilitySet/AbilityDetailPanel", true );
+			m_abilityDetailInfoPanelObj = aeResource.Load<GameObject>( (int)Environment.eResourceTag.UIMenu, "Prefabs/Menu/CharacterDetail/AbilitySet/AbilityDetailPanel", true );
 			if( m_abilityDetailInfoPanelObj == null ) return false;
 			
 			//! 能力情報パネルのスクリプトを取得

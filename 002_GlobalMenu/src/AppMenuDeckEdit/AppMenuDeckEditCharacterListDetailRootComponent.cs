@@ -371,7 +371,7 @@ namespace AppMenuDeckEdit
 			}
 			if (this.m_characterListObj == null)
 			{
-				this.m_characterListObj = aeResource.Load<GameObject>(9, "Prefabs/Menu/DeckEdit/DeckEditCharacterListRoot", true);
+				this.m_characterListObj = aeResource.Load<GameObject>((int)Environment.eResourceTag.UIMenu, "Prefabs/Menu/DeckEdit/DeckEditCharacterListRoot", true);
 				if (this.m_characterListObj == null)
 				{
 					return false;

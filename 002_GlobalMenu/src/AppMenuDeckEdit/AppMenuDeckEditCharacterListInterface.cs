@@ -45,7 +45,7 @@ namespace AppMenuDeckEdit {
 				return null;
 			}
 
-			GameObject prefab	= aeResource.Load<GameObject>( 8, PREFAB_PATH, true );
+			GameObject prefab	= aeResource.Load<GameObject>( (int)Environment.eResourceTag.UIList, PREFAB_PATH, true );
 			if( prefab == null ) {
 				return null;
 			}
@@ -137,7 +137,7 @@ namespace AppMenuDeckEdit {
 			// Panel size is measured from the prefab only once; Reset zeroes it so the next
 			// Initialize measures again.
 			if( this.m_panelSize == Vector2.zero ) {
-				GameObject prefab	= aeResource.Load<GameObject>( 8, PREFAB_PATH, true );
+				GameObject prefab	= aeResource.Load<GameObject>( (int)Environment.eResourceTag.UIList, PREFAB_PATH, true );
 				if( prefab == null ) {
 					return false;
 				}
