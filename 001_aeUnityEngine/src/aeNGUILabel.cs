@@ -96,11 +96,11 @@ public class aeNGUILabel : aeNGUI.aeNGUIWidget.aeNGUIWidgetBase
 			m_label.bitmapFont	= m_label.bitmapFont;
 		}
 		
-		// テキストセット
-		SetText (text);
-		
 		// 共通パラメーターセット
 		SetParams();
+		
+		// テキストセット
+		SetText (text);
 		
 		return true;
 	}

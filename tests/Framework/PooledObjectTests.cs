@@ -58,5 +58,14 @@ namespace Tests.Framework
 			Assert.False(second_box.enabled);
 			Assert.True(first_box.enabled);
 		}
+
+		[Fact]
+		public void NewLabelIsSizedToItsText()
+		{
+			EngineLoop.Reset();
+			aeNGUILabel label = new aeNGUILabel();
+			Assert.True(label.Create(new GameObject("label"), "", "abc\nde"));
+			Assert.Equal(new Vector2(32f, 32f), label.GetDimensions());
+		}
 	}
 }
