@@ -32,11 +32,11 @@ namespace Tests.Framework
 		[Fact]
 		public void XorShiftGivesItsSequence()
 		{
-			// worked out in python with 32-bit signed ints (arithmetic right shift)
+			// worked out in python with 32-bit signed ints (arithmetic right shift); a seed w starts x at (w << 16) + (w >> 16)
 			aeXorShiftGenerator random = new aeXorShiftGenerator(88675123, 123456789, 362436069, 521288629);
 			Assert.Equal(new[] { 597902826, 458295558, 1779455562, 663552176 }, new[] { random.Next(), random.Next(), random.Next(), random.Next() });
 			aeXorShiftGenerator seeded = new aeXorShiftGenerator(12345);
-			Assert.Equal(new[] { 209753, 25579320, 12297 }, new[] { seeded.Next(), seeded.Next(), seeded.Next() });
+			Assert.Equal(new[] { 130091321, 25184512, 12529 }, new[] { seeded.Next(), seeded.Next(), seeded.Next() });
 		}
 
 		[Fact]

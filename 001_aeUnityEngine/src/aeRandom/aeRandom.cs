@@ -205,7 +205,7 @@ namespace aeRandom {
     public override void Dispose() {
     }
     private void Initialize( int w ) {
-      int x = w << 16 + w >> 16;
+      int x = ( w << 16 ) + ( w >> 16 );
       int y = w + x;
       int z = x ^ y;
       this.Initialize( w, x, y, z );
