@@ -439,8 +439,8 @@
                 AppNetDataContainer net_data_container = AppNetDataContainer.GetInstance();
                 db_manager.BeginTransaction();
 
-                // The count is worked out but not used afterwards. The dates in the map are not
-                // stored here; only SaveDbNetData is called.
+                // The count is worked out but not used afterwards. The dates in the map are
+                // stored as in the full sync, so the next diff request sends them.
                 long no_version_cnt = 0;
                 foreach( string key in last_update_date_map.GetKeyList() )
                 {
@@ -451,6 +451,7 @@
                         no_version_cnt++;
                     }
                 }
+                net_data_container.SetLastModifiedDateMap(last_update_date_map);
                 net_data_container.SaveDbNetData();
             }
             

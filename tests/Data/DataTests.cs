@@ -190,7 +190,7 @@ namespace Tests.Data
 			listener.Start(Map());
 			DiffRequest request = new DiffRequest();
 			request.Create(listener, true);
-			request.Answer(listener.Seal(Map("result_code", "S0000", "user_base", Map(), "user_data", Map(
+			request.Answer(listener.Seal(Map("result_code", "S0000", "user_base", Map(), "last_update_date_map", Map("user_unit", "2020-01-02 03:04:05"), "user_data", Map(
 				"user_account", Map("player_id", "P9", "player_name", "Ann"),
 				"user_status", Map("level", 7),
 				"user_unit", new List<object> { Map("id", 11, "level", 4), Map("id", 12, "level", 2) },
@@ -207,6 +207,9 @@ namespace Tests.Data
 			Assert.Equal("P9", AppNetDataContainer.GetInstance().GetPlayerId());
 			Assert.Equal(2, db.CountData("user_unit", null, null, null));
 			Assert.Equal("Ann", db.Select(null, "user_param", null, null, null)[0]["player_name"]);
+			// The table dates of the answer are kept for the next diff request.
+			AppNetDataContainer.GetInstance().LoadDbNetData();
+			Assert.Equal("2020-01-02 03:04:05", AppNetDataContainer.GetInstance().GetUserTableDate("user_unit"));
 		}
 
 		[Fact]
