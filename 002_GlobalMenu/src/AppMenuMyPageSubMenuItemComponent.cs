@@ -508,9 +508,9 @@ public class AppMenuMyPageSubMenuItemComponent : aeMonoBehaviourBaseExtend
 	{
 
 		// ダウンロード完了
-		if (state != aeAssetBundleManager.eDownLoadState.Success)
+		if (state != aeAssetBundleManager.eDownLoadState.Success || data == null)
 		{
-			// A failed load opens the web view without the tutorial, which stays unread.
+			// A failed or empty load opens the web view without the tutorial, which stays unread.
 			AppGlobalMenu.Instance().HideFrontFilter(eFrontFilterFlgID.Tutorial);
 			ShowAchievementWebView();
 			return;

@@ -1,3 +1,5 @@
+using System.Reflection;
+using GlobalMenu;
 using UnityEngine;
 using Xunit;
 using static Tests.MenuA.BuyAgeErrWinTests;
@@ -61,6 +63,30 @@ namespace Tests.MenuB
 			dish.SetId(7);
 			item.SetData(new AppMenuEtcBookItem { dish = dish, cooked = true });
 			Assert.Equal("0007", icon.spriteName);
+		}
+	}
+
+	/// Menu screens on the parts they share: the global menu's front filter and the background.
+	[Collection("EngineLoop")]
+	public class MenuBSharedPartsTests
+	{
+		[Fact]
+		public void ATutorialLoadWithNoDataTakesDownTheTutorialFilter()
+		{
+			AppGlobalMenu global = new GameObject("global").AddComponent<AppGlobalMenu>();
+			global.gameObject.SetActive(false);
+			Set(global, "m_frontFilterInfo", new AppGlobalMenu.sFilterInfo { typeInfo = new AppGlobalMenu.sFilterTypeInfo[(int)eFrontFilterFlgID.Max] });
+			Set(global, "m_frontFilterPanel", new GameObject("filter"));
+			Set(global, "m_instance", global);
+			global.ShowFrontFilter(eFrontFilterFlgID.Tutorial);
+			AppMenuMyPageSubMenuItemComponent item = new GameObject("item").AddComponent<AppMenuMyPageSubMenuItemComponent>();
+			try {
+				typeof(AppMenuMyPageSubMenuItemComponent).GetMethod("OnLoadTutorialAssetEnd", BindingFlags.NonPublic | BindingFlags.Instance).MakeGenericMethod(typeof(GameObject))
+					.Invoke(item, new object[] { null, 0L, aeAssetBundleManager.eDownLoadState.Success, null });
+			} catch (TargetInvocationException) {
+				// the web view window that opens next has no prefab here
+			}
+			Assert.False(AppGlobalMenu.IsShowFrontFilter());
 		}
 	}
 }
