@@ -285,11 +285,11 @@ public class AppMenuQuestChapterComponent : aeMonoBehaviourBase
                     break;
                 case (int)eTab.Event:
                     request_type = (int)AppMenuQuestComponent.eQuestType.Event;
-                    AppBGComponent.SetInActiveBg(AppBGComponent.eBgId.QuestSpecial, null);
+                    AppBGComponent.SetInActiveBg(AppBGComponent.eBgId.QuestEvent, null);
                     break;
                 case (int)eTab.Special:
                     request_type = (int)AppMenuQuestComponent.eQuestType.Special;
-                    AppBGComponent.SetInActiveBg(AppBGComponent.eBgId.QuestEvent, null);
+                    AppBGComponent.SetInActiveBg(AppBGComponent.eBgId.QuestSpecial, null);
                     break;
             }
 

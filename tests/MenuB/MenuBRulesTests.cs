@@ -88,5 +88,41 @@ namespace Tests.MenuB
 			}
 			Assert.False(AppGlobalMenu.IsShowFrontFilter());
 		}
+
+		[Fact]
+		public void EachQuestTabShowsItsOwnBackground()
+		{
+			// the background root as its prefab holds it: two panels, each with its background copy,
+			// and the quest atlases
+			GameObject root = new GameObject("bgRoot");
+			root.SetActive(false);
+			AppBGComponent bg = root.AddComponent<AppBGComponent>();
+			UIAtlas atlas = root.AddComponent<UIAtlas>();
+			Set(bg, "PANEL_LIST", new GameObject[] { new GameObject("panel0"), new GameObject("panel1") });
+			Set(bg, "ATLAS_LIST", new AppBGComponent.stBgAtlasInfo[] {
+				new AppBGComponent.stBgAtlasInfo { id = AppBGComponent.eBgId.QuestEvent, atlas = atlas },
+				new AppBGComponent.stBgAtlasInfo { id = AppBGComponent.eBgId.QuestSpecial, atlas = atlas } });
+			root.SetActive(true);
+			System.Array panels = (System.Array)typeof(AppBGComponent).GetField("m_panel_info_list", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			for (int i = 0; i < panels.Length; i++) {
+				object info = panels.GetValue(i);
+				info.GetType().GetField("bg").SetValue(info, new GameObject("bg" + i).AddComponent<aeNGUISpriteExtend>().gameObject);
+				info.GetType().GetField("prefabPath").SetValue(info, "Prefabs/Menu/Bg/DefaultBg");
+				panels.SetValue(info, i);
+			}
+			try {
+				AppMenuQuestChapterComponent chapter = new GameObject("chapter").AddComponent<AppMenuQuestChapterComponent>();
+				Set(chapter, "m_setting_info", new AppMenuQuestChapterComponent.stSettingInfo { func_tab = type => { } });
+				Set(chapter, "SCROLL_BAR", new GameObject("bar").AddComponent<UIScrollBar>());
+				Set(chapter, "BANNER_SC_BAR", new GameObject("bannerBar").AddComponent<UIScrollBar>());
+				MethodInfo changeTab = typeof(AppMenuQuestChapterComponent).GetMethod("ChangeTab", BindingFlags.NonPublic | BindingFlags.Instance);
+				changeTab.Invoke(chapter, new object[] { (int)AppMenuQuestChapterComponent.eTab.Event });
+				Assert.Equal(AppBGComponent.eBgId.QuestEvent, AppBGComponent.GetActiveBgId());
+				changeTab.Invoke(chapter, new object[] { (int)AppMenuQuestChapterComponent.eTab.Special });
+				Assert.Equal(AppBGComponent.eBgId.QuestSpecial, AppBGComponent.GetActiveBgId());
+			} finally {
+				Set(bg, "m_instance", null);
+			}
+		}
 	}
 }
