@@ -219,9 +219,9 @@ public partial class AppMenuEtcListComponent : AppMonoBehaviourBaseMenuBaseExten
 
 	private void OnLoadTutorialAssetEnd<T>(T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error)
 	{
-		// Any state other than DONE hides the tutorial filter and opens the web view, leaving the
-		// tutorial unread.
-		if (state != aeAssetBundleManager.eDownLoadState.Success)
+		// Any state other than DONE, or no data, hides the tutorial filter and opens the web view,
+		// leaving the tutorial unread.
+		if (state != aeAssetBundleManager.eDownLoadState.Success || data == null)
 		{
 			GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Tutorial);
 			this.ShowAchievementWebView();

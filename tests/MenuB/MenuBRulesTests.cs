@@ -78,15 +78,17 @@ namespace Tests.MenuB
 			Set(global, "m_frontFilterInfo", new AppGlobalMenu.sFilterInfo { typeInfo = new AppGlobalMenu.sFilterTypeInfo[(int)eFrontFilterFlgID.Max] });
 			Set(global, "m_frontFilterPanel", new GameObject("filter"));
 			Set(global, "m_instance", global);
-			global.ShowFrontFilter(eFrontFilterFlgID.Tutorial);
-			AppMenuMyPageSubMenuItemComponent item = new GameObject("item").AddComponent<AppMenuMyPageSubMenuItemComponent>();
-			try {
-				typeof(AppMenuMyPageSubMenuItemComponent).GetMethod("OnLoadTutorialAssetEnd", BindingFlags.NonPublic | BindingFlags.Instance).MakeGenericMethod(typeof(GameObject))
-					.Invoke(item, new object[] { null, 0L, aeAssetBundleManager.eDownLoadState.Success, null });
-			} catch (TargetInvocationException) {
-				// the web view window that opens next has no prefab here
+			foreach (System.Type type in new[] { typeof(AppMenuMyPageSubMenuItemComponent), typeof(AppMenuEtcListComponent) }) {
+				global.ShowFrontFilter(eFrontFilterFlgID.Tutorial);
+				Component item = new GameObject("item").AddComponent(type);
+				try {
+					type.GetMethod("OnLoadTutorialAssetEnd", BindingFlags.NonPublic | BindingFlags.Instance).MakeGenericMethod(typeof(GameObject))
+						.Invoke(item, new object[] { null, 0L, aeAssetBundleManager.eDownLoadState.Success, null });
+				} catch (TargetInvocationException) {
+					// the web view window that opens next has no prefab here
+				}
+				Assert.False(AppGlobalMenu.IsShowFrontFilter());
 			}
-			Assert.False(AppGlobalMenu.IsShowFrontFilter());
 		}
 
 		[Fact]
