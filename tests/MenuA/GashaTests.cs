@@ -64,4 +64,33 @@ namespace Tests.MenuA
 			return root;
 		}
 	}
+
+	/// <summary>ガシャが 0 件のタブを選んでも止まらない（枠は埋めない）.</summary>
+	[Collection("Data")]
+	public class GashaEmptyTabTests
+	{
+		[Fact]
+		public void ChangeTab_ToATabWithNoGashaReturns()
+		{
+			const BindingFlags priv = BindingFlags.NonPublic | BindingFlags.Instance;
+			System.Type type = typeof( AppMenuGasha.AppMenuGashaRootComponent );
+			// 背景はパネルなし（差し替えは何もしない）
+			UnityEngine.GameObject bg = new UnityEngine.GameObject( "bgRoot" );
+			bg.SetActive( false );
+			typeof( AppBGComponent ).GetField( "PANEL_LIST", priv ).SetValue( bg.AddComponent<AppBGComponent>(), new UnityEngine.GameObject[0] );
+			bg.SetActive( true );
+			AppMenuGasha.AppMenuGashaRootComponent root = new UnityEngine.GameObject( "gasha" ).AddComponent<AppMenuGasha.AppMenuGashaRootComponent>();
+			foreach( string name in new[] { "CHARACTER_GASHA_MENU", "ABILITY_GASHA_MENU", "BUSINESS_BUTTON" } )
+				type.GetField( name, priv ).SetValue( root, new UnityEngine.GameObject( name ) );
+			type.GetField( "m_character_gasha_info", priv ).SetValue( root, new AppMenuGasha.stGashaInfo[0] );
+			type.GetField( "m_ability_gasha_info", priv ).SetValue( root, new AppMenuGasha.stGashaInfo[0] );
+			try {
+				foreach( int tab in new[] { 0, 1 } )
+					Assert.True( System.Threading.Tasks.Task.Run( () => type.GetMethod( "ChangeTab", priv ).Invoke( root, new object[] { tab } ) ).Wait( 5000 ) );
+			} finally {
+				typeof( AppBGComponent ).GetField( "m_instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
+				UnityEngine.EngineLoop.Reset();
+			}
+		}
+	}
 }

@@ -857,17 +857,20 @@ namespace AppMenuGasha
 				// The carousel is filled starting one before the selection, so that the selected
 				// data lands in the selected slot. The third argument to InitItem is true for slot
 				// 1, false for slot 0, and for the other slots true only when there is more than
-				// one entry.
-				int character_data_index = CountDown(m_sel_gasha_data_index, 1, m_character_gasha_info.Length);
-				int character_item_index = CountDown(m_sel_gasha_item_index, 1, CHARACTER_GASHA_ITEM.Length);
-				for(int cnt = 0; cnt < CHARACTER_GASHA_ITEM.Length; cnt++)
+				// one entry. A tab with no gashas fills no slot.
+				if(m_character_gasha_info.Length > 0)
 				{
-					int data_index = CountUp(character_data_index, cnt, m_character_gasha_info.Length);
-					int item_index = CountUp(character_item_index, cnt, CHARACTER_GASHA_ITEM.Length);
-					AppMenuGashaItem.sSettingInfo character_setting = new AppMenuGashaItem.sSettingInfo();
-					character_setting.gashaInfo = m_character_gasha_info[data_index];
-					character_setting.camera = m_setting_info.camera;
-					CHARACTER_GASHA_ITEM[item_index].InitItem(character_setting, (item_index == 1)?true:(item_index != 0 && m_character_gasha_info.Length > 1));
+					int character_data_index = CountDown(m_sel_gasha_data_index, 1, m_character_gasha_info.Length);
+					int character_item_index = CountDown(m_sel_gasha_item_index, 1, CHARACTER_GASHA_ITEM.Length);
+					for(int cnt = 0; cnt < CHARACTER_GASHA_ITEM.Length; cnt++)
+					{
+						int data_index = CountUp(character_data_index, cnt, m_character_gasha_info.Length);
+						int item_index = CountUp(character_item_index, cnt, CHARACTER_GASHA_ITEM.Length);
+						AppMenuGashaItem.sSettingInfo character_setting = new AppMenuGashaItem.sSettingInfo();
+						character_setting.gashaInfo = m_character_gasha_info[data_index];
+						character_setting.camera = m_setting_info.camera;
+						CHARACTER_GASHA_ITEM[item_index].InitItem(character_setting, (item_index == 1)?true:(item_index != 0 && m_character_gasha_info.Length > 1));
+					}
 				}
 
 				//ビジネスボタン
@@ -892,16 +895,19 @@ namespace AppMenuGasha
 				ABILITY_GASHA_MENU.SetActive(true);
 				ResetItem();
 
-				int ability_data_index = CountDown(m_sel_gasha_data_index, 1, m_ability_gasha_info.Length);
-				int ability_item_index = CountDown(m_sel_gasha_item_index, 1, ABILITY_GASHA_ITEM.Length);
-				for(int cnt = 0; cnt < ABILITY_GASHA_ITEM.Length; cnt++)
+				if(m_ability_gasha_info.Length > 0)
 				{
-					int data_index = CountUp(ability_data_index, cnt, m_ability_gasha_info.Length);
-					int item_index = CountUp(ability_item_index, cnt, ABILITY_GASHA_ITEM.Length);
-					AppMenuGashaItem.sSettingInfo ability_setting = new AppMenuGashaItem.sSettingInfo();
-					ability_setting.gashaInfo = m_ability_gasha_info[data_index];
-					ability_setting.camera = m_setting_info.camera;
-					ABILITY_GASHA_ITEM[item_index].InitItem(ability_setting, (item_index == 1)?true:(item_index != 0 && m_ability_gasha_info.Length > 1));
+					int ability_data_index = CountDown(m_sel_gasha_data_index, 1, m_ability_gasha_info.Length);
+					int ability_item_index = CountDown(m_sel_gasha_item_index, 1, ABILITY_GASHA_ITEM.Length);
+					for(int cnt = 0; cnt < ABILITY_GASHA_ITEM.Length; cnt++)
+					{
+						int data_index = CountUp(ability_data_index, cnt, m_ability_gasha_info.Length);
+						int item_index = CountUp(ability_item_index, cnt, ABILITY_GASHA_ITEM.Length);
+						AppMenuGashaItem.sSettingInfo ability_setting = new AppMenuGashaItem.sSettingInfo();
+						ability_setting.gashaInfo = m_ability_gasha_info[data_index];
+						ability_setting.camera = m_setting_info.camera;
+						ABILITY_GASHA_ITEM[item_index].InitItem(ability_setting, (item_index == 1)?true:(item_index != 0 && m_ability_gasha_info.Length > 1));
+					}
 				}
 
 				//ビジネスボタン
