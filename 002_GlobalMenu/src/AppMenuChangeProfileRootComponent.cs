@@ -63,14 +63,17 @@ public class AppMenuChangeProfileRootComponent : AppMonoBehaviourBaseMenuBaseExt
      */
     private void InitializeButtonEvent()
     {
-        // The group is not created here; registering relies on the Etc_ChangeProfileRoot group
-        // being made elsewhere first.
+        // The group is made again here with this class's callback, as AppMenuChangeProfileComponent
+        // does for its own, so presses reach OnSelButton below.
         int groupType = (int)AppBtnEventGpPri.ePri.EtcProfile;
+        if( AppButtonEventManager.Instance().IsRegistGroupPri(groupType) ){
+            AppButtonEventManager.Instance().DeleteGroup(groupType);
+        }
+        AppButtonEventManager.Instance().CreateGroup( groupType, this.OnSelButton, null, 0.6f );
 
         //ボタン登録.
         if( this.PLAYER_NAME_BTN_OBJ != null ){
-            // Buttons are registered on every Initialize with no delete first, and this class
-            // never deletes the group.
+            // Buttons are registered on every Initialize, into the group made fresh above.
             AppButtonEventManager.Instance().RegistButton( groupType, (int)eButtonID.PlayerName, this.PLAYER_NAME_BTN_OBJ );
         }
         if( this.RANK_NAME_BTN_OBJ != null ){
