@@ -35,10 +35,9 @@ public class AppMenuEtcBookListItemComponent : aeMonoBehaviourBase
 	/// </summary>
 	public override void OnDestroy() {
 		base.OnDestroy();
-		// The item data is shared with the list screen's dictionary, so disposing here also
-		// affects that entry.
+		// The item data belongs to the list screen's dictionary, which disposes it in Release;
+		// the cell only drops its reference.
 		if (m_data != null) {
-			m_data.Dispose();
 			m_data = null;
 		}
 	}
