@@ -196,6 +196,7 @@ public class AppBattleResultSupportComponent : aeMonoBehaviourBase
 	/// 通信のレスポンス.
 	/// </summary>
 	private void PublishFriendResponse() {
+		GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Http);
 		if (AppMenuReqHttpSequencer.Instance().IsError(m_request_handle) == true) {
 			AppMenuReqHttpSequencer.sReqInfo reqInfo = new AppMenuReqHttpSequencer.sReqInfo();
 			AppMenuReqHttpSequencer.Instance().GetRequestInfo(m_request_handle, out reqInfo);
@@ -251,12 +252,14 @@ public class AppBattleResultSupportComponent : aeMonoBehaviourBase
 		AppCommitFriendFormRequest request = new AppCommitFriendFormRequest();
 		request.SetApproveUserId(AppBattleObject.GetUnitController().GetUnit(ePT.PT2).GetUnitUserData().GetUserId());
 		m_request_handle = AppMenuReqHttpSequencer.Instance().Request(request, AppHttpSequencer.eSequenceType.Default, CommitFriendResponse);
+		GlobalMenu.AppGlobalMenu.Instance().ShowFrontFilter(GlobalMenu.eFilterType.Alpha, GlobalMenu.eFrontFilterFlgID.Http);
 	}
 
 	/// <summary>
 	/// フレンド申請承認通信のレスポンス.
 	/// </summary>
 	private void CommitFriendResponse() {
+		GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Http);
 		if (AppMenuReqHttpSequencer.Instance().IsError(m_request_handle) == true)
 		{
 			AppMenuReqHttpSequencer.sReqInfo reqInfo = new AppMenuReqHttpSequencer.sReqInfo();

@@ -380,5 +380,35 @@ namespace Tests.Battle
 			Assert.True(controller.IsExit());
 			controller.Terminate();
 		}
+
+		// ---- result: friend request ----
+
+		[Fact]
+		public void ResultSupport_TheFriendRequestResponseTakesDownItsFilter()
+		{
+			aeLocalDb.aeLocalDbManager.GetInstance().OpenDB(true);		// the filter's words come from the DB
+			BindingFlags any = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+			FieldInfo loading = typeof(GlobalMenu.AppGlobalMenu).GetField("m_loading", any);
+			object savedLoading = loading.GetValue(null);
+			GlobalMenu.AppGlobalMenu global = new GameObject("global").AddComponent<GlobalMenu.AppGlobalMenu>();
+			global.gameObject.SetActive(false);
+			Tests.MenuA.BuyAgeErrWinTests.Set(global, "m_frontFilterInfo", new GlobalMenu.AppGlobalMenu.sFilterInfo { typeInfo = new GlobalMenu.AppGlobalMenu.sFilterTypeInfo[(int)GlobalMenu.eFrontFilterFlgID.Max] });
+			GameObject filter = new GameObject("filter");
+			filter.AddComponent<UIPanel>();
+			Tests.MenuA.BuyAgeErrWinTests.Set(global, "m_frontFilterPanel", filter);
+			Tests.MenuA.BuyAgeErrWinTests.Set(global, "m_instance", global);
+			loading.SetValue(null, new AppGlobalMenuLoading());
+			try {
+				// the request put the filter up; its answer (no error) ends the screen
+				global.ShowFrontFilter(GlobalMenu.eFilterType.Alpha, GlobalMenu.eFrontFilterFlgID.Http);
+				AppBattleResultSupportComponent support = new GameObject("support").AddComponent<AppBattleResultSupportComponent>();
+				typeof(AppBattleResultSupportComponent).GetMethod("PublishFriendResponse", any).Invoke(support, null);
+				Assert.True(support.IsEnd());
+				Assert.False(filter.activeSelf);
+			} finally {
+				loading.SetValue(null, savedLoading);
+				Tests.MenuA.BuyAgeErrWinTests.Set<GlobalMenu.AppGlobalMenu>(null, "m_instance", null);
+			}
+		}
 	}
 }
