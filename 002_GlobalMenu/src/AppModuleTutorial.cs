@@ -179,7 +179,7 @@ public class AppModuleTutorial : aeMonoBehaviourBase
 			// Any single bad entry cancels the whole tutorial; the range is inclusive on both ends
 			// and must fit within the atlas's sprite count.
 			if( atlas_list[ i ].ATLAS == null ||
-				atlas_list[ i ].from > atlas_list[ i ].to || 
+				( atlas_list[ i ].to >= 0 && atlas_list[ i ].from > atlas_list[ i ].to ) || 
 				atlas_list[ i ].to >= atlas_list[ i ].ATLAS.GetListOfSprites().size ||
 				atlas_list[ i ].from >= atlas_list[ i ].ATLAS.GetListOfSprites().size )
 			{
@@ -198,8 +198,7 @@ public class AppModuleTutorial : aeMonoBehaviourBase
 				atlas_list[ i ].from = 0;
 			}
 
-			// Negative to means up to the last sprite. A to of -1 with from 0 fails the from > to
-			// test above, so this is reached only when from is also negative.
+			// Negative to means up to the last sprite, so the from > to test above skips it.
 			if( atlas_list[ i ].to < 0 )
 			{
 				atlas_list[ i ].to = atlas_list[ i ].ATLAS.GetListOfSprites().size - 1;

@@ -410,5 +410,35 @@ namespace Tests.Battle
 				Tests.MenuA.BuyAgeErrWinTests.Set<GlobalMenu.AppGlobalMenu>(null, "m_instance", null);
 			}
 		}
+
+		// ---- tutorial pages ----
+
+		[Fact]
+		public void Tutorial_ANegativeToShowsUpToTheLastSprite()
+		{
+			// the tutorial window as its prefab holds it, with its page view
+			AppModuleTutorial tutorial = new GameObject("tutorialWindowRoot").AddComponent<AppModuleTutorial>();
+			AppModulePageTutorialComponent page = new GameObject("page").AddComponent<AppModulePageTutorialComponent>();
+			Tests.MenuA.BuyAgeErrWinTests.Set(page, "BASE", new GameObject("base"));
+			aeNGUISpriteExtend image = new GameObject("image").AddComponent<aeNGUISpriteExtend>();
+			Tests.MenuA.BuyAgeErrWinTests.Set(page, "PAGE_OBJ", image);
+			Tests.MenuA.BuyAgeErrWinTests.Set(tutorial, "PAGE_TUTORIAL", page);
+			Tests.MenuA.BuyAgeErrWinTests.Set(tutorial, "m_instace", tutorial);
+			Tests.MenuA.BuyAgeErrWinTests.Set(tutorial, "m_root_object", new GameObject("root"));
+			UIAtlas atlas = new GameObject("atlas").AddComponent<UIAtlas>();
+			atlas.spriteList.AddRange(new[] { new UISpriteData { name = "img_0" }, new UISpriteData { name = "img_1" }, new UISpriteData { name = "img_2" } });
+			AppModuleTutorialAtlasLocation.Data data = new AppModuleTutorialAtlasLocation.Data { ATLAS = atlas, from = 1, to = -1 };
+			bool ended = false;
+			try {
+				AppModuleTutorial.Show(new[] { data }, new AppModuleTutorial.stTutorialState(), () => ended = true);
+				Assert.False(ended);
+				Assert.True(AppModuleTutorial.IsShow());
+				Assert.Equal(2, data.to);
+				Assert.Equal("img_1", image.spriteName);
+			} finally {
+				Tests.MenuA.BuyAgeErrWinTests.Set<AppModuleTutorial>(null, "m_instace", null);
+				Tests.MenuA.BuyAgeErrWinTests.Set<AppModuleTutorial>(null, "m_root_object", null);
+			}
+		}
 	}
 }
