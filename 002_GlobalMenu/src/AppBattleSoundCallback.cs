@@ -70,8 +70,8 @@ public class AppBattleSoundCallback : aeMonoBehaviourBase {
 				case 'b':
 					// 敵味方バッドコマンド
 					if(ary.Length == 3){
-						// The first name is for the player's side and the second for the enemy's.
-						result = m_bEnemy ? ary[2] : ary[1];
+						// The first name is for the enemy's side and the second for the player's.
+						result = m_bEnemy ? ary[1] : ary[2];
 					}
 					break;
 				case 'i':

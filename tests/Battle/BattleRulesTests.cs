@@ -440,5 +440,20 @@ namespace Tests.Battle
 				Tests.MenuA.BuyAgeErrWinTests.Set<AppModuleTutorial>(null, "m_root_object", null);
 			}
 		}
+
+		// ---- sound callback ----
+
+		[Theory]
+		[InlineData(true, 40f)]			// "@b sound1 sound2": the enemy plays sound1 (SeTnsUp, volume 40)
+		[InlineData(false, 20f)]		// and the player sound2 (SeVsCut, volume 20)
+		public void SoundCallback_SideSelectPlaysTheEnemyFirstAndThePlayerSecond(bool enemy, float volume)
+		{
+			aeSoundManager.Release();
+			AppBattleSoundCallback callback = new GameObject("ss").AddComponent<AppBattleSoundCallback>();
+			callback.SetEnemy(enemy);
+			callback.SePlayCallback("@b SeTnsUp SeVsCut");
+			aeSound.aeSoundObject[] sounds = (aeSound.aeSoundObject[])typeof(aeSound.aeSoundGroupBase).GetField("m_sounds", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(aeSoundManager.GetSE());
+			Assert.Equal(volume, System.Array.Find(sounds, s => s.GetHandleID() > 0).GetVolume());
+		}
 	}
 }
