@@ -104,9 +104,9 @@ public class AppRoomMyPage : AppRoomBaseExtend
 	/// </summary>
 	private void InitFirst()
 	{
-		// Setup runs only from the Invalid step, so a repeated fade-in start does not build the UI
-		// twice.
-		if( m_rno0 != (int)eStatusID.Invalid )
+		// Setup runs only from the Invalid or EndMenu step, so a repeated fade-in start does not
+		// build the UI twice, while a fade-in after a fade-out builds it again.
+		if( m_rno0 != (int)eStatusID.Invalid && m_rno0 != (int)eStatusID.EndMenu )
 		{
 			return ;
 		}

@@ -203,6 +203,20 @@ namespace Tests.Framework
 		}
 
 		[Fact]
+		public void MenuRoomFadedOutBuildsAgainOnTheNextFadeIn()
+		{
+			EngineLoop.Reset();
+			aeSoundManager.Release();
+			foreach (aeRoomBase room in new aeRoomBase[] { new AppRoomMyPage() })
+			{
+				// Each build stops at its menu prefab, which is not here.
+				Assert.Throws<System.ApplicationException>(() => room.OnFadeInStart(null, false));
+				room.OnFadeOutStart(null, false);
+				Assert.Throws<System.ApplicationException>(() => room.OnFadeInStart(null, true));
+			}
+		}
+
+		[Fact]
 		public void LayerPanelSitsAtItsCameraAndAddingOneLeavesTheCameraInPlace()
 		{
 			EngineLoop.Reset();
