@@ -111,8 +111,9 @@ public class AppRoomTitle : AppRoomBaseExtend
 	/// </summary>
 	private void InitFirst()
 	{
-		// Runs only from Invalid, so a repeated fade-in start does not rebuild the title.
-		if( m_rno0 != (int)eStatusID.Invalid )
+		// Runs only from Invalid or EndMenu, so a repeated fade-in start does not rebuild the title,
+		// while a fade-in after a fade-out builds it again.
+		if( m_rno0 != (int)eStatusID.Invalid && m_rno0 != (int)eStatusID.EndMenu )
 		{
 			return ;
 		}

@@ -207,7 +207,7 @@ namespace Tests.Framework
 		{
 			EngineLoop.Reset();
 			aeSoundManager.Release();
-			foreach (aeRoomBase room in new aeRoomBase[] { new AppRoomMyPage() })
+			foreach (aeRoomBase room in new aeRoomBase[] { new AppRoomMyPage(), new AppRoomTitle() })
 			{
 				// Each build stops at its menu prefab, which is not here.
 				Assert.Throws<System.ApplicationException>(() => room.OnFadeInStart(null, false));
