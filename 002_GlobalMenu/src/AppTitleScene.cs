@@ -13,14 +13,10 @@ public class AppTitleScene : aeSceneBase {
     /// 実行前の呼び出し
     /// </summary>
     public override void StartExecution() {
-        // Base StartExecution runs both before and after the room manager is installed, so
-        // anything it sets up sees the room manager on the second call.
         base.StartExecution();
 
         aeRoomManager.SetInstance(new AppRoomManager());
         aeRoomManager.GetInstance().Initialize();
-
-        base.StartExecution();
     }
     //-------------------------------------------------------------------------
     /// <summary>
