@@ -112,8 +112,9 @@ public class AppRoomMyPageMenu : AppRoomBaseExtend
 	/// </summary>
 	private void InitFirst()
 	{
-		// Runs only from Invalid, so setup happens once per entry.
-		if( m_rno0 != (int)eStatusID.Invalid )
+		// Runs only from Invalid or EndMenu, so setup happens once per entry, and again on a
+		// fade-in after a fade-out.
+		if( m_rno0 != (int)eStatusID.Invalid && m_rno0 != (int)eStatusID.EndMenu )
 		{
 			return ;
 		}

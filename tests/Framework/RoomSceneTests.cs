@@ -214,6 +214,14 @@ namespace Tests.Framework
 				room.OnFadeOutStart(null, false);
 				Assert.Throws<System.ApplicationException>(() => room.OnFadeInStart(null, true));
 			}
+			// The my page room made by the room manager returns quietly without its prefab; its build
+			// starts by clearing the back history.
+			AppRoomMyPageMenu menu = new AppRoomMyPageMenu();
+			menu.OnFadeInStart(null, false);
+			menu.OnFadeOutStart(null, false);
+			AppMenuBackProgress.Instance().Push(new AppMenuBackProgress.stProgInfo { connector = new aeRoomConnector(0, 0, 0, 99) });
+			menu.OnFadeInStart(null, true);
+			Assert.NotEqual(99, AppMenuBackProgress.Instance().Peek().connector.GetToRoomId());
 		}
 
 		[Fact]
