@@ -390,13 +390,9 @@ namespace Tests.Battle
 			BindingFlags any = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 			FieldInfo loading = typeof(GlobalMenu.AppGlobalMenu).GetField("m_loading", any);
 			object savedLoading = loading.GetValue(null);
-			GlobalMenu.AppGlobalMenu global = new GameObject("global").AddComponent<GlobalMenu.AppGlobalMenu>();
-			global.gameObject.SetActive(false);
-			Tests.MenuA.BuyAgeErrWinTests.Set(global, "m_frontFilterInfo", new GlobalMenu.AppGlobalMenu.sFilterInfo { typeInfo = new GlobalMenu.AppGlobalMenu.sFilterTypeInfo[(int)GlobalMenu.eFrontFilterFlgID.Max] });
 			GameObject filter = new GameObject("filter");
 			filter.AddComponent<UIPanel>();
-			Tests.MenuA.BuyAgeErrWinTests.Set(global, "m_frontFilterPanel", filter);
-			Tests.MenuA.BuyAgeErrWinTests.Set(global, "m_instance", global);
+			GlobalMenu.AppGlobalMenu global = Tests.MenuA.BuyAgeErrWinTests.FrontFilterMenu(filter);
 			loading.SetValue(null, new AppGlobalMenuLoading());
 			try {
 				// the request put the filter up; its answer (no error) ends the screen

@@ -15,6 +15,16 @@ namespace Tests.MenuA
 			return com;
 		}
 
+		/// the parts of the global menu that put its front filter up and take it down
+		internal static AppGlobalMenu FrontFilterMenu(GameObject filter)
+		{
+			AppGlobalMenu global = new GameObject("global").AddComponent<AppGlobalMenu>();
+			global.gameObject.SetActive(false);
+			Set(global, "m_frontFilterInfo", new AppGlobalMenu.sFilterInfo { typeInfo = new AppGlobalMenu.sFilterTypeInfo[(int)eFrontFilterFlgID.Max] });
+			Set(global, "m_frontFilterPanel", filter);
+			return Set(global, "m_instance", global);
+		}
+
 		static GameObject Obj<T>(T com, string name)
 		{
 			GameObject obj = new GameObject(name);
@@ -28,14 +38,10 @@ namespace Tests.MenuA
 			EngineLoop.Reset();
 			aeSoundManager.Release();			// another test's frame loop may have dropped its objects
 			// the parts of the global menu that the age input calls
-			AppGlobalMenu global = new GameObject("global").AddComponent<AppGlobalMenu>();
-			global.gameObject.SetActive(false);
+			AppGlobalMenu global = FrontFilterMenu(new GameObject("m_frontFilterPanel"));
 			AppRequestInfoFactory req = new AppRequestInfoFactory(-1);
 			req.Initialize(-1);
 			Set(global, "m_request", req);
-			Set(global, "m_frontFilterInfo", new AppGlobalMenu.sFilterInfo { typeInfo = new AppGlobalMenu.sFilterTypeInfo[(int)eFrontFilterFlgID.Max] });
-			Obj(global, "m_frontFilterPanel");
-			Set(global, "m_instance", global);
 
 			// the buy menu and its two windows, as their prefabs hold them
 			AppBuyMostMenu menu = new GameObject("menu").AddComponent<AppBuyMostMenu>();

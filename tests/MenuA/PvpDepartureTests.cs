@@ -34,11 +34,7 @@ namespace Tests.MenuA
 			try
 			{
 				// the global menu's front filter, which the deck view puts up and takes down
-				AppGlobalMenu global = new GameObject("global").AddComponent<AppGlobalMenu>();
-				global.gameObject.SetActive(false);
-				Set(global, "m_frontFilterInfo", new AppGlobalMenu.sFilterInfo { typeInfo = new AppGlobalMenu.sFilterTypeInfo[(int)eFrontFilterFlgID.Max] });
-				Set(global, "m_frontFilterPanel", new GameObject("filter"));
-				Set(global, "m_instance", global);
+				FrontFilterMenu(new GameObject("filter"));
 
 				// the deck view as its prefab holds it: cursor and panel animators, three panels, deck text, deck dots
 				AppMenuDeckViewComponent view = new GameObject("deckView").AddComponent<AppMenuDeckViewComponent>();

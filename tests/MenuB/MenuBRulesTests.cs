@@ -73,11 +73,7 @@ namespace Tests.MenuB
 		[Fact]
 		public void ATutorialLoadWithNoDataTakesDownTheTutorialFilter()
 		{
-			AppGlobalMenu global = new GameObject("global").AddComponent<AppGlobalMenu>();
-			global.gameObject.SetActive(false);
-			Set(global, "m_frontFilterInfo", new AppGlobalMenu.sFilterInfo { typeInfo = new AppGlobalMenu.sFilterTypeInfo[(int)eFrontFilterFlgID.Max] });
-			Set(global, "m_frontFilterPanel", new GameObject("filter"));
-			Set(global, "m_instance", global);
+			AppGlobalMenu global = FrontFilterMenu(new GameObject("filter"));
 			foreach (System.Type type in new[] { typeof(AppMenuMyPageSubMenuItemComponent), typeof(AppMenuEtcListComponent) }) {
 				global.ShowFrontFilter(eFrontFilterFlgID.Tutorial);
 				Component item = new GameObject("item").AddComponent(type);
