@@ -54,9 +54,9 @@ AppBattleChain
 	{
 		base.Create( objs, time, use_comma, sprite_name, spped_type );
 
-		// A parent is looked up only when there are at least two display objects; with one or
-		// none, every show or hide call below does nothing.
-		if( objs != null && objs.Length > 1 ) {
+		// A parent is looked up only when there is at least one display object; with none, every
+		// show or hide call below does nothing.
+		if( objs != null && objs.Length > 0 ) {
 			m_parent_obj = aeGameObject.GetParentObject( objs[0] );
 			m_parent_trm = m_parent_obj.transform;
 		}

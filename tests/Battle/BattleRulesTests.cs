@@ -82,6 +82,22 @@ namespace Tests.Battle
 			AppBattleObject.ReleaseExcellentChain();
 		}
 
+		[Fact]
+		public void Chain_WithOneDigitShowsItsCounter()
+		{
+			GameObject gauge = new GameObject("gauge");
+			GameObject digit = new GameObject("d0");
+			aeGameObject.AddChild(gauge, digit);
+			gauge.SetActive(false);
+			AppBattleChain chain = new AppBattleChain();
+			chain.Create(new[] { digit }, 0.5f, false, "n", aeSpeedRate.eType.BATTLE);
+
+			chain.SetVal(1);
+
+			Assert.True(gauge.activeSelf);
+			chain.UnRegist();
+		}
+
 		// ---- score ----
 
 		[Fact]
