@@ -787,8 +787,9 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
         this.m_play_point_list.RemoveAt(index);
       }
     }
-    // Ghost inputs are consumed in stored order from m_ghost_data_ofs. An input whose marker is
-    // not on screen yet is kept and retried next frame; the scan still moves on to later entries.
+    // Ghost inputs are consumed from m_ghost_data_ofs. An input whose marker is not on screen yet
+    // is kept and retried next frame; the scan still moves on to later entries, and one replayed
+    // past it swaps places with it, so only replayed inputs lie before the offset.
     if (this.IsGhostMode() && this.m_ghost_data_ofs < this.m_ghost_input_data.GetCount())
     {
       for (int index1 = this.m_ghost_data_ofs; index1 < this.m_ghost_input_data.GetCount(); ++index1)
@@ -810,7 +811,12 @@ public class AppBattleRackPhrase : aeObjectTaskExtend
             }
           }
           if (flag)
+          {
+            AppBattleRackPhrase.stGhostInputData replayed = this.m_ghost_input_data[index1];
+            this.m_ghost_input_data[index1] = this.m_ghost_input_data[this.m_ghost_data_ofs];
+            this.m_ghost_input_data[this.m_ghost_data_ofs] = replayed;
             ++this.m_ghost_data_ofs;
+          }
         }
         else
           break;

@@ -342,6 +342,30 @@ namespace Tests.Battle
 			return line;
 		}
 
+		[Fact]
+		public void Phrase_AGhostInputReplayedPastAnEarlierOneLeavesTheEarlierOneNext()
+		{
+			BindingFlags any = BindingFlags.NonPublic | BindingFlags.Instance;
+			AppBattleRackPhrase phrase = new AppBattleRackPhrase(null, true);
+			aeFlag flag = (aeFlag)typeof(AppBattleRackPhrase).GetField("m_flag", any).GetValue(phrase);
+			flag.On(0); flag.On(1); flag.On(4);		// set up, playing, ghost mode
+			Tests.MenuA.BuyAgeErrWinTests.Set(phrase, "m_def_speed", 1f);
+			// Both inputs are due; only the later one's marker (input offset 0) is on screen. Max scores nothing.
+			aeList<AppBattleRackPhrase.stGhostInputData> inputs = (aeList<AppBattleRackPhrase.stGhostInputData>)typeof(AppBattleRackPhrase).GetField("m_ghost_input_data", any).GetValue(phrase);
+			inputs.Add(new AppBattleRackPhrase.stGhostInputData { marker_input_ofs = 5, tap_state = AppBattleData.eTapState.Max });
+			inputs.Add(new AppBattleRackPhrase.stGhostInputData { marker_input_ofs = 0, tap_state = AppBattleData.eTapState.Max });
+			AppBattleRackPoint point = new AppBattleRackPoint();
+			((System.Collections.Generic.List<AppBattleRackPoint>)typeof(AppBattleRackPhrase).GetField("m_play_point_list", any).GetValue(phrase)).Add(point);
+
+			typeof(AppBattleRackPhrase).GetMethod("ExecPlay", any).Invoke(phrase, null);
+
+			int next = (int)typeof(AppBattleRackPhrase).GetField("m_ghost_data_ofs", any).GetValue(phrase);
+			Assert.Equal(1, next);
+			Assert.Equal(5, inputs[next].marker_input_ofs);		// still waiting, not the one just replayed
+			point.UnRegist();
+			phrase.UnRegist();
+		}
+
 		// ---- battle data ----
 
 		[Fact]
