@@ -65,8 +65,7 @@ public class AppBattleExaminerActor : aeBase
 			return true;
 		}
 		for( int i = 0; i < m_data.GetCount(); i++ ) {
-			// If a bundle fails or holds no UIAtlas, m_atlas stays null and this never returns
-			// true.
+			// A bundle that holds no UIAtlas still ends its load, with a null atlas.
 			if( !m_data[ i ].IsLoadEnd() ) {
 				return false;
 			}

@@ -27,7 +27,7 @@ public class AppBattleExaminerActorData : aeBase
 
 	public bool IsLoadEnd()
 	{
-		return ( null != m_atlas );
+		return m_load_end;
 	}
 
 	private string GetActorId( AppExaminerMasterData examiner )
@@ -41,15 +41,16 @@ public class AppBattleExaminerActorData : aeBase
 	public void Load( AppExaminerMasterData examiner )
 	{
 		m_index = GetActorId( examiner );
-		// The request is asynchronous, so IsLoadEnd stays false until OnLoadEnd sets the atlas.
+		// The request is asynchronous, so IsLoadEnd stays false until OnLoadEnd runs.
 		AppAssetBundleManager.RequestExaminerActor<GameObject>( examiner, OnLoadEnd<GameObject>, false );
 	}
 
 	private void OnLoadEnd<T>( T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error )
 	{
+		m_load_end = true;
 		GameObject go = data as GameObject;
-		// The state and error arguments are ignored. A failed load gives null data, so m_atlas
-		// stays null.
+		// The state and error arguments are ignored: any answer ends the load, and null data or
+		// an object without an atlas leaves m_atlas null.
 		m_atlas = aeGameObject.GetComponent<UIAtlas>( go );
 	}
 
@@ -66,5 +67,6 @@ public class AppBattleExaminerActorData : aeBase
 	//! @{
 	private string m_index = null;
 	private UIAtlas m_atlas = null;
+	private bool m_load_end = false;
 	//! @}
 }

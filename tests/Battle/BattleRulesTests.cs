@@ -380,6 +380,17 @@ namespace Tests.Battle
 			AppBattleData.Release();
 		}
 
+		[Fact]
+		public void ExaminerActor_ABundleWithoutAnAtlasStillEndsTheLoad()
+		{
+			AppBattleExaminerActorData data = new AppBattleExaminerActorData();
+			typeof(AppBattleExaminerActorData).GetMethod("OnLoadEnd", BindingFlags.NonPublic | BindingFlags.Instance).MakeGenericMethod(typeof(GameObject))
+				.Invoke(data, new object[] { new GameObject("EA0001"), 1L, aeAssetBundleManager.eDownLoadState.Success, null });
+
+			Assert.True(data.IsLoadEnd());
+			Assert.Null(data.GetAtlas());
+		}
+
 		// ---- section controller ----
 
 		private class Controller : AppBattleSectionController
