@@ -60,6 +60,21 @@ namespace Tests.Framework
 		}
 
 		[Fact]
+		public void EffectPoolReplacementThatFailsToLoadGivesNoHandle()
+		{
+			EngineLoop.Reset();
+			var pool = new aeEffect.aeEffectController(1);
+			string excellent = aeEffectFileName.eList.InputExcellent.ToString();
+			aeGameObjectCache.Regist(0, aeEffect.aeEffectFile.GetFileData(excellent).GetPath(), new GameObject(excellent));
+			pool.Create(excellent, null, -1, Vector3.zero, Vector3.zero, Vector3.one, null);
+
+			// The rank-0 effect would take the rank-10 slot, but its prefab is not here.
+			Assert.Equal(-1L, pool.Create("Boil", null, -1, Vector3.zero, Vector3.zero, Vector3.one, null));
+			pool.Execution();
+			Assert.Equal(0, pool.GetActiveCount());
+		}
+
+		[Fact]
 		public void NewLabelIsSizedToItsText()
 		{
 			EngineLoop.Reset();

@@ -141,10 +141,10 @@ namespace aeEffect
 			}
 			if( delete_index != -1 )
 			{
-				// Unlink and release before relinking at the tail. SortForAdd overwrites the
-				// slot's links, so doing it first would leave its old neighbours pointing at it.
+				// Unlink and release before relinking at the tail, which happens only if the new
+				// effect is made. SortForAdd overwrites the slot's links, so doing it first would
+				// leave its old neighbours pointing at it.
 				DeleteList( delete_index );
-				SortForAdd( delete_index );
 				bool created = m_effects[delete_index].Create
 				(
 					m_handle_id,
@@ -159,9 +159,10 @@ namespace aeEffect
 				);
 				if( created )
 				{
+					SortForAdd( delete_index );
 					m_active_count ++;
+					return m_handle_id ++;
 				}
-				return m_handle_id ++;
 			}
 			return -1;
 		}
