@@ -75,6 +75,31 @@ namespace Tests.Framework
 		}
 
 		[Fact]
+		public void EffectFadedOutToZeroIsVisibleWhenMadeAgain()
+		{
+			EngineLoop.Reset();
+			var pool = new aeEffect.aeEffectController(1);
+			GameObject obj = new GameObject("fx");
+			obj.AddComponent<MeshRenderer>().material = new Material((Shader)null);
+			aeGameObjectCache.Regist(0, aeEffect.aeEffectFile.GetFileData("ResultParticle").GetPath(), obj);
+			long first = pool.Create("ResultParticle", null, -1, Vector3.zero, Vector3.zero, Vector3.one, null);
+			pool.FadeOut(first, 0f, 1f, 0f, "");
+			pool.Execution();
+
+			long again = pool.Create("ResultParticle", null, -1, Vector3.zero, Vector3.zero, Vector3.one, null);
+			Assert.Equal(1f, pool.GetAlpha(again, ""));
+
+			UISprite sprite = CachedEffect("fx_fade");
+			aeAnimationSprite.aeAnimationSprite slot = new aeAnimationSprite.aeAnimationSprite();
+			slot.Create(0, Data("fx_fade"), 0, Vector3.zero, Vector3.one, Vector3.zero, null);
+			slot.FadeOut(0f, 1f, 0f);
+			Assert.True(slot.Execution());
+			slot.Release();
+			slot.Create(1, Data("fx_fade"), 0, Vector3.zero, Vector3.one, Vector3.zero, null);
+			Assert.Equal(1f, sprite.color.a);
+		}
+
+		[Fact]
 		public void NewLabelIsSizedToItsText()
 		{
 			EngineLoop.Reset();

@@ -180,6 +180,7 @@ namespace aeAnimationSprite {
                 SetAlpha(Mathf.Lerp(m_fade_out.AlphaStart, m_fade_out.AlphaEnd, m_fade_out.Time > 0 ? m_fade_out.Timer /m_fade_out.Time : 1));
                 if (m_fade_out.Timer >= m_fade_out.Time) {
                     m_flag.Off((int)eFlag.FadeOut);
+                    SetAlpha(m_fade_out.AlphaStart); // back to the fade's start alpha for the cached object's next use
                     if (m_on_play_end != null) {
                         m_on_play_end();
                     }

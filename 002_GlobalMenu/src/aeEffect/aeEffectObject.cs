@@ -585,7 +585,9 @@ namespace aeEffect
 					//	終了
 					m_flag.Off((int)eFlag.FadeOut);
 					// Finishing a fade-out ends the effect, so any fade-in running at the same
-					// time is not updated this frame.
+					// time is not updated this frame. The object goes back to the cache with the
+					// alpha the fade started from, so an effect made from it later is visible.
+					SetAlpha(m_fade_out.AlphaStart, m_fade_out.SerchMaterialName);
 					return true;
 				}
 			}
