@@ -65,6 +65,10 @@ namespace Tests.Framework
 			Assert.Equal("030000000300000043beb7e86d48839ec2412435220fa1", System.Convert.ToHexString(stored).ToLowerInvariant());
 			Assert.Equal("abc", Encoding.UTF8.GetString(new aeCRC32File().Load("save.dat")));
 			Assert.Null(new aeCRC32File().Load("missing.dat"));
+			// a byte altered outside the game ("abb" once unscrambled) loads no data
+			stored[stored.Length - 1] ^= 1;
+			File.WriteAllBytes(Path.Combine(dir, "61dc8632302b89b1f39f339cfed809fe"), stored);
+			Assert.Null(new aeCRC32File().Load("save.dat"));
 		}
 	}
 }

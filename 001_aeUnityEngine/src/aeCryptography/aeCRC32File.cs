@@ -95,6 +95,7 @@ namespace aeCryptography
 			}
 
 			byte[] result = new byte[length];
+			m_crc.Reset();
 			for (int i = 0; i < result.Length; ++i)
 			{
 				if (size > i)
@@ -102,6 +103,7 @@ namespace aeCryptography
 					int val = aeBinary.GetDecodeDataToInt(buffer, address, 1);
 					val ^= (int)crc[i];
 					result[i] = aeBinary.GetEncodeData(val & 0x000000FF, 1)[0];
+					if (m_crc.Update(result[i]) != crc[i]) return null; // altered since Save: no data, as for a missing file
 				}
 				else result[i] = buffer[address];
 				++address;
