@@ -185,9 +185,9 @@ public class aeNGUILabel : aeNGUI.aeNGUIWidget.aeNGUIWidgetBase
 		int character	= 0;
 		
 		int max_x		= 0;
-		// Starts at -1 so that a line of n visible characters counts as n-1; for example "abc\nde"
-		// with fontSize 20 gives 40 x 40.
-		int cur_x		= -1;
+		// A line of n visible characters counts as n; for example "abc\nde" with fontSize 20 gives
+		// 60 x 40.
+		int cur_x		= 0;
 		int y			= 1;
 		
 		for (int i = 0; i < length; ++i) {
@@ -205,7 +205,7 @@ public class aeNGUILabel : aeNGUI.aeNGUIWidget.aeNGUIWidgetBase
 				}
 				
 				// x座標をリセットする
-				cur_x = -1;
+				cur_x = 0;
 				continue;
 			}
 

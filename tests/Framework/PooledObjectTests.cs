@@ -105,7 +105,10 @@ namespace Tests.Framework
 			EngineLoop.Reset();
 			aeNGUILabel label = new aeNGUILabel();
 			Assert.True(label.Create(new GameObject("label"), "", "abc\nde"));
-			Assert.Equal(new Vector2(32f, 32f), label.GetDimensions());
+			// each line counts all its characters: 3 x 16 wide, and a one-character label is 16
+			Assert.Equal(new Vector2(48f, 32f), label.GetDimensions());
+			label.SetText("A");
+			Assert.Equal(new Vector2(16f, 16f), label.GetDimensions());
 		}
 	}
 }
