@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using GlobalMenu;
 using UnityEngine;
 using Xunit;
 
@@ -24,6 +26,20 @@ namespace Tests.MenuA
 			Assert.False(manager.IsRegistGroupPri(1));
 			Assert.True(manager.IsRegistGroupPri(2));
 			AppButtonEventManager.Release();
+		}
+
+		[Fact]
+		public void ADeletedSubMenuButtonIsHiddenInTheStock()
+		{
+			AppGlobalMenuBtnFactory factory = new AppGlobalMenuBtnFactory();
+			GameObject button = new GameObject("sub");
+			AppGlobalMenuBtnFactory.stButtonParam param = new AppGlobalMenuBtnFactory.stButtonParam { obj = button };
+			param.info.id = eButtonTypeID.Quest;
+			BuyAgeErrWinTests.Set(factory, "m_subBtnInfoList", new List<AppGlobalMenuBtnFactory.stButtonParam> { param });
+			BuyAgeErrWinTests.Set(factory, "m_stockBtnInfoList", new List<AppGlobalMenuBtnFactory.stButtonParam>());
+
+			Assert.True(factory.DeleteSubButton(eButtonTypeID.Quest));
+			Assert.False(button.activeSelf);
 		}
 	}
 }

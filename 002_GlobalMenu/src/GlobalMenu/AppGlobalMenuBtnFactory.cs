@@ -1023,6 +1023,9 @@ namespace GlobalMenu
 					AppButtonEventManager.Instance().DeleteButton( (int)AppBtnEventGpPri.ePri.GlobalMenu, list[i].GetBtnObj() );
 				}
 
+				// ストックに保存
+				SetStockButton( list[i] );
+
 				// Only the first match is removed, and the loop breaks before the index shift
 				// matters.
 				list.RemoveAt( i );
