@@ -1028,8 +1028,8 @@ public class AppMenuQuestChapterComponent : aeMonoBehaviourBase
         // タイマーを更新.
         m_timer += aeTime.GetDeltaTime();
 
-        // GetComponents reads only the components on LIST itself, not on its child cells.
-        AppMenuQuestListItemStateComponent[]    state_cmp_list  = LIST.GetComponents<AppMenuQuestListItemStateComponent>();
+        // The cells are children of LIST, so their components are gathered from its children.
+        AppMenuQuestListItemStateComponent[]    state_cmp_list  = LIST.GetComponentsInChildren<AppMenuQuestListItemStateComponent>();
         if (state_cmp_list != null)
         {
             for (int i = 0; i < state_cmp_list.Length; ++i)
@@ -1038,7 +1038,7 @@ public class AppMenuQuestChapterComponent : aeMonoBehaviourBase
             }
         }
 
-        AppMenuQuestChapterItemComponent[]  chapter_cmp_list    = LIST.GetComponents<AppMenuQuestChapterItemComponent>();
+        AppMenuQuestChapterItemComponent[]  chapter_cmp_list    = LIST.GetComponentsInChildren<AppMenuQuestChapterItemComponent>();
         if (chapter_cmp_list != null)
         {
             for (int i = 0; i < chapter_cmp_list.Length; ++i)

@@ -43,6 +43,29 @@ namespace Tests.MenuA
 			Assert.True( AppMenuQuestComponent.IsLimitTimeQuest( ch ) );
 		}
 	}
+
+	/// <summary>章リストの更新：リストの子のセルの残り時間ラベルを出す.</summary>
+	[Collection("Data")]
+	public class QuestChapterListTests
+	{
+		[Fact]
+		public void Update_ShowsTheRemainingTimeOfTheCells()
+		{
+			UnityEngine.EngineLoop.PersistentDataPath = System.IO.Path.Combine( System.IO.Path.GetTempPath(), "menua-tests-" + System.Guid.NewGuid().ToString( "N" ) );
+			Assert.True( aeLocalDb.aeLocalDbManager.GetInstance().OpenDB( true ) );		// 文言は空の DB から引く
+			UnityEngine.GameObject list = new UnityEngine.GameObject( "list" );
+			AppMenuQuestChapterItemComponent cell = BuyAgeErrWinTests.Set( new UnityEngine.GameObject( "cell" ).AddComponent<AppMenuQuestChapterItemComponent>(), "m_limit_time", 3600.0f );
+			cell.transform.parent = list.transform;
+			cell.MESSAGE_BOTTOM = new UnityEngine.GameObject( "limit" ).AddComponent<aeNGUILabelExtend>();
+			cell.MESSAGE_BOTTOM.gameObject.SetActive( false );
+			UnityEngine.GameObject obj = new UnityEngine.GameObject( "chapter" );
+			obj.SetActive( false );
+			AppMenuQuestChapterComponent chapter = BuyAgeErrWinTests.Set( obj.AddComponent<AppMenuQuestChapterComponent>(), "LIST", list );
+			BuyAgeErrWinTests.Set( chapter, "m_interface", new AppMenuQuestChapterItemInterface() );
+			typeof( AppMenuQuestChapterComponent ).GetMethod( "Update", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).Invoke( chapter, null );
+			Assert.True( cell.MESSAGE_BOTTOM.gameObject.activeSelf );
+		}
+	}
 }
 
 namespace Tests.MenuA
