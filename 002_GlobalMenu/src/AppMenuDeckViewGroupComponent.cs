@@ -50,8 +50,9 @@ public class AppMenuDeckViewGroupComponent : aeMonoBehaviourBaseExtend
 		int setNum = list.GetCount();
 		for (int i = 0; i < maxNum; ++i)
 		{
-			// Slots past the end of the list keep whatever they showed before; they are not
-			// cleared.
+			// Slots past the end of the list are hidden, so they show nothing from the deck shown
+			// before.
+			m_deckItem[i].SetActive(setNum > i);
 			if (setNum > i)
 			{
 				SetDeckData(i, list[i]);

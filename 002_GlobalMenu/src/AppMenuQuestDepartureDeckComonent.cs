@@ -39,8 +39,9 @@ public class AppMenuQuestDepartureDeckComonent : aeMonoBehaviourBase
 		m_viewState = AppMenuQuestDepartureComponent.GetViewType();
 		for( int i=0; i < m_deckItem.Length; i++)
 		{
-			// Panels beyond the team's unit count are not touched and keep whatever they showed
-			// before.
+			// Panels beyond the team's unit count are hidden, so a reused row shows none of the
+			// units it showed before.
+			aeGameObject.SetActive(m_deckItem[i], data.GetCount() > i);
 			if(data.GetCount() > i)
 			{
 				aeGameObject.GetComponent<AppMenuQuestDepartureUnitItemComponent>(m_deckItem[i]).SetData(data[i], i == 0);

@@ -70,6 +70,22 @@ namespace Tests.MenuA
 				userField.SetValue(null, savedUser);
 			}
 		}
+
+		[Fact]
+		public void PanelsPastTheUnitsOfTheDeckShownAreHidden()
+		{
+			// a deck view panel with two unit slots, shown again for a deck of one unit
+			GameObject[] slots = { new GameObject("slot0"), new GameObject("slot1") };
+			aeList<AppStateInfo.stUnitDispInfo> units = new aeList<AppStateInfo.stUnitDispInfo>(4);
+			units.Add(new AppStateInfo.stUnitDispInfo());
+			Set(new GameObject("panel").AddComponent<AppMenuDeckViewGroupComponent>(), "m_deckItem", slots).SetData(units, AppMenuDeckViewComponent.ePanelViewType.Status);
+			Assert.True(slots[0].activeSelf);
+			Assert.False(slots[1].activeSelf);
+			// a quest departure team row shown again for a team with no units
+			GameObject slot = new GameObject("slot");
+			Set(new GameObject("row").AddComponent<AppMenuQuestDepartureDeckComonent>(), "m_deckItem", new[] { slot }).SetData(new aeList<AppMenuQuestDepartureComponent.stDeckInfo>(4));
+			Assert.False(slot.activeSelf);
+		}
 	}
 
 	[Collection("EngineLoop")]
