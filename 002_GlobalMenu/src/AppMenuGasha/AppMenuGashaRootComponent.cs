@@ -1460,8 +1460,8 @@ namespace AppMenuGasha
 				int character_data_index = CountUp(m_sel_gasha_data_index, 2, m_character_gasha_info.Length);
 				AppMenuGashaItem.sSettingInfo info_c = new AppMenuGashaItem.sSettingInfo();
 				info_c.gashaInfo = m_character_gasha_info[character_data_index];
-				// The flag passed is false only when the preloaded entry is index 0. This is the
-				// only upward path that does not set the camera on the setting info.
+				info_c.camera = m_setting_info.camera;
+				// The flag passed is false only when the preloaded entry is index 0.
 				CHARACTER_GASHA_ITEM[character_item_index].InitItem(info_c, (character_data_index == 0)?false:true);
 
 				// The animation name uses the slot index from before the move. This is why the
