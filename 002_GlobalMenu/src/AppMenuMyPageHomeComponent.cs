@@ -1072,8 +1072,8 @@ public class AppMenuMyPageHomeComponent : AppMonoBehaviourBaseMenuExtend
 		aeAssetBundleManager.eDownLoadState	state,
 		string							error)
 	{
-		// A failed download stops the flow here and the tutorial front filter stays shown.
-		if (state != aeAssetBundleManager.eDownLoadState.Success) { return; }
+		// A failed download goes on without the tutorial data, as a load with no data does.
+		if (state != aeAssetBundleManager.eDownLoadState.Success) { data = default(T); }
 
 		GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Tutorial);
 

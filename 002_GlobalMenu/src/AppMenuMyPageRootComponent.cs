@@ -1328,11 +1328,10 @@ ERROR_END:;
 	}
 	private void OnLoadTutorialAssetEnd<T>( T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error )
 	{
-		// On a failed load this returns without hiding the tutorial filter or advancing, so the
-		// page stays in the loading state.
+		// A failed load goes on without the tutorial data, as a load with no data does.
 		if( state != aeAssetBundleManager.eDownLoadState.Success )
 		{
-			return;
+			data = default(T);
 		}
 
 		GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Tutorial);

@@ -70,21 +70,27 @@ namespace Tests.MenuB
 	[Collection("EngineLoop")]
 	public class MenuBSharedPartsTests
 	{
+		/// a download callback of com answering with the given state and no data
+		static void LoadEnd(object com, string name, long handle, aeAssetBundleManager.eDownLoadState state)
+		{
+			com.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).MakeGenericMethod(typeof(GameObject))
+				.Invoke(com, new object[] { null, handle, state, "error" });
+		}
+
 		[Fact]
-		public void ATutorialLoadWithNoDataTakesDownTheTutorialFilter()
+		public void ATutorialLoadThatFailsOrHasNoDataTakesDownTheTutorialFilter()
 		{
 			AppGlobalMenu global = FrontFilterMenu(new GameObject("filter"));
-			foreach (System.Type type in new[] { typeof(AppMenuMyPageSubMenuItemComponent), typeof(AppMenuEtcListComponent) }) {
-				global.ShowFrontFilter(eFrontFilterFlgID.Tutorial);
-				Component item = new GameObject("item").AddComponent(type);
-				try {
-					type.GetMethod("OnLoadTutorialAssetEnd", BindingFlags.NonPublic | BindingFlags.Instance).MakeGenericMethod(typeof(GameObject))
-						.Invoke(item, new object[] { null, 0L, aeAssetBundleManager.eDownLoadState.Success, null });
-				} catch (TargetInvocationException) {
-					// the web view window that opens next has no prefab here
+			foreach (System.Type type in new[] { typeof(AppMenuMyPageSubMenuItemComponent), typeof(AppMenuEtcListComponent), typeof(AppMenuMyPageHomeComponent), typeof(AppMenuMyPageRootComponent) })
+				foreach (aeAssetBundleManager.eDownLoadState state in new[] { aeAssetBundleManager.eDownLoadState.Success, aeAssetBundleManager.eDownLoadState.Failed }) {
+					global.ShowFrontFilter(eFrontFilterFlgID.Tutorial);
+					try {
+						LoadEnd(new GameObject("item").AddComponent(type), "OnLoadTutorialAssetEnd", 0, state);
+					} catch (TargetInvocationException) {
+						// the web view window or the login bonus check that comes next has no prefab or data here
+					}
+					Assert.False(AppGlobalMenu.IsShowFrontFilter());
 				}
-				Assert.False(AppGlobalMenu.IsShowFrontFilter());
-			}
 		}
 
 		[Fact]
