@@ -648,11 +648,12 @@ public class AppMenuAbilityDetailRootComponent : AppMonoBehaviourBaseMenuBaseExt
     {
         GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Normal);
 
-        // On failure the error is logged and the screen stays at rno 4 and hidden. The front
+        // On failure the error is logged and the screen is shown without the icon. The front
         // filter has already been removed.
         if (state != aeAssetBundleManager.eDownLoadState.Success)
         {
             aeDebug.Log(error);
+            CompleteAssetsRequest();
             return;
         }
 

@@ -94,6 +94,18 @@ namespace Tests.MenuB
 		}
 
 		[Fact]
+		public void AFailedIconLoadStillShowsTheAbilityDetail()
+		{
+			FrontFilterMenu(new GameObject("filter"));
+			AppMenuAbilityDetailRootComponent detail = new GameObject("detail").AddComponent<AppMenuAbilityDetailRootComponent>();
+			GameObject baseObj = new GameObject("base");
+			baseObj.SetActive(false);
+			Set(detail, "BASE_OBJ", baseObj);
+			LoadEnd(detail, "OnAssetsLoadEnd", 0, aeAssetBundleManager.eDownLoadState.Failed);
+			Assert.True(baseObj.activeSelf);
+		}
+
+		[Fact]
 		public void EachQuestTabShowsItsOwnBackground()
 		{
 			// the background root as its prefab holds it: two panels, each with its background copy,
