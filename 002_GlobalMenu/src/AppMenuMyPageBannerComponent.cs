@@ -774,12 +774,13 @@ public class AppMenuMyPageBannerComponent : aeMonoBehaviourBaseExtend
     /// </summary>
     private void OnBannerItemAssetsLoadEnd<T>(T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error)
     {
-        // A failed load returns without calling Sub, so the counter for this group stays above
-        // zero and OnEndAssetsLoad is not reached through this path.
+        // A failed load still calls Sub, so the group count reaches its end and OnEndAssetsLoad
+        // is raised; that banner keeps no data.
         if (state != aeAssetBundleManager.eDownLoadState.Success)
         {
             //正しく取れなかったらダメー.
             aeDebug.Log(error);
+            AppCounterReport.Instance().Sub(REQUEST_NAME);
 
             return;
         }

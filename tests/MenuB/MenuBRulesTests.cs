@@ -106,6 +106,20 @@ namespace Tests.MenuB
 		}
 
 		[Fact]
+		public void AFailedBannerLoadStillEndsTheBannerUpdate()
+		{
+			bool ended = false;
+			AppCounterReport.Instance().CreateGroup(AppMenuMyPageBannerComponent.REQUEST_NAME, () => ended = true);
+			AppCounterReport.Instance().Add(AppMenuMyPageBannerComponent.REQUEST_NAME);
+			try {
+				LoadEnd(new GameObject("banner").AddComponent<AppMenuMyPageBannerComponent>(), "OnBannerItemAssetsLoadEnd", 0, aeAssetBundleManager.eDownLoadState.Failed);
+			} finally {
+				AppCounterReport.Instance().DeleteGroup(AppMenuMyPageBannerComponent.REQUEST_NAME);
+			}
+			Assert.True(ended);
+		}
+
+		[Fact]
 		public void EachQuestTabShowsItsOwnBackground()
 		{
 			// the background root as its prefab holds it: two panels, each with its background copy,
