@@ -837,12 +837,12 @@ public class AppMenuPieceListComponent : AppMonoBehaviourBaseMenuExtend
 	/// <param name="error">エラー</param>
 	void OnPieceIconLoadEnd<T>(T data ,System.Int64 handle_id ,aeAssetBundleManager.eDownLoadState state, string error)
 	{
-		// A failed download is only logged. No bit is set, so completion is never reached from
-		// this callback.
+		// A download that fails or brings no data is logged and drops its entry's handle, so the
+		// entry shows no icon and no longer holds completion back.
 		if( state != aeAssetBundleManager.eDownLoadState.Success)
 		{
 			aeDebug.Log( error);
-			return;
+			data = default(T);
 		}
 
 		// Done only when every entry has data. If an earlier entry is still empty when the
@@ -854,13 +854,14 @@ public class AppMenuPieceListComponent : AppMonoBehaviourBaseMenuExtend
 			if( this.m_piece_info_list[i].assetInfo.handle == handle_id)
 			{
 				this.m_piece_info_list[i].assetInfo.data = data as GameObject;
+				if( this.m_piece_info_list[i].assetInfo.data == null)	this.m_piece_info_list[i].assetInfo.handle = -1;
 				if( is_finish_loading == false)
 				{
 					return;
 				}
 			}
 			
-			if( this.m_piece_info_list[i].assetInfo.data == null)
+			if( this.m_piece_info_list[i].assetInfo.data == null && this.m_piece_info_list[i].assetInfo.handle != -1)
 			{
 				is_finish_loading = false;
 			}
@@ -883,12 +884,12 @@ public class AppMenuPieceListComponent : AppMonoBehaviourBaseMenuExtend
 	/// <param name="error">エラー</param>
 	void OnAbilityIconLoadEnd<T>(T data ,System.Int64 handle_id ,aeAssetBundleManager.eDownLoadState state, string error)
 	{
-		// A failed download is only logged. No bit is set, so the front filter stays up and the
-		// list is not built.
+		// A download that fails or brings no data is logged and drops its entry's handle, so the
+		// entry shows no icon and no longer holds completion back.
 		if( state != aeAssetBundleManager.eDownLoadState.Success)
 		{
 			aeDebug.Log( error);
-			return;
+			data = default(T);
 		}
 
 		// Done only when every entry has data. If an earlier entry is still empty when the
@@ -900,13 +901,14 @@ public class AppMenuPieceListComponent : AppMonoBehaviourBaseMenuExtend
 			if( this.m_ability_info_list[i].assetInfo.handle == handle_id)
 			{
 				this.m_ability_info_list[i].assetInfo.data = data as GameObject;
+				if( this.m_ability_info_list[i].assetInfo.data == null)	this.m_ability_info_list[i].assetInfo.handle = -1;
 				if( is_finish_loading == false)
 				{
 					return;
 				}
 			}
 
-			if( this.m_ability_info_list[i].assetInfo.data == null)
+			if( this.m_ability_info_list[i].assetInfo.data == null && this.m_ability_info_list[i].assetInfo.handle != -1)
 			{
 				is_finish_loading = false;
 			}

@@ -376,15 +376,16 @@ public class AppMenuQuestDepartureComponent : aeMonoBehaviourBase
 	}
 	
 	/// <summary>
-	/// Runs once per load request. Each call hides the front filter. A failed load returns before
-	/// storing anything, so Show runs only after every entry of every team has an atlas.
+	/// Runs once per load request. Each call hides the front filter. A load that fails or brings
+	/// no atlas drops its entry's handle, and the unit shows without an icon, so Show runs once
+	/// every entry of every team has its atlas or has dropped its handle.
 	/// </summary>
 	private void OnLoadEnd<T>(T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error)
 	{
 		GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Normal);
 		if(state != aeAssetBundleManager.eDownLoadState.Success)
 		{
-			return ;
+			data = default(T);
 		}	
 		bool all = true; 
 		foreach(var deck in m_list)
@@ -396,12 +397,13 @@ public class AppMenuQuestDepartureComponent : aeMonoBehaviourBase
 					stDeckInfo info = new stDeckInfo();
 					info.Set(m_list[deck.Key][i]);
 					info.atlas = data as GameObject;
+					if(info.atlas == null)	info.handle = -1;
 					m_list[deck.Key][i] = info;
 					// Once one entry is known to be missing its atlas, the scan can stop as soon
 					// as the match is stored.
 					if(all==false) break;
 				}
-				if(m_list[deck.Key][i].atlas == null)	all = false; 
+				if(m_list[deck.Key][i].atlas == null && m_list[deck.Key][i].handle != -1)	all = false; 
 			}
 			 
 		}

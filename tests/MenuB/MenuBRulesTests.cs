@@ -120,6 +120,35 @@ namespace Tests.MenuB
 		}
 
 		[Fact]
+		public void AFailedIconLoadStillEndsTheDeckAndPieceListLoads()
+		{
+			AppGlobalMenu global = FrontFilterMenu(new GameObject("filter"));
+			GameObject root = new GameObject("departure");
+			root.SetActive(false);			// its Awake needs the deck slots of its prefab
+			AppMenuQuestDepartureComponent departure = root.AddComponent<AppMenuQuestDepartureComponent>();
+			GameObject decks = new GameObject("decks");
+			decks.SetActive(false);
+			Set(departure, "DECK_PARENT", decks);
+			aeList<AppMenuQuestDepartureComponent.stDeckInfo> units = new aeList<AppMenuQuestDepartureComponent.stDeckInfo>(32);
+			units.Add(new AppMenuQuestDepartureComponent.stDeckInfo { handle = 7 });
+			Set(departure, "m_list", new System.Collections.Generic.Dictionary<int, aeList<AppMenuQuestDepartureComponent.stDeckInfo>> { { 0, units } });
+			try {
+				LoadEnd(departure, "OnLoadEnd", 7, aeAssetBundleManager.eDownLoadState.Failed);
+			} catch (TargetInvocationException) {
+				// the rest of the shown screen has no prefab here
+			}
+			Assert.True(decks.activeSelf);
+
+			AppMenuPieceListComponent pieces = new GameObject("pieces").AddComponent<AppMenuPieceListComponent>();
+			AppMenuPieceListComponent.sAbilityInfo ability = new AppMenuPieceListComponent.sAbilityInfo();
+			ability.assetInfo.handle = 7;
+			Set(pieces, "m_ability_info_list", new[] { ability });
+			global.ShowFrontFilter(eFrontFilterFlgID.Normal);
+			LoadEnd(pieces, "OnAbilityIconLoadEnd", 7, aeAssetBundleManager.eDownLoadState.Failed);
+			Assert.False(AppGlobalMenu.IsShowFrontFilter());
+		}
+
+		[Fact]
 		public void EachQuestTabShowsItsOwnBackground()
 		{
 			// the background root as its prefab holds it: two panels, each with its background copy,
