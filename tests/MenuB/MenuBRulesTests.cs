@@ -149,6 +149,23 @@ namespace Tests.MenuB
 		}
 
 		[Fact]
+		public void AFailedFirstTutorialDownloadEndsTheWait()
+		{
+			aeLocalDb.aeLocalDbManager.GetInstance().OpenDB(true);		// the filter's and the error box's words come from the DB
+			AppGlobalMenu global = FrontFilterMenu(new GameObject("filter"));
+			Set(global, "m_loading", new AppGlobalMenuLoading());	// not set up, so it shows no animation
+			try {
+				AppMenuTutorial.AppMenuTutorialFirstDownloadComponent download = new AppMenuTutorial.AppMenuTutorialFirstDownloadComponent();
+				Set(download, "m_state", AppMenuTutorial.AppMenuTutorialFirstDownloadComponent.eState.TutorialAssets);
+				global.ShowFrontFilter(eFrontFilterFlgID.Http);
+				LoadEnd(download, "OnLoadEnd", 0, aeAssetBundleManager.eDownLoadState.Failed);
+				Assert.False(AppGlobalMenu.IsShowFrontFilter());
+			} finally {
+				Set(global, "m_loading", null);
+			}
+		}
+
+		[Fact]
 		public void EachQuestTabShowsItsOwnBackground()
 		{
 			// the background root as its prefab holds it: two panels, each with its background copy,

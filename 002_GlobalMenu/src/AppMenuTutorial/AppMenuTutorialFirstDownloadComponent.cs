@@ -751,14 +751,20 @@ namespace AppMenuTutorial
 		/// <summary>
 		/// Matches a finished download to its slot by handle. Slot indices follow the order of
 		/// m_data_list, so eAssetList must stay in that same order; slots whose index is
-		/// GashaVoice1 or GashaVoice2 store converted sound data rather than a GameObject. A failed
-		/// download only logs and never lowers the counter, so the state stays at TutorialAssets.
+		/// GashaVoice1 or GashaVoice2 store converted sound data rather than a GameObject. The first
+		/// failed download ends the wait and shows the error box that returns to the title.
 		/// </summary>
 		private void OnLoadEnd<T>(T data, long handle_id, aeAssetBundleManager.eDownLoadState state, string error)
 		{
             if (state != aeAssetBundleManager.eDownLoadState.Success)
             {
                 aeDebug.Log(error);
+                if (m_state == eState.TutorialAssets)
+                {
+                    m_state = eState.End;
+                    GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Http);
+                    AppMessageBox.ShowOK(string.Empty, string.Format(AppLocalize.GetInstance().GetMsg((int)AppInterfaceMessageTable.eMessageID.COM_ERR_MSG), error), new AppMessageBox.stButton(CommonErrorPopUpSelOK, AppMessageBox.stButton.eType.OK, false), new AppMessageBox.stBoxState("ScaleStart", true));
+                }
                 return;
             }
 
