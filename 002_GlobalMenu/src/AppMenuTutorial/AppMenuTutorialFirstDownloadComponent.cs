@@ -518,11 +518,16 @@ namespace AppMenuTutorial
 		
 		private void CommonErrorPopUp(AppMenuReqHttpSequencer.sReqInfo data)
 		{
+			CommonErrorPopUp( data.httpInfo.httpSeq.GetErrCode() );
+		}
+		
+		private void CommonErrorPopUp(string error)
+		{
 			AppMessageBox.ShowOK( 
 				string.Empty,
 				string.Format( 
 					AppLocalize.GetInstance().GetMsg((int)AppInterfaceMessageTable.eMessageID.COM_ERR_MSG), 
-					data.httpInfo.httpSeq.GetErrCode() ), 
+					error ), 
 				new AppMessageBox.stButton(CommonErrorPopUpSelOK, AppMessageBox.stButton.eType.OK, false), 
 				new AppMessageBox.stBoxState("ScaleStart", true) 
 				);
@@ -763,7 +768,7 @@ namespace AppMenuTutorial
                 {
                     m_state = eState.End;
                     GlobalMenu.AppGlobalMenu.Instance().HideFrontFilter(GlobalMenu.eFrontFilterFlgID.Http);
-                    AppMessageBox.ShowOK(string.Empty, string.Format(AppLocalize.GetInstance().GetMsg((int)AppInterfaceMessageTable.eMessageID.COM_ERR_MSG), error), new AppMessageBox.stButton(CommonErrorPopUpSelOK, AppMessageBox.stButton.eType.OK, false), new AppMessageBox.stBoxState("ScaleStart", true));
+                    CommonErrorPopUp(error);
                 }
                 return;
             }
