@@ -87,8 +87,6 @@ public class AppMenuAbilityIcon : aeMonoBehaviourBaseExtend
 		m_settingInfo.Set( info );
 		bool	IsRet = false;
 		
-		// InitBaseIcon dereferences abilityData for non-gasha types when m_newObj is set, so empty
-		// slots need m_newObj left unassigned.
 		InitBaseIcon();
 		InitMarker();
 		InitAddValueObj();
@@ -445,9 +443,12 @@ public class AppMenuAbilityIcon : aeMonoBehaviourBaseExtend
 	{
 		if( m_newObj != null && m_type != eType.GashaItem )
 		{
-			// Favourited abilities clear their "new" state on display, so the badge never
-			// reappears for them.
-			if( m_settingInfo.abilityData.GetFavFlg() == (int)AppDataConst.eFavFlg.Favorite )
+			// Empty slots show no badge. Favourited abilities clear their "new" state on display,
+			// so the badge never reappears for them.
+			if( m_settingInfo.abilityData == null )
+			{
+				m_newObj.SetActive(false);
+			}else if( m_settingInfo.abilityData.GetFavFlg() == (int)AppDataConst.eFavFlg.Favorite )
 			{
 				m_newObj.SetActive(false);
 				m_settingInfo.abilityData.DropAbilityNew();

@@ -32,6 +32,18 @@ namespace Tests.MenuB
 		}
 
 		[Fact]
+		public void EmptySellSlotHidesItsNewBadge()
+		{
+			AppMenuAbilityIcon icon = new GameObject("icon").AddComponent<AppMenuAbilityIcon>();
+			icon.m_type = AppMenuAbilityIcon.eType.abilitySell;
+			icon.m_iconObj = new GameObject("sprite");
+			icon.m_iconObj.AddComponent<aeNGUISpriteExtend>();
+			icon.m_newObj = new GameObject("new");
+			Assert.True( icon.InitItem( new AppMenuAbilityIcon.sSettingInfo() ) );
+			Assert.False( icon.m_newObj.activeSelf );
+		}
+
+		[Fact]
 		public void FloatNumberKeepsItsDigitsInPlace()
 		{
 			AppMenuNumberSpriteComponent num = new GameObject("num").AddComponent<AppMenuNumberSpriteComponent>();
