@@ -50,6 +50,20 @@ public class AppModuleSSRendererComponent : aeUIRendererComponent
 		}
 	}
 
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+		// The clipping copies are made here with DontSave, so they are destroyed with the component.
+		if (m_material != null)
+		{
+			for (int i = 0; i < m_material.Length; i++)
+			{
+				NGUITools.DestroyImmediate (m_material[i]);
+			}
+			m_material = null;
+		}
+	}
+
 	public override Material material {
 		get {
 			if (!IsExistSharedMaterial0()) return null;

@@ -44,6 +44,18 @@ namespace Tests.MenuB
 		}
 
 		[Fact]
+		public void DestroyedSSRendererDestroysItsClipMaterials()
+		{
+			GameObject obj = new GameObject("ss");
+			obj.transform.parent = new GameObject("panel").AddComponent<UIPanel>().transform;
+			AppModuleSSRendererComponent ss = obj.AddComponent<AppModuleSSRendererComponent>();
+			ss.SetBaseMaterial( new[] { new Material( Shader.Find("Unlit/Transparent Colored") ) } );
+			Material clip = ss.GetMaterial()[0];
+			Object.DestroyImmediate( obj );
+			Assert.True( clip == null );
+		}
+
+		[Fact]
 		public void FloatNumberKeepsItsDigitsInPlace()
 		{
 			AppMenuNumberSpriteComponent num = new GameObject("num").AddComponent<AppMenuNumberSpriteComponent>();
