@@ -1975,10 +1975,15 @@ public class aeUITableViewComponent : aeUIScrollViewComponent
     }
     /// <summary>
     /// Opens an empty slot at insertIndex (0 to Length); its object is created later by the draw
-    /// pass. Only the new slot's size is queried.
+    /// pass. Only the new slot's size is queried. A table with no items has nothing to grow and returns
+    /// false; Initialize sets it up again.
     /// </summary>
     public bool InsertItem(int insertIndex)
     {
+        if (m_table_view_data == null)
+        {
+            return false;
+        }
         if (insertIndex < 0)
         {
             return false;

@@ -106,5 +106,17 @@ namespace Tests.Framework
 			Assert.False(table.Initialize(new aeUITableViewComponent.stSetting()));
 			Assert.False(table.enabled);
 		}
+
+		[Fact]
+		public void InsertIntoATableInitializedEmptyFailsAndInitializeGrowsIt()
+		{
+			aeUITableViewComponent table = NewTable(1);
+			Rows rows = new Rows { count = 0 };
+			Assert.True(table.Initialize(For(rows)));
+			rows.count = 1;
+			Assert.False(table.InsertItem(0));
+			Assert.True(table.Initialize(For(rows)));
+			Assert.Equal(new[] { 0 }, rows.made);
+		}
 	}
 }
