@@ -75,6 +75,22 @@ namespace Tests.Framework
 		}
 
 		[Fact]
+		public void EffectPoolDeleteAllKeepsTheListEndsForLaterEffects()
+		{
+			EngineLoop.Reset();
+			var pool = new aeEffect.aeEffectController(1);
+			aeGameObjectCache.Regist(0, aeEffect.aeEffectFile.GetFileData("ResultParticle").GetPath(), new GameObject("fx"));
+			pool.Create("ResultParticle", null, -1, Vector3.zero, Vector3.zero, Vector3.one, null);
+			pool.Delete();
+			pool.Delete(-1L);	// the handle of an effect that was not made
+			long again = pool.Create("ResultParticle", null, -1, Vector3.zero, Vector3.zero, Vector3.one, null);
+			Assert.True(pool.IsActive(again));
+			pool.FadeOut(again, 0f, 1f, 0f, "");
+			pool.Execution();	// the faded-out effect is run and released
+			Assert.False(pool.IsActive(again));
+		}
+
+		[Fact]
 		public void EffectFadedOutToZeroIsVisibleWhenMadeAgain()
 		{
 			EngineLoop.Reset();

@@ -253,11 +253,11 @@ namespace aeEffect
 		}
 		/// <summary>
 		/// The handle counter also resets here, so handles issued after this can equal ones issued
-		/// before.
+		/// before. The head and tail sentinels are kept.
 		/// </summary>
 		public void Delete()
 		{
-			for( int i=0;i < m_effects.Length;i++ )
+			for( int i=TAIL_INDEX+1;i < m_effects.Length;i++ )
 			{
 				if( !m_effects[i].IsActive() )
 				{
@@ -328,11 +328,12 @@ namespace aeEffect
 			}
 		}
 		/// <summary>
-		/// Linear search over active slots. Returns -1 when no active effect has this handle.
+		/// Linear search over active slots past the sentinels, whose handle is -1. Returns -1 when no
+		/// active effect has this handle.
 		/// </summary>
 		public int GetEffectIndex( long handle_id )
 		{
-			for( int i=0;i < m_effects.Length;i++ )
+			for( int i=TAIL_INDEX+1;i < m_effects.Length;i++ )
 			{
 				if( ( m_effects[i].IsActive() ) &&
 				    ( m_effects[i].GetHandleID() == handle_id ) )
