@@ -70,5 +70,13 @@ namespace Tests.Framework
 			File.WriteAllBytes(Path.Combine(dir, "61dc8632302b89b1f39f339cfed809fe"), stored);
 			Assert.Null(new aeCRC32File().Load("save.dat"));
 		}
+
+		[Fact]
+		public void Crc32FileSavedFromAStartLoadsThatPart()
+		{
+			UnityEngine.EngineLoop.PersistentDataPath = Directory.CreateTempSubdirectory("fw-crc-").FullName;
+			new aeCRC32File().Save("part.dat", "--abc", 2);
+			Assert.Equal("abc", Encoding.UTF8.GetString(new aeCRC32File().Load("part.dat")));
+		}
 	}
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using aeFile;
 using aeHash;
@@ -57,7 +58,7 @@ namespace aeCryptography
 			for (int i = 0; i < length; ++i) crc[i] = m_crc.Update(buf[start+i]); // 1バイト単位で計算
 
 			byte[] header_0 = ((length > 0) ? aeBinary.GetEncodeData(length, CRC_LENGTH) : new byte[0]);
-			byte[] header_1 = ((length > 0) ? aeBinary.GetEncodeData(buf.Length, CRC_LENGTH) : new byte[0]);
+			byte[] header_1 = ((length > 0) ? aeBinary.GetEncodeData(buf.Length - start, CRC_LENGTH) : new byte[0]);
 			byte[] crc_list = new byte[0];
 			for (int i = 0; i < length; ++i) crc_list = aeBinary.AddByteList(crc_list, aeBinary.GetEncodeData((int)crc[i], CRC_LENGTH));
 			byte[] header = aeBinary.AddByteList(header_0, header_1);
@@ -73,7 +74,7 @@ namespace aeCryptography
 			}
 
 			// aeMD5はファイルパスを衝突しにくい文字列に変える
-			aeBinaryFile.Save(aeUnityEngine.aeApplication.GetPersistentDataPath() + "/" + aeMD5.ConvertToString(file_name), aeBinary.AddByteList(header, buf), 0);
+			aeBinaryFile.Save(aeUnityEngine.aeApplication.GetPersistentDataPath() + "/" + aeMD5.ConvertToString(file_name), aeBinary.AddByteList(header, buf.Skip(start).ToArray()), 0);
 		}
 
 		public byte[] Load(string file_name)
